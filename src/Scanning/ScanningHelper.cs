@@ -1,0 +1,79 @@
+using Velneto.LandeTor.DataWindow.DataWindowBase;
+using Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls;
+using Velneto.LandeTor.Datastore;
+using Velneto.LandeTor.Datastore.WebReference;
+using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
+using Velneto.LandeTor.UI.Views;
+using System.Collections.Generic;
+using System.Windows.Forms;
+
+namespace Velneto.LandeTor.UI.Scanning
+{
+    public class ScanningHelper
+    {
+        private List<Control> RecursiveControls = new List<Control>();
+
+        /// <summary>
+        /// Walks depth-first and appends every descendant to the shared RecursiveControls list,
+        /// returning that same list, so callers must clear it first.
+        /// </summary>
+        private List<Control> recursiveOverContextAwareFormsControls(Control ct)
+        {
+            foreach (Control c in ct.Controls)
+            {
+                RecursiveControls.Add(c);
+                recursiveOverContextAwareFormsControls(c);
+            }
+            return RecursiveControls;
+        }
+
+        private DataWindow GetActiveDataWindow()
+        {
+            // Without this clear, each call would add duplicate controls from earlier searches.
+            RecursiveControls.Clear();
+            // A null active child fails when its Controls are read, and a child that is not a
+            // ContextAwareForm fails the cast.
+            RecursiveControls = recursiveOverContextAwareFormsControls((ContextAwareForm)RISShellView.getInstance().ActiveMdiChild);
+            foreach (Control ctrl in RecursiveControls)
+            {
+                // The first tab control found wins, even when nested ones exist.
+                if (ctrl is MnemonicTabControl)
+                {
+                    MnemonicTabControl tabContl = (MnemonicTabControl)ctrl;
+                    foreach (TabPage tPge in tabContl.TabPages)
+                    {
+                        if (tPge == tabContl.SelectedTab)
+                        {
+                            // Only direct children of the selected tab page are checked, not
+                            // deeper ones.
+                            foreach (Control ctrlInTabPge in tPge.Controls)
+                            {
+                                if (ctrlInTabPge is DataWindow)
+                                    return (DataWindow)ctrlInTabPge;
+                            }
+                        }
+                    }
+                }
+            }
+            return null;
+        }
+
+        public void FireChangesMadeOnActiveDataWindow()
+        {
+            DataWindow aTmpWnd = GetActiveDataWindow();
+            if (aTmpWnd != null)
+                aTmpWnd.FireChangesMadeEvent(null);
+        }
+
+        internal void SaveScanToDataBaseViaWorklist(RISContext aContext)
+        {
+            // The patient is saved before the document list is reloaded, so the reload sees this
+            // save.
+            RISDataStore.getInstance().updatePatient(aContext.DSC);
+            aContext.DSC.scanDocumentList = RISDataStore.getInstance().getScanDocumentListByPersonKey(aContext.PatientPK);
+            aContext.DSC.scanDocumentDetail.Clear();
+            // Commits the clear so the emptied scan details carry no pending changes.
+            aContext.DSC.scanDocumentDetail.AcceptChanges();
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Velneto.LandeTor.UI.Views
+{
+    partial class RISShellView
+    {
+    }
+}
