@@ -1,5 +1,4 @@
 using Velneto.LandeTor.Datastore.WebReference;
-using Velneto.LandeTor.DS;
 
 /// <summary>
 /// Selects which step of mass scheduling a query belongs to; members are only named values here, so

@@ -18,7 +18,6 @@ using Velneto.LandeTor.UI.Views;
 using Velneto.LandeTor.r2Common;
 using Velneto.LandeTor.r2Common.Utils;
 using Microsoft.Win32;
-using Cropper;
 using Velneto.LandeTor.UI.Utils;
 using Velneto.LandeTor.Lib.LogWriter;
 using System.Data.Common;
@@ -563,6 +562,17 @@ namespace Velneto.LandeTor.UI
                             bRunning = true;
                             RISShellView wShellView = RISShellView.getInstance();
                             wShellView.Layout += new LayoutEventHandler(wShellView_Layout);
+                            // The login is complete: the setup that waits on it, then the
+                            // service that other programs call.
+                            LoginHelpers.RaiseLoginCompleted();
+                            try
+                            {
+                                ExternalActivationManager.GetInstance().Start();
+                            }
+                            catch (ServiceActivationException ex)
+                            {
+                                Logger.Log(Logger.Level.LEVEL3, ex.ToString());
+                            }
 
                             wShellView.Location = new Point(0, 0);
                             wShellView.WindowState = FormWindowState.Maximized;
@@ -789,10 +799,10 @@ namespace Velneto.LandeTor.UI
             string configFullPath = "";
             // The config folder copy of the ini file takes precedence over the one next to the
             // executable.
-            if (File.Exists(r2WorkstationConfigFileDir + "\\" + r2WorkstationConfigFile))
-                configFullPath = r2WorkstationConfigFileDir + "\\" + r2WorkstationConfigFile;
+            if (File.Exists(Path.Combine(r2WorkstationConfigFileDir, r2WorkstationConfigFile)))
+                configFullPath = Path.Combine(r2WorkstationConfigFileDir, r2WorkstationConfigFile);
             else
-                configFullPath = AppDomain.CurrentDomain.BaseDirectory + "\\" + r2WorkstationConfigFile;
+                configFullPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, r2WorkstationConfigFile);
 
             IniFile ini = new IniFile(configFullPath);
             string configurationURL = ini.IniReadValue("MasterServer", "Address").ToString();
@@ -816,7 +826,7 @@ namespace Velneto.LandeTor.UI
             {
 
 
-                string portCachePath = Velneto.LandeTor.Lib.util.FolderHelper.getRISDirectoryPath(Velneto.LandeTor.Lib.util.FolderHelper.RISFolders.config) + "\\clear.cache";
+                string portCachePath = Path.Combine(Velneto.LandeTor.Lib.util.FolderHelper.getRISDirectoryPath(Velneto.LandeTor.Lib.util.FolderHelper.RISFolders.config), "clear.cache");
                 // A "clear.cache" marker in the config folder, or failing that in the appdomain
                 // folder, wipes the cache. The marker is deleted before reimporting, so the wipe
                 // happens once.
@@ -824,7 +834,7 @@ namespace Velneto.LandeTor.UI
 
                 if (!clearCache)
                 {
-                    portCachePath = Velneto.LandeTor.Lib.util.FolderHelper.getRISDirectoryPath(Velneto.LandeTor.Lib.util.FolderHelper.RISFolders.appdomain) + "\\clear.cache";
+                    portCachePath = Path.Combine(Velneto.LandeTor.Lib.util.FolderHelper.getRISDirectoryPath(Velneto.LandeTor.Lib.util.FolderHelper.RISFolders.appdomain), "clear.cache");
                     clearCache = System.IO.File.Exists(portCachePath);
                 }
 

@@ -69,8 +69,8 @@ namespace Velneto.LandeTor.UI.Flags
         void ISerializable.GetObjectData(SerializationInfo info, StreamingContext context)
         {
             this.SerializeTag(info);
-            Utils.SerializeProperty(info, "ComparisionOperator", this.ComparisionOperator);
-            Utils.SerializeProperty(info, "CompareValue", this.CompareValue);
+            Infragistics.Shared.Serialization.Utils.SerializeProperty(info, "ComparisionOperator", this.ComparisionOperator);
+            Infragistics.Shared.Serialization.Utils.SerializeProperty(info, "CompareValue", this.CompareValue);
             // Saved alongside CompareValue because CompareValue holds a display name after
             // construction and cannot be parsed back.
             info.AddValue("flagSignature", FlagSignature);

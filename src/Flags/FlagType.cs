@@ -1,8 +1,5 @@
 using System;
-using Velneto.LandeTor.DS;
 using Velneto.LandeTor.Datastore.WebReference;
-using Velneto.LandeTor.UI.Main_Components.CommonDSDs;
-using Velneto.LandeTor.UI.Main_Components.CommonDTOs;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using System.Data.SqlClient;
 using System.Windows.Forms;

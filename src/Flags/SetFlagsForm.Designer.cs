@@ -1,5 +1,4 @@
 using System;
-using Velneto.LandeTor.r2Common.Attributes;
 
 namespace Velneto.LandeTor.UI.Flags
 {

@@ -1,4 +1,3 @@
-using Velneto.LandeTor.r2Common.Attributes;
 using System.Collections.Generic;
 
 

@@ -1,8 +1,6 @@
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.r2Common;
 using System.Windows.Forms;
-using Velneto.LandeTor.UI.Main_Components.CommonDSDs;
-using Velneto.LandeTor.UI.Main_Components.CommonDTOs;
 
 namespace Velneto.LandeTor.UI.Permissions
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Velneto.LandeTor.DataLib;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.FrontUI;
 using Velneto.LandeTor.ReportingController;
@@ -9,7 +8,6 @@ using Velneto.LandeTor.Configuration;
 using Velneto.LandeTor.Lib;
 using Velneto.LandeTor.r2Common.Controls;
 using Velneto.LandeTor.Logging;
-using Velneto.LandeTor.UI.R2WorkList;
 using Velneto.LandeTor.Datastore;
 using System.Drawing.Imaging;
 using Velneto.LandeTor.r2Common.Utils;

@@ -1,7 +1,6 @@
 using Velneto.LandeTor.Configuration;
 using Velneto.LandeTor.Lib;
 using Velneto.LandeTor.Lib.Metrics;
-using Velneto.LandeTor.Lib.Metrics.Enums;
 using Velneto.LandeTor.r2Common.Utils;
 using Microsoft.Practices.Unity;
 using RisDataLog.Interfaces;

@@ -22,6 +22,7 @@ using Velneto.LandeTor.r2Common.ControlIntercept;
 using System.IO;
 using ScanDocumentList = Velneto.LandeTor.Datastore.WebReference.ScanDocumentList;
 using DWControlHelper = Velneto.LandeTor.DataWindow.DataWindowBase.DWHelpers.ControlHelper;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
 
 namespace Velneto.LandeTor.UI.Scanning
 {

@@ -66,6 +66,12 @@ namespace Velneto.LandeTor.UI.Scanning
             CommonConstructor();
         }
 
+        public ScanningForm(Velneto.LandeTor.UI.Main_Components.DataWindowViewers.RISContext aContext, decimal aSelectedOrderKey)
+            : this(aContext)
+        {
+            _selectedOrderKey = aSelectedOrderKey;
+        }
+
         #endregion
 
 

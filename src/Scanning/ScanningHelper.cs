@@ -27,7 +27,7 @@ namespace Velneto.LandeTor.UI.Scanning
             return RecursiveControls;
         }
 
-        private DataWindow GetActiveDataWindow()
+        private Velneto.LandeTor.DataWindow.DataWindowBase.DataWindow GetActiveDataWindow()
         {
             // Without this clear, each call would add duplicate controls from earlier searches.
             RecursiveControls.Clear();
@@ -48,8 +48,8 @@ namespace Velneto.LandeTor.UI.Scanning
                             // deeper ones.
                             foreach (Control ctrlInTabPge in tPge.Controls)
                             {
-                                if (ctrlInTabPge is DataWindow)
-                                    return (DataWindow)ctrlInTabPge;
+                                if (ctrlInTabPge is Velneto.LandeTor.DataWindow.DataWindowBase.DataWindow)
+                                    return (Velneto.LandeTor.DataWindow.DataWindowBase.DataWindow)ctrlInTabPge;
                             }
                         }
                     }
@@ -60,7 +60,7 @@ namespace Velneto.LandeTor.UI.Scanning
 
         public void FireChangesMadeOnActiveDataWindow()
         {
-            DataWindow aTmpWnd = GetActiveDataWindow();
+            Velneto.LandeTor.DataWindow.DataWindowBase.DataWindow aTmpWnd = GetActiveDataWindow();
             if (aTmpWnd != null)
                 aTmpWnd.FireChangesMadeEvent(null);
         }

@@ -275,12 +275,12 @@ namespace Velneto.LandeTor.UI.Utils
         {
             try
             {
-                Status statusTable = new Status();
-                statusTable = (Status)RISDataStore.getInstance().getLookupTable(statusTable.DataSetName);
+                Datastore.WebReference.Status statusTable = new Datastore.WebReference.Status();
+                statusTable = (Datastore.WebReference.Status)RISDataStore.getInstance().getLookupTable(statusTable.DataSetName);
                 // The new status must first exist in the status lookup, then be a double-read
                 // status, then be a permitted transition from the original status; the first check
                 // that fails decides the result.
-                Status.STATUSRow[] statusRows = (Status.STATUSRow[])statusTable.STATUS.Select(statusTable.STATUS.STATUS_KEYColumn + " = " + newStatusKey);
+                Datastore.WebReference.Status.STATUSRow[] statusRows = (Datastore.WebReference.Status.STATUSRow[])statusTable.STATUS.Select(statusTable.STATUS.STATUS_KEYColumn + " = " + newStatusKey);
                 if (statusRows.Length == 0)
                 {
                     Logger.Log(124885, "IsValidDoubleReadStatusKey - Resolution status is not valid. status key :" + newStatusKey);

@@ -19,7 +19,6 @@ using Velneto.LandeTor.UI.Main_Components.DataLocking;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.LinkStudies;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
-using Velneto.LandeTor.UI.Presenters;
 using Velneto.LandeTor.UI.Views;
 using Velneto.LandeTor.DataWindow.DataWindowBase;
 using Velneto.LandeTor.DataWindow.DataWindowBase.DWHelpers;
@@ -866,11 +865,11 @@ namespace Velneto.LandeTor.UI.Utils
 
             #region load the valid statuses
 
-            Status statusDataset = new Status();
-            statusDataset = (Status)RISDataStore.getInstance().getLookupTable(statusDataset.DataSetName);
+            Datastore.WebReference.Status statusDataset = new Datastore.WebReference.Status();
+            statusDataset = (Datastore.WebReference.Status)RISDataStore.getInstance().getLookupTable(statusDataset.DataSetName);
             // A status passes when either its own key or its CORE_STATUS is one of the eight
             // configured keys, so site statuses mapped onto a core status also pass.
-            Status.STATUSRow[] lnkStatusRow = (Status.STATUSRow[])statusDataset.STATUS.Select(string.Format(
+            Datastore.WebReference.Status.STATUSRow[] lnkStatusRow = (Datastore.WebReference.Status.STATUSRow[])statusDataset.STATUS.Select(string.Format(
                 "{0} in ({1}, {2}, {3}, {4}, {5}, {6}, {7}, {8}) or {9} in ({1}, {2}, {3}, {4}, {5}, {6}, {7}, {8})",
             statusDataset.STATUS.STATUS_KEYColumn.ColumnName,
             ((SystemConfiguration)GUIConfiguration.getInstance()).ArrivedStatusKey,
@@ -886,7 +885,7 @@ namespace Velneto.LandeTor.UI.Utils
             #endregion
 
 
-            foreach (Status.STATUSRow oRow in lnkStatusRow)
+            foreach (Datastore.WebReference.Status.STATUSRow oRow in lnkStatusRow)
             {
                 if (decStatusKey == oRow.STATUS_KEY)
                 {

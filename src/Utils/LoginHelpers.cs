@@ -3,7 +3,6 @@ using System.Net;
 using System.Windows.Forms;
 using Microsoft.Practices.CompositeUI;
 using Velneto.LandeTor.Datastore.WebReference;
-using Velneto.LandeTor.DataModel.Managers;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.Logging;
 using Velneto.LandeTor.Datastore;

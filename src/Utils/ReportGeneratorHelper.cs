@@ -4,12 +4,10 @@ using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.Logging;
 using WordProxyInf;
-using Velneto.LandeTor.Datastore.Reporting;
 using Velneto.LandeTor.r2Common.Word;
 using Velneto.LandeTor.DataWindow.DataWindowBase;
 
 using r2Common.Fields;
-using r2Common.Words;
 using Velneto.LandeTor.r2Common.ControlIntercept;
 using Velneto.LandeTor.r2Common.Reporting;
 using Velneto.LandeTor.DocumentDistribution;

@@ -15,28 +15,20 @@ namespace Velneto.LandeTor.UI.Utils
 	using Velneto.LandeTor.Datastore;
 	using Velneto.LandeTor.Datastore.WebReference;
 	using Velneto.LandeTor.Lib;
-	using Velneto.LandeTor.Lib.Communications.PacsInterop;
+	using LogWriter = Velneto.LandeTor.Lib.LogWriter;
 	using Velneto.LandeTor.Logging;
 	using Velneto.LandeTor.r2Common.ControlIntercept;
 	using Velneto.LandeTor.r2Common.Controls;
-	using Velneto.LandeTor.r2Common.Core;
 	using Velneto.LandeTor.r2Common.Logging;
-	using Velneto.LandeTor.r2Common.NetClientToolkit;
 	using Velneto.LandeTor.r2Common.Utils;
-	using Velneto.LandeTor.r2Common.WinServices;
-	using Velneto.LandeTor.Resources;
 	using Velneto.LandeTor.UI.Main_Components.Base;
-	using Velneto.LandeTor.UI.Main_Components.CD_Components;
-	using Velneto.LandeTor.UI.Main_Components.CD_Components.Forms;
 	using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 	using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
 	using Velneto.LandeTor.UI.Views;
 
 	using log4net;
 
-	using Microsoft.ExceptionMessageBox;
 
-	using PacsSharedObjects;
 
 	/// <summary>
 	/// RIS/PACS communication helper

@@ -373,7 +373,7 @@ namespace Velneto.LandeTor.UI.Utils
                                 // mCurrentSessionID only follows the non-integrated session in
                                 // multi-session mode; in single-session mode the integrated
                                 // session stays current.
-                                if (this.IsMultiSessionSupported)
+                                if (IsMultiSessionSupported)
                                 {
                                     mCurrentSessionID = NON_INTEGRATED_SESSION_ID;
                                     Logging.Logger.Log(Logging.MessageCodes.PACS_MESSAGE, string.Format("IntegrateLoadedFormWithPacs - mCurrentSessionID = {0}.", mCurrentSessionID));

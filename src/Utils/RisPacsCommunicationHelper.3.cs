@@ -10,28 +10,13 @@ namespace Velneto.LandeTor.UI.Utils
     using System.Windows.Forms;
     using Infragistics.Win.UltraWinTabbedMdi;
     using Velneto.LandeTor.Configuration;
-    using Velneto.LandeTor.Context;
-    using Velneto.LandeTor.Formoqa;
-    using Velneto.LandeTor.Integration.Common;
     using Velneto.LandeTor.Lib;
     using Velneto.LandeTor.Lib.util;
     using Velneto.LandeTor.Logging;
-    using Velneto.LandeTor.PACSIntegration.Data;
-    using Velneto.LandeTor.PACSIntegration.Enum;
-    using Velneto.LandeTor.PACSIntegration.Interface;
-    using Velneto.LandeTor.PACSIntegration.Manager;
-    using Velneto.LandeTor.PACSIntegration.Session;
-    using Velneto.LandeTor.r2Common.Data;
-    using Velneto.LandeTor.r2Common.Exam;
-    using Velneto.LandeTor.r2Common.PACSIntegration;
-    using Velneto.LandeTor.r2Common.PACSIntegration.Manager;
-    using Velneto.LandeTor.r2Common.PACSIntegration.Session;
     using Velneto.LandeTor.r2Common.Utils;
     using Velneto.LandeTor.UI.Main_Components.Base;
     using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
     using Velneto.LandeTor.UI.Views;
-    using Polling = Velneto.LandeTor.PACSIntegration.Polling;
-    using SkybAc;
     #endregion
 
 

@@ -7,34 +7,20 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 
-using Velneto.LandeTor.External.SmartCenter;
 
 
 using Velneto.LandeTor.Configuration;
-using Velneto.LandeTor.IExAct;
 using Velneto.LandeTor.r2Common.Controls;
 using Velneto.LandeTor.r2Common.ControlIntercept;
 using Velneto.LandeTor.r2Common.Utils;
-using Velneto.LandeTor.r2DataStructures;
 using Velneto.LandeTor.Lib;
 using Velneto.LandeTor.Logging;
-using Velneto.LandeTor.Computer;
-using Velneto.LandeTor.FindStudyLogic;
 using Velneto.LandeTor.Lib.util;
-using Velneto.LandeTor.ReportingController.extendedReporting.helpers;
-using Velneto.LandeTor.UI.DataWindow;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.Login;
-using Velneto.LandeTor.UI.Systems.AutoSelectStudy;
-using Velneto.LandeTor.UI.UserActions;
 using Velneto.LandeTor.UI.Views;
-using Velneto.LandeTor.UI.Workspace;
 using Velneto.LandeTor.UI.Helpers;
-using Velneto.LandeTor.UI.RoleChanging;
-using Velneto.LandeTor.UI.Navigation;
-using Velneto.LandeTor.Core;
-using Velneto.LandeTor.UI.CommMessage;
 
 namespace Velneto.LandeTor.UI.Utils
 {

@@ -13,49 +13,24 @@ namespace Velneto.LandeTor.UI.Utils
     using Infragistics.Win.UltraWinGrid;
 
     using Velneto.LandeTor.Lib;
-    using Velneto.LandeTor.Lib.Security;
     using Velneto.LandeTor.Lib.util;
-    using Velneto.LandeTor.Lib.WorkFlow;
     using Velneto.LandeTor.Logging;
     using Velneto.LandeTor.r2Common;
     using Velneto.LandeTor.r2Common.Controls;
     using Velneto.LandeTor.r2Common.ControlIntercept;
     using Velneto.LandeTor.r2Common.RISShortcuts;
     using Velneto.LandeTor.Configuration;
-    using Velneto.LandeTor.strings;
     using Velneto.LandeTor.Datastore;
     using Velneto.LandeTor.Datastore.WebReference;
-    using Velneto.LandeTor.Datastore.Coercion;
-    using Velneto.LandeTor.UI.Main_Components.Admin_Groups.Lookups.BodyPart;
     using Velneto.LandeTor.UI.Main_Components.Base;
     using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
     using Velneto.LandeTor.UI.Main_Components.DataWindowViewers.Document;
-    using Velneto.LandeTor.UI.Main_Components.MPPS;
     using Velneto.LandeTor.UI.Main_Components.PatientHistory;
-    using Velneto.LandeTor.UI.Infrastructure.Roles;
     using Velneto.LandeTor.UI.Views;
-    using Velneto.LandeTor.UI.Main_Components.Infrastructure.Roles;
-    using Velneto.LandeTor.UI.Main_Components.Infrastructure.Login;
-    using Velneto.LandeTor.UI.Utils.ApplicationDataManager;
-    using Velneto.LandeTor.UI.Views.Base;
-    using Velneto.LandeTor.Datastore.Coercion.Results;
-    using Velneto.LandeTor.Common.Model.BadgeData;
-    using Velneto.LandeTor.Lib.RulesEngineClient;
-    using Velneto.LandeTor.Common.Model.Rules;
-    using Velneto.LandeTor.UI.Views.Lookups;
-    using Velneto.LandeTor.UI.Main_Components.Admin_Groups.Lookups;
-    using Velneto.LandeTor.Lib.Authentication;
-    using Velneto.LandeTor.r2Common.Definitions;
-    using Velneto.LandeTor.UI.Main_Components.Worklist;
-    using Velneto.LandeTor.r2Common.StringUtils;
     using Velneto.LandeTor.r2Common.Utils;
-    using Velneto.LandeTor.Common.Model.AppSettings;
-    using Velneto.LandeTor.r2DocumentDistribution;
-    using Velneto.LandeTor.UI.Main_Components.SortedAssignedNumbers;
     using Velneto.LandeTor.UI.Main_Components;
-    using Velneto.LandeTor.UI.Infrastructure.Login;
 
-    using RIS.UtilityServices;
+    using PatientHistory = Velneto.LandeTor.UI.Main_Components.PatientHistory.PatientHistory;
     
     public partial class RisPacsCommunicationHelper : IRisExternalCommunicationCallback
     {

@@ -6,7 +6,6 @@ using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinTabbedMdi;
 using Velneto.LandeTor.Configuration;
-using Velneto.LandeTor.Configuration.Config;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.Lib;
@@ -17,11 +16,7 @@ using Velneto.LandeTor.r2Common.Controls;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
-using Velneto.LandeTor.UI.Main_Components.List_Pane;
-using Velneto.LandeTor.UI.Main_Components.List_Pane.Controls;
 using Velneto.LandeTor.UI.Main_Components.Login;
-using Velneto.LandeTor.UI.Main_Components.Utility.Controls;
-using Velneto.LandeTor.UI.Utils.Communication;
 using Velneto.LandeTor.UI.Views;
 
 namespace Velneto.LandeTor.UI.Utils

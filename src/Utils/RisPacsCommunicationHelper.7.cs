@@ -2,25 +2,20 @@ using System;
 using System.Configuration;
 using Velneto.LandeTor.Lib;
 using Velneto.LandeTor.Logging;
-using Velneto.LandeTor.Cache.UserInformation;
 using System.Windows.Forms;
 using System.Diagnostics;
 using System.ServiceModel; // for ws http access to integration service
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference; //for ws http
-using Velneto.LandeTor.UI.Main_Components.Communication;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Main_Components;
 using Velneto.LandeTor.UI.Main_Components.Scheduling;
-using Velneto.LandeTor.UI.Main_Components.ArchiveExplorer;
 using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
 using System.Linq;
-using Velneto.LandeTor.DAL.Impl;
 
 // to get the integration service
 using Velneto.LandeTor.UI.Views;
-using Velneto.LandeTor.UI.Main_Components.Services.Interfaces;
 using log4net;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.r2Common.Controls;

@@ -17,7 +17,6 @@ using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.Configuration;
 using System.Windows.Forms;
 using Velneto.LandeTor.UI.Views;
-using Velneto.LandeTor.UI.Main_Components.Docks;
 using System.ServiceModel;
 using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
 
@@ -533,7 +532,12 @@ namespace Velneto.LandeTor.UI.Utils
             try
             {
                 Logger.Log(124935M, "DoRisAction: " + msg.ToString());
-                Object retVal = this.GetType().InvokeMember(msg.MethodName, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, this, msg.MethodArgs);
+                string wName = msg.MethodName;
+                object[] wArgs = msg.MethodArgs;
+                Func<object> wCall = () => this.GetType().InvokeMember(wName, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, this, wArgs);
+                // The viewer's requests arrive on the channel's threads: those that touch the
+                // shell run on its thread.
+                Object retVal = RISShellView.HasInstance && RISShellView.getInstance().InvokeRequired ? RISShellView.getInstance().Invoke(wCall) : wCall();
                 Logger.Log(124935M, "DoRisAction: result = " + retVal);
                 return retVal;
             }

@@ -166,6 +166,14 @@ namespace Velneto.LandeTor.UI.Utils
                     ((NetNamedPipeBinding)binding).ReaderQuotas.MaxStringContentLength = int.MaxValue;
                     ((NetNamedPipeBinding)binding).ReaderQuotas.MaxNameTableCharCount = 16384;
                 }
+                else if (wcfURL.ToLower().StartsWith("net.tcp://"))
+                {
+                    // A viewer on this machine over TCP, the two-way transport that Mono runs.
+                    binding = new NetTcpBinding(SecurityMode.None);
+                    ((NetTcpBinding)binding).MaxReceivedMessageSize = int.MaxValue;
+                    ((NetTcpBinding)binding).ReaderQuotas.MaxArrayLength = int.MaxValue;
+                    ((NetTcpBinding)binding).ReaderQuotas.MaxStringContentLength = int.MaxValue;
+                }
                 else
                 {
                     blAbortRIS = true;

@@ -5,18 +5,14 @@ using System.Windows.Forms;
 
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
-using Velneto.LandeTor.DataWindow.Viewers;
 using Velneto.LandeTor.Lib;
 using Velneto.LandeTor.r2Common.Controls;
 using Velneto.LandeTor.r2Common.Login;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.RISShell;
-using Velneto.LandeTor.UI.Main_Components.Workflows;
 using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
 using Utils.MessageBoxExLib;
 using Velneto.LandeTor.Lib.LogWriter;
-using Velneto.LandeTor.Datastore.Client;
-using Velneto.LandeTor.r2Common.LicensingData;
 using log4net;
 
 namespace Velneto.LandeTor.UI.Utils

@@ -12,11 +12,8 @@ namespace Velneto.LandeTor.UI.Utils
     using Velneto.LandeTor.Logging;
     using Velneto.LandeTor.r2Common.ControlIntercept;
     using Velneto.LandeTor.r2Common.Controls;
-    using Velneto.LandeTor.r2Common.Core;
     using Velneto.LandeTor.r2Common.Logging;
-    using Velneto.LandeTor.r2Common.NetClientToolkit;
     using Velneto.LandeTor.r2Common.Utils;
-    using Velneto.LandeTor.Resources;
     using StatusLookup = Velneto.LandeTor.Datastore.WebReference.Status;
 
     /// <summary>

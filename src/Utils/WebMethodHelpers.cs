@@ -126,13 +126,13 @@ namespace Velneto.LandeTor.UI.Utils
             StatusReason sr = new StatusReason();
             RISDataStore.getInstance().loadLookupTable(sr);
 
-            Status ds = new Status();
+            Datastore.WebReference.Status ds = new Datastore.WebReference.Status();
             RISDataStore.getInstance().loadLookupTable(ds);
 
             // The key is embedded as a quoted string in a DataTable filter. rowsStatus[0] assumes
             // the configured key exists in the STATUS lookup, and an empty result throws
             // IndexOutOfRangeException.
-            Status.STATUSRow[] rowsStatus = (Status.STATUSRow[])ds.STATUS.Select("STATUS_KEY = '" + ((SystemConfiguration)GUIConfiguration.getInstance()).CancelledByRISStatusKey + "'");
+            Datastore.WebReference.Status.STATUSRow[] rowsStatus = (Datastore.WebReference.Status.STATUSRow[])ds.STATUS.Select("STATUS_KEY = '" + ((SystemConfiguration)GUIConfiguration.getInstance()).CancelledByRISStatusKey + "'");
             RISContext context = RISShellView.getInstance().CurrentContext;
             // The comment length is capped at the patient-log COMMENT_ENTRY column's MaxLength, so
             // the text saved later fits that column.
@@ -168,12 +168,12 @@ namespace Velneto.LandeTor.UI.Utils
             StatusReason sr = new StatusReason();
             RISDataStore.getInstance().loadLookupTable(sr);
 
-            Status ds = new Status();
+            Datastore.WebReference.Status ds = new Datastore.WebReference.Status();
             RISDataStore.getInstance().loadLookupTable(ds);
 
             // This mirrors orderCancelledByKey, but uses the letter-stream-aborted status key. It
             // carries the same assumption that the status row exists.
-            Status.STATUSRow[] rowsStatus = (Status.STATUSRow[])ds.STATUS.Select("STATUS_KEY = '" + ((SystemConfiguration)GUIConfiguration.getInstance()).LetterStreamAbortedStatusKey + "'");
+            Datastore.WebReference.Status.STATUSRow[] rowsStatus = (Datastore.WebReference.Status.STATUSRow[])ds.STATUS.Select("STATUS_KEY = '" + ((SystemConfiguration)GUIConfiguration.getInstance()).LetterStreamAbortedStatusKey + "'");
             RISContext context = RISShellView.getInstance().CurrentContext;
             StatusReasonDialogWithPreview statusReasonDialog = new StatusReasonDialogWithPreview(rowsStatus[0].STATUS_KEY, Velneto.LandeTor.Datastore.DSDetails.OrderDetail.PATIENT_LOG_COMMENT.COMMENT_ENTRYColumn.MaxLength, context, 0);
             if (statusReasonDialog.hasReasonList)
@@ -196,7 +196,7 @@ namespace Velneto.LandeTor.UI.Utils
             }
         }
         //RIS 11.2 will record the status reason with the patient log associated with this action
-        private static bool doOrderCancelled(Control aParent, decimal aOrderKey, decimal aReasonKey, string aReasonScreenComment, Status aDSStatus, bool aShowConfirmation, bool bJustificationRejected)
+        private static bool doOrderCancelled(Control aParent, decimal aOrderKey, decimal aReasonKey, string aReasonScreenComment, Datastore.WebReference.Status aDSStatus, bool aShowConfirmation, bool bJustificationRejected)
         {
             aParent.Cursor = System.Windows.Forms.Cursors.WaitCursor;
             bool bSuccess = false;
@@ -276,7 +276,7 @@ namespace Velneto.LandeTor.UI.Utils
         /// Same flow as doOrderCancelled, except there is no justification branch, so the abort
         /// always calls the datastore.
         /// </summary>
-        private static bool doAbortLetterStream(Control aParent, decimal aOrderKey, decimal aReasonKey, string aReasonScreenComment, Status aDSStatus, bool aShowConfirmation, bool bJustificationRejected)
+        private static bool doAbortLetterStream(Control aParent, decimal aOrderKey, decimal aReasonKey, string aReasonScreenComment, Datastore.WebReference.Status aDSStatus, bool aShowConfirmation, bool bJustificationRejected)
         {
             aParent.Cursor = System.Windows.Forms.Cursors.WaitCursor;
             bool bSuccess = false;
@@ -334,7 +334,7 @@ namespace Velneto.LandeTor.UI.Utils
         /// into a dialog, and everything else is rethrown by `throw ex`, which resets the stack
         /// trace to this method.
         /// </summary>
-        private static void HandleInvalidOrderCancellation(Exception ex, Status dsStatus)
+        private static void HandleInvalidOrderCancellation(Exception ex, Datastore.WebReference.Status dsStatus)
         {
             if (ex.Message.Contains("<ExceptionType>Velneto.LandeTor.DB.StatusTransitionError</ExceptionType>"))
             {
@@ -365,8 +365,8 @@ namespace Velneto.LandeTor.UI.Utils
                 }
                 // FindBySTATUS_KEY returns null for keys absent from the lookup, and the
                 // DESCRIPTION access then throws NullReferenceException.
-                Status.STATUSRow fromStatusRow = dsStatus.STATUS.FindBySTATUS_KEY(fromStatus);
-                Status.STATUSRow toStatusRow = dsStatus.STATUS.FindBySTATUS_KEY(toStatus);
+                Datastore.WebReference.Status.STATUSRow fromStatusRow = dsStatus.STATUS.FindBySTATUS_KEY(fromStatus);
+                Datastore.WebReference.Status.STATUSRow toStatusRow = dsStatus.STATUS.FindBySTATUS_KEY(toStatus);
                 string fromDisplay = fromStatus.ToString() + " (" + fromStatusRow.DESCRIPTION + ")";
                 string toDisplay = toStatus.ToString() + " (" + toStatusRow.DESCRIPTION + ")";
                 // The template is translated before formatting, so translations must keep both the

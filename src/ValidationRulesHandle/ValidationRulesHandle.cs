@@ -19,6 +19,7 @@ using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinTabControl;
 using Infragistics.Win.UltraWinGrid;
 using Velneto.LandeTor.Datastore;
+using WebReference = Velneto.LandeTor.Datastore.WebReference;
 
 
 

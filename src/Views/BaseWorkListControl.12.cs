@@ -1,43 +1,17 @@
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinToolbars;
-using Velneto.LandeTor.Constants;
-using Velneto.LandeTor.Controllers;
 using Velneto.LandeTor.UI.Main_Components;
 using Infragistics.Win;
-using Velneto.LandeTor.UI.Main_Components.Actions;
-using Velneto.LandeTor.UI.Main_Components.Managers;
-using Velneto.LandeTor.r2ds;
-using Velneto.LandeTor.UI.Views.ViewHelpers.WorkListFilterHelpers;
-using Velneto.LandeTor.UI.Views.ViewHelpers.WorkListFilterHelpers.Items.Simple;
-using Velneto.LandeTor.UI.Main_Components.Workflow.ClickHereRouter;
-using Velneto.LandeTor.Locking;
 using Infragistics.Win.UltraWinSchedule;
 using Velneto.LandeTor.UI.Views.ViewHelpers;
 using Velneto.LandeTor.UI.Views.ViewHelpers.WorkListViewHelpers;
-using Velneto.LandeTor.UI.Views.CustomControls.WorkListDataSources;
-using Velneto.LandeTor.UI.Views.CustomControls.WorkListDataSources.Factory;
-using Velneto.LandeTor.UI.Views.CustomControls.WorkListDataSources.ScheduleTypeBuilders;
-using Velneto.LandeTor.Services;
-using Velneto.LandeTor.Shared;
-using Velneto.LandeTor.Dependency;
-using Velneto.LandeTor.Constants.Status;
-using Velneto.LandeTor.Constants.Strings;
-using Velneto.LandeTor.DataHandlers;
-using Velneto.LandeTor.UI.Main_Components.Commands;
-using Velneto.LandeTor.RetrieveOrders.WorkLists;
-using Velneto.LandeTor.UI.Views.Training;
-using Velneto.LandeTor.DataWindow.DataWindowBase.DWFactories;
 using Velneto.LandeTor.DataWindow.DataWindowBase;
 using Velneto.LandeTor.DataWindow.DataWindowBase.DWHelpers;
-using Velneto.LandeTor.DataWindow.DataWindowBase.DWRequestHandlers.WorkListFilteringRequestHandlers;
-using Velneto.LandeTor.DataWindow.DataWindowBase.DWObjects;
 using Velneto.LandeTor.Logging;
 using Velneto.LandeTor.r2Common.Controls;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Main_Components.Base;
-using Infragistics.Win.UltraWinGrid.CellChild;
-using Velneto.LandeTor.r2Common.Constants;
 
 namespace Velneto.LandeTor.UI.Views {
     public partial class BaseWorkListControl : ParentFindingUserControl, IWorkListViewControl, IComponents {

@@ -1,45 +1,23 @@
 using System;
 using System.Collections;
 using System.Windows.Forms;
-using Velneto.LandeTor.UI.Forms;
 using System.Data.SqlClient;
 using Velneto.LandeTor.Lib;
-using Velneto.LandeTor.r2Common.Prefs;
 using Velneto.LandeTor.UI.Main_Components;
-using Velneto.LandeTor.UI.Appointments;
-using Velneto.LandeTor.UI.R2_Studio;
-using Velneto.LandeTor.Lib.DAL;
-using Velneto.LandeTor.Utility.Barcode;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinDock;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinGrid.ExcelExport;
 using Infragistics.Win.AppStyling;
 using Velneto.LandeTor.UI.Views;
-using Velneto.LandeTor.UI.Varian.Views;
 using Velneto.LandeTor.Datastore.WebReference;
 using Microsoft.Practices.CompositeUI.WinForms;
-using Velneto.LandeTor.UI.Customers;
-using PreferencesLibrary = Velneto.LandeTor.r2Common.Prefs.Preferences;
-using Velneto.LandeTor.r2Common.Policy;
-using Velneto.LandeTor.r2Common.Search;
-using Velneto.LandeTor.UI.r2dd.Views.SchedulingWorklist;
-using Velneto.LandeTor.UI.r2dd.Controllers.SchedulingWorklist;
-using Velneto.LandeTor.r2Common.Time;
-using Velneto.LandeTor.r2Common.Images;
 using Velneto.LandeTor.r2Common.Controls;
-using Velneto.LandeTor.UI.r2dd.Views.ReportingWorklist;
-using Velneto.LandeTor.UI.r2dd.Controllers.ReportingWorklist;
-using Velneto.LandeTor.r2Common.Main_Components;
-using Velneto.LandeTor.r2Common.FilteringContextInterfaces;
-using Velneto.LandeTor.r2Common.WindowsCredentialManager;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using log4net;
-using Velneto.LandeTor.r2Common.Worklist_Shared;
-using Velneto.LandeTor.r2Common.FilteringContextInterfaces.WorklistContexts;
 using Velneto.LandeTor.Lib.LogWriter;
+using LogManager = Velneto.LandeTor.Lib.LogWriter.LogManager;
 using Velneto.LandeTor.UI.Views.ViewHelpers.WorkListViewHelpers;
-using Velneto.LandeTor.UI.Views.PreferencesViews;
 
 namespace Velneto.LandeTor.UI.Views
 {

@@ -14,10 +14,7 @@ using Infragistics.Win.UltraWinTree;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.DataWindow.DataWindowBase.DWHelpers;
-using Velneto.LandeTor.DataWindow.DataWindowBase.DWSearchComponents;
-using Velneto.LandeTor.Lib.Login;
 using Velneto.LandeTor.Lib.Worklist;
-using Velneto.LandeTor.Lib.Worklist.Commands.API;
 using Velneto.LandeTor.Logging;
 using Velneto.LandeTor.r2Common.ControlIntercept;
 using Velneto.LandeTor.r2Common.Utils;
@@ -26,11 +23,8 @@ using Velneto.LandeTor.UI.Main_Components;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Velneto.LandeTor.UI.Main_Components.WorkList.Controller;
-using Velneto.LandeTor.UI.Main_Components.WorkList.ViewModel;
-using Velneto.LandeTor.UI.Presentation;
 using Velneto.LandeTor.UI.Views.ViewHelpers;
 using Velneto.LandeTor.UI.Views.ViewHelpers.WorkListViewHelpers;
-using Velneto.LandeTor.UI.Main_Components.WorkList.Commands;
 
 
 namespace Velneto.LandeTor.UI.Views {

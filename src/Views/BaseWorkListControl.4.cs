@@ -18,12 +18,10 @@ using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.UI.Utils;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.UI.Permissions;
-using Velneto.LandeTor.UI.Permissions.PermissionEnum;
 using Velneto.LandeTor.r2Common.Utils;
 
-using ofs = Velneto.LandeTor.UI.Widgets.WidgetFactory;
+using ofs = Velneto.LandeTor.r2Dashboard.Factory.WidgetFactory;
 using GUIIntercept = Velneto.LandeTor.r2Common.ControlIntercept.GUIIntercept;
-using RISRuleApplied = Velneto.RuleEngineSpace.RISRuleApplied;
 using System.Management;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using System.Diagnostics.Eventing.Reader;
@@ -34,13 +32,10 @@ using Velneto.LandeTor.UI.Main_Components.WorkList.Controller;
 using Velneto.LandeTor.UI.Views.ViewHelpers.WorkListViewHelpers;
 using Velneto.LandeTor.r2Common;
 using Velneto.LandeTor.UI.Views;
-using Velneto.LandeTor.UI.DynamicWorklistSpecContext;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using System.Data.Common;
 using EPPlus = OfficeOpenXml;
-using Infragistics.Win.UltraWinListView;
 using Infragistics.Win.UltraWinGrid;
-using Velneto.LandeTor.UI.MappingExportExcel;
 
 namespace Velneto.LandeTor.UI.Views
 {

@@ -3,34 +3,23 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Windows.Forms;
 using System.Data;
-using MassScheduling.Common;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinSchedule;
 using Velneto.LandeTor.UI.Views.ViewHelpers.WorkListViewHelpers;
 using Velneto.LandeTor.UI.Main_Components.Base;
-using Velneto.LandeTor.DAL;
 using Velneto.LandeTor.Lib;
 using Velneto.LandeTor.Lib.util;
 using Velneto.LandeTor.r2Common.Utils;
-using RulesEngine.Schema;
 using Infragistics.Win;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using System.Threading;
-using Velneto.DisplayWorklist.Flag;
 
-using Velneto.Common.exception_management;
-using Velneto.Common.exception_management.helpers;
 using System.Linq;
 using log4net;
 
-using RulesTriggers = RulesEngine.Schema.Triggers;
-using AnatomicalModifier = Velneto.LandeTor.UI.Main_Components.WorkList.AnatomicalModifier;
 using Velneto.LandeTor.UI.Permissions;
 
 using Infragistics.Documents.Excel;
-using Velneto.LandeTor.UI.Main_Components.Order;
-using Velneto.LandeTor.UI.CustomTilePlacement;
-using Velneto.LandeTor.UI.MDIVersions;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Velneto.LandeTor.UI.Main_Components.WorkList.Controller;
 using System.Drawing;

@@ -14,9 +14,7 @@ using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinSchedule;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
-using Velneto.LandeTor.DTO;
 using Velneto.LandeTor.Logging;
-using Velneto.LandeTor.r2Common.Action;
 using Velneto.LandeTor.r2Common.Controls;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Main_Components;
@@ -26,10 +24,8 @@ using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Velneto.LandeTor.UI.Utils;
 using Velneto.LandeTor.UI.Views.ViewHelpers.WorkListViewHelpers;
 using Excel = Infragistics.Documents.Excel;
-using WorklistController = Velneto.LandeTor.UI.Views.ViewHelpers.WorkListViewHelpers.WorklistController;
 using Velneto.LandeTor.UI.Flags;
 using log4net;
-using Microsoft.ExceptionMessageBox;
 using System.Xml.Xsl;
 using System.Xml.XPath;
 using System.Xml.Linq;
@@ -400,8 +396,8 @@ namespace Velneto.LandeTor.UI.Views
                 if (MessageBoxCS.Show("Are you sure you would like to update this view?", "Update View",
                                       MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
                 {
-                    myViewMaintainer mvm = new myViewMaintainer(this, ultraGrid1);
-                    mvm.saveCurrentWorklistView(aViewToUpdate, true);
+                    r2Common.Controls.MyViews.MyViewMaintainer mvm = new r2Common.Controls.MyViews.MyViewMaintainer(getControllerNameBasedOnType(), new GridMyViewManagedItem(ultraGrid1, getControllerNameBasedOnType()), null);
+                    mvm.SaveCurrentWorklistView(aViewToUpdate, true);
                     loadMyViewsToolbar();
                     toggleMyViewButtonsVisualFeatures(currentWorklistKey);
                 }
@@ -457,8 +453,8 @@ namespace Velneto.LandeTor.UI.Views
                 if (MessageBoxCS.Show("Are you sure you would like to update this group view?", "Update Group View",
                                       MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
                 {
-                    myViewMaintainer mvm = new myViewMaintainer(this, ultraGrid1);
-                    mvm.saveCurrentWorklistGroupView(aViewToUpdate, true);
+                    r2Common.Controls.MyViews.MyViewMaintainer mvm = new r2Common.Controls.MyViews.MyViewMaintainer(getControllerNameBasedOnType(), new GridMyViewManagedItem(ultraGrid1, getControllerNameBasedOnType()), null);
+                    mvm.SaveCurrentWorklistGroupView(aViewToUpdate, true);
                     loadMyViewsToolbar();
                     toggleMyViewButtonsVisualFeatures(currentWorklistKey);
                 }

@@ -12,6 +12,7 @@ namespace Velneto.LandeTor.UI.Views
     using System.ComponentModel;
     using System.Collections.Generic;
     using System.Drawing;
+    using Appearance = Infragistics.Win.Appearance;
 
     public partial class BaseWorkListControl : ParentFindingUserControl, IWorkListViewControl, IComponents
     {

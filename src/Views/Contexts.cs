@@ -1,7 +1,5 @@
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
-using Velneto.LandeTor.UI.Main_Components.Scanning.Dto;
-using Velneto.LandeTor.UI.Views.SharedUIComponents;
 using Velneto.LandeTor.UI.Main_Components.PatientHistory;
 using Velneto.LandeTor.UI.Views;
 using Velneto.LandeTor.UI.Main_Components.MyViews;

@@ -8,7 +8,6 @@ using log4net;
 
 using Velneto.LandeTor.r2Common.Controls;
 using Velneto.LandeTor.Lib.LogWriter;
-using Velneto.LandeTor.Lib.MassScheduling.Services;
 using Velneto.LandeTor.UI.Main_Components;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Main_Components.Screen_Patient;

@@ -10,20 +10,6 @@ namespace Velneto.LandeTor.UI.Views
 
         private System.ComponentModel.IContainer components;
 
-        private System.Windows.Forms.ToolStrip toolStrip1;
-
-        public Velneto.LandeTor.ReportingController.ReportingHelper reportingHelper;
-
-        public ExplorerBarWork.ExplorerBar NavigationExplorerBar;
-
-        public Velneto.LandeTor.UI.Main_Components.PatientHistory.PatientHistoryContainer patientHistoryContainer1;
-        private Infragistics.Win.UltraWinToolbars.UltraToolbarsManager ultraToolbarsManager1;
-
-        public Infragistics.Win.UltraWinTabbedMdi.UltraTabbedMdiManager ultraMdiManager;
-
-        public Infragistics.Win.UltraWinDock.UltraDockManager ultraDockManager1;
-        private System.Windows.Forms.ContextMenuStrip contextMenuSettings;
-
         public bool mIsLayoutRecentlyChanged;
 
         private void RISShellView_Shown(object sender, System.EventArgs e)

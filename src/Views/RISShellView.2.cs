@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.ServiceModel;
-using Velneto.LandeTor.Lib.Factory;
 using System.Diagnostics;
 using System.Windows.Forms;
 using System.Reflection;
@@ -10,39 +9,21 @@ using System.IO;
 using System.Text;
 using System.Linq;
 
-using r2Std = Velneto.LandeTor.Lib.util.STD;
-using Velneto.LandeTor.r2ExternalActivationInterface;
 
-using Velneto.LandeTor.Configuration.R2_Config;
 
 using Velneto.LandeTor.Lib;
 using Velneto.LandeTor.Lib.util;
-using Velneto.LandeTor.Lib.Objects;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.Datastore;
-using Velneto.LandeTor.DataStore2;
 using Velneto.LandeTor.r2Common.Controls;
-using Velneto.LandeTor.r2Common.Functions;
 using Velneto.LandeTor.r2Common.Logging;
-using Velneto.LandeTor.r2Common.Messages;
 using Velneto.LandeTor.r2Common.Reporting;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.Logging;
-using Velneto.LandeTor.r2Common.Strings;
-using Velneto.LandeTor.r2Common.Utils.QuickKeys;
-using Velneto.LandeTor.Sound.Lib;
-using Velneto.LandeTor.Sound.Lib.Objects;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
-using Velneto.LandeTor.UI.Main_Components.DataWindowViewers.InformationDialogs;
-using Velneto.LandeTor.UI.Main_Components.DataWindowViewers.Views;
-using Velneto.LandeTor.UI.Main_Components.FormExtensions;
 using Velneto.LandeTor.UI.Main_Components.RISShell;
-using Velneto.LandeTor.UI.ScriptGen;
 using Velneto.LandeTor.r2Common.ControlIntercept;
 using Velneto.LandeTor.r2Common.Interfaces;
-using Velneto.LandeTor.TheClient.Factory;
-using Velneto.LandeTor.TheClient.Interfaces;
-using Services = Velneto.LandeTor.UI.Main_Components.ServicesImplementation.Services;
 namespace Velneto.LandeTor.UI.Views
 {
     public partial class RISShellView : RISForm, IComponents    
@@ -517,6 +498,9 @@ namespace Velneto.LandeTor.UI.Views
 
         private void UpdateClose()
         {
+            // The system menu is Windows' own; elsewhere the window keeps its close button.
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+                return;
             // Reading this.Handle forces the window handle to be created. Setting Closeable before
             // the form is shown therefore still affects the system menu.
             IntPtr hMenu = GetSystemMenu(this.Handle, false);

@@ -311,7 +311,6 @@ namespace Velneto.LandeTor.UI.Views
 
         }
 
-        delegate void DoStatusBarUpdateCallback(object sender, EventArgs e);
         internal void StatusBarUpdateGlobalEventHandler(object sender, EventArgs e)
         {
             Logger.Log(101196, "internal");

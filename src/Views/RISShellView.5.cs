@@ -12,19 +12,12 @@ using Infragistics.Win.UltraWinToolbars;
 using Velneto.LandeTor.Configuration;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
-using Velneto.LandeTor.ExternalActivationInterface.ErrorHandling;
-using Velneto.LandeTor.Lib.AppConfig;
-using Velneto.LandeTor.Lib.DataCache;
 using Velneto.LandeTor.Lib.LogWriter;
-using Velneto.LandeTor.Lib.Search;
-using Velneto.LandeTor.Lib.Threading;
 using Velneto.LandeTor.Logging;
 using Velneto.LandeTor.r2Common;
 using Velneto.LandeTor.r2Common.Controls;
 using Velneto.LandeTor.r2Common.ControlIntercept;
 using Velneto.LandeTor.r2Common.Login;
-using Velneto.LandeTor.r2Common.RisActions;
-using Velneto.LandeTor.r2Common.Search;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.r2Common.WorkListIndicators;
 using Velneto.LandeTor.ReportingController;
@@ -32,11 +25,9 @@ using Velneto.LandeTor.UI.Main_Components;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Main_Components.Login;
 using Velneto.LandeTor.UI.Main_Components.PatientHistory;
-using Velneto.LandeTor.UI.Main_Components.PatientSearch;
 using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Velneto.LandeTor.UI.Main_Components.UniqueLayout;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
-using Velneto.LandeTor.UI.Main_Components.WorkListControl;
 using Velneto.LandeTor.UI.Permissions;
 using Velneto.LandeTor.UI.Utils;
 
@@ -629,7 +620,7 @@ namespace Velneto.LandeTor.UI.Views
             // working user.
             if (GUIConfiguration.getInstance().CheckIdleTimeBeforeWorklistRefresh)
             {
-                if (r2Win32API.WorkstationActivity.GetIdleTime() < 500 && Form.ActiveForm != null)
+                if (Velneto.LandeTor.UI.Main_Components.Instant_Messaging.IdleTimeFinder.GetIdleTime() < 500 && Form.ActiveForm != null)
                     return;
             }
 

@@ -12,6 +12,7 @@ using Velneto.LandeTor.DataWindow.DataWindowBase;
 using Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.Buttons.RISAction;
 using Velneto.LandeTor.DataWindow.FormDesigner.Forms;
 using Velneto.LandeTor.Lib;
+using LogWriter = Velneto.LandeTor.Lib.LogWriter;
 using Velneto.LandeTor.Logging;
 using Velneto.LandeTor.r2Common.ContextSensitiveHelp;
 using Velneto.LandeTor.r2Common.ControlIntercept;

@@ -13,15 +13,11 @@ using System.Threading.Tasks;
 using Velneto.Mainc;
 using Velneto.LandeTor.r2Common;
 using Velneto.LandeTor.r2Common.Utils;
-using Velneto.LandeTor.r2Common.Graphics;
 using Velneto.LandeTor.r2Common.Login;
 using Velneto.LandeTor.r2Common.ControlIntercept;
-using Velneto.LandeTor.r2Common.RISPrint;
 using Velneto.LandeTor.r2Common.Controls;
 using Velneto.LandeTor.r2Common.RISShortcuts;
 using Velneto.LandeTor.r2Common.WorkListIndicators;
-using Velneto.LandeTor.r2Common.Utils.Cache;
-using Velneto.LandeTor.r2Common.Controls.ProgressScreen;
 
 using Velneto.LandeTor.Lib.util;
 using Velneto.LandeTor.Lib.LogWriter;
@@ -32,26 +28,16 @@ using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.Configuration;
 
-using Velneto.LandeTor.Caching;
-using Velneto.LandeTor.Caching.Configuration;
 
-using Velneto.LandeTor.Exceptions;
 
-using Velneto.LandeTor.Rules;
-using Velneto.LandeTor.ApprovalRules.Engine;
 
-using Velneto.LandeTor.Notifications;
-using Velneto.LandeTor.Notifications.Network;
 
-using Velneto.LandeTor.Security.Encryption;
 
 using Velneto.LandeTor.UI.Main_Components;
 using Velneto.LandeTor.UI.Main_Components.RISShell;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Velneto.LandeTor.UI.Main_Components.Base;
-using Velneto.LandeTor.UI.Main_Components.Statistics;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
-using Velneto.LandeTor.UI.Main_Components.ChartManagement;
 using Velneto.LandeTor.UI.Main_Components.Instant_Messaging;
 using Velneto.LandeTor.UI.Main_Components.Instant_Messaging.Broadcast_message;
 using Velneto.LandeTor.UI.Main_Components.PatientHistory;
@@ -63,34 +49,17 @@ using Velneto.LandeTor.UI.Main_Components.MgmtRpts;
 using Velneto.LandeTor.UI.Main_Components.CQM;
 using Velneto.LandeTor.r2Common.DefaultPrintersManagement;
 
-using Velneto.LandeTor.UI.PrivacyManager;
-using Velneto.LandeTor.UI.PrivacyManager.Forms;
-
-using Velneto.LandeTor.UI.Permissions;
-using Velneto.LandeTor.UI.ProductivityEvents;
-
-using Velneto.LandeTor.UI.Resource;
-using Velneto.LandeTor.UI.Location;
-
-using Velneto.LandeTor.UI.WorkList.Search;
-
-using Velneto.LandeTor.UI.Common;
-using Velneto.LandeTor.UI.Common.StatusMessages;
-using Velneto.LandeTor.UI.Messages;
-
-using Velneto.LandeTor.UI.MessageCenter;
-
-using Velneto.LandeTor.UI.CreateEditCase;
-using Velneto.LandeTor.UI.ErrorNotification;
-using Velneto.LandeTor.UI.Profile;
-using Velneto.LandeTor.UI.Profile.FormDisplay;
-using Velneto.LandeTor.UI.Main_Components.ContentPanes;
 
 using Velneto.LandeTor.UI.Permissions;
 
-using Velneto.LandeTor.LayoutXml;
 
-using DirectShowLib.SBE;
+
+
+
+
+using Velneto.LandeTor.UI.Permissions;
+
+
 
 using Owf.Controls;
 
@@ -98,8 +67,6 @@ using Infragistics.Win;
 using Infragistics.Win.UltraWinTabbedMdi;
 using Infragistics.Win.UltraWinTabControl;
 
-using RIS.Data;
-using RISUI2;
 
 using log4net;
 
@@ -107,6 +74,7 @@ using static Velneto.LandeTor.Lib.LogWriter.LogManager;
 using System.Collections.Concurrent;
 
 using Velneto.LandeTor.DataWindow.FormDesigner.ContentArea.Data.PersonResource;
+using PatientHistory = Velneto.LandeTor.UI.Main_Components.PatientHistory.PatientHistory;
 
 namespace Velneto.LandeTor.UI.Views
 {
@@ -750,7 +718,7 @@ namespace Velneto.LandeTor.UI.Views
         {
             try
             {
-                if (this.main.ModalFormCount == 0)
+                if (main.ModalFormCount == 0)
                 {
                     foreach (Control c in this.Controls)
                     {

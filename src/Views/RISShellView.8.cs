@@ -295,7 +295,7 @@ public partial class RISShellView : RISForm, IComponents
 		{
 			reportDataSet = RISDataStore.getInstance().getRequestedProcedureDetails(localContext.RequestedProcID);
 		}
-		DocumentPickerDialog picker = new DocumentPickerDialog(reportDataSet, aDocumentTypes, aPreview: true, aUpdateCurrentContextAfterNewSelection: false, localContext, aCreateNewSelection: true);
+		DocumentPickerDialog picker = new DocumentPickerDialog(reportDataSet, aDocumentTypes, true, false, localContext, true);
 		if (aDocumentTypes == ((SystemConfiguration)GUIConfiguration.getInstance()).DocumentTypeLayLetter)
 		{
 			picker.chkPreview.Visible = false;

@@ -7,7 +7,6 @@ using Velneto.LandeTor.r2Common.Controls;
 using System.Windows.Forms;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.Lib.util;
-using Velneto.LandeTor.Lib.Extensions;
 using Infragistics.Win.UltraWinToolbars;
 using System.Reflection;
 using System.Diagnostics;
@@ -28,19 +27,14 @@ using Infragistics.Win.UltraWinDock;
 using Infragistics.Win.UltraWinTabbedMdi;
 using Velneto.LandeTor.Datastore.DataExporter;
 using Velneto.LandeTor.UI.Main_Components.RISShell;
-using Velneto.LandeTor.UI.Main_Components.Configuration.SystemConfiguration;
 using Velneto.LandeTor.Configuration;
 using System.Diagnostics.Eventing.Reader;
 using Velneto.LandeTor.UI.Main_Components.Instant_Messaging;
 using CentralManagement.Common.Enums;
 using CentralManagement.CommonLogic;
 using Velneto.LandeTor.Lib.LogWriter;
-using Velneto.LandeTor.Common.ControlInterfaces.Controls.IController.RIS64;
-using Velneto.LandeTor.Datastore.LanguageTags;
-using Velneto.LandeTor.UI.External_Application.MicrosoftChart;
 using Velneto.LandeTor.r2Common.ControlIntercept;
 using Velneto.LandeTor.Peripherals;
-using Velneto.LandeTor.UI.Main_Components.Instant_Messaging.Notification;
 using Velneto.LandeTor.UI.Main_Components.Instant_Messaging.Broadcast_message;
 using Velneto.LandeTor.Lib;
 using Velneto.LandeTor.r2Common.Login;
@@ -71,7 +65,7 @@ namespace Velneto.LandeTor.UI.Views
                 return;
             }
             // Stop the warning when activity resumed or the sound recorder is busy.
-            if (mWorkstationLockTime * 60 * 1000 - r2Win32API.WorkstationActivity.GetIdleTime() >= ((SystemConfiguration)GUIConfiguration.getInstance()).WorkstationLockTimeWarning * 1000 || !isSoundRecorderReallyIdle())
+            if (mWorkstationLockTime * 60 * 1000 - IdleTimeFinder.GetIdleTime() >= ((SystemConfiguration)GUIConfiguration.getInstance()).WorkstationLockTimeWarning * 1000 || !isSoundRecorderReallyIdle())
             {
                 // Example: with a 5-minute lock (300000 ms) and 250000 ms idle, 50000 ms remain.
                 // With a 30 s warning (30000 ms) that is outside the window, so the warning stops
@@ -388,7 +382,7 @@ namespace Velneto.LandeTor.UI.Views
             // interval, so the countdown starts no later than the full warning length before the
             // lock. Example: lock 5 min, warning 30 s: 300000 - idle <= 40000, which first holds
             // at 260 s idle.
-            if (mWorkstationLockTime * 60 * 1000 - r2Win32API.WorkstationActivity.GetIdleTime() <= ((workstationLockTimeWarning + 10) * 1000) && !WorkstationLock.LockedState && !WorkstationLock.ExternallyControlled)
+            if (mWorkstationLockTime * 60 * 1000 - IdleTimeFinder.GetIdleTime() <= ((workstationLockTimeWarning + 10) * 1000) && !WorkstationLock.LockedState && !WorkstationLock.ExternallyControlled)
             {
                 if (timerLogoutWarn.Enabled == false)
                 { 

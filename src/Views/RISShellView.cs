@@ -20,7 +20,6 @@ using Velneto.LandeTor.Logging;
 using Velneto.LandeTor.r2Common.ControlIntercept;
 using Velneto.LandeTor.r2Common.Event_Handlers;
 using Velneto.LandeTor.r2Common.Login;
-using Velneto.LandeTor.r2Common.Model;
 using Velneto.LandeTor.r2Common.Utils;
 
 namespace Velneto.LandeTor.UI.Views

@@ -7,7 +7,6 @@ using Infragistics.Win;
 using Infragistics.Win.IGControls;
 using Infragistics.Win.UltraWinTabbedMdi;
 
-using Velneto.Common;
 using Velneto.LandeTor.Configuration;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.DataWindow.FormDesigner.Forms;
@@ -15,35 +14,21 @@ using Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalen
 using Velneto.LandeTor.r2Common;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.r2Common.RISShortcuts;
-using Velneto.LandeTor.r2Common.AppDomains;
-using Velneto.LandeTor.UI.AccessControl;
 using Velneto.LandeTor.UI.Main_Components;
 using Velneto.LandeTor.UI.Main_Components.Base;
-using Velneto.LandeTor.UI.Main_Components.Admin;
-using Velneto.LandeTor.UI.Main_Components.CentralManagement;
-using Velneto.LandeTor.UI.Main_Components.CIS;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
-using Velneto.LandeTor.UI.Main_Components.MassScheduling;
-using Velneto.LandeTor.UI.Main_Components.OSM;
 using Velneto.LandeTor.UI.Main_Components.RISShell;
 using Velneto.LandeTor.UI.Main_Components.RISShell.NavigationBar;
 using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
 using Velneto.LandeTor.UI.Main_Components.Scheduling;
-using Velneto.LandeTor.UI.Main_Components.ShiftPlanning;
 using Velneto.LandeTor.UI.Utils;
-using Velneto.LandeTor.UI.Main_Components.RSNA;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Velneto.LandeTor.UI.Views.ViewHelpers.WorkListViewHelpers;
-using Velneto.LandeTor.UI.Main_Components.ReportWriting;
-using Velneto.LandeTor.UI.Main_Components.FilmProductionManager;
-using Velneto.LandeTor.UI.Main_Components.Forms;
 using Velneto.LandeTor.r2Common.ControlIntercept;
 using Velneto.LandeTor.Logging;
 using Velneto.LandeTor.r2Common.Controls;
-using Velneto.LandeTor.UI.Views.Components.WorkList;
 using Velneto.LandeTor.r2Common.WorkListIndicators;
 using Velneto.LandeTor.Logging.KnownLogCodeRegistry;
-using Velneto.LandeTor.Interfaces;
 
 namespace Velneto.LandeTor.UI.Views
 {
@@ -458,7 +443,7 @@ namespace Velneto.LandeTor.UI.Views
             return ultraMdiManager.TabFromForm(f).Index;
         }
 
-        public Form SetTabIndex(int newIndex, RISForm child)
+        public Form SetTabIndex(int newIndex = -1, RISForm child = null)
         {
             MdiTab f = this.ultraMdiManager.ActiveTab;
             if (child !=null)
@@ -743,7 +728,7 @@ namespace Velneto.LandeTor.UI.Views
         /// <param name="aString">The string to display</param>
         /// <param name="aPanel">index. 0 = first panel, count-1 = last panel (if RTL)</param>
         /// <param name="refreshWorklistIndicators">Whether the worklist indicator panels are refreshed as well</param>
-        public void StatusBarUpdate(string aString, int aPanel, bool refreshWorklistIndicators)
+        public void StatusBarUpdate(string aString, int aPanel = 0, bool refreshWorklistIndicators = false)
         {
             Logger.Log(RisTraceCodes.StatusBarUpdate, "public aString:" + aString);
             // In right-to-left mode the index is counted from the end: with 4 panels, panel 0

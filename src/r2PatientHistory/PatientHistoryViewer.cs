@@ -6,12 +6,9 @@ using Infragistics.Win;
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinTabControl;
 using Velneto.LandeTor.Datastore.WebReference;
-using Velneto.LandeTor.DataWindows;
 using Velneto.LandeTor.ReportingController;
 using Velneto.LandeTor.UI.Main_Components.Base;
-using Velneto.LandeTor.DataLib;
 using Velneto.LandeTor.Datastore;
-using Velneto.LandeTor.UI.R2WorkList.UserContextMenu;
 using Velneto.LandeTor.FrontUI;
 using Velneto.LandeTor.Logging;
 

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
-using Velneto.LandeTor.UI.Views.Search;
 
 namespace Velneto.LandeTor.UI.Helpers.WorkListHelpers
 {

@@ -5,29 +5,18 @@ using System.Windows.Forms;
 using log4net;
 using Velneto.LandeTor.r2Common.ControlIntercept;
 using Velneto.LandeTor.Lib.util;
-using Velneto.LandeTor.UI.Main_Components.Shell_Components;
 using Velneto.LandeTor.UI.Main_Components.WorkItems;
 using Velneto.LandeTor.Lib;
-using Velneto.LandeTor.Lib.Cache;
-using Velneto.LandeTor.Lib.Constants;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Views;
-using Velneto.LandeTor.Lib.Canvas;
 using System.Drawing;
 using Infragistics.Win.UltraWinDock;
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinGrid;
-using Velneto.LandeTor.DL;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.r2Common.Controls;
-using Velneto.LandeTor.Common;
 using Velneto.LandeTor.UI.Main_Components.WorkList.Controller;
-using Velneto.LandeTor.UI.Views.WebUserControl;
-using Velneto.LandeTor.Modules.StudyImage;
-using Velneto.LandeTor.Modules.dynamicsearch;
-using Velneto.LandeTor.UI.Common;
 using System.Linq;
-using Velneto.LandeTor.Lib.Events;
 
 #endregion
 

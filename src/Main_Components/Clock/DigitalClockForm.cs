@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Velneto.LandeTor.UI.Views;
 using Velneto.LandeTor.Lib.util;
 using Velneto.LandeTor.r2Common.ControlIntercept;
-using Velneto.LandeTor.Lib.Events;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.UI.Main_Components.Base;
 

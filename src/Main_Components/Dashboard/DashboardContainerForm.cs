@@ -9,6 +9,7 @@ namespace Velneto.LandeTor.UI.Main_Components.Dashboard
     using Velneto.LandeTor.Configuration;
     using Velneto.LandeTor.Datastore;
     using Velneto.LandeTor.Lib.LogWriter;
+    using LogManager = Velneto.LandeTor.Lib.LogWriter.LogManager;
     using Velneto.LandeTor.r2Common.Controls;
     using Velneto.LandeTor.r2Common.ControlIntercept;
     using Velneto.LandeTor.r2Common.Forms;

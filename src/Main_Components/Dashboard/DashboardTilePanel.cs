@@ -34,6 +34,7 @@ using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.r2Common.ControlIntercept;
 
 using Velneto.LandeTor.r2Common.Controls.SearchTreeView;
+using DSDetails = Velneto.LandeTor.Datastore.DSDetails;
 
 namespace Velneto.LandeTor.UI.Main_Components.Dashboard
 {
@@ -45,8 +46,8 @@ namespace Velneto.LandeTor.UI.Main_Components.Dashboard
 
         private UltraSearchTree mUltraSearchTree = new UltraSearchTree();
         private UltraSearchTree mUltraSearchTreeFiltered = new UltraSearchTree();
-        private Bitmap mAddNewChartColored = Resources.AddNewChartColored;
-        private Bitmap mAddNewChartFaded = Resources.AddNewChartFaded;
+        private Bitmap mAddNewChartColored = Properties.Resources.AddNewChartColored;
+        private Bitmap mAddNewChartFaded = Properties.Resources.AddNewChartFaded;
         private DrillDownDataItem mCurrentItem = null;
         private IWidget mLastEnteredWidget = null;
 
@@ -455,6 +456,18 @@ namespace Velneto.LandeTor.UI.Main_Components.Dashboard
             this.RegisterToChartEvents(tileWidget.Widget);
             EventHelper.RegisterEvent(tileWidget, "OnBackButtonClick", new TileWidget.BackButtonEventHandler(TileWidget_OnBackButtonClick));
             tileToModify.Control = tileWidget;
+        }
+
+        private void RegisterToChartEvents(IWidget widget)
+        {
+            var chart = widget as Velneto.LandeTor.r2Dashboard.BaseWidgets.DataChartBase;
+            if (chart != null)
+            {
+                EventHelper.RegisterEvent(chart, "SeriesMouseEnter", new ChartMouseEventHandler(DashboardTilePanel_SeriesMouseEnter));
+                EventHelper.RegisterEvent(chart, "SeriesMouseLeave", new ChartMouseEventHandler(DashboardTilePanel_SeriesMouseLeave));
+                EventHelper.RegisterEvent(chart, "SelectedItemChanging", new SelectedItemChangingEventHandler(DashboardTilePanel_SelectedItemChanging));
+                EventHelper.RegisterEvent(chart, "MouseUp", new MouseEventHandler(DashboardTilePanel_MouseDown));
+            }
         }
 
         private void TileWidget_OnBackButtonClick(object sender, EventArgs e)

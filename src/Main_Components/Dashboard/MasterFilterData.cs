@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
 using System.Xml.XPath;
-using Velneto.LandeTor.Data;
 using Velneto.LandeTor.r2Dashboard;
-using Velneto.LandeTor.r2Dashboard.AutoLoadDashboardData;
-using Velneto.LandeTor.r2Dashboard.AutoLoadDashboardData.Data;
 using System.Drawing;
 
 namespace Velneto.LandeTor.UI.Main_Components.Dashboard

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using Velneto.LandeTor.UI.Main_Components.WorkItems;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
-using Velneto.LandeTor.UI.Main_Components.WorkItems.PatientView;
 using Velneto.LandeTor.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.Datastore;

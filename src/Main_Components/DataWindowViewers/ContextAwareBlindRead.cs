@@ -10,7 +10,6 @@ using System.Xml.XPath;
 
 using Velneto.LandeTor.Configuration;
 using Velneto.LandeTor.Datastore;
-using Velneto.LandeTor.Datastore.DSDetails.PPSDetail;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.DataWindow.DataWindowBase;
 using Velneto.LandeTor.DataWindow.DataWindowBase.DWHelpers;

@@ -8,7 +8,6 @@ using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.DataWindow;
 using Velneto.LandeTor.r2Common.ControlIntercept;
 using Velneto.LandeTor.ReportingController;
-using Velneto.LandeTor.router;
 using Velneto.LandeTor.UI.Main_Components.DataLocking;
 using WebReferenceOrderDetail = Velneto.LandeTor.Datastore.WebReference.OrderDetail;
 using Velneto.LandeTor.r2Common.Controls;

@@ -5,6 +5,7 @@ using Velneto.LandeTor.UI.Views;
 using Velneto.LandeTor.Lib;
 using Velneto.LandeTor.Lib.util;
 using Velneto.LandeTor.Lib.LogWriter;
+using LogManager = Velneto.LandeTor.Lib.LogWriter.LogManager;
 using Velneto.LandeTor.r2Common;
 using Velneto.LandeTor.UI.Main_Components.WorkItems;
 

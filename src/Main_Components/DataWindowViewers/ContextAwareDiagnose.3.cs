@@ -1,14 +1,11 @@
 using System;
 using System.Windows.Forms;
 using Velneto.LandeTor.DictationControl;
-using Velneto.LandeTor.ReportingControl;
 using System.Xml.XPath;
 using System.Collections.Generic;
 using Infragistics.Win.UltraWinStatusBar;
 using Velneto.LandeTor.Lib.util;
-using Velneto.LandeTor.DatabaseControl;
 using Velneto.LandeTor.UI.Views;
-using Velneto.LandeTor.UI.Controls;
 using Velneto.LandeTor.UI.Main_Components.WorkItems;
 using Velneto.LandeTor.Logging;
 using Velneto.LandeTor.r2Common.Controls;
@@ -20,10 +17,8 @@ using Velneto.LandeTor.Configuration;
 using Velneto.LandeTor.UI.Properties;
 using Velneto.LandeTor.ReportingController;
 using Velneto.LandeTor.Lib.Exceptions;
-using DictationControl;
 using Infragistics.Win.UltraWinToolbars;
 using System.Threading.Tasks;
-using Velneto.LandeTor.ReportingController.VisualObject;
 
 namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
 {
@@ -105,7 +100,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
                 newButton.SharedProps.Caption = toolStripMenuItemDiagnosticReport.Text;
                 newButton.SharedProps.AccessibleName = "UI.Navigation.MenuItems.Print.DiagnosticReport";
                 newButton.InstanceProps.PreferredSizeOnRibbon = Infragistics.Win.UltraWinToolbars.RibbonToolSize.Large;
-                var largeResource = Resources.PrintDiagnosticReport;
+                var largeResource = Properties.Resources.PrintDiagnosticReport;
                 newButton.InstanceProps.AppearancesLarge.Appearance.Image = largeResource;
                 // The button is passed to the authorization manager so its access level applies
                 // like other secured tools.

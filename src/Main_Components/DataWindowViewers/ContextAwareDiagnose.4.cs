@@ -1,17 +1,10 @@
 using Velneto.LandeTor.Configuration;
-using Velneto.LandeTor.Data.DataSetComponents;
-using Velneto.LandeTor.DocumentCC.AppServer.Controller;
 using Velneto.LandeTor.Lib;
 using Velneto.LandeTor.Lib.util;
-using Velneto.LandeTor.Lib.util.WCF;
 using Velneto.LandeTor.Logging;
 using Velneto.LandeTor.r2Common.Word;
 using Velneto.LandeTor.ReportingController;
-using Velneto.LandeTor.ReportingController.TextProcessing;
-using Velneto.LandeTor.Switches;
 using Velneto.LandeTor.UI.Views;
-using Velneto.LandeTor.r2Common.Standalones;
-using Velneto.LandeTor.Data;
 using Velneto.LandeTor.r2Common.Controls;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.r2Common.Logging;

@@ -10,7 +10,6 @@ using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI;
 using Velneto.LandeTor.DataWindow.DataWindowBase;
 using Velneto.LandeTor.DataWindow.DataWindowBase.DWHelpers;
-using Velneto.LandeTor.DataWindow.DataWindowBase.IntraDataWindowTracking;
 using Velneto.LandeTor.ReportingController;
 using Velneto.LandeTor.UI.Main_Components.WorkItems;
 using Velneto.LandeTor.Configuration;

@@ -4,15 +4,9 @@ using System.Windows.Forms;
 using System.Drawing;
 
 using Velneto.LandeTor.Lib;
-using Velneto.LandeTor.DataAccessLayer;
-using Velneto.LandeTor.BusinessComponents.ObjectModel;
-using Velneto.LandeTor.DataSet;
-using Velneto.LandeTor.DataSet.StoreDatasets.RISDatasetTableAdapters;
-using Velneto.LandeTor.DataSet.StoreDatasets;
 using Velneto.LandeTor.DataWindow;
 using Velneto.LandeTor.DataWindow.DataWindowBase;
 using Velneto.LandeTor.DataWindow.DataWindowBase.DWHelpers;
-using Velneto.LandeTor.DataSet.Helpers;
 using Velneto.LandeTor.ReportingController;
 using Velneto.LandeTor.r2Common.Word;
 using Velneto.LandeTor.Configuration;
@@ -26,7 +20,6 @@ using Velneto.LandeTor.UI.Main_Components;
 using Velneto.LandeTor.r2Common.Login;
 using Velneto.LandeTor.UI.Main_Components.Base.ButtonHelpers;
 
-using Velneto.LandeTor.Lib.SecurityClasses;
 using Velneto.LandeTor.Logging;
 using Velneto.LandeTor.DocumentDistribution;
 using log4net;

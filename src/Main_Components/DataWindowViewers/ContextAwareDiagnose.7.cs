@@ -6,10 +6,7 @@ using System.Windows.Forms;
 using System.Linq;
 using Microsoft.Practices.CompositeUI;
 using Microsoft.Practices.CompositeUI.WinForms;
-using Microsoft.Practices.CompositeUI.UIElements;
 using Microsoft.Practices.CompositeUI.Commands;
-using Microsoft.Practices.CompositeUI.Utility;
-using Microsoft.Practices.CompositeUI.WinForms.Services;
 using Velneto.LandeTor.r2Common.ControlIntercept;
 
 using Infragistics.Win.UltraWinToolbars;
@@ -27,12 +24,8 @@ using Velneto.LandeTor.DataWindow.DataWindowBase;
 using Velneto.LandeTor.Configuration;
 using Velneto.LandeTor.r2Common.Utils;
 using log4net;
-using Velneto.LandeTor.Datastore.WebReference.RisSecurity;
 using Velneto.LandeTor.DocumentDistribution;
 using Velneto.LandeTor.r2Common.Word;
-using Velneto.LandeTor.ReportingController.Voice;
-using Velneto.LandeTor.ReportingController.CallCenter;
-using Velneto.LandeTor.r2Common.Files;
 using Velneto.LandeTor.r2Common.Logging;
 using r2Common.Fields;
 

@@ -13,8 +13,6 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Windows.Forms;
 using Velneto.LandeTor.Configuration;
-using Velneto.LandeTor.DataWindow.DataWindowDefinition;
-using Velneto.LandeTor.DataWindow.DataWindowDefinition.XmlSerializableClasses;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.r2Common;
 using Velneto.LandeTor.r2Common.Controls;
@@ -27,17 +25,14 @@ using DW2 = Velneto.LandeTor.DataWindow.DataWindowBase;
 using Velneto.LandeTor.r2Common.Interfaces;
 using Velneto.LandeTor.r2Common.Login;
 using Velneto.LandeTor.Datastore;
-using Velneto.LandeTor.UI.Component_Interfaces;
 using log4net;
 
-using Velneto.LandeTor.UI.Main_Components.RISShell.Menu.Control;
 using Velneto.LandeTor.UI.Main_Components.WorkItems;
 using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Velneto.LandeTor.UI.Views;
 using Velneto.LandeTor.UI.Main_Components.RISShell;
 using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
 using Velneto.LandeTor.Datastore.WebReference;
-using Velneto.LandeTor.UI.Utils.CommonClasses;
 
 
 #endregion
@@ -627,7 +622,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
                     // if finalization returns without throwing, and that setter is what stops
                     // further recording.
                     ReportingController.ReportingDirector.getInstance().IsFinalizing = true;
-                    DocumentDistribution.FinalizationHelper.FinalizeReport(CurrentContext.DSC, contextAwareReportViewer1.ReportingSystemViewerContainer.ReportingSystem);
+                    Velneto.LandeTor.DocumentDistribution.FinalizationHelper.FinalizeReport(CurrentContext.DSC, contextAwareReportViewer1.ReportingSystemViewerContainer.ReportingSystem);
                     this.ReportFinalized = true;
                 }
 

@@ -5,7 +5,6 @@ using Velneto.LandeTor.Lib;
 using Velneto.LandeTor.Logging;
 using Velneto.LandeTor.UI.Utils;
 using Velneto.LandeTor.Lib.util;
-using Velneto.LandeTor.Lib.enums;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.ReportingController;
 using Velneto.LandeTor.Datastore.WebReference;
@@ -145,7 +144,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
         /// A signLevel that matches none of the three configured status keys clears no verifier
         /// fields, but the approval and FINALIZE_IMMEDIATELY are still cleared.
         /// </summary>
-        public static bool ClearSign(DataSetContainer DSC, int signLevel)
+        public static bool ClearSign(DataSetContainer DSC, decimal signLevel)
         {
             int timing = System.Environment.TickCount;
     		if(performanceLogger.IsDebugEnabled)

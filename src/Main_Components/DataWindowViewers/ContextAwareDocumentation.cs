@@ -33,6 +33,7 @@ using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
 using Velneto.LandeTor.UI.Main_Components.Base.ButtonHelpers;
 using Velneto.LandeTor.UI.Views;
 using Infragistics.Win.Misc;
+using DSDetails = Velneto.LandeTor.Datastore.DSDetails;
 
 namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
 {

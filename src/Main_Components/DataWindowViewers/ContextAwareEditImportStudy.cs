@@ -9,11 +9,9 @@ using Velneto.LandeTor.UI.Main_Components.DataLocking;
 using Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.Buttons;
 using Velneto.LandeTor.r2Common.Utils;
 using WebReferenceOrderDetail = Velneto.LandeTor.Datastore.WebReference.OrderDetail;
-using WebReferenceUtilities = Velneto.LandeTor.Datastore.WebReference.Utilities;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.DataWindow;
 using Velneto.LandeTor.r2Common.ControlIntercept;
-using Velneto.LandeTor.router;
 using Velneto.LandeTor.Configuration;
 using Velneto.LandeTor.r2Common.Controls;
 

@@ -19,7 +19,6 @@ using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Main_Components.PatientHistory;
 using Velneto.LandeTor.UI.Main_Components.WorkItems;
 using Velneto.LandeTor.UI.Main_Components.PatientLog;
-using Velneto.LandeTor.UICommon.Controls;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,8 +1,6 @@
-using Velneto.LandeTor.Common;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.UI.Main_Components.WorkItems;
-using Velneto.LandeTor.UI.Main_Components.WorkItems.Lib;
 using Velneto.LandeTor.r2Common.ControlIntercept;
 using System;
 

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using Velneto.LandeTor.r2Common.Controls;
 using Velneto.LandeTor.UI.Views;
 using Infragistics.Win.UltraWinDock;
-using Velneto.LandeTor.DataWindow.DataWindowBase.WCFToDWF;
 using Velneto.LandeTor.UI.Main_Components;
 using Velneto.LandeTor.Logging;
 using Velneto.LandeTor.r2Common.Utils;
@@ -177,7 +176,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
         private void ContextAwareScheduleByOrder_Load(object sender, EventArgs e)
         {
             Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.AppointmentCalendarCtr calendar = null;
-            List<Control> controlsCollection =  Velneto.LandeTor.DataWindow.DataWindowBase.DWHelpers.ControlHelper.GetControls(dataWindowContainer1);
+            List<Control> controlsCollection =  Velneto.LandeTor.DataWindow.DataWindowBase.DWHelpers.ControlHelper.GetControls(dataWindowContainer1).Cast<Control>().ToList();
             foreach (Control control in controlsCollection)
             {
                 if( control is Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.AppointmentCalendarCtr )
@@ -1026,7 +1025,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
             else
             {
             Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.AppointmentCalendarCtr calendar = null;
-            List<Control> controlsCollection = Velneto.LandeTor.DataWindow.DataWindowBase.DWHelpers.ControlHelper.GetControls(dataWindowContainer1);
+            List<Control> controlsCollection = Velneto.LandeTor.DataWindow.DataWindowBase.DWHelpers.ControlHelper.GetControls(dataWindowContainer1).Cast<Control>().ToList();
             foreach (Control control in controlsCollection)
             {
                 if (control is Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.AppointmentCalendarCtr)

@@ -6,36 +6,30 @@ using System.Reflection;
 using System.Windows.Forms;
 
 using Velneto.LandeTor.Configuration;
-using Velneto.LandeTor.Consts;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.DataWindow.DataWindowBase;
+using DWHelpers = Velneto.LandeTor.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.LandeTor.Lib;
-using Velneto.LandeTor.Lib.action;
 using Velneto.LandeTor.Lib.util;
 using Velneto.LandeTor.Lib.LogWriter;
+using LogManager = Velneto.LandeTor.Lib.LogWriter.LogManager;
 using Velneto.LandeTor.Logging;
 using Velneto.LandeTor.r2Common.ControlIntercept;
-using Velneto.LandeTor.r2Common.Services;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.r2Common.Controls;
 using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
-using Velneto.LandeTor.UI.Main_Components.TabViews;
 using Velneto.LandeTor.UI.Main_Components.WorkItems;
 using Velneto.LandeTor.UI.Utils;
 using Velneto.LandeTor.UI.Views;
 using Infragistics.Win.UltraWinToolbars;
 using log4net;
 using System.Collections.Generic;
-using Velneto.LandeTor.Datastore.DataSetContainers;
 using Velneto.LandeTor.DocumentDistribution;
 using Velneto.LandeTor.r2Common.Login;
 using Velneto.LandeTor.UI.Properties;
 
-using static Velneto.LandeTor.Configuration.FeatureFlagsConfiguration;
-using Velneto.LandeTor.Configuration.FiltersetMgmtConfigurations;
-using Velneto.LandeTor.Common.Services.FilterSetMgmt;
-using Velneto.LandeTor.Common.FilterSetMgmt;
+using DSDetails = Velneto.LandeTor.Datastore.DSDetails;
 
 namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
 {

@@ -3,24 +3,15 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Velneto.LandeTor.UI.Base;
 using Velneto.LandeTor.UI.Main_Components.WorkItems;
 using Velneto.LandeTor.r2Common;
-using Velneto.LandeTor.DataContracts;
-using Velneto.LandeTor.UI.Main_Components.WorkItems.WorkFlowActionField;
 using System.Windows.Markup;
-using Velneto.LandeTor.Checksums;
-using Velneto.LandeTor.r2OverlayCommon;
 using Velneto.LandeTor.r2Common.RISShortcuts;
 using Velneto.LandeTor.r2Common.ControlIntercept;
-using Velneto.LandeTor.DPSInterfaceClasses;
 using Velneto.LandeTor.r2Common.Utils;
-using Velneto.LandeTor.r2Common.ServiceHelpers;
 using Velneto.LandeTor.UI.Main_Components.Base.ButtonHelpers;
-using Velneto.LandeTor.UI.Main_Components.ImageTileView;
 using Velneto.LandeTor.UI.Main_Components.FilmManagement;
 using Velneto.LandeTor.UI.Views;
-using Velneto.LandeTor.Contracts;
 using Infragistics.Win;
 
 namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers {

@@ -6,20 +6,15 @@ using System.Windows.Forms;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinDock;
 using Infragistics.Win.UltraWinTabControl;
-using Velneto.LandeTor.DataContracts;
 using Velneto.LandeTor.r2Common;
 using Velneto.LandeTor.r2Common.ControlIntercept;
 using Velneto.LandeTor.r2Common.RISShortcuts;
 using Velneto.LandeTor.r2Common.Utils;
-using Velneto.LandeTor.UI.Base;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Main_Components.Base.ButtonHelpers;
-using Velneto.LandeTor.UI.Main_Components.BaseForms;
-using Velneto.LandeTor.UI.Main_Components.UIControls;
 using Velneto.LandeTor.UI.Main_Components.WorkItems;
 using Velneto.LandeTor.UI.Views;
 using Velneto.LandeTor.UI.Main_Components.WorkItems.ButtonHelpers;
-using Velneto.LandeTor.UI.Main_Components.SPSStationShared;
 
 namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
 {

@@ -9,7 +9,6 @@ using System.Security.Permissions;
 using Velneto.LandeTor.Datastore.WebReference;
 using System.Reflection;
 using Velneto.LandeTor.UI.Main_Components.WorkItems;
-using Velneto.LandeTor.UI.Main_Components.Managers;
 using Infragistics.Win.Misc;
 using System.Web.Services;
 using log4net;

@@ -11,7 +11,6 @@ using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.r2Common.Controls;
 using Velneto.LandeTor.r2Common.Interfaces;
 using Velneto.LandeTor.r2Common.Utils;
-using Velneto.LandeTor.DataWindow.DataWindowBase.Actions;
 using Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar;
 using Velneto.LandeTor.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.LandeTor.Datastore.WebReference;
@@ -25,7 +24,6 @@ using Velneto.LandeTor.UI.Utils;
 using Velneto.LandeTor.UI.Main_Components.WorkItems;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Velneto.LandeTor.UI.Views;
-using r2ExternalActivationInterface;
 
 namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
 {

@@ -307,6 +307,35 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
             }
         }
 
+        /// <summary>
+        /// Saves for the image viewer: like Save with a web method, but without validation or
+        /// dialogs; a failure comes back in aErrorMessage.
+        /// </summary>
+        public virtual bool SaveForExternalReporting(DataSetContainer aDSC, MethodInfo aMethodInfo, out string aErrorMessage)
+        {
+            aErrorMessage = string.Empty;
+            if (aDSC == null)
+                aDSC = new DataSetContainer();
+            try
+            {
+                if (mSaveables != null)
+                    mSaveables.Save(aDSC);
+                Logger.Log(100043, this.Name + ", " + aMethodInfo.Name);
+                mWebServiceSaveRetVal = aMethodInfo.Invoke(RISDataStore.getInstance(), WebMethodArguments(aMethodInfo, aDSC, null));
+                mHasChanges = false;
+                if (mSaveables != null)
+                    mSaveables.MarkClean();
+                FireDataCommited(aMethodInfo.Name, CurrentContext);
+                return true;
+            }
+            catch (Exception ex)
+            {
+                Exception wInner = ex is TargetInvocationException && ex.InnerException != null ? ex.InnerException : ex;
+                aErrorMessage = wInner.Message;
+                return false;
+            }
+        }
+
         public void LoadData(DataSetContainer aDSC)
         {
         }

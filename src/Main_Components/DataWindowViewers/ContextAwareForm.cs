@@ -17,14 +17,9 @@ using Velneto.LandeTor.r2Common.Login;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.Configuration;
 using Velneto.LandeTor.Datastore;
-using Velneto.LandeTor.Datastore.WebReference.Enums;
-using Velneto.LandeTor.Datastore.DataWindowsHelpers;
 using Velneto.LandeTor.Lib;
 using Velneto.LandeTor.Lib.util;
-using Velneto.LandeTor.Lib.util.PropertyCopier;
 using Velneto.LandeTor.Logging;
-using DirectShowLib.SBE;
-using Velneto.LandeTor.DataWindow.DataWindowBase.Datastore.WebSvcDataSets;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.r2Common.RISShortcuts;
 using System.Reflection;
@@ -34,15 +29,12 @@ using Velneto.LandeTor.UI.Main_Components.UniqueLayout;
 using Velneto.LandeTor.r2Common.Interfaces;
 using System.ComponentModel.Design;
 using Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar;
-using Velneto.LandeTor.Datastore.WebReference.DataSetSchema;
-using Velneto.LandeTor.Framework.Constants;
-using EDR.Native;
 using Velneto.LandeTor.UI.Main_Components.Base.ButtonHelpers;
 using Velneto.LandeTor.UI.Scanning;
 using Velneto.LandeTor.UI.Flags;
 using Velneto.LandeTor.UI.Views;
-using Velneto.LandeTor.r2Common.Services;
 using DWHelpers = Velneto.LandeTor.DataWindow.DataWindowBase.DWHelpers;
+using BackgroundThreadAdapter = Velneto.LandeTor.r2Common.Utils.BackgroundThreadAdapter;
 
 namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
 {
@@ -1102,7 +1094,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
 					WorklistForm.Refresh();
 				}
 				#region Call To Dictionary
-				Flags.FlagCreator.getInstance().ClearLastWorkListGrid();
+				UI.Flags.FlagCreator.getInstance().ClearLastWorkListGrid();
 				#endregion
 			}
 			finally

@@ -9,7 +9,6 @@ using System.Security.Permissions;
 using System.Collections.Generic;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.UI.Main_Components.WorkItems;
-using Velneto.LandeTor.UI.Main_Components.Managers;
 using Infragistics.Win.Misc;
 using System.Web.Services;
 using log4net;
@@ -39,7 +38,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
             return string.Empty;
         }
 
-        private void ContextAwareDocumentation_OnContextChanged(Main_Components.Managers.RISContext aContext)
+        private void ContextAwareDocumentation_OnContextChanged(RISContext aContext)
         {
             string TitleFormat = "{0}";
 

@@ -11,10 +11,10 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
 	using Velneto.LandeTor.Configuration;
 	using Velneto.LandeTor.DataWindow.DataWindowBase;
 	using Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls;
+	using AppointmentCalendar = Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar;
 	using Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.StandardInput;
 	using Velneto.LandeTor.DataWindow.DataWindowBase.DWHelpers;
 	using Velneto.LandeTor.Datastore;
-	using Velneto.LandeTor.Datastore.DSDetails;
 	using Velneto.LandeTor.Datastore.WebReference;
 	using Velneto.LandeTor.Lib.util;
 	using Velneto.LandeTor.Logging;
@@ -32,9 +32,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
 	using Velneto.LandeTor.UI.Main_Components.PatientHistory;
 	using Velneto.LandeTor.UI.Main_Components.WorkItems;
 	using Velneto.LandeTor.UI.Properties;
-	using Velneto.LandeTor.UI.Scheduling.Protocoling;
 	using Velneto.LandeTor.UI.Views;
-    using Velneto.LandeTor.UI.ViewObjects;
 	#endregion
     /// <summary>
 	/// Allows you to create a new order for an existing patient, or to create
@@ -58,6 +56,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
 		OrderDetail od = new OrderDetail();
 		WorklistTable wl = new WorklistTable();
 		protected bool mIsNewLabOrder = false;
+		private const decimal MinusOneDecimal = -1m;
 		private HandleUpdateDataAfterAsync _handleUpdateDataAfterAsync = null;
 
         private decimal SelectedVisit;
@@ -584,6 +583,19 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
                 flowLayoutPanel1.Visible = isVisible;
             }
             KeepPanelMinSize();
+        }
+
+        /// <summary>
+        /// Keeps the open bottom dock pane at least as tall as the button panel, so the buttons
+        /// are not clipped when the pane is shown again.
+        /// </summary>
+        private void KeepPanelMinSize()
+        {
+            Infragistics.Win.UltraWinDock.DockableControlPane pane = ultraDockManager1.PaneFromControl(pnlBottomButtons);
+            if (pane != null && !pane.Closed && pane.DockAreaPane != null && pane.DockAreaPane.Size.Height < flowLayoutPanel1.Height + 1)
+            {
+                pane.DockAreaPane.Size = new System.Drawing.Size(pane.DockAreaPane.Size.Width, flowLayoutPanel1.Height + 1);
+            }
         }
 
 		/// <summary>
@@ -1676,7 +1688,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
 
 					// A missing person key means the ID is unknown. Only users allowed to enter
 					// temporary IDs may create a new patient from it.
-					if (mDSC.patientDetail.PERSON.Count == 0 || mDSC.patientDetail.PERSON[0].IsNull(PersonDetail.PERSON.PERSON_KEYColumn.ColumnName))
+					if (mDSC.patientDetail.PERSON.Count == 0 || mDSC.patientDetail.PERSON[0].IsNull(Datastore.DSDetails.PersonDetail.PERSON.PERSON_KEYColumn.ColumnName))
 					{
 						DialogResult result = DialogResult.No;
                         if (AuthorizationManager.GetAuthLevelCurrentUser("UI.Patient.Add.EnterTmpID") == AuthLevelEnum.LEVEL_1)

@@ -30,12 +30,12 @@ using Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.StandardInput;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Main_Components.Base.ButtonHelpers;
 using Velneto.LandeTor.UI.Main_Components.DataLocking;
-using Velneto.LandeTor.UI.Main_Components.Facade;
 using Velneto.LandeTor.UI.Main_Components.Patient_Search;
 using Velneto.LandeTor.UI.Main_Components.WorkItems;
 using Velneto.LandeTor.UI.Main_Components.WorkItems.ButtonHelpers;
 using Velneto.LandeTor.UI.Properties;
 using Velneto.LandeTor.UI.Views;
+using DSDetails = Velneto.LandeTor.Datastore.DSDetails;
 
 namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
 {
@@ -163,13 +163,13 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
             orgStruct.Relations.Clear();
             // Departments are the level-2 rows of the organization structure. The default is the
             // parent of the current section.
-            orgStruct.Merge( DataSetItems.OrgStructureHelper.GetRowsAtLevel( 2 ) );
+            orgStruct.Merge( r2Common.DataSetItems.OrgStructureHelper.GetRowsAtLevel( 2 ) );
             cboDepartment.DataSource = orgStruct.ORG_STRUCTURE;
             cboDepartment.DisplayMember = orgStruct.ORG_STRUCTURE.DESCRIPTIONColumn.ColumnName;
             cboDepartment.ValueMember = orgStruct.ORG_STRUCTURE.ORG_STRUCTURE_KEYColumn.ColumnName;
 
             decimal currentSectionKey = SectionManager.Instance.SectionCode;
-            decimal currentParentKey = DataSetItems.OrgStructureHelper.GetParentKey( currentSectionKey );
+            decimal currentParentKey = r2Common.DataSetItems.OrgStructureHelper.GetParentKey( currentSectionKey );
 
             cboDepartment.SelectedValue = currentParentKey;
             // The form starts on step 1.
@@ -450,12 +450,12 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
         {
             lblPendingRequest.Visible = false;
             DataSet vl = RISDataStore.getInstance().getVisitListByPatientKey( PatientPK );
-            DataRow visitRow = (DataRow)vl.Tables["SITE_VISITLIST"].NewRow();
+            DataRow newVisit = (DataRow)vl.Tables["SITE_VISITLIST"].NewRow();
             // This "New" row is added to the visit list but carries no visit key, so the key check
             // below skips it.
-            visitRow[ mDSC.visitDetail.VISIT.VISIT_NUMBERColumn.ColumnName ] = "New";
+            newVisit[ mDSC.visitDetail.VISIT.VISIT_NUMBERColumn.ColumnName ] = "New";
 
-            vl.Tables["SITE_VISITLIST"].Rows.Add( visitRow );
+            vl.Tables["SITE_VISITLIST"].Rows.Add( newVisit );
 
             DataSet vol =
                 RISDataStore.getInstance().getPatientVisitOrderList( PatientPK );
@@ -3520,7 +3520,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
             this.label1 = new System.Windows.Forms.Label();
             this.btnVisitGridExpand = new System.Windows.Forms.Button();
             this.ubtnPatientSearch = new Infragistics.Win.Misc.UltraButton();
-            this.txtVisitGridSelection = new Velneto.LandeTor.UI.Main_Components.MyTextBox();
+            this.txtVisitGridSelection = new Velneto.LandeTor.UI.Main_Components.DataWindowViewers.MyTextBox();
             this.lblDepartment = new System.Windows.Forms.Label();
             this.ubtnCreate = new Infragistics.Win.Misc.UltraButton();
             this.VisitDataGrid2 = new Infragistics.Win.UltraWinGrid.UltraGrid();

@@ -1,22 +1,10 @@
 using Infragistics.Win.UltraWinEditors;
-using Velneto.LandeTor.Lib.util.Localisation;
 using System.Windows.Forms;
 using Velneto.LandeTor.UI.Main_Components;
-using Velneto.LandeTor.Lib.dataRequest;
-using Velneto.LandeTor.DataInterfaces.UI.Controls;
-using Velneto.LandeTor.DataInterfaces.UI.DataViewer;
 using Velneto.LandeTor.Lib;
-using Velneto.LandeTor.Lib.guiFramework;
 using Velneto.LandeTor.Lib.util;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
-using Velneto.LandeTor.UI.Main_Components.DataSources;
 using Velneto.LandeTor.UI;
-using Velneto.LandeTor.Data;
-using Velneto.RIS.r2Common;
-using Velneto.LandeTor.UI.Main_Components.ControlPers;
-using Velneto.LandeTor.UI.Main_Components.Controls;
-using Velneto.LandeTor.UI.Main_Components.Patient_Management;
-using Velneto.LandeTor.Common.Utility;
 
 namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
 {

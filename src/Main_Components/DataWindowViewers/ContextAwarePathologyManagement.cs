@@ -4,20 +4,10 @@ using System.Drawing;
 using System.Windows.Forms;
 using Infragistics.Win;
 using Velneto.LandeTor.UI.Main_Components.WorkItems;
-using Velneto.LandeTor.DSI.Data;
-using Velneto.LandeTor.DSI;
-using Velneto.LandeTor.DSI.ServiceInterface;
-using Velneto.LandeTor.DSI.ServiceInterface.Proxies;
-using WindowsApplication1;
-using Velneto.LandeTor.Utilities;
 using Infragistics.Win.UltraWinGrid;
-using Velneto.LandeTor.UI.RadUSMSMain.WorkItems;
-using Velneto.LandeTor.BusinessLogic.WorkflowEngineErrorHandling;
-using Velneto.LandeTor.UI.RadUSMSMain.DataWindowUtilities;
 using System.ServiceModel;
 
 using Velneto.LandeTor.Logging;
-using Velneto.LandeTor.Core;
 
 
 namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers

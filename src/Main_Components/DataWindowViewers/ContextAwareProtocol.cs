@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Velneto.LandeTor.UI.Main_Components.Navigation;
 using Velneto.LandeTor.UI.Main_Components.WorkItems;
 using Microsoft.Practices.CompositeUI;
 using Velneto.LandeTor.r2Common;

@@ -12,31 +12,24 @@ using Infragistics.Win.UltraWinTabControl;
 
 using Velneto.LandeTor.DataWindow.DataWindowBase;
 using Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls;
-using Velneto.LandeTor.DataWindow.WorklistControl;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
-using Velneto.LandeTor.Datastore.WebReference.OrderDetail;
+using static Velneto.LandeTor.Datastore.WebReference.OrderDetail;
 using Velneto.LandeTor.r2Common;
 using Velneto.LandeTor.r2Common.Controls;
 using Velneto.LandeTor.r2Common.Login;
 using Velneto.LandeTor.r2Common.RISShortcuts;
 using Velneto.LandeTor.r2Common.Utils;
-using Velneto.LandeTor.SearchFilter;
 using Velneto.LandeTor.UI;
 using Velneto.LandeTor.UI.Main_Components;
 using Velneto.LandeTor.UI.Main_Components.DataLocking;
-using Velneto.LandeTor.UI.Main_Components.DocumentImage;
 using Velneto.LandeTor.UI.Main_Components.PatientHistory;
 using Velneto.LandeTor.UI.Main_Components.RISShell;
 using Velneto.LandeTor.UI.Properties;
 using Velneto.LandeTor.UI.Utils;
 using Velneto.LandeTor.UI.Views;
-using Velneto.LandeTor.Common;
-using DataView=Velneto.LandeTor.DataWindow.DataWindowBase.DataView;
-using Velneto.LandeTor.Datastore.WebReference.ProtocolDetail;
-using Velneto.LandeTor.DataWindow.CustomControls;
+using static Velneto.LandeTor.Datastore.WebReference.ProtocolDetail;
 using Protocol = Velneto.LandeTor.Datastore.WebReference.Protocol;
-using RISEvents = Velneto.LandeTor.UI.Main_Components.RISShell.RISEvents;
 
 namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
 {

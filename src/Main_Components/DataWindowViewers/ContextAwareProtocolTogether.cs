@@ -11,7 +11,6 @@ using Velneto.LandeTor.r2Common.Controls;
 using Velneto.LandeTor.r2Common.ControlIntercept;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
-using Velneto.LandeTor.ds.DataSetDefs;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.r2Common.RISShortcuts;
 using Velneto.LandeTor.UI.Utils;

@@ -8,7 +8,6 @@ using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.Lib.util;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
-using Velneto.LandeTor.Datastore.ds_orderDetailTableAdapters;
 using Velneto.LandeTor.r2Common.ControlIntercept;
 using Velneto.LandeTor.UI.Main_Components.WorkItems.ButtonHelpers;
 using Velneto.LandeTor.UI.Main_Components.Base.ButtonHelpers;
@@ -94,7 +93,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
             this.pnlBottomButtons.Controls.Add(flowLayoutPanel1);
             flowLayoutPanel1.Dock = DockStyle.Fill;
         }
-        private void ContextAwareSignOrder_OnContextChanged(Velneto.LandeTor.DSWrapper.Client.RISContext aContext)
+        private void ContextAwareSignOrder_OnContextChanged(RISContext aContext)
         {
         }
 

@@ -21,15 +21,14 @@ using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.Configuration;
 using Velneto.LandeTor.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.LandeTor.Datastore;
-using Velneto.LandeTor.Datastore.DSDetails;
-using Velneto.LandeTor.Datastore.DSModifiers;
 using Velneto.LandeTor.Datastore.WebReference;
-using Velneto.LandeTor.DataWindow.FormDesigner.ContentArea.Util;
 
 using Velneto.LandeTor.Lib.util;
 
 using Velneto.LandeTor.r2Lib.util;
 using Velneto.LandeTor.UI.Utils;
+using DSDetails = Velneto.LandeTor.Datastore.DSDetails;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
 
 namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
 {

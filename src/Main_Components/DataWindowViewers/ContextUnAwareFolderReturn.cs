@@ -16,6 +16,7 @@ using Velneto.LandeTor.r2Common.ControlIntercept;
 
 using Velneto.LandeTor.UI.Main_Components.WorkItems;
 using VelnetoUIUtils = Velneto.LandeTor.UI.Utils;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
 
 namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
 {

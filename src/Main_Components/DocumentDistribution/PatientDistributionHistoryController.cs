@@ -3,19 +3,14 @@ using System.Collections.Generic;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
-using Velneto.LandeTor.r2DocumentDistribution;
 using Velneto.LandeTor.r2Common;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
-using Velneto.LandeTor.Datastore.Worklist;
 using Velneto.LandeTor.Lib.util;
 using System.Windows.Forms;
 using Velneto.LandeTor.r2Common.Controls;
 using Velneto.LandeTor.Logging;
 using Velneto.LandeTor.UI.Main_Components;
-using Velneto.LandeTor.r2Common.Income;
-using MassScheduling.Common;
-using MassScheduling.Common.AuthorizationManagement;
 
 namespace Velneto.LandeTor.UI.Main_Components.DocumentDistribution
 {

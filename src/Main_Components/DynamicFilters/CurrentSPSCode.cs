@@ -1,4 +1,3 @@
-using Velneto.LandeTor.DataAccessLayer.QueryHandling;
 using Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.Search.DynamicFilters;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;

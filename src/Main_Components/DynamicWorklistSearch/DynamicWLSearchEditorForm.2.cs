@@ -17,7 +17,6 @@ namespace Velneto.LandeTor.UI.Main_Components.DynamicWorklistSearch
     public partial class DynamicWLSearchEditorForm : RISForm
     {
         #region Members
-        public static log4net.ILog Logger = log4net.LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
 
         #endregion
 

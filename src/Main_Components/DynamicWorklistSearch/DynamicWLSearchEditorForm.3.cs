@@ -23,7 +23,6 @@ namespace Velneto.LandeTor.UI.Main_Components.DynamicWorklistSearch
     {
         #region members
 
-        public static ILog Logger;
         #endregion
 
         #region methods

@@ -15,7 +15,6 @@ namespace Velneto.LandeTor.UI.Main_Components.DynamicWorklistSearch
         #region DynamicWLSearchEditorInterface Members
 
 
-        public static log4net.ILog Logger = log4net.LogManager.GetLogger("Main_Components.DynamicWorklistSearch");
 
 
 
@@ -25,7 +24,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DynamicWorklistSearch
         {
 
             btnNewCategory.AccessibleName = "UI.DynamicWL.Editor.SearchDefinition.NewCategory";
-            changeStateWithAutho(btnNewCategory, Login.AuthorizationManager.GetAuthLevelCurrentUser(btnNewCategory.AccessibleName));
+            changeStateWithAutho(btnNewCategory, r2Common.Login.AuthorizationManager.GetAuthLevelCurrentUser(btnNewCategory.AccessibleName));
             btnSelectGroupWLType.Enabled = true;
 
             chkShared.Checked = false;
@@ -155,7 +154,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DynamicWorklistSearch
                 {
                     // In group mode the new-category button follows the user's permission.
                     // Personal categories are always allowed.
-                    changeStateWithAutho(btnNewCategory, Login.AuthorizationManager.GetAuthLevelCurrentUser(btnNewCategory.AccessibleName));
+                    changeStateWithAutho(btnNewCategory, r2Common.Login.AuthorizationManager.GetAuthLevelCurrentUser(btnNewCategory.AccessibleName));
                 }
                 else
                 {
@@ -183,7 +182,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DynamicWorklistSearch
                         chkShared.Visible = true;
                         lblShared.Visible = true;
 
-                        changeStateWithAutho(chkShared, Login.AuthorizationManager.GetAuthLevelCurrentUser(chkShared.AccessibleName));
+                        changeStateWithAutho(chkShared, r2Common.Login.AuthorizationManager.GetAuthLevelCurrentUser(chkShared.AccessibleName));
 
                         EventHelper.RegisterEvent(comboBoxCategory, "KeyPress", new KeyPressEventHandler(comboBoxCategory_KeyPress));
                         if (comboBoxCategory.Text.Equals(NEW_CATEGORY_CLICKED))
@@ -197,14 +196,14 @@ namespace Velneto.LandeTor.UI.Main_Components.DynamicWorklistSearch
 
                     // The group radio takes the edit-group permission level if it is non-zero,
                     // otherwise the new-group level. If both are zero the radio is left as it was.
-                    if (Login.AuthorizationManager.GetAuthLevelCurrentUser(btnEditGroup.AccessibleName) != 0)
+                    if (r2Common.Login.AuthorizationManager.GetAuthLevelCurrentUser(btnEditGroup.AccessibleName) != 0)
                     {
-                        changeStateOfradioBtnByAutho(radioBtnGroupChoice, lblGroup, Login.AuthorizationManager.GetAuthLevelCurrentUser(btnEditGroup.AccessibleName));
+                        changeStateOfradioBtnByAutho(radioBtnGroupChoice, lblGroup, r2Common.Login.AuthorizationManager.GetAuthLevelCurrentUser(btnEditGroup.AccessibleName));
 
                     }
-                    else if (Login.AuthorizationManager.GetAuthLevelCurrentUser(btnNewGroup.AccessibleName) != 0)
+                    else if (r2Common.Login.AuthorizationManager.GetAuthLevelCurrentUser(btnNewGroup.AccessibleName) != 0)
                     {
-                        changeStateOfradioBtnByAutho(radioBtnGroupChoice, lblGroup, Login.AuthorizationManager.GetAuthLevelCurrentUser(btnNewGroup.AccessibleName));
+                        changeStateOfradioBtnByAutho(radioBtnGroupChoice, lblGroup, r2Common.Login.AuthorizationManager.GetAuthLevelCurrentUser(btnNewGroup.AccessibleName));
 
                     }
 
@@ -240,14 +239,14 @@ namespace Velneto.LandeTor.UI.Main_Components.DynamicWorklistSearch
                     trvPersonalSearch.Enabled = false;
                     // The personal radio is gated the same way: the edit-personal level first,
                     // then the new-personal level.
-                    if (Login.AuthorizationManager.GetAuthLevelCurrentUser(btnEditPersonal.AccessibleName) != 0)
+                    if (r2Common.Login.AuthorizationManager.GetAuthLevelCurrentUser(btnEditPersonal.AccessibleName) != 0)
                     {
-                        changeStateOfradioBtnByAutho(radioBtnPersonalChoice, lblPersonal, Login.AuthorizationManager.GetAuthLevelCurrentUser(btnEditPersonal.AccessibleName));
+                        changeStateOfradioBtnByAutho(radioBtnPersonalChoice, lblPersonal, r2Common.Login.AuthorizationManager.GetAuthLevelCurrentUser(btnEditPersonal.AccessibleName));
 
                     }
-                    else if (Login.AuthorizationManager.GetAuthLevelCurrentUser(btnNewPersonal.AccessibleName) != 0)
+                    else if (r2Common.Login.AuthorizationManager.GetAuthLevelCurrentUser(btnNewPersonal.AccessibleName) != 0)
                     {
-                        changeStateOfradioBtnByAutho(radioBtnPersonalChoice, lblPersonal, Login.AuthorizationManager.GetAuthLevelCurrentUser(btnNewPersonal.AccessibleName));
+                        changeStateOfradioBtnByAutho(radioBtnPersonalChoice, lblPersonal, r2Common.Login.AuthorizationManager.GetAuthLevelCurrentUser(btnNewPersonal.AccessibleName));
                     }
                 }
 
@@ -271,7 +270,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DynamicWorklistSearch
             {
                 // Check whether user has authorization to "Save"?
                 // Authorized, no need to bring the save dialog, because the "Save" means just "Cancel", so cancel directly
-                if (Login.AuthorizationManager.GetAuthLevelCurrentUser(btnSave.AccessibleName) != 0)
+                if (r2Common.Login.AuthorizationManager.GetAuthLevelCurrentUser(btnSave.AccessibleName) != 0)
                 {
                     clearControls(ugbSearchDefinition.Controls);
                     tabbedControlSearchQuery.Clear();

@@ -21,7 +21,6 @@ namespace Velneto.LandeTor.UI.Main_Components.DynamicWorklistSearch
 {
     public partial class DynamicWLSearchEditorForm : RISForm
     {
-        public static ILog Logger = LogManager.GetLogger(MethodInfo.GetCurrentMethod().DeclaringType);
 
         /// <summary>
         /// Fills the personal tree from the shared DataView: first the current user's active

@@ -8,16 +8,12 @@ using System.Windows.Forms;
 using Infragistics.Win;
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinGrid;
-using Velneto.LandeTor.DataWindow.FormDesigner.DataComponents;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.r2Common;
-using Velneto.LandeTor.r2Common.CacheProxy.Cache;
 using Velneto.LandeTor.r2Common.ControlIntercept;
 using Velneto.LandeTor.r2Common.Controls;
-using Velneto.LandeTor.r2Common.Support;
 using Velneto.LandeTor.UI;
 using Velneto.LandeTor.UI.Main_Components.Base;
-using RulesEngine;
 using log4net;
 using Velneto.LandeTor.DataWindow.FormDesigner.ContentArea;
 
@@ -29,8 +25,6 @@ namespace Velneto.LandeTor.UI.Main_Components.DynamicWorklistSearch
     {
         #region members
 
-        public static new ILog Logger = LogManager.GetLogger(
-                    MethodInfo.GetCurrentMethod().DeclaringType);
         #endregion
 
         private void btExplainPlan_Click(object sender, EventArgs e)
@@ -59,7 +53,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DynamicWorklistSearch
                     {
                         // The user sees a fixed message; the node name and exception details go
                         // only to the log.
-                        MessageBoxCS.Show(this, "Failed to retrive explain plan.", "Worlist Editor", MessageBoxButtons.OK, Utils.MessageBoxExLib.MessageBoxExIcon.Error);
+                        MessageBoxCS.Show(this, "Failed to retrive explain plan.", "Worlist Editor", MessageBoxButtons.OK, global::Utils.MessageBoxExLib.MessageBoxExIcon.Error);
                         // the Error message
                         Logger.Error("Failed to retrive explain plan. Node name: " + mRecentSelectedNode.Text + ex.ToString());
                     }

@@ -22,7 +22,6 @@ namespace Velneto.LandeTor.UI.Main_Components.DynamicWorklistSearch
     public partial class DynamicWLSearchEditorForm : Velneto.LandeTor.UI.Main_Components.Base.RISForm
     {
         #region Variables Fields
-        public static log4net.ILog Logger;
         private string CANCEL_EDIT_BTN_TEXT = GUIIntercept.ApplyTranslation("Cancel Edit");
         private string CANCEL_NEW_BTN_TEXT = GUIIntercept.ApplyTranslation("Cancel New");
         private string NEW_BTN_TEXT = GUIIntercept.ApplyTranslation("New");
@@ -155,8 +154,6 @@ namespace Velneto.LandeTor.UI.Main_Components.DynamicWorklistSearch
         /// </summary>
         public DynamicWLSearchEditorForm()
         {
-            // Logger is static and never assigned in this class. It must be set before the first
-            // form is built, or this first use throws.
             if (Logger.IsDebugEnabled) Logger.Debug("DynamicWLSearchEditorForm constructor start.");
 
             InitializeComponent();

@@ -27,6 +27,7 @@ using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Views;
 using Velneto.LandeTor.UI.Main_Components.WorkList.Controller;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
 namespace Velneto.LandeTor.UI.Main_Components.DynamicWorklistSearch
 {
 	/// <summary>

@@ -7,6 +7,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Velneto.LandeTor.Configuration;
 using Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls;
+using Popup = Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.Popup;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.r2Common.Controls;

@@ -1,10 +1,6 @@
 using log4net;
 using Velneto.LandeTor.r2Common.Utils;
-using Velneto.LandeTor.r2Common.BusinessRules;
-using Velneto.LandeTor.BusinessRules.WebReference;
-using Velneto.LandeTor.R2XAEndorsement.WebReference;
 using Velneto.LandeTor.r2Common.Interfaces;
-using Velneto.LandeTor.r2Common.Utils.Awareness;
 using Microsoft.Practices.CompositeUI.EventBroker;
 using System;
 using System.ComponentModel;
@@ -13,26 +9,14 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using Velneto.LandeTor.Configuration;
-using Velneto.LandeTor.Constants;
-using Velneto.LandeTor.Controls;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
-using Velneto.LandeTor.EventMessages;
 using Velneto.LandeTor.UI.Main_Components.Base;
-using Velneto.LandeTor.UI.Main_Components.OrderManagement;
-using Velneto.LandeTor.UI.Main_Components.PatientManagement;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinTabControl;
-using Velneto.LandeTor.BusinessEngine;
-using Velneto.LandeTor.WindowsFormServiceAgent;
 using System.Xml.Linq;
-using ExceptionMessageBox.WindowsForms;
-using Velneto.LandeTor.UI.Main_Components.StudyManagement;
-using DataWindowBase.UI;
-using FolderMergeHandlersWinForms.UI;
-using FolderManagerWinForms.UI;
 
 namespace Velneto.LandeTor.UI.Main_Components.FilmManagement
 {

@@ -7,17 +7,12 @@ namespace Velneto.LandeTor.UI.Main_Components.FilmManagement
     using log4net;
     using Velneto.LandeTor.Lib.util;
     using Velneto.LandeTor.Datastore;
-    using Velneto.LandeTor.Datastore.Proxy;
     using Velneto.LandeTor.DataWindow.DataWindowBase;
     using Velneto.LandeTor.r2Common.Utils;
-    using Microsoft.ExceptionMessageBox;
     using Datastore.WebReference;
     using System.Configuration;
-    using Velneto.LandeTor.Lib.Messaging;
     using Velneto.LandeTor.UI.Main_Components.Base;
     using Infragistics.Win;
-    using BusinessInterface;
-    using Velneto.Healthcare.MassScheduling.Common;
 
     /// <summary>
     /// Film Manager
@@ -27,7 +22,7 @@ namespace Velneto.LandeTor.UI.Main_Components.FilmManagement
         /// <summary>
         /// The Film/Folder Management dw
         /// </summary>
-        public DataWindow FilManagementDW = null;
+        public Velneto.LandeTor.DataWindow.DataWindowBase.DataWindow FilManagementDW = null;
         /// <summary>
         /// decimal
         /// </summary>

@@ -4,7 +4,6 @@ using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinGrid.ExcelExport;
 using Velneto.LandeTor.Configuration;
-using Velneto.LandeTor.Core;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.DataWindow.DataWindowBase;
@@ -16,12 +15,8 @@ using Velneto.LandeTor.Logging;
 using Velneto.LandeTor.r2Common.Controls;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.r2Lib.util;
-using Velneto.LandeTor.r2ReportingClient;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
-using Velneto.LandeTor.UI.Main_Components.DynamicSearch;
-using Velneto.LandeTor.UI.Main_Components.MassScheduling;
-using Velneto.LandeTor.UI.Main_Components.OrderManagement;
 using Microsoft.Practices.CompositeUI;
 using System;
 using System.Collections;
@@ -33,6 +28,8 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
+using ErrorEventArgs = Infragistics.Win.UltraWinGrid.ErrorEventArgs;
+using ErrorEventHandler = Infragistics.Win.UltraWinGrid.ErrorEventHandler;
 
 namespace Velneto.LandeTor.UI.Main_Components.FilmManagement
 {

@@ -6,27 +6,17 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 
-using Velneto.LandeTor.Datastore.Utility;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.r2Common;
-using Velneto.LandeTor.r2Common.Basic;
 using Velneto.LandeTor.r2Common.ControlIntercept;
 using Velneto.LandeTor.r2Common.Controls;
-using Velneto.LandeTor.r2Common.CustomMsgBox;
-using Velneto.LandeTor.r2Common.TranslationServices;
 using Velneto.LandeTor.r2Common.Utils;
-using Velneto.LandeTor.UI.Common;
 using Velneto.LandeTor.UI.Main_Components.Base;
-using Velneto.LandeTor.UI.Main_Components.FilmManagement.FolderManagement;
-using Velneto.LandeTor.UI.Main_Components.FilmManagement.FolderManagement.FolderMethods;
-using Velneto.LandeTor.UI.Main_Components.FilmManagement.FolderManagement.LoanReturn;
-using Velneto.LandeTor.UI.Main_Components.FilmManagement.LoanReturn;
 
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 
-using static Velneto.LandeTor.UI.Main_Components.FilmManagement.FolderManagement.FolderMethods.CardMethods;
 
 using ARCHIVED_FILMRow = Velneto.LandeTor.Datastore.WebReference.PatientFolderDetail.ARCHIVED_FILMRow;
 using CellClickAction = Infragistics.Win.UltraWinGrid.CellClickAction;

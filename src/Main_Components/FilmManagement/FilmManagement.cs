@@ -1,6 +1,5 @@
 namespace Velneto.LandeTor.UI.Main_Components.FilmManagement
 {
-    using DirectShowLib;
     using Infragistics.Win;
     using Infragistics.Win.UltraWinGrid;
     using Infragistics.Win.UltraWinTabbedMdi;
@@ -10,6 +9,7 @@ namespace Velneto.LandeTor.UI.Main_Components.FilmManagement
     using Velneto.LandeTor.UI;
     using Velneto.LandeTor.UI.Main_Components;
     using Velneto.LandeTor.UI.Main_Components.Base;
+    using Velneto.LandeTor.UI.Main_Components.Patient_Search;
     using Velneto.LandeTor.UI.Views;
     using Velneto.LandeTor.r2Common.Controls;
     using System;

@@ -8,7 +8,6 @@ using Velneto.LandeTor.Lib.util;
 using Velneto.LandeTor.r2Common.Controls;
 using Velneto.LandeTor.r2Common.ControlIntercept;
 using Velneto.LandeTor.r2Common.Utils;
-using Velneto.LandeTor.UI.Atoms;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Main_Components.HISPInbox;
 using Velneto.LandeTor.UI.Main_Components.Patient_Search;

@@ -3,19 +3,13 @@ using InstantMessageServices.Common.Enums;
 using Velneto.LandeTor.Configuration;
 using Velneto.LandeTor.DataWindow;
 using Velneto.LandeTor.DataWindow.DataWindowBase;
-using Velneto.LandeTor.Lib.Configuration;
-using Velneto.LandeTor.Lib.CurrentChat;
 using Velneto.LandeTor.Lib.LogWriter;
 using Velneto.LandeTor.Lib.util;
 using Velneto.LandeTor.r2Common;
 using Velneto.LandeTor.r2Common.ControlIntercept;
 using Velneto.LandeTor.r2Common.Controls;
-using Velneto.LandeTor.r2Common.DataTypeExtensions;
-using Velneto.LandeTor.r2Common.ReportingTools;
 using Velneto.LandeTor.r2Common.Utils;
-using Velneto.LandeTor.UI.Actions;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
-using Velneto.LandeTor.UI.Nav_Components;
 using Velneto.LandeTor.UI.Views;
 using System;
 using System.Collections.Generic;
@@ -79,7 +73,7 @@ namespace Velneto.LandeTor.UI.Main_Components.Instant_Messaging
         private TreeNodeCS m_CurrentChatRoot;
         private int m_TotalParticipantsCount = 0;
 
-        private DataWindow srcPatientDW = null;
+        private Velneto.LandeTor.DataWindow.DataWindowBase.DataWindow srcPatientDW = null;
         private List<TreeNodeCS> lstRequestedNodes = new List<TreeNodeCS>();
         private PictureBox m_ContactsLoadingInProgress = null;
 

@@ -1,4 +1,3 @@
-using Velneto.LandeTor.InstantMessaging.Popup;
 using Velneto.LandeTor.UI.Properties;
 using Velneto.LandeTor.UI.Views;
 using System.Windows.Forms;

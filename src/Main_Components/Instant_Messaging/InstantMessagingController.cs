@@ -6,7 +6,6 @@ using Microsoft.AspNet.SignalR.Client;
 using System.Threading;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Main_Components.Instant_Messaging;
-using Velneto.LandeTor.UI.Main_Components.Instant_Messaging.Instant_Messaging_Dialog;
 using InstantMessageServices.Common;
 using Velneto.LandeTor.Lib.util;
 using Velneto.LandeTor.Lib.LogWriter;

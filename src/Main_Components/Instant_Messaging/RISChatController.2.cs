@@ -1,23 +1,15 @@
 using System;
 using System.Collections.Generic;
 using Simple.OData.Client;
-using Velneto.LandeTor.InstantMessaging.Popup;
 using System.Linq;
 using System.Net.Http;
 using System.Net;
-using Velneto.LandeTor.Lib.Exceptions.R2;
-using Velneto.LandeTor.UI.Constants;
-using Infragistics.Collections;
-using Velneto.LandeTor.InstantMessageServices.Common.Enums;
-using Velneto.LandeTor.UI.Forms;
-using Velneto.LandeTor.r2Common.Spell_Checker;
+using InstantMessageServices.Common.Enums;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.Lib.LogWriter;
 using Microsoft.Win32;
-using Velneto.LandeTor.InstantMessageServices.Models;
+using InstantMessageServices.Models;
 using Velneto.LandeTor.r2Common.ControlIntercept;
-using Velneto.LandeTor.r2Common.Models;
-using Velneto.LandeTor.UI.Main_Components.Attachments;
 using Velneto.LandeTor.Lib.util;
 
 namespace Velneto.LandeTor.UI.Main_Components.Instant_Messaging {
@@ -28,10 +20,9 @@ namespace Velneto.LandeTor.UI.Main_Components.Instant_Messaging {
         /// site worklist. Being async void, its failures reach no caller, so the catch below only
         /// logs them.
         /// </summary>
-        async void StartNewChatAndExpand( DataWindowViewers.RISContext chatContext,
-                                          long ownerPersonKey,
+        internal async void StartNewChatAndExpand(long ownerPersonKey,
                                           List<ChatUser> ParticipantsList,
-                                          ContactStates ownerState)
+                                          DataWindowViewers.RISContext chatContext)
         {
             var imLogger = LogManager.GetCachedLogger(IMLoggers.IM2.DisplayName());
             imLogger.Debug("StartNewChatAndExpand start");
@@ -51,7 +42,7 @@ namespace Velneto.LandeTor.UI.Main_Components.Instant_Messaging {
                     if (m_ChatContainerController != null)
                     {
                         chatController = m_ChatContainerController.ChatsList
-                            .FirstOrDefault(it => it.ChatId == id);
+                            .FirstOrDefault(it => it.m_ChatInstanceId == id);
                     }
                     // An existing one-to-one chat is only expanded again, with no new controller
                     // and no server call.
@@ -139,14 +130,14 @@ namespace Velneto.LandeTor.UI.Main_Components.Instant_Messaging {
                     }
                     content = content + m_CurrentUserPersonKey;
                     InstantMessageHeader imhModel = null;
-                    imhModel = new Velneto.LandeTor.InstantMessageServices.Models.InstantMessageHeader
+                    imhModel = new InstantMessageHeader
                     {
                         //header key is corresponding to chat instance id
                         ChatInstanceId = newChatController.m_ChatInstanceId,
                         SiteWorklistKey = newChatController.m_SiteWLKey,
                         CreatedByPersonKey = m_CurrentUserPersonKey,
                     };
-                    var imModel = new Velneto.LandeTor.InstantMessageServices.Models.InstantMessage
+                    var imModel = new InstantMessage
                     {
                         ChatInstanceId = newChatController.m_ChatInstanceId,
                         SenderPersonKey = m_CurrentUserPersonKey,

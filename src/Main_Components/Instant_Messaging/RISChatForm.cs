@@ -1,9 +1,7 @@
 using Infragistics.Win;
-using Infragistics.Win.UltraWinChart;
 using InstantMessageServices.Common.Enums;
 using Velneto.LandeTor.Lib.LogWriter;
 using Velneto.LandeTor.Lib.util;
-using Velneto.LandeTor.r2lib;
 using Velneto.LandeTor.UI.Views;
 using System;
 using System.Collections.Generic;

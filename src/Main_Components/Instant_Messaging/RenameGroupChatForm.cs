@@ -7,7 +7,7 @@ namespace Velneto.LandeTor.UI.Main_Components.Instant_Messaging
     using Velneto.LandeTor.UI.Main_Components.Base;
     using Velneto.LandeTor.Lib.LogWriter;
     using Velneto.LandeTor.Lib.util;
-    using static InstantMessageServices.Common.Enums;
+    using InstantMessageServices.Common.Enums;
     using Velneto.LandeTor.r2Common.ControlIntercept;
     #endregion
 

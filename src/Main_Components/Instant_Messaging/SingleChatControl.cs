@@ -2,7 +2,6 @@ namespace Velneto.LandeTor.UI.Main_Components.Instant_Messaging
 {
     using Infragistics.Win;
     using Infragistics.Win.Misc;
-    using Velneto.LandeTor.DSService;
     using Velneto.LandeTor.Lib.LogWriter;
     using Velneto.LandeTor.Lib.util;
     using Velneto.LandeTor.r2Common.Controls;

@@ -1,21 +1,11 @@
 using System;
 using System.Collections.Generic;
-using Velneto.LandeTor.r2Common.OwfUtils;
-using Velneto.LandeTor.Lib.instrument.intercept;
 using Velneto.LandeTor.Lib.util;
 using System.Windows.Forms;
 using System.Drawing;
-using Velneto.LandeTor.r2Common.GUI.ErrorProviderNS;
 using Infragistics.Win.UltraWinGrid;
-using Velneto.LandeTor.UI.r2Common;
-using Velneto.LandeTor.r2Common.ControlsLandeTor;
 using Velneto.LandeTor.Datastore.WebReference;
-using Velneto.LandeTor.Lib.list;
-using Velneto.LandeTor.Lib.types.enumeration;
 using Velneto.LandeTor.Logging;
-using Velneto.LandeTor.Lib.action;
-using Velneto.LandeTor.Tracking;
-using Velneto.LandeTor.Lib.generic;
 using Velneto.LandeTor.r2Common.ControlIntercept;
 using Velneto.LandeTor.r2Common.Controls;
 using Velneto.LandeTor.r2Common.Utils;
@@ -25,6 +15,7 @@ using Infragistics.Win;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.PatientHistory;
 using System.Linq;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
 
 namespace Velneto.LandeTor.UI.Main_Components.LinkStudies
 {

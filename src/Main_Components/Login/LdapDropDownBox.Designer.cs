@@ -54,6 +54,6 @@ namespace Velneto.LandeTor.UI.Main_Components.Login
 
         #endregion
 
-        private System.Windows.Forms.ComboBox cboDomainLDAP;
+        internal System.Windows.Forms.ComboBox cboDomainLDAP;
     }
 }

@@ -3,6 +3,7 @@ using System.Data;
 using System.Windows.Forms;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.r2Common.Utils;
+using WebReference = Velneto.LandeTor.Datastore.WebReference;
 
 namespace Velneto.LandeTor.UI.Main_Components.Login
 {
@@ -78,7 +79,8 @@ namespace Velneto.LandeTor.UI.Main_Components.Login
         /// <param name="e">Event Arguments</param>
         private void LdapDropDownBox_Load(object sender, EventArgs e)
         {
-            if (!DesignTime.Check)
+            // A list its owner has already filled (the login of a fast user switch) is kept.
+            if (!DesignTime.Check && cboDomainLDAP.DataSource == null && cboDomainLDAP.Items.Count == 0)
             {
                 WebReference.DirectoryService lconDataSet = new WebReference.DirectoryService();
 

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.Lib.util;
-using Velneto.LandeTor.UI.Main_Components.HelperViewers;
 using Velneto.LandeTor.r2Common.Controls;
 
 

@@ -3,9 +3,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Reflection;
 using System.Windows.Forms;
-using Velneto.LandeTor.Datastore.BaseActions;
 using Velneto.LandeTor.Datastore.WebReference;
-using R2Utilities;
 
 namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
 {

@@ -6,8 +6,6 @@ using Infragistics.Win.UltraWinGrid;
 using Velneto.LandeTor.DataWindow.DataWindowBase;
 using Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls;
 using Velneto.LandeTor.Datastore;
-using Velneto.LandeTor.Datastore.DSDetails.Modality;
-using Velneto.LandeTor.Datastore.DSDetails.OrgStructure;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.Infrastructure;
 using Velneto.LandeTor.r2Common.Controls;

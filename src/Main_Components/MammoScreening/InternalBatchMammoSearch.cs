@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
-using Velneto.LandeTor.BusinessEngines.RISWorkflow;
 using r2Common;
 
 namespace Velneto.LandeTor.UI.Main_Components.MammoScreening

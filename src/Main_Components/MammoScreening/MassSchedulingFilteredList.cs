@@ -8,9 +8,6 @@ using System.Xml.Serialization;
 using Infragistics.Win.UltraWinGrid;
 using Velneto.LandeTor.Configuration;
 using Velneto.LandeTor.Datastore;
-using Velneto.LandeTor.Datastore.Common;
-using Velneto.LandeTor.Datastore.DataSetConstants;
-using Velneto.LandeTor.Datastore.Tools;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.r2Common;
 using Velneto.LandeTor.r2Common.ControlIntercept;
@@ -19,9 +16,11 @@ using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Main_Components;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Main_Components.NordicMammo;
+using Velneto.LandeTor.r2Common.EventArguments;
 using Velneto.LandeTor.UI.Utils;
 using Velneto.LandeTor.r2Common.Login;
 using Microsoft.SqlServer.MessageBox;
+using DSDetails = Velneto.LandeTor.Datastore.DSDetails;
 
 namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
 {
@@ -350,7 +349,7 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
 
 		private void PopulateProcedureDropDown()
 		{
-			string procedures = string.Empty;
+			string procedures = GUIConfiguration.getInstance().getString("MassSchedulingStudies", string.Empty);
 			string[] StudySPSCodes = procedures.Split(';');
 			DataTable ProcedureDropDownTable = new DataTable();
 			ProcedureDropDownTable.Columns.Add(mdsSPSCodes.SPS_CODE.SPS_CODE_KEYColumn.ColumnName, mdsSPSCodes.SPS_CODE.SPS_CODE_KEYColumn.DataType);

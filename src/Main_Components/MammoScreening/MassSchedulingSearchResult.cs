@@ -10,7 +10,6 @@ using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.Configuration;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.Datastore;
-using Velneto.LandeTor.Security;
 using Velneto.LandeTor.r2Common;
 using Velneto.LandeTor.UI.Utils;
 #endregion

@@ -37,6 +37,8 @@ namespace Velneto.LandeTor.UI.Main_Components.MgmtRpts
             HandleScheduleManagementReport();
             m_ctlMgmtRpt = new MngtRptCtrl();
             m_ctlMgmtRpt.Dock = DockStyle.Fill;
+            m_ctlMgmtRpt.ManageScheduledReportsClick += delegate { ManageScheduledReports(); };
+            m_ctlMgmtRpt.ScheduleReportsLogClick += delegate { ScheduleReportsLog(); };
             UltraTab tabManageRpts = this.utcManageAndSchedule.Tabs.Add("Management Reports", GUIIntercept.ApplyTranslation("Management Reports"));
             tabManageRpts.TabPage.Controls.Add(m_ctlMgmtRpt);
 		}

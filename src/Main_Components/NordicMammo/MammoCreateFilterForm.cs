@@ -35,7 +35,7 @@ namespace Velneto.LandeTor.UI.Main_Components.NordicMammo
             Type type = CachableDWContainer.GetDWType(((SystemConfiguration)GUIConfiguration.getInstance()).MammoFilterSourceDW);
             if (type != null)
             {
-                DataWindow dw = Activator.CreateInstance(type) as DataWindow;
+                Velneto.LandeTor.DataWindow.DataWindowBase.DataWindow dw = Activator.CreateInstance(type) as Velneto.LandeTor.DataWindow.DataWindowBase.DataWindow;
                 mFilterFields = extractFilterFields(dw);
             }
             mExistingFields = new List<MammoFilterField>();
@@ -90,7 +90,7 @@ namespace Velneto.LandeTor.UI.Main_Components.NordicMammo
         /// returns a dictionary containing a MammoFilterField object as its keys, and a Type object as its values.
         /// the type will help determine the corresponding UI of the MammoFilterField element in the DW
         /// </summary>
-        private Dictionary<MammoFilterField, Type> extractFilterFields(DataWindow dw)
+        private Dictionary<MammoFilterField, Type> extractFilterFields(Velneto.LandeTor.DataWindow.DataWindowBase.DataWindow dw)
         {
             // Only controls bound to a non-empty dataset, table and field are offered. Fields
             // whose metadata type has no mapping are left out.

@@ -28,6 +28,7 @@ using Velneto.LandeTor.r2Common.Controls;
 using Velneto.LandeTor.r2Common.RISShortcuts;
 using Velneto.LandeTor.UI.Main_Components.WorkList.Controller;
 using System.ComponentModel;
+using SPSDetail = Velneto.LandeTor.Datastore.DSDetails.SPSDetail;
 namespace Velneto.LandeTor.UI.Main_Components.PatientHistory
 {
     public partial class PatientHistory : UserControl, ILoadable,IComponents

@@ -19,10 +19,10 @@ using Velneto.LandeTor.Lib.util;
 
 using Velneto.LandeTor.Logging;
 
-using Velneto.LandeTor.r2Common.ComponentFactory;
 
 using Velneto.LandeTor.UI.Views;
 using Velneto.LandeTor.DataWindow;
+using DataWindowBase = Velneto.LandeTor.DataWindow.DataWindowBase;
 
 using Velneto.LandeTor.r2Common.Controls;
 using Velneto.LandeTor.UI.Flags;
@@ -31,7 +31,6 @@ using Velneto.LandeTor.r2Common.Scanning;
 using System.Linq;
 using Velneto.LandeTor.r2Common.RISShortcuts;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
-using Velneto.LandeTor.r2Common.Scanning.NewScanDocViewer.WPFControlProvider;
 using Velneto.LandeTor.r2Common.Scanning.NewScanDocViewer.ViewModel;
 using Velneto.LandeTor.UI.Main_Components.WorkItems;
 using Velneto.LandeTor.UI.Main_Components.PatientIdentificationNS;

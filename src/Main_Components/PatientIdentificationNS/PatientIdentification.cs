@@ -4,13 +4,12 @@ using System.ComponentModel;
 using System.Collections;
 using System.Windows.Forms;
 using System.Data;
-using Velneto.LandeTor.Lib.DataRetrieval;
-using Velneto.LandeTor.Lib.DataRetrieval.Rules;
 using Velneto.LandeTor.Lib.LogWriter;
 using Velneto.LandeTor.DataWindow.DataWindowBase;
 using Velneto.LandeTor.Configuration;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.Datastore;
+using WebReference = Velneto.LandeTor.Datastore.WebReference;
 
 
 namespace Velneto.LandeTor.UI.Main_Components.PatientIdentificationNS
@@ -22,7 +21,7 @@ namespace Velneto.LandeTor.UI.Main_Components.PatientIdentificationNS
     public class PatientIdentification : System.Windows.Forms.UserControl
     {
         public static readonly log4net.ILog patientIdentificationLogger = LogManager.GetCachedLogger("r2ui.PatientIdentification");
-        private DataWindow dwPatientIdentification;
+        private Velneto.LandeTor.DataWindow.DataWindowBase.DataWindow dwPatientIdentification;
 
         /// <summary>
         /// Raise this event when the customized internal size of this user control is changed.

@@ -13,17 +13,16 @@ using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls;
 using Velneto.LandeTor.r2Common.ControlIntercept;
 using Velneto.LandeTor.r2Common.Controls;
-using Velneto.LandeTor.r2Common.GlobalDefs;
 using Velneto.LandeTor.r2Common.Login;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Views;
-using Velneto.LandeTor.Utils;
 using Velneto.LandeTor.Lib.LogWriter;
 
 using log4net;
 using Velneto.Mainc;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
 
 
 namespace Velneto.LandeTor.UI.Main_Components.PatientLog

@@ -5,6 +5,7 @@ using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.Datastore.DSDetails;
 using Velneto.LandeTor.Logging;
+using PatientDetail = Velneto.LandeTor.Datastore.DSDetails.PatientDetail;
 
 namespace Velneto.LandeTor.UI.Main_Components.Patient_Search
 {

@@ -20,6 +20,7 @@ using log4net;
 using Skybound.AutoComplete;
 using Velneto.LandeTor.Lib.LogWriter;
 using Velneto.LandeTor.Lib.LogHelper;
+using LogWriter = Velneto.LandeTor.Lib.LogWriter;
 
 namespace Velneto.LandeTor.UI.Main_Components.QA
 {

@@ -6,8 +6,6 @@ namespace Velneto.LandeTor.UI.Main_Components.QualityAssurance
     using Infragistics.Win.UltraWinGrid;
     using System.ServiceModel;
     using Velneto.LandeTor.Lib;
-    using Velneto.LandeTor.Lib.ActivationInterdependency.Header;
-    using RISBuilder.CSharpDynamicLibrary.PivotTableClasses;
     
 	/// <summary>
     /// Summary description for QACoordinatorManagementScreen.

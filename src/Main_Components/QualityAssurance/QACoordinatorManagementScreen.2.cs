@@ -14,12 +14,6 @@ namespace Velneto.LandeTor.UI.Main_Components.QualityAssurance
 	public partial class QACoordinatorManagementScreen : Velneto.LandeTor.UI.Main_Components.Base.RISForm
     {
 		#region Logger
-		/// <summary>
-		/// The timing logger sits under the "PerformanceLogger." prefix so log4net can enable or
-		/// route timings separately from the class's debug log.
-		/// </summary>
-		public static log4net.ILog Logger = log4net.LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
-		public static log4net.ILog perfLogger = log4net.LogManager.GetLogger("PerformanceLogger." + System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.FullName);
 		#endregion
 
         #region Event Handlers

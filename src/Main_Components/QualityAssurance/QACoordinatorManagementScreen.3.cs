@@ -10,7 +10,6 @@ using Velneto.LandeTor.r2Common.ControlIntercept;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.UI.Utils;
-using Velneto.LandeTor.UI.SearchCriteria;
 using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
 using Velneto.LandeTor.UI.Utils.ApplicationServer;
 using Velneto.LandeTor.DataWindow;
@@ -23,8 +22,6 @@ namespace Velneto.LandeTor.UI.Main_Components.QualityAssurance
 {
 	public partial class QACoordinatorManagementScreen : Velneto.LandeTor.UI.Main_Components.Base.RISForm
 	{
-        public static ILog Logger;
-        public static ILog perfLogger;
 
         private void btnOpenQAList_Click(object sender, System.EventArgs e)
         {

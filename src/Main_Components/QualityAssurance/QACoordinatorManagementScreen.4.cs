@@ -11,9 +11,6 @@ namespace Velneto.LandeTor.UI.Main_Components.QualityAssurance
 {
     public partial class QACoordinatorManagementScreen : Velneto.LandeTor.UI.Main_Components.Base.RISForm
     {
-        /* logging stuff */
-        public static log4net.ILog Logger = log4net.LogManager.GetLogger(System.Reflection.MethodInfo.GetCurrentMethod().DeclaringType);
-        public static log4net.ILog perfLogger = log4net.LogManager.GetLogger("Perf" + System.Reflection.MethodInfo.GetCurrentMethod().DeclaringType);
 
         /// <summary>
         /// On filter organization change, filter the grids by the selected org structure

@@ -12,12 +12,10 @@ namespace Velneto.LandeTor.UI.Main_Components.QualityAssurance
     using Owf.Controls;
     using Velneto.LandeTor.Datastore;
     using Velneto.LandeTor.Datastore.WebReference;
-    using Velneto.LandeTor.r2Common.Base;
     using Velneto.LandeTor.r2Common.Controls;
     using Velneto.LandeTor.r2Common.ControlIntercept;
     using Velneto.LandeTor.r2Common.Utils;
     using Velneto.LandeTor.UI.Main_Components.Base;
-    using Velneto.LandeTor.UI.Main_Components.Utils;
     using Velneto.LandeTor.UI.Utils;
 
 
@@ -29,12 +27,6 @@ namespace Velneto.LandeTor.UI.Main_Components.QualityAssurance
     {
         #region Log File
 
-        /// <summary>
-        /// One logger per declaring type, and a separate named logger for timing output.
-        /// </summary>
-        public static ILog Logger = log4net.LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
-
-        public static ILog perfLogger = LogManager.GetLogger("PerfLogger");
 
         #endregion
 

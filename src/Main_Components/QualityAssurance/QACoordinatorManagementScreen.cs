@@ -57,21 +57,10 @@ namespace Velneto.LandeTor.UI.Main_Components.QualityAssurance
         private System.Windows.Forms.ErrorProvider errDescriptionValidation;
         private System.Windows.Forms.Button btnRefesh;
         private Owf.Controls.OwfProgressControl prgLoadingMsg;
-        private System.ComponentModel.IContainer components = null;
 
         #endregion
 
         #region Members
-
-        /// <summary>
-        /// logging object
-        /// </summary>
-        public static ILog Logger = LogManager.GetLogger(System.Reflection.MethodInfo.GetCurrentMethod().DeclaringType);
-        
-        /// <summary>
-        /// perflogger- start-end of some functional areas
-        /// </summary>
-        public static ILog perfLogger = LogManager.GetLogger("r2perf." + System.Reflection.MethodInfo.GetCurrentMethod().DeclaringType);
 
         /// <summary>
         /// QA WorklistDetail

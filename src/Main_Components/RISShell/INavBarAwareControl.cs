@@ -5,7 +5,6 @@ using Infragistics.Win.UltraWinTree;
 using Infragistics.Win.AppStyling;
 using Infragistics.Win.UltraWinToolTip;
 
-using Velneto.LandeTor.r2Auxillary;
 
 namespace Velneto.LandeTor.UI.Main_Components.RISShell
 {

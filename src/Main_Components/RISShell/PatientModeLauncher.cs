@@ -14,6 +14,7 @@ using Velneto.LandeTor.UI.Views.ViewHelpers;
 using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Velneto.LandeTor.UI.Main_Components.WorkList.Controller;
+using DSDetails = Velneto.LandeTor.Datastore.DSDetails;
 
 #endregion
 

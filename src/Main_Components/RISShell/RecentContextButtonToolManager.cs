@@ -11,15 +11,14 @@ using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.PatientLog;
-using Velneto.LandeTor.UI.Main_Components.RISShell.RISFavorites;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Velneto.LandeTor.UI.Properties;
 using Velneto.LandeTor.UI.Views;
 using Velneto.LandeTor.UI.Views.ViewHelpers.WorkListViewHelpers;
-using Velneto.LandeTor.DAL;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.Configuration;
 using Velneto.LandeTor.UI.Main_Components.WorkList.Controller;
+using DSDetails = Velneto.LandeTor.Datastore.DSDetails;
 
 #endregion
 

@@ -1,5 +1,5 @@
 using System;
-using Velneto.LandeTor.r2Common.RISShortcuts.ShortcutsEnums;
+using static Velneto.LandeTor.r2Common.RISShortcuts.ShortcutsEnums;
 
 namespace Velneto.LandeTor.UI.Main_Components.RISShortcuts
 {

@@ -26,6 +26,7 @@ using Velneto.LandeTor.UI.Properties;
 
 using log4net;
 using Velneto.LandeTor.Lib.LogWriter;
+using LogManager = Velneto.LandeTor.Lib.LogWriter.LogManager;
 
 
 namespace Velneto.LandeTor.UI.Main_Components.TransactionHistory

@@ -4,13 +4,10 @@ using System.ComponentModel;
 using Infragistics.Win.Misc;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Main_Components.Scheduling;
-using Velneto.LandeTor.UI.Main_Components.Patient;
 using Velneto.LandeTor.UI.Views;
-using Velneto.LandeTor.r2Common.Authority;
 using Velneto.LandeTor.UI.Main_Components.Patient_Search;
 using Velneto.LandeTor.Logging;
 using Velneto.LandeTor.r2Common.Controls;
-using Velneto.LandeTor.r2Common.Database;
 using Velneto.LandeTor.r2Common.Login;
 using Velneto.LandeTor.r2Common.Utils;
 using System.Windows.Forms;
@@ -18,19 +15,15 @@ using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 
 
-using Velneto.LandeTor.UI.Main_Components.Facility_Maintenance;
 using Velneto.LandeTor.r2Common.Forms;
-using Velneto.LandeTor.r2Common.Controls.PatientCheck;
 
 using Velneto.LandeTor.Configuration;
 using Velneto.LandeTor.Datastore;
-using Velneto.LandeTor.Datastore.Updater;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.DataWindow.DataWindowBase.DWHelpers;
 
 
 using CacheImplementation;
-using Velneto.LandeTor.Datastore.DSDetails.AuditDetail;
 using Velneto.Mainc;
 
 

@@ -11,15 +11,12 @@ using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinToolTip;
 
 using Velneto.LandeTor.r2Common.Controls;
-using Velneto.LandeTor.r2Common.Types;
 using Velneto.LandeTor.r2Common.ControlIntercept;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.Lib;
 using Velneto.LandeTor.Lib.util;
-using Velneto.LandeTor.r2ServiceHost.Logging;
 using Velneto.LandeTor.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
-using r2BusObj;
 using Velneto.LandeTor.Lib.LogWriter;
 using Velneto.LandeTor.Logging;
 
@@ -46,7 +43,7 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkItems
 
         public bool IsDefault { get { return mAmDefault; } }
 
-        public void SetToolTip(UltraToolTipR2 tooltipContainer, string tooltipTitle, string tooltipText)
+        public void SetToolTip(UltraToolTipR2 tooltipContainer, string tooltipTitle, string tooltipText = "")
         {
             tooltipContainer.AddToolTip(ubtnAction, tooltipTitle, tooltipText);
         }

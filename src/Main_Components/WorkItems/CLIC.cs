@@ -9,9 +9,6 @@ using Microsoft.Practices.CompositeUI;
 
 using log4net;
 
-using ExceptionMessageBox = Microsoft.ExceptionMessageBox.ExceptionMessageBox;
-using ExceptionMessageBoxButtons = Microsoft.ExceptionMessageBox.ExceptionMessageBoxButtons;
-using ExceptionMessageBoxSymbol = Microsoft.ExceptionMessageBox.ExceptionMessageBoxSymbol;
 using Velneto.LandeTor.ReportingController;
 using r2Common.Fields;
 using Velneto.LandeTor.Configuration;
@@ -22,9 +19,7 @@ using Fusion8.Cropper;
 using Fusion8.Cropper.Core;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.Lib.util;
-using Velneto.LandeTor.ExternalActivationInterface;
 using System.Threading;
-using r2Common.Forms;
 using Velneto.LandeTor.Lib;
 
 using System.Drawing;

@@ -1,5 +1,3 @@
-using Velneto.LandeTor.Common;
-using Velneto.LandeTor.Controls;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.DSDetails;
 using Velneto.LandeTor.UI.Main_Components.WorkItems.ButtonHelpers;
@@ -7,7 +5,6 @@ using Velneto.LandeTor.UI.Utils;
 using Velneto.LandeTor.r2Common.ControlIntercept;
 using System.Reflection.Emit;
 using System.Windows.Forms;
-using Velneto.LandeTor.Common.Constants;
 
 namespace Velneto.LandeTor.UI.Main_Components.WorkItems
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using System.Windows.Forms;
 using System.ComponentModel;

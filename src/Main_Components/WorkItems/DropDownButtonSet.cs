@@ -1,13 +1,8 @@
 using Infragistics.Win.Misc;
 using Velneto.LandeTor.Logging;
-using Velneto.LandeTor.Lib.commands;
-using Velneto.LandeTor.Lib.controlFramework;
-using Velneto.LandeTor.Lib.data;
 using Velneto.LandeTor.Lib.util;
 using Velneto.LandeTor.UI;
 using Velneto.LandeTor.UI.Main_Components.Base;
-using Velneto.LandeTor.UI.Main_Components.Results;
-using Velneto.LandeTor.UI.Main_Components.Toolbar;
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;

@@ -14,6 +14,7 @@ using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Utils;
 
 using PatientFolderDetail = Velneto.LandeTor.Datastore.DSDetails.PatientFolderDetail;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
 
 namespace Velneto.LandeTor.UI.Main_Components.WorkItems
 {

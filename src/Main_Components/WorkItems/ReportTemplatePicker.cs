@@ -8,15 +8,13 @@ using System.Windows.Forms;
 
 using Velneto.LandeTor.Configuration;
 using Velneto.LandeTor.Datastore;
-using Velneto.LandeTor.Datastore.DSDetails;
-using Velneto.LandeTor.Datastore.Logic;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.Lib.LogWriter;
+using LogManager = Velneto.LandeTor.Lib.LogWriter.LogManager;
 using Velneto.LandeTor.r2Common.ControlIntercept;
 using Velneto.LandeTor.r2Common.Logging;
 using Velneto.LandeTor.r2Common.Login;
 using Velneto.LandeTor.r2Common.Utils;
-using Velneto.LandeTor.R2ReportingController;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Views;
 

@@ -1,5 +1,3 @@
-using Velneto.LandeTor.Common;
-using Velneto.LandeTor.Controls;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.DSDetails;
 using Velneto.LandeTor.Logging;
@@ -11,7 +9,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Reflection.Emit;
 using System.Windows.Forms;
-using Velneto.LandeTor.Common.Constants;
 
 namespace Velneto.LandeTor.UI.Main_Components.WorkItems
 {

@@ -5,7 +5,6 @@ using Velneto.LandeTor.r2Common.Utils;
 using Infragistics.Win.UltraWinGrid;
 using Velneto.LandeTor.r2Common.Login;
 using Velneto.LandeTor.r2Common.ControlIntercept;
-using Velneto.LandeTor.r2Common.Defines;
 
 namespace Velneto.LandeTor.UI.Main_Components.WorkList
 {

@@ -9,7 +9,6 @@ using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinExplorerBar;
 
 using Velneto.LandeTor.Lib.util;
-using Velneto.LandeTor.r2Common.Configuration;
 
 namespace Velneto.LandeTor.UI.Main_Components.WorkList
 {

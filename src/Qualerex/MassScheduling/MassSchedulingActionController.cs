@@ -16,11 +16,7 @@ using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ModalityAvailability;
 using Qualerex.MassScheduling.Common.UI;
 using Velneto.LandeTor.r2Common.ControlIntercept;
-using Velneto.LandeTor.r2Common.Config;
 using Velneto.LandeTor.Configuration;
-using Velneto.LandeTor.Lib.Print;
-using Velneto.LandeTor.Lib.Report;
-using Velneto.LandeTor.UI.Dialogs;
 
 namespace Qualerex.MassScheduling
 {

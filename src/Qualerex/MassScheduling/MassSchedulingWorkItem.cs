@@ -1,6 +1,5 @@
 using Qualerex.CompositeUI.Common;
 using Microsoft.Practices.CompositeUI;
-using Microsoft.Practices.CompositeUI.Services;
 
 namespace Qualerex.MassScheduling
 {

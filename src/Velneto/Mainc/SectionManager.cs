@@ -4,10 +4,8 @@ using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.Datastore;
 using System.Data.SqlClient;
 using Velneto.LandeTor.r2Common.DataSetItems;
-using Velneto.LandeTor.r2Common.Services;
 using Velneto.LandeTor.r2Common.Utils;
 using System.Text;
-using Velneto.LandeTor.r2Common.Classes;
 using Velneto.LandeTor.Logging;
 using System.Data;
 

@@ -23,7 +23,7 @@ namespace r2ExternalActivationService.Actions
 
         protected override void ActionExecute(DataSetContainer data, SerializableDictionary<string, string> options)
         {
-            var tempContext = new RISContext { DSC = PatientInfo };
+            var tempContext = new RISContext { DSC = PatientInfo, PatientPK = PatientInfo.patientDetail.PATIENT[0].PATIENT_PERSON_KEY };
             var openWorklistAction = new OpenWorkList(tempContext);
             var args = FillArguments(options);
 

@@ -7,7 +7,6 @@ using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.RISShell;
 using Velneto.LandeTor.UI.Main_Components.WorkItems;
 using Velneto.LandeTor.Datastore.WebReference;
-using Velneto.LandeTor.UI.Views.WorkViews;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.r2Common.Controls;
 using Velneto.LandeTor.Lib.LogWriter;
@@ -25,7 +24,7 @@ namespace Velneto.LandeTor.UI.Main_Components.Base.ButtonHelpers
   /// passes the status, held-tab, reporting-system and lock or status checks; if none passes, the
   /// user is told and the form closes.
   /// </summary>
-  internal class PreviousHelper : Velneto.LandeTor.UI.Main_Components.WorkItems.ButtonHelpers.CancelActionHelper
+  internal class PreviousHelper : CancelActionHelper
   {
     public static readonly ILog prevHelperLogger = Velneto.LandeTor.Lib.LogWriter.LogManager.GetCachedLogger("r2ui.PrevHelper");
     private bool mRequireLock = false;

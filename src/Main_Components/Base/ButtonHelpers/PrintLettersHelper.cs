@@ -1,5 +1,4 @@
 using Infragistics.Win;
-using Infragistics.Win.UltraWinChart;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinTabbedMdi;
 using Infragistics.Win.UltraWinEditors;
@@ -7,14 +6,9 @@ using Infragistics.Win.UltraWinGrid;
 using System;
 using System.ServiceModel;
 using System.Windows.Forms;
-using Velneto.R2.Directory;
 using Velneto.LandeTor.Configuration;
-using Velneto.LandeTor.Lib.data;
-using Velneto.LandeTor.Lib.res;
-using Velneto.LandeTor.Lib.UI;
 using Velneto.LandeTor.Lib.util;
 using Velneto.LandeTor.r2Common.Controls;
-using Velneto.LandeTor.r2Common.Controls.MessageBoxCSEnums;
 using Velneto.LandeTor.r2Common.Login;
 using Velneto.LandeTor.r2Common.Logging;
 using Velneto.LandeTor.r2Common.Reporting;
@@ -22,7 +16,6 @@ using Velneto.LandeTor.r2Common.Utils;
 
 using Velneto.LandeTor.UI.Main_Components.WorkItems;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
-using Velneto.LandeTor.UI.Main_Components.WorkItems.FormHelpers;
 using Velneto.LandeTor.UI.Main_Components.WorkItems.ButtonHelpers;
 namespace Velneto.LandeTor.UI.Main_Components.Base.ButtonHelpers
 {
@@ -100,7 +93,7 @@ namespace Velneto.LandeTor.UI.Main_Components.Base.ButtonHelpers
                                                                 ((SystemConfiguration)GUIConfiguration.getInstance()).DocumentTypeLetter,
                                                                 true,
                                                                 true,
-                                                                mForm.WebServiceSaveRetVal,
+                                                                Convert.ToDecimal(mForm.WebServiceSaveRetVal),
                                                                 true);
                 else
                     wDocPrintDialog = new DocumentPickerDialog(mForm.CurrentContext.DSC,

@@ -2,7 +2,6 @@ using System;
 
 using Velneto.LandeTor.Lib.util;
 
-using Velneto.LandeTor.Utilities;
 
 namespace Velneto.LandeTor.UI.Main_Components.Base.ButtonHelpers
 {

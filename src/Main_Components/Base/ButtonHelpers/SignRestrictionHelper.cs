@@ -3,7 +3,6 @@ using System.Windows.Forms;
 
 
 using Velneto.LandeTor.Configuration;
-using Velneto.LandeTor.Lib.res;
 using Velneto.LandeTor.Lib.util;
 
 using Velneto.LandeTor.r2Common.Utils;

@@ -1,12 +1,8 @@
 using System;
 using System.Windows.Forms;
 
-using Velneto.R2.Directory;
 
 using Velneto.LandeTor.Lib.util;
-using Velneto.LandeTor.Lib.data;
-using Velneto.LandeTor.Lib.UI;
-using Velneto.LandeTor.Lib.res;
 
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
@@ -16,7 +12,6 @@ using Velneto.LandeTor.Configuration;
 using Velneto.LandeTor.r2Common.Controls;
 using Velneto.LandeTor.r2Common.Login;
 using Velneto.LandeTor.r2Common.Utils;
-using Velneto.LandeTor.r2Common.Controls.MessageBoxCSEnums;
 
 
 using Velneto.LandeTor.UI.Main_Components.WorkItems.ButtonHelpers;

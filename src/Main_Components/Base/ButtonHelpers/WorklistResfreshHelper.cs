@@ -2,8 +2,6 @@ using System;
 using System.Windows.Forms;
 
 using Velneto.LandeTor.Lib.util;
-using Velneto.LandeTor.Lib.res;
-using Velneto.LandeTor.Lib.UI;
 
 using Velneto.LandeTor.Configuration;
 

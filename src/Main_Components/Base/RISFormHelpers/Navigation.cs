@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Velneto.LandeTor.Lib.DataSetHelpers;
 using Velneto.LandeTor.UI.Views;
 
 namespace Velneto.LandeTor.UI.Main_Components.Base.RISFormHelpers

@@ -12,7 +12,6 @@ using Velneto.LandeTor.r2Common.Login;
 using Velneto.LandeTor.Lib.util;
 using Velneto.LandeTor.r2Lib.util;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
-using Velneto.LandeTor.UI.Main_Components.DataWindowViewers.Worklist;
 using Velneto.LandeTor.UI.Main_Components.RISShell;
 using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
 using Velneto.LandeTor.UI.Views;
@@ -283,7 +282,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers.Document
                             RISShellView.getInstance().CurrentContext.WorklistRow = null;
 
                             string sParams = this.NewStudyActionParams;
-                            ShellActionBase action = ShellActionFactory.getAction(sParams);
+                            IShellAction action = ShellActionFactory.getAction(sParams);
                             action.DoAction();
 
                             // The 50 ms timer defers focusing until after the action has returned.

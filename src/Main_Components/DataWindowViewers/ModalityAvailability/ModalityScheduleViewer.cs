@@ -7,7 +7,6 @@ using Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalen
 using Velneto.LandeTor.r2Common.Controls.MyViews;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Main_Components.MyViews;
-using Velneto.LandeTor.UI.Main_Components.Navigation;
 using Velneto.LandeTor.r2Common.ControlIntercept;
 using Velneto.LandeTor.r2Common.Login;
 using Velneto.LandeTor.r2Common.Utils;

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Infragistics.Win;
-using Infragistics.Win.BalloonWin;
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinDock;
 using Infragistics.Win.UltraWinGrid;
@@ -18,12 +17,8 @@ using Infragistics.Win.UltraWinTabControl;
 using Velneto.LandeTor.Configuration;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
-using Velneto.LandeTor.Lib.GUIFramework;
 using Velneto.LandeTor.Lib.LogHelper;
 using Velneto.LandeTor.Lib.LogWriter;
-using Velneto.LandeTor.Lib.MappedExceptions;
-using Velneto.LandeTor.Lib.MappedExceptions.Wrappers;
-using Velneto.LandeTor.Lib.MetaData;
 using Velneto.LandeTor.Lib.util;
 using Velneto.LandeTor.r2Common;
 using Velneto.LandeTor.r2Common.Controls;
@@ -31,29 +26,9 @@ using Velneto.LandeTor.r2Common.ControlIntercept;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Main_Components.Base.ButtonHelpers;
-using Velneto.LandeTor.UI.Main_Components.Base.GUI_Action_Invokers.Shell_Action_Forms;
-using Velneto.LandeTor.UI.Main_Components.Controls.DataSetToUIMapping;
-using Velneto.LandeTor.UI.Main_Components.Controls.FillPanelSupport;
-using Velneto.LandeTor.UI.Main_Components.DataWindowViewers.PatientDetails;
-using Velneto.LandeTor.UI.Main_Components.DataWindowViewers.StudyWorkList;
-using Velneto.LandeTor.UI.Main_Components.Interfaces.GUIFramework;
-using Velneto.LandeTor.UI.Main_Components.Interfaces.GUIFramework.CustomizationInterfaces;
-using Velneto.LandeTor.UI.Main_Components.RIS_Update;
 using Velneto.LandeTor.UI.Main_Components.RISShell;
 using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
-using Velneto.LandeTor.UI.Main_Components.RPUKFrame.AdditionalCustomization.ModalityDocuments;
-using Velneto.LandeTor.UI.Main_Components.RPUKFrame.AdditionalCustomization.ModalityManagers;
-using Velneto.LandeTor.UI.Main_Components.RPUKFrame.CommonDefinitions;
-using Velneto.LandeTor.UI.Main_Components.RPUKFrame.ContractualStandardComponents.RarelyCustomized.UIHelpers;
-using Velneto.LandeTor.UI.Main_Components.RPUKFrame.StandardCustomizationArtifacts.ButtonImplementations.Modality_Setup;
-using Velneto.LandeTor.UI.Main_Components.RPUKFrame.StandardCustomizationArtifacts.ModalityDetails;
-using Velneto.LandeTor.UI.Main_Components.RPUKFrame.ViewSupport.FormSupport;
-using Velneto.LandeTor.UI.Main_Components.RPUKFrame.ViewSupport.FormSupport.ButtonImplementations;
-using Velneto.LandeTor.UI.Main_Components.RPUKFrame.ViewSupport.MappedControls.dataWindowInterfaces;
 using Velneto.LandeTor.UI.Main_Components.WorkItems;
-using Velneto.LandeTor.UI.Main_Components.WorkItems.Filters;
-using Velneto.LandeTor.UI.RIS_Proxy;
-using Velneto.LandeTor.UI.RIS_Proxy.MappedExceptions;
 #endregion Using Directives
 
 namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers.QA
@@ -342,7 +317,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers.QA
             this.Name = "ContextAwareCreateEditAudit";
             this.Text = "ContextAwareCreateEditAudit";
             this.WebServiceMethod = "getStudyDetailsForAudit";
-            this.OnContextChanged += new Velneto.LandeTor.UI.Main_Components.Interfaces.GUIFramework.ContextChanged(this.ContextAwareCreateEditAudit_OnContextChanged);
+            this.OnContextChanged += new ContextChanged(this.ContextAwareCreateEditAudit_OnContextChanged);
             this.Load += new System.EventHandler(this.ContextAwareCreateEditAudit_Load);
             this.Controls.SetChildIndex(this._RISFormUnpinnedTabAreaLeft, 0);
             this.Controls.SetChildIndex(this._RISFormUnpinnedTabAreaRight, 0);
@@ -935,11 +910,11 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers.QA
                 // Wires the Next button to the worklist navigation; the helper is not kept in a
                 // field.
                 new NextHelper(this.btnOKConfirmNext,
-                               fShowButton: false,
-                               fEnableButton: false,
-                               fChangeAutomatically: true,
-                               fForceDirection: false,
-                               fCreateOnTheFly: false);
+                               false,
+                               false,
+                               true,
+                               false,
+                               false);
 
                 
                 if(UserPreferenceContainer.getInstance().RightToLeftSetting)

@@ -1,6 +1,5 @@
 namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers.QA
 {
-    using Velneto.LandeTor.Datastore.LookupDataSetWrapper;
     using Velneto.LandeTor.Datastore.WebReference;
     using Velneto.LandeTor.Lib;
     using Velneto.LandeTor.Lib.LogHelper;

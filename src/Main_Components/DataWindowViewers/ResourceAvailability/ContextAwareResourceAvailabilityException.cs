@@ -15,7 +15,6 @@ using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls;
 using Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar;
-using Velneto.LandeTor.UI.Main_Components.StudyList;
 using Velneto.LandeTor.r2Common.ControlIntercept;
 using System.Data;
 using Velneto.LandeTor.Configuration;
@@ -23,7 +22,6 @@ using Velneto.LandeTor.UI.Main_Components.WorkItems;
 using Velneto.LandeTor.r2Common.Login;
 using Velneto.LandeTor.Lib.util;
 
-using DataViewFilters = Velneto.LandeTor.r2Common.DataViewFilters;
 namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ResourceAvailability
 {
     /// <summary>

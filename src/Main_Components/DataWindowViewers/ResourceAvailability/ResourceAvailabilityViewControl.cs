@@ -1282,11 +1282,11 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ResourceAvailabi
                         // A single remaining piece that shares the original start means the
                         // exception cut off the tail. Otherwise, in the next branch, it cut off
                         // the head.
-                        orgSpan.Start = Temp[0].End;
+                        orgSpan.End = Temp[0].End;
                     }
                     else if (orgSpan.End.CompareTo(Temp[0].End) == 0)
                     {
-                        orgSpan.End = Temp[0].Start;
+                        orgSpan.Start = Temp[0].Start;
                     }
                     else
                     {

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
-using Velneto.LandeTor.r2Auxillary.Printing.CommonDialogs;
-using Velneto.LandeTor.UI.Main_Components.CommonDialogs;
 using Velneto.LandeTor.Datastore.WebReference;
 using System.Drawing.Printing;
 

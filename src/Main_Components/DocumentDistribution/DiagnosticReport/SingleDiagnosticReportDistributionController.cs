@@ -2,7 +2,6 @@ using Velneto.LandeTor.Configuration;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.DocumentDistribution;
-using Velneto.LandeTor.DocumentDistribution.DistributionUtils;
 using Velneto.LandeTor.Logging;
 using Velneto.LandeTor.r2Common.Controls;
 using Velneto.LandeTor.r2Common.ControlIntercept;
@@ -26,6 +25,7 @@ using Velneto.LandeTor.r2Common.Utils;
 using WordProxyInf;
 using r2ReportingController;
 using r2AsposeProxy;
+using ControlIntercept = Velneto.LandeTor.r2Common.ControlIntercept;
 
 namespace Velneto.LandeTor.UI.Main_Components.DocumentDistribution.DiagnosticReport
 {
@@ -102,14 +102,14 @@ namespace Velneto.LandeTor.UI.Main_Components.DocumentDistribution.DiagnosticRep
 			if (mAutoDistribute && mDefaultDeliveryMethodCode != "P")
 				mAutoDistribute = false;   // only auto distribute if default setting is print
 
-			DocumentDistribution.ILoader loader = null;
+			Velneto.LandeTor.DocumentDistribution.ILoader loader = null;
 			List<RISContext> contexts = new List<RISContext>();
 			contexts.Add(mContext);
 
 			if (!mHistoryMode)
-				loader = new DocumentDistribution.DiagnosticReportsLoader();
+				loader = new Velneto.LandeTor.DocumentDistribution.DiagnosticReportsLoader();
 			else
-				loader = new DocumentDistribution.DiagnosticReportHistoryLoader();
+				loader = new Velneto.LandeTor.DocumentDistribution.DiagnosticReportHistoryLoader();
 
 			Logger.Log((decimal)125260, "Started loading report data");
 			try
@@ -646,6 +646,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DocumentDistribution.DiagnosticRep
 			// Only the chosen version is copied into a new one-report container. Distribution
 			// therefore works on that version alone, not the full history.
 			dsc.reportDetail.REPORT.ImportRow(mDscList.List[0].reportDetail.REPORT.FindByREPORT_KEYVERSION(mContext.ReportKey, version));
+			dsc.ppsDetail = mDscList.List[0].ppsDetail;
 			list.Add(dsc);
 			dscList.List = list.ToArray();
 

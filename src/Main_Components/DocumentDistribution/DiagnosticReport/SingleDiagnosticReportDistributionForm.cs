@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 
-using Velneto.LandeTor.Definitions;
 using Velneto.LandeTor.DocumentDistribution;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.r2Common.ControlIntercept;

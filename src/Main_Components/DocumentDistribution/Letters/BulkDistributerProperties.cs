@@ -4,7 +4,6 @@ using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.r2Common.ControlIntercept;
 using Velneto.LandeTor.r2Common.Controls;
 using Velneto.LandeTor.r2Common.Login;
-using Velneto.LandeTor.r2Common.ObjCommunication;
 using Velneto.LandeTor.r2Common.Reporting;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Main_Components.Base;

@@ -6,7 +6,7 @@ namespace Velneto.LandeTor.UI.Main_Components.Instant_Messaging.Broadcast_messag
     using Velneto.LandeTor.Lib.util;
 
     using InstantMessageServices.Common;
-    using InstantMessageServices.Common.CommonVariables;
+    using static InstantMessageServices.Common.CommonVariables;
     using InstantMessageServices.Models;
 
     /// <summary>

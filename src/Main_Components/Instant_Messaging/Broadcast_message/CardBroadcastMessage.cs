@@ -9,11 +9,6 @@ namespace Velneto.LandeTor.UI.Main_Components.Instant_Messaging.Broadcast_messag
     using System.Drawing;
 
     public delegate void VoidHandler(object sender);
-    public delegate void LongHandler(object sender, long groupId);
-    /// <summary>
-    /// Carries the card's message key and its type string along with the mouse data.
-    /// </summary>
-    public delegate void MouseHandler(object sender, MouseEventArgs e, long groupId, string type);
     /// <summary>
     /// A collapsible card for one broadcast message. The header shows the sender or recipients with
     /// the date, then the title, then the expiry date. The body shows the content.

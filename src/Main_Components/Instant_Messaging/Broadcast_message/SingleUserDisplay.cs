@@ -89,7 +89,7 @@ namespace Velneto.LandeTor.UI.Main_Components.Instant_Messaging.Broadcast_messag
             {
                 // Every failure is only logged, so callers get a partly filled entry and no
                 // exception.
-                ILogger _logger = LogManager.GetCachedLogger(EnumExtension.DisplayName(IMLoggers.InstantMessageClient));
+                log4net.ILog _logger = LogManager.GetCachedLogger(EnumExtension.DisplayName(IMLoggers.InstantMessageClient));
                 _logger.Error(string.Format("SingleUserDisplay failed: {0}", ex.ToString()));
             }
         }

@@ -158,7 +158,7 @@ namespace Velneto.LandeTor.UI.Main_Components.Instant_Messaging.Strategy
             updateStrategyTextAndImage(m_ParticipantStateStr, img_tmp);
         }
 
-        public void PerformStrategy(DataWindow dw, Control sender)
+        public void PerformStrategy(Velneto.LandeTor.DataWindow.DataWindowBase.DataWindow dw, Control sender)
         {
             try
             {

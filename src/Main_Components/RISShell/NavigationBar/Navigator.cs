@@ -4,7 +4,6 @@ using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Views;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.Datastore;
-using Velneto.LandeTor.UI.Main_Components.PatientInfo;
 using Velneto.LandeTor.r2Common.ControlIntercept;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.RISShell;
@@ -15,22 +14,14 @@ using Velneto.LandeTor.UI.Main_Components.WorkList.Controller;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Velneto.LandeTor.UI.Views.ViewHelpers.WorkListViewHelpers;
 using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
-using Velneto.LandeTor.UI.Main_Notification_Windows;
-using Velneto.LandeTor.UI.Interfaces;
 using Velneto.LandeTor.UI.Main_Components;
 using Velneto.LandeTor.UI.Utils;
-using Velneto.LandeTor.Plugins;
 using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New;
 using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
-using Velneto.LandeTor.Adapters;
-using Velneto.LandeTor.r2Kox;
 using Infragistics.Win.UltraWinExplorerBar;
 using Velneto.LandeTor.r2Lib.util;
-using Velneto.LandeTor.UI.Utils.ResizeSupport;
 using Velneto.LandeTor.Logging;
 
-using Velneto.LandeTor.UI.Main_Components.WorkList.RadiologistHeader;
-using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Buddy_Button;
 
 namespace Velneto.LandeTor.UI.Main_Components.RISShell.NavigationBar
 {

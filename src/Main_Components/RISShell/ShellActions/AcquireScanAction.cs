@@ -39,6 +39,21 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
             mShowDialog = bool.Parse(aArgs["ShowDialog"]);
         }
 
+        public void DoAction(List<RISContext> contexts)
+        {
+            DoAction();
+        }
+
+        public void DoAction(RISContext context)
+        {
+            DoAction();
+        }
+
+        public void DoAction(bool bDoGetData)
+        {
+            DoAction();
+        }
+
         public void DoAction()
         {
             var startTick = Environment.TickCount;

@@ -6,15 +6,13 @@ using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.Lib;
 using Velneto.LandeTor.Lib.LogWriter;
+using LogManager = Velneto.LandeTor.Lib.LogWriter.LogManager;
 using Velneto.LandeTor.Lib.QA.Assignment;
-using Velneto.LandeTor.Proxies;
 using Velneto.LandeTor.r2Common.Controls;
-using Velneto.LandeTor.r2Common.Dialogs;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Main_Components.DataLocking;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
-using Velneto.LandeTor.UI.Main_Components.ExamEntry;
 using Velneto.LandeTor.UI.Main_Components.QA;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Velneto.LandeTor.UI.Views;
@@ -71,6 +69,21 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
         public void Initialize(Dictionary<string, string> aArgs)
         {
 
+        }
+
+        public void DoAction(List<RISContext> contexts)
+        {
+            DoAction();
+        }
+
+        public void DoAction(RISContext context)
+        {
+            DoAction();
+        }
+
+        public void DoAction(bool bDoGetData)
+        {
+            DoAction();
         }
 
         /// <summary>

@@ -6,7 +6,6 @@ using Velneto.LandeTor.UI.Views;
 using Velneto.LandeTor.UI.Main_Components.Radiologist_Assignment;
 using Velneto.LandeTor.r2Common.ControlIntercept;
 using Velneto.LandeTor.r2Common.Controls;
-using Velneto.LandeTor.r2Common.Resources; 
 using Velneto.LandeTor.Datastore; 
 using Velneto.LandeTor.Datastore.WebReference;
 

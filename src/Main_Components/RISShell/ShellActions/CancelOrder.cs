@@ -5,16 +5,12 @@ using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.Lib;
 using Velneto.LandeTor.Lib.LogWriter;
-using Velneto.LandeTor.Proxies;
 using Velneto.LandeTor.r2Common.Controls;
-using Velneto.LandeTor.r2Common.Dialogs;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Main_Components.DataLocking;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
-using Velneto.LandeTor.UI.Main_Components.ExamEntry;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
-using Velneto.LandeTor.UI.Scheduling.SANControls.CourierTask;
 using Velneto.LandeTor.UI.Utils;
 using Velneto.LandeTor.UI.Views;
 

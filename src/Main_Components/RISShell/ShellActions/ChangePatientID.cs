@@ -8,22 +8,15 @@ using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Views;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
-using Velneto.LandeTor.UI.Main_Components.ReplaceStudyUID;
 using Velneto.LandeTor.Datastore.DSDetails;
-using Velneto.LandeTor.Lib.DSDetails;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
-using Velneto.LandeTor.UI.WorkItems.WebReference;
 using Velneto.LandeTor.UI.Main_Components.WorkItems;
-using Velneto.LandeTor.UI.Main_Components.DocManagement;
 using Velneto.LandeTor.UI.Main_Components.LetterStream;
 using Velneto.LandeTor.r2Common.Controls;
 using Infragistics.Win.UltraWinTabControl;
 using Infragistics.Win.UltraWinTree;
-using Velneto.LandeTor.UI.Main_Components.Modality_Work_Item;
-using Velneto.LandeTor.r2Common.Configuration;
 using Velneto.LandeTor.UI.Utils;
-using Velneto.LandeTor.UI.Main_Components.CommentItems;
 
 
 namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions

@@ -4,23 +4,13 @@ using System.Windows.Forms;
 
 using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Main_Components.WorkItems;
-using Velneto.LandeTor.UI.Main_Components.Configuration;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
-using Velneto.LandeTor.UI.Main_Components.RISShell.RISShellActions;
 
 using Velneto.LandeTor.UI.Views;
 using Velneto.LandeTor.r2Common.Controls;
-using Velneto.LandeTor.r2Common.LayoutManager;
 using Velneto.LandeTor.Datastore;
-using Velneto.LandeTor.r2Common.Factories.Control;
-using Velneto.LandeTor.r2Common.Security;
-using Velneto.LandeTor.Contracts;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.Lib;
-using Velneto.LandeTor.r2Lib.eventing;
-using Velneto.LandeTor.Lib.CustomException;
-using Velneto.LandeTor.DTO;
-using Velneto.LandeTor.Lib.Enums;
 using Velneto.LandeTor.r2Lib;
 using Velneto.LandeTor.r2Lib.util;
 

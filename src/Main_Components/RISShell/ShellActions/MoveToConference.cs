@@ -12,7 +12,6 @@ using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Views;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using Infragistics.Win.UltraWinGrid;
-using Velneto.LandeTor.r2Common.Printing;
 using Microsoft.Practices.CompositeUI.WinForms;
 using System.Collections.Generic;
 using Velneto.LandeTor.Logging;

@@ -8,16 +8,13 @@ using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.Configuration;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
-using Velneto.LandeTor.UI.Main_Components.Orders.Orders;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
-using Velneto.LandeTor.UI.QUtils;
 using Velneto.LandeTor.UI.Utils;
 using Velneto.LandeTor.UI.Views;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using log4net;
 using System.Text.RegularExpressions;
-using Velneto.LandeTor.UI.Main_Components.WaitingRoomMonitor;
-using Velneto.LandeTor.r2Common.DataTypes;
+using Status = Velneto.LandeTor.Datastore.WebReference.Status;
 
 namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
 {

@@ -9,7 +9,6 @@ using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Velneto.LandeTor.UI.Utils;
-using Velneto.LandeTor.r2Common.Exceptions;
 
 
 namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions

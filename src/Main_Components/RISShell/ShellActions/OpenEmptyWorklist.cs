@@ -3,7 +3,6 @@ using Velneto.LandeTor.UI.Views;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using System.Windows.Forms;
 using Velneto.LandeTor.UI.Main_Components.WorkList.Controller;
-using Velneto.LandeTor.r2Common.Constants;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Views.ViewHelpers.WorkListViewHelpers;
 
@@ -32,6 +31,21 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
             mTabName = aArgs.ContainsKey("TabName") ? aArgs["TabName"] : "";
             // The controller name is fixed, whatever arguments are passed.
             mControllerName = "WorklistViewControllerForEmptyWorklist";
+        }
+
+        public void DoAction(List<RISContext> contexts)
+        {
+            DoAction();
+        }
+
+        public void DoAction(RISContext context)
+        {
+            DoAction();
+        }
+
+        public void DoAction(bool bDoGetData)
+        {
+            DoAction();
         }
 
         public void DoAction()

@@ -13,7 +13,6 @@ using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.UI.Utils;
 using Velneto.LandeTor.r2Common.Login;
-using Velneto.LandeTor.r2Common.Types;
 using Velneto.LandeTor.r2Common.Controls;
 
 namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions

@@ -18,7 +18,6 @@ using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms;
-using Velneto.LandeTor.UI.Main_Components.Request;
 using System.Globalization;
 using Velneto.LandeTor.Lib.LogWriter;
 
@@ -307,6 +306,21 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
             return dtRetConference;
         }
 
+		public void DoAction(List<RISContext> contexts)
+		{
+			DoAction();
+		}
+
+		public void DoAction(RISContext context)
+		{
+			DoAction();
+		}
+
+		public void DoAction(bool bDoGetData)
+		{
+			DoAction();
+		}
+
 		/// <summary>
 		/// Public method to invoke as part of IShellStrategy
 		/// </summary>
@@ -366,7 +380,7 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
 					// The filter value must convert to a decimal key here; Convert.ToDecimal
 					// throws on text that is not a number.
 					controller = WorkListViewControllerFactory.getWorkListViewController(mControllerName,
-						Convert.ToDecimal(mFilterColumnValue));
+						Convert.ToDecimal(mFilterColumnValue), mWorklistName, true);
 				}
                 else if (mControllerName == "WorklistViewControllerForMessageRecipient")
                 {

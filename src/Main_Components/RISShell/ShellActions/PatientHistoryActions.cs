@@ -400,6 +400,21 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
 				mExtenderName = aArgs["ExtenderName"];
 		}
 
+		public void DoAction(List<RISContext> contexts)
+		{
+			DoAction();
+		}
+
+		public void DoAction(RISContext context)
+		{
+			DoAction();
+		}
+
+		public void DoAction(bool bDoGetData)
+		{
+			DoAction();
+		}
+
 		public void DoAction()
 		{
 			Velneto.LandeTor.DataWindow.FormDesigner.ContentArea.Navigation.Editor.IContextMenuExtender ext = getExtender(mExtenderName);
@@ -448,6 +463,21 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
             // key.
             mShellActionString = gui.GUI_ACTION.FindByGUI_ACTION_KEY(Convert.ToDecimal(mArgs)).SHELL_ACTION;
             mShellActionParams = gui.GUI_ACTION.FindByGUI_ACTION_KEY(Convert.ToDecimal(mArgs)).ACTION_PARAMS;
+		}
+
+		public void DoAction(List<RISContext> contexts)
+		{
+			DoAction();
+		}
+
+		public void DoAction(RISContext context)
+		{
+			DoAction();
+		}
+
+		public void DoAction(bool bDoGetData)
+		{
+			DoAction();
 		}
 
 		public void DoAction()

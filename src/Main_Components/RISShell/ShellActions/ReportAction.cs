@@ -85,7 +85,7 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
                                 sLocalFile = LoadReportForReportAction(rptd, container);
                                 // The finalization state is passed to the print engine, which may
                                 // treat finalized and draft reports differently.
-                                bool reportIsFinalized = DocumentDistribution.FinalizationHelper.IsDocumentFinalized(rptd);
+                                bool reportIsFinalized = Velneto.LandeTor.DocumentDistribution.FinalizationHelper.IsDocumentFinalized(rptd);
                                 PrintEngine.Print(container.ReportingSystem, true, reportIsFinalized);
                                 // The report is only marked as distributed when the print engine
                                 // says it should be.

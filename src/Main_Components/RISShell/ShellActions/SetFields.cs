@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.DataWindow.DataWindowBase;
-using Velneto.LandeTor.DataWindow.DataWindowBase.DataMapping;
 using Velneto.LandeTor.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.LandeTor.Logging;
 using Velneto.LandeTor.UI;

@@ -16,7 +16,6 @@ using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Main_Components.DataLocking;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers.QA;
-using Velneto.LandeTor.UI.Main_Components.DataWindowViewers.Reporting;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers.Document;
 using Velneto.LandeTor.UI.Main_Components.LinkStudies;
 using Velneto.LandeTor.UI.Main_Components.RISShell.NavigationBar;
@@ -31,7 +30,6 @@ using System.Threading;
 using Velneto.LandeTor.UI.Views.ViewHelpers.WorkListViewHelpers;
 using Velneto.LandeTor.r2Common.Logging;
 using log4net;
-using Velneto.LandeTor.UI.Main_Components.ContextAwareReportProcessing;
 using System.Linq;
 using Utils.MessageBoxExLib;
 

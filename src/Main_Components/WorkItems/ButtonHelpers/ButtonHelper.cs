@@ -1,6 +1,5 @@
 using System;
 
-using Velneto.LandeTor.WinFormsUI.Formatting;
 using Velneto.LandeTor.Lib.util;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 

@@ -1,10 +1,8 @@
 using System;
 using Velneto.LandeTor.Datastore;
-using Velneto.LandeTor.DataStore;
 using Velneto.LandeTor.UI.Views;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Velneto.LandeTor.UI.Main_Components.WorkList.Strategy;
-using Velneto.LandeTor.UI.Main_Components.WorkList.Filters;
 using Velneto.LandeTor.UI.Helpers.WorkListHelpers;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Views.ViewHelpers.WorkListViewHelpers;

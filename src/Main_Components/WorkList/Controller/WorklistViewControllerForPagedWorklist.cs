@@ -5,24 +5,22 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Collections.Generic;
 using Velneto.LandeTor.Datastore;
-using Velneto.LandeTor.DataStore;
 using Velneto.LandeTor.Datastore.DSDetails;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.UI.Views;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Velneto.LandeTor.UI.Main_Components.WorkList.Strategy;
-using Velneto.LandeTor.UI.Main_Components.WorkList.Filters;
 using Velneto.LandeTor.UI.Helpers.WorkListHelpers;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
 using Velneto.LandeTor.r2Common.ControlIntercept;
 using Velneto.LandeTor.Lib;
 using Velneto.LandeTor.Lib.LogWriter;
-using Velneto.LandeTor.Lib.DynamicSearchHelper;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.Configuration;
 using Velneto.LandeTor.UI.Main_Components.RISShell;
 using Velneto.LandeTor.UI.Views.ViewHelpers.WorkListViewHelpers;
+using SPSDetail = Velneto.LandeTor.Datastore.DSDetails.SPSDetail;
 
 namespace Velneto.LandeTor.UI.Main_Components.WorkList.Controller
 {

@@ -18,6 +18,7 @@ using Velneto.LandeTor.UI.Views;
 using System.Windows.Forms;
 using Velneto.LandeTor.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.LandeTor.Datastore.DSDetails;
+using SPSDetail = Velneto.LandeTor.Datastore.DSDetails.SPSDetail;
 
 namespace Velneto.LandeTor.UI.Main_Components.WorkList.Controller
 {
@@ -284,8 +285,8 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkList.Controller
                 mWorklistViewControl.Disposed -= new EventHandler(mWorklistViewControl_Disposed);
                 
                 //add message subscriptions
-                StatusPublisher.rpStatusChanged += new global::Velneto.LandeTor.Datastore.DSDetails.StatusPublisher.RPStatusChanged(StatusPublisher_RPStatusChanged);
-                StatusPublisher.orderStatusChanged += new global::Velneto.LandeTor.Datastore.DSDetails.StatusPublisher.OrderStatusChanged(StatusPublisher_orderStatusChanged);
+                StatusPublisher.rpStatusChanged += new StatusPublisher.RPStatusChanged(StatusPublisher_RPStatusChanged);
+                StatusPublisher.orderStatusChanged += new StatusPublisher.OrderStatusChanged(StatusPublisher_orderStatusChanged);
                 // The Disposed handler drops the static StatusPublisher subscriptions, which would
                 // otherwise keep this controller alive and handling events.
                 mWorklistViewControl.Disposed += new System.EventHandler(mWorklistViewControl_Disposed);

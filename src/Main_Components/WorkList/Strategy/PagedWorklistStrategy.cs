@@ -4,7 +4,6 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkList.Strategy
     using System.Text;
     using System.Windows.Forms;
 
-    using Velneto.LandeTor.Common;
     using Velneto.LandeTor.Datastore;
     using Velneto.LandeTor.Datastore.WebReference;
     using Velneto.LandeTor.Logging;

@@ -10,6 +10,7 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkList.Strategy
     using Velneto.LandeTor.UI.Helpers.WorkListHelpers;
 
     using Velneto.LandeTor.Lib;
+    using LogWriter = Velneto.LandeTor.Lib.LogWriter;
 
     /// <summary>
     /// Strategy for the Quality Assurance worklist.

@@ -4,22 +4,16 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkList.Strategy
     using System.Text;
     using System.Windows.Forms;
 
-    using CentralManagement.Common.Controls;
-    using Microsoft.Practices.CompositeUI.UIElements;
     using log4net;
 
-    using Velneto.LandeTor.UI.Controllers;
     using Velneto.LandeTor.UI.Helpers.WorkListHelpers;
     using Velneto.LandeTor.UI.Views;
-    using Velneto.LandeTor.UI.Main_Components.Sorting;
     using Velneto.LandeTor.UI.Helpers;
-    using Velneto.LandeTor.UI.Helpers.ContentHelpers;
     using Velneto.LandeTor.r2Common.Controls;
     using Velneto.LandeTor.Datastore;
     using Velneto.LandeTor.Datastore.WebReference;
     using Velneto.LandeTor.Logging;
     using Velneto.LandeTor.Lib;
-    using Velneto.LandeTor.Common;
     using Velneto.Mainc; // for section manager
     
     /// <summary>

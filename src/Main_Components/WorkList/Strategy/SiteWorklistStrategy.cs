@@ -7,12 +7,12 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkList.Strategy
 
     using log4net;
 
-    using Velneto.LandeTor.Common;
     using Velneto.LandeTor.Datastore;
     using Velneto.LandeTor.Datastore.WebReference;
     using Velneto.LandeTor.Logging;
     using Velneto.LandeTor.Lib;
     using Velneto.LandeTor.Lib.LogWriter;
+    using LogWriter = Velneto.LandeTor.Lib.LogWriter;
     using Velneto.LandeTor.r2Lib.util;
     using Velneto.LandeTor.UI.Helpers.WorkListHelpers;
     using Velneto.Mainc;

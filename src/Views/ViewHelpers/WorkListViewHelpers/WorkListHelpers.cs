@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using System.Linq;
 using Velneto.LandeTor.UI.Main_Components.Instant_Messaging;
-using Velneto.LandeTor.DS;
 
 namespace Velneto.LandeTor.UI.Views.ViewHelpers.WorkListViewHelpers
 {

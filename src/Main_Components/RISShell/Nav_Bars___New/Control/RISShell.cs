@@ -10,8 +10,6 @@ using System.Xml.Serialization;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinToolbars;
 
-using Velneto.LandeTor.DataWindow.FormDesigner.BaseServices;
-using Velneto.LandeTor.DataWindow.FormDesigner.ContentArea.Designer.Editors;
 using Velneto.LandeTor.DataWindow.FormDesigner.ContentArea.Navigation.Editor;
 using Velneto.LandeTor.r2Common.Controls;
 using Velneto.LandeTor.r2Common.ControlIntercept;
@@ -28,7 +26,6 @@ using Velneto.LandeTor.DataWindow;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
-using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Toolbars;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Velneto.LandeTor.UI.Main_Components.WorkList.Controller;
 using Velneto.LandeTor.UI.Utils;

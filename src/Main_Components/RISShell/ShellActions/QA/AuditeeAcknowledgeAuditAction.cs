@@ -7,6 +7,7 @@ using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
 using Velneto.LandeTor.UI.Views;
 using log4net;
 using Velneto.LandeTor.Lib.LogWriter;
+using LogManager = Velneto.LandeTor.Lib.LogWriter.LogManager;
 using System.Collections.Generic;
 using Velneto.LandeTor.Lib;
 using Velneto.LandeTor.Lib.LogHelper;
@@ -41,7 +42,7 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions.QA
 		/// </summary>
 		public void DoAction()
 		{
-			if (mbIsDebugEnabled) Extensions.LogMethodCall(mLoggerAckAudit);
+			if (mbIsDebugEnabled) Velneto.LandeTor.Lib.LogHelper.Extensions.LogMethodCall(mLoggerAckAudit);
 
 			if (ValidateAction())
 			{

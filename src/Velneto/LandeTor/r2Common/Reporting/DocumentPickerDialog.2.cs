@@ -14,11 +14,8 @@ using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Configuration;
 using Velneto.LandeTor.r2Common.Login;
 using Velneto.LandeTor.r2Common.Utils;
-using Velneto.LandeTor.UI.Main_Components.HelpIntegration;
-using RCIC = Velneto.LandeTor.UI.Main_Components.ClientIntercepts;
 
 using Velneto.LandeTor.r2Common.Controls;
-using Velneto.LandeTor.ExternalActivation;
 
 using Velneto.LandeTor.Datastore.WebReference;
 

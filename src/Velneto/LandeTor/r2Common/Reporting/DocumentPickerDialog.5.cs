@@ -10,19 +10,15 @@ using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls;
 using Velneto.LandeTor.DocumentDistribution;
 using Velneto.LandeTor.Logging;
-using Velneto.LandeTor.Properties;
-using Velneto.LandeTor.r2Common.LevelistObjects;
-using Velneto.LandeTor.r2Common.Messaging;
 using Velneto.LandeTor.r2Common.Peripherals.Printing;
 using Velneto.LandeTor.r2Common.Properties;
-using Velneto.LandeTor.r2Common.RISActivities;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Main_Components.Base;
-using Velneto.LandeTor.UI.Main_Components.Util;
 using log4net;
 using CentralManagement.Common;
 using Infragistics.Documents.Excel;
 using Infragistics.Win.UltraWinGrid.ExcelExport;
+using WebReference = Velneto.LandeTor.Datastore.WebReference;
 
 namespace Velneto.LandeTor.r2Common.Reporting
 {

@@ -18,7 +18,6 @@ using Velneto.LandeTor.r2Transcription;
 using WordProxyInf;
 using Velneto.LandeTor.UI.Views;
 using r2Common;
-using Velneto.LandeTor.Command;
 
 namespace Velneto.LandeTor.r2Common.Reporting
 {

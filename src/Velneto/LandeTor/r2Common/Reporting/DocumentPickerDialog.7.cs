@@ -15,7 +15,6 @@ using Infragistics.Win.UltraWinTabControl;
 using Velneto.LandeTor.Configuration;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
-using Velneto.LandeTor.Exceptions;
 using Velneto.LandeTor.Lib.util;
 using Velneto.LandeTor.Logging;
 using Velneto.LandeTor.r2Common.ControlIntercept;
@@ -23,9 +22,8 @@ using Velneto.LandeTor.r2Common.Peripherals;
 using Velneto.LandeTor.r2Common.Peripherals.Printing;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Main_Components.Base;
-using Velneto.LandeTor.UI.Main_Components.IW16.Routing;
 using Velneto.LandeTor.UI.Views;
-using Velneto.LandeTor.Cache.Configuration;
+using DSDetails = Velneto.LandeTor.Datastore.DSDetails;
 
 namespace Velneto.LandeTor.r2Common.Reporting
 {
@@ -69,7 +67,7 @@ namespace Velneto.LandeTor.r2Common.Reporting
                 var newPath = ReportingSettings.ReportingPath +
                   GUIConfiguration.getInstance().ReportingPath + aDocKey + ".pdf";
                 asposeHelper.SaveAsPDF( newPath );
-                viewer.PDFsystem = Velneto.LandeTor.r2Common.Peripherals.PDFViewerFactory.GetPDFViewer();
+                viewer.PDFsystem = Velneto.LandeTor.r2Common.Reporting.PDFViewerFactory.GetPDFViewer();
                 viewer.PDFsystem.Open( newPath );
                 viewer.Controls.Add( viewer.PDFsystem.GetControl() );
             }
@@ -167,8 +165,6 @@ namespace Velneto.LandeTor.r2Common.Reporting
                 viewer.PDFsystem = null;
             }
         }
-
-        Hashtable printedDocuments = new Hashtable();
 
         /// <summary>
         /// Stores and distributes the current document, then marks the grid row as printed. With

@@ -18,10 +18,7 @@ using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.r2Common.Controls;
 using Velneto.LandeTor.r2Transcription;
 using Velneto.LandeTor.DataWindow.DataWindowBase;
-using Velneto.LandeTor.UI.Main_Components.ScanDocument;
-using Velneto.LandeTor.r2Common.Settings;
 using Velneto.LandeTor.Datastore;
-using Velneto.LandeTor.r2Controller;
 using Velneto.LandeTor.r2Common.Login;
 
 

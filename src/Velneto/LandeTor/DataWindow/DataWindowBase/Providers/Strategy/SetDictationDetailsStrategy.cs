@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Velneto.LandeTor.DataWindow.DataWindowBase.DWHelpers;
-using Velneto.LandeTor.DataWindow.DataWindowBase.Exceptions;
 using Velneto.LandeTor.DataWindow.DataWindowBase;
 using Velneto.LandeTor.Lib.util;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;

@@ -4,22 +4,16 @@ using System.Windows.Forms;
 using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
 using Velneto.LandeTor.DataWindow.DataWindowBase;
 using Velneto.LandeTor.DataWindow.DataWindowBase.Providers;
-using Velneto.LandeTor.UI.Main_Components.CopyPasteEngine;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.Lib.util;
-using Velneto.LandeTor.UI.Main_Components.Patient;
-using Velneto.LandeTor.UI.Main_Components.CommonDialogs;
 using Velneto.LandeTor.Datastore;
-using Velneto.LandeTor.UI.Main_Components.ValidationRules;
 using Qualerex.RulesEngine.Client;
 using Velneto.LandeTor.Configuration;
 using Velneto.LandeTor.Logging;
-using Velneto.LandeTor.Remoting;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Views;
 using Qualerex.RulesEngine;
-using Velneto.LandeTor.DataWindowEx.Services;
 
 namespace Velneto.LandeTor.DataWindow.DataWindowBase.Providers.Strategy.CriticalResultsStrategy
 {
@@ -50,7 +44,7 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase.Providers.Strategy.Critical
             if ((RISShellView.getInstance().ActiveMdiChild is ContextAwareDiagnose) || (RISShellView.getInstance().ActiveMdiChild is ContextAwareExternalReportingForm))
             {
                 // sectionKey is read here but not used below.
-                ulong sectionKey = RISShellView.getInstance().CurrentContext.PPSKEY;
+                ulong sectionKey = (ulong)RISShellView.getInstance().CurrentContext.PPSKEY;
                 if (this.mParameters.Count > 0 && (this.mParameters.ContainsKey("POPUP_INDICATOR")) )
                 {                 
                     bool result = false;

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Velneto.LandeTor.DataWindow.DataWindowBase.Providers;
 using Velneto.LandeTor.DataWindow.DataWindowBase;
 using Velneto.LandeTor.Lib.util;
-using Velneto.LandeTor.UI.Main_Components.CommonDialogs;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.WorkItems;
 using Velneto.LandeTor.Datastore.WebReference;

@@ -1,0 +1,10 @@
+using System;
+using System.Data;
+
+namespace Velneto.LandeTor.Datastore.WebReference
+{
+    public enum ActionType
+    {
+        GENERAL,
+    }
+}

@@ -1,0 +1,50 @@
+namespace Velneto.LandeTor.r2Common.Login
+{
+    /// <summary>
+    /// The access a user has to a secured item (a control, menu, tool or feature key). There are
+    /// four levels; the other names are the spellings the screens use for them.
+    /// </summary>
+    public enum AuthLevelEnum
+    {
+        /// <summary>No access: the item is hidden.</summary>
+        NotAvailable = 0,
+        None = NotAvailable,
+        NONE = NotAvailable,
+        NoAccess = NotAvailable,
+        AccessDenied = NotAvailable,
+        Hide = NotAvailable,
+        INVISIBLE = NotAvailable,
+        AuthLevel_Hidden = NotAvailable,
+        ViewScanDocType_Disabled = NotAvailable,
+        AuthLevel0 = NotAvailable,
+
+        /// <summary>Read only: the item is shown but cannot be used.</summary>
+        AuthLevel_R = 1,
+        View = AuthLevel_R,
+        LEVEL_1 = AuthLevel_R,
+
+        /// <summary>The item is shown masked.</summary>
+        AuthLevel_Mask = 2,
+
+        /// <summary>Full access.</summary>
+        AuthLevel_RW = 3,
+        Allow = AuthLevel_RW,
+        ALLOW = AuthLevel_RW,
+        Allowed = AuthLevel_RW,
+        Access = AuthLevel_RW,
+        ACCESS_ALLOWED = AuthLevel_RW,
+        All = AuthLevel_RW,
+        Authorized = AuthLevel_RW,
+        ENABLED = AuthLevel_RW,
+        Full = AuthLevel_RW,
+        FULL = AuthLevel_RW,
+        FullAccess = AuthLevel_RW,
+        FullControl = AuthLevel_RW,
+        Granted = AuthLevel_RW,
+        REGULAR = AuthLevel_RW,
+        Unlimited = AuthLevel_RW,
+        Visible = AuthLevel_RW,
+        Yes = AuthLevel_RW,
+        ViewScanDocType_Full_Authority = AuthLevel_RW
+    }
+}

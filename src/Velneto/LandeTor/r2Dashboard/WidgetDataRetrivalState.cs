@@ -1,0 +1,10 @@
+namespace Velneto.LandeTor.r2Dashboard
+{
+    public enum WidgetDataRetrivalState
+    {
+        Started,
+        EndedWithData,
+        EndedWithoutData,
+        EndedWithError
+    }
+}

@@ -1,0 +1,41 @@
+// Part of the Infragistics stand-in: a label whose Appearance (colours, font, image, alignment) is applied to a WinForms Label.
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Infragistics.Win.Misc
+{
+    public class UltraLabel : Label
+    {
+        private readonly AppearanceHolder mAppearance;
+        private readonly AppearanceHolder mHotTrackAppearance;
+
+        public UltraLabel()
+        {
+            mAppearance = new AppearanceHolder(ApplyAppearance);
+            mHotTrackAppearance = new AppearanceHolder(delegate { });
+        }
+
+        public Appearance Appearance { get { return mAppearance.Value; } set { mAppearance.Value = value; } }
+        public Appearance HotTrackAppearance { get { return mHotTrackAppearance.Value; } set { mHotTrackAppearance.Value = value; } }
+        public DefaultableBoolean UseHotTracking { get; set; }
+        public DefaultableBoolean UseOsThemes { get; set; }
+        public bool UseAppStyling { get; set; } = true;
+        public string StyleSetName { get; set; }
+        public bool WrapText { get; set; } = true;
+        public Size ImageSize { get; set; }
+        public UIElementBorderStyle BorderStyleInner { get; set; }
+        public UIElementBorderStyle BorderStyleOuter { get; set; }
+
+        private void ApplyAppearance()
+        {
+            Appearance a = mAppearance.ValueOrNull;
+            if (a == null) return;
+            a.ApplyTo(this);
+            Image image = a.GetImage(ImageList);
+            if (image != null) Image = image;
+            if (a.ImageBackground != null) BackgroundImage = a.ImageBackground;
+            TextAlign = Appearance.ToContentAlignment(a.TextHAlign, a.TextVAlign, TextAlign);
+            ImageAlign = Appearance.ToContentAlignment(a.ImageHAlign, a.ImageVAlign, ImageAlign);
+        }
+    }
+}

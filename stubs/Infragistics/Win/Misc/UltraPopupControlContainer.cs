@@ -1,0 +1,88 @@
+// Part of the Infragistics stand-in: shows a control as a drop-down popup (for drop-down buttons, or at a point).
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Infragistics.Win.Misc
+{
+    public interface IPopupItemProvider
+    {
+        bool ShowPopup(Control owner, Point screenLocation);
+        void ClosePopup();
+    }
+
+    public class UltraPopupControlContainer : Component, IPopupItemProvider
+    {
+        private ToolStripDropDown mDropDown;
+        private Control mHosted;
+
+        public UltraPopupControlContainer()
+        {
+        }
+
+        public UltraPopupControlContainer(IContainer container) : this()
+        {
+            if (container != null) container.Add(this);
+        }
+
+        public event EventHandler Opening;
+        public event EventHandler Closed;
+
+        public Control PopupControl { get; set; }
+        public bool IsDisplayed { get { return mDropDown != null && mDropDown.Visible; } }
+
+        public void Show()
+        {
+            Show(Cursor.Position);
+        }
+
+        public void Show(Point screenLocation)
+        {
+            ShowPopup(null, screenLocation);
+        }
+
+        public void Show(Control owner, Point screenLocation)
+        {
+            ShowPopup(owner, screenLocation);
+        }
+
+        public void Close()
+        {
+            ClosePopup();
+        }
+
+        public bool ShowPopup(Control owner, Point screenLocation)
+        {
+            if (PopupControl == null) return false;
+            ClosePopup();
+            if (Opening != null) Opening(this, EventArgs.Empty);
+            mHosted = PopupControl;
+            Size size = mHosted.Size;
+            mHosted.Visible = true;
+            ToolStripControlHost host = new ToolStripControlHost(mHosted) { AutoSize = false, Size = size, Margin = Padding.Empty, Padding = Padding.Empty };
+            mDropDown = new ToolStripDropDown { Padding = Padding.Empty, AutoSize = true };
+            mDropDown.Items.Add(host);
+            mDropDown.Closed += delegate
+            {
+                if (Closed != null) Closed(this, EventArgs.Empty);
+            };
+            mDropDown.Show(screenLocation);
+            return true;
+        }
+
+        public void ClosePopup()
+        {
+            if (mDropDown == null) return;
+            ToolStripDropDown d = mDropDown;
+            mDropDown = null;
+            d.Close();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && mDropDown != null) mDropDown.Dispose();
+            base.Dispose(disposing);
+        }
+    }
+}

@@ -1,0 +1,255 @@
+// In-process stand-in for the RIS application server: the worklists. A named worklist is a row of
+// the WORKLIST_SPEC table; its FILTER_EXPRESSION (a DataTable filter over SITE_WORKLIST columns,
+// kept in the server's seed data) chooses the rows, which are then paged as the call asks.
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using RISServer;
+
+namespace Velneto.LandeTor.Datastore.WebReference
+{
+    public partial class ServiceWse
+    {
+        /// <summary>The worklist rows that match the named worklist's filter, and the column filter if any.</summary>
+        protected static DataRow[] WorklistRows(string worklistName, string filterColumn, object filterValue)
+        {
+            DataTable wl = Db.Table("SITE_WORKLIST");
+            if (wl == null)
+                return new DataRow[0];
+            string expression = WorklistFilterExpression(Db.Find("WORKLIST_SPEC", "WORKLIST_NAME", worklistName).FirstOrDefault());
+            IEnumerable<DataRow> rows = string.IsNullOrEmpty(expression) ? wl.Rows.Cast<DataRow>() : wl.Select(expression);
+            if (!string.IsNullOrEmpty(filterColumn) && wl.Columns.Contains(filterColumn))
+                rows = rows.Where(r => ServerDatabase.SameValue(r[filterColumn], filterValue));
+            return rows.ToArray();
+        }
+
+        /// <summary>A page of rows, as the SITE_WORKLIST table of the container's DataSet.</summary>
+        protected static T Page<T>(DataRow[] rows, int page, int rowsPerPage) where T : WorklistContainer, new()
+        {
+            T wc = new T();
+            if (rowsPerPage <= 0)
+                rowsPerPage = 100;
+            if (page <= 0)
+                page = 1;
+            wc.PageNum = page;
+            wc.RowsPerPage = rowsPerPage;
+            wc.TotalCount = rows.Length;
+            wc.EntireWorklistRowsCount = rows.Length;
+            wc.WorklistDataLastUpdated = mWorklistsChanged;
+            wc.Worklist = RowsAsDataSet("Worklist", "SITE_WORKLIST", rows.Skip((page - 1) * rowsPerPage).Take(rowsPerPage));
+            return wc;
+        }
+
+        private static int RowsPerPage(string worklistName)
+        {
+            object rpp = ServerDatabase.Value(Db.Find("WORKLIST_SPEC", "WORKLIST_NAME", worklistName).FirstOrDefault(), "ROWS_PER_PAGE");
+            return rpp == null ? 100 : Convert.ToInt32(rpp);
+        }
+
+        public WorklistContainer getSiteWorklist(string aWorklistName, decimal aSection, WorklistFilter aFilter, int aPage)
+        {
+            return Call("getSiteWorklist", new object[] { aWorklistName, aSection, aFilter, aPage }, () => (WorklistContainer)Page<WorklistContainer>(WorklistRows(aWorklistName, null, null), aPage, RowsPerPage(aWorklistName)));
+        }
+
+        public SITE_WORKLIST getSiteWorklistByFilter(string aWorklistName, decimal aSection, string aColumnName, object aValue, WorklistFilter aFilter, int aPage)
+        {
+            return Call("getSiteWorklistByFilter", new object[] { aWorklistName, aSection, aColumnName, aValue, aFilter, aPage }, () => Page<SITE_WORKLIST>(WorklistRows(aWorklistName, aColumnName, aValue), aPage, RowsPerPage(aWorklistName)));
+        }
+
+        /// <summary>Several worklists in one call; each answers with the requested columns only.</summary>
+        public WorklistContainer[] getSiteWorklists(WorklistRequest[] aRequests)
+        {
+            return Call("getSiteWorklists", new object[] { aRequests }, () => aRequests.Select(req =>
+            {
+                WorklistContainer wc = Page<WorklistContainer>(WorklistRows(req.WorkListName, req.FilterColumnName, req.FilterColumnValue), req.page, RowsPerPage(req.WorkListName));
+                wc.Filter = req.dsFilter;
+                if (req.ColumnsToRetrieve != null && req.ColumnsToRetrieve.Length > 0)
+                {
+                    DataTable t = wc.Worklist.Tables[0];
+                    var keep = new HashSet<string>(req.ColumnsToRetrieve.Select(c => c.ColumnName));
+                    foreach (DataColumn c in t.Columns.Cast<DataColumn>().ToList())
+                        if (!keep.Contains(c.ColumnName) && !IsKeyName(c.ColumnName) && c.ColumnName != "LAST_NAME" && c.ColumnName != "FIRST_NAME")
+                            t.Columns.Remove(c);
+                }
+                return wc;
+            }).ToArray());
+        }
+
+        private static DataRow[] ConferenceRows(decimal conferenceKey, DateTime? date)
+        {
+            var keys = Db.Find("CONFERENCE_STUDY", "CONFERENCE_KEY", conferenceKey)
+                .Where(r => date == null || !(ServerDatabase.Value(r, "CONFERENCE_DATE") is DateTime) || ((DateTime)r["CONFERENCE_DATE"]).Date == date.Value.Date)
+                .Select(r => r["SITE_WORKLIST_KEY"]).ToArray();
+            return Db.Find("SITE_WORKLIST", "SITE_WORKLIST_KEY", keys);
+        }
+
+        public WorklistContainer getConferenceWorklist(decimal aConferenceKey, WorklistFilter aFilter, int aPage)
+        {
+            return Call("getConferenceWorklist", new object[] { aConferenceKey, aFilter, aPage }, () => Page<WorklistContainer>(ConferenceRows(aConferenceKey, null), aPage, 100));
+        }
+
+        public WorklistContainer getConferenceWorklistByDate(decimal aConferenceKey, DateTime aDate, WorklistFilter aFilter, int aPage)
+        {
+            return Call("getConferenceWorklistByDate", new object[] { aConferenceKey, aDate, aFilter, aPage }, () => Page<WorklistContainer>(ConferenceRows(aConferenceKey, aDate), aPage, 100));
+        }
+
+        public WorklistContainer getQAeWorklist(decimal aQAWorklistKey, WorklistFilter aFilter, int aPage)
+        {
+            return Call("getQAeWorklist", new object[] { aQAWorklistKey, aFilter, aPage }, () =>
+            {
+                var keys = Db.Find("QA_WORKLIST_ITEM", "QA_WORKLIST_KEY", aQAWorklistKey).Select(r => r["PPS_KEY"]).ToArray();
+                return Page<WorklistContainer>(Db.Find("SITE_WORKLIST", "PPS_KEY", keys), aPage, 100);
+            });
+        }
+
+        public DataSet getMessageRecipientWorklist(string aWorklistName, decimal aPersonKey)
+        {
+            return Call("getMessageRecipientWorklist", new object[] { aWorklistName, aPersonKey }, () =>
+            {
+                var messages = Db.Find("MESSAGE_RECIPIENT", "PERSON_KEY", aPersonKey).Select(r => r["MESSAGE_KEY"]).ToArray();
+                var pps = Db.Find("MESSAGE", "MESSAGE_KEY", messages).Select(r => ServerDatabase.Value(r, "PPS_KEY")).Where(v => v != null).ToArray();
+                return RowsAsDataSet("Worklist", "SITE_WORKLIST", Db.Find("SITE_WORKLIST", "PPS_KEY", pps));
+            });
+        }
+
+        public DataSet getSiteWorklistByOrder(decimal aOrderKey) { return Call("getSiteWorklistByOrder", new object[] { aOrderKey }, () => RowsAsDataSet("Worklist", "SITE_WORKLIST", Db.Find("SITE_WORKLIST", "ORDER_KEY", aOrderKey))); }
+        public DataSet getSiteWorklistBySiteWLKey(decimal aSiteWorklistKey) { return Call("getSiteWorklistBySiteWLKey", new object[] { aSiteWorklistKey }, () => RowsAsDataSet("Worklist", "SITE_WORKLIST", Db.Find("SITE_WORKLIST", "SITE_WORKLIST_KEY", aSiteWorklistKey))); }
+        public DataSet getLinkedStudiesByLinkedID(decimal aLinkedID) { return Call("getLinkedStudiesByLinkedID", new object[] { aLinkedID }, () => RowsAsDataSet("Worklist", "SITE_WORKLIST", aLinkedID <= 0 ? new DataRow[0] : Db.Find("SITE_WORKLIST", "LINKED_ID", aLinkedID))); }
+
+        public WorklistTable getWLRowByPACSSPSID(string aPACSSPSID)
+        {
+            return Call("getWLRowByPACSSPSID", new object[] { aPACSSPSID }, () =>
+            {
+                WorklistTable wt = new WorklistTable();
+                foreach (DataTable t in wt.Tables)
+                {
+                    Db.EnsureTable(t);
+                    foreach (DataRow sps in Db.Find("SPS", "PACS_SPS_ID", aPACSSPSID))
+                        foreach (DataRow r in Db.Find(t.TableName, "SPS_ID", sps["SPS_ID"]))
+                            ServerDatabase.CopyRow(r, t);
+                }
+                wt.AcceptChanges();
+                return wt;
+            });
+        }
+
+        public decimal getSiteWorklistKeyFromSPSID(decimal aSPSID)
+        {
+            return Call("getSiteWorklistKeyFromSPSID", new object[] { aSPSID }, () =>
+            {
+                DataRow r = Db.Find("SITE_WORKLIST", "SPS_ID", aSPSID).FirstOrDefault();
+                if (r == null)
+                    throw new ArgumentException("No worklist row for SPS " + aSPSID);
+                return Convert.ToDecimal(r["SITE_WORKLIST_KEY"]);
+            });
+        }
+
+        public DateTime GetSiteWorkListLastUpdatedDate(decimal aSiteWorklistKey)
+        {
+            return Call("GetSiteWorkListLastUpdatedDate", new object[] { aSiteWorklistKey }, () =>
+            {
+                object v = ServerDatabase.Value(Db.FindByKey("SITE_WORKLIST", aSiteWorklistKey), "LAST_UPDATED");
+                return v is DateTime ? (DateTime)v : DateTime.MinValue;
+            });
+        }
+
+        /// <summary>The filter that the server runs for a worklist name, as text.</summary>
+        public string GetWorklistSQL(string aWorklistName)
+        {
+            return Call("GetWorklistSQL", new object[] { aWorklistName }, () =>
+            {
+                DataRow spec = Db.Find("WORKLIST_SPEC", "WORKLIST_NAME", aWorklistName).FirstOrDefault();
+                if (spec == null)
+                    throw new ArgumentException("No worklist " + aWorklistName);
+                string expr = WorklistFilterExpression(spec);
+                return WorklistQueryStart + "SITE_WORKLIST" + (string.IsNullOrEmpty(expr) ? "" : " WHERE " + expr);
+            });
+        }
+
+        /// <summary>How the server reads a worklist query: the table, the filter and the number of rows it takes.</summary>
+        public DataSet GetSQLExplainPlan(string aSQL)
+        {
+            return Call("GetSQLExplainPlan", new object[] { aSQL }, () =>
+            {
+                DataRow[] rows = QueryRows(aSQL);
+                if (rows == null)
+                    throw new ArgumentException("Not a worklist query: " + aSQL);
+                int where = aSQL.IndexOf(" WHERE ", StringComparison.OrdinalIgnoreCase);
+                DataSet ds = new DataSet("ExplainPlan");
+                DataTable t = ds.Tables.Add("PLAN");
+                t.Columns.Add("OPERATION");
+                t.Columns.Add("OBJECT_NAME");
+                t.Columns.Add("ROWS", typeof(int));
+                t.Rows.Add(where < 0 ? "FULL SCAN" : "FILTER " + aSQL.Substring(where + " WHERE ".Length), aSQL.Substring(WorklistQueryStart.Length, (where < 0 ? aSQL.Length : where) - WorklistQueryStart.Length).Trim(), rows.Length);
+                return ds;
+            });
+        }
+
+        /// <summary>The patient's studies that can be linked: one page of their worklist rows.</summary>
+        public GridDataContainer GetLinkCandidates(decimal aPatientPK)
+        {
+            return Call("GetLinkCandidates", new object[] { aPatientPK }, () =>
+            {
+                DataRow[] rows = Db.Find("SITE_WORKLIST", "PATIENT_PERSON_KEY", aPatientPK);
+                return (GridDataContainer)new PagedDataContainer { DataSet = RowsAsDataSet("LinkCandidates", "SITE_WORKLIST", rows), EntireRowsCount = rows.Length, PageNumber = 1, RowsPerPage = Math.Max(rows.Length, 1) };
+            });
+        }
+
+        public DataSet getPatientHistoryFromWorklist(decimal aPatientPK, string aWorklistName, bool aIncludeCurrent)
+        {
+            return Call("getPatientHistoryFromWorklist", new object[] { aPatientPK, aWorklistName, aIncludeCurrent }, () => RowsAsDataSet("Worklist", "SITE_WORKLIST", Db.Find("SITE_WORKLIST", "PATIENT_PERSON_KEY", aPatientPK)));
+        }
+
+        /// <summary>Searches patients by the criteria rows (column = value, * as wildcard) of the DataSet.</summary>
+        public PatientListContainer getPatientList(DataSet aCriteria, int aPage)
+        {
+            return Call("getPatientList", new object[] { aCriteria, aPage }, () =>
+            {
+                IEnumerable<DataRow> rows = Db.Rows("PATIENT");
+                foreach (DataTable t in aCriteria.Tables)
+                    foreach (DataRow c in t.Rows)
+                        foreach (DataColumn col in t.Columns)
+                        {
+                            string text = Convert.ToString(c[col]);
+                            if (string.IsNullOrEmpty(text))
+                                continue;
+                            string name = col.ColumnName;
+                            rows = rows.Where(r => MatchPatient(r, name, text)).ToList();
+                        }
+                DataRow[] found = rows.ToArray();
+                const int perPage = 50;
+                if (aPage <= 0)
+                    aPage = 1;
+                return new PatientListContainer { PatientList = RowsAsDataSet("PatientList", "PATIENT", found.Skip((aPage - 1) * perPage).Take(perPage)), PageNum = aPage, RowsPerPage = perPage, TotalCount = found.Length };
+            });
+        }
+
+        private static bool MatchPatient(DataRow patient, string column, string text)
+        {
+            object v = ServerDatabase.Value(patient, column);
+            if (v == null && !patient.Table.Columns.Contains(column))
+            {
+                DataRow person = Db.FindByKey("PERSON", patient["PATIENT_PERSON_KEY"]);
+                if (person == null || !person.Table.Columns.Contains(column))
+                    return true;
+                v = ServerDatabase.Value(person, column);
+            }
+            string s = Convert.ToString(v) ?? "";
+            if (text.EndsWith("*") || text.EndsWith("%"))
+                return s.StartsWith(text.TrimEnd('*', '%'), StringComparison.OrdinalIgnoreCase);
+            return ServerDatabase.SameValue(v, text);
+        }
+
+        public PatientListContainer getConditionList(decimal aConditionKey, int aPage)
+        {
+            return Call("getConditionList", new object[] { aConditionKey, aPage }, () =>
+            {
+                var persons = Db.Find("PATIENT_CONDITION", "CONDITION_KEY", aConditionKey).Select(r => r["PATIENT_PERSON_KEY"]).ToArray();
+                DataRow[] rows = Db.Find("PATIENT", "PATIENT_PERSON_KEY", persons);
+                return new PatientListContainer { PatientList = RowsAsDataSet("PatientList", "PATIENT", rows), PageNum = 1, RowsPerPage = rows.Length, TotalCount = rows.Length };
+            });
+        }
+
+    }
+}
