@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace RIS.Tests.Support
+{
+    /// <summary>
+    /// Answers the modal dialogs (message boxes and the like) that the code under test opens:
+    /// while in scope, a timer closes every new modal form with the given result and keeps its text.
+    /// </summary>
+    public sealed class Dialogs : IDisposable
+    {
+        private readonly Timer mTimer = new Timer { Interval = 100 };
+        private readonly HashSet<Form> mKnown;
+        private readonly Func<Form, DialogResult> mAnswer;
+
+        /// <summary>The texts (caption and labels) of the dialogs answered so far.</summary>
+        public List<string> Seen { get; } = new List<string>();
+
+        public Dialogs(DialogResult aAnswer = DialogResult.OK) : this(f => aAnswer)
+        {
+        }
+
+        public Dialogs(Func<Form, DialogResult> aAnswer)
+        {
+            mAnswer = aAnswer;
+            mKnown = new HashSet<Form>(Application.OpenForms.Cast<Form>());
+            mTimer.Tick += Tick;
+            mTimer.Start();
+        }
+
+        private void Tick(object sender, EventArgs e)
+        {
+            foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+            {
+                if (mKnown.Contains(f) || !f.Visible || !f.Modal)
+                {
+                    continue;
+                }
+                mKnown.Add(f);
+                Seen.Add(f.Text + " | " + string.Join(" | ", AllTexts(f)));
+                f.DialogResult = mAnswer(f);
+                f.Close();
+            }
+        }
+
+        private static IEnumerable<string> AllTexts(Control c)
+        {
+            foreach (Control child in c.Controls)
+            {
+                if (!string.IsNullOrEmpty(child.Text))
+                {
+                    yield return child.Text;
+                }
+                foreach (string s in AllTexts(child))
+                {
+                    yield return s;
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            mTimer.Stop();
+            mTimer.Dispose();
+        }
+    }
+}
