@@ -119,9 +119,26 @@ namespace RISServer
             }
             catch (Exception)
             {
-                // Rows that the typed DataSet refuses (a required column left out) are read untyped.
-                ds = new DataSet(root);
-                ds.ReadXml(path, XmlReadMode.InferSchema);
+                // A file that the typed DataSet cannot read as it stands (a table holding a column
+                // of its own name, a value of another type) is read element by element: each
+                // element below the root is a row of the table of its name, each of its elements a
+                // value, converted to the column's type (a column the DataSet lacks is added).
+                ds = NewDataSet(root);
+                ds.EnforceConstraints = false;
+                XmlDocument doc = new XmlDocument();
+                doc.Load(path);
+                foreach (XmlElement element in doc.DocumentElement.ChildNodes.OfType<XmlElement>())
+                {
+                    DataTable target = ds.Tables[element.LocalName] ?? ds.Tables.Add(element.LocalName);
+                    DataRow row = target.NewRow();
+                    foreach (XmlElement field in element.ChildNodes.OfType<XmlElement>())
+                    {
+                        DataColumn col = target.Columns[field.LocalName] ?? target.Columns.Add(field.LocalName, typeof(string));
+                        if (string.IsNullOrEmpty(col.Expression))
+                            row[col] = ConvertTo(field.InnerText, col.DataType);
+                    }
+                    target.Rows.Add(row);
+                }
             }
             Import(ds, false);
             lock (mDb)

@@ -93,9 +93,9 @@ namespace Velneto.LandeTor.Datastore.WebReference
 
         /// <summary>
         /// Takes the lock on a worklist row (and the rows that go with it) for the signed-in user.
-        /// A status key above zero must still be the row's status; a read-only open takes no lock.
+        /// A status key above zero must still be the row's status.
         /// </summary>
-        protected LockResult TakeLock(decimal siteWorklistKey, decimal statusKey, LockRowsType rows, bool readOnly, bool force)
+        protected LockResult TakeLock(decimal siteWorklistKey, decimal statusKey, LockRowsType rows, bool force)
         {
             LockResult result = new LockResult { MostSpecificKey = siteWorklistKey, LockedByPersonKey = -1m };
             DataRow row = Db.FindByKey("SITE_WORKLIST", siteWorklistKey);
@@ -107,12 +107,6 @@ namespace Velneto.LandeTor.Datastore.WebReference
             List<decimal> keys = LockedRows(siteWorklistKey, rows);
             decimal other = keys.Select(k => mLocks.Holder(k)).FirstOrDefault(h => h >= 0 && h != mSessionPersonKey);
             result.IsOnHold = keys.Any(k => mLocks.IsHeld(k));
-            if (readOnly)
-            {
-                result.WasLockObtained = true;
-                result.LockedByPersonKey = other > 0 ? other : mSessionPersonKey;
-                return result;
-            }
             if (other > 0 && !force)
             {
                 result.LockedByPersonKey = other;
@@ -144,7 +138,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
                     return new LockResult { WasLockObtained = false, MostSpecificKey = siteWorklistKey, LockedByPersonKey = -1m };
                 }
                 decimal previous = mLocks.Holder(siteWorklistKey);
-                LockResult taken = TakeLock(siteWorklistKey, -1m, rowsType, false, true);
+                LockResult taken = TakeLock(siteWorklistKey, -1m, rowsType, true);
                 if (previous >= 0 && previous != mSessionPersonKey)
                     NotifyOverride(siteWorklistKey);
                 return taken;

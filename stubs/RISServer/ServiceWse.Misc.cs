@@ -76,6 +76,16 @@ namespace Velneto.LandeTor.Datastore.WebReference
             });
         }
 
+        /// <summary>When each of the named lookup tables last changed, in one call.</summary>
+        public DateTime[] getLookupTablesLastUpdated(string[] aDataSetNames)
+        {
+            return Call("getLookupTablesLastUpdated", new object[] { aDataSetNames }, () => aDataSetNames.Select(n =>
+            {
+                DateTime changed;
+                return mLookupChanged.TryGetValue(n, out changed) ? changed : mServerStarted;
+            }).ToArray());
+        }
+
         /// <summary>The translations of the language tags into a language (LANGUAGE_TAG rows: TAG, TRANSLATION).</summary>
         protected Dictionary<string, string> LanguageTags(decimal aLanguageKey)
         {

@@ -5,6 +5,9 @@
 // This file holds the proxy plumbing: the call events, the connection state, the async pattern.
 using System;
 using System.ComponentModel;
+using System.Linq;
+using System.Net;
+using System.Net.NetworkInformation;
 using System.Threading;
 using System.Windows.Forms;
 using RISServer;
@@ -36,9 +39,41 @@ namespace Velneto.LandeTor.Datastore.WebReference
             return mWSConnectionDown;
         }
 
-        protected static void SetWSConnectionDown(bool down)
+        /// <summary>
+        /// Notes whether the server can be reached; when that changes the proxy is told (the
+        /// program's side raises its off-line and back-on-line events).
+        /// </summary>
+        protected void SetWSConnectionDown(bool down, string name, object[] args)
         {
+            bool was = mWSConnectionDown;
             mWSConnectionDown = down;
+            if (was != down)
+                OnWSConnectionChanged(down, name, args);
+        }
+
+        protected virtual void OnWSConnectionChanged(bool down, string name, object[] args)
+        {
+        }
+
+        /// <summary>
+        /// The server runs in this process, so it answers at an address of this machine only
+        /// (no address yet counts as this machine); any other address cannot be reached.
+        /// </summary>
+        public static bool IsThisMachine(string url)
+        {
+            if (string.IsNullOrEmpty(url))
+                return true;
+            Uri uri;
+            if (!Uri.TryCreate(url, UriKind.Absolute, out uri))
+                return false;
+            string host = uri.Host.Trim('[', ']');
+            if (string.Equals(host, "localhost", StringComparison.OrdinalIgnoreCase) || string.Equals(host, Environment.MachineName, StringComparison.OrdinalIgnoreCase))
+                return true;
+            IPAddress address;
+            if (!IPAddress.TryParse(host, out address))
+                return false;
+            return IPAddress.IsLoopback(address) || NetworkInterface.GetAllNetworkInterfaces()
+                .SelectMany(n => n.GetIPProperties().UnicastAddresses).Any(a => a.Address.Equals(address));
         }
 
         /// <summary>Tells the user the server cannot be reached; true when the user asks to retry.</summary>
@@ -67,12 +102,16 @@ namespace Velneto.LandeTor.Datastore.WebReference
                 before(name, args);
             try
             {
+                if (!IsThisMachine(Url))
+                {
+                    SetWSConnectionDown(true, name, args);
+                    throw new WebException("Unable to connect to the remote server " + Url, WebExceptionStatus.ConnectFailure);
+                }
+                SetWSConnectionDown(false, name, args);
                 ServerDatabase db = Db;
                 lock (db.SyncRoot)
                 {
-                    T result = body();
-                    mWSConnectionDown = false;
-                    return result;
+                    return body();
                 }
             }
             finally

@@ -27,7 +27,7 @@ namespace Velneto.LandeTor.Datastore
             LockForReadWrite,
             /// <summary>Lock unless the row is pending.</summary>
             NOT_PENDING,
-            /// <summary>Open read-only: no lock is taken, the holder is reported.</summary>
+            /// <summary>Lock for a read-only open (an outside signing session), whatever the status.</summary>
             OPEN_RO,
         }
 
@@ -41,6 +41,13 @@ namespace Velneto.LandeTor.Datastore
         /// <summary>Raised when a web call finds the server unreachable, and when it is back.</summary>
         public static event WSCall WSOffLine;
         public static event WSCall WSBackOnline;
+
+        protected override void OnWSConnectionChanged(bool down, string name, object[] args)
+        {
+            WSCall handler = down ? WSOffLine : WSBackOnline;
+            if (handler != null)
+                handler(name, args);
+        }
 
         private readonly Dictionary<string, DataSet> mLookupCache = new Dictionary<string, DataSet>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, DateTime> mLookupControl = new Dictionary<string, DateTime>(StringComparer.OrdinalIgnoreCase);
@@ -267,7 +274,19 @@ namespace Velneto.LandeTor.Datastore
             {
                 mLookupCache.Remove(aDataSet.DataSetName);
             }
-            FireLookupTableChangedOnMainGUIThread(aDataSet.Tables.Cast<DataTable>().Select(t => t.TableName).Concat(new[] { aDataSet.DataSetName }).ToList());
+            FireLookupTableChangedOnMainGUIThread(LookupNames(aDataSet, aDataSet.DataSetName).ToList());
+        }
+
+        /// <summary>
+        /// The names a lookup change is told under: the DataSet's name, as asked for and upper-cased
+        /// (the listeners compare either), and its tables' names.
+        /// </summary>
+        private static IEnumerable<string> LookupNames(DataSet aDataSet, string aName)
+        {
+            var names = new List<string> { aName, aName.ToUpper() };
+            if (aDataSet != null)
+                names.AddRange(new[] { aDataSet.DataSetName, aDataSet.DataSetName.ToUpper() }.Concat(aDataSet.Tables.Cast<DataTable>().Select(t => t.TableName)));
+            return names.Distinct();
         }
 
         /// <summary>Loads several lookup tables into the cache at once.</summary>
@@ -283,42 +302,37 @@ namespace Velneto.LandeTor.Datastore
         /// </summary>
         public void getLookupTableControl()
         {
-            var changed = new List<string>();
+            List<KeyValuePair<string, DateTime>> control;
+            lock (mLookupCache)
+            {
+                control = mLookupControl.ToList();
+            }
+            DateTime[] updated;
             try
             {
-                List<KeyValuePair<string, DateTime>> control;
-                lock (mLookupCache)
-                {
-                    control = mLookupControl.ToList();
-                }
-                foreach (var entry in control)
-                {
-                    if (getLookupTableLastUpdated(entry.Key) > entry.Value)
-                        changed.Add(entry.Key);
-                }
-                bool wasDown = IsWSConnectionDown();
-                SetWSConnectionDown(false);
-                if (wasDown && WSBackOnline != null)
-                    WSBackOnline("getLookupTableControl", new object[0]);
+                updated = getLookupTablesLastUpdated(control.Select(c => c.Key).ToArray());
             }
             catch (System.Net.WebException)
             {
-                SetWSConnectionDown(true);
-                if (WSOffLine != null)
-                    WSOffLine("getLookupTableControl", new object[0]);
+                // The server cannot be reached: the proxy has noted it (IsWSConnectionDown, WSOffLine).
                 return;
             }
-            if (changed.Count == 0)
-                return;
+            var changed = new List<string>();
             lock (mLookupCache)
             {
-                foreach (string name in changed)
+                for (int i = 0; i < control.Count; i++)
                 {
-                    mLookupCache.Remove(name);
-                    mLookupControl.Remove(name);
+                    if (updated[i] <= control[i].Value)
+                        continue;
+                    DataSet cached;
+                    mLookupCache.TryGetValue(control[i].Key, out cached);
+                    changed.AddRange(LookupNames(cached, control[i].Key));
+                    mLookupCache.Remove(control[i].Key);
+                    mLookupControl.Remove(control[i].Key);
                 }
             }
-            FireLookupTableChangedOnMainGUIThread(changed);
+            if (changed.Count > 0)
+                FireLookupTableChangedOnMainGUIThread(changed.Distinct().ToList());
         }
 
         /// <summary>Forgets the cached lookup tables, so that each is read again from the server.</summary>
@@ -405,8 +419,7 @@ namespace Velneto.LandeTor.Datastore
         public LockResult LockWLData(decimal aSiteWorklistKey, decimal aStatusKey, LockRowsType aRowsType = LockRowsType.SiteWorklist, LockStatusType aLockStatus = LockStatusType.Locked, object aAdditionalKeys = null)
         {
             return Call("LockWLData", new object[] { aSiteWorklistKey, aStatusKey, aRowsType, aLockStatus }, () =>
-                TakeLock(aSiteWorklistKey, aLockStatus == LockStatusType.INWorklist || aLockStatus == LockStatusType.NOT_PENDING ? aStatusKey : (aLockStatus == LockStatusType.OPEN_RO ? -1m : aStatusKey),
-                         aRowsType, aLockStatus == LockStatusType.OPEN_RO, false));
+                TakeLock(aSiteWorklistKey, aLockStatus == LockStatusType.OPEN_RO ? -1m : aStatusKey, aRowsType, false));
         }
 
         /// <summary>Releases the signed-in user's lock on a worklist row.</summary>
