@@ -149,7 +149,10 @@ namespace RISServer
             }
         }
 
-        /// <summary>Takes every row of the DataSet into the server tables, replacing rows with the same key.</summary>
+        /// <summary>
+        /// Takes every row of the DataSet into the server tables; a row with the same key as one
+        /// there already gives it the values it holds (so seed files of several parts merge).
+        /// </summary>
         public void Import(DataSet ds, bool onlyNew)
         {
             lock (mDb)
@@ -164,7 +167,12 @@ namespace RISServer
                         DataRow existing = FindServerRow(server, r);
                         if (existing != null && onlyNew)
                             continue;
-                        Upsert(server, r, existing);
+                        if (existing == null)
+                            Upsert(server, r, null);
+                        else
+                            foreach (DataColumn c in t.Columns)
+                                if (r[c] != DBNull.Value && string.IsNullOrEmpty(c.Expression) && server.Columns.Contains(c.ColumnName))
+                                    existing[c.ColumnName] = ConvertTo(r[c], server.Columns[c.ColumnName].DataType);
                     }
                 }
                 mDb.AcceptChanges();
