@@ -385,7 +385,9 @@ namespace Infragistics.Win.UltraWinGrid
             if (e.ListChangedType == ListChangedType.PropertyDescriptorAdded || e.ListChangedType == ListChangedType.PropertyDescriptorDeleted
                 || e.ListChangedType == ListChangedType.PropertyDescriptorChanged)
             {
-                if (!mLoading) BeginInvokeSafe(() => Rebind(false));
+                // A BindingSource that gets another data source changes the grid's structure at once.
+                if (!mLoading && sender is BindingSource && !InvokeRequired) Rebind(false);
+                else if (!mLoading) BeginInvokeSafe(() => Rebind(false));
                 return;
             }
             if (e.ListChangedType == ListChangedType.ItemChanged && e.NewIndex >= 0 && e.NewIndex < mList.Count && !mRowsDirty)
