@@ -494,7 +494,12 @@ namespace IMServer
         {
             lock (mStore.Lock)
             {
-                ChatRecord chat = findChat(chatId);
+                // A chat that no message has started yet (a new one-to-one chat) has no messages.
+                ChatRecord chat;
+                if (chatId == null || !mStore.Chats.TryGetValue(chatId, out chat))
+                {
+                    return new List<InstantMessage>();
+                }
                 return mStore.Messages
                     .Where(m => m.ChatInstanceId == chatId && m.ImType != "S" && (beforeKey <= 0 || m.InstantMessageKey < beforeKey) && canRead(m, personKey))
                     .OrderByDescending(m => m.InstantMessageKey).Take(Math.Max(0, count))

@@ -268,7 +268,14 @@ namespace Velneto.LandeTor.UI.Main_Components.Instant_Messaging
             // Reading Handle creates the window handle here in the constructor. Lock and unlock
             // messages reach WndProc only through this registration, and it is tied to this handle
             // value.
-            WTSRegisterSessionNotification(this.Handle, NotifyForThisSession);
+            try
+            {
+                WTSRegisterSessionNotification(this.Handle, NotifyForThisSession);
+            }
+            catch (DllNotFoundException)
+            {
+                // No terminal services here (Mono off Windows): no lock and unlock messages.
+            }
 
 
             tabPage1ChatsList.AccessibleDescription = "localized";

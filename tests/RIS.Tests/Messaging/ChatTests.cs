@@ -1,0 +1,111 @@
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using RIS.Tests.Support;
+using Velneto.LandeTor.UI.Main_Components.Instant_Messaging;
+using WPFBubblesChatControl;
+using Xunit;
+
+namespace RIS.Tests.Messaging
+{
+    /// <summary>
+    /// The chat of the logged-in user (the program's own chat controller) with another user's workstation,
+    /// through the instant messaging server stand-in.
+    /// </summary>
+    [Collection("IMServer")]
+    public class ChatTests
+    {
+        private const BindingFlags ANY = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+
+        internal static object Member(object aTarget, string aName)
+        {
+            System.Type type = aTarget as System.Type ?? aTarget.GetType();
+            object target = aTarget is System.Type ? null : aTarget;
+            FieldInfo field = type.GetField(aName, ANY);
+            return field != null ? field.GetValue(target) : type.GetProperty(aName, ANY).GetValue(target);
+        }
+
+        internal static System.Type RisType(string aName)
+        {
+            return typeof(ChatUser).Assembly.GetTypes().First(t => t.Name == aName);
+        }
+
+        /// <summary>Logs in, opens the chat window the way the shell's chat button does, waits for the connection.</summary>
+        internal static object OpenChat(string aUser)
+        {
+            IMServerProcess.EnsureStarted();
+            // The server address of the workstation config file, as the program's start reads it.
+            Velneto.LandeTor.r2Common.Utils.FirstTimeLoginInfo.ConfigurationURL = "http://localhost/RIS/Service.asmx";
+            Session.LoginAs(aUser);
+            Velneto.LandeTor.Lib.LogWriter.LogManager.GetCachedLogger("x");
+            log4net.Config.BasicConfigurator.Configure(new log4net.Appender.FileAppender { File = "/tmp/im_test.log", Layout = new log4net.Layout.PatternLayout("%date %logger %message%newline"), AppendToFile = false }.Also());
+            // The shell's window exists before the chat starts, as in the program: the chat runs its UI work through it.
+            Assert.NotEqual(System.IntPtr.Zero, Velneto.LandeTor.UI.Views.RISShellView.getInstance().Handle);
+            object chat = Member(RisType("RISChatController"), "Instance");
+            chat.GetType().GetMethod("LoadChatWindow").Invoke(chat, null);
+            Assert.True(IMServerProcess.Until(() => (bool)Member(RisType("InstantMessagingController"), "m_IMIsConnected")), "not connected");
+            return chat;
+        }
+
+        internal static void Send(object aChat, string aText)
+        {
+            ChatWindow_WinformsHost box = (ChatWindow_WinformsHost)Member(aChat, "m_BubblesConversationControl");
+            box.TypingText = aText;
+            AllControls(box).OfType<Button>().First(b => b.Text == "Send").PerformClick();
+        }
+
+        internal static System.Collections.Generic.IEnumerable<Control> AllControls(Control aParent)
+        {
+            foreach (Control c in aParent.Controls)
+            {
+                yield return c;
+                foreach (Control d in AllControls(c))
+                {
+                    yield return d;
+                }
+            }
+        }
+
+        [Fact]
+        public void Two_users_chat_one_to_one_and_an_unread_message_is_counted()
+        {
+            object chat = OpenChat(Session.Radiologist);
+            using (OtherChatUser tech = new OtherChatUser(12))
+            {
+                ContactAndGroupListControl contacts = (ContactAndGroupListControl)Member(chat, "m_ContactAndGroupsListSection");
+                contacts.PopulateUserGroupsTrv("<root><GROUP_NODE val=\"Techs 6001\"><CONTACT_NODE NODE_KEY=\"12\" val=\"Tom Tecker\"/></GROUP_NODE></root>");
+                contacts.StartNewChatWithGroup("Techs 6001");
+
+                ChatsContainerController list = (ChatsContainerController)Member(chat, "m_ChatContainerController");
+                Assert.True(IMServerProcess.Until(() => list.FindChat("11_12") != null), "no chat with tech1");
+                Assert.True(IMServerProcess.Until(() => Member(chat, "m_FocusedChatController") == list.FindChat("11_12")));
+
+                // A blank message is not sent.
+                Send(chat, "   ");
+                Send(chat, "Hello Tom 6001");
+                Assert.True(IMServerProcess.Until(() => tech.Received.Any(r => r.Item1 == "RecieveMesssage" && (string)r.Item2["Content"] == "Hello Tom 6001")));
+                Assert.DoesNotContain(tech.Received, r => ((string)r.Item2["Content"] ?? "").Trim().Length == 0 && (string)r.Item2["ImType"] == "M");
+
+                // The answer arrives while the window is hidden: the chat counts as unread.
+                ((Form)Member(chat, "m_RISChatForm")).Hide();
+                JObjectMessage(tech, "11_12", "Hi Ruth 6001");
+                Assert.True(IMServerProcess.Until(() => list.NumberOfUnreadChats == 1), "unread count");
+            }
+        }
+
+        internal static void JObjectMessage(OtherChatUser aFrom, string aChatId, string aText)
+        {
+            Newtonsoft.Json.Linq.JObject message = new Newtonsoft.Json.Linq.JObject
+            {
+                ["ChatInstanceId"] = aChatId,
+                ["SenderPersonKey"] = aFrom.PersonKey,
+                ["Content"] = aText,
+                ["ChatType"] = "O",
+                ["ImType"] = "M",
+                ["SentDate"] = System.DateTime.Now
+            };
+            aFrom.Hub.Invoke<Newtonsoft.Json.Linq.JToken>("SendMessage", message).Wait(10000);
+        }
+    }
+}
+static class DebugExt { public static log4net.Appender.FileAppender Also(this log4net.Appender.FileAppender a) { a.ActivateOptions(); return a; } }
