@@ -37,8 +37,6 @@ namespace RIS.Tests.Messaging
             // The server address of the workstation config file, as the program's start reads it.
             Velneto.LandeTor.r2Common.Utils.FirstTimeLoginInfo.ConfigurationURL = "http://localhost/RIS/Service.asmx";
             Session.LoginAs(aUser);
-            Velneto.LandeTor.Lib.LogWriter.LogManager.GetCachedLogger("x");
-            log4net.Config.BasicConfigurator.Configure(new log4net.Appender.FileAppender { File = "/tmp/im_test.log", Layout = new log4net.Layout.PatternLayout("%date %logger %message%newline"), AppendToFile = false }.Also());
             // The shell's window exists before the chat starts, as in the program: the chat runs its UI work through it.
             Assert.NotEqual(System.IntPtr.Zero, Velneto.LandeTor.UI.Views.RISShellView.getInstance().Handle);
             object chat = Member(RisType("RISChatController"), "Instance");
@@ -108,4 +106,3 @@ namespace RIS.Tests.Messaging
         }
     }
 }
-static class DebugExt { public static log4net.Appender.FileAppender Also(this log4net.Appender.FileAppender a) { a.ActivateOptions(); return a; } }
