@@ -512,8 +512,8 @@ namespace Velneto.LandeTor.UI.Main_Components.Instant_Messaging
                     m_CurrentChatRoot.Nodes.Add(chatContact);
                     m_TotalParticipantsCount++;
                     m_CurrentChatRoot.Expand();
+                    updateCurrentChatRootText(chatType.Equals("G") | hasContext, createdByPersonKey, m_CurrentChatRoot.Nodes.Count);
                 }
-                updateCurrentChatRootText(chatType.Equals("G") | hasContext, createdByPersonKey, m_CurrentChatRoot.Nodes.Count);
             }
         }
         

@@ -37,19 +37,32 @@ namespace RIS.Tests.Messaging
             // The server address of the workstation config file, as the program's start reads it.
             Velneto.LandeTor.r2Common.Utils.FirstTimeLoginInfo.ConfigurationURL = "http://localhost/RIS/Service.asmx";
             Session.LoginAs(aUser);
-            // The shell's window exists before the chat starts, as in the program: the chat runs its UI work through it.
-            Assert.NotEqual(System.IntPtr.Zero, Velneto.LandeTor.UI.Views.RISShellView.getInstance().Handle);
+            // The shell shows before the chat starts, as in the program: the chat runs its UI work through it.
+            Velneto.LandeTor.UI.Views.RISShellView shell = Velneto.LandeTor.UI.Views.RISShellView.getInstance();
+            if (!shell.Visible)
+            {
+                shell.Show();
+            }
             object chat = Member(RisType("RISChatController"), "Instance");
             chat.GetType().GetMethod("LoadChatWindow").Invoke(chat, null);
             Assert.True(IMServerProcess.Until(() => (bool)Member(RisType("InstantMessagingController"), "m_IMIsConnected")), "not connected");
             return chat;
         }
 
+        /// <summary>What a dialog says: a message box's text, else the form's caption.</summary>
+        internal static string Said(Form aDialog)
+        {
+            FieldInfo text = aDialog.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+            return text != null ? (string)text.GetValue(aDialog) : aDialog.Text;
+        }
+
         internal static void Send(object aChat, string aText)
         {
             ChatWindow_WinformsHost box = (ChatWindow_WinformsHost)Member(aChat, "m_BubblesConversationControl");
+            Button send = AllControls(box).OfType<Button>().First(b => b.Text == "Send");
+            Assert.True(IMServerProcess.Until(() => send.Enabled), "the chat box takes no message");
             box.TypingText = aText;
-            AllControls(box).OfType<Button>().First(b => b.Text == "Send").PerformClick();
+            send.PerformClick();
         }
 
         internal static System.Collections.Generic.IEnumerable<Control> AllControls(Control aParent)
@@ -91,7 +104,7 @@ namespace RIS.Tests.Messaging
             }
         }
 
-        internal static void JObjectMessage(OtherChatUser aFrom, string aChatId, string aText)
+        internal static void JObjectMessage(OtherChatUser aFrom, string aChatId, string aText, long aTo = 11)
         {
             Newtonsoft.Json.Linq.JObject message = new Newtonsoft.Json.Linq.JObject
             {
@@ -100,7 +113,8 @@ namespace RIS.Tests.Messaging
                 ["Content"] = aText,
                 ["ChatType"] = "O",
                 ["ImType"] = "M",
-                ["SentDate"] = System.DateTime.Now
+                ["SentDate"] = System.DateTime.Now,
+                ["InstantMsgRecipients"] = new Newtonsoft.Json.Linq.JArray(new Newtonsoft.Json.Linq.JObject { ["RecipientPersonKey"] = aTo })
             };
             aFrom.Hub.Invoke<Newtonsoft.Json.Linq.JToken>("SendMessage", message).Wait(10000);
         }

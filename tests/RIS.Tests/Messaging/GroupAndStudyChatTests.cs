@@ -1,0 +1,106 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using RIS.Tests.Support;
+using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
+using Velneto.LandeTor.UI.Main_Components.Instant_Messaging;
+using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
+using Xunit;
+using static RIS.Tests.Messaging.ChatTests;
+
+namespace RIS.Tests.Messaging
+{
+    [Collection("IMServer")]
+    public class GroupAndStudyChatTests
+    {
+        [Fact]
+        public void A_group_chat_needs_a_subject_and_reaches_every_participant()
+        {
+            object chat = OpenChat(Session.Radiologist);
+            using (OtherChatUser tech = new OtherChatUser(12))
+            using (OtherChatUser sched = new OtherChatUser(13))
+            {
+                bool emptyRefused = false;
+                using (new Dialogs(f =>
+                {
+                    NameGroupChatForm named = f as NameGroupChatForm;
+                    if (named == null)
+                    {
+                        return DialogResult.OK;
+                    }
+                    // An empty subject keeps the dialog open and makes no group.
+                    AllControls(named).OfType<Button>().First(b => b.Text == "Create Group Chat").PerformClick();
+                    emptyRefused = !named.IsNewGroupWasAdded;
+                    AllControls(named).OfType<TextBox>().First().Text = "Shift 6002";
+                    AllControls(named).OfType<Button>().First(b => b.Text == "Create Group Chat").PerformClick();
+                    return DialogResult.OK;
+                }))
+                {
+                    chat.GetType().GetMethod("startChatWithContacts", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .Invoke(chat, new object[] { new List<ChatUser> { new ChatUser("Tom Tecker", 12), new ChatUser("Sara Schedler", 13) } });
+                }
+                Assert.True(emptyRefused);
+                ChatsContainerController list = (ChatsContainerController)Member(chat, "m_ChatContainerController");
+                SingleChatController group = list.ChatsList.First(c => c.m_ChatTitle == "Shift 6002");
+                Assert.True(IMServerProcess.Until(() => tech.Received.Any(r => (string)r.Item2["ChatInstanceId"] == group.m_ChatInstanceId)
+                    && sched.Received.Any(r => (string)r.Item2["ChatInstanceId"] == group.m_ChatInstanceId)), "participants not told");
+
+                Send(chat, "Group hello 6002");
+                Assert.True(IMServerProcess.Until(() => sched.Received.Any(r => (string)r.Item2["Content"] == "Group hello 6002")));
+            }
+        }
+
+        [Fact]
+        public void A_chat_about_a_study_starts_from_the_worklist_with_its_participants()
+        {
+            object chat = OpenChat(Session.Radiologist);
+            List<string> said = new List<string>();
+            using (OtherChatUser tech = new OtherChatUser(12))
+            using (new Dialogs(f => { said.Add(Said(f)); return DialogResult.OK; }))
+            {
+                IShellAction action = ShellActionFactory.getAction("Action=CreateNewChat");
+                System.Reflection.MethodInfo start = action.GetType().GetMethod("DoAction", new[] { typeof(RISContext), typeof(List<ChatUser>) });
+                // No study chosen: the action says so and starts nothing.
+                start.Invoke(action, new object[] { null, null });
+                Assert.Contains("No context has been chosen", said);
+
+                start.Invoke(action, new object[] { new RISContext { SiteWorklistKey = 902 }, new List<ChatUser> { new ChatUser("Tom Tecker", 12) } });
+                ChatsContainerController list = (ChatsContainerController)Member(chat, "m_ChatContainerController");
+                Assert.True(IMServerProcess.Until(() => list.ChatsList.Any(c => c.m_Context != null && c.m_SiteWLKey == 902)), "no study chat");
+                SingleChatController study = list.ChatsList.First(c => c.m_Context != null && c.m_SiteWLKey == 902);
+                Assert.True(IMServerProcess.Until(() => tech.Received.Any(r => (string)r.Item2["ChatInstanceId"] == study.m_ChatInstanceId)), "tech1 not added");
+            }
+        }
+
+        [Fact]
+        public void Chat_history_is_found_by_date_and_a_reversed_period_is_refused()
+        {
+            object chat = OpenChat(Session.Radiologist);
+            List<string> said = new List<string>();
+            using (OtherChatUser sched = new OtherChatUser(13))
+            {
+                ChatsContainerController list = (ChatsContainerController)Member(chat, "m_ChatContainerController");
+                JObjectMessage(sched, "11_13", "History 6003");
+                Assert.True(IMServerProcess.Until(() => list.FindChat("11_13") != null));
+
+                using (HistoryForm history = new HistoryForm())
+                using (new Dialogs(f => { said.Add(Said(f)); return DialogResult.OK; }))
+                {
+                    history.Show();
+                    Button search = (Button)Member(history, "btnSearch");
+                    var from = (Infragistics.Win.UltraWinEditors.UltraDateTimeEditor)Member(history, "dateTimePickerFrom");
+                    var to = (Infragistics.Win.UltraWinEditors.UltraDateTimeEditor)Member(history, "dateTimePickerTo");
+                    from.Value = System.DateTime.Today.AddDays(2);
+                    to.Value = System.DateTime.Today;
+                    search.PerformClick();
+                    Assert.True(IMServerProcess.Until(() => said.Contains("Invalid dates")));
+
+                    from.Value = System.DateTime.Today.AddDays(-1);
+                    to.Value = System.DateTime.Today;
+                    search.PerformClick();
+                    Assert.True(IMServerProcess.Until(() => history.m_resultsList.Any(r => r.ChatId == "11_13")), "chat not found");
+                }
+            }
+        }
+    }
+}
