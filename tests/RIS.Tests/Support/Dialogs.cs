@@ -39,7 +39,7 @@ namespace RIS.Tests.Support
                     continue;
                 }
                 mKnown.Add(f);
-                Seen.Add(f.Text + " | " + string.Join(" | ", AllTexts(f)));
+                Seen.Add(f.Text + " | " + string.Join(" | ", AllTexts(f)) + MessageText(f));
                 f.DialogResult = mAnswer(f);
                 f.Close();
             }
@@ -58,6 +58,13 @@ namespace RIS.Tests.Support
                     yield return s;
                 }
             }
+        }
+
+        /// <summary>The text of a Mono message box, which draws it itself rather than in a label.</summary>
+        private static string MessageText(Form f)
+        {
+            var field = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            return field == null ? string.Empty : " | " + field.GetValue(f);
         }
 
         public void Dispose()

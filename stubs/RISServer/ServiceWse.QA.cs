@@ -1,0 +1,307 @@
+// In-process stand-in for the RIS application server: quality assurance. A QA worklist
+// configuration's criteria (QASearchCriteria XML: modalities, days back, percentage, maximum)
+// pick performed studies into a new QA worklist (QA_WORKLIST + QA_WORKLIST_ITEM); each study's
+// audit is a QA_STUDY_GENERAL_AUDIT row with up to three QA_STUDY_INDIVIDUAL_AUDIT rows, whose
+// statuses are the codes of the QAAuditConfig lookup.
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
+using System.Linq;
+using System.Xml.Linq;
+using RISServer;
+
+namespace Velneto.LandeTor.Datastore.WebReference
+{
+    public partial class ServiceWse
+    {
+        private const string QAActiveListsView = "QA_ACTIVE_LISTS";
+
+        /// <summary>The key of the QAAuditConfig status of the given code (general or individual).</summary>
+        private static object QAStatusKey(string aTable, string aCode)
+        {
+            DataRow row = Db.Find(aTable, "CODE", aCode).FirstOrDefault();
+            return row == null ? (object)DBNull.Value : row[aTable + "_KEY"];
+        }
+
+        /// <summary>The row of a table by its TABLE_KEY column (tables made at run time have no primary key).</summary>
+        private static DataRow QARow(string aTable, object aKey)
+        {
+            return aKey == null ? null : Db.Find(aTable, aTable + "_KEY", aKey).FirstOrDefault();
+        }
+
+        /// <summary>The server tables of QA, with the columns of the client's schemas.</summary>
+        private static void QATables()
+        {
+            PPSDetail schema = new PPSDetail();
+            Db.EnsureTable(schema.QA_STUDY_GENERAL_AUDIT);
+            Db.EnsureTable(schema.QA_STUDY_INDIVIDUAL_AUDIT);
+            Db.EnsureTable(new QAWorklistDetail().QA_WORKLIST);
+        }
+
+        private static DataRow QAGeneralAudit(decimal aPPSKey)
+        {
+            QATables();
+            return Db.Find("QA_STUDY_GENERAL_AUDIT", "PPS_KEY", aPPSKey).FirstOrDefault();
+        }
+
+        public void confirmAudit(decimal aPPSKey)
+        {
+            Call("confirmAudit", new object[] { aPPSKey }, () =>
+            {
+                DataRow audit = QAGeneralAudit(aPPSKey);
+                if (audit == null)
+                    throw new System.Web.Services.Protocols.SoapException("The study has no audit to confirm.", System.Web.Services.Protocols.SoapException.ServerFaultCode);
+                audit["QA_AUDIT_STATUS_KEY"] = QAStatusKey("QA_GENERAL_AUDIT_STATUS", "CF");
+            });
+        }
+
+        public void acknowledgeAudits(decimal[] aPPSKeys)
+        {
+            Call("acknowledgeAudits", new object[] { aPPSKeys }, () =>
+            {
+                foreach (decimal k in aPPSKeys)
+                {
+                    DataRow audit = QAGeneralAudit(k);
+                    if (audit == null)
+                        continue;
+                    audit["QA_AUDIT_STATUS_KEY"] = QAStatusKey("QA_GENERAL_AUDIT_STATUS", "AK");
+                    audit["REVIEWED_DATE"] = DateTime.Now;
+                }
+            });
+        }
+
+        /// <summary>
+        /// Gives the studies their auditors. A study whose performer (the auditee) is unknown, or is
+        /// one of the auditors, is flagged and left as it was.
+        /// </summary>
+        public QABulkAssignmentWarnings assignAuditors(decimal[] aPPSKeys, decimal? aAuditor1, decimal? aAuditor2, decimal? aAuditor3)
+        {
+            return Call("assignAuditors", new object[] { aPPSKeys, aAuditor1, aAuditor2, aAuditor3 }, () =>
+            {
+                var warnings = new QABulkAssignmentWarnings();
+                decimal?[] auditors = { aAuditor1, aAuditor2, aAuditor3 };
+                foreach (decimal k in aPPSKeys)
+                {
+                    DataRow pps = QARow("PPS", k);
+                    object auditee = ServerDatabase.Value(pps, "PRIMARY_TECH_PERSON_KEY");
+                    if (pps == null || auditee == null)
+                    {
+                        warnings.AtLeastOneAuditeeMissing = true;
+                        continue;
+                    }
+                    decimal person = Convert.ToDecimal(auditee);
+                    if (auditors.Contains(person))
+                    {
+                        warnings.AtLeastOneAuditeeSameAsAuditor = true;
+                        continue;
+                    }
+                    DataRow audit = QAGeneralAudit(k) ?? Db.Insert("QA_STUDY_GENERAL_AUDIT", new Dictionary<string, object>
+                    {
+                        { "QA_STUDY_GENERAL_AUDIT_KEY", Db.NextKey("QA_STUDY_GENERAL_AUDIT", "QA_STUDY_GENERAL_AUDIT_KEY") },
+                        { "PPS_KEY", k }, { "AUDITEE_PERSON_KEY", person }, { "QA_FEEDBACK_TYPE_KEY", 9001m }
+                    });
+                    audit["QA_AUDIT_STATUS_KEY"] = QAStatusKey("QA_GENERAL_AUDIT_STATUS", "NW");
+                    object generalKey = audit["QA_STUDY_GENERAL_AUDIT_KEY"];
+                    for (int seq = 1; seq <= 3; seq++)
+                    {
+                        DataRow individual = Db.Find("QA_STUDY_INDIVIDUAL_AUDIT", "QA_STUDY_GENERAL_AUDIT_KEY", generalKey)
+                            .FirstOrDefault(r => Convert.ToInt32(r["SEQUENCE_ID"]) == seq);
+                        decimal? auditor = auditors[seq - 1];
+                        if (!auditor.HasValue)
+                        {
+                            if (individual != null)
+                                individual.Table.Rows.Remove(individual);
+                            continue;
+                        }
+                        if (individual == null)
+                            individual = Db.Insert("QA_STUDY_INDIVIDUAL_AUDIT", new Dictionary<string, object>
+                            {
+                                { "QA_STUDY_INDIVIDUAL_AUDIT_KEY", Db.NextKey("QA_STUDY_INDIVIDUAL_AUDIT", "QA_STUDY_INDIVIDUAL_AUDIT_KEY") },
+                                { "QA_STUDY_GENERAL_AUDIT_KEY", generalKey }, { "SEQUENCE_ID", (decimal)seq }, { "CREATED_DATE", DateTime.Now },
+                                { "QA_AUDIT_STATUS_KEY", QAStatusKey("QA_INDIVIDUAL_AUDIT_STATUS", "AS") }
+                            });
+                        individual["AUDITOR_PERSON_KEY"] = auditor.Value;
+                        individual["LAST_MODIFIED_DATE"] = DateTime.Now;
+                    }
+                }
+                return warnings;
+            });
+        }
+
+        /// <summary>
+        /// Sets the supervisor of the studies' audits; false when one of them has no auditors, no
+        /// auditee, the supervisor as its auditee, or a finished audit.
+        /// </summary>
+        public bool setTechnologistSupervisor(decimal[] aPPSKeys, decimal aSupervisorPersonKey)
+        {
+            return Call("setTechnologistSupervisor", new object[] { aPPSKeys, aSupervisorPersonKey }, () =>
+            {
+                bool all = true;
+                object acknowledged = QAStatusKey("QA_GENERAL_AUDIT_STATUS", "AK");
+                foreach (decimal k in aPPSKeys)
+                {
+                    DataRow audit = QAGeneralAudit(k);
+                    object auditee = ServerDatabase.Value(audit, "AUDITEE_PERSON_KEY");
+                    if (audit == null || auditee == null || Convert.ToDecimal(auditee) == aSupervisorPersonKey
+                        || ServerDatabase.SameValue(audit["QA_AUDIT_STATUS_KEY"], acknowledged))
+                    {
+                        all = false;
+                        continue;
+                    }
+                    audit["SUPERVISOR_PERSON_KEY"] = aSupervisorPersonKey;
+                }
+                return all;
+            });
+        }
+
+        /// <summary>
+        /// Takes studies off a QA worklist; their audits, while not yet reviewed, are deleted. A study
+        /// whose audit is further on stays. Returns the number removed.
+        /// </summary>
+        public int removeFromQAWorklist(decimal aQAWorklistKey, WorklistTable aStudies)
+        {
+            return Call("removeFromQAWorklist", new object[] { aQAWorklistKey }, () =>
+            {
+                var open = new[] { QAStatusKey("QA_GENERAL_AUDIT_STATUS", "NW"), QAStatusKey("QA_GENERAL_AUDIT_STATUS", "RP") };
+                var pps = new HashSet<string>(aStudies.SITE_WORKLIST.Rows.Cast<DataRow>().Select(r => Convert.ToString(r["PPS_KEY"])));
+                int removed = 0;
+                foreach (DataRow item in Db.Find("QA_WORKLIST_ITEM", "QA_WORKLIST_KEY", aQAWorklistKey).Where(r => pps.Contains(Convert.ToString(r["PPS_KEY"]))).ToArray())
+                {
+                    DataRow audit = QAGeneralAudit(Convert.ToDecimal(item["PPS_KEY"]));
+                    if (audit != null && !open.Any(s => ServerDatabase.SameValue(audit["QA_AUDIT_STATUS_KEY"], s)))
+                        continue;
+                    if (audit != null)
+                    {
+                        Db.Delete("QA_STUDY_INDIVIDUAL_AUDIT", "QA_STUDY_GENERAL_AUDIT_KEY", audit["QA_STUDY_GENERAL_AUDIT_KEY"]);
+                        audit.Table.Rows.Remove(audit);
+                    }
+                    item.Table.Rows.Remove(item);
+                    removed++;
+                }
+                return removed;
+            });
+        }
+
+        /// <summary>Deletes a QA worklist, unless one of its studies' audits has gone past assignment.</summary>
+        public bool deleteQAWorklist(decimal aQAWorklistKey)
+        {
+            return Call("deleteQAWorklist", new object[] { aQAWorklistKey }, () =>
+            {
+                object newStatus = QAStatusKey("QA_GENERAL_AUDIT_STATUS", "NW");
+                bool advanced = Db.Find("QA_WORKLIST_ITEM", "QA_WORKLIST_KEY", aQAWorklistKey)
+                    .Select(i => QAGeneralAudit(Convert.ToDecimal(i["PPS_KEY"])))
+                    .Any(a => a != null && !ServerDatabase.SameValue(ServerDatabase.Value(a, "QA_AUDIT_STATUS_KEY"), newStatus));
+                if (advanced)
+                    return false;
+                Db.Delete("QA_WORKLIST_ITEM", "QA_WORKLIST_KEY", aQAWorklistKey);
+                return Db.Delete("QA_WORKLIST", "QA_WORKLIST_KEY", aQAWorklistKey) > 0;
+            });
+        }
+
+        /// <summary>
+        /// Runs a QA worklist configuration: a new QA worklist with the given percentage (at most the
+        /// maximum, 0 for no limit) of the performed studies of the last days on the given
+        /// modalities. Returns the number of studies taken; a run that takes none makes no list.
+        /// </summary>
+        public decimal runQAWorklistConfig(string aConfiguration, string aDescription, decimal aOrgStructureKey)
+        {
+            return Call("runQAWorklistConfig", new object[] { aConfiguration, aDescription, aOrgStructureKey }, () =>
+            {
+                QATables();
+                XElement criteria = XElement.Parse(aConfiguration);
+                var modalities = new HashSet<string>(((string)criteria.Attribute("Modalities") ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries), StringComparer.OrdinalIgnoreCase);
+                int daysBack = (int?)criteria.Attribute("DaysBack") ?? 7;
+                int percentage = (int?)criteria.Attribute("Percentage") ?? 100;
+                int max = (int?)criteria.Attribute("MaxStudies") ?? 0;
+                DateTime since = DateTime.Now.Date.AddDays(-daysBack);
+                DataRow[] studies = Db.Rows("PPS").Where(p =>
+                {
+                    object start = ServerDatabase.Value(p, "START_DATETIME");
+                    if (start == null || Convert.ToDateTime(start) < since)
+                        return false;
+                    if (modalities.Count == 0)
+                        return true;
+                    DataRow modality = QARow("MODALITY", ServerDatabase.Value(p, "MODALITY_KEY"));
+                    return modalities.Contains(Convert.ToString(ServerDatabase.Value(modality, "MODALITY_TYPE_CODE")))
+                        || modalities.Contains(Convert.ToString(ServerDatabase.Value(modality, "CODE")));
+                }).OrderBy(p => Convert.ToDecimal(p["PPS_KEY"])).ToArray();
+                int take = (int)Math.Ceiling(studies.Length * percentage / 100.0);
+                if (max > 0)
+                    take = Math.Min(take, max);
+                if (take == 0)
+                    return 0m;
+                DataRow wl = Db.Insert("QA_WORKLIST", new Dictionary<string, object>
+                {
+                    { "QA_WORKLIST_KEY", Db.NextKey("QA_WORKLIST", "QA_WORKLIST_KEY") }, { "NAME", aDescription }, { "DESCRIPTION", aDescription },
+                    { "ORG_STRUCTURE_KEY", aOrgStructureKey }, { "DATE_RUN", DateTime.Now }, { "CREATE_DATE", DateTime.Now },
+                    { "CREATED_BY", Convert.ToString(ServerDatabase.Value(Db.Find("APPLICATION_USER", "PERSON_KEY", mSessionPersonKey).FirstOrDefault(), "USERID")) }
+                });
+                foreach (DataRow p in studies.Take(take))
+                    Db.Insert("QA_WORKLIST_ITEM", new Dictionary<string, object> { { "QA_WORKLIST_KEY", wl["QA_WORKLIST_KEY"] }, { "PPS_KEY", p["PPS_KEY"] } });
+                return (decimal)take;
+            });
+        }
+
+        public string getQAWorklistName(decimal aQAWorklistKey, bool aWithDate, string aDateFormat)
+        {
+            return Call("getQAWorklistName", new object[] { aQAWorklistKey }, () =>
+            {
+                DataRow r = QARow("QA_WORKLIST", aQAWorklistKey);
+                string name = Convert.ToString(ServerDatabase.Value(r, "NAME") ?? ServerDatabase.Value(r, "DESCRIPTION"));
+                object date = ServerDatabase.Value(r, "DATE_RUN") ?? ServerDatabase.Value(r, "CREATE_DATE");
+                return aWithDate && date is DateTime ? name + " " + ((DateTime)date).ToString(aDateFormat) : name;
+            });
+        }
+
+        /// <summary>The active QA worklists with their counts of studies, assigned, confirmed and completed audits.</summary>
+        public DataSet getQAWorklistView()
+        {
+            return Call("getQAWorklistView", new object[0], () =>
+            {
+                QATables();
+                DataSet ds = new DataSet("QAWorklistView");
+                DataTable t = ds.Tables.Add(QAActiveListsView);
+                t.Columns.Add("QA_WORKLIST_KEY", typeof(decimal));
+                t.Columns.Add("NAME", typeof(string));
+                t.Columns.Add("ORG_STRUCTURE_KEY", typeof(decimal));
+                t.Columns.Add("ORG_STRUCTURE", typeof(string));
+                t.Columns.Add("DATE_RUN", typeof(DateTime));
+                foreach (string count in new[] { "# Studies", "# Assigned", "# Confirmed", "# Completed" })
+                    t.Columns.Add(count, typeof(int));
+                t.Columns.Add("Created By", typeof(string));
+                object confirmed = QAStatusKey("QA_GENERAL_AUDIT_STATUS", "CF");
+                object acknowledged = QAStatusKey("QA_GENERAL_AUDIT_STATUS", "AK");
+                foreach (DataRow wl in Db.Rows("QA_WORKLIST"))
+                {
+                    DataRow[] audits = Db.Find("QA_WORKLIST_ITEM", "QA_WORKLIST_KEY", wl["QA_WORKLIST_KEY"])
+                        .Select(i => QAGeneralAudit(Convert.ToDecimal(i["PPS_KEY"]))).ToArray();
+                    object org = ServerDatabase.Value(wl, "ORG_STRUCTURE_KEY");
+                    t.Rows.Add(wl["QA_WORKLIST_KEY"], ServerDatabase.Value(wl, "NAME") ?? ServerDatabase.Value(wl, "DESCRIPTION"), org ?? DBNull.Value,
+                        ServerDatabase.Value(QARow("ORG_STRUCTURE", org), "DESCRIPTION") ?? DBNull.Value,
+                        ServerDatabase.Value(wl, "DATE_RUN") ?? ServerDatabase.Value(wl, "CREATE_DATE") ?? DBNull.Value,
+                        audits.Length, audits.Count(a => a != null),
+                        audits.Count(a => a != null && ServerDatabase.SameValue(a["QA_AUDIT_STATUS_KEY"], confirmed)),
+                        audits.Count(a => a != null && ServerDatabase.SameValue(a["QA_AUDIT_STATUS_KEY"], acknowledged)),
+                        ServerDatabase.Value(wl, "CREATED_BY") ?? DBNull.Value);
+                }
+                ds.AcceptChanges();
+                return ds;
+            });
+        }
+
+        /// <summary>Queues (added rows) or removes (deleted rows) application server task schedules.</summary>
+        public void EnDeQueueScheduleTask(DataTable aSchedules)
+        {
+            Call("EnDeQueueScheduleTask", new object[] { aSchedules }, () =>
+            {
+                if (aSchedules == null)
+                    return;
+                DataSet holder = aSchedules.DataSet ?? new DataSet("Schedules");
+                if (aSchedules.DataSet == null)
+                    holder.Tables.Add(aSchedules);
+                Db.Save(holder);
+            });
+        }
+    }
+}

@@ -1,0 +1,98 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using RIS.Tests.Support;
+using Velneto.LandeTor.UI.Main_Components.Base;
+using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
+using Velneto.LandeTor.UI.Views;
+
+namespace RIS.Tests.QA
+{
+    /// <summary>
+    /// Starts the program the way main does (login, then the shell) and runs shell actions
+    /// from their action strings, as the navigation bar and the menus do.
+    /// </summary>
+    internal static class QAShell
+    {
+        /// <summary>Answers every modal dialog from the start on; tests read and clear its Seen texts.</summary>
+        public static Dialogs Answers;
+
+        /// <summary>How the next modal dialogs are answered (OK unless a test says otherwise).</summary>
+        public static Func<Form, DialogResult> Answer = f => DialogResult.OK;
+
+        public static RISShellView Start(string aUser = Session.Administrator)
+        {
+            if (Answers == null)
+            {
+                Answers = new Dialogs(f => Answer(f));
+            }
+            Session.LoginAs(aUser);
+            RISShellView shell = RISShellView.getInstance();
+            if (!shell.Visible)
+            {
+                shell.Show();
+            }
+            // The role's first worklist opens at the start; what it says is not the test's.
+            Pump(1500);
+            Answers.Seen.Clear();
+            return shell;
+        }
+
+        public static void Pump(int aMilliseconds = 200)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(aMilliseconds);
+            do
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+            while (DateTime.Now < end);
+        }
+
+        /// <summary>Runs "Action=...;..." and pumps messages.</summary>
+        public static void Run(string aActionString)
+        {
+            ShellActionFactory.getAction(aActionString).DoAction();
+            Pump();
+        }
+
+        /// <summary>Opens a tab through TabFocusOrCreate and returns its form.</summary>
+        public static T OpenTab<T>(string aTab) where T : RISForm
+        {
+            Run("Action=TabFocusOrCreate;Tab=" + aTab);
+            return RISShellView.getInstance().MdiChildren.OfType<T>().Last();
+        }
+
+        /// <summary>Makes the given worklist rows the shell's selection, as a worklist's selection does.</summary>
+        public static void Select(params decimal[] aSiteWorklistKeys)
+        {
+            var rows = aSiteWorklistKeys.Select(k => ServerRows("SITE_WORKLIST", "SITE_WORKLIST_KEY", k).Single());
+            var table = new Velneto.LandeTor.Datastore.WebReference.WorklistTable().SITE_WORKLIST;
+            foreach (var row in rows)
+            {
+                table.ImportRow(row);
+            }
+            RISShellView.getInstance().CurrentContexts = table.Rows.Cast<System.Data.DataRow>()
+                .Select(Velneto.LandeTor.UI.Main_Components.DataWindowViewers.RISContext.CreateContextFromWLRow).ToList();
+        }
+
+        /// <summary>A server row, as the stand-in keeps it.</summary>
+        public static System.Data.DataRow ServerRow(string aTable, string aColumn, object aValue)
+        {
+            return ServerRows(aTable, aColumn, aValue).FirstOrDefault();
+        }
+
+        /// <summary>The stand-in's rows of a table whose column holds the value (its database is internal to the program).</summary>
+        public static System.Data.DataRow[] ServerRows(string aTable, string aColumn, object aValue)
+        {
+            Type db = typeof(RISShellView).Assembly.GetType("RISServer.ServerDatabase");
+            object instance = db.GetProperty("Instance").GetValue(null);
+            return (System.Data.DataRow[])db.GetMethod("Find").Invoke(instance, new object[] { aTable, aColumn, new[] { aValue } });
+        }
+
+        public static T Find<T>(Control aParent, string aName) where T : Control
+        {
+            return (T)aParent.Controls.Find(aName, true).First();
+        }
+    }
+}

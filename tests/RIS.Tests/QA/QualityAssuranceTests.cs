@@ -1,0 +1,164 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinGrid;
+using Velneto.LandeTor.Datastore;
+using Velneto.LandeTor.UI.Main_Components.QA;
+using Velneto.LandeTor.UI.Main_Components.QualityAssurance;
+using Xunit;
+
+namespace RIS.Tests.QA
+{
+    public class QualityAssuranceTests
+    {
+        private static object GeneralStatus(decimal aPPSKey)
+        {
+            var audit = QAShell.ServerRow("QA_STUDY_GENERAL_AUDIT", "PPS_KEY", aPPSKey);
+            return audit == null ? null : QAShell.ServerRow("QA_GENERAL_AUDIT_STATUS", "QA_GENERAL_AUDIT_STATUS_KEY", audit["QA_AUDIT_STATUS_KEY"])["CODE"];
+        }
+
+        [Fact]
+        public void The_coordinator_saves_a_search_runs_it_into_a_list_and_deletes_the_list()
+        {
+            QAShell.Start();
+            var form = QAShell.OpenTab<QACoordinatorManagementScreen>("QACoordinatorManagementScreen");
+            QAShell.Find<Button>(form, "btnNewSearch").PerformClick();
+
+            // An empty description is refused.
+            QAShell.Find<Button>(form, "btnSaveSearchCriteria").PerformClick();
+            QAShell.Pump();
+            Assert.Contains(QAShell.Answers.Seen, s => s.Contains("cannot be empty"));
+            Assert.Null(QAShell.ServerRow("QA_WORKLIST_CONFIG", "DESCRIPTION", "CT audit 9001"));
+
+            QAShell.Find<TextBox>(form, "txtListDescription").Text = "CT audit 9001";
+            QAShell.Find<TextBox>(form, "txtModalities").Text = "ct";
+            QAShell.Find<NumericUpDown>(form, "numDaysBack").Value = 3650;
+            QAShell.Find<NumericUpDown>(form, "numPercentage").Value = 100;
+            QAShell.Find<Button>(form, "btnSaveSearchCriteria").PerformClick();
+            QAShell.Pump();
+            var config = QAShell.ServerRow("QA_WORKLIST_CONFIG", "DESCRIPTION", "CT audit 9001");
+            Assert.True(config != null, string.Join("\n", QAShell.Answers.Seen));
+            Assert.Contains("Modalities=\"CT\"", config["SEARCH_CRITERIA_VALUES"].ToString());
+
+            QAShell.Answers.Seen.Clear();
+            QAShell.Find<Button>(form, "btnEditRunSearch").PerformClick();
+            QAShell.Find<Button>(form, "btnRunWorklist").PerformClick();
+            QAShell.Pump(1000);
+            Assert.Contains(QAShell.Answers.Seen, s => s.Contains("executed succesfully"));
+            var list = QAShell.ServerRow("QA_WORKLIST", "NAME", "CT audit 9001");
+            Assert.NotNull(list);
+            Assert.Contains(QAShell.ServerRows("QA_WORKLIST_ITEM", "QA_WORKLIST_KEY", list["QA_WORKLIST_KEY"]), i => Convert.ToDecimal(i["PPS_KEY"]) == 9101m);
+
+            var grid = QAShell.Find<UltraGrid>(form, "ugActiveQAList");
+            UltraGridRow row = grid.Rows.Cast<UltraGridRow>().Single(r => Equals(r.Cells["NAME"].Value, "CT audit 9001"));
+            grid.Selected.Rows.Clear();
+            grid.Selected.Rows.Add(row);
+            QAShell.Answer = f => DialogResult.Yes;
+            try
+            {
+                QAShell.Find<Button>(form, "btnDeleteQAList").PerformClick();
+                QAShell.Pump();
+            }
+            finally
+            {
+                QAShell.Answer = f => DialogResult.OK;
+            }
+            Assert.Null(QAShell.ServerRow("QA_WORKLIST", "NAME", "CT audit 9001"));
+            form.Close();
+        }
+
+        [Fact]
+        public void Assign_auditors_gives_the_selected_study_its_auditor()
+        {
+            QAShell.Start();
+            QAShell.Select(9102);
+            QAShell.Answer = f =>
+            {
+                var dialog = f as AssignAuditorsForm;
+                if (dialog == null)
+                {
+                    return DialogResult.OK;
+                }
+                dynamic search = dialog.Controls.Find("txtAuditor1Search", true).First();
+                search.SelectedKeyResolved = 11m;
+                QAShell.Find<Button>(dialog, "btnAssign").PerformClick();
+                return dialog.DialogResult;
+            };
+            try
+            {
+                QAShell.Run("Action=AssignAuditorsAction");
+            }
+            finally
+            {
+                QAShell.Answer = f => DialogResult.OK;
+            }
+            var audit = QAShell.ServerRow("QA_STUDY_GENERAL_AUDIT", "PPS_KEY", 9102m);
+            Assert.NotNull(audit);
+            Assert.Equal("NW", GeneralStatus(9102m));
+            var auditor = QAShell.ServerRow("QA_STUDY_INDIVIDUAL_AUDIT", "QA_STUDY_GENERAL_AUDIT_KEY", audit["QA_STUDY_GENERAL_AUDIT_KEY"]);
+            Assert.Equal(11m, Convert.ToDecimal(auditor["AUDITOR_PERSON_KEY"]));
+        }
+
+        [Fact]
+        public void Confirm_and_acknowledge_move_the_audit_on_and_a_study_without_audit_is_reported()
+        {
+            QAShell.Start();
+            RISDataStore.getInstance().assignAuditors(new[] { 9103m }, 11m, null, null);
+
+            QAShell.Select(9103, 9104);
+            QAShell.Run("Action=ConfirmAuditsAction");
+            Assert.Equal("CF", GeneralStatus(9103m));
+            Assert.Contains(QAShell.Answers.Seen, s => s.Contains("Not all audits could be confirmed"));
+
+            QAShell.Select(9103);
+            QAShell.Run("Action=AuditeeAcknowledgeAuditAction");
+            Assert.Equal("AK", GeneralStatus(9103m));
+        }
+
+        [Fact]
+        public void Set_supervisor_registers_the_chosen_user_on_the_audit()
+        {
+            QAShell.Start();
+            RISDataStore.getInstance().assignAuditors(new[] { 9101m }, 11m, null, null);
+            QAShell.Select(9101);
+            QAShell.Answer = f =>
+            {
+                var list = f.Controls.Find("lstUsers", true).OfType<ListBox>().FirstOrDefault();
+                if (list != null)
+                {
+                    list.SelectedItem = list.Items.Cast<System.Collections.Generic.KeyValuePair<decimal, string>>().First(u => u.Key == 13m);
+                }
+                return DialogResult.OK;
+            };
+            try
+            {
+                QAShell.Run("Action=SetSupervisorAction");
+            }
+            finally
+            {
+                QAShell.Answer = f => DialogResult.OK;
+            }
+            Assert.Equal(13m, Convert.ToDecimal(QAShell.ServerRow("QA_STUDY_GENERAL_AUDIT", "PPS_KEY", 9101m)["SUPERVISOR_PERSON_KEY"]));
+        }
+
+        [Fact]
+        public void Remove_from_QA_worklist_takes_the_selected_study_off_the_open_list()
+        {
+            QAShell.Start();
+            QAShell.Run("Action=OpenWorkList;QAWorklistKey=9001;NavBar=QA_Coordinator_WL");
+            QAShell.Pump(1500);
+            QAShell.Select(9105);
+            QAShell.Answer = f => DialogResult.Yes;
+            try
+            {
+                QAShell.Run("Action=RemoveFromQAWorklist");
+            }
+            finally
+            {
+                QAShell.Answer = f => DialogResult.OK;
+            }
+            Assert.DoesNotContain(QAShell.ServerRows("QA_WORKLIST_ITEM", "QA_WORKLIST_KEY", 9001m), i => Convert.ToDecimal(i["PPS_KEY"]) == 9105m);
+            Assert.Contains(QAShell.ServerRows("QA_WORKLIST_ITEM", "QA_WORKLIST_KEY", 9001m), i => Convert.ToDecimal(i["PPS_KEY"]) == 9104m);
+        }
+    }
+}
