@@ -277,13 +277,12 @@ namespace Velneto.LandeTor.UI.Views
             finally
             {
                 // The finally block logs query timing even on an early return or an exception.
-                // CurrentWorklistSpecRow must not be null here, or the finally block itself
-                // throws.
+                // A worklist with no spec row (the empty worklist) is logged without a name.
                 DateTime stopWLRetrieveDt = DateTime.Now;
 
                 RISPerformanceLogManager.Log("Worklist Query",
                     startWLRetrieveDt, stopWLRetrieveDt,
-                    CurrentWorklistSpecRow.WORKLIST_NAME, retrieveWLCount);
+                    CurrentWorklistSpecRow?.WORKLIST_NAME, retrieveWLCount);
             }
         }
 

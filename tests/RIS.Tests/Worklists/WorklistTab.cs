@@ -4,6 +4,12 @@ using System.Diagnostics;
 using System.Linq;
 using System.Windows.Forms;
 using RIS.Tests.Support;
+using Infragistics.Win.UltraWinGrid;
+using Velneto.LandeTor.Datastore;
+
+using Velneto.LandeTor.Datastore.WebReference;
+using DataSetContainer = Velneto.LandeTor.Datastore.WebReference.DataSetContainer;
+using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Velneto.LandeTor.UI.Views;
@@ -19,7 +25,10 @@ namespace RIS.Tests.Worklists
     {
         public static RISShellView Shell(string aUser = Session.Radiologist)
         {
-            Session.LoginAs(aUser);
+            if (UserContext.getInstance().userID != aUser)
+            {
+                Session.LoginAs(aUser);
+            }
             RISShellView shell = RISShellView.getInstance();
             if (!shell.Visible)
             {
@@ -30,12 +39,12 @@ namespace RIS.Tests.Worklists
         }
 
         /// <summary>Launches the nav-bar item and returns its worklist tab once the rows are shown.</summary>
-        public static BaseWorkListForm Open(string aNavItem, string aUser = Session.Radiologist)
+        public static BaseWorkListForm Open(string aNavItem, string aUser = Session.Radiologist, string aWorklistName = null)
         {
             RISShellView shell = Shell(aUser);
             NavItemLauncher.Instance.Launch(aNavItem);
             BaseWorkListForm form = null;
-            Until(() => (form = shell.ActiveMdiChild as BaseWorkListForm) != null && Loaded(form));
+            Until(() => (form = shell.ActiveMdiChild as BaseWorkListForm) != null && form.WorkListControl.Controller.ToString() == (aWorklistName ?? aNavItem) && Loaded(form));
             return form;
         }
 
@@ -49,6 +58,96 @@ namespace RIS.Tests.Worklists
         {
             DataSet ds = (DataSet)aForm.WorkListControl.ultraGrid1.DataSource;
             return ds.Tables["SITE_WORKLIST"].Rows.Cast<DataRow>().ToArray();
+        }
+
+        /// <summary>A new ordered study of the patient (through the server's order save); its SPS id.</summary>
+        public static decimal NewStudy(decimal aPatientKey, string aDescription)
+        {
+            DataSetContainer dsc = new DataSetContainer { orderDetail = new OrderDetail(), spsDetail = new SPSDetail() };
+            OrderDetail.ORDERSRow order = dsc.orderDetail.ORDERS.NewORDERSRow();
+            order.ORDER_KEY = -1;
+            order.PATIENT_PERSON_KEY = aPatientKey;
+            order.REQUEST_DATETIME = DateTime.Now;
+            dsc.orderDetail.ORDERS.AddORDERSRow(order);
+            SPSDetail.REQUESTED_PROCEDURERow procedure = dsc.spsDetail.REQUESTED_PROCEDURE.NewREQUESTED_PROCEDURERow();
+            procedure.REQUESTED_PROCEDURE_ID = -1;
+            procedure.RP_CODE_KEY = 11002;
+            procedure.PATIENT_PERSON_KEY = aPatientKey;
+            dsc.spsDetail.REQUESTED_PROCEDURE.AddREQUESTED_PROCEDURERow(procedure);
+            SPSDetail.SPSRow step = dsc.spsDetail.SPS.NewSPSRow();
+            step.SPS_ID = -1;
+            step.REQUESTED_PROCEDURE_ID = -1;
+            step.SPS_CODE_KEY = 11002;
+            step.MODALITY_KEY = 1;
+            step.DESCRIPTION = aDescription;
+            dsc.spsDetail.SPS.AddSPSRow(step);
+            decimal orderKey = RISDataStore.getInstance().orderCreated(dsc);
+            return Convert.ToDecimal(RISDataStore.getInstance().getSiteWorklistByOrder(orderKey).Tables[0].Rows[0]["SPS_ID"]);
+        }
+
+        /// <summary>The study's worklist row as the server has it now.</summary>
+        public static DataRow Study(decimal aSPSID)
+        {
+            decimal key = RISDataStore.getInstance().getSiteWorklistKeyFromSPSID(aSPSID);
+            return RISDataStore.getInstance().getSiteWorklistBySiteWLKey(key).Tables[0].Rows[0];
+        }
+
+        /// <summary>Refreshes the tab and selects the grid rows of the studies, as a user's click does.</summary>
+        public static void Select(BaseWorkListForm aForm, params decimal[] aSPSIDs)
+        {
+            UltraGrid grid = aForm.WorkListControl.ultraGrid1;
+            if (!grid.Rows.Cast<UltraGridRow>().Any(r => aSPSIDs.Contains(Convert.ToDecimal(r.Cells["SPS_ID"].Value))))
+            {
+                Refresh(aForm);
+            }
+            grid.Selected.Rows.Clear();
+            foreach (UltraGridRow row in grid.Rows.Cast<UltraGridRow>().Where(r => aSPSIDs.Contains(Convert.ToDecimal(r.Cells["SPS_ID"].Value))))
+            {
+                row.Selected = true;
+                grid.ActiveRow = row;
+            }
+            Pump(300);
+            Assert.Equal(aSPSIDs.Length, grid.Selected.Rows.Count);
+        }
+
+        /// <summary>Fetches the tab's rows again (the worklist's refresh event) and waits for them.</summary>
+        public static void Refresh(BaseWorkListForm aForm)
+        {
+            object before = ((DataSet)aForm.WorkListControl.ultraGrid1.DataSource).ExtendedProperties["count"];
+            GlobalEventHandler.getInstance().FireEvent("DoRefreshWorklist");
+            Until(() => !Equals(((DataSet)aForm.WorkListControl.ultraGrid1.DataSource).ExtendedProperties["count"], before));
+        }
+
+        /// <summary>Answers a dialog: a list of reasons gets its first entry picked, then the dialog is confirmed.</summary>
+        public static DialogResult PickFirst(Form aDialog)
+        {
+            ListBox list = All(aDialog).OfType<ListBox>().FirstOrDefault(l => l.Items.Count > 0);
+            if (list != null)
+            {
+                list.SelectedIndex = 0;
+                All(aDialog).OfType<Button>().First(b => b.Text == "OK" || b.Name == "btnOK").PerformClick();
+                return DialogResult.OK;
+            }
+            return aDialog.AcceptButton == null && All(aDialog).OfType<Button>().Any(b => b.Text == "&Yes" || b.Text == "Yes") ? DialogResult.Yes : DialogResult.OK;
+        }
+
+        /// <summary>The text of a message box, which Mono draws itself rather than in a label.</summary>
+        public static string MessageText(Form aDialog)
+        {
+            System.Reflection.FieldInfo text = aDialog.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            return text == null ? aDialog.Text : Convert.ToString(text.GetValue(aDialog));
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> All(Control aParent)
+        {
+            foreach (Control c in aParent.Controls)
+            {
+                yield return c;
+                foreach (Control d in All(c))
+                {
+                    yield return d;
+                }
+            }
         }
 
         public static void Pump(int aMilliseconds)

@@ -64,13 +64,15 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
         }
 
         /// <summary>
-        /// True when the shell has a current context, and only one unless the action accepts
-        /// several; otherwise tells the user and returns false.
+        /// True when the shell has a current context of a row (the blank context of an empty
+        /// worklist is none), and only one unless the action accepts several; otherwise tells
+        /// the user and returns false.
         /// </summary>
         public virtual bool IsValidRowSelected()
         {
             RISShellView shell = RISShellView.getInstance();
-            if (shell.CurrentContext == null)
+            RISContext context = shell.CurrentContext;
+            if (context == null || (context.SiteWorklistKey <= 0 && context.SPSID <= 0 && context.PatientPK <= 0))
             {
                 MessageBoxCS.Show("Please select a valid row", "Vue RIS", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return false;

@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using RIS.Tests.Support;
+using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
+using Velneto.LandeTor.UI.Main_Components.WorkList;
+using Xunit;
+
+namespace RIS.Tests.Worklists
+{
+    /// <summary>The worklist's row actions, launched as the nav bar and the right-click menu launch them.</summary>
+    public class RowActionTests
+    {
+        [Fact]
+        public void Refresh_shows_a_study_ordered_after_the_tab_opened()
+        {
+            BaseWorkListForm form = WorklistTab.Open("Ordered WL", Session.Scheduler);
+            decimal sps = WorklistTab.NewStudy(201, "XR Hand 3001");
+
+            NavItemLauncher.Instance.Launch("Refresh Worklist");
+            WorklistTab.Until(() => WorklistTab.Rows(form).Any(r => (decimal)r["SPS_ID"] == sps));
+        }
+
+        [Fact]
+        public void Change_status_moves_the_selected_study_to_the_actions_status()
+        {
+            BaseWorkListForm form = WorklistTab.Open("Ordered WL", Session.Scheduler);
+            decimal sps = WorklistTab.NewStudy(202, "XR Foot 3002");
+            WorklistTab.Select(form, sps);
+
+            using (Dialogs dialogs = new Dialogs())
+            {
+                NavItemLauncher.Instance.Launch("Arrive");
+                WorklistTab.Pump(500);
+                Assert.Empty(dialogs.Seen);
+            }
+            Assert.Equal(3m, WorklistTab.Study(sps)["STATUS_KEY"]);
+        }
+
+        [Fact]
+        public void Cancel_order_cancels_the_selected_study()
+        {
+            BaseWorkListForm form = WorklistTab.Open("Ordered WL", Session.Scheduler);
+            decimal sps = WorklistTab.NewStudy(203, "XR Knee 3003");
+            WorklistTab.Select(form, sps);
+
+            using (Dialogs dialogs = new Dialogs(WorklistTab.PickFirst))
+            {
+                NavItemLauncher.Instance.Launch("Cancel Order");
+                WorklistTab.Pump(500);
+            }
+            Assert.Equal(9m, WorklistTab.Study(sps)["STATUS_KEY"]);
+        }
+
+        [Fact]
+        public void An_action_with_no_row_selected_says_so()
+        {
+            WorklistTab.Shell(Session.Scheduler);
+            NavItemLauncher.Instance.Launch(3017m);
+            WorklistTab.Until(() => WorklistTab.Shell(Session.Scheduler).ActiveMdiChild is BaseWorkListForm f
+                && f.WorkListControl.Controller.GetType().Name == "WorklistViewControllerForEmptyWorklist");
+            List<string> messages = new List<string>();
+            using (new Dialogs(f => { messages.Add(WorklistTab.MessageText(f)); return DialogResult.OK; }))
+            {
+                NavItemLauncher.Instance.Launch("Cancel Order");
+                WorklistTab.Pump(500);
+            }
+            Assert.Equal(new[] { "Please select a valid row" }, messages);
+        }
+    }
+}
