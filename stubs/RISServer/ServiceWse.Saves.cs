@@ -32,7 +32,6 @@ namespace Velneto.LandeTor.Datastore.WebReference
 
         #region patients, orders, scheduling
 
-        public void registerPatient(DataSetContainer dsc) { Save("registerPatient", dsc, null); }
         public void updatePatient(DataSetContainer dsc) { Save("updatePatient", dsc, null); }
         public decimal orderCreated(DataSetContainer dsc) { return SaveOrder("orderCreated", dsc, "Ordered"); }
         public decimal labOrderCreated(DataSetContainer dsc) { return SaveOrder("labOrderCreated", dsc, "Ordered"); }

@@ -1,0 +1,101 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using RIS.Tests.Support;
+using Velneto.LandeTor.UI.Main_Components.Base;
+using Velneto.LandeTor.UI.Main_Components.WorkItems;
+using Velneto.LandeTor.DataWindow.DataWindowBase;
+using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
+using Velneto.LandeTor.UI.Utils;
+using Velneto.LandeTor.UI.Views;
+
+namespace RIS.Tests.Patients
+{
+    /// <summary>
+    /// Reaches the patient, order and scheduling screens the way the program does: signed in,
+    /// the shell shown, a GUI action's shell-action string run.
+    /// </summary>
+    internal static class Screens
+    {
+        public static RISShellView Shell(string aUser)
+        {
+            Session.LoginAs(aUser);
+            RISShellView shell = RISShellView.getInstance();
+            if (!shell.Visible)
+            {
+                // The role's first worklist opens with the shell; its messages are answered.
+                using (new Dialogs())
+                {
+                    LoginHelpers.RaiseLoginCompleted();
+                    shell.Show();
+                    for (int i = 0; i < 20; i++)
+                    {
+                        Application.DoEvents();
+                        System.Threading.Thread.Sleep(50);
+                    }
+                }
+            }
+            return shell;
+        }
+
+        /// <summary>Runs the shell action and returns the screen it opened (the shell's active tab).</summary>
+        public static T Open<T>(string aAction) where T : RISForm
+        {
+            ShellActionFactory.getAction(aAction).DoAction();
+            Application.DoEvents();
+            return RISShellView.getInstance().MdiChildren.OfType<T>().LastOrDefault(f => !f.IsDisposed);
+        }
+    
+        /// <summary>The controls below a control, depth first.</summary>
+        public static IEnumerable<Control> All(Control aRoot)
+        {
+            foreach (Control c in aRoot.Controls)
+            {
+                yield return c;
+                foreach (Control d in All(c))
+                {
+                    yield return d;
+                }
+            }
+        }
+
+        /// <summary>Types a value into the DataWindow field bound to the table's column, as a user does (the field then loses the focus).</summary>
+        public static void Fill(Control aForm, string aTable, string aColumn, object aValue)
+        {
+            foreach (Velneto.LandeTor.DataWindow.DataWindowBase.DataWindow dw in All(aForm).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.DataWindow>())
+            {
+                Control field = dw.mControlsCachedExcludingLables.FirstOrDefault(c => dw.fieldInfoProvider.GetDataTable(c) == aTable && dw.fieldInfoProvider.GetField(c) == aColumn);
+                if (field != null)
+                {
+                    Velneto.LandeTor.DataWindow.DataWindowBase.DataWindow.SetValue(field, aValue);
+                    dw.CommitChanges(field);
+                    return;
+                }
+            }
+            throw new InvalidOperationException("No field shows " + aTable + "." + aColumn);
+        }
+
+        /// <summary>Clicks the form's action button that shows this text.</summary>
+        public static void Click(Control aForm, string aText)
+        {
+            ActionButton button = All(aForm).OfType<ActionButton>().First(b => b.DisplayText == aText);
+            button.DoClick(button, EventArgs.Empty);
+            Application.DoEvents();
+        }
+    
+        /// <summary>
+        /// Answers the modal dialogs as Dialogs does, keeping the text of each: a message box's
+        /// message (Mono draws it rather than showing it in a control) and its caption.
+        /// </summary>
+        public static Dialogs Answer(List<string> aSeen, Func<Form, DialogResult> aAnswer = null)
+        {
+            return new Dialogs(f =>
+            {
+                System.Reflection.FieldInfo text = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                aSeen.Add(f.Text + ": " + (text != null ? text.GetValue(f) : string.Join(" | ", All(f).Select(c => c.Text).Where(t => !string.IsNullOrEmpty(t)))));
+                return aAnswer != null ? aAnswer(f) : DialogResult.OK;
+            });
+        }
+    }
+}
