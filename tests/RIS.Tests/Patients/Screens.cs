@@ -85,17 +85,33 @@ namespace RIS.Tests.Patients
         }
     
         /// <summary>
-        /// Answers the modal dialogs as Dialogs does, keeping the text of each: a message box's
-        /// message (Mono draws it rather than showing it in a control) and its caption.
+        /// Answers the modal dialogs shown while in scope, as Dialogs does, but each time one is
+        /// shown (a prompt shown again is answered again), keeping the text of each: a message
+        /// box's message (Mono draws it rather than showing it in a control) and its caption.
         /// </summary>
-        public static Dialogs Answer(List<string> aSeen, Func<Form, DialogResult> aAnswer = null)
+        public static IDisposable Answer(List<string> aSeen, Func<Form, DialogResult> aAnswer = null)
         {
-            return new Dialogs(f =>
+            HashSet<Form> known = new HashSet<Form>(Application.OpenForms.Cast<Form>());
+            Dictionary<Form, DateTime> answered = new Dictionary<Form, DateTime>();
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += delegate
             {
-                System.Reflection.FieldInfo text = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-                aSeen.Add(f.Text + ": " + (text != null ? text.GetValue(f) : string.Join(" | ", All(f).Select(c => c.Text).Where(t => !string.IsNullOrEmpty(t)))));
-                return aAnswer != null ? aAnswer(f) : DialogResult.OK;
-            });
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    DateTime last;
+                    if (known.Contains(f) || !f.Visible || !f.Modal || (answered.TryGetValue(f, out last) && (DateTime.Now - last).TotalMilliseconds < 500))
+                    {
+                        continue;
+                    }
+                    answered[f] = DateTime.Now;
+                    System.Reflection.FieldInfo text = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                    aSeen.Add(f.Text + ": " + (text != null ? text.GetValue(f) : string.Join(" | ", All(f).Select(c => c.Text).Where(t => !string.IsNullOrEmpty(t)))));
+                    f.DialogResult = aAnswer != null ? aAnswer(f) : DialogResult.OK;
+                    f.Close();
+                }
+            };
+            timer.Start();
+            return timer;
         }
     }
 }
