@@ -79,7 +79,7 @@ namespace RIS.Tests.Patients
         /// <summary>Clicks the form's action button that shows this text.</summary>
         public static void Click(Control aForm, string aText)
         {
-            ActionButton button = All(aForm).OfType<ActionButton>().First(b => b.DisplayText == aText);
+            ActionButton button = All(aForm).OfType<ActionButton>().First(b => b.DisplayText.Replace("&", "") == aText);
             button.DoClick(button, EventArgs.Empty);
             Application.DoEvents();
         }
@@ -112,6 +112,21 @@ namespace RIS.Tests.Patients
             };
             timer.Start();
             return timer;
+        }
+    
+        /// <summary>The context of an order's study as its worklist row gives it (what a worklist action hands on).</summary>
+        public static Velneto.LandeTor.UI.Main_Components.DataWindowViewers.RISContext Study(decimal aOrderKey)
+        {
+            System.Data.DataTable rows = Velneto.LandeTor.Datastore.RISDataStore.getInstance().getSiteWorklistByOrder(aOrderKey).Tables[0];
+            return Velneto.LandeTor.UI.Main_Components.DataWindowViewers.RISContext.CreateContextFromWLRow(rows.Rows[0]);
+        }
+
+        /// <summary>Runs the shell action on a context (as a worklist's context menu does) and returns the screen it opened.</summary>
+        public static T Open<T>(string aAction, Velneto.LandeTor.UI.Main_Components.DataWindowViewers.RISContext aContext) where T : RISForm
+        {
+            ShellActionFactory.getAction(aAction).DoAction(aContext);
+            Application.DoEvents();
+            return RISShellView.getInstance().MdiChildren.OfType<T>().LastOrDefault(f => !f.IsDisposed);
         }
     }
 }

@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using RIS.Tests.Support;
+using Velneto.LandeTor.Datastore;
+using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
+using Xunit;
+
+namespace RIS.Tests.Patients
+{
+    public class OrderTests
+    {
+        [Fact]
+        public void Edit_patient_saves_the_new_name()
+        {
+            Screens.Shell(Session.Scheduler);
+            List<string> seen = new List<string>();
+            using (Screens.Answer(seen))
+            {
+                ContextAwareEditPatient form = Screens.Open<ContextAwareEditPatient>("Action=TabFocusOrCreate;Tab=EditPatient", new RISContext { PatientPK = 4002m });
+                Screens.Fill(form, "PERSON", "LAST_NAME", "Hallberg");
+                Screens.Click(form, "Save");
+            }
+            Assert.Equal("Hallberg", RISDataStore.getInstance().getPatientDetails(4002m).patientDetail.PERSON.Single().LAST_NAME);
+        }
+
+        [Fact]
+        public void Edit_order_saves_the_changed_order()
+        {
+            Screens.Shell(Session.Scheduler);
+            List<string> seen = new List<string>();
+            using (Screens.Answer(seen))
+            {
+                ContextAwareEditOrder form = Screens.Open<ContextAwareEditOrder>("Action=TabFocusOrCreate;Tab=EditOrder", Screens.Study(4004m));
+                Screens.Fill(form, "ORDERS", "REQUEST_DATETIME", new DateTime(2026, 12, 2, 10, 0, 0));
+                Screens.Click(form, "Save");
+            }
+            Assert.Equal(new DateTime(2026, 12, 2, 10, 0, 0), RISDataStore.getInstance().getOrderDetail(4004m).orderDetail.ORDERS.Single().REQUEST_DATETIME);
+        }
+
+        [Fact]
+        public void Financials_arrive_moves_the_study_to_arrived()
+        {
+            Screens.Shell(Session.Scheduler);
+            List<string> seen = new List<string>();
+            using (Screens.Answer(seen))
+            {
+                ContextAwareFinancials form = Screens.Open<ContextAwareFinancials>("Action=TabFocusOrCreate;Tab=Financials", Screens.Study(4009m));
+                Screens.Click(form, "Arrive");
+            }
+            Assert.Equal(3m, RISDataStore.getInstance().getSPSDetails(4009m).spsDetail.SPS.Single().STATUS_KEY);
+        }
+
+        [Fact]
+        public void Post_exam_follow_up_saves_the_study()
+        {
+            Screens.Shell(Session.Scheduler);
+            List<string> seen = new List<string>();
+            using (Screens.Answer(seen))
+            {
+                ContextAwarePostExamFollowUp form = Screens.Open<ContextAwarePostExamFollowUp>("Action=TabFocusOrCreate;Tab=PostExam", Screens.Study(4010m));
+                Screens.Fill(form, "SPS", "DESCRIPTION", "CT Head, follow-up booked");
+                Screens.Click(form, "Save");
+            }
+            Assert.Equal("CT Head, follow-up booked", RISDataStore.getInstance().getSPSDetails(4010m).spsDetail.SPS.Single().DESCRIPTION);
+        }
+    }
+}
