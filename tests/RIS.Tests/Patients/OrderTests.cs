@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Forms;
 using RIS.Tests.Support;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
@@ -63,6 +64,22 @@ namespace RIS.Tests.Patients
                 Screens.Click(form, "Save");
             }
             Assert.Equal("CT Head, follow-up booked", RISDataStore.getInstance().getSPSDetails(4010m).spsDetail.SPS.Single().DESCRIPTION);
+        }
+    
+        [Fact]
+        public void Sign_order_signs_the_order_as_the_verified_signer()
+        {
+            Screens.Shell(Session.Scheduler);
+            List<string> seen = new List<string>();
+            using (Screens.Answer(seen, f => f is Velneto.LandeTor.UI.Main_Components.Base.Signature.SignatureVerification ? Screens.Sign(f, Session.Scheduler) : DialogResult.OK))
+            {
+                ContextAwareSignOrder form = Screens.Open<ContextAwareSignOrder>("Action=TabFocusOrCreate;Tab=SignOrder", Screens.Study(4005m));
+                Screens.All(form).OfType<Velneto.LandeTor.UI.Main_Components.Base.SignatureControl>().Single().launchSignatureVerification();
+                Screens.Click(form, "Sign");
+            }
+            Console.WriteLine(string.Join("\n", seen));
+            var order = RISDataStore.getInstance().getOrderDetail(4005m).orderDetail.ORDERS.Single();
+            Assert.Equal(Velneto.LandeTor.r2Common.Utils.UserContext.getInstance().resourceID_key, order.SIGNED_BY_RESOURCE_ID_KEY);
         }
     }
 }

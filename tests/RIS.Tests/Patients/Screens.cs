@@ -106,8 +106,13 @@ namespace RIS.Tests.Patients
                     answered[f] = DateTime.Now;
                     System.Reflection.FieldInfo text = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
                     aSeen.Add(f.Text + ": " + (text != null ? text.GetValue(f) : string.Join(" | ", All(f).Select(c => c.Text).Where(t => !string.IsNullOrEmpty(t)))));
-                    f.DialogResult = aAnswer != null ? aAnswer(f) : DialogResult.OK;
-                    f.Close();
+                    // None: the answer worked the dialog itself (filled it and pressed its button).
+                    DialogResult result = aAnswer != null ? aAnswer(f) : DialogResult.OK;
+                    if (result != DialogResult.None)
+                    {
+                        f.DialogResult = result;
+                        f.Close();
+                    }
                 }
             };
             timer.Start();
@@ -127,6 +132,16 @@ namespace RIS.Tests.Patients
             ShellActionFactory.getAction(aAction).DoAction(aContext);
             Application.DoEvents();
             return RISShellView.getInstance().MdiChildren.OfType<T>().LastOrDefault(f => !f.IsDisposed);
+        }
+    
+        /// <summary>Signs in the signature dialog as the user, pressing its OK button.</summary>
+        public static DialogResult Sign(Form aDialog, string aUser)
+        {
+            System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
+            ((TextBox)aDialog.GetType().GetField("txtUser", any).GetValue(aDialog)).Text = aUser;
+            ((TextBox)aDialog.GetType().GetField("txtPassword", any).GetValue(aDialog)).Text = Session.PasswordOf(aUser);
+            ((Button)aDialog.GetType().GetField("btnOK", any).GetValue(aDialog)).PerformClick();
+            return DialogResult.None;
         }
     }
 }
