@@ -21,6 +21,9 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkItems
         /// <summary>Raised once the RISForm that holds the proxy is found.</summary>
         public event EventHandler ParentFound;
 
+        /// <summary>Raised when the DataWindow the proxy stands for changes its data.</summary>
+        public event EventHandler DataChanged;
+
         private ContextAwareDWContainer mDWC;
         private Control mTarget;
         private RISForm mParentRISForm;
@@ -29,6 +32,7 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkItems
         {
             mDWC = new ContextAwareDWContainer(false);
             mDWC.Dock = DockStyle.Fill;
+            mDWC.DataChanged += (s, e) => { if (DataChanged != null) DataChanged(this, e); };
             if (DesignTime.Check)
             {
                 return;

@@ -12,6 +12,7 @@ using Velneto.LandeTor.ReportingController;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using WordProxyInf;
+using r2Common.Fields;
 
 namespace Velneto.LandeTor.UI.Main_Components.WorkItems
 {
@@ -135,12 +136,12 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkItems
             ReportDetail.REPORTRow report = aDSC.reportDetail.REPORT[0];
             bool newReport = report.IsDOCUMENTNull() || report.DOCUMENT.Length == 0;
             string file = LocalFileName(aDSC);
-            if (newReport)
-            {
-                File.WriteAllBytes(file, new byte[0]);
-            }
+            // A report written elsewhere (transcribed) may come as its plain text only.
+            byte[] document = !newReport ? report.DOCUMENT : (report.IsDOCUMENT_TEXTNull() ? new byte[0] : System.Text.Encoding.UTF8.GetBytes(report.DOCUMENT_TEXT));
             mContainer.ReportingSystem = WordProxyFactory.CreateInstance();
-            ReportHelper.Populate(ReportingSystem, newReport ? null : report.DOCUMENT, file, FindParentDWC(), mReadOnly, newReport, aDSC);
+            // The document's fields are described by the map kept beside it.
+            ReportingSystem.DocumentMap = DocumentMap.Deserialize(report.IsMAPNull() ? null : report.MAP);
+            ReportHelper.Populate(ReportingSystem, document, file, FindParentDWC(), mReadOnly, newReport, aDSC);
             IsUsingBlankStandardAnswer = newReport;
             mHasChanges = false;
             ReportingSystem.Saved = true;
@@ -166,6 +167,11 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkItems
             }
             ReportingSystem.Save();
             aDSC.reportDetail.REPORT[0].DOCUMENT = File.ReadAllBytes(ReportingSystem.FileName);
+            aDSC.reportDetail.REPORT[0].DOCUMENT_TEXT = System.Text.Encoding.UTF8.GetString(aDSC.reportDetail.REPORT[0].DOCUMENT);
+            if (ReportingSystem.DocumentMap != null)
+            {
+                aDSC.reportDetail.REPORT[0].MAP = ReportingSystem.DocumentMap.Serialize();
+            }
             HasChanges = false;
             if (DataCommitted != null)
             {

@@ -47,6 +47,12 @@ namespace RIS.Tests.Support
 
         private static IEnumerable<string> AllTexts(Control c)
         {
+            // Mono's message box draws its text itself; it keeps it in a private field.
+            object boxText = c.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.GetValue(c);
+            if (boxText != null)
+            {
+                yield return boxText.ToString();
+            }
             foreach (Control child in c.Controls)
             {
                 if (!string.IsNullOrEmpty(child.Text))

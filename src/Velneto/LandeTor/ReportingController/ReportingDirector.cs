@@ -18,9 +18,9 @@ namespace Velneto.LandeTor.ReportingController
     /// active, the shell's recorder and its settings, the reporting files kept per study, and the
     /// commands that the reporting helper, the dictation microphone and the speech engine send to
     /// the open forms (as static events).
-    /// No speech recognition engine is installed here: DependencyCheck says so, the shell then
-    /// sets up plain dictation-box reporting, and the speech functions tell the user they are not
-    /// available.
+    /// The dictation recorder is the stand-in WaveRecordingSystem; no speech recognition engine is
+    /// installed here: DependencyCheck says so, the shell then sets up plain dictation-box
+    /// reporting, and the speech functions tell the user they are not available.
     /// </summary>
     public class ReportingDirector
     {
@@ -209,12 +209,12 @@ namespace Velneto.LandeTor.ReportingController
         #region set up
 
         /// <summary>
-        /// Tells what reporting software this workstation has: neither a dictation recorder nor a
-        /// speech recognition engine is installed.
+        /// Tells what reporting software this workstation has: the dictation recorder (the
+        /// stand-in recording system) but no speech recognition engine.
         /// </summary>
         public void DependencyCheck(ref bool aIsDictationInstalled, ref bool aIsSpeechInstalled)
         {
-            aIsDictationInstalled = false;
+            aIsDictationInstalled = true;
             aIsSpeechInstalled = false;
         }
 

@@ -1,0 +1,63 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using RIS.Tests.Support;
+using Velneto.LandeTor.Datastore;
+using Velneto.LandeTor.UI.Main_Components.Base;
+using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
+using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
+using Velneto.LandeTor.UI.Views;
+
+namespace RIS.Tests.Reporting
+{
+    /// <summary>
+    /// Opens the reporting screens the way the shell does: signs in, shows the shell, and launches
+    /// a GUI action of the server's configuration with the context of a worklist row.
+    /// </summary>
+    public static class Reporting
+    {
+        public static RISShellView Shell(string aUser)
+        {
+            Session.LoginAs(aUser);
+            RISShellView shell = RISShellView.getInstance();
+            if (!shell.Visible)
+            {
+                shell.Show();
+            }
+            Pump();
+            return shell;
+        }
+
+        /// <summary>The context the worklist gives for its row of this site worklist key.</summary>
+        public static RISContext Context(decimal aSiteWorklistKey)
+        {
+            DataSet ds = RISDataStore.getInstance().getSiteWorklistBySiteWLKey(aSiteWorklistKey);
+            return RISContext.CreateContextFromWLRow(ds.Tables[0].Rows[0]);
+        }
+
+        /// <summary>Launches the named GUI item (a worklist action) on the row; the screen it opened.</summary>
+        public static T Open<T>(string aItem, decimal aSiteWorklistKey) where T : Form
+        {
+            NavItemLauncher.Instance.Launch(aItem, Context(aSiteWorklistKey));
+            Pump();
+            return RISShellView.getInstance().MdiChildren.OfType<T>().LastOrDefault();
+        }
+
+        public static void Pump(int aMilliseconds = 300)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(aMilliseconds);
+            while (DateTime.Now < end)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+        }
+
+        /// <summary>The worklist row as the server has it now.</summary>
+        public static DataRow Row(decimal aSiteWorklistKey)
+        {
+            return RISDataStore.getInstance().getSiteWorklistBySiteWLKey(aSiteWorklistKey).Tables[0].Rows[0];
+        }
+    }
+}
