@@ -51,7 +51,6 @@ namespace Velneto.LandeTor.Datastore.WebReference
         public DataSetContainer getMultipleSPSDetails(decimal[] aSPSIDs) { return Studies("getMultipleSPSDetails", "SPS", "SPS_ID", aSPSIDs); }
         public DataSetContainer getAppointmentDetails(decimal aSPSID) { return Study("getAppointmentDetails", "SPS", "SPS_ID", aSPSID); }
         public DataSetContainer getPPSDetailsAsDSC(decimal aPPSKey) { return Study("getPPSDetailsAsDSC", "PPS", "PPS_KEY", aPPSKey); }
-        public DataSetContainer getDictationAndReport(decimal aPPSKey) { return Study("getDictationAndReport", "PPS", "PPS_KEY", aPPSKey); }
         public DataSetContainer getDictationAndReportExtended(decimal aPPSKey) { return Study("getDictationAndReportExtended", "PPS", "PPS_KEY", aPPSKey); }
         public DataSetContainer getDictationAndReportAsPDF(decimal aPPSKey) { return Study("getDictationAndReportAsPDF", "PPS", "PPS_KEY", aPPSKey); }
         public DataSetContainer getReportAsPDF(decimal aPPSKey) { return Study("getReportAsPDF", "PPS", "PPS_KEY", aPPSKey); }

@@ -312,6 +312,11 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
             // the components check must tolerate running on the finalizer path as well as an
             // explicit Dispose.
             Logger.Log(100544m);
+            // Mono disposes a closed MDI child twice (on close and again from its MDI client).
+            if (IsDisposed)
+            {
+                return;
+            }
             //deregister events
             EventHelper.UnRegisterEvent(this, "OnContextChanged", new ContextChanged(this.ContextAwareDiagnose_OnContextChanged));
             // The TabChanged handler was registered on dataWindowContainer1.mDWCC rather than on

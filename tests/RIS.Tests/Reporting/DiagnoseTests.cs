@@ -1,5 +1,7 @@
+using System.Linq;
 using System.Windows.Forms;
 using RIS.Tests.Support;
+using Velneto.LandeTor.ReportingController;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Xunit;
 
@@ -8,17 +10,40 @@ namespace RIS.Tests.Reporting
     public class DiagnoseTests
     {
         [Fact]
-        public void Explore()
+        public void A_dictated_report_is_written_and_signed_and_the_worklist_shows_it_signed()
         {
-            log4net.Config.BasicConfigurator.Configure();
-            using (Dialogs d = new Dialogs())
+            using (Dialogs d = new Dialogs(DialogResult.Yes))
             {
                 Reporting.Shell(Session.Radiologist);
-                Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("TabFocusOrCreate", "Tab=Diagnose", Reporting.Context(5001));
-                Reporting.Pump(2000);
-                System.Console.WriteLine("SEEN: " + string.Join("\n", d.Seen));
+                ContextAwareDiagnose diagnose = Reporting.Open<ContextAwareDiagnose>("Diagnose", 5001);
+                Assert.NotNull(diagnose);
+
+                Control editor = ReportingDirector.getInstance().ReportingSystem.ProvideEditorControl();
+                Assert.Contains("no fracture", editor.Text);
+                editor.Text = "Findings: no fracture. Impression: normal knee, no effusion.";
+                Reporting.Click(diagnose, "btnSign");
             }
-            foreach (Form f in Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren) System.Console.WriteLine("MDI: " + f.GetType().Name + " " + f.Text);
+            System.Data.DataRow row = Reporting.Row(5001);
+            Assert.Equal(8m, row["STATUS_KEY"]);
+            Assert.Contains("no effusion", Reporting.Report(5001).DOCUMENT_TEXT);
+        }
+
+        [Fact]
+        public void An_empty_report_is_not_signed_and_a_written_one_is_kept_as_a_draft()
+        {
+            using (Dialogs d = new Dialogs(DialogResult.OK))
+            {
+                Reporting.Shell(Session.Radiologist);
+                ContextAwareDiagnose diagnose = Reporting.Open<ContextAwareDiagnose>("Diagnose", 5002);
+                Reporting.Click(diagnose, "btnSign");
+                Assert.Contains(d.Seen, t => t.Contains("You cannot sign a blank report"));
+                Assert.Equal(5m, Reporting.Row(5002)["STATUS_KEY"]);
+
+                ReportingDirector.getInstance().ReportingSystem.ProvideEditorControl().Text = "Findings: meniscal tear.";
+                Reporting.Click(diagnose, "btnOk");
+            }
+            Assert.Equal(5m, Reporting.Row(5002)["STATUS_KEY"]);
+            Assert.Contains("meniscal tear", Reporting.Report(5002).DOCUMENT_TEXT);
         }
     }
 }

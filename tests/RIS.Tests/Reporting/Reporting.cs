@@ -44,6 +44,27 @@ namespace RIS.Tests.Reporting
             return RISShellView.getInstance().MdiChildren.OfType<T>().LastOrDefault();
         }
 
+        /// <summary>A control or other member of a screen, by its field name (as its designer names it).</summary>
+        public static T Member<T>(object aOwner, string aName) where T : class
+        {
+            for (Type t = aOwner.GetType(); t != null; t = t.BaseType)
+            {
+                System.Reflection.FieldInfo f = t.GetField(aName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly);
+                if (f != null)
+                {
+                    return f.GetValue(aOwner) as T;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>Clicks a button of the screen by its field name and lets the screen finish.</summary>
+        public static void Click(Form aForm, string aButton)
+        {
+            Member<IButtonControl>(aForm, aButton).PerformClick();
+            Pump();
+        }
+
         public static void Pump(int aMilliseconds = 300)
         {
             DateTime end = DateTime.Now.AddMilliseconds(aMilliseconds);
@@ -52,6 +73,12 @@ namespace RIS.Tests.Reporting
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(10);
             }
+        }
+
+        /// <summary>The study's report as the server has it now.</summary>
+        public static Velneto.LandeTor.Datastore.WebReference.ReportDetail.REPORTRow Report(decimal aPPSKey)
+        {
+            return RISDataStore.getInstance().getDictationAndReport(aPPSKey).reportDetail.REPORT[0];
         }
 
         /// <summary>The worklist row as the server has it now.</summary>
