@@ -60,7 +60,9 @@ namespace RIS.Tests.QA
         public static T OpenTab<T>(string aTab) where T : RISForm
         {
             Run("Action=TabFocusOrCreate;Tab=" + aTab);
-            return RISShellView.getInstance().MdiChildren.OfType<T>().Last();
+            T form = RISShellView.getInstance().MdiChildren.OfType<T>().LastOrDefault();
+            Xunit.Assert.True(form != null, aTab + " did not open: " + string.Join("\n", Answers.Seen));
+            return form;
         }
 
         /// <summary>Makes the given worklist rows the shell's selection, as a worklist's selection does.</summary>
@@ -88,6 +90,13 @@ namespace RIS.Tests.QA
             Type db = typeof(RISShellView).Assembly.GetType("RISServer.ServerDatabase");
             object instance = db.GetProperty("Instance").GetValue(null);
             return (System.Data.DataRow[])db.GetMethod("Find").Invoke(instance, new object[] { aTable, aColumn, new[] { aValue } });
+        }
+
+        /// <summary>Types a text into a box and leaves it, as the user does before pressing a button.</summary>
+        public static void Type(Control aBox, string aText)
+        {
+            aBox.Text = aText;
+            typeof(Control).GetMethod("OnLeave", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(aBox, new object[] { EventArgs.Empty });
         }
 
         public static T Find<T>(Control aParent, string aName) where T : Control

@@ -28,29 +28,29 @@ namespace RIS.Tests.QA
             QAShell.Find<Button>(form, "btnSaveSearchCriteria").PerformClick();
             QAShell.Pump();
             Assert.Contains(QAShell.Answers.Seen, s => s.Contains("cannot be empty"));
-            Assert.Null(QAShell.ServerRow("QA_WORKLIST_CONFIG", "DESCRIPTION", "CT audit 9001"));
+            Assert.Null(QAShell.ServerRow("QA_WORKLIST_CONFIG", "DESCRIPTION", "MR audit 9001"));
 
-            QAShell.Find<TextBox>(form, "txtListDescription").Text = "CT audit 9001";
-            QAShell.Find<TextBox>(form, "txtModalities").Text = "ct";
+            QAShell.Type(QAShell.Find<TextBox>(form, "txtListDescription"), "MR audit 9001");
+            QAShell.Find<TextBox>(form, "txtModalities").Text = "mr";
             QAShell.Find<NumericUpDown>(form, "numDaysBack").Value = 3650;
             QAShell.Find<NumericUpDown>(form, "numPercentage").Value = 100;
             QAShell.Find<Button>(form, "btnSaveSearchCriteria").PerformClick();
             QAShell.Pump();
-            var config = QAShell.ServerRow("QA_WORKLIST_CONFIG", "DESCRIPTION", "CT audit 9001");
+            var config = QAShell.ServerRow("QA_WORKLIST_CONFIG", "DESCRIPTION", "MR audit 9001");
             Assert.True(config != null, string.Join("\n", QAShell.Answers.Seen));
-            Assert.Contains("Modalities=\"CT\"", config["SEARCH_CRITERIA_VALUES"].ToString());
+            Assert.Contains("Modalities=\"MR\"", config["SEARCH_CRITERIA_VALUES"].ToString());
 
             QAShell.Answers.Seen.Clear();
             QAShell.Find<Button>(form, "btnEditRunSearch").PerformClick();
             QAShell.Find<Button>(form, "btnRunWorklist").PerformClick();
             QAShell.Pump(1000);
             Assert.Contains(QAShell.Answers.Seen, s => s.Contains("executed succesfully"));
-            var list = QAShell.ServerRow("QA_WORKLIST", "NAME", "CT audit 9001");
+            var list = QAShell.ServerRow("QA_WORKLIST", "NAME", "MR audit 9001");
             Assert.NotNull(list);
-            Assert.Contains(QAShell.ServerRows("QA_WORKLIST_ITEM", "QA_WORKLIST_KEY", list["QA_WORKLIST_KEY"]), i => Convert.ToDecimal(i["PPS_KEY"]) == 9101m);
+            Assert.Contains(QAShell.ServerRows("QA_WORKLIST_ITEM", "QA_WORKLIST_KEY", list["QA_WORKLIST_KEY"]), i => Convert.ToDecimal(i["PPS_KEY"]) == 704m);
 
             var grid = QAShell.Find<UltraGrid>(form, "ugActiveQAList");
-            UltraGridRow row = grid.Rows.Cast<UltraGridRow>().Single(r => Equals(r.Cells["NAME"].Value, "CT audit 9001"));
+            UltraGridRow row = grid.Rows.Cast<UltraGridRow>().Single(r => Equals(r.Cells["NAME"].Value, "MR audit 9001"));
             grid.Selected.Rows.Clear();
             grid.Selected.Rows.Add(row);
             QAShell.Answer = f => DialogResult.Yes;
@@ -63,7 +63,7 @@ namespace RIS.Tests.QA
             {
                 QAShell.Answer = f => DialogResult.OK;
             }
-            Assert.Null(QAShell.ServerRow("QA_WORKLIST", "NAME", "CT audit 9001"));
+            Assert.Null(QAShell.ServerRow("QA_WORKLIST", "NAME", "MR audit 9001"));
             form.Close();
         }
 

@@ -18,6 +18,8 @@ namespace RIS.Tests.QA
         private static RISContext Study(decimal aSiteWorklistKey, bool aWithDetail = false)
         {
             var table = new WorklistTable().SITE_WORKLIST;
+            // Worklist rows carry the report key (patient history rows do; the link rules need it).
+            table.Columns.Add("REPORT_KEY", typeof(decimal));
             table.ImportRow(QAShell.ServerRow("SITE_WORKLIST", "SITE_WORKLIST_KEY", aSiteWorklistKey));
             RISContext context = RISContext.CreateContextFromWLRow(table.Rows[0]);
             if (aWithDetail)

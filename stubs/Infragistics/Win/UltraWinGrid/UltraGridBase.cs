@@ -382,6 +382,8 @@ namespace Infragistics.Win.UltraWinGrid
 
         private void OnListChanged(object sender, ListChangedEventArgs e)
         {
+            // A column added to the bound table is in the grid at once, as its callers expect.
+            if (!mLoading && e.ListChangedType == ListChangedType.PropertyDescriptorAdded && !InvokeRequired) { Rebind(false); return; }
             if (e.ListChangedType == ListChangedType.PropertyDescriptorAdded || e.ListChangedType == ListChangedType.PropertyDescriptorDeleted
                 || e.ListChangedType == ListChangedType.PropertyDescriptorChanged)
             {
