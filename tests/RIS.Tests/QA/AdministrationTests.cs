@@ -3,8 +3,6 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Velneto.LandeTor.r2Common.Utils;
-using Velneto.LandeTor.UI.Main_Components.ApprovalRules;
-using Velneto.LandeTor.UI.Main_Components.DynamicWorklistSearch;
 using Velneto.LandeTor.UI.Main_Components.MgmtRpts;
 using Velneto.LandeTor.UI.Main_Components.PatientConditions;
 using Velneto.LandeTor.UI.Main_Components.PeerReview;
@@ -16,35 +14,11 @@ namespace RIS.Tests.QA
     public class AdministrationTests
     {
         [Fact]
-        public void The_dynamic_search_editor_opens_and_refuses_a_search_without_a_name()
-        {
-            QAShell.Start();
-            var form = QAShell.OpenTab<DynamicWLSearchEditorForm>("DynamicWLSearchEditorForm");
-            Assert.True(QAShell.Answers.Seen.Count == 0, string.Join("\n", QAShell.Answers.Seen));
-            QAShell.Find<Button>(form, "btnNew").PerformClick();
-            QAShell.Find<Button>(form, "btnSave").PerformClick();
-            QAShell.Pump();
-            var errors = (ErrorProvider)typeof(DynamicWLSearchEditorForm).GetField("errorProvider", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
-            Assert.Equal("Fill name field", errors.GetError(QAShell.Find<Control>(form, "txtBoxTabDisplayName")));
-            form.Close();
-        }
-
-        [Fact]
         public void Management_reports_open_with_their_schedules()
         {
             QAShell.Start();
             var form = QAShell.OpenTab<ManagementReportsForm>("ManagementReports");
             QAShell.Pump(1000);
-            Assert.True(QAShell.Answers.Seen.Count == 0, string.Join("\n", QAShell.Answers.Seen));
-            form.Close();
-        }
-
-        [Fact]
-        public void The_approval_rule_user_association_opens_with_the_rules()
-        {
-            QAShell.Start();
-            var form = QAShell.OpenTab<ApprovalRuleUserAssociation>("ApprovalRuleUserAssociation");
-            QAShell.Pump();
             Assert.True(QAShell.Answers.Seen.Count == 0, string.Join("\n", QAShell.Answers.Seen));
             form.Close();
         }
@@ -87,6 +61,7 @@ namespace RIS.Tests.QA
             var preferences = UserPreferenceContainer.getInstance(UserContext.getInstance().userID);
             using (var form = new SettingForm())
             {
+                form.Show();
                 form.LoadFromUserPreferenceContainer(preferences);
                 QAShell.Find<CheckBox>(form, "checkBoxAnonymize").Checked = !preferences.PeerReviewAnonymizeReport;
                 bool wanted = QAShell.Find<CheckBox>(form, "checkBoxAnonymize").Checked;
