@@ -689,14 +689,6 @@ namespace Velneto.LandeTor.Datastore.WebReference
             });
         }
 
-        /// <summary>The assigned radiologist of each worklist row.</summary>
-        public DataTable GetAssignedRadiologistBySiteWorklistKey(decimal[] aSiteWorklistKeys)
-        {
-            return Call("GetAssignedRadiologistBySiteWorklistKey", new object[] { aSiteWorklistKeys }, () => RowsAsDataSet("AssignedRadiologists", "ASSIGNED_RESOURCE_HISTORY", Db.Find("ASSIGNED_RESOURCE_HISTORY", "SITE_WORKLIST_KEY", aSiteWorklistKeys.Cast<object>().ToArray())).Tables[0]);
-        }
-
-        public void SaveRadiologistAssignment(RadiologistAssignment aAssignment) { Call("SaveRadiologistAssignment", new object[] { aAssignment }, () => { Db.Save(aAssignment); }); }
-
         /// <summary>The application users, each with the approval rules that apply to them.</summary>
         public DataTable GetApplicationUsersJoinedWithRules()
         {

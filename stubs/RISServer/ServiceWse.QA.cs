@@ -290,6 +290,34 @@ namespace Velneto.LandeTor.Datastore.WebReference
             });
         }
 
+        /// <summary>
+        /// The radiologist assigned last to each worklist row: ASSIGNED_PERSON_KEY and FULL_NAME,
+        /// both empty for a row that has none.
+        /// </summary>
+        public DataTable GetAssignedRadiologistBySiteWorklistKey(decimal[] aSiteWorklistKeys)
+        {
+            return Call("GetAssignedRadiologistBySiteWorklistKey", new object[] { aSiteWorklistKeys }, () =>
+            {
+                DataTable t = new DataTable("AssignedRadiologists");
+                t.Columns.Add("SITE_WORKLIST_KEY", typeof(decimal));
+                t.Columns.Add("ASSIGNED_PERSON_KEY", typeof(decimal));
+                t.Columns.Add("FULL_NAME", typeof(string));
+                foreach (decimal key in aSiteWorklistKeys)
+                {
+                    DataRow last = Db.Find("ASSIGNED_RESOURCE_HISTORY", "SITE_WORKLIST_KEY", key)
+                        .OrderBy(r => ServerDatabase.Value(r, "ASSIGNED_DATE") as DateTime? ?? DateTime.MinValue).LastOrDefault();
+                    object person = ServerDatabase.Value(last, "ASSIGNED_RESOURCE_ID_KEY");
+                    DataRow name = person == null ? null : Db.Find("PERSON", "PERSON_KEY", person).FirstOrDefault();
+                    t.Rows.Add(key, person ?? DBNull.Value,
+                        name == null ? (object)DBNull.Value : (ServerDatabase.Value(name, "FIRST_NAME") + " " + ServerDatabase.Value(name, "LAST_NAME")).Trim());
+                }
+                t.AcceptChanges();
+                return t;
+            });
+        }
+
+        public void SaveRadiologistAssignment(RadiologistAssignment aAssignment) { Call("SaveRadiologistAssignment", new object[] { aAssignment }, () => { Db.Save(aAssignment); }); }
+
         /// <summary>Queues (added rows) or removes (deleted rows) application server task schedules.</summary>
         public void EnDeQueueScheduleTask(DataTable aSchedules)
         {

@@ -160,5 +160,37 @@ namespace RIS.Tests.QA
             Assert.DoesNotContain(QAShell.ServerRows("QA_WORKLIST_ITEM", "QA_WORKLIST_KEY", 9001m), i => Convert.ToDecimal(i["PPS_KEY"]) == 9105m);
             Assert.Contains(QAShell.ServerRows("QA_WORKLIST_ITEM", "QA_WORKLIST_KEY", 9001m), i => Convert.ToDecimal(i["PPS_KEY"]) == 9104m);
         }
+    
+        [Fact]
+        public void Assign_radiologist_records_the_chosen_radiologist()
+        {
+            QAShell.Start();
+            QAShell.Select(9104);
+            QAShell.Answer = f =>
+            {
+                var dialog = f as Velneto.LandeTor.UI.Main_Components.Radiologist_Assignment.RadiologistAssignmentForm;
+                if (dialog == null)
+                {
+                    return DialogResult.OK;
+                }
+                dynamic search = dialog.Controls.Find("txtSearchRadiologist", true).First();
+                search.SelectedKey = 11m;
+                QAShell.Find<Button>(dialog, "btnSave").PerformClick();
+                return DialogResult.OK;
+            };
+            try
+            {
+                QAShell.Run("Action=AssignRadiologistToStudy");
+            }
+            finally
+            {
+                QAShell.Answer = f => DialogResult.OK;
+            }
+            var assigned = RISDataStore.getInstance().GetAssignedRadiologistBySiteWorklistKey(new[] { 9104m });
+            Assert.Equal("Ruth Radley", assigned.Rows[0]["FULL_NAME"]);
+            // The row is free again once the dialog is closed.
+            Assert.True(RISDataStore.getInstance().LockWLData(9104m, -1).WasLockObtained);
+            RISDataStore.getInstance().UnlockWLData(9104m);
+        }
     }
 }
