@@ -34,7 +34,13 @@ namespace RIS.Tests.Support
         {
             foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
             {
-                if (mKnown.Contains(f) || !f.Visible || !f.Modal)
+                if (!f.Visible || !f.Modal)
+                {
+                    // A dialog object shown again (a file dialog is) is answered again.
+                    mKnown.Remove(f);
+                    continue;
+                }
+                if (mKnown.Contains(f))
                 {
                     continue;
                 }

@@ -1,6 +1,9 @@
+using System;
+using System.Diagnostics;
 using System.Windows.Forms;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Main_Components.Login;
+using Velneto.LandeTor.UI.Views;
 
 namespace RIS.Tests.Support
 {
@@ -46,6 +49,49 @@ namespace RIS.Tests.Support
             dialog.Dispose();
             Xunit.Assert.Equal(DialogResult.OK, result);
             return UserContext.getInstance();
+        }
+
+        /// <summary>
+        /// Signs the user in and shows the shell for them, as the program does after its login.
+        /// A shell already built for another user is rebuilt for this one, as a user switch does.
+        /// </summary>
+        public static RISShellView OpenShell(string aUser, string aPassword = null)
+        {
+            decimal previousUser = UserContext.getInstance().userPersonKey;
+            bool built = RISShellView.HasInstance;
+            RISLogin dialog;
+            DialogResult result = Login(aUser, aPassword ?? PasswordOf(aUser), out dialog);
+            dialog.Dispose();
+            Xunit.Assert.Equal(DialogResult.OK, result);
+            RISShellView shell = RISShellView.getInstance();
+            if (built && UserContext.getInstance().dirtyLogin)
+            {
+                shell.restoreWorkstation(previousUser);
+            }
+            UserContext.getInstance().dirtyLogin = false;
+            // The role's first screen opens a moment after the shell shows; what it reports is answered.
+            using (new Dialogs())
+            {
+                if (!shell.Visible)
+                {
+                    shell.Show();
+                    PumpUntil(() => false, 1500);
+                }
+                PumpUntil(() => false, 200);
+            }
+            return shell;
+        }
+
+        /// <summary>Runs the message loop until the condition holds or the time is up; the condition.</summary>
+        public static bool PumpUntil(Func<bool> aCondition, int aMilliseconds = 10000)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!aCondition() && watch.ElapsedMilliseconds < aMilliseconds)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+            return aCondition();
         }
     }
 }

@@ -1,0 +1,121 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using RIS.Tests.Support;
+using Velneto.LandeTor.r2Common.Utils;
+using Velneto.LandeTor.UI.Views;
+using Xunit;
+
+namespace RIS.Tests.Shell
+{
+    /// <summary>
+    /// The shell's own menu jobs, each started from its menu item as the user starts it.
+    /// </summary>
+    public class ShellMenuTests
+    {
+        public const string ShellUser = "shell1";
+        public const string ShellPassword = "Shell1Pass!";
+
+        internal static RISShellView Shell()
+        {
+            return Session.OpenShell(ShellUser, ShellPassword);
+        }
+
+        /// <summary>Clicks the shell's menu item of that (designer) field name.</summary>
+        internal static void Click(RISShellView aShell, string aMenuItem)
+        {
+            FieldInfo field = typeof(RISShellView).GetField(aMenuItem, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            ((ToolStripMenuItem)field.GetValue(aShell)).PerformClick();
+        }
+
+        [Fact]
+        public void About_shows_the_version_and_the_signed_in_user()
+        {
+            RISShellView shell = Shell();
+            using (Dialogs dialogs = new Dialogs())
+            {
+                Click(shell, "MenuHelpAboutItem");
+                Assert.Contains(dialogs.Seen, s => s.StartsWith("About") && s.Contains("Version") && s.Contains("Shellman"));
+            }
+        }
+
+        [Fact]
+        public void Help_topics_say_that_no_help_is_installed()
+        {
+            RISShellView shell = Shell();
+            using (Dialogs dialogs = new Dialogs())
+            {
+                Click(shell, "helpTopicsToolStripMenuItem");
+                Assert.Contains(dialogs.Seen, s => s.StartsWith("Help |"));
+            }
+        }
+
+        [Fact]
+        public void Console_output_shows_what_the_program_writes()
+        {
+            RISShellView shell = Shell();
+            Click(shell, "consoleOutputToolStripMenuItem");
+            Form window = Application.OpenForms.Cast<Form>().Single(f => f is StandardOutput);
+            Console.WriteLine("console line from the shell test");
+            Assert.True(Session.PumpUntil(() => window.Controls[0].Text.Contains("console line from the shell test"), 3000));
+            window.Close();
+        }
+
+        [Fact]
+        public void Emergency_privileges_are_shown_in_the_title_until_deactivated()
+        {
+            RISShellView shell = Shell();
+            Click(shell, "activateEmergencysToolStripMenuItem");
+            Assert.Contains("Emergency Mode", shell.Text);
+            Click(shell, "deactivateEmergencysToolStripMenuItem");
+            Assert.DoesNotContain("Emergency Mode", shell.Text);
+        }
+
+        /// <summary>The files the user picks in the shell's next open and save dialogs (fresh dialogs, as Mono reuses a shown one).</summary>
+        private static void ChooseFiles(RISShellView aShell, string aOpen, string aSave)
+        {
+            typeof(RISShellView).GetField("mOpenFileForEncryption", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(aShell, new OpenFileDialog { FileName = aOpen });
+            typeof(RISShellView).GetField("mSaveFileAfterDecryption", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(aShell, new SaveFileDialog { FileName = aSave });
+        }
+
+        private static DialogResult PressOpenOrSave(Form aDialog)
+        {
+            Button button = Controls(aDialog).OfType<Button>().FirstOrDefault(b => b.Text == "Open" || b.Text == "Save");
+            if (button != null)
+            {
+                button.PerformClick();
+            }
+            return DialogResult.OK;
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> Controls(Control aParent)
+        {
+            return aParent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
+        }
+
+        [Fact]
+        public void A_file_encrypted_with_the_users_password_decrypts_to_the_same_bytes()
+        {
+            RISShellView shell = Shell();
+            string folder = Path.Combine(Path.GetTempPath(), "ris-shell-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string plain = Path.Combine(folder, "plain.bin"), secret = Path.Combine(folder, "secret.txt"), back = Path.Combine(folder, "back.bin");
+            byte[] content = { 0, 1, 2, 250, 13, 10, 65, 66 };
+            File.WriteAllBytes(plain, content);
+
+            using (new Dialogs(PressOpenOrSave))
+            {
+                ChooseFiles(shell, plain, secret);
+                Click(shell, "encryptToolStripMenuItem");
+                ChooseFiles(shell, secret, back);
+                Click(shell, "decryptToolStripMenuItem");
+            }
+
+            Assert.NotEqual(content, File.ReadAllBytes(secret).Take(content.Length).ToArray());
+            Assert.Equal(content, File.ReadAllBytes(back));
+            Directory.Delete(folder, true);
+        }
+    }
+}
