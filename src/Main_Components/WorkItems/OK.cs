@@ -4,7 +4,8 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkItems
 {
     /// <summary>
     /// The save button of a context aware form: saves through its web service method, is
-    /// disabled while the form is busy, and closes the form after a successful save.
+    /// disabled while the form is busy, closes the form after a successful save, and offers to save
+    /// when the form is closed with unsaved changes.
     /// </summary>
     public class OK : WebServiceActionButton
     {
@@ -15,6 +16,7 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkItems
             this.InitializeComponent();
             new ButtonHelpers.Busy(this);
             new ButtonHelpers.CloseOnAction(this);
+            new ButtonHelpers.ActionOnClose(this, r2Common.ControlIntercept.GUIIntercept.ApplyTranslation("Do you want to save your changes?"));
             Logging.Logger.Log(100878m, "Loading Finished:" + DateTime.Now.TimeOfDay);
         }
 

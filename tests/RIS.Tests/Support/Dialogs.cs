@@ -39,10 +39,17 @@ namespace RIS.Tests.Support
                     continue;
                 }
                 mKnown.Add(f);
-                Seen.Add(f.Text + " | " + string.Join(" | ", AllTexts(f)));
+                Seen.Add(f.Text + " | " + MessageText(f) + string.Join(" | ", AllTexts(f)));
                 f.DialogResult = mAnswer(f);
                 f.Close();
             }
+        }
+
+        /// <summary>The text of a message box, which Mono draws rather than puts in a label.</summary>
+        private static string MessageText(Form f)
+        {
+            System.Reflection.FieldInfo text = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            return text == null ? string.Empty : text.GetValue(f) + " | ";
         }
 
         private static IEnumerable<string> AllTexts(Control c)

@@ -246,6 +246,9 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase
             }
             string valueMember = view.Table.Columns.Contains(aField.ValueMember) ? aField.ValueMember : view.Table.Columns[0].ColumnName;
             string displayMember = view.Table.Columns.Contains(aField.DisplayMember) ? aField.DisplayMember : valueMember;
+            // A binding context of its own keeps the selection when the window is put on a form
+            // (the parent's context would move the list back to its first row).
+            aCombo.BindingContext = new BindingContext();
             aCombo.DisplayMember = displayMember;
             aCombo.ValueMember = valueMember;
             aCombo.DataSource = view;

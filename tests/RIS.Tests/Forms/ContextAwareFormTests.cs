@@ -1,0 +1,120 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using RIS.Tests.Server;
+using RIS.Tests.Support;
+using Velneto.LandeTor.Datastore;
+using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
+using Velneto.LandeTor.UI.Main_Components.WorkItems;
+using Xunit;
+
+namespace RIS.Tests.Forms
+{
+    /// <summary>
+    /// The post-exam screen (Tab=PostExam) over a study of the forms seed: loaded through its
+    /// WebServiceMethod, shown in its DataWindow, saved by its OK button, closed by Close.
+    /// </summary>
+    public class ContextAwareFormTests
+    {
+        // The patient history pane is the worklists part's; these tests leave it out.
+        private const string PostExam = "Action=TabFocusOrCreate;Tab=PostExam;LoadPatientHistory=false";
+        private const string CommentField = "SPS_DESCRIPTION";
+
+        private static string SavedComment(decimal aStudy)
+        {
+            return RISDataStore.getInstance().getSPSDetails(aStudy).spsDetail.SPS.Single().DESCRIPTION;
+        }
+
+        [Fact]
+        public void An_edit_saved_with_OK_is_kept_and_shown_when_the_study_is_opened_again()
+        {
+            Session.LoginAs(Session.Technologist);
+            ContextAwareForm form = Screens.Open(PostExam, Screens.Study(2001));
+            Assert.NotNull(form);
+            Assert.Equal(2001m, form.CurrentContext.DSC.spsDetail.SPS.Single().SPS_ID);
+            Control comment = Screens.Field(form, CommentField);
+            Assert.Equal("CT Head", comment.Text);
+            Assert.Equal(5m, ((ComboBox)Screens.Field(form, "SPS_STATUS_KEY")).SelectedValue);
+            Assert.False(form.HasChanges);
+
+            comment.Text = "CT Head, contrast given";
+            Assert.True(form.HasChanges);
+            using (Dialogs answers = new Dialogs(DialogResult.Cancel))
+            {
+                Screens.Button<OK>(form).DoClick(null, null);
+                Assert.Empty(answers.Seen);
+            }
+
+            Assert.True(form.IsDisposed);
+            Assert.Equal("CT Head, contrast given", SavedComment(2001));
+            ContextAwareForm again = Screens.Open(PostExam, Screens.Study(2001));
+            Assert.Equal("CT Head, contrast given", Screens.Field(again, CommentField).Text);
+            again.Close();
+        }
+
+        [Fact]
+        public void Close_with_unsaved_changes_asks_and_No_discards_them()
+        {
+            Session.LoginAs(Session.Technologist);
+            ContextAwareForm form = Screens.Open(PostExam, Screens.Study(2002));
+            Screens.Field(form, CommentField).Text = "not to be kept";
+
+            using (Dialogs answers = new Dialogs(DialogResult.No))
+            {
+                Screens.Button<Cancel>(form).DoClick(null, null);
+                Application.DoEvents();
+                Assert.Contains(answers.Seen, s => s.Contains("Do you want to save your changes?"));
+            }
+
+            Assert.True(form.IsDisposed);
+            Assert.Equal("CT Head", SavedComment(2002));
+        }
+
+        [Fact]
+        public void A_required_field_left_empty_is_refused_and_nothing_is_saved()
+        {
+            Session.LoginAs(Session.Technologist);
+            ContextAwareForm form = Screens.Open(PostExam, Screens.Study(2003));
+            Screens.Field(form, CommentField).Text = "";
+
+            using (Dialogs answers = new Dialogs(DialogResult.OK))
+            {
+                Screens.Button<OK>(form).DoClick(null, null);
+                Application.DoEvents();
+                Assert.Contains(answers.Seen, s => s.Contains("Please fill in all required fields"));
+            }
+
+            Assert.False(form.IsDisposed);
+            Assert.Equal("CT Head", SavedComment(2003));
+            using (new Dialogs(DialogResult.No))
+            {
+                Screens.Button<Cancel>(form).DoClick(null, null);
+            }
+        }
+
+        [Fact]
+        public void A_study_that_another_user_has_open_is_refused()
+        {
+            Session.LoginAs(Session.Technologist);
+            RISDataStore other = OtherUser.SignIn(Session.Scheduler);
+            try
+            {
+                Assert.True(other.LockWLData(2004, -1).WasLockObtained);
+                List<string> seen = new List<string>();
+                Assert.Null(Screens.Open(PostExam, Screens.Study(2004), seen));
+                Assert.NotEmpty(seen);
+
+                other.UnlockWLData(2004);
+                ContextAwareForm form = Screens.Open(PostExam, Screens.Study(2004));
+                Assert.NotNull(form);
+                form.Close();
+                Assert.True(RISDataStore.getInstance().LockWLData(2004, -1).WasLockObtained);
+            }
+            finally
+            {
+                other.UnlockWLData(2004);
+                RISDataStore.getInstance().UnlockWLData(2004);
+            }
+        }
+    }
+}
