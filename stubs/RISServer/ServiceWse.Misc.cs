@@ -689,14 +689,6 @@ namespace Velneto.LandeTor.Datastore.WebReference
             });
         }
 
-        /// <summary>The assigned radiologist of each worklist row.</summary>
-        public DataTable GetAssignedRadiologistBySiteWorklistKey(decimal[] aSiteWorklistKeys)
-        {
-            return Call("GetAssignedRadiologistBySiteWorklistKey", new object[] { aSiteWorklistKeys }, () => RowsAsDataSet("AssignedRadiologists", "ASSIGNED_RESOURCE_HISTORY", Db.Find("ASSIGNED_RESOURCE_HISTORY", "SITE_WORKLIST_KEY", aSiteWorklistKeys.Cast<object>().ToArray())).Tables[0]);
-        }
-
-        public void SaveRadiologistAssignment(RadiologistAssignment aAssignment) { Call("SaveRadiologistAssignment", new object[] { aAssignment }, () => { Db.Save(aAssignment); }); }
-
         /// <summary>The application users, each with the approval rules that apply to them.</summary>
         public DataTable GetApplicationUsersJoinedWithRules()
         {
@@ -716,115 +708,6 @@ namespace Velneto.LandeTor.Datastore.WebReference
                 }
                 t.AcceptChanges();
                 return t;
-            });
-        }
-
-        #endregion
-
-        #region QA
-
-        public void confirmAudit(decimal aPPSKey) { Call("confirmAudit", new object[] { aPPSKey }, () => { Db.Update("QA_AUDIT", "PPS_KEY", aPPSKey, "CONFIRMED", "Y"); }); }
-        public void acknowledgeAudits(decimal[] aPPSKeys) { Call("acknowledgeAudits", new object[] { aPPSKeys }, () => { foreach (decimal k in aPPSKeys) Db.Update("QA_AUDIT", "PPS_KEY", k, "ACKNOWLEDGED", "Y"); }); }
-
-        /// <summary>
-        /// Gives the studies their auditors. A study whose performer (the auditee) is unknown, or is
-        /// one of the auditors, is flagged and left as it was.
-        /// </summary>
-        public QABulkAssignmentWarnings assignAuditors(decimal[] aPPSKeys, decimal? aAuditor1, decimal? aAuditor2, decimal? aAuditor3)
-        {
-            return Call("assignAuditors", new object[] { aPPSKeys, aAuditor1, aAuditor2, aAuditor3 }, () =>
-            {
-                var warnings = new QABulkAssignmentWarnings();
-                foreach (decimal k in aPPSKeys)
-                {
-                    DataRow pps = Db.FindByKey("PPS", k);
-                    object auditee = ServerDatabase.Value(pps, "PRIMARY_TECH_PERSON_KEY");
-                    if (pps == null || auditee == null)
-                    {
-                        warnings.AtLeastOneAuditeeMissing = true;
-                        continue;
-                    }
-                    decimal person = Convert.ToDecimal(auditee);
-                    if (person == aAuditor1 || person == aAuditor2 || person == aAuditor3)
-                    {
-                        warnings.AtLeastOneAuditeeSameAsAuditor = true;
-                        continue;
-                    }
-                    DataRow audit = Db.Find("QA_AUDIT", "PPS_KEY", k).FirstOrDefault()
-                        ?? Db.Insert("QA_AUDIT", new Dictionary<string, object> { { "PPS_KEY", k }, { "AUDITEE_PERSON_KEY", person }, { "CREATE_DATE", DateTime.Now } });
-                    Db.Update("QA_AUDIT", "PPS_KEY", k, "AUDITOR1_PERSON_KEY", aAuditor1);
-                    Db.Update("QA_AUDIT", "PPS_KEY", k, "AUDITOR2_PERSON_KEY", aAuditor2);
-                    Db.Update("QA_AUDIT", "PPS_KEY", k, "AUDITOR3_PERSON_KEY", aAuditor3);
-                }
-                return warnings;
-            });
-        }
-
-        public bool setTechnologistSupervisor(decimal[] aPPSKeys, decimal aSupervisorPersonKey)
-        {
-            return Call("setTechnologistSupervisor", new object[] { aPPSKeys, aSupervisorPersonKey }, () => aPPSKeys.All(k => Db.Update("PPS", "PPS_KEY", k, "SUPERVISOR_PERSON_KEY", aSupervisorPersonKey) > 0));
-        }
-
-        public int removeFromQAWorklist(decimal aQAWorklistKey, WorklistTable aStudies)
-        {
-            return Call("removeFromQAWorklist", new object[] { aQAWorklistKey }, () =>
-            {
-                var pps = new HashSet<string>(aStudies.Tables.Cast<DataTable>().Where(t => t.Columns.Contains("PPS_KEY")).SelectMany(t => t.Rows.Cast<DataRow>()).Select(r => Convert.ToString(r["PPS_KEY"])));
-                DataRow[] items = Db.Find("QA_WORKLIST_ITEM", "QA_WORKLIST_KEY", aQAWorklistKey).Where(r => pps.Contains(Convert.ToString(r["PPS_KEY"]))).ToArray();
-                foreach (DataRow r in items)
-                    r.Table.Rows.Remove(r);
-                return items.Length;
-            });
-        }
-
-        public bool deleteQAWorklist(decimal aQAWorklistKey)
-        {
-            return Call("deleteQAWorklist", new object[] { aQAWorklistKey }, () => { Db.Delete("QA_WORKLIST_ITEM", "QA_WORKLIST_KEY", aQAWorklistKey); return Db.Delete("QA_WORKLIST", "QA_WORKLIST_KEY", aQAWorklistKey) > 0; });
-        }
-
-        /// <summary>Runs a QA worklist configuration: a new QA worklist with the studies that its filter (a SITE_WORKLIST filter) takes.</summary>
-        public decimal runQAWorklistConfig(string aConfiguration, string aDescription, decimal aOrgStructureKey)
-        {
-            return Call("runQAWorklistConfig", new object[] { aConfiguration, aDescription, aOrgStructureKey }, () =>
-            {
-                DataRow wl = Db.Insert("QA_WORKLIST", new Dictionary<string, object> { { "QA_WORKLIST_KEY", Db.NextKey("QA_WORKLIST", "QA_WORKLIST_KEY") }, { "DESCRIPTION", aDescription }, { "ORG_STRUCTURE_KEY", aOrgStructureKey }, { "CREATE_DATE", DateTime.Now } });
-                DataTable swl = Db.Table("SITE_WORKLIST");
-                DataRow[] rows;
-                try { rows = swl == null ? new DataRow[0] : swl.Select(aConfiguration); }
-                catch (Exception) { rows = new DataRow[0]; }
-                foreach (DataRow r in rows.Where(r => ServerDatabase.Value(r, "PPS_KEY") != null))
-                    Db.Insert("QA_WORKLIST_ITEM", new Dictionary<string, object> { { "QA_WORKLIST_KEY", wl["QA_WORKLIST_KEY"] }, { "PPS_KEY", r["PPS_KEY"] } });
-                return Convert.ToDecimal(wl["QA_WORKLIST_KEY"]);
-            });
-        }
-
-        public string getQAWorklistName(decimal aQAWorklistKey, bool aWithDate, string aDateFormat)
-        {
-            return Call("getQAWorklistName", new object[] { aQAWorklistKey }, () =>
-            {
-                DataRow r = Db.FindByKey("QA_WORKLIST", aQAWorklistKey);
-                string name = Convert.ToString(ServerDatabase.Value(r, "DESCRIPTION"));
-                object date = ServerDatabase.Value(r, "CREATE_DATE");
-                return aWithDate && date is DateTime ? name + " " + ((DateTime)date).ToString(aDateFormat) : name;
-            });
-        }
-
-        public DataSet getQAWorklistView()
-        {
-            return Call("getQAWorklistView", new object[0], () => RowsAsDataSet("QAWorklistView", "QA_WORKLIST", Db.Rows("QA_WORKLIST")));
-        }
-
-        /// <summary>Queues (added rows) or removes (deleted rows) application server task schedules.</summary>
-        public void EnDeQueueScheduleTask(DataTable aSchedules)
-        {
-            Call("EnDeQueueScheduleTask", new object[] { aSchedules }, () =>
-            {
-                if (aSchedules == null)
-                    return;
-                DataSet holder = aSchedules.DataSet ?? new DataSet("Schedules");
-                if (aSchedules.DataSet == null)
-                    holder.Tables.Add(aSchedules);
-                Db.Save(holder);
             });
         }
 
