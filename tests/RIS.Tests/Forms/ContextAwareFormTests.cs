@@ -28,7 +28,7 @@ namespace RIS.Tests.Forms
         [Fact]
         public void An_edit_saved_with_OK_is_kept_and_shown_when_the_study_is_opened_again()
         {
-            Session.LoginAs(Session.Technologist);
+            Session.LoginAs(Session.Scheduler);
             ContextAwareForm form = Screens.Open(PostExam, Screens.Study(2001));
             Assert.NotNull(form);
             Assert.Equal(2001m, form.CurrentContext.DSC.spsDetail.SPS.Single().SPS_ID);
@@ -55,15 +55,23 @@ namespace RIS.Tests.Forms
         [Fact]
         public void Close_with_unsaved_changes_asks_and_No_discards_them()
         {
-            Session.LoginAs(Session.Technologist);
+            Session.LoginAs(Session.Scheduler);
             ContextAwareForm form = Screens.Open(PostExam, Screens.Study(2002));
             Screens.Field(form, CommentField).Text = "not to be kept";
 
-            using (Dialogs answers = new Dialogs(DialogResult.No))
+            Screens.Running(true);
+            try
             {
-                Screens.Button<Cancel>(form).DoClick(null, null);
-                Application.DoEvents();
-                Assert.Contains(answers.Seen, s => s.Contains("Do you want to save your changes?"));
+                using (Dialogs answers = new Dialogs(DialogResult.No))
+                {
+                    Screens.Button<Cancel>(form).DoClick(null, null);
+                    Application.DoEvents();
+                    Assert.Contains(answers.Seen, s => s.Contains("Do you want to save your changes?"));
+                }
+            }
+            finally
+            {
+                Screens.Running(false);
             }
 
             Assert.True(form.IsDisposed);
@@ -73,7 +81,7 @@ namespace RIS.Tests.Forms
         [Fact]
         public void A_required_field_left_empty_is_refused_and_nothing_is_saved()
         {
-            Session.LoginAs(Session.Technologist);
+            Session.LoginAs(Session.Scheduler);
             ContextAwareForm form = Screens.Open(PostExam, Screens.Study(2003));
             Screens.Field(form, CommentField).Text = "";
 
@@ -95,8 +103,8 @@ namespace RIS.Tests.Forms
         [Fact]
         public void A_study_that_another_user_has_open_is_refused()
         {
-            Session.LoginAs(Session.Technologist);
-            RISDataStore other = OtherUser.SignIn(Session.Scheduler);
+            Session.LoginAs(Session.Scheduler);
+            RISDataStore other = OtherUser.SignIn(Session.Technologist);
             try
             {
                 Assert.True(other.LockWLData(2004, -1).WasLockObtained);

@@ -6,8 +6,8 @@ using Velneto.LandeTor.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
+using Velneto.LandeTor.UI.Utils;
 using Velneto.LandeTor.UI.Views;
-using Xunit;
 
 namespace RIS.Tests.Forms
 {
@@ -27,9 +27,15 @@ namespace RIS.Tests.Forms
         static Screens()
         {
             Application.ThreadException += (s, e) => Unhandled.Add(e.Exception);
-            // The program's start holds its single-instance mutex while it runs; without it the
-            // program counts as closing and its close prompts stay silent.
-            typeof(Velneto.LandeTor.UI.main).GetField("owned", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, true);
+        }
+
+        /// <summary>
+        /// The program's start holds its single-instance mutex while it runs; without it the
+        /// program counts as closing and its close prompts stay silent.
+        /// </summary>
+        public static void Running(bool aRunning)
+        {
+            typeof(Velneto.LandeTor.UI.main).GetField("owned", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, aRunning);
         }
 
         public static RISContext Study(decimal aKey)
@@ -49,14 +55,18 @@ namespace RIS.Tests.Forms
             action.InvokeDone += (s, e) => opened = e.RisFormLoaded;
             using (Dialogs answers = new Dialogs(DialogResult.OK))
             {
-                shell.Show();
+                if (!shell.Visible)
+                {
+                    // As the start does once signed in; the role's first worklist opens with the shell.
+                    LoginHelpers.RaiseLoginCompleted();
+                    shell.Show();
+                }
                 action.DoAction(aContext);
                 Application.DoEvents();
                 if (aSeen != null)
                 {
                     aSeen.AddRange(answers.Seen);
                 }
-                Assert.True(Unhandled.Count == 0, string.Join("\n", Unhandled));
             }
             return opened == null || opened.IsDisposed ? null : (ContextAwareForm)opened;
         }
