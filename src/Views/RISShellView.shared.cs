@@ -408,9 +408,9 @@ namespace Velneto.LandeTor.UI.Views
                 }
             if (!aForm.Focused)
             {
-                aForm.BringToFront();
                 // Mono brings an MDI child forward without activating it; the tab's Activated work must run.
                 aForm.Activate();
+                aForm.BringToFront();
             }
         }
 

@@ -35,7 +35,22 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
 
         #region Properties
 
-        public DataSetContainer DSC { get; set; }
+        /// <summary>
+        /// The loaded data; a context that has no patient yet takes the patient of the data.
+        /// </summary>
+        public DataSetContainer DSC
+        {
+            get { return mDSC; }
+            set
+            {
+                mDSC = value;
+                if (PatientPK <= 0 && value != null && value.patientDetail != null && value.patientDetail.PERSON.Count > 0)
+                {
+                    PatientPK = value.patientDetail.PERSON[0].PERSON_KEY;
+                }
+            }
+        }
+        private DataSetContainer mDSC;
         public DataRow WorklistRow { get; set; }
         public DataRow SelectedRow { get; set; }
         public string WorklistName { get; set; }

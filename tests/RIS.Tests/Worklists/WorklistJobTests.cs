@@ -5,7 +5,9 @@ using Infragistics.Win.UltraWinGrid;
 using RIS.Tests.Support;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
+using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
+using Velneto.LandeTor.UI.Views;
 using Xunit;
 
 namespace RIS.Tests.Worklists
@@ -44,6 +46,7 @@ namespace RIS.Tests.Worklists
             WorklistTab.Select(form, first);
 
             BaseWorkListForm history = WorklistTab.Open("Patient History", Session.Scheduler, "Patient WL");
+            WorklistTab.Until(() => WorklistTab.Rows(history).Any(r => (decimal)r["SPS_ID"] == second));
 
             Assert.All(WorklistTab.Rows(history), r => Assert.Equal(205m, r["PATIENT_PERSON_KEY"]));
             Assert.Contains(WorklistTab.Rows(history), r => (decimal)r["SPS_ID"] == second);
@@ -53,7 +56,7 @@ namespace RIS.Tests.Worklists
         public void Move_to_pending_puts_a_scheduled_order_back_to_ordered()
         {
             BaseWorkListForm form = WorklistTab.Open("Scheduled WL", Session.Scheduler);
-            decimal sps = WorklistTab.NewStudy(206, "US Liver 3007");
+            decimal sps = WorklistTab.NewStudy(201, "US Liver 3007");
             RISDataStore.getInstance().spsStatusUpdatedByID(sps, 2m, Velneto.LandeTor.Datastore.WebReference.RulesValidationOverride.DoNotAllowOverride);
             WorklistTab.Select(form, sps);
 
@@ -63,6 +66,26 @@ namespace RIS.Tests.Worklists
                 WorklistTab.Pump(500);
             }
             Assert.Equal(1m, WorklistTab.Study(sps)["STATUS_KEY"]);
+        }
+    
+
+        [Fact]
+        public void A_patient_found_from_the_shells_search_opens_with_their_studies()
+        {
+            RISShellView shell = WorklistTab.Shell(Session.Scheduler);
+            decimal sps = WorklistTab.NewStudy(11002, "MR Spine 3008");
+
+            GlobalEventHandler.getInstance().FireEvent("DoShowPatientSearch", new PatientSearchArgs { earlySearchString = "Gray" });
+            Form search = shell.MdiChildren.Single(f => f.Text == "Patient Search");
+            DataGridView results = WorklistTab.All(search).OfType<DataGridView>().Single();
+            WorklistTab.Until(() => results.Rows.Count > 0);
+            results.CurrentCell = results.Rows[0].Cells[0];
+            WorklistTab.All(search).OfType<Button>().Single(b => b.Name == "btnSelect").PerformClick();
+
+            BaseWorkListForm history = WorklistTab.Open(null, Session.Scheduler, "Patient WL");
+            WorklistTab.Until(() => WorklistTab.Rows(history).Any(r => (decimal)r["SPS_ID"] == sps));
+            Assert.All(WorklistTab.Rows(history), r => Assert.Equal(11002m, r["PATIENT_PERSON_KEY"]));
+            Assert.Contains(WorklistTab.Rows(history), r => (decimal)r["SPS_ID"] == sps);
         }
     }
 }

@@ -42,7 +42,10 @@ namespace RIS.Tests.Worklists
         public static BaseWorkListForm Open(string aNavItem, string aUser = Session.Radiologist, string aWorklistName = null)
         {
             RISShellView shell = Shell(aUser);
-            NavItemLauncher.Instance.Launch(aNavItem);
+            if (aNavItem != null)
+            {
+                NavItemLauncher.Instance.Launch(aNavItem);
+            }
             BaseWorkListForm form = null;
             Until(() => (form = shell.ActiveMdiChild as BaseWorkListForm) != null && form.WorkListControl.Controller.ToString() == (aWorklistName ?? aNavItem) && Loaded(form));
             return form;
@@ -138,7 +141,7 @@ namespace RIS.Tests.Worklists
             return text == null ? aDialog.Text : Convert.ToString(text.GetValue(aDialog));
         }
 
-        private static System.Collections.Generic.IEnumerable<Control> All(Control aParent)
+        public static System.Collections.Generic.IEnumerable<Control> All(Control aParent)
         {
             foreach (Control c in aParent.Controls)
             {
