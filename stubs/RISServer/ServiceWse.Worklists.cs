@@ -19,7 +19,10 @@ namespace Velneto.LandeTor.Datastore.WebReference
                 return new DataRow[0];
             string expression = WorklistFilterExpression(Db.Find("WORKLIST_SPEC", "WORKLIST_NAME", worklistName).FirstOrDefault());
             IEnumerable<DataRow> rows = string.IsNullOrEmpty(expression) ? wl.Rows.Cast<DataRow>() : wl.Select(expression);
-            if (!string.IsNullOrEmpty(filterColumn) && wl.Columns.Contains(filterColumn))
+            // A date without a time chooses the rows of that day.
+            if (!string.IsNullOrEmpty(filterColumn) && wl.Columns.Contains(filterColumn) && filterValue is DateTime && ((DateTime)filterValue).TimeOfDay == TimeSpan.Zero)
+                rows = rows.Where(r => { DateTime d; return DateTime.TryParse(Convert.ToString(r[filterColumn], System.Globalization.CultureInfo.CurrentCulture), out d) && d.Date == ((DateTime)filterValue).Date; });
+            else if (!string.IsNullOrEmpty(filterColumn) && wl.Columns.Contains(filterColumn))
                 rows = rows.Where(r => ServerDatabase.SameValue(r[filterColumn], filterValue));
             return rows.ToArray();
         }

@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -86,6 +87,23 @@ namespace RIS.Tests.Worklists
             WorklistTab.Until(() => WorklistTab.Rows(history).Any(r => (decimal)r["SPS_ID"] == sps));
             Assert.All(WorklistTab.Rows(history), r => Assert.Equal(11002m, r["PATIENT_PERSON_KEY"]));
             Assert.Contains(WorklistTab.Rows(history), r => (decimal)r["SPS_ID"] == sps);
+        }
+    
+
+        [Fact]
+        public void Next_day_moves_the_daily_schedule_to_the_studies_of_tomorrow()
+        {
+            decimal today = WorklistTab.NewStudy(202, "XR Chest 3009", DateTime.Today.AddHours(10));
+            decimal tomorrow = WorklistTab.NewStudy(203, "XR Chest 3010", DateTime.Today.AddDays(1).AddHours(10));
+            BaseWorkListForm form = WorklistTab.Open("Daily Schedule", Session.Scheduler);
+            Assert.Contains(WorklistTab.Rows(form), r => (decimal)r["SPS_ID"] == today);
+            Assert.DoesNotContain(WorklistTab.Rows(form), r => (decimal)r["SPS_ID"] == tomorrow);
+
+            NavItemLauncher.Instance.Launch("Next Day");
+            WorklistTab.Until(() => WorklistTab.Rows(form).Any(r => (decimal)r["SPS_ID"] == tomorrow));
+
+            Assert.All(WorklistTab.Rows(form), r => Assert.Equal(DateTime.Today.AddDays(1), Convert.ToDateTime(r["START_DATETIME"]).Date));
+            Assert.Contains(DateTime.Today.AddDays(1).ToString("d"), form.Text);
         }
     }
 }

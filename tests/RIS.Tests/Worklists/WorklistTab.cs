@@ -64,7 +64,7 @@ namespace RIS.Tests.Worklists
         }
 
         /// <summary>A new ordered study of the patient (through the server's order save); its SPS id.</summary>
-        public static decimal NewStudy(decimal aPatientKey, string aDescription)
+        public static decimal NewStudy(decimal aPatientKey, string aDescription, DateTime? aStart = null)
         {
             DataSetContainer dsc = new DataSetContainer { orderDetail = new OrderDetail(), spsDetail = new SPSDetail() };
             OrderDetail.ORDERSRow order = dsc.orderDetail.ORDERS.NewORDERSRow();
@@ -83,6 +83,10 @@ namespace RIS.Tests.Worklists
             step.SPS_CODE_KEY = 11002;
             step.MODALITY_KEY = 1;
             step.DESCRIPTION = aDescription;
+            if (aStart.HasValue)
+            {
+                step.START_DATETIME = aStart.Value;
+            }
             dsc.spsDetail.SPS.AddSPSRow(step);
             decimal orderKey = RISDataStore.getInstance().orderCreated(dsc);
             return Convert.ToDecimal(RISDataStore.getInstance().getSiteWorklistByOrder(orderKey).Tables[0].Rows[0]["SPS_ID"]);
