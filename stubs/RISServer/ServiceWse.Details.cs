@@ -256,7 +256,6 @@ namespace Velneto.LandeTor.Datastore.WebReference
             });
         }
 
-        public SPSList getModalitySPSListByDateRange(DateTime aFrom, DateTime aTo, decimal aModalityKey) { return SpsListBy("getModalitySPSListByDateRange", "MODALITY_KEY", aModalityKey, aFrom, aTo); }
         public SPSList getSPSListByPersonAndDateRange(DateTime aFrom, DateTime aTo, decimal aPersonKey) { return SpsListBy("getSPSListByPersonAndDateRange", "PERSON_KEY", aPersonKey, aFrom, aTo); }
 
         private SPSList SpsListBy(string method, string column, decimal key, DateTime from, DateTime to)

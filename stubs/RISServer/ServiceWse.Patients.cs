@@ -48,5 +48,28 @@ namespace Velneto.LandeTor.Datastore.WebReference
                 SaveWithStatus(dsc, null);
             });
         }
+    
+        /// <summary>
+        /// The studies booked on a modality from one time up to another (the SPS list view: each
+        /// scheduled step with the patient of its requested procedure); cancelled studies hold no
+        /// time.
+        /// </summary>
+        public SPSList getModalitySPSListByDateRange(DateTime aFrom, DateTime aTo, decimal aModalityKey)
+        {
+            return Call("getModalitySPSListByDateRange", new object[] { aFrom, aTo, aModalityKey }, () =>
+            {
+                SPSList list = new SPSList();
+                object cancelled = StatusKey("Cancelled");
+                foreach (DataRow sps in Db.Where("SPS", r => ServerDatabase.SameValue(ServerDatabase.Value(r, "MODALITY_KEY"), aModalityKey) && !ServerDatabase.SameValue(ServerDatabase.Value(r, "STATUS_KEY"), cancelled)
+                    && ServerDatabase.Value(r, "START_DATETIME") is DateTime && (DateTime)r["START_DATETIME"] >= aFrom && (DateTime)r["START_DATETIME"] < aTo))
+                {
+                    DataRow row = ServerDatabase.CopyRow(sps, list.VWSPSLIST);
+                    object patient = ServerDatabase.Value(Db.FindByKey("REQUESTED_PROCEDURE", sps["REQUESTED_PROCEDURE_ID"]), "PATIENT_PERSON_KEY");
+                    row["PATIENT_PERSON_KEY"] = ServerDatabase.ConvertTo(patient, typeof(decimal));
+                }
+                list.AcceptChanges();
+                return list;
+            });
+        }
     }
 }

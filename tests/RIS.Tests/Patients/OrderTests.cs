@@ -77,7 +77,6 @@ namespace RIS.Tests.Patients
                 Screens.All(form).OfType<Velneto.LandeTor.UI.Main_Components.Base.SignatureControl>().Single().launchSignatureVerification();
                 Screens.Click(form, "Sign");
             }
-            Console.WriteLine(string.Join("\n", seen));
             var order = RISDataStore.getInstance().getOrderDetail(4005m).orderDetail.ORDERS.Single();
             Assert.Equal(Velneto.LandeTor.r2Common.Utils.UserContext.getInstance().resourceID_key, order.SIGNED_BY_RESOURCE_ID_KEY);
         }

@@ -143,5 +143,25 @@ namespace RIS.Tests.Patients
             ((Button)aDialog.GetType().GetField("btnOK", any).GetValue(aDialog)).PerformClick();
             return DialogResult.None;
         }
+    
+        /// <summary>
+        /// Types a start time for the calendar's first study, as a user does in its grid, and
+        /// waits for the calendar's check of the booking; returns what the check found.
+        /// </summary>
+        public static string Book(Control aForm, DateTime aStart)
+        {
+            var calendar = All(aForm).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.AppointmentCalendarCtr>().First();
+            DataGridView grid = All(calendar).OfType<DataGridView>().First();
+            DataGridViewCell cell = grid.Rows[0].Cells.Cast<DataGridViewCell>().First(c => c.OwningColumn.DataPropertyName == "START_DATETIME");
+            grid.CurrentCell = cell;
+            cell.Value = aStart;
+            grid.EndEdit();
+            for (int i = 0; i < 100 && !calendar.ValidationIsNotRunning() || i < 3; i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(50);
+            }
+            return calendar.ValidationMessage;
+        }
     }
 }

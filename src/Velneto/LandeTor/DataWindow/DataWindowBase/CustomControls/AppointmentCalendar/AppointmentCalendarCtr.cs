@@ -164,7 +164,16 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentC
             mStudies.AllowUserToAddRows = false;
             mStudies.AllowUserToDeleteRows = false;
             mStudies.RowHeadersVisible = false;
-            mStudies.CellValueChanged += delegate { StartValidation(); };
+            // A changed time is the study's at once (the row edit ends), so a save sees it.
+            mStudies.CellValueChanged += delegate(object sender, DataGridViewCellEventArgs e)
+            {
+                DataRowView study = e.RowIndex >= 0 ? mStudies.Rows[e.RowIndex].DataBoundItem as DataRowView : null;
+                if (study != null && study.IsEdit)
+                {
+                    study.EndEdit();
+                }
+                StartValidation();
+            };
             mStudies.CurrentCellDirtyStateChanged += delegate { if (mStudies.IsCurrentCellDirty) mStudies.CommitEdit(DataGridViewDataErrorContexts.Commit); };
             mStudies.SelectionChanged += delegate { ShowBookings(); };
             mStudies.DataError += delegate(object sender, DataGridViewDataErrorEventArgs e) { e.ThrowException = false; };
