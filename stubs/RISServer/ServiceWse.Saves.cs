@@ -33,9 +33,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
         #region patients, orders, scheduling
 
         public void updatePatient(DataSetContainer dsc) { Save("updatePatient", dsc, null); }
-        public decimal orderCreated(DataSetContainer dsc) { return SaveOrder("orderCreated", dsc, "Ordered"); }
         public decimal labOrderCreated(DataSetContainer dsc) { return SaveOrder("labOrderCreated", dsc, "Ordered"); }
-        public decimal orderSigned(DataSetContainer dsc) { return SaveOrder("orderSigned", dsc, "Ordered"); }
         public void orderUpdated(DataSetContainer dsc) { Save("orderUpdated", dsc, null); }
         public void orderCancelled(DataSetContainer dsc) { Save("orderCancelled", dsc, "Cancelled"); }
         public void orderJustificationCompleted(DataSetContainer dsc) { Save("orderJustificationCompleted", dsc, "Justified"); }
