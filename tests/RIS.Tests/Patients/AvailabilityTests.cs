@@ -1,0 +1,47 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using RIS.Tests.Support;
+using Velneto.LandeTor.Datastore;
+using Velneto.LandeTor.Datastore.WebReference;
+using Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ModalityAvailability;
+using Xunit;
+
+namespace RIS.Tests.Patients
+{
+    public class AvailabilityTests
+    {
+        /// <summary>Fills the exception dialog (modality, period, availability, reason) and presses its OK.</summary>
+        private static DialogResult FillException(Form aDialog, decimal aModality, DateTime aFrom, DateTime aTo, string aReason)
+        {
+            System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            Func<string, object> field = n => typeof(AddAvailabilityException).GetField(n, any).GetValue(aDialog);
+            ((ComboBox)field("cmbModality")).SelectedValue = aModality;
+            ((DateTimePicker)field("dtpFrom")).Value = aFrom;
+            ((DateTimePicker)field("dtpTo")).Value = aTo;
+            ((ComboBox)field("cmbAvailability")).SelectedValue = 4002m;
+            ((TextBox)field("txtReason")).Text = aReason;
+            Screens.All(aDialog).OfType<Button>().First(b => b.Text.Replace("&", "") == "OK").PerformClick();
+            return DialogResult.None;
+        }
+
+        [Fact]
+        public void A_modality_availability_exception_is_added_and_kept_by_the_server()
+        {
+            Screens.Shell(Session.Scheduler);
+            List<string> seen = new List<string>();
+            DateTime from = new DateTime(2026, 12, 21, 8, 0, 0);
+            using (Screens.Answer(seen, f => f is AddAvailabilityException ? FillException(f, 2m, from, from.AddHours(4), "Service visit") : DialogResult.OK))
+            {
+                ContextAwareModalityAvailabilityException form = Screens.Open<ContextAwareModalityAvailabilityException>("Action=TabFocusOrCreate;Tab=ModalityAvailabilityException");
+                Screens.All(form).OfType<Button>().First(b => b.Name == "btnAdd").PerformClick();
+                Application.DoEvents();
+            }
+            Modality modality = (Modality)RISDataStore.getInstance().GetLookupTable("Modality");
+            var exception = modality.MODALITY_AVAILABLE_EXCEPTION.Single(r => !r.IsREASONNull() && r.REASON == "Service visit");
+            Assert.Equal(2m, exception.MODALITY_KEY);
+            Assert.Equal(from, exception.FROM_DATE);
+        }
+    }
+}
