@@ -139,5 +139,34 @@ namespace Velneto.LandeTor.Datastore.WebReference
                 return orderKey;
             });
         }
+    
+        public void studyScheduled2(DataSetContainer dsc) { Call("studyScheduled2", new object[] { dsc }, () => { RefuseClosedTimes(dsc); SaveWithStatus(dsc, "Scheduled"); }); }
+        public void studyUpdated(DataSetContainer dsc) { Call("studyUpdated", new object[] { dsc }, () => { RefuseClosedTimes(dsc); SaveWithStatus(dsc, null); }); }
+
+        /// <summary>
+        /// A study given a new time may not be booked while its modality is closed: an
+        /// availability exception of the site's "unavailable" indicator (DefUnAvailIndKey) that
+        /// overlaps the study's time refuses the save.
+        /// </summary>
+        private static void RefuseClosedTimes(DataSetContainer dsc)
+        {
+            if (dsc == null || dsc.spsDetail == null)
+                return;
+            object closed = ServerDatabase.Value(Db.Find("CONFIGURATION", "CODE", "DefUnAvailIndKey").FirstOrDefault(), "VALUE");
+            foreach (SPSDetail.SPSRow sps in dsc.spsDetail.SPS.Rows.Cast<SPSDetail.SPSRow>().Where(r => r.RowState == DataRowState.Added || r.RowState == DataRowState.Modified))
+            {
+                if (sps.IsSTART_DATETIMENull() || sps.IsMODALITY_KEYNull() || closed == null
+                    || (sps.RowState == DataRowState.Modified && sps["START_DATETIME", DataRowVersion.Original].Equals(sps.START_DATETIME)))
+                    continue;
+                DateTime start = sps.START_DATETIME, end = start.AddMinutes(sps.IsDURATIONNull() ? 0 : (double)sps.DURATION);
+                foreach (DataRow exception in Db.Find("MODALITY_AVAILABLE_EXCEPTION", "MODALITY_KEY", sps.MODALITY_KEY))
+                {
+                    if (ServerDatabase.SameValue(ServerDatabase.Value(exception, "AVAILABILITY_INDICATOR_KEY"), closed)
+                        && ServerDatabase.Value(exception, "FROM_DATE") is DateTime && ServerDatabase.Value(exception, "TO_DATE") is DateTime
+                        && start < (DateTime)exception["TO_DATE"] && (DateTime)exception["FROM_DATE"] < (end > start ? end : start.AddTicks(1)))
+                        throw new ArgumentException(string.Format("The modality is closed from {0:g} to {1:g}; the study cannot be booked at {2:g}.", exception["FROM_DATE"], exception["TO_DATE"], start));
+                }
+            }
+        }
     }
 }

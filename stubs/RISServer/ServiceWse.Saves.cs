@@ -39,9 +39,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
         public void orderJustificationCompleted(DataSetContainer dsc) { Save("orderJustificationCompleted", dsc, "Justified"); }
         public void orderJustificationOnHold(DataSetContainer dsc) { Save("orderJustificationOnHold", dsc, "Justification On Hold"); }
         public void orderJustificationRejected(DataSetContainer dsc) { Save("orderJustificationRejected", dsc, "Rejected"); }
-        public void studyScheduled2(DataSetContainer dsc) { Save("studyScheduled2", dsc, "Scheduled"); }
         public decimal studyScheduledNow2(DataSetContainer dsc) { return SaveOrder("studyScheduledNow2", dsc, "Scheduled"); }
-        public void studyUpdated(DataSetContainer dsc) { Save("studyUpdated", dsc, null); }
         public void studyUpdatedArrived(DataSetContainer dsc) { Save("studyUpdatedArrived", dsc, "Arrived"); }
         public void externalReportingStudyUpdated(DataSetContainer dsc) { Save("externalReportingStudyUpdated", dsc, null); }
         public void CreateImportedStudy(DataSetContainer dsc) { Save("CreateImportedStudy", dsc, "Arrived"); }

@@ -54,5 +54,20 @@ namespace RIS.Tests.Patients
             }
             Assert.Equal(new DateTime(2026, 12, 14, 11, 0, 0), RISDataStore.getInstance().getSPSDetails(4009m).spsDetail.SPS.Single().START_DATETIME);
         }
+    
+        [Fact]
+        public void A_booking_while_the_modality_is_closed_is_refused()
+        {
+            Screens.Shell(Session.Scheduler);
+            List<string> seen = new List<string>();
+            using (Screens.Answer(seen))
+            {
+                ContextAwareEditSchedule form = Screens.Open<ContextAwareEditSchedule>("Action=TabFocusOrCreate;Tab=UpdateSchedule", Screens.Study(4013m));
+                Screens.Book(form, new DateTime(2026, 12, 22, 9, 0, 0));
+                Screens.Click(form, "Save");
+            }
+            Assert.Contains(seen, s => s.Contains("The modality is closed"));
+            Assert.Equal(new DateTime(2026, 12, 17, 10, 0, 0), RISDataStore.getInstance().getSPSDetails(4013m).spsDetail.SPS.Single().START_DATETIME);
+        }
     }
 }
