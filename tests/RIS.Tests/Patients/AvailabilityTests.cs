@@ -6,6 +6,7 @@ using RIS.Tests.Support;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ModalityAvailability;
+using Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ResourceAvailability;
 using Xunit;
 
 namespace RIS.Tests.Patients
@@ -16,8 +17,8 @@ namespace RIS.Tests.Patients
         private static DialogResult FillException(Form aDialog, decimal aModality, DateTime aFrom, DateTime aTo, string aReason)
         {
             System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-            Func<string, object> field = n => typeof(AddAvailabilityException).GetField(n, any).GetValue(aDialog);
-            ((ComboBox)field("cmbModality")).SelectedValue = aModality;
+            Func<string, object> field = n => aDialog.GetType().GetField(n, any).GetValue(aDialog);
+            ((ComboBox)field(aDialog is AddAvailabilityException ? "cmbModality" : "cmbResource")).SelectedValue = aModality;
             ((DateTimePicker)field("dtpFrom")).Value = aFrom;
             ((DateTimePicker)field("dtpTo")).Value = aTo;
             ((ComboBox)field("cmbAvailability")).SelectedValue = 4002m;
@@ -41,6 +42,24 @@ namespace RIS.Tests.Patients
             Modality modality = (Modality)RISDataStore.getInstance().GetLookupTable("Modality");
             var exception = modality.MODALITY_AVAILABLE_EXCEPTION.Single(r => !r.IsREASONNull() && r.REASON == "Service visit");
             Assert.Equal(2m, exception.MODALITY_KEY);
+            Assert.Equal(from, exception.FROM_DATE);
+        }
+    
+        [Fact]
+        public void A_resource_availability_exception_is_added_and_kept_by_the_server()
+        {
+            Screens.Shell(Session.Scheduler);
+            List<string> seen = new List<string>();
+            DateTime from = new DateTime(2026, 12, 23, 13, 0, 0);
+            using (Screens.Answer(seen, f => f is AddResourceAvailabilityException ? FillException(f, 11011m, from, from.AddHours(3), "Course") : DialogResult.OK))
+            {
+                ContextAwareResourceAvailabilityException form = Screens.Open<ContextAwareResourceAvailabilityException>("Action=TabFocusOrCreate;Tab=ResourceAvailabilityException");
+                Screens.All(form).OfType<Button>().First(b => b.Name == "btnAdd").PerformClick();
+                Application.DoEvents();
+            }
+            ResourceAvailableException exceptions = (ResourceAvailableException)RISDataStore.getInstance().GetLookupTable("ResourceAvailableException");
+            var exception = exceptions.RESOURCE_AVAILABLE_EXCEPTION.Single(r => !r.IsREASONNull() && r.REASON == "Course");
+            Assert.Equal(11011m, exception.PERSON_KEY);
             Assert.Equal(from, exception.FROM_DATE);
         }
     }

@@ -47,6 +47,7 @@ namespace RIS.Tests.Patients
             using (Screens.Answer(seen))
             {
                 ContextAwareFinancials form = Screens.Open<ContextAwareFinancials>("Action=TabFocusOrCreate;Tab=Financials", Screens.Study(4009m));
+                Screens.Fill(form, "VISIT", "PATIENT_CLASS_KEY", 1m);
                 Screens.Click(form, "Arrive");
             }
             Assert.Equal(3m, RISDataStore.getInstance().getSPSDetails(4009m).spsDetail.SPS.Single().STATUS_KEY);

@@ -48,11 +48,11 @@ namespace RIS.Tests.Patients
             List<string> seen = new List<string>();
             using (Screens.Answer(seen))
             {
-                ContextAwareEditSchedule form = Screens.Open<ContextAwareEditSchedule>("Action=TabFocusOrCreate;Tab=UpdateSchedule", Screens.Study(4009m));
+                ContextAwareEditSchedule form = Screens.Open<ContextAwareEditSchedule>("Action=TabFocusOrCreate;Tab=UpdateSchedule", Screens.Study(4014m));
                 Assert.Contains("already booked", Screens.Book(form, new DateTime(2026, 12, 10, 9, 10, 0)));
                 Screens.Click(form, "Save");
             }
-            Assert.Equal(new DateTime(2026, 12, 14, 11, 0, 0), RISDataStore.getInstance().getSPSDetails(4009m).spsDetail.SPS.Single().START_DATETIME);
+            Assert.Equal(new DateTime(2026, 12, 18, 10, 0, 0), RISDataStore.getInstance().getSPSDetails(4014m).spsDetail.SPS.Single().START_DATETIME);
         }
     
         [Fact]
