@@ -25,7 +25,11 @@ namespace RIS.Tests.Reporting
             }
             System.Data.DataRow row = Reporting.Row(5001);
             Assert.Equal(8m, row["STATUS_KEY"]);
-            Assert.Contains("no effusion", Reporting.Report(5001).DOCUMENT_TEXT);
+            Velneto.LandeTor.Datastore.WebReference.ReportDetail.REPORTRow report = Reporting.Report(5001);
+            Assert.Contains("no effusion", report.DOCUMENT_TEXT);
+            Assert.Equal(11m, report.VERIFIED1_BY_RESOURCE_ID_KEY);
+            Assert.Equal(11m, report.APPROVED_BY_RESOURCE_ID_KEY);
+            Assert.Equal(3m, report.FINALIZATION_STATE);
         }
 
         [Fact]
@@ -44,6 +48,22 @@ namespace RIS.Tests.Reporting
             }
             Assert.Equal(5m, Reporting.Row(5002)["STATUS_KEY"]);
             Assert.Contains("meniscal tear", Reporting.Report(5002).DOCUMENT_TEXT);
+        }
+    
+        [Fact]
+        public void An_addendum_is_refused_when_the_report_template_has_no_addendum_field()
+        {
+            using (Dialogs d = new Dialogs(DialogResult.Yes))
+            {
+                Reporting.Shell(Session.Radiologist);
+                ContextAwareDiagnose diagnose = Reporting.Open<ContextAwareDiagnose>("Diagnose", 5003);
+                Reporting.Click(diagnose, "btnAddendum");
+                Assert.Contains(d.Seen, t => t.Contains("You are about to add an addendum"));
+                Assert.Contains(d.Seen, t => t.Contains("Addendum fields are missing"));
+            }
+            Velneto.LandeTor.Datastore.WebReference.ReportDetail.REPORTRow report = Reporting.Report(5003);
+            Assert.Equal("N", report.ADDENDUM);
+            Assert.Equal(8m, Reporting.Row(5003)["STATUS_KEY"]);
         }
     }
 }

@@ -39,9 +39,15 @@ namespace RIS.Tests.Reporting
         /// <summary>Launches the named GUI item (a worklist action) on the row; the screen it opened.</summary>
         public static T Open<T>(string aItem, decimal aSiteWorklistKey) where T : Form
         {
+            // The shell keeps one tab of a screen: an earlier test's is closed first.
+            foreach (T earlier in RISShellView.getInstance().MdiChildren.OfType<T>().ToList())
+            {
+                earlier.Close();
+                Pump();
+            }
             NavItemLauncher.Instance.Launch(aItem, Context(aSiteWorklistKey));
             Pump();
-            return RISShellView.getInstance().MdiChildren.OfType<T>().LastOrDefault();
+            return RISShellView.getInstance().MdiChildren.OfType<T>().LastOrDefault(f => !(f is ContextAwareForm) || ((ContextAwareForm)(Form)f).CurrentContext.SiteWorklistKey == aSiteWorklistKey);
         }
 
         /// <summary>A control or other member of a screen, by its field name (as its designer names it).</summary>
