@@ -1715,6 +1715,11 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
 
         protected override void Dispose(bool disposing)
         {
+            // Mono disposes a closed MDI child twice (on close and again from its MDI client).
+            if (IsDisposed)
+            {
+                return;
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();

@@ -794,6 +794,11 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
 
         protected override void Dispose(bool disposing)
         {
+            // Mono disposes a closed MDI child twice (on close and again from its MDI client).
+            if (IsDisposed)
+            {
+                return;
+            }
             Logger.Log(100544m);
             EventHelper.UnRegisterEvent(this, "OnContextChanged", new ContextChanged(ContextAwarePeerReview_OnContextChanged));
             EventHelper.UnRegisterEvent(dataWindowContainer1.mDWCC, "TabChanged", new EventHandler(mDWCC_TabChanged));

@@ -1141,6 +1141,11 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
 
         protected override void Dispose(bool disposing)
         {
+            // Mono disposes a closed MDI child twice (on close and again from its MDI client).
+            if (IsDisposed)
+            {
+                return;
+            }
             Logger.Log(100544m);
 
             // The handlers are removed before the controls are disposed. Events raised during

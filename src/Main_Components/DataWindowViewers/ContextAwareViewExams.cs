@@ -586,6 +586,11 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
 
         protected override void Dispose(bool disposing)
         {
+            // Mono disposes a closed MDI child twice (on close and again from its MDI client).
+            if (IsDisposed)
+            {
+                return;
+            }
             Logger.Log(100544);
             // Handlers are removed before the controls are torn down, so no events reach a
             // disposed form.

@@ -47,10 +47,10 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkItems
             get { return mDWC; }
         }
 
-        /// <summary>The control shown for the proxy: DWC once a DataWindow is set, else null.</summary>
+        /// <summary>The control shown for the proxy: the one set, else its DataWindow container.</summary>
         public Control Target
         {
-            get { return mTarget; }
+            get { return mTarget ?? mDWC; }
             set { mTarget = value; }
         }
 

@@ -1033,6 +1033,11 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers.QA
 
         protected override void Dispose(bool disposing)
         {
+            // Mono disposes a closed MDI child twice (on close and again from its MDI client).
+            if (IsDisposed)
+            {
+                return;
+            }
             if (mbIsDebugEnabled) mLoggerCreateEditAudit.LogMethodCall(null);
 
             // Both buttons share the handlers, so each button is unsubscribed separately.
