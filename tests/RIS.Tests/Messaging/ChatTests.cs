@@ -39,9 +39,12 @@ namespace RIS.Tests.Messaging
             Session.LoginAs(aUser);
             // The shell shows before the chat starts, as in the program: the chat runs its UI work through it.
             Velneto.LandeTor.UI.Views.RISShellView shell = Velneto.LandeTor.UI.Views.RISShellView.getInstance();
-            if (!shell.Visible)
+            using (new Dialogs())
             {
-                shell.Show();
+                if (!shell.Visible)
+                {
+                    shell.Show();
+                }
             }
             object chat = Member(RisType("RISChatController"), "Instance");
             chat.GetType().GetMethod("LoadChatWindow").Invoke(chat, null);
