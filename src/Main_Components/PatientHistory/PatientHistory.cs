@@ -885,7 +885,7 @@ namespace Velneto.LandeTor.UI.Main_Components.PatientHistory
         /// </summary>
         private void PatientHistory_Layout(object sender, LayoutEventArgs e)
         {
-            if (Caption.Length > 0)
+            if (!string.IsNullOrEmpty(Caption))
             {
                 baseWorkListControl1.UltraGridObject.DisplayLayout.Override.ExpansionIndicator = Infragistics.Win.UltraWinGrid.ShowExpansionIndicator.Never;
                 baseWorkListControl1.ultraGrid1.DisplayLayout.RowConnectorStyle = Infragistics.Win.UltraWinGrid.RowConnectorStyle.None;
