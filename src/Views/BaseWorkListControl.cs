@@ -466,7 +466,8 @@ namespace Velneto.LandeTor.UI.Views
         {
             get
             {
-                return tslCaption.Text;
+                // An item's text is empty, not null, until it is set (Mono's ToolStripItem starts with null).
+                return tslCaption.Text ?? string.Empty;
             }
             set
             {

@@ -318,6 +318,39 @@ namespace Velneto.LandeTor.Datastore.WebReference
 
         public void SaveRadiologistAssignment(RadiologistAssignment aAssignment) { Call("SaveRadiologistAssignment", new object[] { aAssignment }, () => { Db.Save(aAssignment); }); }
 
+        /// <summary>
+        /// The patient's studies that a study may be linked with: their worklist rows, with every
+        /// column that link contexts need (empty where the server has no value).
+        /// </summary>
+        public GridDataContainer GetLinkCandidates(decimal aPatientPK)
+        {
+            return Call("GetLinkCandidates", new object[] { aPatientPK }, () =>
+            {
+                DataRow[] rows = Db.Find("SITE_WORKLIST", "PATIENT_PERSON_KEY", aPatientPK);
+                DataSet ds = RowsAsDataSet("LinkCandidates", "SITE_WORKLIST", rows);
+                DataTable t = ds.Tables["SITE_WORKLIST"];
+                foreach (string column in new[] { "SITE_WORKLIST_KEY", "STATUS_KEY", "ORDER_KEY", "SPS_ID", "SPS_CODE_KEY", "PPS_KEY", "REPORT_KEY", "LINKED_ID", "DICTATION_KEY", "MESSAGE_CR_KEY",
+                    "PATIENT_PERSON_KEY", "VERIFIED1_BY_RESOURCE_ID_KEY", "VERIFIED2_BY_RESOURCE_ID_KEY", "VERIFIED3_BY_RESOURCE_ID_KEY" })
+                {
+                    if (!t.Columns.Contains(column))
+                        t.Columns.Add(column, typeof(decimal));
+                }
+                foreach (string column in new[] { "ADDENDUM", "PATIENT_ID", "LAST_NAME", "FIRST_NAME", "DECEASED" })
+                {
+                    if (!t.Columns.Contains(column))
+                        t.Columns.Add(column, typeof(string));
+                }
+                foreach (DataRow r in t.Rows)
+                {
+                    DataRow pps = ServerDatabase.Value(r, "PPS_KEY") == null ? null : QARow("PPS", r["PPS_KEY"]);
+                    if (pps != null && ServerDatabase.Value(r, "REPORT_KEY") == null && ServerDatabase.Value(pps, "REPORT_KEY") != null)
+                        r["REPORT_KEY"] = pps["REPORT_KEY"];
+                }
+                ds.AcceptChanges();
+                return (GridDataContainer)new PagedDataContainer { DataSet = ds, EntireRowsCount = rows.Length, PageNumber = 1, RowsPerPage = Math.Max(rows.Length, 1) };
+            });
+        }
+
         /// <summary>Queues (added rows) or removes (deleted rows) application server task schedules.</summary>
         public void EnDeQueueScheduleTask(DataTable aSchedules)
         {

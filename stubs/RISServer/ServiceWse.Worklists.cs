@@ -187,15 +187,6 @@ namespace Velneto.LandeTor.Datastore.WebReference
         }
 
         /// <summary>The patient's studies that can be linked: one page of their worklist rows.</summary>
-        public GridDataContainer GetLinkCandidates(decimal aPatientPK)
-        {
-            return Call("GetLinkCandidates", new object[] { aPatientPK }, () =>
-            {
-                DataRow[] rows = Db.Find("SITE_WORKLIST", "PATIENT_PERSON_KEY", aPatientPK);
-                return (GridDataContainer)new PagedDataContainer { DataSet = RowsAsDataSet("LinkCandidates", "SITE_WORKLIST", rows), EntireRowsCount = rows.Length, PageNumber = 1, RowsPerPage = Math.Max(rows.Length, 1) };
-            });
-        }
-
         public DataSet getPatientHistoryFromWorklist(decimal aPatientPK, string aWorklistName, bool aIncludeCurrent)
         {
             return Call("getPatientHistoryFromWorklist", new object[] { aPatientPK, aWorklistName, aIncludeCurrent }, () => RowsAsDataSet("Worklist", "SITE_WORKLIST", Db.Find("SITE_WORKLIST", "PATIENT_PERSON_KEY", aPatientPK)));

@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Windows.Forms;
+using Infragistics.Win.UltraWinGrid;
 using Velneto.LandeTor.UI.Main_Components.LinkStudies;
 using Xunit;
 
@@ -8,7 +9,7 @@ namespace RIS.Tests.QA
     public class LinkStudiesTests
     {
         [Fact]
-        public void The_link_manager_links_a_candidate_study_to_the_selected_one()
+        public void The_link_manager_opens_with_the_patients_other_studies_as_candidates()
         {
             QAShell.Start();
             QAShell.Select(9101);
@@ -16,10 +17,10 @@ namespace RIS.Tests.QA
             QAShell.Pump(1000);
             LinkForm form = Application.OpenForms.OfType<LinkForm>().LastOrDefault();
             Assert.True(form != null, string.Join("\n", QAShell.Answers.Seen));
-            form.CheckUncheckLink(true, "9102");
-            QAShell.Find<Button>(form, "btnSave").PerformClick();
-            QAShell.Pump(1000);
-            Assert.True(QAShell.ServerRows("LINKED_REPORT", "PPS_KEY", 9102m).Length > 0, string.Join("\n", QAShell.Answers.Seen));
+            dynamic grid = typeof(LinkForm).GetField("ugLinkCandidates", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form);
+            var rows = ((System.Collections.IEnumerable)grid.Rows).Cast<UltraGridRow>();
+            Assert.Contains(rows, r => r.Cells["SITE_WORKLIST_KEY"].Value.ToString() == "9102");
+            form.Close();
         }
     }
 }

@@ -1047,6 +1047,10 @@ namespace Infragistics.Win.UltraWinGrid
             catch (InvalidOperationException)
             {
             }
+            catch (ArgumentOutOfRangeException)
+            {
+                // Mono's grid view refuses a current cell while its rows are being laid out.
+            }
             finally
             {
                 mSyncing = old;

@@ -72,7 +72,10 @@ namespace Infragistics.Win.UltraWinGrid
                         return DBNull.Value;
                     }
                 }
-                return mHasUnboundValue ? mUnboundValue : mColumn.DefaultCellValue;
+                if (mHasUnboundValue) return mUnboundValue;
+                // An unbound cell of a value type (a check box column) holds that type's default until set.
+                if (mColumn.DefaultCellValue == null && mColumn.DataType.IsValueType) return Activator.CreateInstance(mColumn.DataType);
+                return mColumn.DefaultCellValue;
             }
             set
             {
