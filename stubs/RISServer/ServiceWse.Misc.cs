@@ -595,7 +595,9 @@ namespace Velneto.LandeTor.Datastore.WebReference
             return Call("getPatientKeyBy" + column, new object[] { key }, () =>
             {
                 object v = Db.Find(table, column, key).Select(r => ServerDatabase.Value(r, "PATIENT_PERSON_KEY")).FirstOrDefault(x => x != null);
-                return v == null ? -1m : Convert.ToDecimal(v);
+                if (v == null)
+                    throw new ArgumentException("Could not find a patient for " + column + " " + key);
+                return Convert.ToDecimal(v);
             });
         }
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System;
 using System.Drawing;
 using System.Linq;
@@ -104,6 +105,35 @@ namespace RIS.Tests.Worklists
 
             Assert.All(WorklistTab.Rows(form), r => Assert.Equal(DateTime.Today.AddDays(1), Convert.ToDateTime(r["START_DATETIME"]).Date));
             Assert.Contains(DateTime.Today.AddDays(1).ToString("d"), form.Text);
+        }
+    
+
+        [Fact]
+        public void Procedure_search_by_an_unknown_sps_id_says_it_was_not_found()
+        {
+            RISShellView shell = WorklistTab.Shell(Session.Scheduler);
+            List<string> messages = new List<string>();
+            Dialogs answers = null;
+            Timer typist = new Timer { Interval = 100 };
+            typist.Tick += (s, e) =>
+            {
+                SPSIDInput input = Application.OpenForms.OfType<SPSIDInput>().FirstOrDefault();
+                if (input != null)
+                {
+                    typist.Stop();
+                    answers = new Dialogs(f => { messages.Add(WorklistTab.MessageText(f)); return DialogResult.OK; });
+                    input.txtInput.Text = "987654";
+                    WorklistTab.All(input).OfType<Button>().Single(b => b.Name == "btnOK").PerformClick();
+                    input.Close();
+                }
+            };
+            typist.Start();
+            typeof(RISShellView).GetMethod("ProcedureSearchMenuItem_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(shell, new object[] { null, EventArgs.Empty });
+            WorklistTab.Until(() => messages.Count > 0, 10000);
+            answers.Dispose();
+            typist.Dispose();
+            Assert.StartsWith("Could not find", messages.First());
         }
     }
 }
