@@ -1,3 +1,4 @@
+using System.Windows.Forms;
 using System.Linq;
 using RIS.Tests.Support;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
@@ -20,6 +21,24 @@ namespace RIS.Tests.Worklists
                 Assert.Equal(WorklistTab.Rows(form).Length, form.WorkListControl.ultraGrid1.Rows.Count);
                 Assert.True(form.WorkListControl.ultraGrid1.DisplayLayout.Bands[0].Columns.Cast<Infragistics.Win.UltraWinGrid.UltraGridColumn>().Count(c => !c.Hidden) > 1);
             }
+        }
+    
+
+        [Fact]
+        public void The_next_page_button_shows_the_following_rows()
+        {
+            for (int i = 0; i < 6; i++)
+            {
+                WorklistTab.NewStudy(201, "XR Paging 30" + (11 + i));
+            }
+            BaseWorkListForm form = WorklistTab.Open("All Studies");
+            decimal[] first = WorklistTab.Rows(form).Select(r => (decimal)r["SITE_WORKLIST_KEY"]).ToArray();
+            Assert.Equal(5, first.Length);
+
+            WorklistTab.All(form).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).Single(b => b.Name == "tsbNextPage").PerformClick();
+            WorklistTab.Until(() => form.Text.Contains("Page: 2"));
+            WorklistTab.Until(() => !WorklistTab.Rows(form).Any(r => first.Contains((decimal)r["SITE_WORKLIST_KEY"])));
+            Assert.InRange(WorklistTab.Rows(form).Length, 1, 5);
         }
     }
 }
