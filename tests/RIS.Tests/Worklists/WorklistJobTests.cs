@@ -135,5 +135,21 @@ namespace RIS.Tests.Worklists
             typist.Dispose();
             Assert.StartsWith("Could not find", messages.First());
         }
+    
+
+        [Fact]
+        public void Show_procedures_lists_the_procedure_codes_of_the_selected_study()
+        {
+            BaseWorkListForm form = WorklistTab.Open("Ordered WL", Session.Scheduler);
+            decimal sps = WorklistTab.NewStudy(202, "CT Chest 3017");
+            WorklistTab.Select(form, sps);
+
+            using (Dialogs dialogs = new Dialogs())
+            {
+                NavItemLauncher.Instance.Launch("Show Procedures");
+                WorklistTab.Pump(300);
+                Assert.Contains(dialogs.Seen, s => s.StartsWith("Procedure Codes") && s.Contains("CTCHEST"));
+            }
+        }
     }
 }

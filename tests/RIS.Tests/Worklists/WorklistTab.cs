@@ -88,6 +88,11 @@ namespace RIS.Tests.Worklists
                 step.START_DATETIME = aStart.Value;
             }
             dsc.spsDetail.SPS.AddSPSRow(step);
+            SPSDetail.SPS_ITEMRow item = dsc.spsDetail.SPS_ITEM.NewSPS_ITEMRow();
+            item.SPS_ITEM_KEY = -1;
+            item.SPS_ID = -1;
+            item.PROCEDURE_CODE_KEY = 11003;
+            dsc.spsDetail.SPS_ITEM.AddSPS_ITEMRow(item);
             decimal orderKey = RISDataStore.getInstance().orderCreated(dsc);
             return Convert.ToDecimal(RISDataStore.getInstance().getSiteWorklistByOrder(orderKey).Tables[0].Rows[0]["SPS_ID"]);
         }
