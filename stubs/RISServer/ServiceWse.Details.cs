@@ -54,7 +54,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
         public DataSetContainer getDictationAndReportExtended(decimal aPPSKey) { return Study("getDictationAndReportExtended", "PPS", "PPS_KEY", aPPSKey); }
         public DataSetContainer getDictationAndReportAsPDF(decimal aPPSKey) { return Study("getDictationAndReportAsPDF", "PPS", "PPS_KEY", aPPSKey); }
         public DataSetContainer getReportAsPDF(decimal aPPSKey) { return Study("getReportAsPDF", "PPS", "PPS_KEY", aPPSKey); }
-        public DataSetContainer getDetailsWithPDF(decimal aPPSKey) { return Study("getDetailsWithPDF", "PPS", "PPS_KEY", aPPSKey); }
+        public DataSetContainer getDetailsWithPDF(decimal aSiteWorklistKey) { return Study("getDetailsWithPDF", "SITE_WORKLIST", "SITE_WORKLIST_KEY", aSiteWorklistKey); }
         public DataSetContainer getReport(decimal aPPSKey) { return Study("getReport", "PPS", "PPS_KEY", aPPSKey); }
         public DataSetContainer getReportExtendedWithoutPriors(decimal aPPSKey) { return Study("getReportExtendedWithoutPriors", "PPS", "PPS_KEY", aPPSKey); }
         public DataSetContainer getPeerReviewDetails(decimal aPPSKey) { return Study("getPeerReviewDetails", "PPS", "PPS_KEY", aPPSKey); }
@@ -108,7 +108,15 @@ namespace Velneto.LandeTor.Datastore.WebReference
 
         public DataSetContainer getSiteMammoScreeningGroupSchema()
         {
-            return Call("getSiteMammoScreeningGroupSchema", new object[0], () => NewContainer("mammoGroup"));
+            return Call("getSiteMammoScreeningGroupSchema", new object[0], () =>
+            {
+                // The site's group template: one unsaved group row that carries the search criteria.
+                DataSetContainer dsc = NewContainer("mammoGroup");
+                MammoScreeningGroup.MAMMO_GROUPRow row = dsc.mammoGroup.MAMMO_GROUP.NewMAMMO_GROUPRow();
+                row.CREATED_DATE = DateTime.Now;
+                dsc.mammoGroup.MAMMO_GROUP.AddMAMMO_GROUPRow(row);
+                return dsc;
+            });
         }
 
         #endregion
@@ -255,7 +263,6 @@ namespace Velneto.LandeTor.Datastore.WebReference
             });
         }
 
-        public SPSList getModalitySPSListByDateRange(DateTime aFrom, DateTime aTo, decimal aModalityKey) { return SpsListBy("getModalitySPSListByDateRange", "MODALITY_KEY", aModalityKey, aFrom, aTo); }
         public SPSList getSPSListByPersonAndDateRange(DateTime aFrom, DateTime aTo, decimal aPersonKey) { return SpsListBy("getSPSListByPersonAndDateRange", "PERSON_KEY", aPersonKey, aFrom, aTo); }
 
         private SPSList SpsListBy(string method, string column, decimal key, DateTime from, DateTime to)

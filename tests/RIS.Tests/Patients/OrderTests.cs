@@ -47,6 +47,7 @@ namespace RIS.Tests.Patients
             using (Screens.Answer(seen))
             {
                 ContextAwareFinancials form = Screens.Open<ContextAwareFinancials>("Action=TabFocusOrCreate;Tab=Financials", Screens.Study(4009m));
+                Screens.Fill(form, "VISIT", "PATIENT_CLASS_KEY", 1m);
                 Screens.Click(form, "Arrive");
             }
             Assert.Equal(3m, RISDataStore.getInstance().getSPSDetails(4009m).spsDetail.SPS.Single().STATUS_KEY);
@@ -77,7 +78,6 @@ namespace RIS.Tests.Patients
                 Screens.All(form).OfType<Velneto.LandeTor.UI.Main_Components.Base.SignatureControl>().Single().launchSignatureVerification();
                 Screens.Click(form, "Sign");
             }
-            Console.WriteLine(string.Join("\n", seen));
             var order = RISDataStore.getInstance().getOrderDetail(4005m).orderDetail.ORDERS.Single();
             Assert.Equal(Velneto.LandeTor.r2Common.Utils.UserContext.getInstance().resourceID_key, order.SIGNED_BY_RESOURCE_ID_KEY);
         }
