@@ -66,7 +66,7 @@ namespace RIS.Tests.Worklists
         /// <summary>A new ordered study of the patient (through the server's order save); its SPS id.</summary>
         public static decimal NewStudy(decimal aPatientKey, string aDescription, DateTime? aStart = null)
         {
-            DataSetContainer dsc = new DataSetContainer { orderDetail = new OrderDetail(), spsDetail = new SPSDetail() };
+            DataSetContainer dsc = new DataSetContainer { orderDetail = new OrderDetail(), spsDetail = new SPSDetail(), patientDetail = RISDataStore.getInstance().getPatientDetails(aPatientKey).patientDetail };
             OrderDetail.ORDERSRow order = dsc.orderDetail.ORDERS.NewORDERSRow();
             order.ORDER_KEY = -1;
             order.PATIENT_PERSON_KEY = aPatientKey;
