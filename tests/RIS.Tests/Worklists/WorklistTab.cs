@@ -66,7 +66,7 @@ namespace RIS.Tests.Worklists
         /// <summary>A new ordered study of the patient (through the server's order save); its SPS id.</summary>
         public static decimal NewStudy(decimal aPatientKey, string aDescription, DateTime? aStart = null)
         {
-            DataSetContainer dsc = new DataSetContainer { orderDetail = new OrderDetail(), spsDetail = new SPSDetail() };
+            DataSetContainer dsc = new DataSetContainer { orderDetail = new OrderDetail(), spsDetail = new SPSDetail(), patientDetail = RISDataStore.getInstance().getPatientDetails(aPatientKey).patientDetail };
             OrderDetail.ORDERSRow order = dsc.orderDetail.ORDERS.NewORDERSRow();
             order.ORDER_KEY = -1;
             order.PATIENT_PERSON_KEY = aPatientKey;
@@ -88,6 +88,11 @@ namespace RIS.Tests.Worklists
                 step.START_DATETIME = aStart.Value;
             }
             dsc.spsDetail.SPS.AddSPSRow(step);
+            SPSDetail.SPS_ITEMRow item = dsc.spsDetail.SPS_ITEM.NewSPS_ITEMRow();
+            item.SPS_ITEM_KEY = -1;
+            item.SPS_ID = -1;
+            item.PROCEDURE_CODE_KEY = 11003;
+            dsc.spsDetail.SPS_ITEM.AddSPS_ITEMRow(item);
             decimal orderKey = RISDataStore.getInstance().orderCreated(dsc);
             return Convert.ToDecimal(RISDataStore.getInstance().getSiteWorklistByOrder(orderKey).Tables[0].Rows[0]["SPS_ID"]);
         }
