@@ -92,9 +92,11 @@ namespace Velneto.LandeTor.Datastore.WebReference
                 if (isNew)
                 {
                     PatientDetail.PERSONRow person = dsc.patientDetail != null && dsc.patientDetail.PERSON.Count > 0 ? dsc.patientDetail.PERSON[0] : null;
-                    if (person == null || person.IsPERSON_KEYNull() || person.PERSON_KEY <= 0)
+                    // An order for a known patient may carry the patient's key alone.
+                    bool known = dsc.patientDetail == null && !order.IsPATIENT_PERSON_KEYNull() && order.PATIENT_PERSON_KEY > 0;
+                    if (!known && (person == null || person.IsPERSON_KEYNull() || person.PERSON_KEY <= 0))
                         registerPatient(dsc);
-                    decimal patient = dsc.patientDetail.PERSON[0].PERSON_KEY;
+                    decimal patient = known ? order.PATIENT_PERSON_KEY : dsc.patientDetail.PERSON[0].PERSON_KEY;
                     order.PATIENT_PERSON_KEY = patient;
                     if (dsc.visitDetail != null && dsc.visitDetail.VISIT.Count > 0)
                     {
