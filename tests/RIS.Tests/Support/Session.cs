@@ -52,23 +52,20 @@ namespace RIS.Tests.Support
         }
 
         /// <summary>
-        /// Signs the user in and shows the shell for them, as the program does after its login.
-        /// A shell already built for another user is rebuilt for this one, as a user switch does.
+        /// Signs the user in (when another user is signed in) and shows the shell, as the program
+        /// does after its login. A shell already built for another user stays as it was built.
         /// </summary>
         public static RISShellView OpenShell(string aUser, string aPassword = null)
         {
-            decimal previousUser = UserContext.getInstance().userPersonKey;
-            bool built = RISShellView.HasInstance;
-            RISLogin dialog;
-            DialogResult result = Login(aUser, aPassword ?? PasswordOf(aUser), out dialog);
-            dialog.Dispose();
-            Xunit.Assert.Equal(DialogResult.OK, result);
-            RISShellView shell = RISShellView.getInstance();
-            if (built && UserContext.getInstance().dirtyLogin)
+            if (!RISShellView.HasInstance || UserContext.getInstance().userID != aUser)
             {
-                shell.restoreWorkstation(previousUser);
+                RISLogin dialog;
+                DialogResult result = Login(aUser, aPassword ?? PasswordOf(aUser), out dialog);
+                dialog.Dispose();
+                Xunit.Assert.Equal(DialogResult.OK, result);
+                UserContext.getInstance().dirtyLogin = false;
             }
-            UserContext.getInstance().dirtyLogin = false;
+            RISShellView shell = RISShellView.getInstance();
             // The role's first screen opens a moment after the shell shows; what it reports is answered.
             using (new Dialogs())
             {
