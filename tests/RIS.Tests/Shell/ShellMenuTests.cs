@@ -117,5 +117,26 @@ namespace RIS.Tests.Shell
             Assert.Equal(content, File.ReadAllBytes(back));
             Directory.Delete(folder, true);
         }
+
+        [Fact]
+        public void The_chosen_default_printer_is_kept_in_the_users_preferences()
+        {
+            RISShellView shell = Shell();
+            using (new Dialogs(f =>
+            {
+                Control[] printers = f.Controls.Find("cboServerPrinter", true);
+                if (printers.Length == 0)
+                {
+                    return DialogResult.OK;
+                }
+                ((ComboBox)printers[0]).SelectedValue = "Reception printer";
+                ((IButtonControl)f.AcceptButton).PerformClick();
+                return DialogResult.OK;
+            }))
+            {
+                Click(shell, "defaultPrintersToolStripMenuItem");
+            }
+            Assert.Equal("Reception printer", UserPreferenceContainer.getInstance().ServerPrinterName);
+        }
     }
 }
