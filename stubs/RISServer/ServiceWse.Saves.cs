@@ -32,19 +32,14 @@ namespace Velneto.LandeTor.Datastore.WebReference
 
         #region patients, orders, scheduling
 
-        public void registerPatient(DataSetContainer dsc) { Save("registerPatient", dsc, null); }
         public void updatePatient(DataSetContainer dsc) { Save("updatePatient", dsc, null); }
-        public decimal orderCreated(DataSetContainer dsc) { return SaveOrder("orderCreated", dsc, "Ordered"); }
         public decimal labOrderCreated(DataSetContainer dsc) { return SaveOrder("labOrderCreated", dsc, "Ordered"); }
-        public decimal orderSigned(DataSetContainer dsc) { return SaveOrder("orderSigned", dsc, "Ordered"); }
         public void orderUpdated(DataSetContainer dsc) { Save("orderUpdated", dsc, null); }
         public void orderCancelled(DataSetContainer dsc) { Save("orderCancelled", dsc, "Cancelled"); }
         public void orderJustificationCompleted(DataSetContainer dsc) { Save("orderJustificationCompleted", dsc, "Justified"); }
         public void orderJustificationOnHold(DataSetContainer dsc) { Save("orderJustificationOnHold", dsc, "Justification On Hold"); }
         public void orderJustificationRejected(DataSetContainer dsc) { Save("orderJustificationRejected", dsc, "Rejected"); }
-        public void studyScheduled2(DataSetContainer dsc) { Save("studyScheduled2", dsc, "Scheduled"); }
         public decimal studyScheduledNow2(DataSetContainer dsc) { return SaveOrder("studyScheduledNow2", dsc, "Scheduled"); }
-        public void studyUpdated(DataSetContainer dsc) { Save("studyUpdated", dsc, null); }
         public void studyUpdatedArrived(DataSetContainer dsc) { Save("studyUpdatedArrived", dsc, "Arrived"); }
         public void externalReportingStudyUpdated(DataSetContainer dsc) { Save("externalReportingStudyUpdated", dsc, null); }
         public void CreateImportedStudy(DataSetContainer dsc) { Save("CreateImportedStudy", dsc, "Arrived"); }

@@ -41,7 +41,7 @@ namespace RIS.Tests.Support
                     continue;
                 }
                 mKnown.Add(f);
-                Seen.Add(f.Text + " | " + string.Join(" | ", AllTexts(f)));
+                Seen.Add(f.Text + " | " + string.Join(" | ", AllTexts(f)) + MessageText(f));
                 DialogResult answer;
                 mAnswering.Add(f);
                 try
@@ -59,6 +59,12 @@ namespace RIS.Tests.Support
 
         private static IEnumerable<string> AllTexts(Control c)
         {
+            // Mono's message box draws its text itself; it keeps it in a private field.
+            object boxText = c.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.GetValue(c);
+            if (boxText != null)
+            {
+                yield return boxText.ToString();
+            }
             foreach (Control child in c.Controls)
             {
                 if (!string.IsNullOrEmpty(child.Text))
@@ -70,6 +76,13 @@ namespace RIS.Tests.Support
                     yield return s;
                 }
             }
+        }
+
+        /// <summary>The text of a Mono message box, which draws it itself rather than in a label.</summary>
+        private static string MessageText(Form f)
+        {
+            var field = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            return field == null ? string.Empty : " | " + field.GetValue(f);
         }
 
         public void Dispose()

@@ -382,10 +382,14 @@ namespace Infragistics.Win.UltraWinGrid
 
         private void OnListChanged(object sender, ListChangedEventArgs e)
         {
+            // A column added to the bound table is in the grid at once, as its callers expect.
+            if (!mLoading && e.ListChangedType == ListChangedType.PropertyDescriptorAdded && !InvokeRequired) { Rebind(false); return; }
             if (e.ListChangedType == ListChangedType.PropertyDescriptorAdded || e.ListChangedType == ListChangedType.PropertyDescriptorDeleted
                 || e.ListChangedType == ListChangedType.PropertyDescriptorChanged)
             {
-                if (!mLoading) BeginInvokeSafe(() => Rebind(false));
+                // A BindingSource that gets another data source changes the grid's structure at once.
+                if (!mLoading && sender is BindingSource && !InvokeRequired) Rebind(false);
+                else if (!mLoading) BeginInvokeSafe(() => Rebind(false));
                 return;
             }
             if (e.ListChangedType == ListChangedType.ItemChanged && e.NewIndex >= 0 && e.NewIndex < mList.Count && !mRowsDirty)
@@ -1042,6 +1046,10 @@ namespace Infragistics.Win.UltraWinGrid
             }
             catch (InvalidOperationException)
             {
+            }
+            catch (ArgumentOutOfRangeException)
+            {
+                // Mono's grid view refuses a current cell while its rows are being laid out.
             }
             finally
             {

@@ -1,0 +1,44 @@
+using System.Windows.Forms;
+using System.Linq;
+using RIS.Tests.Support;
+using Velneto.LandeTor.UI.Main_Components.WorkList;
+using Xunit;
+
+namespace RIS.Tests.Worklists
+{
+    public class OpenWorklistTests
+    {
+        [Fact]
+        public void A_nav_bar_worklist_shows_the_rows_of_its_status()
+        {
+            using (Dialogs dialogs = new Dialogs())
+            {
+                BaseWorkListForm form = WorklistTab.Open("Dictated WL");
+
+                Assert.Empty(dialogs.Seen);
+                Assert.All(WorklistTab.Rows(form), r => Assert.Equal(6m, r["STATUS_KEY"]));
+                Assert.Contains(WorklistTab.Rows(form), r => (string)r["LAST_NAME"] != "");
+                Assert.Equal(WorklistTab.Rows(form).Length, form.WorkListControl.ultraGrid1.Rows.Count);
+                Assert.True(form.WorkListControl.ultraGrid1.DisplayLayout.Bands[0].Columns.Cast<Infragistics.Win.UltraWinGrid.UltraGridColumn>().Count(c => !c.Hidden) > 1);
+            }
+        }
+    
+
+        [Fact]
+        public void The_next_page_button_shows_the_following_rows()
+        {
+            for (int i = 0; i < 6; i++)
+            {
+                WorklistTab.NewStudy(201, "XR Paging 30" + (11 + i));
+            }
+            BaseWorkListForm form = WorklistTab.Open("All Studies");
+            decimal[] first = WorklistTab.Rows(form).Select(r => (decimal)r["SITE_WORKLIST_KEY"]).ToArray();
+            Assert.Equal(5, first.Length);
+
+            WorklistTab.All(form).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).Single(b => b.Name == "tsbNextPage").PerformClick();
+            WorklistTab.Until(() => form.Text.Contains("Page: 2"));
+            WorklistTab.Until(() => !WorklistTab.Rows(form).Any(r => first.Contains((decimal)r["SITE_WORKLIST_KEY"])));
+            Assert.InRange(WorklistTab.Rows(form).Length, 1, 5);
+        }
+    }
+}
