@@ -124,5 +124,23 @@ namespace RIS.Tests.Forms
                 RISDataStore.getInstance().UnlockWLData(2004);
             }
         }
+
+        [Fact]
+        public void The_generic_screen_loads_the_study_by_its_PPS_and_shows_it_under_the_actions_title()
+        {
+            Session.LoginAs(Session.Scheduler);
+            ContextAwareForm form = Screens.Open("Action=TabFocusOrCreate;Tab=ContextAwareGeneric;Title=Study Details;LoadPatientHistory=false", Screens.Study(2001));
+
+            Assert.IsType<ContextAwareGeneric>(form);
+            Assert.Equal("getPPSDetailsAsDSC", form.WebServiceMethod);
+            Assert.StartsWith("Study Details: ", form.Text);
+            Assert.Equal(2001m, form.CurrentContext.DSC.ppsDetail.PPS.Single().PPS_KEY);
+            Assert.False(string.IsNullOrEmpty(Screens.Field(form, CommentField).Text));
+            using (new Dialogs(DialogResult.No))
+            {
+                Screens.Button<Cancel>(form).DoClick(null, null);
+            }
+            Assert.True(form.IsDisposed);
+        }
     }
 }
