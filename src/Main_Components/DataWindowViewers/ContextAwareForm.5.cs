@@ -361,6 +361,23 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
         }
         #endregion
 
+        #region Closing
+        /// <summary>
+        /// Mono disposes an MDI child (and with it the handlers on this form) while it raises
+        /// Closed, before FormClosed: the form's close-out (CloseData, which releases the study
+        /// lock) runs here, ahead of that.
+        /// </summary>
+        protected override void OnClosed(EventArgs e)
+        {
+            if (!DesignTime.Check)
+            {
+                Velneto.LandeTor.Lib.util.EventHelper.UnRegisterEvent(this, "FormClosed", new FormClosedEventHandler(ContextAwareForm_FormClosed));
+                ContextAwareForm_FormClosed(this, new FormClosedEventArgs(CloseReason.UserClosing));
+            }
+            base.OnClosed(e);
+        }
+        #endregion
+
         #region Child controls
         /// <summary>
         /// Moves the form's own buttons into the bottom button pane beside patient history; forms

@@ -76,6 +76,10 @@ namespace RIS.Tests.Forms
 
             Assert.True(form.IsDisposed);
             Assert.Equal("CT Head", SavedComment(2002));
+            // Closing gave the study's lock back.
+            RISDataStore other = OtherUser.SignIn(Session.Technologist);
+            Assert.True(other.LockWLData(2002, -1).WasLockObtained);
+            other.UnlockWLData(2002);
         }
 
         [Fact]
@@ -141,6 +145,34 @@ namespace RIS.Tests.Forms
                 Screens.Button<Cancel>(form).DoClick(null, null);
             }
             Assert.True(form.IsDisposed);
+        }
+
+        [Fact]
+        public void The_nav_bar_item_opens_the_post_exam_tab_on_the_selected_worklist_row()
+        {
+            var worklist = RIS.Tests.Worklists.WorklistTab.Open("Exam Done WL");
+            Infragistics.Win.UltraWinGrid.UltraGrid grid = worklist.WorkListControl.ultraGrid1;
+            Infragistics.Win.UltraWinGrid.UltraGridRow row = grid.Rows.Cast<Infragistics.Win.UltraWinGrid.UltraGridRow>().Single(r => Equals(r.Cells["SPS_ID"].Value, 2002m));
+            grid.Selected.Rows.Clear();
+            row.Selected = true;
+            grid.ActiveRow = row;
+            RIS.Tests.Worklists.WorklistTab.Pump(300);
+
+            List<string> seen;
+            using (Dialogs answers = new Dialogs(DialogResult.OK))
+            {
+                Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Post Exam");
+                RIS.Tests.Worklists.WorklistTab.Pump(500);
+                seen = answers.Seen;
+            }
+
+            Assert.True(Velneto.LandeTor.UI.Views.RISShellView.getInstance().ActiveMdiChild is ContextAwarePostExamFollowUp, string.Join("\n", seen));
+            ContextAwareForm form = Assert.IsType<ContextAwarePostExamFollowUp>(Velneto.LandeTor.UI.Views.RISShellView.getInstance().ActiveMdiChild);
+            Assert.Equal(2002m, form.CurrentContext.DSC.spsDetail.SPS.Single().SPS_ID);
+            using (new Dialogs(DialogResult.No))
+            {
+                form.Close();
+            }
         }
     }
 }
