@@ -2,6 +2,7 @@
 // scheduling screens that do more than store what the form changed (a new patient's rows tied
 // together, an ID that another patient holds refused).
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using RISServer;
@@ -47,6 +48,125 @@ namespace Velneto.LandeTor.Datastore.WebReference
                 }
                 SaveWithStatus(dsc, null);
             });
+        }
+    
+        /// <summary>
+        /// The studies booked on a modality from one time up to another (the SPS list view: each
+        /// scheduled step with the patient of its requested procedure); cancelled studies hold no
+        /// time.
+        /// </summary>
+        public SPSList getModalitySPSListByDateRange(DateTime aFrom, DateTime aTo, decimal aModalityKey)
+        {
+            return Call("getModalitySPSListByDateRange", new object[] { aFrom, aTo, aModalityKey }, () =>
+            {
+                SPSList list = new SPSList();
+                object cancelled = StatusKey("Cancelled");
+                foreach (DataRow sps in Db.Where("SPS", r => ServerDatabase.SameValue(ServerDatabase.Value(r, "MODALITY_KEY"), aModalityKey) && !ServerDatabase.SameValue(ServerDatabase.Value(r, "STATUS_KEY"), cancelled)
+                    && ServerDatabase.Value(r, "START_DATETIME") is DateTime && (DateTime)r["START_DATETIME"] >= aFrom && (DateTime)r["START_DATETIME"] < aTo))
+                {
+                    DataRow row = ServerDatabase.CopyRow(sps, list.VWSPSLIST);
+                    object patient = ServerDatabase.Value(Db.FindByKey("REQUESTED_PROCEDURE", sps["REQUESTED_PROCEDURE_ID"]), "PATIENT_PERSON_KEY");
+                    row["PATIENT_PERSON_KEY"] = ServerDatabase.ConvertTo(patient, typeof(decimal));
+                }
+                list.AcceptChanges();
+                return list;
+            });
+        }
+    
+        public decimal orderCreated(DataSetContainer dsc) { return CreateOrder("orderCreated", dsc); }
+        public decimal orderSigned(DataSetContainer dsc) { return CreateOrder("orderSigned", dsc); }
+
+        /// <summary>
+        /// Stores an order. A new order belongs to its patient and visit (both new ones are made
+        /// first), gets an accession number, and each of its ordered procedures that no study of
+        /// the container stands for becomes a requested procedure with one scheduled step, ordered
+        /// and on the worklist. Returns the order's key.
+        /// </summary>
+        private decimal CreateOrder(string method, DataSetContainer dsc)
+        {
+            return Call(method, new object[] { dsc }, () =>
+            {
+                OrderDetail.ORDERSRow order = dsc.orderDetail.ORDERS.Count > 0 ? dsc.orderDetail.ORDERS[0] : null;
+                bool isNew = order != null && order.RowState == DataRowState.Added;
+                object visitKey = null;
+                if (isNew)
+                {
+                    PatientDetail.PERSONRow person = dsc.patientDetail != null && dsc.patientDetail.PERSON.Count > 0 ? dsc.patientDetail.PERSON[0] : null;
+                    if (person == null || person.IsPERSON_KEYNull() || person.PERSON_KEY <= 0)
+                        registerPatient(dsc);
+                    decimal patient = dsc.patientDetail.PERSON[0].PERSON_KEY;
+                    order.PATIENT_PERSON_KEY = patient;
+                    if (dsc.visitDetail != null && dsc.visitDetail.VISIT.Count > 0)
+                    {
+                        VisitDetail.VISITRow visit = dsc.visitDetail.VISIT[0];
+                        visit.PATIENT_PERSON_KEY = patient;
+                        if (visit.IsCREATED_ON_DATENull())
+                            visit.CREATED_ON_DATE = DateTime.Now;
+                        if (visit.IsVISIT_KEYNull() || visit.VISIT_KEY <= 0)
+                            visit.VISIT_KEY = Db.NextKey("VISIT", "VISIT_KEY");
+                        visitKey = visit.VISIT_KEY;
+                    }
+                }
+                var keys = SaveWithStatus(dsc, null);
+                decimal orderKey = keys.ContainsKey("ORDERS") && keys["ORDERS"].Count > 0 ? keys["ORDERS"][0] : (order == null ? -1m : order.ORDER_KEY);
+                if (!isNew)
+                    return orderKey;
+                Db.Update("ORDERS", "ORDER_KEY", orderKey, "STATUS_KEY", StatusKey("Ordered"));
+                if (visitKey != null)
+                    Db.Update("ORDERS", "ORDER_KEY", orderKey, "VISIT_KEY", visitKey);
+                if (order.IsACCESSION_NUMBERNull())
+                    Db.Update("ORDERS", "ORDER_KEY", orderKey, "ACCESSION_NUMBER", "A" + orderKey);
+                bool hasStudies = dsc.spsDetail != null && dsc.spsDetail.SPS.Count > 0;
+                var spsIds = new List<decimal>();
+                if (!hasStudies)
+                {
+                    foreach (DataRow item in dsc.orderDetail.ORDERED_PROCEDURE_ITEM.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted))
+                    {
+                        DataRow code = Db.FindByKey("PROCEDURE_CODE", item["PROCEDURE_CODE_KEY"]);
+                        DataRow rp = Db.Insert("REQUESTED_PROCEDURE", new Dictionary<string, object> { { "ORDER_KEY", orderKey }, { "PATIENT_PERSON_KEY", order.PATIENT_PERSON_KEY },
+                            { "RP_CODE_KEY", item["RP_CODE_KEY"] != DBNull.Value ? item["RP_CODE_KEY"] : ServerDatabase.Value(code, "DEFAULT_RP_CODE_KEY") } });
+                        object spsCode = item["SPS_CODE_KEY"] != DBNull.Value ? item["SPS_CODE_KEY"] : ServerDatabase.Value(code, "DEFAULT_SPS_CODE_KEY");
+                        DataRow spsCodeRow = Db.FindByKey("SPS_CODE", spsCode);
+                        DataRow sps = Db.Insert("SPS", new Dictionary<string, object> { { "REQUESTED_PROCEDURE_ID", rp["REQUESTED_PROCEDURE_ID"] }, { "SPS_CODE_KEY", spsCode },
+                            { "DESCRIPTION", ServerDatabase.Value(code, "DESCRIPTION") }, { "DURATION", ServerDatabase.Value(spsCodeRow, "DURATION") }, { "MODALITY_KEY", ServerDatabase.Value(spsCodeRow, "MODALITY_KEY") } });
+                        spsIds.Add(Convert.ToDecimal(sps["SPS_ID"]));
+                    }
+                }
+                spsIds.AddRange(SpsIdsOfOrder(orderKey));
+                SetStudyStatus(spsIds.Distinct(), "Ordered");
+                foreach (decimal sps in spsIds.Distinct())
+                    RefreshWorklistRow(sps);
+                return orderKey;
+            });
+        }
+    
+        public void studyScheduled2(DataSetContainer dsc) { Call("studyScheduled2", new object[] { dsc }, () => { RefuseClosedTimes(dsc); SaveWithStatus(dsc, "Scheduled"); }); }
+        public void studyUpdated(DataSetContainer dsc) { Call("studyUpdated", new object[] { dsc }, () => { RefuseClosedTimes(dsc); SaveWithStatus(dsc, null); }); }
+
+        /// <summary>
+        /// A study given a new time may not be booked while its modality is closed: an
+        /// availability exception of the site's "unavailable" indicator (DefUnAvailIndKey) that
+        /// overlaps the study's time refuses the save.
+        /// </summary>
+        private static void RefuseClosedTimes(DataSetContainer dsc)
+        {
+            if (dsc == null || dsc.spsDetail == null)
+                return;
+            object closed = ServerDatabase.Value(Db.Find("CONFIGURATION", "CODE", "DefUnAvailIndKey").FirstOrDefault(), "VALUE");
+            foreach (SPSDetail.SPSRow sps in dsc.spsDetail.SPS.Rows.Cast<SPSDetail.SPSRow>().Where(r => r.RowState == DataRowState.Added || r.RowState == DataRowState.Modified))
+            {
+                if (sps.IsSTART_DATETIMENull() || sps.IsMODALITY_KEYNull() || closed == null
+                    || (sps.RowState == DataRowState.Modified && sps["START_DATETIME", DataRowVersion.Original].Equals(sps.START_DATETIME)))
+                    continue;
+                DateTime start = sps.START_DATETIME, end = start.AddMinutes(sps.IsDURATIONNull() ? 0 : (double)sps.DURATION);
+                foreach (DataRow exception in Db.Find("MODALITY_AVAILABLE_EXCEPTION", "MODALITY_KEY", sps.MODALITY_KEY))
+                {
+                    if (ServerDatabase.SameValue(ServerDatabase.Value(exception, "AVAILABILITY_INDICATOR_KEY"), closed)
+                        && ServerDatabase.Value(exception, "FROM_DATE") is DateTime && ServerDatabase.Value(exception, "TO_DATE") is DateTime
+                        && start < (DateTime)exception["TO_DATE"] && (DateTime)exception["FROM_DATE"] < (end > start ? end : start.AddTicks(1)))
+                        throw new ArgumentException(string.Format("The modality is closed from {0:g} to {1:g}; the study cannot be booked at {2:g}.", exception["FROM_DATE"], exception["TO_DATE"], start));
+                }
+            }
         }
     }
 }

@@ -42,7 +42,10 @@ namespace RIS.Tests.Worklists
         public static BaseWorkListForm Open(string aNavItem, string aUser = Session.Radiologist, string aWorklistName = null)
         {
             RISShellView shell = Shell(aUser);
-            NavItemLauncher.Instance.Launch(aNavItem);
+            if (aNavItem != null)
+            {
+                NavItemLauncher.Instance.Launch(aNavItem);
+            }
             BaseWorkListForm form = null;
             Until(() => (form = shell.ActiveMdiChild as BaseWorkListForm) != null && form.WorkListControl.Controller.ToString() == (aWorklistName ?? aNavItem) && Loaded(form));
             return form;
@@ -61,9 +64,9 @@ namespace RIS.Tests.Worklists
         }
 
         /// <summary>A new ordered study of the patient (through the server's order save); its SPS id.</summary>
-        public static decimal NewStudy(decimal aPatientKey, string aDescription)
+        public static decimal NewStudy(decimal aPatientKey, string aDescription, DateTime? aStart = null)
         {
-            DataSetContainer dsc = new DataSetContainer { orderDetail = new OrderDetail(), spsDetail = new SPSDetail() };
+            DataSetContainer dsc = new DataSetContainer { orderDetail = new OrderDetail(), spsDetail = new SPSDetail(), patientDetail = RISDataStore.getInstance().getPatientDetails(aPatientKey).patientDetail };
             OrderDetail.ORDERSRow order = dsc.orderDetail.ORDERS.NewORDERSRow();
             order.ORDER_KEY = -1;
             order.PATIENT_PERSON_KEY = aPatientKey;
@@ -80,7 +83,16 @@ namespace RIS.Tests.Worklists
             step.SPS_CODE_KEY = 11002;
             step.MODALITY_KEY = 1;
             step.DESCRIPTION = aDescription;
+            if (aStart.HasValue)
+            {
+                step.START_DATETIME = aStart.Value;
+            }
             dsc.spsDetail.SPS.AddSPSRow(step);
+            SPSDetail.SPS_ITEMRow item = dsc.spsDetail.SPS_ITEM.NewSPS_ITEMRow();
+            item.SPS_ITEM_KEY = -1;
+            item.SPS_ID = -1;
+            item.PROCEDURE_CODE_KEY = 11003;
+            dsc.spsDetail.SPS_ITEM.AddSPS_ITEMRow(item);
             decimal orderKey = RISDataStore.getInstance().orderCreated(dsc);
             return Convert.ToDecimal(RISDataStore.getInstance().getSiteWorklistByOrder(orderKey).Tables[0].Rows[0]["SPS_ID"]);
         }
@@ -138,7 +150,7 @@ namespace RIS.Tests.Worklists
             return text == null ? aDialog.Text : Convert.ToString(text.GetValue(aDialog));
         }
 
-        private static System.Collections.Generic.IEnumerable<Control> All(Control aParent)
+        public static System.Collections.Generic.IEnumerable<Control> All(Control aParent)
         {
             foreach (Control c in aParent.Controls)
             {
