@@ -92,10 +92,11 @@ namespace Velneto.LandeTor.Datastore.WebReference
                 if (isNew)
                 {
                     PatientDetail.PERSONRow person = dsc.patientDetail != null && dsc.patientDetail.PERSON.Count > 0 ? dsc.patientDetail.PERSON[0] : null;
-                    if (person == null || person.IsPERSON_KEYNull() || person.PERSON_KEY <= 0)
+                    if (dsc.patientDetail != null && (person == null || person.IsPERSON_KEYNull() || person.PERSON_KEY <= 0))
                         registerPatient(dsc);
-                    decimal patient = dsc.patientDetail.PERSON[0].PERSON_KEY;
-                    order.PATIENT_PERSON_KEY = patient;
+                    if (dsc.patientDetail != null)
+                        order.PATIENT_PERSON_KEY = dsc.patientDetail.PERSON[0].PERSON_KEY;
+                    decimal patient = order.IsPATIENT_PERSON_KEYNull() ? -1m : order.PATIENT_PERSON_KEY;
                     if (dsc.visitDetail != null && dsc.visitDetail.VISIT.Count > 0)
                     {
                         VisitDetail.VISITRow visit = dsc.visitDetail.VISIT[0];
@@ -108,6 +109,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
                     }
                 }
                 var keys = SaveWithStatus(dsc, null);
+                decimal[] containerStudies = SpsIdsOf(dsc).ToArray();
                 decimal orderKey = keys.ContainsKey("ORDERS") && keys["ORDERS"].Count > 0 ? keys["ORDERS"][0] : (order == null ? -1m : order.ORDER_KEY);
                 if (!isNew)
                     return orderKey;
@@ -133,6 +135,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
                     }
                 }
                 spsIds.AddRange(SpsIdsOfOrder(orderKey));
+                spsIds.AddRange(containerStudies);
                 SetStudyStatus(spsIds.Distinct(), "Ordered");
                 foreach (decimal sps in spsIds.Distinct())
                     RefreshWorklistRow(sps);
