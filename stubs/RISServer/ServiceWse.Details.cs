@@ -54,7 +54,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
         public DataSetContainer getDictationAndReportExtended(decimal aPPSKey) { return Study("getDictationAndReportExtended", "PPS", "PPS_KEY", aPPSKey); }
         public DataSetContainer getDictationAndReportAsPDF(decimal aPPSKey) { return Study("getDictationAndReportAsPDF", "PPS", "PPS_KEY", aPPSKey); }
         public DataSetContainer getReportAsPDF(decimal aPPSKey) { return Study("getReportAsPDF", "PPS", "PPS_KEY", aPPSKey); }
-        public DataSetContainer getDetailsWithPDF(decimal aPPSKey) { return Study("getDetailsWithPDF", "PPS", "PPS_KEY", aPPSKey); }
+        public DataSetContainer getDetailsWithPDF(decimal aSiteWorklistKey) { return Study("getDetailsWithPDF", "SITE_WORKLIST", "SITE_WORKLIST_KEY", aSiteWorklistKey); }
         public DataSetContainer getReport(decimal aPPSKey) { return Study("getReport", "PPS", "PPS_KEY", aPPSKey); }
         public DataSetContainer getReportExtendedWithoutPriors(decimal aPPSKey) { return Study("getReportExtendedWithoutPriors", "PPS", "PPS_KEY", aPPSKey); }
         public DataSetContainer getPeerReviewDetails(decimal aPPSKey) { return Study("getPeerReviewDetails", "PPS", "PPS_KEY", aPPSKey); }
@@ -108,7 +108,15 @@ namespace Velneto.LandeTor.Datastore.WebReference
 
         public DataSetContainer getSiteMammoScreeningGroupSchema()
         {
-            return Call("getSiteMammoScreeningGroupSchema", new object[0], () => NewContainer("mammoGroup"));
+            return Call("getSiteMammoScreeningGroupSchema", new object[0], () =>
+            {
+                // The site's group template: one unsaved group row that carries the search criteria.
+                DataSetContainer dsc = NewContainer("mammoGroup");
+                MammoScreeningGroup.MAMMO_GROUPRow row = dsc.mammoGroup.MAMMO_GROUP.NewMAMMO_GROUPRow();
+                row.CREATED_DATE = DateTime.Now;
+                dsc.mammoGroup.MAMMO_GROUP.AddMAMMO_GROUPRow(row);
+                return dsc;
+            });
         }
 
         #endregion

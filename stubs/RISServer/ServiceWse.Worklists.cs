@@ -19,7 +19,10 @@ namespace Velneto.LandeTor.Datastore.WebReference
                 return new DataRow[0];
             string expression = WorklistFilterExpression(Db.Find("WORKLIST_SPEC", "WORKLIST_NAME", worklistName).FirstOrDefault());
             IEnumerable<DataRow> rows = string.IsNullOrEmpty(expression) ? wl.Rows.Cast<DataRow>() : wl.Select(expression);
-            if (!string.IsNullOrEmpty(filterColumn) && wl.Columns.Contains(filterColumn))
+            // A date without a time chooses the rows of that day.
+            if (!string.IsNullOrEmpty(filterColumn) && wl.Columns.Contains(filterColumn) && filterValue is DateTime && ((DateTime)filterValue).TimeOfDay == TimeSpan.Zero)
+                rows = rows.Where(r => { DateTime d; return DateTime.TryParse(Convert.ToString(r[filterColumn], System.Globalization.CultureInfo.CurrentCulture), out d) && d.Date == ((DateTime)filterValue).Date; });
+            else if (!string.IsNullOrEmpty(filterColumn) && wl.Columns.Contains(filterColumn))
                 rows = rows.Where(r => ServerDatabase.SameValue(r[filterColumn], filterValue));
             return rows.ToArray();
         }
@@ -187,15 +190,6 @@ namespace Velneto.LandeTor.Datastore.WebReference
         }
 
         /// <summary>The patient's studies that can be linked: one page of their worklist rows.</summary>
-        public GridDataContainer GetLinkCandidates(decimal aPatientPK)
-        {
-            return Call("GetLinkCandidates", new object[] { aPatientPK }, () =>
-            {
-                DataRow[] rows = Db.Find("SITE_WORKLIST", "PATIENT_PERSON_KEY", aPatientPK);
-                return (GridDataContainer)new PagedDataContainer { DataSet = RowsAsDataSet("LinkCandidates", "SITE_WORKLIST", rows), EntireRowsCount = rows.Length, PageNumber = 1, RowsPerPage = Math.Max(rows.Length, 1) };
-            });
-        }
-
         public DataSet getPatientHistoryFromWorklist(decimal aPatientPK, string aWorklistName, bool aIncludeCurrent)
         {
             return Call("getPatientHistoryFromWorklist", new object[] { aPatientPK, aWorklistName, aIncludeCurrent }, () => RowsAsDataSet("Worklist", "SITE_WORKLIST", Db.Find("SITE_WORKLIST", "PATIENT_PERSON_KEY", aPatientPK)));

@@ -42,7 +42,10 @@ namespace RIS.Tests.Worklists
         public static BaseWorkListForm Open(string aNavItem, string aUser = Session.Radiologist, string aWorklistName = null)
         {
             RISShellView shell = Shell(aUser);
-            NavItemLauncher.Instance.Launch(aNavItem);
+            if (aNavItem != null)
+            {
+                NavItemLauncher.Instance.Launch(aNavItem);
+            }
             BaseWorkListForm form = null;
             Until(() => (form = shell.ActiveMdiChild as BaseWorkListForm) != null && form.WorkListControl.Controller.ToString() == (aWorklistName ?? aNavItem) && Loaded(form));
             return form;
@@ -61,7 +64,7 @@ namespace RIS.Tests.Worklists
         }
 
         /// <summary>A new ordered study of the patient (through the server's order save); its SPS id.</summary>
-        public static decimal NewStudy(decimal aPatientKey, string aDescription)
+        public static decimal NewStudy(decimal aPatientKey, string aDescription, DateTime? aStart = null)
         {
             DataSetContainer dsc = new DataSetContainer { orderDetail = new OrderDetail(), spsDetail = new SPSDetail() };
             OrderDetail.ORDERSRow order = dsc.orderDetail.ORDERS.NewORDERSRow();
@@ -80,6 +83,10 @@ namespace RIS.Tests.Worklists
             step.SPS_CODE_KEY = 11002;
             step.MODALITY_KEY = 1;
             step.DESCRIPTION = aDescription;
+            if (aStart.HasValue)
+            {
+                step.START_DATETIME = aStart.Value;
+            }
             dsc.spsDetail.SPS.AddSPSRow(step);
             decimal orderKey = RISDataStore.getInstance().orderCreated(dsc);
             return Convert.ToDecimal(RISDataStore.getInstance().getSiteWorklistByOrder(orderKey).Tables[0].Rows[0]["SPS_ID"]);
@@ -138,7 +145,7 @@ namespace RIS.Tests.Worklists
             return text == null ? aDialog.Text : Convert.ToString(text.GetValue(aDialog));
         }
 
-        private static System.Collections.Generic.IEnumerable<Control> All(Control aParent)
+        public static System.Collections.Generic.IEnumerable<Control> All(Control aParent)
         {
             foreach (Control c in aParent.Controls)
             {
