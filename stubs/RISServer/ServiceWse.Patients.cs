@@ -92,12 +92,11 @@ namespace Velneto.LandeTor.Datastore.WebReference
                 if (isNew)
                 {
                     PatientDetail.PERSONRow person = dsc.patientDetail != null && dsc.patientDetail.PERSON.Count > 0 ? dsc.patientDetail.PERSON[0] : null;
-                    // An order for a known patient may carry the patient's key alone.
-                    bool known = dsc.patientDetail == null && !order.IsPATIENT_PERSON_KEYNull() && order.PATIENT_PERSON_KEY > 0;
-                    if (!known && (person == null || person.IsPERSON_KEYNull() || person.PERSON_KEY <= 0))
+                    if (dsc.patientDetail != null && (person == null || person.IsPERSON_KEYNull() || person.PERSON_KEY <= 0))
                         registerPatient(dsc);
-                    decimal patient = known ? order.PATIENT_PERSON_KEY : dsc.patientDetail.PERSON[0].PERSON_KEY;
-                    order.PATIENT_PERSON_KEY = patient;
+                    if (dsc.patientDetail != null)
+                        order.PATIENT_PERSON_KEY = dsc.patientDetail.PERSON[0].PERSON_KEY;
+                    decimal patient = order.IsPATIENT_PERSON_KEYNull() ? -1m : order.PATIENT_PERSON_KEY;
                     if (dsc.visitDetail != null && dsc.visitDetail.VISIT.Count > 0)
                     {
                         VisitDetail.VISITRow visit = dsc.visitDetail.VISIT[0];
@@ -110,6 +109,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
                     }
                 }
                 var keys = SaveWithStatus(dsc, null);
+                decimal[] containerStudies = SpsIdsOf(dsc).ToArray();
                 decimal orderKey = keys.ContainsKey("ORDERS") && keys["ORDERS"].Count > 0 ? keys["ORDERS"][0] : (order == null ? -1m : order.ORDER_KEY);
                 if (!isNew)
                     return orderKey;
@@ -135,6 +135,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
                     }
                 }
                 spsIds.AddRange(SpsIdsOfOrder(orderKey));
+                spsIds.AddRange(containerStudies);
                 SetStudyStatus(spsIds.Distinct(), "Ordered");
                 foreach (decimal sps in spsIds.Distinct())
                     RefreshWorklistRow(sps);
