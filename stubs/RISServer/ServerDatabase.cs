@@ -630,7 +630,7 @@ namespace RISServer
             var newKeys = new Dictionary<string, List<decimal>>();
             lock (mDb)
             {
-                sets = sets.Where(s => s != null).ToArray();
+                sets = sets.Where(s => s != null).Distinct().ToArray();
                 var renamed = new Dictionary<string, Dictionary<string, decimal>>();
                 var renamedInTable = new Dictionary<string, decimal>();
                 var enforced = sets.ToDictionary(s => s, s => s.EnforceConstraints);
