@@ -45,7 +45,10 @@ namespace RIS.Tests.Reporting
                 earlier.Close();
                 Pump();
             }
-            NavItemLauncher.Instance.Launch(aItem, Context(aSiteWorklistKey));
+            // The row is selected on the worklist (the shell's current context), then the action runs on it.
+            RISContext context = Context(aSiteWorklistKey);
+            RISShellView.getInstance().CurrentContext = context;
+            NavItemLauncher.Instance.Launch(aItem, context);
             Pump();
             return RISShellView.getInstance().MdiChildren.OfType<T>().LastOrDefault(f => !(f is ContextAwareForm) || ((ContextAwareForm)(Form)f).CurrentContext.SiteWorklistKey == aSiteWorklistKey);
         }
