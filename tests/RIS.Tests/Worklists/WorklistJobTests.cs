@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -5,7 +6,9 @@ using Infragistics.Win.UltraWinGrid;
 using RIS.Tests.Support;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
+using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
+using Velneto.LandeTor.UI.Views;
 using Xunit;
 
 namespace RIS.Tests.Worklists
@@ -44,6 +47,7 @@ namespace RIS.Tests.Worklists
             WorklistTab.Select(form, first);
 
             BaseWorkListForm history = WorklistTab.Open("Patient History", Session.Scheduler, "Patient WL");
+            WorklistTab.Until(() => WorklistTab.Rows(history).Any(r => (decimal)r["SPS_ID"] == second));
 
             Assert.All(WorklistTab.Rows(history), r => Assert.Equal(205m, r["PATIENT_PERSON_KEY"]));
             Assert.Contains(WorklistTab.Rows(history), r => (decimal)r["SPS_ID"] == second);
@@ -53,7 +57,7 @@ namespace RIS.Tests.Worklists
         public void Move_to_pending_puts_a_scheduled_order_back_to_ordered()
         {
             BaseWorkListForm form = WorklistTab.Open("Scheduled WL", Session.Scheduler);
-            decimal sps = WorklistTab.NewStudy(206, "US Liver 3007");
+            decimal sps = WorklistTab.NewStudy(201, "US Liver 3007");
             RISDataStore.getInstance().spsStatusUpdatedByID(sps, 2m, Velneto.LandeTor.Datastore.WebReference.RulesValidationOverride.DoNotAllowOverride);
             WorklistTab.Select(form, sps);
 
@@ -63,6 +67,43 @@ namespace RIS.Tests.Worklists
                 WorklistTab.Pump(500);
             }
             Assert.Equal(1m, WorklistTab.Study(sps)["STATUS_KEY"]);
+        }
+    
+
+        [Fact]
+        public void A_patient_found_from_the_shells_search_opens_with_their_studies()
+        {
+            RISShellView shell = WorklistTab.Shell(Session.Scheduler);
+            decimal sps = WorklistTab.NewStudy(11002, "MR Spine 3008");
+
+            GlobalEventHandler.getInstance().FireEvent("DoShowPatientSearch", new PatientSearchArgs { earlySearchString = "Gray" });
+            Form search = shell.MdiChildren.Single(f => f.Text == "Patient Search");
+            DataGridView results = WorklistTab.All(search).OfType<DataGridView>().Single();
+            WorklistTab.Until(() => results.Rows.Count > 0);
+            results.CurrentCell = results.Rows[0].Cells[0];
+            WorklistTab.All(search).OfType<Button>().Single(b => b.Name == "btnSelect").PerformClick();
+
+            BaseWorkListForm history = WorklistTab.Open(null, Session.Scheduler, "Patient WL");
+            WorklistTab.Until(() => WorklistTab.Rows(history).Any(r => (decimal)r["SPS_ID"] == sps));
+            Assert.All(WorklistTab.Rows(history), r => Assert.Equal(11002m, r["PATIENT_PERSON_KEY"]));
+            Assert.Contains(WorklistTab.Rows(history), r => (decimal)r["SPS_ID"] == sps);
+        }
+    
+
+        [Fact]
+        public void Next_day_moves_the_daily_schedule_to_the_studies_of_tomorrow()
+        {
+            decimal today = WorklistTab.NewStudy(202, "XR Chest 3009", DateTime.Today.AddHours(10));
+            decimal tomorrow = WorklistTab.NewStudy(203, "XR Chest 3010", DateTime.Today.AddDays(1).AddHours(10));
+            BaseWorkListForm form = WorklistTab.Open("Daily Schedule", Session.Scheduler);
+            Assert.Contains(WorklistTab.Rows(form), r => (decimal)r["SPS_ID"] == today);
+            Assert.DoesNotContain(WorklistTab.Rows(form), r => (decimal)r["SPS_ID"] == tomorrow);
+
+            NavItemLauncher.Instance.Launch("Next Day");
+            WorklistTab.Until(() => WorklistTab.Rows(form).Any(r => (decimal)r["SPS_ID"] == tomorrow));
+
+            Assert.All(WorklistTab.Rows(form), r => Assert.Equal(DateTime.Today.AddDays(1), Convert.ToDateTime(r["START_DATETIME"]).Date));
+            Assert.Contains(DateTime.Today.AddDays(1).ToString("d"), form.Text);
         }
     }
 }
