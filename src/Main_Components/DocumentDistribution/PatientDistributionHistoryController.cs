@@ -93,7 +93,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DocumentDistribution
             {
                 // This removes a handler for DistributionHistoryTypeChanged, but the handler was
                 // registered under RefreshMethodRequired in InitForm.
-                EventHelper.UnRegisterEvent(form, "DistributionHistoryTypeChanged", new EventHandler(this.HandleRefreshMethodRequired));
+                EventHelper.UnRegisterEvent(form, "RefreshMethodRequired", new EventHandler(this.HandleRefreshMethodRequired));
                 EventHelper.UnRegisterEvent(form, "GridPageChanged", new EventHandler(this.HandlePageChange));
                 EventHelper.UnRegisterEvent(form, "FormClosed", new FormClosedEventHandler(this.HandleFormClose));                
                 EventHelper.UnRegisterEvent(form, "Activated", new EventHandler(this.HandleFormActivated));

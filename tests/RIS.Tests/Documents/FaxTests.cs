@@ -52,9 +52,20 @@ namespace RIS.Tests.Documents
                 ShellActionFactory.getAction("Action=ReportAction;FormName=SendFax").DoAction();
             }
 
+            // The patient's distribution history window (modal): the diagnostic reports it pages through.
             PatientDistributionHistoryController history = PatientDistributionHistoryController.getInstance();
-            history.Init(shell.CurrentContext, "DR", true);
-            PagedDataContainer page = history.getDiagnosticReportsDistributionHistory(new List<PagedFilter>(), new List<PagedSort>());
+            PagedDataContainer page = null;
+            using (new Dialogs(f =>
+            {
+                if (f is PatientDistributionHistoryForm)
+                {
+                    page = history.getDiagnosticReportsDistributionHistory(new List<PagedFilter>(), new List<PagedSort>());
+                }
+                return DialogResult.OK;
+            }))
+            {
+                history.Init(shell.CurrentContext, "DR", true);
+            }
             Assert.Contains(page.DataSet.Tables[0].Rows.Cast<DataRow>(), r => (string)r["SEND_TO"] == "555124,7" && (string)r["DELIVERY_METHOD_NAME"] == "Fax");
         }
     }
