@@ -21,8 +21,15 @@ namespace RIS.Tests.Messaging
         {
             System.Type type = aTarget as System.Type ?? aTarget.GetType();
             object target = aTarget is System.Type ? null : aTarget;
-            FieldInfo field = type.GetField(aName, ANY);
-            return field != null ? field.GetValue(target) : type.GetProperty(aName, ANY).GetValue(target);
+            for (System.Type t = type; t != null; t = t.BaseType)
+            {
+                FieldInfo field = t.GetField(aName, ANY);
+                if (field != null)
+                {
+                    return field.GetValue(target);
+                }
+            }
+            return type.GetProperty(aName, ANY).GetValue(target);
         }
 
         internal static System.Type RisType(string aName)

@@ -1,0 +1,39 @@
+using System.Linq;
+using System.Windows.Forms;
+using RIS.Tests.Support;
+using Velneto.LandeTor.Datastore;
+using Velneto.LandeTor.Datastore.WebReference;
+using Velneto.LandeTor.UI.Main_Components.HISPInbox;
+using Velneto.LandeTor.UI.Main_Components.Inbox;
+using Xunit;
+using static RIS.Tests.Messaging.ChatTests;
+
+namespace RIS.Tests.Documents
+{
+    public class SecureMailTests
+    {
+        [Fact]
+        public void A_secure_mail_composed_in_the_mail_client_is_sent_to_its_recipient()
+        {
+            FaxTests.ShellOnSignedStudy();
+            using (SecureMail mail = new SecureMail())
+            using (new Dialogs(f =>
+            {
+                Compose compose = f as Compose;
+                if (compose != null)
+                {
+                    ((TextBox)Member(compose, "txtTo")).Text = "patient205@local";
+                    ((TextBox)Member(compose, "txtSubject")).Text = "Your results 8001";
+                    ((TextBox)Member(compose, "txtContent")).Text = "Your scan was normal.";
+                }
+                return DialogResult.OK;
+            }))
+            {
+                mail.Show();
+                ((ToolStripButton)Member(mail, "tsbCompose")).PerformClick();
+            }
+            EMessages outbox = RISDataStore.getInstance().GetMessages(8001, new[] { "11" }, MailboxType.Outbox, 1, 50, "TIME");
+            Assert.Contains(outbox.Messages, m => m.Subject == "Your results 8001" && m.To == "patient205@local");
+        }
+    }
+}
