@@ -15,17 +15,14 @@ namespace RIS.Tests.Film
     /// </summary>
     internal static class FilmShell
     {
-        static bool sLog, sHooked;
         public static RISShellView Start(string aUser = Session.Administrator)
         {
-            if (!sLog) { sLog = true; var fa = new log4net.Appender.FileAppender { File = "/tmp/film_ris.log", AppendToFile = false, Layout = new log4net.Layout.PatternLayout("%date %-5level %logger %message%newline%exception") }; fa.ActivateOptions(); log4net.Config.BasicConfigurator.Configure(fa); }
             Session.LoginAs(aUser);
             RISShellView shell = RISShellView.getInstance();
             if (!shell.Visible)
             {
                 shell.Show();
             }
-            if (!sHooked) { sHooked = true; Application.ThreadException += (s, e) => log4net.LogManager.GetLogger("FILMTEST").Error("THREAD EXCEPTION", e.Exception); shell.FormClosing += (s, e) => log4net.LogManager.GetLogger("FILMTEST").Error("SHELL CLOSING " + e.CloseReason + Environment.StackTrace); }
             Pump();
             return shell;
         }
