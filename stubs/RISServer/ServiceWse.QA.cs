@@ -351,6 +351,45 @@ namespace Velneto.LandeTor.Datastore.WebReference
             });
         }
 
+        /// <summary>
+        /// The patients that a saved condition query (PATIENT_SEARCH_CRITERIA.CRITERIA, a filter over
+        /// the patients' conditions) finds: one row per matching condition, with the patient's ID and name.
+        /// </summary>
+        public PatientListContainer getConditionList(decimal aConditionKey, int aPage)
+        {
+            return Call("getConditionList", new object[] { aConditionKey, aPage }, () =>
+            {
+                DataTable list = new DataTable("PATIENT_LIST");
+                list.Columns.Add("PATIENT_PERSON_KEY", typeof(decimal));
+                foreach (string column in new[] { "PATIENT_ID", "LAST_NAME", "FIRST_NAME", "BIRTH_DATE", "LAB_TYPE", "LAB_VALUE", "LAB_CODE", "MEDICATION_TYPE", "PROBLEM_TYPE", "PROBLEM_CODE" })
+                    list.Columns.Add(column, typeof(string));
+                DataRow query = Db.Find("PATIENT_SEARCH_CRITERIA", "PATIENT_SEARCH_CRITERIA_KEY", aConditionKey).FirstOrDefault();
+                string criteria = ServerDatabase.Value(query, "CRITERIA") as string;
+                DataTable conditions = Db.Table("PATIENT_CONDITION");
+                if (!string.IsNullOrEmpty(criteria) && conditions != null)
+                {
+                    foreach (DataRow condition in conditions.Select(criteria))
+                    {
+                        object person = condition["PATIENT_PERSON_KEY"];
+                        DataRow id = Db.Find("PATIENT_ID_LIST", "PATIENT_PERSON_KEY", person).OrderByDescending(r => Convert.ToString(ServerDatabase.Value(r, "PRIMARY")) == "Y").FirstOrDefault();
+                        DataRow name = Db.Find("PERSON", "PERSON_KEY", person).FirstOrDefault();
+                        DataRow row = list.NewRow();
+                        row["PATIENT_PERSON_KEY"] = person;
+                        row["PATIENT_ID"] = ServerDatabase.Value(id, "PATIENT_ID") ?? DBNull.Value;
+                        foreach (string column in new[] { "LAST_NAME", "FIRST_NAME", "BIRTH_DATE" })
+                            row[column] = ServerDatabase.Value(name, column) ?? DBNull.Value;
+                        foreach (string column in new[] { "LAB_TYPE", "LAB_VALUE", "LAB_CODE", "MEDICATION_TYPE", "PROBLEM_TYPE", "PROBLEM_CODE" })
+                            row[column] = conditions.Columns.Contains(column) ? condition[column] : DBNull.Value;
+                        list.Rows.Add(row);
+                    }
+                }
+                DataSet ds = new DataSet("PatientList");
+                ds.Tables.Add(list);
+                ds.AcceptChanges();
+                return new PatientListContainer { PatientList = ds, PageNum = 1, RowsPerPage = list.Rows.Count, TotalCount = list.Rows.Count };
+            });
+        }
+
         /// <summary>Queues (added rows) or removes (deleted rows) application server task schedules.</summary>
         public void EnDeQueueScheduleTask(DataTable aSchedules)
         {

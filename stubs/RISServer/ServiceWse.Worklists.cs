@@ -232,15 +232,5 @@ namespace Velneto.LandeTor.Datastore.WebReference
             return ServerDatabase.SameValue(v, text);
         }
 
-        public PatientListContainer getConditionList(decimal aConditionKey, int aPage)
-        {
-            return Call("getConditionList", new object[] { aConditionKey, aPage }, () =>
-            {
-                var persons = Db.Find("PATIENT_CONDITION", "CONDITION_KEY", aConditionKey).Select(r => r["PATIENT_PERSON_KEY"]).ToArray();
-                DataRow[] rows = Db.Find("PATIENT", "PATIENT_PERSON_KEY", persons);
-                return new PatientListContainer { PatientList = RowsAsDataSet("PatientList", "PATIENT", rows), PageNum = 1, RowsPerPage = rows.Length, TotalCount = rows.Length };
-            });
-        }
-
     }
 }

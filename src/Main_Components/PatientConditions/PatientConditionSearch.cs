@@ -66,9 +66,11 @@ namespace Velneto.LandeTor.UI.Main_Components.PatientConditions
 
             // The list is bound to the DefaultViewManager, so DisplayMember and ValueMember below
             // need the "TABLE.COLUMN" form.
-            lstSearchCriteria.DataSource = lNewSearchCriteria.DefaultViewManager;
-            lstSearchCriteria.DisplayMember = "PATIENT_SEARCH_CRITERIA.DESCRIPTION";
-            lstSearchCriteria.ValueMember = "PATIENT_SEARCH_CRITERIA.PATIENT_SEARCH_CRITERIA_KEY";
+            // The table's own view with plain member names: Mono's list controls do not follow a
+            // "TABLE.COLUMN" member path through a DataViewManager.
+            lstSearchCriteria.DataSource = lNewSearchCriteria.PATIENT_SEARCH_CRITERIA.DefaultView;
+            lstSearchCriteria.DisplayMember = "DESCRIPTION";
+            lstSearchCriteria.ValueMember = "PATIENT_SEARCH_CRITERIA_KEY";
         }
 
         private void btnSearch_Click(object sender, EventArgs e)

@@ -45,12 +45,26 @@ namespace RIS.Tests.QA
         }
 
         [Fact]
-        public void The_patient_condition_search_opens()
+        public void The_patient_condition_search_lists_the_patients_of_a_saved_query_and_opens_one_for_editing()
         {
             QAShell.Start();
             var form = QAShell.OpenTab<PatientConditionSearch>("PatientConditionSearch");
-            QAShell.Pump();
-            Assert.True(QAShell.Answers.Seen.Count == 0, string.Join("\n", QAShell.Answers.Seen));
+            var queries = QAShell.Find<ListBox>(form, "lstSearchCriteria");
+            queries.SelectedValue = 9001m;
+            QAShell.Find<Button>(form, "btnSearch").PerformClick();
+            var results = QAShell.Find<ListView>(form, "lstResults");
+            for (int i = 0; i < 50 && results.Items.Count == 0; i++)
+            {
+                QAShell.Pump(100);
+            }
+            Assert.Equal(new[] { "P0003" }, results.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray());
+
+            results.Items[0].Selected = true;
+            typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(results, new object[] { EventArgs.Empty });
+            QAShell.Pump(2000);
+            var edit = Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren.OfType<Velneto.LandeTor.UI.Main_Components.Base.RISForm>().LastOrDefault(f => f.RISName == "EditPatient");
+            Assert.True(edit != null, string.Join("\n", QAShell.Answers.Seen));
+            edit.Close();
             form.Close();
         }
 
@@ -67,6 +81,56 @@ namespace RIS.Tests.QA
                 bool wanted = QAShell.Find<CheckBox>(form, "checkBoxAnonymize").Checked;
                 QAShell.Find<Button>(form, "btnSetAsDefaultForNewSearches").PerformClick();
                 Assert.Equal(wanted, UserPreferenceContainer.getInstance(UserContext.getInstance().userID).PeerReviewAnonymizeReport);
+            }
+        }
+    
+        [Fact]
+        public void Role_and_section_change_through_the_role_manager_and_the_section_picker()
+        {
+            QAShell.Start();
+            try
+            {
+                Velneto.LandeTor.UI.Permissions.RoleGroupManager.Instance.RoleGroupKey = "1";
+                QAShell.Pump(1500);
+                Assert.Equal("RAD", Velneto.LandeTor.UI.Permissions.RoleGroupManager.Instance.RoleGroupCode);
+
+                using (var picker = new Velneto.LandeTor.UI.Permissions.SectionPicker())
+                {
+                    picker.Show();
+                    var tree = QAShell.Find<TreeView>(picker, "tvOrgPicker");
+                    decimal current = Velneto.Mainc.SectionManager.Instance.SectionCode;
+                    // Another of the role's sections when it has one.
+                    TreeNode other = All(tree.Nodes).Where(n => Velneto.Mainc.SectionManager.Instance.getUsersRoleOrgKeys.Contains(Key(n).ToString()))
+                        .OrderBy(n => Key(n) == current).First();
+                    typeof(Velneto.LandeTor.UI.Permissions.SectionPicker).GetMethod("tvOrgPicker_NodeMouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(picker, new object[] { tree, new TreeNodeMouseClickEventArgs(other, MouseButtons.Left, 1, 0, 0) });
+                    Assert.Equal(Key(other), Velneto.Mainc.SectionManager.Instance.SectionCode);
+                    Assert.Equal(Key(other), UserContext.getInstance().CurrentOrganization);
+                }
+            }
+            finally
+            {
+                Velneto.LandeTor.UI.Permissions.RoleGroupManager.Instance.RoleGroupKey = "4";
+                QAShell.Pump(1500);
+                QAShell.Answers.Seen.Clear();
+            }
+        }
+
+        private static decimal Key(TreeNode aNode)
+        {
+            dynamic info = aNode.Tag;
+            return info.Key;
+        }
+
+        private static System.Collections.Generic.IEnumerable<TreeNode> All(TreeNodeCollection aNodes)
+        {
+            foreach (TreeNode node in aNodes)
+            {
+                yield return node;
+                foreach (TreeNode child in All(node.Nodes))
+                {
+                    yield return child;
+                }
             }
         }
     }

@@ -27,6 +27,11 @@ namespace RIS.Tests.QA
                 Answers = new Dialogs(f => Answer(f));
             }
             Session.LoginAs(aUser);
+            if (RISShellView.HasInstance && RISShellView.getInstance().IsDisposed)
+            {
+                // Another test closed the program's shell: the next one starts afresh, as a new start does.
+                typeof(RISShellView).GetField("mInstance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+            }
             RISShellView shell = RISShellView.getInstance();
             if (!shell.Visible)
             {
