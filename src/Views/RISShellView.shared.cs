@@ -408,6 +408,8 @@ namespace Velneto.LandeTor.UI.Views
                 }
             if (!aForm.Focused)
             {
+                // Mono brings an MDI child forward without activating it; the tab's Activated work must run.
+                aForm.Activate();
                 aForm.BringToFront();
             }
         }

@@ -34,7 +34,13 @@ namespace RIS.Tests.Support
         {
             foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
             {
-                if (mKnown.Contains(f) || !f.Visible || !f.Modal)
+                if (!f.Visible || !f.Modal)
+                {
+                    // A dialog object shown again (a file dialog is) is answered again.
+                    mKnown.Remove(f);
+                    continue;
+                }
+                if (mKnown.Contains(f))
                 {
                     continue;
                 }
@@ -47,6 +53,12 @@ namespace RIS.Tests.Support
 
         private static IEnumerable<string> AllTexts(Control c)
         {
+            // Mono's message box draws its text itself; it keeps it in a private field.
+            object boxText = c.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.GetValue(c);
+            if (boxText != null)
+            {
+                yield return boxText.ToString();
+            }
             foreach (Control child in c.Controls)
             {
                 if (!string.IsNullOrEmpty(child.Text))
