@@ -11,7 +11,7 @@ using Xunit;
 
 namespace RIS.Tests.QA
 {
-    public class AdministrationTests
+    public class AdministrationTests : QATest
     {
         [Fact]
         public void Management_reports_open_with_their_schedules()

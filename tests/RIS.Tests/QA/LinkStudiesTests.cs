@@ -6,7 +6,7 @@ using Xunit;
 
 namespace RIS.Tests.QA
 {
-    public class LinkStudiesTests
+    public class LinkStudiesTests : QATest
     {
         [Fact]
         public void The_link_manager_opens_with_the_patients_other_studies_as_candidates()

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace RIS.Tests.QA
 {
-    public class PatientToolTests
+    public class PatientToolTests : QATest
     {
         [Fact]
         public void The_patient_log_adds_a_comment_for_the_current_order_and_refuses_an_empty_one()

@@ -12,6 +12,15 @@ namespace RIS.Tests.QA
     /// Starts the program the way main does (login, then the shell) and runs shell actions
     /// from their action strings, as the navigation bar and the menus do.
     /// </summary>
+    /// <summary>A test of this part: the dialogs it leaves are no longer answered once it ends.</summary>
+    public abstract class QATest : IDisposable
+    {
+        public void Dispose()
+        {
+            QAShell.Stop();
+        }
+    }
+
     internal static class QAShell
     {
         /// <summary>Answers every modal dialog from the start on; tests read and clear its Seen texts.</summary>
@@ -41,6 +50,17 @@ namespace RIS.Tests.QA
             Pump(1500);
             Answers.Seen.Clear();
             return shell;
+        }
+
+        /// <summary>Stops answering dialogs, so that tests of other parts see their own.</summary>
+        public static void Stop()
+        {
+            if (Answers != null)
+            {
+                Answers.Dispose();
+                Answers = null;
+            }
+            Answer = f => DialogResult.OK;
         }
 
         public static void Pump(int aMilliseconds = 200)

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace RIS.Tests.QA
 {
-    public class QualityAssuranceTests
+    public class QualityAssuranceTests : QATest
     {
         private static object GeneralStatus(decimal aPPSKey)
         {

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace RIS.Tests.QA
 {
-    public class RuleTests
+    public class RuleTests : QATest
     {
         private static RISContext Study(decimal aSiteWorklistKey, bool aWithDetail = false)
         {
