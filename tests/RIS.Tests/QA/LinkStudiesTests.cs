@@ -20,7 +20,6 @@ namespace RIS.Tests.QA
             dynamic grid = typeof(LinkForm).GetField("ugLinkCandidates", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form);
             var rows = ((System.Collections.IEnumerable)grid.Rows).Cast<UltraGridRow>();
             Assert.Contains(rows, r => r.Cells["SITE_WORKLIST_KEY"].Value.ToString() == "9102");
-            form.Close();
         }
     }
 }
