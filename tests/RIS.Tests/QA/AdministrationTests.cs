@@ -41,7 +41,7 @@ namespace RIS.Tests.QA
             QAShell.Start();
             QAShell.Run("Action=OpenBaseToolboxForm;FormName=DigitalClockForm");
             QAShell.Pump();
-            Assert.Single(QAShell.Answers.Seen);
+            Assert.Contains(QAShell.Answers.Seen, s => s.StartsWith("DigitalRISClock | "));
         }
 
         [Fact]
