@@ -7,7 +7,8 @@ using Velneto.LandeTor.UI.Views;
 using Xunit;
 namespace RIS.Tests.Shell
 {
-    public class LockTests
+    /// <summary>Locking the workstation and changing the password.</summary>
+    public class AccountTests
     {
         [Fact]
         public void A_locked_workstation_refuses_a_wrong_password_and_unlocks_with_the_right_one()
@@ -45,5 +46,37 @@ namespace RIS.Tests.Shell
             Assert.Equal(ShellMenuTests.ShellUser, UserContext.getInstance().userID);
         }
 
+    
+        [Fact]
+        public void A_changed_password_signs_in_and_the_old_one_no_longer_does()
+        {
+            RISShellView shell = Session.OpenShell("shell2", "Shell2Pass!");
+            using (new Dialogs(f =>
+            {
+                if (f is PasswordChange)
+                {
+                    foreach (string box in new[] { "txtOldPassword", "txtNewPassword", "txtConfirmPassword" })
+                    {
+                        ((TextBox)f.Controls.Find(box, false)[0]).Text = box == "txtOldPassword" ? "Shell2Pass!" : "Shell2Next!";
+                    }
+                    // The dialog's own message box is answered from inside this answer.
+                    using (new Dialogs())
+                    {
+                        ((IButtonControl)f.AcceptButton).PerformClick();
+                    }
+                }
+                return f.DialogResult == DialogResult.None ? DialogResult.OK : f.DialogResult;
+            }))
+            {
+                ShellMenuTests.Click(shell, "changePasswordToolStripMenuItem");
+            }
+
+            RISLogin dialog;
+            Assert.NotEqual(DialogResult.OK, Session.Login("shell2", "Shell2Pass!", out dialog));
+            dialog.Dispose();
+            Assert.Equal(DialogResult.OK, Session.Login("shell2", "Shell2Next!", out dialog));
+            dialog.Dispose();
+            ShellMenuTests.Shell();
+        }
     }
 }
