@@ -108,7 +108,15 @@ namespace Velneto.LandeTor.Datastore.WebReference
 
         public DataSetContainer getSiteMammoScreeningGroupSchema()
         {
-            return Call("getSiteMammoScreeningGroupSchema", new object[0], () => NewContainer("mammoGroup"));
+            return Call("getSiteMammoScreeningGroupSchema", new object[0], () =>
+            {
+                // The site's group template: one unsaved group row that carries the search criteria.
+                DataSetContainer dsc = NewContainer("mammoGroup");
+                MammoScreeningGroup.MAMMO_GROUPRow row = dsc.mammoGroup.MAMMO_GROUP.NewMAMMO_GROUPRow();
+                row.CREATED_DATE = DateTime.Now;
+                dsc.mammoGroup.MAMMO_GROUP.AddMAMMO_GROUPRow(row);
+                return dsc;
+            });
         }
 
         #endregion
