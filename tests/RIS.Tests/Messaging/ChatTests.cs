@@ -21,8 +21,15 @@ namespace RIS.Tests.Messaging
         {
             System.Type type = aTarget as System.Type ?? aTarget.GetType();
             object target = aTarget is System.Type ? null : aTarget;
-            FieldInfo field = type.GetField(aName, ANY);
-            return field != null ? field.GetValue(target) : type.GetProperty(aName, ANY).GetValue(target);
+            for (System.Type t = type; t != null; t = t.BaseType)
+            {
+                FieldInfo field = t.GetField(aName, ANY);
+                if (field != null)
+                {
+                    return field.GetValue(target);
+                }
+            }
+            return type.GetProperty(aName, ANY).GetValue(target);
         }
 
         internal static System.Type RisType(string aName)
@@ -39,9 +46,12 @@ namespace RIS.Tests.Messaging
             Session.LoginAs(aUser);
             // The shell shows before the chat starts, as in the program: the chat runs its UI work through it.
             Velneto.LandeTor.UI.Views.RISShellView shell = Velneto.LandeTor.UI.Views.RISShellView.getInstance();
-            if (!shell.Visible)
+            using (new Dialogs())
             {
-                shell.Show();
+                if (!shell.Visible)
+                {
+                    shell.Show();
+                }
             }
             object chat = Member(RisType("RISChatController"), "Instance");
             chat.GetType().GetMethod("LoadChatWindow").Invoke(chat, null);
