@@ -359,6 +359,8 @@ namespace Velneto.LandeTor.Datastore.WebReference
                     t.Columns.Add(flagColumn, typeof(decimal));
                 Db.Update(table, keyColumn, key, flagColumn, (decimal)flags);
                 DataTable wl = Db.Table("SITE_WORKLIST");
+                if (wl != null && wl.Columns.Contains(keyColumn) && !wl.Columns.Contains(flagColumn))
+                    wl.Columns.Add(flagColumn, typeof(decimal));
                 if (wl != null && wl.Columns.Contains(flagColumn))
                     Db.Update("SITE_WORKLIST", keyColumn, key, flagColumn, (decimal)flags);
             });

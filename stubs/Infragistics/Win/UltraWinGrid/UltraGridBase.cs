@@ -262,6 +262,7 @@ namespace Infragistics.Win.UltraWinGrid
                 mRows = new RowsCollection(mLayout.Bands[0], null, mList);
                 LoadRows();
                 mColumnsDirty = true;
+                mRowsBoundWhileSuspended = mRowSyncSuspended > 0;
             }
             finally
             {
@@ -678,14 +679,24 @@ namespace Infragistics.Win.UltraWinGrid
             if (mUpdateCount == 0 && (mViewDirty || mColumnsDirty)) RefreshView();
         }
 
+        private int mRowSyncSuspended;
+        private bool mRowsBoundWhileSuspended;
+
         public void SuspendRowSynchronization()
         {
+            mRowSyncSuspended++;
             BeginUpdate();
         }
 
+        /// <summary>Rows bound while row synchronization was suspended get their InitializeRow now.</summary>
         public void ResumeRowSynchronization()
         {
             EndUpdate();
+            if (mRowSyncSuspended > 0 && --mRowSyncSuspended == 0 && mRowsBoundWhileSuspended)
+            {
+                mRowsBoundWhileSuspended = false;
+                foreach (UltraGridRow r in mRows.GetAllNonGroupByRows()) FireInitializeRow(r, false);
+            }
         }
 
         public void BeginInit()

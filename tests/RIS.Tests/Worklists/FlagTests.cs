@@ -1,0 +1,48 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using Infragistics.Win.UltraWinGrid;
+using RIS.Tests.Support;
+using Velneto.LandeTor.Datastore;
+using Velneto.LandeTor.r2Common.User_Preferences;
+using Velneto.LandeTor.r2Common.Utils;
+using Velneto.LandeTor.UI.Main_Components.WorkList;
+using Xunit;
+
+namespace RIS.Tests.Worklists
+{
+    /// <summary>Worklist flags: the icons of the flags set on a row, and the flags a user hides on a worklist.</summary>
+    public class FlagTests
+    {
+        [Fact]
+        public void A_flag_set_on_an_order_shows_on_its_row_until_the_user_hides_it_on_the_worklist()
+        {
+            BaseWorkListForm form = WorklistTab.Open("Ordered WL", Session.Scheduler);
+            decimal sps = WorklistTab.NewStudy(204, "XR Wrist 3004");
+            RISDataStore.getInstance().setOrderFlags(Convert.ToDecimal(WorklistTab.Study(sps)["ORDER_KEY"]), 1);
+            WorklistTab.Select(form, sps);
+            Assert.Equal(1UL, FlagSignature(form, sps));
+
+            string before = UserPreferenceContainer.getInstance().FlagExclusions;
+            UserPrefDictionaryHelper exclusions = new UserPrefDictionaryHelper(before);
+            exclusions.SetKeyValuePair(form.WorkListControl.Controller.ToString(), 1);
+            UserPreferenceContainer.getInstance().FlagExclusions = exclusions.ToString();
+            try
+            {
+                WorklistTab.Refresh(form);
+                Assert.Equal(0UL, FlagSignature(form, sps));
+            }
+            finally
+            {
+                UserPreferenceContainer.getInstance().FlagExclusions = before;
+            }
+        }
+
+        /// <summary>The signature of the flag icons that the row's flags cell shows.</summary>
+        private static ulong FlagSignature(BaseWorkListForm aForm, decimal aSPSID)
+        {
+            UltraGridRow row = aForm.WorkListControl.ultraGrid1.Rows.Cast<UltraGridRow>().First(r => Convert.ToDecimal(r.Cells["SPS_ID"].Value) == aSPSID);
+            return Convert.ToUInt64(((Bitmap)row.Cells["flags"].Value).Tag);
+        }
+    }
+}
