@@ -4,6 +4,7 @@ using System.Linq;
 using Infragistics.Win.UltraWinGrid;
 using RIS.Tests.Support;
 using Velneto.LandeTor.Datastore;
+using Velneto.LandeTor.UI.Flags;
 using Velneto.LandeTor.r2Common.User_Preferences;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
@@ -38,11 +39,32 @@ namespace RIS.Tests.Worklists
             }
         }
 
+        [Fact]
+        public void A_flag_filter_keeps_the_rows_that_carry_the_flag()
+        {
+            BaseWorkListForm form = WorklistTab.Open("Ordered WL", Session.Scheduler);
+            decimal flagged = WorklistTab.NewStudy(205, "XR Elbow 3005");
+            decimal plain = WorklistTab.NewStudy(205, "XR Elbow 3006");
+            RISDataStore.getInstance().setOrderFlags(Convert.ToDecimal(WorklistTab.Study(flagged)["ORDER_KEY"]), 1);
+            WorklistTab.Select(form, flagged);
+            UltraGridColumn flags = form.WorkListControl.ultraGrid1.DisplayLayout.Bands[0].Columns["flags"];
+
+            Assert.True(new FlagFilterCondition(flags, FilterComparisionOperator.Contains, 1UL).MeetsCriteria(Row(form, flagged)));
+            Assert.False(new FlagFilterCondition(flags, FilterComparisionOperator.Contains, 1UL).MeetsCriteria(Row(form, plain)));
+            Assert.False(new FlagFilterCondition(flags, FilterComparisionOperator.DoesNotContain, 1UL).MeetsCriteria(Row(form, flagged)));
+            Assert.True(new FlagFilterCondition(flags, FilterComparisionOperator.Equals, "(Blanks)").MeetsCriteria(Row(form, plain)));
+            Assert.False(new FlagFilterCondition(flags, FilterComparisionOperator.Equals, "(Blanks)").MeetsCriteria(Row(form, flagged)));
+        }
+
+        private static UltraGridRow Row(BaseWorkListForm aForm, decimal aSPSID)
+        {
+            return aForm.WorkListControl.ultraGrid1.Rows.Cast<UltraGridRow>().First(r => Convert.ToDecimal(r.Cells["SPS_ID"].Value) == aSPSID);
+        }
+
         /// <summary>The signature of the flag icons that the row's flags cell shows.</summary>
         private static ulong FlagSignature(BaseWorkListForm aForm, decimal aSPSID)
         {
-            UltraGridRow row = aForm.WorkListControl.ultraGrid1.Rows.Cast<UltraGridRow>().First(r => Convert.ToDecimal(r.Cells["SPS_ID"].Value) == aSPSID);
-            return Convert.ToUInt64(((Bitmap)row.Cells["flags"].Value).Tag);
+            return Convert.ToUInt64(((Bitmap)Row(aForm, aSPSID).Cells["flags"].Value).Tag);
         }
     }
 }
