@@ -13,7 +13,6 @@ namespace RIS.Tests.Support
     {
         private readonly Timer mTimer = new Timer { Interval = 100 };
         private readonly HashSet<Form> mKnown;
-        private readonly HashSet<Form> mAnswering = new HashSet<Form>();
         private readonly Func<Form, DialogResult> mAnswer;
 
         /// <summary>The texts (caption and labels) of the dialogs answered so far.</summary>
@@ -35,24 +34,19 @@ namespace RIS.Tests.Support
         {
             foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
             {
-                // A dialog object shown again (ShowDialog clears its result) is answered again.
-                if (!f.Visible || !f.Modal || mAnswering.Contains(f) || (mKnown.Contains(f) && f.DialogResult != DialogResult.None))
+                if (!f.Visible || !f.Modal)
+                {
+                    // A dialog object shown again (a file dialog is) is answered again.
+                    mKnown.Remove(f);
+                    continue;
+                }
+                if (mKnown.Contains(f))
                 {
                     continue;
                 }
                 mKnown.Add(f);
                 Seen.Add(f.Text + " | " + string.Join(" | ", AllTexts(f)) + MessageText(f));
-                DialogResult answer;
-                mAnswering.Add(f);
-                try
-                {
-                    answer = mAnswer(f);
-                }
-                finally
-                {
-                    mAnswering.Remove(f);
-                }
-                f.DialogResult = answer;
+                f.DialogResult = mAnswer(f);
                 f.Close();
             }
         }
