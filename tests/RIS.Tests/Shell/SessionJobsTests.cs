@@ -39,6 +39,7 @@ namespace RIS.Tests.Shell
         {
             RISShellView shell = ShellMenuTests.Shell();
             ToolStripDropDownButton roles = (ToolStripDropDownButton)typeof(RISShellView).GetField("ToolbarRoleDropDown", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(shell);
+            Session.PumpUntil(() => roles.DropDownItems.OfType<ToolStripMenuItem>().Any(i => i.Text == "Scheduler"), 8000);
             ToolStripMenuItem scheduler = roles.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "Scheduler");
 
             using (new Dialogs())
@@ -46,6 +47,7 @@ namespace RIS.Tests.Shell
                 scheduler.PerformClick();
                 Assert.Equal("3", RoleGroupManager.Instance.RoleGroupKey);
                 Assert.True(Session.PumpUntil(() => shell.MdiChildren.Any(f => f.Text.Contains("Ordered")), 8000));
+                Session.PumpUntil(() => roles.DropDownItems.OfType<ToolStripMenuItem>().Any(i => i.Text == "Radiologist"), 8000);
                 roles.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "Radiologist").PerformClick();
                 Session.PumpUntil(() => false, 1500);
             }
