@@ -29,13 +29,7 @@ namespace RIS.Tests.Film
 
         public static void Pump(int aMilliseconds = 200)
         {
-            DateTime end = DateTime.Now.AddMilliseconds(aMilliseconds);
-            do
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(10);
-            }
-            while (DateTime.Now < end);
+            Session.PumpUntil(() => false, aMilliseconds);
         }
 
         /// <summary>Runs "Action=...;..." as the navigation bar does and pumps messages.</summary>

@@ -65,13 +65,7 @@ namespace RIS.Tests.QA
 
         public static void Pump(int aMilliseconds = 200)
         {
-            DateTime end = DateTime.Now.AddMilliseconds(aMilliseconds);
-            do
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(10);
-            }
-            while (DateTime.Now < end);
+            Session.PumpUntil(() => false, aMilliseconds);
         }
 
         /// <summary>Runs "Action=...;..." and pumps messages.</summary>

@@ -76,12 +76,7 @@ namespace RIS.Tests.Reporting
 
         public static void Pump(int aMilliseconds = 300)
         {
-            DateTime end = DateTime.Now.AddMilliseconds(aMilliseconds);
-            while (DateTime.Now < end)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(10);
-            }
+            Session.PumpUntil(() => false, aMilliseconds);
         }
 
         /// <summary>The study's report as the server has it now.</summary>

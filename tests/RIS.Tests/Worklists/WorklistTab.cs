@@ -164,12 +164,7 @@ namespace RIS.Tests.Worklists
 
         public static void Pump(int aMilliseconds)
         {
-            Stopwatch sw = Stopwatch.StartNew();
-            while (sw.ElapsedMilliseconds < aMilliseconds)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(20);
-            }
+            Session.PumpUntil(() => false, aMilliseconds);
         }
 
         public static void Until(Func<bool> aCondition, int aTimeoutMilliseconds = 20000)
