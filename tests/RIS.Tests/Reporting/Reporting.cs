@@ -49,8 +49,11 @@ namespace RIS.Tests.Reporting
             RISContext context = Context(aSiteWorklistKey);
             RISShellView.getInstance().CurrentContext = context;
             NavItemLauncher.Instance.Launch(aItem, context);
+            Func<T> opened = () => RISShellView.getInstance().MdiChildren.OfType<T>().LastOrDefault(f => !(f is ContextAwareForm) || ((ContextAwareForm)(Form)f).CurrentContext.SiteWorklistKey == aSiteWorklistKey);
+            // A loaded machine may take a while to load the screen's data.
+            Session.PumpUntil(() => opened() != null, 10000);
             Pump();
-            return RISShellView.getInstance().MdiChildren.OfType<T>().LastOrDefault(f => !(f is ContextAwareForm) || ((ContextAwareForm)(Form)f).CurrentContext.SiteWorklistKey == aSiteWorklistKey);
+            return opened();
         }
 
         /// <summary>A control or other member of a screen, by its field name (as its designer names it).</summary>
