@@ -153,6 +153,8 @@ namespace Infragistics.Win.UltraWinTabbedMdi
             mTabs[form] = tab;
             mTabGroups[0].Tabs.Add(tab);
             form.FormBorderStyle = FormBorderStyle.None;
+            // A maximized MDI child is also sized by the MDI area, which fights the fill dock.
+            if (form.WindowState == FormWindowState.Maximized) form.WindowState = FormWindowState.Normal;
             form.Dock = DockStyle.Fill;
             form.TextChanged += Form_Changed;
             form.VisibleChanged += Form_Changed;
