@@ -1,0 +1,67 @@
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinGrid;
+using RIS.Tests.Support;
+using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
+using Velneto.LandeTor.UI.Main_Components.FilmManagement;
+using Xunit;
+
+namespace RIS.Tests.Film
+{
+    public class FilmManagementTests
+    {
+        /// <summary>Answers the folder dialogs as a user does: a relocation goes to the radiology desk, OK is pressed, a question is answered Yes.</summary>
+        private static DialogResult Answer(Form aDialog)
+        {
+            if (aDialog is RelocateForm)
+            {
+                FilmShell.Find<ComboBox>(aDialog, "cmbLocation").SelectedValue = 2m;
+            }
+            Control ok = aDialog.Controls.Find("btnOK", true).FirstOrDefault();
+            if (ok != null)
+            {
+                ((Button)ok).PerformClick();
+            }
+            return aDialog.GetType().Name == "MessageBoxForm" ? DialogResult.Yes : DialogResult.OK;
+        }
+
+        /// <summary>Selects the folder's row in the grid and presses the button.</summary>
+        private static void Press(FilmManagement aManager, string aButton, decimal aFolderNumber)
+        {
+            UltraGrid grid = FilmShell.Find<UltraGrid>(aManager, "ultraGrid1");
+            UltraGridRow folder = grid.Rows.Cast<UltraGridRow>().Single(r => r.Description.StartsWith("Folder " + aFolderNumber + " "));
+            grid.ActiveRow = folder;
+            grid.Selected.Rows.Clear();
+            grid.Selected.Rows.Add(folder);
+            FilmShell.Find<Button>(aManager, aButton).PerformClick();
+            FilmShell.Pump();
+        }
+
+        private static DataRow[] Folders(FilmManagement aManager, decimal aFolderNumber)
+        {
+            return aManager.PatientFolderDS.PATIENT_FOLDER.Select("FOLDER_NUMBER = " + aFolderNumber);
+        }
+
+        [Fact]
+        public void A_new_folder_is_relocated_and_deleted_from_the_film_management_screen()
+        {
+            using (new Dialogs(Answer))
+            {
+                ContextAwareFilmManagement form = FilmShell.OpenTab<ContextAwareFilmManagement>("FilmManagementForm", 208, "P0008");
+                FilmManagement manager = form.Controls.OfType<FilmManagement>().Single();
+
+                Press(manager, "ubtnNewFolder", 1);
+                Assert.Equal(1m, Folders(manager, 2).Single()["CURRENT_LOCATION_KEY"]);
+
+                Press(manager, "ubtnRelocate", 2);
+                Assert.Equal(2m, Folders(manager, 2).Single()["CURRENT_LOCATION_KEY"]);
+
+                Press(manager, "ubtnDelete", 2);
+                Assert.Empty(Folders(manager, 2));
+                Assert.Single(Folders(manager, 1));
+                form.Close();
+            }
+        }
+    }
+}
