@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using RIS.Tests.Support;
+using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.FilmManagement;
 using Xunit;
@@ -17,6 +18,10 @@ namespace RIS.Tests.Film
             if (aDialog is RelocateForm)
             {
                 FilmShell.Find<ComboBox>(aDialog, "cmbLocation").SelectedValue = 2m;
+            }
+            if (aDialog is LoanForm)
+            {
+                FilmShell.Find<ComboBox>(aDialog, "cmbResource").SelectedIndex = 0;
             }
             Control ok = aDialog.Controls.Find("btnOK", true).FirstOrDefault();
             if (ok != null)
@@ -60,6 +65,26 @@ namespace RIS.Tests.Film
                 Press(manager, "ubtnDelete", 2);
                 Assert.Empty(Folders(manager, 2));
                 Assert.Single(Folders(manager, 1));
+                form.Close();
+            }
+        }
+    
+        [Fact]
+        public void A_folder_lent_from_the_film_management_screen_is_on_loan_until_it_is_returned()
+        {
+            using (Dialogs answers = new Dialogs(Answer))
+            {
+                ContextAwareFilmManagement form = FilmShell.OpenTab<ContextAwareFilmManagement>("FilmManagementForm", 209, "P0009");
+                FilmManagement manager = form.Controls.OfType<FilmManagement>().Single();
+
+                Press(manager, "ubtnLoan", 1);
+                PatientFolderDetail.LOANRow loan = manager.PatientFolderDS.LOAN.Single(l => l.PATIENT_FOLDER_KEY == 7004m);
+                Assert.Equal(1004m, loan.LOAN_STATUS_KEY);
+
+                Press(manager, "ubtnReturn", 1);
+                loan = manager.PatientFolderDS.LOAN.Single(l => l.PATIENT_FOLDER_KEY == 7004m);
+                Assert.Equal(1005m, loan.LOAN_STATUS_KEY);
+                Assert.False(loan.IsRETURN_DATENull());
                 form.Close();
             }
         }

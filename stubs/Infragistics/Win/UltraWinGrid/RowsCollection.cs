@@ -227,6 +227,8 @@ namespace Infragistics.Win.UltraWinGrid
             Arrange();
             if (grid != null)
             {
+                // A rows collection is initialized (its group rows exist) before its rows are.
+                grid.FireInitializeRowsCollection(this);
                 foreach (UltraGridRow r in fresh) grid.FireInitializeRow(r, false);
             }
         }

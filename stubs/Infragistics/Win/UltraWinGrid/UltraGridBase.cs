@@ -428,7 +428,6 @@ namespace Infragistics.Win.UltraWinGrid
             {
                 mRowsDirty = false;
                 mRows.Load(this);
-                if (InitializeRowsCollection != null) InitializeRowsCollection(this, new InitializeRowsCollectionEventArgs(mRows));
                 mSelected.Rows.RemoveWhere(r => r.IsDeleted);
                 if (mActiveRow != null && mActiveRow.IsDeleted) mActiveRow = null;
             }
@@ -471,6 +470,11 @@ namespace Infragistics.Win.UltraWinGrid
         #endregion
 
         #region Model callbacks
+
+        internal void FireInitializeRowsCollection(RowsCollection rows)
+        {
+            if (InitializeRowsCollection != null) InitializeRowsCollection(this, new InitializeRowsCollectionEventArgs(rows));
+        }
 
         internal void FireInitializeRow(UltraGridRow row, bool reInitialize)
         {
