@@ -65,7 +65,14 @@ namespace Velneto.LandeTor.UI.Views
                 {
                     continue;
                 }
-                contexts.Add(CreateContextFromWorklistRow(rowView.Row));
+                RISContext rowContext = CreateContextFromWorklistRow(rowView.Row);
+                // The flag cells of the row: flags set on the context show on the row.
+                if (row.Band.Columns.Exists(FlagCreator.INCLUSIONS) && row.Band.Columns.Exists(FlagCreator.EXCLUSIONS))
+                {
+                    rowContext.InclusionFlagsSignature = row.Cells[FlagCreator.INCLUSIONS];
+                    rowContext.ExclusionFlagsSignature = row.Cells[FlagCreator.EXCLUSIONS];
+                }
+                contexts.Add(rowContext);
             }
 
             // The keys chosen by the user are kept so that a refresh can select them again.

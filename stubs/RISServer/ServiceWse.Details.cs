@@ -59,8 +59,8 @@ namespace Velneto.LandeTor.Datastore.WebReference
         public DataSetContainer getReportExtendedWithoutPriors(decimal aPPSKey) { return Study("getReportExtendedWithoutPriors", "PPS", "PPS_KEY", aPPSKey); }
         public DataSetContainer getPeerReviewDetails(decimal aPPSKey) { return Study("getPeerReviewDetails", "PPS", "PPS_KEY", aPPSKey); }
         public DataSetContainer getStudyDetailsForAudit(decimal aPPSKey) { return Study("getStudyDetailsForAudit", "PPS", "PPS_KEY", aPPSKey); }
-        public DataSetContainer getFindingsForManualResolution(decimal aPPSKey) { return Study("getFindingsForManualResolution", "PPS", "PPS_KEY", aPPSKey); }
-        public DataSetContainer getPathologyDetails(decimal aPPSKey) { return Study("getPathologyDetails", "PPS", "PPS_KEY", aPPSKey); }
+        public DataSetContainer getFindingsForManualResolution(decimal aPPSKey) { return WithFindings(Study("getFindingsForManualResolution", "PPS", "PPS_KEY", aPPSKey), "PPS_KEY", aPPSKey); }
+        public DataSetContainer getPathologyDetails(decimal aPatientPK) { return WithFindings(Study("getPathologyDetails", "PATIENT", "PATIENT_PERSON_KEY", aPatientPK), "PATIENT_PERSON_KEY", aPatientPK); }
         public DataSetContainer getRequestedProcedureDetails(decimal aRequestedProcedureID) { return Study("getRequestedProcedureDetails", "REQUESTED_PROCEDURE", "REQUESTED_PROCEDURE_ID", aRequestedProcedureID); }
         public DataSetContainer getDSCWithoutLOBs(decimal aSiteWorklistKey) { return Study("getDSCWithoutLOBs", "SITE_WORKLIST", "SITE_WORKLIST_KEY", aSiteWorklistKey); }
         public DataSetContainer getOrderDetail(decimal aOrderKey) { return Study("getOrderDetail", "ORDERS", "ORDER_KEY", aOrderKey, OrderMembers); }

@@ -49,6 +49,40 @@ namespace Velneto.LandeTor.Datastore.WebReference
                 SaveWithStatus(dsc, null);
             });
         }
+
+        /// <summary>The findings and final assessments of a study or a patient (the column holds the key), in the container's findingDetail.</summary>
+        private static DataSetContainer WithFindings(DataSetContainer dsc, string aColumn, decimal aKey)
+        {
+            FindingDetail fd = new FindingDetail();
+            Db.FillWhere(fd, "FINAL_ASSESMENT", aColumn, aKey);
+            Db.FillWhere(fd, "FINDING", aColumn, aKey);
+            fd.AcceptChanges();
+            dsc.findingDetail = fd;
+            return dsc;
+        }
+
+        /// <summary>
+        /// The findings the radiologist picked (SELECTED "Y") are resolved manually: they take the
+        /// FindingResolution status coded 'ResolvedManually'; the others keep theirs.
+        /// </summary>
+        public void findingsManuallyResolved(DataSetContainer dsc)
+        {
+            Call("findingsManuallyResolved", new object[] { dsc }, () =>
+            {
+                DataRow manual = Db.Find("FINDING_RESOLUTION_STATUS", "CODE", "ResolvedManually").FirstOrDefault();
+                if (manual == null)
+                    throw new InvalidOperationException("No finding resolution status 'ResolvedManually'.");
+                if (dsc.findingDetail != null)
+                {
+                    foreach (FindingDetail.FINDINGRow finding in dsc.findingDetail.FINDING)
+                    {
+                        if (finding.RowState != DataRowState.Deleted && !finding.IsSELECTEDNull() && finding.SELECTED == "Y")
+                            finding.RESOLUTION_STATUS_KEY = Convert.ToDecimal(manual["FINDING_RESOLUTION_STATUS_KEY"]);
+                    }
+                }
+                SaveWithStatus(dsc, null);
+            });
+        }
     
         /// <summary>
         /// The studies booked on a modality from one time up to another (the SPS list view: each

@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+using System.Linq;
+using RIS.Tests.Support;
+using Velneto.LandeTor.Datastore;
+using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
+using Xunit;
+
+namespace RIS.Tests.Patients
+{
+    public class FindingTests
+    {
+        [Fact]
+        public void Pathology_management_saves_the_final_assessment_of_the_patient()
+        {
+            Screens.Shell(Session.Scheduler);
+            List<string> seen = new List<string>();
+            using (Screens.Answer(seen))
+            {
+                ContextAwarePathologyManagement form = Screens.Open<ContextAwarePathologyManagement>("Action=TabFocusOrCreate;Tab=PathologyManagement", Screens.Study(4010m));
+                Screens.Fill(form, "FINAL_ASSESMENT", "BIRADS_KEY", 5m);
+                Screens.Click(form, "Save");
+            }
+            Assert.Empty(seen);
+            Assert.Equal(5m, RISDataStore.getInstance().getPathologyDetails(4010m).findingDetail.FINAL_ASSESMENT.Single().BIRADS_KEY);
+        }
+
+        [Fact]
+        public void Manual_resolution_resolves_the_picked_finding_only()
+        {
+            Screens.Shell(Session.Scheduler);
+            List<string> seen = new List<string>();
+            using (Screens.Answer(seen))
+            {
+                ContextAwareFindingManualResolution form = Screens.Open<ContextAwareFindingManualResolution>("Action=TabFocusOrCreate;Tab=FindingManualResolution", Screens.Study(4010m));
+                // The user ticks the first finding in the findings grid.
+                form.CurrentContext.DSC.findingDetail.FINDING.Single(f => f.FINDING_KEY == 4011m).SELECTED = "Y";
+                Screens.Click(form, "Resolve");
+            }
+            Assert.Empty(seen);
+            var findings = RISDataStore.getInstance().getFindingsForManualResolution(4010m).findingDetail.FINDING;
+            Assert.Equal(4003m, findings.Single(f => f.FINDING_KEY == 4011m).RESOLUTION_STATUS_KEY);
+            Assert.Equal(4001m, findings.Single(f => f.FINDING_KEY == 4010m).RESOLUTION_STATUS_KEY);
+        }
+
+        [Fact]
+        public void Radiologist_patient_history_shows_the_report_of_the_study()
+        {
+            Screens.Shell(Session.Scheduler);
+            List<string> seen = new List<string>();
+            using (Screens.Answer(seen))
+            {
+                ContextAwareRadiologistPatientHistory form = Screens.Open<ContextAwareRadiologistPatientHistory>("Action=TabFocusOrCreate;Tab=PatientHistory", Screens.Study(4010m));
+                Assert.Equal(4010m, form.CurrentContext.DSC.ppsDetail.PPS.Single().PPS_KEY);
+            }
+            Assert.Empty(seen);
+        }
+    }
+}
