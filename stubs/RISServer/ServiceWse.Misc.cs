@@ -696,17 +696,21 @@ namespace Velneto.LandeTor.Datastore.WebReference
         {
             return Call("GetApplicationUsersJoinedWithRules", new object[0], () =>
             {
-                DataTable t = RowsAsDataSet("Users", "APPLICATION_USER", Db.Rows("APPLICATION_USER")).Tables[0];
-                DataTable rules = Db.Table("APPROVAL_RULE_USER");
-                if (rules != null)
+                // One row a user: names, the names of the user's groups and of the approval rule the user is joined to.
+                DataTable t = new DataTable("APPLICATION_USER");
+                t.Columns.Add("PERSON_KEY", typeof(decimal));
+                foreach (string column in new[] { "USERID", "FIRST_NAME", "LAST_NAME", "USER_GROUPS", "APPROVAL_RULE" })
+                    t.Columns.Add(column, typeof(string));
+                foreach (DataRow u in Db.Rows("APPLICATION_USER"))
                 {
-                    t.Columns.Add("APPROVAL_RULE_KEY", typeof(decimal));
-                    foreach (DataRow u in t.Rows)
-                    {
-                        object rule = Db.Find("APPROVAL_RULE_USER", "PERSON_KEY", ServerDatabase.Value(u, "PERSON_KEY")).Select(r => ServerDatabase.Value(r, "APPROVAL_RULE_KEY")).FirstOrDefault(v => v != null);
-                        if (rule != null)
-                            u["APPROVAL_RULE_KEY"] = rule;
-                    }
+                    object key = ServerDatabase.Value(u, "PERSON_KEY");
+                    DataRow person = Db.Find("PERSON", "PERSON_KEY", key).FirstOrDefault();
+                    IEnumerable<object> groups = Db.Find("USER_X_USER_GROUP", "PERSON_KEY", key)
+                        .Select(g => Db.Find("USER_GROUP", "USER_GROUP_KEY", ServerDatabase.Value(g, "USER_GROUP_KEY")).FirstOrDefault()).Where(g => g != null).Select(g => g["NAME"]);
+                    DataRow rule = Db.Find("APRV_RULE_X_APP_USER", "APP_USER_PERSON_KEY", key).Where(r => !Equals(ServerDatabase.Value(r, "ACTIVE"), "N"))
+                        .Select(r => Db.Find("APPROVAL_RULE", "APPROVAL_RULE_KEY", ServerDatabase.Value(r, "APPROVAL_RULE_KEY")).FirstOrDefault()).FirstOrDefault(r => r != null);
+                    t.Rows.Add(key, u["USERID"], person == null ? null : person["FIRST_NAME"], person == null ? null : person["LAST_NAME"],
+                        string.Join(", ", groups), rule == null ? null : rule["NAME"]);
                 }
                 t.AcceptChanges();
                 return t;

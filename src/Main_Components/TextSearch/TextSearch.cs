@@ -177,7 +177,7 @@ namespace Velneto.LandeTor.UI.Main_Components.TextSearch
             gridFiltersList.Columns[0].Visible = false;
             gridFiltersList.Columns[1].HeaderText = GUIIntercept.ApplyTranslation(TEXT_FILTER_NAME);
             gridFiltersList.Columns[2].HeaderText = GUIIntercept.ApplyTranslation(TEXT_STATUS);
-            gridFiltersList.Columns[0].Width = 0;
+            gridFiltersList.Columns[0].Width = gridFiltersList.Columns[0].MinimumWidth;
             gridFiltersList.Columns[1].Width = 208;
             gridFiltersList.Columns[2].Width = 208;
 

@@ -3,6 +3,8 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Velneto.LandeTor.r2Common.Utils;
+using Infragistics.Win.UltraWinGrid;
+using Velneto.LandeTor.UI.Main_Components.ApprovalRules;
 using Velneto.LandeTor.UI.Main_Components.MgmtRpts;
 using Velneto.LandeTor.UI.Main_Components.PatientConditions;
 using Velneto.LandeTor.UI.Main_Components.PeerReview;
@@ -114,6 +116,40 @@ namespace RIS.Tests.QA
                 QAShell.Pump(1500);
                 QAShell.Answers.Seen.Clear();
             }
+        }
+
+        [Fact]
+        public void Users_join_approval_rules_by_rule_and_by_user_and_are_saved()
+        {
+            QAShell.Start();
+            var form = QAShell.OpenTab<ApprovalRuleUserAssociation>("ApprovalRuleUserAssociation");
+
+            // By rule: the first active rule is chosen; tech1 is moved to its users.
+            var picker = QAShell.Find<Control>(form, "mpMultiPickerUsersLower");
+            var available = Descendants(picker).OfType<DataGridView>().First();
+            available.ClearSelection();
+            available.Rows.Cast<DataGridViewRow>().Single(r => Equals(((System.Data.DataRowView)r.DataBoundItem)["USERID"], "tech1")).Selected = true;
+            Descendants(picker).OfType<Button>().First(b => b.Text == ">").PerformClick();
+
+            // By user: sched1 gets the rule from the list.
+            QAShell.Find<RadioButton>(form, "rbUsers").Checked = true;
+            var users = QAShell.Find<UltraGrid>(form, "ugUsers");
+            users.Selected.Rows.Clear();
+            users.Selected.Rows.Add(users.Rows.Cast<UltraGridRow>().Single(r => Equals(r.Cells["USERID"].Value, "sched1")));
+            QAShell.Find<ComboBox>(form, "cmbApprovalRules").SelectedValue = 9001m;
+            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            QAShell.Pump();
+
+            Assert.True(QAShell.Answers.Seen.Count == 0, string.Join("\n", QAShell.Answers.Seen));
+            Assert.Equal(9001m, Convert.ToDecimal(QAShell.ServerRow("APRV_RULE_X_APP_USER", "APP_USER_PERSON_KEY", 12m)["APPROVAL_RULE_KEY"]));
+            Assert.Equal(9001m, Convert.ToDecimal(QAShell.ServerRow("APRV_RULE_X_APP_USER", "APP_USER_PERSON_KEY", 13m)["APPROVAL_RULE_KEY"]));
+            Assert.Equal(9001m, Convert.ToDecimal(QAShell.ServerRow("APRV_RULE_X_APP_USER", "APP_USER_PERSON_KEY", 11m)["APPROVAL_RULE_KEY"]));
+            form.Close();
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> Descendants(Control aParent)
+        {
+            return aParent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
         }
 
         private static decimal Key(TreeNode aNode)
