@@ -65,7 +65,14 @@ namespace Velneto.LandeTor.UI.Views
                 {
                     continue;
                 }
-                contexts.Add(CreateContextFromWorklistRow(rowView.Row));
+                RISContext context = CreateContextFromWorklistRow(rowView.Row);
+                // The flags set on the context (FlagCreator.AddFlagToContext) go to the row's cells.
+                if (row.Band.Columns.Exists(FlagCreator.INCLUSIONS) && row.Band.Columns.Exists(FlagCreator.EXCLUSIONS))
+                {
+                    context.InclusionFlagsSignature = row.Cells[FlagCreator.INCLUSIONS];
+                    context.ExclusionFlagsSignature = row.Cells[FlagCreator.EXCLUSIONS];
+                }
+                contexts.Add(context);
             }
 
             // The keys chosen by the user are kept so that a refresh can select them again.

@@ -2,6 +2,7 @@
 // reporting that has no report yet gets a blank new one (saved, and linked to the study, with the
 // first save of the form).
 using System;
+using System.Linq;
 using RISServer;
 
 namespace Velneto.LandeTor.Datastore.WebReference
@@ -13,13 +14,23 @@ namespace Velneto.LandeTor.Datastore.WebReference
             return Call("getDictationAndReport", new object[] { aPPSKey }, () => WithBlankReport(aPPSKey <= 0 ? NewContainer(StudyMembers) : LoadContainer("PPS", "PPS_KEY", aPPSKey, StudyMembers)));
         }
 
-        /// <summary>A study without a report gets a new blank one under a new (negative) key.</summary>
+        /// <summary>
+        /// A study without a report gets a new blank one under a new (negative) key; a report kept in
+        /// several versions (an addendum adds one) comes as its latest version.
+        /// </summary>
         private static DataSetContainer WithBlankReport(DataSetContainer dsc)
         {
             if (dsc.ppsDetail == null || dsc.ppsDetail.PPS.Count == 0)
                 return dsc;
             if (dsc.reportDetail == null)
                 dsc.reportDetail = new ReportDetail();
+            if (dsc.reportDetail.REPORT.Count > 1)
+            {
+                decimal latest = dsc.reportDetail.REPORT.Max(r => r.VERSION);
+                foreach (ReportDetail.REPORTRow older in dsc.reportDetail.REPORT.Where(r => r.VERSION < latest).ToList())
+                    dsc.reportDetail.REPORT.RemoveREPORTRow(older);
+                dsc.reportDetail.REPORT.AcceptChanges();
+            }
             if (dsc.reportDetail.REPORT.Count > 0)
                 return dsc;
             ReportDetail.REPORTRow report = dsc.reportDetail.REPORT.NewREPORTRow();

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using RIS.Tests.Support;
 using Velneto.LandeTor.ReportingController;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
+using Velneto.LandeTor.UI.Main_Components.WorkItems;
 using Xunit;
 
 namespace RIS.Tests.Reporting
@@ -64,6 +65,42 @@ namespace RIS.Tests.Reporting
             Velneto.LandeTor.Datastore.WebReference.ReportDetail.REPORTRow report = Reporting.Report(5003);
             Assert.Equal("N", report.ADDENDUM);
             Assert.Equal(8m, Reporting.Row(5003)["STATUS_KEY"]);
+        }
+
+        [Fact]
+        public void An_addendum_to_a_signed_report_is_written_kept_and_signed_as_a_new_version()
+        {
+            using (Dialogs d = new Dialogs(DialogResult.Yes))
+            {
+                Reporting.Shell(Session.Radiologist);
+                ContextAwareDiagnose diagnose = Reporting.Open<ContextAwareDiagnose>("Diagnose", 5101);
+                Reporting.Click(diagnose, "btnAddendum");
+                Assert.DoesNotContain(d.Seen, t => t.Contains("Addendum fields are missing"));
+                Assert.Equal("Y", diagnose.CurrentContext.DSC.reportDetail.REPORT[0].ADDENDUM);
+                Assert.False(Reporting.Member<ActionButton>(diagnose, "btnSign").Enabled);
+
+                // The addendum field holds the title autotext; the radiologist writes after it.
+                Control editor = ReportingDirector.getInstance().ReportingSystem.ProvideEditorControl();
+                Assert.Contains("{{A1}}ADDENDUM: ", editor.Text);
+                Assert.Contains("Addendum electronically signed", editor.Text);
+                editor.Text = editor.Text.Replace("{{A1}}ADDENDUM: ", "{{A1}}ADDENDUM: small rib fracture seen on review");
+                Reporting.Click(diagnose, "btnOk");
+            }
+            Velneto.LandeTor.Datastore.WebReference.ReportDetail.REPORTRow addendum = Reporting.Report(5101);
+            Assert.Equal("Y", addendum.ADDENDUM);
+            Assert.Equal(2m, addendum.VERSION);
+            Assert.Contains("small rib fracture", addendum.DOCUMENT_TEXT);
+            Assert.True(addendum.IsVERIFIED1_BY_RESOURCE_ID_KEYNull());
+
+            using (Dialogs d = new Dialogs(DialogResult.Yes))
+            {
+                ContextAwareDiagnose diagnose = Reporting.Open<ContextAwareDiagnose>("Diagnose", 5101);
+                Reporting.Click(diagnose, "btnSign");
+            }
+            addendum = Reporting.Report(5101);
+            Assert.Equal(11m, addendum.VERIFIED1_BY_RESOURCE_ID_KEY);
+            Assert.Contains("small rib fracture", addendum.DOCUMENT_TEXT);
+            Assert.Equal(8m, Reporting.Row(5101)["STATUS_KEY"]);
         }
     }
 }
