@@ -65,7 +65,13 @@ namespace Velneto.LandeTor.UI.Views
                 {
                     continue;
                 }
-                contexts.Add(CreateContextFromWorklistRow(rowView.Row));
+                RISContext context = CreateContextFromWorklistRow(rowView.Row);
+                // The flag icons live in the grid's own "flags" column, not in the row's table.
+                if (context.Flags == null && row.Cells.Exists("flags"))
+                {
+                    context.Flags = row.Cells["flags"].Value as Bitmap;
+                }
+                contexts.Add(context);
             }
 
             // The keys chosen by the user are kept so that a refresh can select them again.

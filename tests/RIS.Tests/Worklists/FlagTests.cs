@@ -56,6 +56,30 @@ namespace RIS.Tests.Worklists
             Assert.False(new FlagFilterCondition(flags, FilterComparisionOperator.Equals, "(Blanks)").MeetsCriteria(Row(form, flagged)));
         }
 
+        [Fact]
+        public void The_set_flags_dialog_sets_the_checked_flag_on_the_selected_order()
+        {
+            BaseWorkListForm form = WorklistTab.Open("Ordered WL", Session.Scheduler);
+            decimal sps = WorklistTab.NewStudy(204, "XR Thumb 3019");
+            WorklistTab.Select(form, sps);
+
+            using (Dialogs dialogs = new Dialogs(f =>
+            {
+                if (f is SetFlagsForm)
+                {
+                    WorklistTab.All(f).OfType<Infragistics.Win.UltraWinTree.UltraTree>().Single().GetNodeByKey("1").CheckedState = System.Windows.Forms.CheckState.Checked;
+                    WorklistTab.All(f).OfType<System.Windows.Forms.Button>().Single(b => b.Text == "OK").PerformClick();
+                }
+                return System.Windows.Forms.DialogResult.OK;
+            }))
+            {
+                Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Set Flags");
+                WorklistTab.Pump(500);
+                Assert.Single(dialogs.Seen);
+            }
+            WorklistTab.Until(() => FlagSignature(form, sps) == 1UL);
+        }
+
         private static UltraGridRow Row(BaseWorkListForm aForm, decimal aSPSID)
         {
             return aForm.WorkListControl.ultraGrid1.Rows.Cast<UltraGridRow>().First(r => Convert.ToDecimal(r.Cells["SPS_ID"].Value) == aSPSID);
