@@ -72,6 +72,11 @@ namespace Velneto.LandeTor.UI.Views
                     rowContext.InclusionFlagsSignature = row.Cells[FlagCreator.INCLUSIONS];
                     rowContext.ExclusionFlagsSignature = row.Cells[FlagCreator.EXCLUSIONS];
                 }
+                // The flag icons live in the grid's own "flags" column, not in the row's table.
+                if (rowContext.Flags == null && row.Cells.Exists("flags"))
+                {
+                    rowContext.Flags = row.Cells["flags"].Value as Bitmap;
+                }
                 contexts.Add(rowContext);
             }
 
