@@ -208,31 +208,41 @@ namespace Velneto.LandeTor.Datastore.WebReference
 
         #region lists of rows
 
-        /// <summary>The patient's visits with their orders, one row per order (visits without orders too).</summary>
+        /// <summary>
+        /// The patient's visits that hold orders (table 0, one row a visit, DESCRIPTION its number
+        /// and date) and their orders (table ORDERS, ORDER_DESC the accession number and request
+        /// time), related by VISIT_KEY: the two bands of the visit pickers.
+        /// </summary>
         public DataSet getPatientVisitOrderList(decimal aPatientPK)
         {
             return Call("getPatientVisitOrderList", new object[] { aPatientPK }, () =>
             {
-                DataSet ds = RowsAsDataSet("PatientVisitOrderList", "VISIT", Db.Find("VISIT", "PATIENT_PERSON_KEY", aPatientPK));
-                DataTable visits = ds.Tables[0];
-                DataTable orders = Db.Table("ORDERS");
-                if (orders != null)
+                DataSet ds = new DataSet("PatientVisitOrderList");
+                DataTable visits = ds.Tables.Add("VISIT"), orders = ds.Tables.Add("ORDERS");
+                foreach (DataTable t in new[] { visits, orders })
                 {
-                    foreach (DataColumn c in orders.Columns)
-                        if (!visits.Columns.Contains(c.ColumnName))
-                            visits.Columns.Add(c.ColumnName, c.DataType);
-                    foreach (DataRow v in visits.Rows.Cast<DataRow>().ToList())
-                    {
-                        DataRow[] vo = Db.Find("ORDERS", "VISIT_KEY", v["VISIT_KEY"]);
-                        for (int i = 0; i < vo.Length; i++)
-                        {
-                            DataRow target = i == 0 ? v : visits.Rows.Add(v.ItemArray);
-                            foreach (DataColumn c in orders.Columns)
-                                if (c.ColumnName != "VISIT_KEY")
-                                    target[c.ColumnName] = vo[i][c];
-                        }
-                    }
+                    t.Columns.Add("VISIT_KEY", typeof(decimal));
+                    t.Columns.Add("ORDER_KEY", typeof(decimal));
+                    t.Columns.Add("PATIENT_PERSON_KEY", typeof(decimal));
+                    t.Columns.Add("STATUS_KEY", typeof(decimal));
+                    t.Columns.Add("REQUEST_DATETIME", typeof(DateTime));
+                    t.Columns.Add("CREATED_ON_DATE", typeof(DateTime));
+                    t.Columns.Add("DESCRIPTION", typeof(string));
+                    t.Columns.Add("ORDER_DESC", typeof(string));
                 }
+                foreach (DataRow v in Db.Find("VISIT", "PATIENT_PERSON_KEY", aPatientPK))
+                {
+                    DataRow[] vo = Db.Find("ORDERS", "VISIT_KEY", v["VISIT_KEY"]);
+                    if (vo.Length == 0)
+                        continue;
+                    object created = ServerDatabase.Value(v, "CREATED_ON_DATE");
+                    visits.Rows.Add(v["VISIT_KEY"], vo[0]["ORDER_KEY"], aPatientPK, vo[0]["STATUS_KEY"], vo[0]["REQUEST_DATETIME"], created ?? DBNull.Value,
+                        ServerDatabase.Value(v, "VISIT_NUMBER") + (created == null ? "" : " " + Convert.ToDateTime(created).ToShortDateString()), DBNull.Value);
+                    foreach (DataRow o in vo)
+                        orders.Rows.Add(v["VISIT_KEY"], o["ORDER_KEY"], aPatientPK, o["STATUS_KEY"], o["REQUEST_DATETIME"], created ?? DBNull.Value, DBNull.Value,
+                            ServerDatabase.Value(o, "ACCESSION_NUMBER") + " " + ServerDatabase.Value(o, "REQUEST_DATETIME"));
+                }
+                ds.Relations.Add("VISIT_ORDERS", visits.Columns["VISIT_KEY"], orders.Columns["VISIT_KEY"], false);
                 ds.AcceptChanges();
                 return ds;
             });
@@ -240,7 +250,15 @@ namespace Velneto.LandeTor.Datastore.WebReference
 
         public DataSet getVisitListByPatientKey(decimal aPatientPK)
         {
-            return Call("getVisitListByPatientKey", new object[] { aPatientPK }, () => RowsAsDataSet("VisitList", "VISIT", Db.Find("VISIT", "PATIENT_PERSON_KEY", aPatientPK)));
+            return Call("getVisitListByPatientKey", new object[] { aPatientPK }, () =>
+            {
+                DataSet ds = RowsAsDataSet("VisitList", "VISIT", Db.Find("VISIT", "PATIENT_PERSON_KEY", aPatientPK));
+                ds.Tables[0].TableName = "SITE_VISITLIST";
+                // The screens add a keyless "New" visit row to the list.
+                foreach (DataColumn c in ds.Tables[0].Columns)
+                    c.AllowDBNull = true;
+                return ds;
+            });
         }
 
         /// <summary>The (empty) patient tables as the site keeps them, for a new patient form.</summary>

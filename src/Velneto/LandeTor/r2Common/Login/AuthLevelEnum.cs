@@ -21,7 +21,6 @@ namespace Velneto.LandeTor.r2Common.Login
         /// <summary>Read only: the item is shown but cannot be used.</summary>
         AuthLevel_R = 1,
         View = AuthLevel_R,
-        LEVEL_1 = AuthLevel_R,
 
         /// <summary>The item is shown masked.</summary>
         AuthLevel_Mask = 2,
@@ -41,6 +40,8 @@ namespace Velneto.LandeTor.r2Common.Login
         FullAccess = AuthLevel_RW,
         FullControl = AuthLevel_RW,
         Granted = AuthLevel_RW,
+        // The new-order screen asks for LEVEL_1 where the order-schedule wizard asks for Granted on the same item.
+        LEVEL_1 = AuthLevel_RW,
         REGULAR = AuthLevel_RW,
         Unlimited = AuthLevel_RW,
         Visible = AuthLevel_RW,
