@@ -204,13 +204,12 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ResourceAvailabi
             dtpToDate.Value = System.DateTime.Now.AddDays(6);
             dtpToDate.ValueChanged += dtpDate_ValueChanged;
 
-            // Selected resource to the current user
-            Velneto.LandeTor.DataWindow.DataWindowBase.DWHelpers.ControlHelper.SetValue(tbsResName, UserContext.getInstance().resourceID_key);
-
             // Locations must be loaded into the combo before FilterLocationsBySelectedResource
             // sets its row filter and selects index 0.
             mdsResLocations = (ResourceLocations)RISDataStore.getInstance().getLookupTable(mdsResLocations.DataSetName);
             LoadReosurceLocations();
+            // Selected resource to the current user; the owners of its days are loaded with the locations in place.
+            Velneto.LandeTor.DataWindow.DataWindowBase.DWHelpers.ControlHelper.SetValue(tbsResName, UserContext.getInstance().resourceID_key);
             FilterLocationsBySelectedResource();
 
             // Casts the resource key to decimal, so the current user's resource must have been set
