@@ -2,8 +2,11 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
+using Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.StandardInput;
 using Velneto.LandeTor.UI.Main_Components.PatientLog;
+using Velneto.LandeTor.UI.Main_Components.TextSearch;
 using Velneto.LandeTor.UI.Main_Components.TransactionHistory;
+using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Xunit;
 
 namespace RIS.Tests.QA
@@ -43,6 +46,41 @@ namespace RIS.Tests.QA
                 var grid = QAShell.Find<UltraGrid>(form, "ugridTransHistory");
                 Assert.True(grid.Rows.Count >= 2, "rows: " + grid.Rows.Count);
             }
+        }
+        [Fact]
+        public void Text_search_refuses_a_search_without_criteria_then_finds_a_report_by_its_text_and_opens_the_results()
+        {
+            QAShell.Start();
+            var form = QAShell.OpenTab<TextSearch>("TextSearch");
+            QAShell.Answer = f =>
+            {
+                var name = f as TextBoxInput;
+                if (name != null)
+                {
+                    name.textBox1.Text = "Pneumothorax 9001";
+                    return DialogResult.OK;
+                }
+                return DialogResult.Yes;
+            };
+            try
+            {
+                QAShell.Find<Button>(form, "btnNewSearch").PerformClick();
+                QAShell.Find<Button>(form, "btnSaveCriteria").PerformClick();
+                Assert.Contains(QAShell.Answers.Seen, s => s.Contains("Please fill in at least one search criteria"));
+
+                QAShell.Find<Control>(form, "txtReportText").Text = "pneumothorax";
+                QAShell.Find<Button>(form, "btnSearch").PerformClick();
+                QAShell.Pump(1500);
+            }
+            finally
+            {
+                QAShell.Answer = f => DialogResult.OK;
+            }
+            var results = Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren.OfType<BaseWorkListForm>().LastOrDefault(f => f.Text.Contains("Pneumothorax 9001"));
+            Assert.True(results != null, string.Join("\n", QAShell.Answers.Seen));
+            Assert.Equal(new[] { 5009m }, results.WorkListControl.ultraGrid1.Rows.Cast<UltraGridRow>().Select(r => Convert.ToDecimal(r.Cells["REPORT_KEY"].Value)).ToArray());
+            results.Close();
+            form.Close();
         }
     }
 }

@@ -91,7 +91,11 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase.DWHelpers
                 {
                     aList.Add(c);
                 }
-                AddControls(c, aList, aExclude, aOnly);
+                // A date editor's text box and drop-down button are parts of it, not controls below it.
+                if (!(c is Infragistics.Win.UltraWinEditors.UltraDateTimeEditor))
+                {
+                    AddControls(c, aList, aExclude, aOnly);
+                }
             }
         }
 
