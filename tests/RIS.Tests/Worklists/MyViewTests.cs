@@ -1,0 +1,63 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinGrid;
+using RIS.Tests.Support;
+using Velneto.LandeTor.r2Common.Utils;
+using Velneto.LandeTor.UI.Main_Components.WorkList;
+using Xunit;
+
+namespace RIS.Tests.Worklists
+{
+    /// <summary>My Views: the user saves the worklist's layout under a name of their own and applies it again.</summary>
+    public class MyViewTests
+    {
+        [Fact]
+        public void A_saved_my_view_brings_back_its_layout_when_applied()
+        {
+            BaseWorkListForm form = WorklistTab.Open("Ordered WL", Session.Scheduler);
+            UltraGridColumn accession = form.WorkListControl.ultraGrid1.DisplayLayout.Bands[0].Columns["ACCESSION_NUMBER"];
+            accession.Hidden = true;
+            // Views are kept in the user's preference file across runs: each run saves its own name.
+            string name = "No Accession " + DateTime.Now.ToString("HHmmss");
+
+            using (new Dialogs(f =>
+            {
+                TextBox text = WorklistTab.All(f).OfType<TextBox>().FirstOrDefault(t => t.Name == "txtMyViewName");
+                if (text != null)
+                {
+                    text.Text = name;
+                    WorklistTab.All(f).OfType<Button>().First(b => b.Name == "btnSave").PerformClick();
+                }
+                return DialogResult.OK;
+            }))
+            {
+                Field<ToolStripMenuItem>(form, "myViewsNewContextMenuItemAddMyView").PerformClick();
+                WorklistTab.Pump(500);
+            }
+            string[] keys = UserPreferenceContainer.getInstance().getWorkListViewByLayoutName(UserContext.getInstance().userPersonKey, "Ordered WL", name);
+            try
+            {
+                Assert.Single(keys);
+                accession.Hidden = false;
+
+                form.WorkListControl.tsMyViewToolStrip.Items.Cast<ToolStripItem>().Single(b => b.Text == name).PerformClick();
+                WorklistTab.Pump(500);
+                Assert.True(form.WorkListControl.ultraGrid1.DisplayLayout.Bands[0].Columns["ACCESSION_NUMBER"].Hidden);
+            }
+            finally
+            {
+                foreach (string key in keys)
+                {
+                    UserPreferenceContainer.getInstance().deleteWorkListView(key);
+                }
+            }
+        }
+
+        private static T Field<T>(BaseWorkListForm aForm, string aName)
+        {
+            return (T)aForm.WorkListControl.GetType().GetField(aName, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(aForm.WorkListControl);
+        }
+    }
+}
