@@ -626,34 +626,53 @@ namespace Velneto.LandeTor.Datastore.WebReference
             });
         }
 
-        /// <summary>Sets the named columns of the worklist rows' studies (field=value) and returns the rows changed.</summary>
+        /// <summary>
+        /// Sets the fields of the worklist rows' studies ("DataSet;TABLE;FIELD;value", or "FIELD=value" on
+        /// the study, procedure or order) and returns the worklist keys that could not be updated.
+        /// </summary>
         public decimal[] setFields(string[] aUpdates, decimal[] aSiteWorklistKeys)
         {
             return Call("setFields", new object[] { aUpdates, aSiteWorklistKeys }, () =>
             {
-                var changed = new List<decimal>();
+                var failed = new List<decimal>(aSiteWorklistKeys);
                 foreach (DataRow wl in Db.Find("SITE_WORKLIST", "SITE_WORKLIST_KEY", aSiteWorklistKeys.Cast<object>().ToArray()))
                 {
+                    bool updated = true;
                     foreach (string update in aUpdates)
                     {
+                        string[] parts = update.Split(new[] { ';' }, 4);
+                        if (parts.Length == 4)
+                        {
+                            DataTable t = Db.Table(parts[1]);
+                            string keyColumn = t == null ? null : Db.KeyColumn(t);
+                            object k = keyColumn == null ? null : ServerDatabase.Value(wl, keyColumn == "PERSON_KEY" ? "PATIENT_PERSON_KEY" : keyColumn);
+                            updated &= k != null && Db.Update(parts[1], keyColumn, k, parts[2], parts[3]) > 0;
+                            continue;
+                        }
                         int eq = update.IndexOf('=');
                         if (eq <= 0)
                             continue;
                         string column = update.Substring(0, eq).Trim(), value = update.Substring(eq + 1).Trim().Trim('\'');
+                        bool done = false;
                         foreach (string table in new[] { "SPS", "REQUESTED_PROCEDURE", "ORDERS" })
                         {
                             string key = table == "SPS" ? "SPS_ID" : table == "ORDERS" ? "ORDER_KEY" : "REQUESTED_PROCEDURE_ID";
                             object k = ServerDatabase.Value(wl, key);
                             if (k != null && Db.Update(table, key, k, column, value) > 0)
+                            {
+                                done = true;
                                 break;
+                            }
                         }
+                        updated &= done;
                     }
                     decimal sps;
                     if (ServerDatabase.TryDecimal(wl["SPS_ID"], out sps))
                         RefreshWorklistRow(sps);
-                    changed.Add(Convert.ToDecimal(wl["SITE_WORKLIST_KEY"]));
+                    if (updated)
+                        failed.Remove(Convert.ToDecimal(wl["SITE_WORKLIST_KEY"]));
                 }
-                return changed.ToArray();
+                return failed.ToArray();
             });
         }
 

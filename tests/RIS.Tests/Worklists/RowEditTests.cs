@@ -1,0 +1,68 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using RIS.Tests.Support;
+using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
+using Velneto.LandeTor.UI.Main_Components.WorkList;
+using Xunit;
+
+namespace RIS.Tests.Worklists
+{
+    /// <summary>Right-click actions that edit the selected rows' data: set fields, change patient ID.</summary>
+    public class RowEditTests
+    {
+        [Fact]
+        public void Set_fields_writes_the_entered_value_into_every_selected_study()
+        {
+            BaseWorkListForm form = WorklistTab.Open("Ordered WL", Session.Scheduler);
+            decimal first = WorklistTab.NewStudy(201, "XR Ankle 3020");
+            decimal second = WorklistTab.NewStudy(202, "XR Ankle 3021");
+            WorklistTab.Select(form, first, second);
+
+            using (Dialogs dialogs = new Dialogs(f =>
+            {
+                TextBox duration = WorklistTab.All(f).OfType<TextBox>().FirstOrDefault();
+                if (duration != null)
+                {
+                    duration.Text = "45";
+                }
+                return DialogResult.OK;
+            }))
+            {
+                NavItemLauncher.Instance.Launch("Set Fields");
+                WorklistTab.Pump(500);
+                Assert.Single(dialogs.Seen);
+            }
+            foreach (decimal sps in new[] { first, second })
+            {
+                Assert.Equal(45m, Convert.ToDecimal(Velneto.LandeTor.Datastore.RISDataStore.getInstance().getSPSDetails(sps).spsDetail.SPS[0].DURATION));
+            }
+        }
+
+        [Fact]
+        public void Change_patient_id_gives_the_rows_patient_the_new_id()
+        {
+            BaseWorkListForm form = WorklistTab.Open("Ordered WL", Session.Scheduler);
+            decimal sps = WorklistTab.NewStudy(203, "XR Toe 3022");
+            WorklistTab.Select(form, sps);
+            string newId = "P3" + DateTime.Now.ToString("HHmmss");
+
+            using (Dialogs dialogs = new Dialogs(f =>
+            {
+                TextBox id = WorklistTab.All(f).OfType<TextBox>().FirstOrDefault(t => t.Name == "txtDestinationID");
+                if (id != null)
+                {
+                    id.Text = newId;
+                    WorklistTab.All(f).OfType<Button>().First(b => b.Text == "OK").PerformClick();
+                }
+                return DialogResult.OK;
+            }))
+            {
+                NavItemLauncher.Instance.Launch("Change Patient ID");
+                WorklistTab.Pump(500);
+                Assert.Single(dialogs.Seen);
+            }
+            WorklistTab.Until(() => (string)WorklistTab.Study(sps)["PATIENT_ID"] == newId);
+        }
+    }
+}
