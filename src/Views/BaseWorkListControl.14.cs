@@ -65,13 +65,19 @@ namespace Velneto.LandeTor.UI.Views
                 {
                     continue;
                 }
-                RISContext context = CreateContextFromWorklistRow(rowView.Row);
-                // The flag icons live in the grid's own "flags" column, not in the row's table.
-                if (context.Flags == null && row.Cells.Exists("flags"))
+                RISContext rowContext = CreateContextFromWorklistRow(rowView.Row);
+                // The flag cells of the row: flags set on the context show on the row.
+                if (row.Band.Columns.Exists(FlagCreator.INCLUSIONS) && row.Band.Columns.Exists(FlagCreator.EXCLUSIONS))
                 {
-                    context.Flags = row.Cells["flags"].Value as Bitmap;
+                    rowContext.InclusionFlagsSignature = row.Cells[FlagCreator.INCLUSIONS];
+                    rowContext.ExclusionFlagsSignature = row.Cells[FlagCreator.EXCLUSIONS];
                 }
-                contexts.Add(context);
+                // The flag icons live in the grid's own "flags" column, not in the row's table.
+                if (rowContext.Flags == null && row.Cells.Exists("flags"))
+                {
+                    rowContext.Flags = row.Cells["flags"].Value as Bitmap;
+                }
+                contexts.Add(rowContext);
             }
 
             // The keys chosen by the user are kept so that a refresh can select them again.
