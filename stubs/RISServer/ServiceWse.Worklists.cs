@@ -89,12 +89,12 @@ namespace Velneto.LandeTor.Datastore.WebReference
 
         public WorklistContainer getConferenceWorklist(decimal aConferenceKey, WorklistFilter aFilter, int aPage)
         {
-            return Call("getConferenceWorklist", new object[] { aConferenceKey, aFilter, aPage }, () => Page<WorklistContainer>(ConferenceRows(aConferenceKey, null), aPage, 100));
+            return Call("getConferenceWorklist", new object[] { aConferenceKey, aFilter, aPage }, () => ConferenceWorklist(aConferenceKey, null, aPage));
         }
 
         public WorklistContainer getConferenceWorklistByDate(decimal aConferenceKey, DateTime aDate, WorklistFilter aFilter, int aPage)
         {
-            return Call("getConferenceWorklistByDate", new object[] { aConferenceKey, aDate, aFilter, aPage }, () => Page<WorklistContainer>(ConferenceRows(aConferenceKey, aDate), aPage, 100));
+            return Call("getConferenceWorklistByDate", new object[] { aConferenceKey, aDate, aFilter, aPage }, () => ConferenceWorklist(aConferenceKey, aDate, aPage));
         }
 
         public WorklistContainer getQAeWorklist(decimal aQAWorklistKey, WorklistFilter aFilter, int aPage)

@@ -1,0 +1,37 @@
+// In-process stand-in for the RIS application server: the conference lists and critical-result
+// notifications. A conference's studies are rows of the stand-in's own CONFERENCE_STUDY table
+// (CONFERENCE_KEY, SITE_WORKLIST_KEY, CONFERENCE_DATE, SEQUENCE_ID, PRESENTED, HOLD).
+using System;
+using System.Data;
+using System.Linq;
+using RISServer;
+
+namespace Velneto.LandeTor.Datastore.WebReference
+{
+    public partial class ServiceWse
+    {
+        /// <summary>
+        /// A page of a conference's worklist: each row carries the conference's columns of the study
+        /// (the conference key is what the screens opened from the row present it in).
+        /// </summary>
+        protected static WorklistContainer ConferenceWorklist(decimal conferenceKey, DateTime? date, int page)
+        {
+            WorklistContainer wc = Page<WorklistContainer>(ConferenceRows(conferenceKey, date), page, 100);
+            DataTable t = wc.Worklist.Tables["SITE_WORKLIST"];
+            string[] columns = { "CONFERENCE_KEY", "CONFERENCE_DATE", "SEQUENCE_ID", "PRESENTED", "HOLD" };
+            foreach (string c in columns.Where(c => !t.Columns.Contains(c)))
+                t.Columns.Add(c, c == "CONFERENCE_DATE" ? typeof(DateTime) : c == "PRESENTED" || c == "HOLD" ? typeof(string) : typeof(decimal));
+            foreach (DataRow row in t.Rows)
+            {
+                DataRow study = Db.Find("CONFERENCE_STUDY", "SITE_WORKLIST_KEY", row["SITE_WORKLIST_KEY"]).FirstOrDefault(r => ServerDatabase.SameValue(r["CONFERENCE_KEY"], conferenceKey));
+                foreach (string c in columns)
+                {
+                    object v = c == "CONFERENCE_KEY" ? conferenceKey : ServerDatabase.Value(study, c);
+                    row[c] = v == null ? DBNull.Value : ServerDatabase.ConvertTo(v, t.Columns[c].DataType);
+                }
+            }
+            wc.Worklist.AcceptChanges();
+            return wc;
+        }
+    }
+}

@@ -1,0 +1,158 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using RIS.Tests.Support;
+using Velneto.LandeTor.UI.Main_Components.Conferences;
+using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
+using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
+using Velneto.LandeTor.UI.Main_Components.WorkList;
+using Velneto.LandeTor.UI.Views;
+using Xunit;
+
+namespace RIS.Tests.Reporting
+{
+    /// <summary>
+    /// Conferences: studies added to one from the worklist, the conference's worklist opened from the
+    /// conference dialog, a study moved to another conference, and a study presented.
+    /// </summary>
+    public class ConferenceTests
+    {
+        private const decimal TumourBoard = 5601, ChestRounds = 5602;
+
+        /// <summary>Picks the conference in the dialog's tree (as the arrow keys do) and presses its button.</summary>
+        private static Func<Form, DialogResult> Pick(string aConference, string aButton, bool aRemoveFromOriginal = false)
+        {
+            return f =>
+            {
+                TreeView tree = Reporting.Member<TreeView>(f, "trvConfList");
+                TreeNode node = tree == null ? null : All(tree.Nodes).FirstOrDefault(n => n.Text == aConference);
+                if (node != null)
+                {
+                    tree.SelectedNode = node;
+                    typeof(Control).GetMethod("OnKeyUp", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(tree, new object[] { new KeyEventArgs(Keys.Down) });
+                    Reporting.Member<CheckBox>(f, "chkRemoveFromConf").Checked = aRemoveFromOriginal;
+                    Reporting.Member<Button>(f, aButton).PerformClick();
+                }
+                return DialogResult.OK;
+            };
+        }
+
+        private static IEnumerable<TreeNode> All(TreeNodeCollection aNodes)
+        {
+            foreach (TreeNode n in aNodes)
+            {
+                yield return n;
+                foreach (TreeNode c in All(n.Nodes))
+                {
+                    yield return c;
+                }
+            }
+        }
+
+        /// <summary>The conferences that the server lists the study in.</summary>
+        private static decimal[] ConferencesOf(decimal aSiteWorklistKey)
+        {
+            return ServerRows("CONFERENCE_STUDY", "SITE_WORKLIST_KEY", aSiteWorklistKey).Select(r => Convert.ToDecimal(r["CONFERENCE_KEY"])).ToArray();
+        }
+
+        /// <summary>The stand-in's rows of a table whose column holds the value (its database is internal to the program).</summary>
+        private static DataRow[] ServerRows(string aTable, string aColumn, object aValue)
+        {
+            Type db = typeof(RISShellView).Assembly.GetType("RISServer.ServerDatabase");
+            return (DataRow[])db.GetMethod("Find").Invoke(db.GetProperty("Instance").GetValue(null), new object[] { aTable, aColumn, new[] { aValue } });
+        }
+
+        /// <summary>Opens the conference's worklist through the View Conference dialog; the worklist tab.</summary>
+        private static BaseWorkListForm ViewConference(string aConference)
+        {
+            RISShellView shell = RISShellView.getInstance();
+            using (new Dialogs(Pick(aConference, "btnView")))
+            {
+                NavItemLauncher.Instance.Launch("View Conference");
+                Session.PumpUntil(() => shell.ActiveMdiChild is BaseWorkListForm && shell.ActiveMdiChild.Text.Contains(aConference), 10000);
+            }
+            return shell.ActiveMdiChild as BaseWorkListForm;
+        }
+
+        /// <summary>Selects the conference worklist's row of the study, as a click on it does.</summary>
+        private static RISContext Select(BaseWorkListForm aWorklist, decimal aSiteWorklistKey)
+        {
+            DataRow row = null;
+            Session.PumpUntil(() => (row = WorklistRows(aWorklist).FirstOrDefault(r => Convert.ToDecimal(r["SITE_WORKLIST_KEY"]) == aSiteWorklistKey)) != null, 5000);
+            RISContext context = RISContext.CreateContextFromWLRow(row);
+            RISShellView.getInstance().CurrentContext = context;
+            return context;
+        }
+
+        private static IEnumerable<DataRow> WorklistRows(BaseWorkListForm aWorklist)
+        {
+            BindingSource bs = aWorklist.WorkListControl.WorklistBindingSource;
+            return bs == null ? Enumerable.Empty<DataRow>() : bs.List.OfType<DataRowView>().Select(v => v.Row).ToList();
+        }
+
+        [Fact]
+        public void A_study_selected_on_the_worklist_is_added_to_a_conference_and_shows_on_its_worklist()
+        {
+            Reporting.Shell(Session.Radiologist);
+            RISShellView.getInstance().CurrentContext = Reporting.Context(5601);
+            using (new Dialogs(Pick("Tumour Board", "btnAdd")))
+            {
+                NavItemLauncher.Instance.Launch("Conferences");
+            }
+            Assert.Contains(TumourBoard, ConferencesOf(5601));
+
+            BaseWorkListForm worklist = ViewConference("Tumour Board");
+            Assert.NotNull(worklist);
+            Assert.Equal(TumourBoard, Select(worklist, 5601).ConferenceKey);
+        }
+
+        [Fact]
+        public void With_no_study_selected_the_conference_dialog_asks_for_one_and_adds_nothing()
+        {
+            Reporting.Shell(Session.Radiologist);
+            RISShellView.getInstance().CurrentContexts = new List<RISContext>();
+            using (Dialogs d = new Dialogs(DialogResult.OK))
+            {
+                NavItemLauncher.Instance.Launch("Conferences");
+                Assert.Contains(d.Seen, t => t.Contains("Please select at least one row from the worklist"));
+            }
+        }
+
+        [Fact]
+        public void A_study_is_moved_from_the_tumour_board_to_todays_chest_rounds()
+        {
+            Reporting.Shell(Session.Radiologist);
+            BaseWorkListForm worklist = ViewConference("Tumour Board");
+            Select(worklist, 5602);
+            using (new Dialogs(Pick("Chest Rounds", "btnAdd", true)))
+            {
+                NavItemLauncher.Instance.Launch("Move To Conference");
+            }
+            Assert.Equal(new[] { ChestRounds }, ConferencesOf(5602));
+            DataRow moved = ServerRows("CONFERENCE_STUDY", "SITE_WORKLIST_KEY", 5602m).Single();
+            Assert.Equal(DateTime.Today, ((DateTime)moved["CONFERENCE_DATE"]).Date);
+        }
+
+        [Fact]
+        public void A_study_presented_from_the_conference_worklist_is_marked_presented()
+        {
+            using (new Dialogs(DialogResult.OK))
+            {
+                Reporting.Shell(Session.Radiologist);
+                BaseWorkListForm worklist = ViewConference("Tumour Board");
+                RISContext row = Select(worklist, 5603);
+                NavItemLauncher.Instance.Launch("Presentation", row);
+                ContextAwarePresentation presentation = null;
+                Session.PumpUntil(() => (presentation = RISShellView.getInstance().MdiChildren.OfType<ContextAwarePresentation>().LastOrDefault()) != null, 10000);
+                Reporting.Pump();
+                Assert.NotNull(presentation);
+                Assert.Equal(TumourBoard, presentation.CurrentContext.ConferenceKey);
+                Reporting.Member<CheckBox>(presentation, "chkPresented").Checked = true;
+                Reporting.Click(presentation, "btnOk");
+            }
+            Assert.Equal("Y", ServerRows("CONFERENCE_STUDY", "SITE_WORKLIST_KEY", 5603m).Single()["PRESENTED"]);
+        }
+    }
+}
