@@ -108,7 +108,15 @@ namespace r2ReportingController
         /// </summary>
         public void SaveAsPDF(string aPdfFileName)
         {
-            string wText = Convert.ToString(Engine.Document) ?? string.Empty;
+            File.WriteAllBytes(aPdfFileName, TextAsPDF(Convert.ToString(Engine.Document)));
+        }
+
+        /// <summary>
+        /// A text as a PDF document: A4 pages of Helvetica lines.
+        /// </summary>
+        public static byte[] TextAsPDF(string aText)
+        {
+            string wText = aText ?? string.Empty;
             List<string> wLines = new List<string>(wText.Replace("\r", string.Empty).Split('\n'));
             const int wLinesPerPage = 60;
             int wPages = Math.Max(1, (wLines.Count + wLinesPerPage - 1) / wLinesPerPage);
@@ -150,7 +158,7 @@ namespace r2ReportingController
                     wWrite(wOffset.ToString("0000000000") + " 00000 n \n");
                 }
                 wWrite(string.Format("trailer\n<< /Size {0} /Root 1 0 R >>\nstartxref\n{1}\n%%EOF\n", wObjects.Count + 1, wXref));
-                File.WriteAllBytes(aPdfFileName, wPdf.ToArray());
+                return wPdf.ToArray();
             }
         }
 

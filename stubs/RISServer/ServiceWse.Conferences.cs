@@ -1,5 +1,5 @@
-// In-process stand-in for the RIS application server: the conference lists and critical-result
-// notifications. A conference's studies are rows of the stand-in's own CONFERENCE_STUDY table
+// In-process stand-in for the RIS application server: the conference lists, the report shown as a
+// PDF (presentation, view exams) and critical-result notifications. A conference's studies are rows of the stand-in's own CONFERENCE_STUDY table
 // (CONFERENCE_KEY, SITE_WORKLIST_KEY, CONFERENCE_DATE, SEQUENCE_ID, PRESENTED, HOLD).
 using System;
 using System.Data;
@@ -32,6 +32,21 @@ namespace Velneto.LandeTor.Datastore.WebReference
             }
             wc.Worklist.AcceptChanges();
             return wc;
+        }
+
+        /// <summary>The study's report as the screens that show it read-only get it: its text made a PDF document.</summary>
+        protected static DataSetContainer WithReportPDF(DataSetContainer dsc)
+        {
+            if (dsc != null && dsc.reportDetail != null)
+            {
+                foreach (ReportDetail.REPORTRow report in dsc.reportDetail.REPORT)
+                {
+                    if (!report.IsDOCUMENT_TEXTNull())
+                        report.PDF_DOCUMENT = r2ReportingController.AsposeHelper.TextAsPDF(report.DOCUMENT_TEXT);
+                }
+                dsc.reportDetail.AcceptChanges();
+            }
+            return dsc;
         }
     }
 }

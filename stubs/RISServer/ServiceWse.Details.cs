@@ -52,9 +52,9 @@ namespace Velneto.LandeTor.Datastore.WebReference
         public DataSetContainer getAppointmentDetails(decimal aSPSID) { return Study("getAppointmentDetails", "SPS", "SPS_ID", aSPSID); }
         public DataSetContainer getPPSDetailsAsDSC(decimal aPPSKey) { return Study("getPPSDetailsAsDSC", "PPS", "PPS_KEY", aPPSKey); }
         public DataSetContainer getDictationAndReportExtended(decimal aPPSKey) { return Study("getDictationAndReportExtended", "PPS", "PPS_KEY", aPPSKey); }
-        public DataSetContainer getDictationAndReportAsPDF(decimal aPPSKey) { return Study("getDictationAndReportAsPDF", "PPS", "PPS_KEY", aPPSKey); }
+        public DataSetContainer getDictationAndReportAsPDF(decimal aPPSKey) { return WithReportPDF(Study("getDictationAndReportAsPDF", "PPS", "PPS_KEY", aPPSKey)); }
         public DataSetContainer getReportAsPDF(decimal aPPSKey) { return Study("getReportAsPDF", "PPS", "PPS_KEY", aPPSKey); }
-        public DataSetContainer getDetailsWithPDF(decimal aSiteWorklistKey) { return Study("getDetailsWithPDF", "SITE_WORKLIST", "SITE_WORKLIST_KEY", aSiteWorklistKey); }
+        public DataSetContainer getDetailsWithPDF(decimal aSiteWorklistKey) { return WithReportPDF(Study("getDetailsWithPDF", "SITE_WORKLIST", "SITE_WORKLIST_KEY", aSiteWorklistKey)); }
         public DataSetContainer getReport(decimal aPPSKey) { return Study("getReport", "PPS", "PPS_KEY", aPPSKey); }
         public DataSetContainer getReportExtendedWithoutPriors(decimal aPPSKey) { return Study("getReportExtendedWithoutPriors", "PPS", "PPS_KEY", aPPSKey); }
         public DataSetContainer getPeerReviewDetails(decimal aPPSKey) { return Study("getPeerReviewDetails", "PPS", "PPS_KEY", aPPSKey); }

@@ -138,17 +138,17 @@ namespace RIS.Tests.Reporting
         [Fact]
         public void A_study_presented_from_the_conference_worklist_is_marked_presented()
         {
+            Reporting.Shell(Session.Radiologist);
+            RISContext row = Select(ViewConference("Tumour Board"), 5603);
             using (new Dialogs(DialogResult.OK))
             {
-                Reporting.Shell(Session.Radiologist);
-                BaseWorkListForm worklist = ViewConference("Tumour Board");
-                RISContext row = Select(worklist, 5603);
                 NavItemLauncher.Instance.Launch("Presentation", row);
                 ContextAwarePresentation presentation = null;
                 Session.PumpUntil(() => (presentation = RISShellView.getInstance().MdiChildren.OfType<ContextAwarePresentation>().LastOrDefault()) != null, 10000);
                 Reporting.Pump();
                 Assert.NotNull(presentation);
                 Assert.Equal(TumourBoard, presentation.CurrentContext.ConferenceKey);
+                Assert.Contains("(1 pages)", ViewExamsTests.ShownReport(presentation));
                 Reporting.Member<CheckBox>(presentation, "chkPresented").Checked = true;
                 Reporting.Click(presentation, "btnOk");
             }

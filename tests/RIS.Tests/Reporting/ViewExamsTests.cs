@@ -1,0 +1,56 @@
+using System.Linq;
+using System.Windows.Forms;
+using RIS.Tests.Support;
+using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
+using Velneto.LandeTor.UI.Main_Components.WorkItems;
+using Xunit;
+
+namespace RIS.Tests.Reporting
+{
+    /// <summary>View Exams: a performed study shown with its report as a PDF; one not performed is refused.</summary>
+    public class ViewExamsTests
+    {
+        /// <summary>What the screen's PDF viewer says of the document it shows.</summary>
+        public static string ShownReport(Form aScreen)
+        {
+            ContextAwarePDFViewer viewer = Reporting.Member<ContextAwarePDFViewer>(aScreen, "contextAwarePDFViewer1");
+            return string.Join(" | ", All(viewer).OfType<Label>().Select(l => l.Text));
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> All(Control aParent)
+        {
+            foreach (Control c in aParent.Controls)
+            {
+                yield return c;
+                foreach (Control d in All(c))
+                {
+                    yield return d;
+                }
+            }
+        }
+
+        [Fact]
+        public void A_signed_exam_is_viewed_with_its_report_as_a_PDF()
+        {
+            using (new Dialogs(DialogResult.OK))
+            {
+                Reporting.Shell(Session.Radiologist);
+                ContextAwareViewExams view = Reporting.Open<ContextAwareViewExams>("View Exams", 5604);
+                Assert.NotNull(view);
+                Assert.Contains("C5604", view.Text);
+                Assert.Contains("(1 pages)", ShownReport(view));
+            }
+        }
+
+        [Fact]
+        public void An_exam_not_yet_performed_is_refused()
+        {
+            using (Dialogs d = new Dialogs(DialogResult.OK))
+            {
+                Reporting.Shell(Session.Radiologist);
+                Reporting.Open<ContextAwareViewExams>("View Exams", 5608);
+                Assert.Contains(d.Seen, t => t.Contains("View Exams can be used only for performed studies."));
+            }
+        }
+    }
+}
