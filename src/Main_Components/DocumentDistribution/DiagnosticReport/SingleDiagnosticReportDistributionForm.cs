@@ -514,7 +514,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DocumentDistribution.DiagnosticRep
 
         private void SetData(DataTable data)
         {
-            DataView view = data.AsDataView();
+            DataView view = new DataView(data);
             // The column name is the translated word, so the table's version column must carry the
             // same translated caption, or the sort and getSelectedRow both fail.
             view.Sort = string.Format("{0} desc", strVersion);
