@@ -69,5 +69,35 @@ namespace RIS.Tests.Documents
             Assert.Contains(seen, s => s.Contains("No Email address selected"));
             Assert.Contains(History(shell.CurrentContext), r => (string)r["SEND_TO"] == "dr.cc8002@example.org" && (string)r["DELIVERY_METHOD_NAME"] == "Email");
         }
+
+        [Fact]
+        public void Two_reports_are_faxed_through_the_bulk_queue_which_pauses_starts_and_closes()
+        {
+            RISShellView shell = FaxTests.ShellOnSignedStudy();
+            RISContext other = new RISContext { PPSKEY = 704, StatusKey = 6, SiteWorklistKey = 904, PatientPK = 204, OrderID = 404, SPSID = 604, ReportKey = 804 };
+            shell.CurrentContexts = new List<RISContext> { shell.CurrentContext, other };
+            using (new Dialogs(f =>
+            {
+                AddBulkDiagnosticReportsForm options = f as AddBulkDiagnosticReportsForm;
+                if (options != null)
+                {
+                    ((RadioButton)Member(options, "rdbFax")).Checked = true;
+                    ((MaskedTextBox)Member(Member(options, "ctrlFax"), "txtPhone")).Text = "555-8003";
+                    ((Button)Member(options, "btnOK")).PerformClick();
+                }
+                return DialogResult.OK;
+            }))
+            {
+                ShellActionFactory.getAction("Action=DiagnosticReports;DefaultDeliveryMethodCode=F").DoAction();
+                Assert.True(Session.PumpUntil(() => Application.OpenForms.OfType<BulkDiagnosticReportDistributionForm>().Any(f => ((Label)Member(f, "lblProgress")).Text.StartsWith("Processed 2 of 2"))));
+            }
+            BulkDiagnosticReportDistributionForm queue = Application.OpenForms.OfType<BulkDiagnosticReportDistributionForm>().Single();
+            ((Button)Member(queue, "btnPause")).PerformClick();
+            ((Button)Member(queue, "btnStart")).PerformClick();
+            ((Button)Member(queue, "btnClose")).PerformClick();
+            Assert.True(Session.PumpUntil(() => queue.IsDisposed));
+            Assert.Contains(History(shell.CurrentContext), r => (string)r["SEND_TO"] == "5558003");
+            Assert.Contains(History(other), r => (string)r["SEND_TO"] == "5558003");
+        }
     }
 }
