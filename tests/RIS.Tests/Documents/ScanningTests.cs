@@ -1,0 +1,74 @@
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using RIS.Tests.Support;
+using RIS.Tests.Worklists;
+using Velneto.LandeTor.Datastore;
+using Velneto.LandeTor.Datastore.WebReference;
+using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
+using Velneto.LandeTor.UI.Main_Components.WorkList;
+using Velneto.LandeTor.UI.Scanning;
+using Xunit;
+using static RIS.Tests.Messaging.ChatTests;
+
+namespace RIS.Tests.Documents
+{
+    public class ScanningTests
+    {
+        /// <summary>Answers an open-file dialog as a user does: types the file's name and presses Open.</summary>
+        internal static bool PickFile(Form aDialog, string aFile)
+        {
+            FileDialog dialog = aDialog.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.GetValue(aDialog) as FileDialog;
+            if (dialog == null)
+            {
+                return false;
+            }
+            ((ComboBox)Member(dialog, "fileNameComboBox")).Text = aFile;
+            ((Button)Member(dialog, "openSaveButton")).PerformClick();
+            return true;
+        }
+
+        [Fact]
+        public void An_image_file_is_imported_as_a_scanned_document_of_the_selected_patient()
+        {
+            BaseWorkListForm worklist = WorklistTab.Open("Ordered WL", Session.Scheduler);
+            decimal sps = WorklistTab.Rows(worklist).Select(r => (decimal)r["SPS_ID"]).First();
+            WorklistTab.Select(worklist, sps);
+            decimal patient = worklist.CurrentContext.PatientPK;
+            string file = Path.Combine(Path.GetTempPath(), "referral8011.png");
+            using (Bitmap page = new Bitmap(40, 30))
+            {
+                page.Save(file, ImageFormat.Png);
+            }
+            int before = RISDataStore.getInstance().getScanDocumentListByPersonKey(patient).Tables["SCAN_DOCUMENT"].Rows.Count;
+
+            using (new Dialogs(f =>
+            {
+                ScanningForm scan = f as ScanningForm;
+                if (scan != null)
+                {
+                    ((TextBox)Member(scan, "txtDescription")).Text = "Referral 8011";
+                    ComboBox source = (ComboBox)Member(scan, "cmbSource");
+                    source.SelectedItem = source.Items.Cast<object>().First(i => i.ToString() == "File System");
+                    // The file dialog that Browse opens is answered by a timer of its own.
+                    using (new Dialogs(d => PickFile(d, file) ? DialogResult.OK : DialogResult.OK))
+                    {
+                        ((Button)Member(scan, "btnBrowse")).PerformClick();
+                    }
+                }
+                return DialogResult.OK;
+            }))
+            {
+                NavItemLauncher.Instance.Launch("Acquire Scan");
+                Session.PumpUntil(() => Application.OpenForms.OfType<ScanningForm>().Any(), 5000);
+                Session.PumpUntil(() => !Application.OpenForms.OfType<ScanningForm>().Any(), 10000);
+            }
+            ScanDocumentList list = RISDataStore.getInstance().getScanDocumentListByPersonKey(patient);
+            Assert.Equal(before + 1, list.Tables["SCAN_DOCUMENT"].Rows.Count);
+            Assert.Contains(list.Tables["SCAN_DOCUMENT"].Rows.Cast<System.Data.DataRow>(), r => r["DESCRIPTION"].ToString() == "Referral 8011");
+        }
+    }
+}
