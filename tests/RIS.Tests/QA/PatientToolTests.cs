@@ -78,7 +78,8 @@ namespace RIS.Tests.QA
             }
             var results = Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren.OfType<BaseWorkListForm>().LastOrDefault(f => f.Text.Contains("Pneumothorax 9001"));
             Assert.True(results != null, string.Join("\n", QAShell.Answers.Seen));
-            Assert.Equal(new[] { 5009m }, results.WorkListControl.ultraGrid1.Rows.Cast<UltraGridRow>().Select(r => Convert.ToDecimal(r.Cells["REPORT_KEY"].Value)).ToArray());
+            // The seed reports with the word (5009, and the conferences' 5606), none of the others.
+            Assert.Equal(new[] { 5009m, 5606m }, results.WorkListControl.ultraGrid1.Rows.Cast<UltraGridRow>().Select(r => Convert.ToDecimal(r.Cells["REPORT_KEY"].Value)).OrderBy(k => k).ToArray());
             results.Close();
             form.Close();
         }
