@@ -1,0 +1,40 @@
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinGrid;
+using RIS.Tests.Support;
+using Velneto.LandeTor.Datastore;
+using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
+using Xunit;
+
+namespace RIS.Tests.Film
+{
+    public class BatchFolderTests
+    {
+        /// <summary>Types the ID into the active row's cell and presses Return, as a scanner does.</summary>
+        private static void Scan(UltraGrid aGrid, string aColumn, string aValue)
+        {
+            aGrid.ActiveRow.Cells[aColumn].Value = aValue;
+            typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(aGrid, new object[] { new KeyEventArgs(Keys.Return) });
+            FilmShell.Pump();
+        }
+
+        [Fact]
+        public void Folders_of_a_scanned_patient_id_move_to_the_chosen_location()
+        {
+            using (new Dialogs())
+            {
+                ContextAwareBatchFilmMove form = FilmShell.OpenTab<ContextAwareBatchFilmMove>("FolderMove");
+                UltraGrid folders = FilmShell.Find<UltraGrid>(form, "ugFolders");
+
+                Scan(folders, "PATIENT_ID", "P0207");
+                Assert.Contains(folders.Rows.Cast<UltraGridRow>(), r => 7002m.Equals(r.Cells["PATIENT_FOLDER_KEY"].Value));
+                FilmShell.Find<ComboBox>(form, "cbxPatientFolderLocation").SelectedValue = 2m;
+                form.Save(null);
+
+                Assert.Equal(2m, RISDataStore.getInstance().getPatientFolderByPatientKey(207).patientFolderDetail.PATIENT_FOLDER.Single().CURRENT_LOCATION_KEY);
+                form.Close();
+            }
+        }
+    }
+}
