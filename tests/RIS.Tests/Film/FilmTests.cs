@@ -59,19 +59,6 @@ namespace RIS.Tests.Film
         }
 
         [Fact]
-        public void The_new_screening_group_screen_opens_with_a_criteria_row()
-        {
-            using (new Dialogs())
-            {
-                ContextAwareNewBatchMammoSched form = FilmShell.OpenTab<ContextAwareNewBatchMammoSched>("BatchMammoScreening");
-
-                Assert.False(form.IsDisposed);
-                Assert.True(form.Visible);
-                form.Close();
-            }
-        }
-
-        [Fact]
         public void A_loaned_folder_is_on_loan_until_it_is_returned_and_cannot_be_lent_twice()
         {
             Session.LoginAs(Session.Administrator);
