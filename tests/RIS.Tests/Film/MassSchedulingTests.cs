@@ -3,10 +3,14 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
+using Qualerex.MassScheduling;
+using Qualerex.MassScheduling.Common;
 using RIS.Tests.Support;
 using Velneto.LandeTor.Datastore.WebReference;
+using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.MammoScreening;
 using Velneto.LandeTor.UI.Main_Components.NordicMammo;
+using Velneto.LandeTor.UI.Views;
 using Xunit;
 
 namespace RIS.Tests.Film
@@ -66,6 +70,29 @@ namespace RIS.Tests.Film
                 FilmShell.Pump();
                 Assert.Contains(answers.Seen, s => s.Contains("Mass Scheduling result saved successfully"));
                 Assert.True(form.IsDisposed);
+            }
+        }
+    
+        [Fact]
+        public void The_mass_scheduling_application_opens_for_its_screening_type_and_its_command_opens_the_patient()
+        {
+            using (new Dialogs())
+            {
+                FilmShell.Start();
+                FilmShell.Run("Action=MassSchedulingApplication;ScreeningGroupTypeKey=1");
+                MassSchedulingShell shell = RISShellView.getInstance().MdiChildren.OfType<MassSchedulingShell>().Single();
+                Assert.Equal(1m, shell.ScreeningGroupTypeKey);
+
+                WindowsFormsMassSchedulingApplication<MassSchedulingWorkItem, MassSchedulingShell> application =
+                    new WindowsFormsMassSchedulingApplication<MassSchedulingWorkItem, MassSchedulingShell>("MassSchedulingCatalog.xml", 1);
+                application.Run();
+                application.RootWorkItem.Commands["OpenEditPatientFormCommand"].Execute(new FindPatientEventArgs { PatientKey = 210 });
+                FilmShell.Pump();
+                Assert.Equal(210m, RISShellView.getInstance().MdiChildren.OfType<ContextAwareEditPatient>().Last().CurrentContext.PatientPK);
+                foreach (Form form in RISShellView.getInstance().MdiChildren.Where(f => f is MassSchedulingShell || f is ContextAwareEditPatient))
+                {
+                    form.Close();
+                }
             }
         }
     }
