@@ -36,5 +36,23 @@ namespace RIS.Tests.Film
                 form.Close();
             }
         }
+    
+        [Fact]
+        public void A_lent_folder_of_a_scanned_patient_id_is_returned_to_the_film_library()
+        {
+            using (new Dialogs())
+            {
+                ContextUnAwareFolderReturn form = FilmShell.OpenTab<ContextUnAwareFolderReturn>("FolderReturn");
+                UltraGrid loans = FilmShell.Find<UltraGrid>(form, "ugLoans");
+                Scan(loans, "PATIENT_ID", "P0010");
+                Assert.Contains(loans.Rows.Cast<UltraGridRow>(), r => 7005m.Equals(r.Cells["PATIENT_FOLDER_KEY"].Value));
+                form.Save(null);
+
+                Velneto.LandeTor.Datastore.WebReference.PatientFolderDetail folders = RISDataStore.getInstance().getPatientFolderByPatientKey(210).patientFolderDetail;
+                Assert.Equal(1005m, folders.LOAN.Single(l => l.LOAN_KEY == 7001m).LOAN_STATUS_KEY);
+                Assert.Equal(1m, folders.PATIENT_FOLDER.Single().CURRENT_LOCATION_KEY);
+                form.Close();
+            }
+        }
     }
 }

@@ -44,21 +44,6 @@ namespace RIS.Tests.Film
         }
 
         [Fact]
-        public void Folder_move_and_return_screens_open_empty_for_scanned_ids()
-        {
-            using (new Dialogs())
-            {
-                ContextAwareBatchFilmMove move = FilmShell.OpenTab<ContextAwareBatchFilmMove>("FolderMove");
-                ContextUnAwareFolderReturn back = FilmShell.OpenTab<ContextUnAwareFolderReturn>("FolderReturn");
-
-                Assert.False(move.IsDisposed);
-                Assert.False(back.IsDisposed);
-                move.Close();
-                back.Close();
-            }
-        }
-
-        [Fact]
         public void A_loaned_folder_is_on_loan_until_it_is_returned_and_cannot_be_lent_twice()
         {
             Session.LoginAs(Session.Administrator);
