@@ -62,5 +62,41 @@ namespace RIS.Tests.Patients
             Assert.Equal(11011m, exception.PERSON_KEY);
             Assert.Equal(from, exception.FROM_DATE);
         }
+
+        /// <summary>Opens the modality exceptions screen with the exception selected (as a click on its row does).</summary>
+        private static ContextAwareModalityAvailabilityException OpenWithException(decimal aExceptionKey)
+        {
+            ContextAwareModalityAvailabilityException form = Screens.Open<ContextAwareModalityAvailabilityException>("Action=TabFocusOrCreate;Tab=ModalityAvailabilityException");
+            form.dgExceptions.Selected.Rows.Clear();
+            typeof(ContextAwareModalityAvailabilityException).GetMethod("SelectDataRow", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(form, new object[] { aExceptionKey });
+            Application.DoEvents();
+            return form;
+        }
+
+        [Fact]
+        public void A_modality_availability_exception_is_edited_and_another_deleted()
+        {
+            Screens.Shell(Session.Scheduler);
+            List<string> seen = new List<string>();
+            using (Screens.Answer(seen, f =>
+            {
+                if (!(f is AddAvailabilityException))
+                    return DialogResult.Yes;
+                System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+                ((TextBox)f.GetType().GetField("txtReason", any).GetValue(f)).Text = "Training moved";
+                Screens.All(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "OK").PerformClick();
+                return DialogResult.None;
+            }))
+            {
+                Screens.All(OpenWithException(4002m)).OfType<Button>().First(b => b.Name == "btnEdit").PerformClick();
+                Application.DoEvents();
+                Screens.All(OpenWithException(4003m)).OfType<Button>().First(b => b.Name == "btnDelete").PerformClick();
+                Application.DoEvents();
+            }
+            Modality modality = (Modality)RISDataStore.getInstance().GetLookupTable("Modality");
+            Assert.Equal("Training moved", modality.MODALITY_AVAILABLE_EXCEPTION.Single(r => r.MODALITY_AVAIL_EXCEPTION_KEY == 4002m).REASON);
+            Assert.Equal(new DateTime(2026, 12, 28, 13, 0, 0), modality.MODALITY_AVAILABLE_EXCEPTION.Single(r => r.MODALITY_AVAIL_EXCEPTION_KEY == 4002m).FROM_DATE);
+            Assert.DoesNotContain(modality.MODALITY_AVAILABLE_EXCEPTION, r => r.MODALITY_AVAIL_EXCEPTION_KEY == 4003m);
+        }
     }
 }
