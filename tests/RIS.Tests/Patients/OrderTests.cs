@@ -81,5 +81,22 @@ namespace RIS.Tests.Patients
             var order = RISDataStore.getInstance().getOrderDetail(4005m).orderDetail.ORDERS.Single();
             Assert.Equal(Velneto.LandeTor.r2Common.Utils.UserContext.getInstance().resourceID_key, order.SIGNED_BY_RESOURCE_ID_KEY);
         }
+
+        [Fact]
+        public void Edit_import_study_saves_the_order_and_arrives_the_imported_study()
+        {
+            Screens.Shell(Session.Scheduler);
+            List<string> seen = new List<string>();
+            using (Screens.Answer(seen))
+            {
+                ContextAwareEditImportStudy form = Screens.Open<ContextAwareEditImportStudy>("Action=TabFocusOrCreate;Tab=EditImportStudy", Screens.Study(4015m));
+                Assert.Equal(4016m, form.CurrentContext.DSC.orderDetail.REVIEWED_STUDY.Single().SPS_ID);
+                Screens.Fill(form, "ORDERS", "REQUEST_DATETIME", new DateTime(2026, 12, 4, 10, 0, 0));
+                Screens.Click(form, "Save");
+            }
+            Assert.Empty(seen);
+            Assert.Equal(new DateTime(2026, 12, 4, 10, 0, 0), RISDataStore.getInstance().getOrderDetail(4015m).orderDetail.ORDERS.Single().REQUEST_DATETIME);
+            Assert.Equal(3m, RISDataStore.getInstance().getSPSDetails(4015m).spsDetail.SPS.Single().STATUS_KEY);
+        }
     }
 }
