@@ -68,7 +68,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
         public DataSetContainer getVisitDetail(decimal aVisitKey) { return Study("getVisitDetail", "VISIT", "VISIT_KEY", aVisitKey, "patientDetail", "visitDetail"); }
         public DataSetContainer getPatientDetails(decimal aPatientPK) { return Study("getPatientDetails", "PATIENT", "PATIENT_PERSON_KEY", aPatientPK, "patientDetail"); }
 
-        /// <summary>The letter of a study: its context with the messages (letters) kept for the PPS.</summary>
+        /// <summary>The letters of a study: its context with the messages (letters) kept for the PPS and a new one.</summary>
         public DataSetContainer getNewLetterStreamByPPSKey(decimal aPPSKey)
         {
             return Call("getNewLetterStreamByPPSKey", new object[] { aPPSKey }, () =>
@@ -77,6 +77,11 @@ namespace Velneto.LandeTor.Datastore.WebReference
                 MessagingDetail md = new MessagingDetail();
                 if (md.Tables.Contains("MESSAGE"))
                     Db.FillDetail(md, "MESSAGE", "PPS_KEY", aPPSKey);
+                // The new letter of the stream, saved by saveNewLetterStream.
+                MessagingDetail.MESSAGERow letter = md.MESSAGE.NewMESSAGERow();
+                letter.PPS_KEY = aPPSKey;
+                letter.CREATED_DATE = DateTime.Now;
+                md.MESSAGE.AddMESSAGERow(letter);
                 dsc.messageDetail = md;
                 return dsc;
             });

@@ -54,5 +54,21 @@ namespace RIS.Tests.Patients
             }
             Assert.Empty(seen);
         }
+
+        [Fact]
+        public void Create_letter_stream_keeps_a_new_letter_for_the_study()
+        {
+            Screens.Shell(Session.Scheduler);
+            List<string> seen = new List<string>();
+            using (Screens.Answer(seen))
+            {
+                ContextAwareCreateLetterStream form = Screens.Open<ContextAwareCreateLetterStream>("Action=TabFocusOrCreate;Tab=ContextAwareCreateLetterStream", Screens.Study(4010m));
+                Screens.Click(form, "Save");
+            }
+            Assert.Empty(seen);
+            // The saved letter is among the study's letters (a new one is offered beside it).
+            var letters = RISDataStore.getInstance().getNewLetterStreamByPPSKey(4010m).messageDetail.MESSAGE;
+            Assert.Contains(letters, m => m.MESSAGE_KEY > 0 && m.PPS_KEY == 4010m);
+        }
     }
 }
