@@ -98,5 +98,27 @@ namespace RIS.Tests.Patients
             Assert.Equal(new DateTime(2026, 12, 28, 13, 0, 0), modality.MODALITY_AVAILABLE_EXCEPTION.Single(r => r.MODALITY_AVAIL_EXCEPTION_KEY == 4002m).FROM_DATE);
             Assert.DoesNotContain(modality.MODALITY_AVAILABLE_EXCEPTION, r => r.MODALITY_AVAIL_EXCEPTION_KEY == 4003m);
         }
+
+        [Fact]
+        public void The_modality_availability_calendar_shows_the_closed_time_of_the_day()
+        {
+            Screens.Shell(Session.Scheduler);
+            List<string> seen = new List<string>();
+            using (Screens.Answer(seen))
+            {
+                ModalityAvailabilityViewer viewer = Screens.Open<ModalityAvailabilityViewer>("Action=TabFocusOrCreate;Tab=ModalityAvailabilityViewer");
+                var calendar = Screens.All(viewer).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.ModalityAvailabilityViewer.CalendarViewContainer>().Single();
+                // The user picks the scheduling group and the day, and checks CT room 1 only.
+                ComboBox groups = Screens.All(calendar).OfType<ComboBox>().First();
+                groups.SelectedValue = 1m;
+                typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(groups, new object[] { EventArgs.Empty });
+                Screens.All(calendar).OfType<DateTimePicker>().First().Value = new DateTime(2026, 12, 22);
+                calendar.ModalityTree.CheckMultipleModalities(new[] { "1" });
+                Application.DoEvents();
+                var shown = calendar.CurrentCalendarView.DayView.CalendarInfo.Appointments.Cast<Infragistics.Win.UltraWinSchedule.Appointment>().ToList();
+                Assert.Contains(shown, a => a.Subject == "Maintenance" && a.StartDateTime == new DateTime(2026, 12, 22, 8, 0, 0) && a.Owner.Key == "1");
+            }
+            Assert.Empty(seen);
+        }
     }
 }
