@@ -120,5 +120,37 @@ namespace RIS.Tests.Patients
             }
             Assert.Empty(seen);
         }
+
+        [Fact]
+        public void A_resource_availability_exception_is_edited_and_another_deleted()
+        {
+            Screens.Shell(Session.Scheduler);
+            List<string> seen = new List<string>();
+            System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            using (Screens.Answer(seen, f =>
+            {
+                if (!(f is AddResourceAvailabilityException))
+                    return DialogResult.Yes;
+                ((TextBox)f.GetType().GetField("txtReason", any).GetValue(f)).Text = "Away, moved";
+                Screens.All(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "OK").PerformClick();
+                return DialogResult.None;
+            }))
+            {
+                foreach (var step in new[] { Tuple.Create(4001m, "btnEdit"), Tuple.Create(4002m, "btnDelete") })
+                {
+                    // The user clicks the exception's row, then the button.
+                    ContextAwareResourceAvailabilityException form = Screens.Open<ContextAwareResourceAvailabilityException>("Action=TabFocusOrCreate;Tab=ResourceAvailabilityException");
+                    Screens.All(form).OfType<RadioButton>().First(b => b.Name == "rbAll").PerformClick();
+                    Application.DoEvents();
+                    form.dgExceptions.Selected.Rows.Clear();
+                    typeof(ContextAwareResourceAvailabilityException).GetMethod("SelectDataRow", any).Invoke(form, new object[] { step.Item1 });
+                    Screens.All(form).OfType<Button>().First(b => b.Name == step.Item2).PerformClick();
+                    Application.DoEvents();
+                }
+            }
+            ResourceAvailableException exceptions = (ResourceAvailableException)RISDataStore.getInstance().GetLookupTable("ResourceAvailableException");
+            Assert.Equal("Away, moved", exceptions.RESOURCE_AVAILABLE_EXCEPTION.Single(r => r.RESOURCE_AVAIL_EXCEPTION_KEY == 4001m).REASON);
+            Assert.DoesNotContain(exceptions.RESOURCE_AVAILABLE_EXCEPTION, r => r.RESOURCE_AVAIL_EXCEPTION_KEY == 4002m);
+        }
     }
 }
