@@ -83,6 +83,36 @@ namespace Velneto.LandeTor.Datastore.WebReference
                 SaveWithStatus(dsc, null);
             });
         }
+
+        /// <summary>
+        /// A study made for an unscheduled performed step: the order (new, or the one picked), a new
+        /// visit for a new order, the requested procedure and the scheduled step are stored and tied
+        /// together, the step is reconciled with the performed step (SPS_X_PPS) and is examined.
+        /// </summary>
+        public void studyCreatedFromPPS(DataSetContainer dsc)
+        {
+            Call("studyCreatedFromPPS", new object[] { dsc }, () =>
+            {
+                decimal pps = dsc.ppsDetail.PPS[0].PPS_KEY;
+                decimal patient = dsc.ppsDetail.PPS[0].IsPATIENT_PERSON_KEYNull() ? -1m : dsc.ppsDetail.PPS[0].PATIENT_PERSON_KEY;
+                if (dsc.patientDetail != null && dsc.patientDetail.PATIENT.Count > 0)
+                    patient = dsc.patientDetail.PATIENT[0].PATIENT_PERSON_KEY;
+                if (dsc.visitDetail != null)
+                    foreach (VisitDetail.VISITRow visit in dsc.visitDetail.VISIT)
+                        visit.PATIENT_PERSON_KEY = patient;
+                dsc.ppsDetail = null;
+                var keys = SaveContainer(dsc);
+                decimal order = keys.ContainsKey("ORDERS") ? keys["ORDERS"][0] : dsc.orderDetail.ORDERS[0].ORDER_KEY;
+                if (keys.ContainsKey("VISIT"))
+                    Db.Update("ORDERS", "ORDER_KEY", order, "VISIT_KEY", keys["VISIT"][0]);
+                Db.Update("ORDERS", "ORDER_KEY", order, "PATIENT_PERSON_KEY", patient);
+                decimal rp = keys["REQUESTED_PROCEDURE"][0], sps = keys["SPS"][0];
+                Db.Update("REQUESTED_PROCEDURE", "REQUESTED_PROCEDURE_ID", rp, "ORDER_KEY", order);
+                Db.Update("SPS", "SPS_ID", sps, "REQUESTED_PROCEDURE_ID", rp);
+                Db.Insert("SPS_X_PPS", new Dictionary<string, object> { { "SPS_ID", sps }, { "PPS_KEY", pps } });
+                SetStudyStatus(new[] { sps }, "Exam Done");
+            });
+        }
     
         /// <summary>
         /// The studies booked on a modality from one time up to another (the SPS list view: each

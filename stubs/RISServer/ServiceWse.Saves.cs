@@ -43,7 +43,6 @@ namespace Velneto.LandeTor.Datastore.WebReference
         public void studyUpdatedArrived(DataSetContainer dsc) { Save("studyUpdatedArrived", dsc, "Arrived"); }
         public void externalReportingStudyUpdated(DataSetContainer dsc) { Save("externalReportingStudyUpdated", dsc, null); }
         public void CreateImportedStudy(DataSetContainer dsc) { Save("CreateImportedStudy", dsc, "Arrived"); }
-        public void studyCreatedFromPPS(DataSetContainer dsc) { Save("studyCreatedFromPPS", dsc, "Exam Done"); }
 
         /// <summary>The patient has arrived for the study: it is stored as arrived; returns its requested procedure.</summary>
         public decimal studyArrived(DataSetContainer dsc)

@@ -1,0 +1,37 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using RIS.Tests.Support;
+using Velneto.LandeTor.Datastore;
+using Velneto.LandeTor.UI.Main_Components.UnscheduledPPS;
+using Xunit;
+
+namespace RIS.Tests.Patients
+{
+    public class UnscheduledPPSTests
+    {
+        [Fact]
+        public void An_unscheduled_performed_step_gets_a_new_order_and_an_examined_study()
+        {
+            Screens.Shell(Session.Scheduler);
+            Velneto.LandeTor.r2Common.Utils.UserPreferenceContainer.getInstance().DefaultPatientClass = 1m;
+            List<string> seen = new List<string>();
+            using (Screens.Answer(seen))
+            {
+                UnscheduledPPS form = Screens.Open<UnscheduledPPS>("Action=TabFocusOrCreate;Tab=UnscheduledPPS");
+                Assert.NotNull(form);
+                System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+                var grid = ((Velneto.LandeTor.UI.Main_Components.Scheduling.GridPPSReconcile)typeof(UnscheduledPPS).GetField("gridPPSUnReconciled1", any).GetValue(form)).getGrid();
+                // The user picks the walk-in's performed step and presses Create New Order/Visit.
+                grid.Rows.Cast<Infragistics.Win.UltraWinGrid.UltraGridRow>().Single(r => r.Cells["PPS_KEY"].Text == "4020").Selected = true;
+                ((Infragistics.Win.Misc.UltraButton)typeof(UnscheduledPPS).GetField("ultraButton2", any).GetValue(form)).PerformClick();
+                Application.DoEvents();
+            }
+            Assert.Empty(seen);
+            var study = RISDataStore.getInstance().getPPSDetailsAsDSC(4020m);
+            Assert.Equal(5m, study.spsDetail.SPS.Single().STATUS_KEY);
+            Assert.Equal(4014m, study.orderDetail.ORDERS.Single().PATIENT_PERSON_KEY);
+        }
+    }
+}
