@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Velneto.LandeTor.r2Common.Utils;
 using Infragistics.Win.UltraWinGrid;
 using Velneto.LandeTor.UI.Main_Components.ApprovalRules;
+using Velneto.LandeTor.UI.Main_Components.DynamicWorklistSearch;
 using Velneto.LandeTor.UI.Main_Components.MgmtRpts;
 using Velneto.LandeTor.UI.Main_Components.PatientConditions;
 using Velneto.LandeTor.UI.Main_Components.PeerReview;
@@ -144,6 +145,30 @@ namespace RIS.Tests.QA
             Assert.Equal(9001m, Convert.ToDecimal(QAShell.ServerRow("APRV_RULE_X_APP_USER", "APP_USER_PERSON_KEY", 12m)["APPROVAL_RULE_KEY"]));
             Assert.Equal(9001m, Convert.ToDecimal(QAShell.ServerRow("APRV_RULE_X_APP_USER", "APP_USER_PERSON_KEY", 13m)["APPROVAL_RULE_KEY"]));
             Assert.Equal(9001m, Convert.ToDecimal(QAShell.ServerRow("APRV_RULE_X_APP_USER", "APP_USER_PERSON_KEY", 11m)["APPROVAL_RULE_KEY"]));
+            form.Close();
+        }
+
+        [Fact]
+        public void A_dynamic_worklist_search_is_refused_without_a_name_then_saved_and_its_SQL_shown()
+        {
+            QAShell.Start();
+            var form = QAShell.OpenTab<DynamicWLSearchEditorForm>("DynamicWLSearchEditorForm");
+            QAShell.Find<Button>(form, "btnNewPersonal").PerformClick();
+            QAShell.Find<ComboBox>(form, "comboBoxSelectWLForResults").SelectedValue = 9003m;
+            QAShell.Find<ComboBox>(form, "comboBoxSelectNavigationBar").SelectedValue = 9001m;
+            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            Assert.Contains(QAShell.Answers.Seen, s => s.Contains("Fill name field"));
+
+            QAShell.Find<Control>(form, "txtBoxTabDisplayName").Text = "MRSearch9001";
+            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            QAShell.Pump();
+            var saved = QAShell.ServerRow("DYNAMIC_WORKLIST_CONFIG", "WL_DISPLAY_NAME", "MRSearch9001");
+            Assert.True(saved != null, string.Join("\n", QAShell.Answers.Seen));
+            Assert.Equal(9003m, Convert.ToDecimal(saved["REFERENCE_WL_SPEC_KEY"]));
+
+            QAShell.Answers.Seen.Clear();
+            QAShell.Find<Button>(form, "btnSQL").PerformClick();
+            Assert.Contains(QAShell.Answers.Seen, s => s.StartsWith("Worklist SQL"));
             form.Close();
         }
 
