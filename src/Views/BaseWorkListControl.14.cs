@@ -65,7 +65,14 @@ namespace Velneto.LandeTor.UI.Views
                 {
                     continue;
                 }
-                contexts.Add(CreateContextFromWorklistRow(rowView.Row));
+                RISContext rowContext = CreateContextFromWorklistRow(rowView.Row);
+                // The row's flag cells go with its context: flags are set on the study through them.
+                if (row.Band.Columns.Exists("INCLUSIONS_FLAGSET") && row.Band.Columns.Exists("EXCLUSIONS_FLAGSET"))
+                {
+                    rowContext.InclusionFlagsSignature = row.Cells["INCLUSIONS_FLAGSET"];
+                    rowContext.ExclusionFlagsSignature = row.Cells["EXCLUSIONS_FLAGSET"];
+                }
+                contexts.Add(rowContext);
             }
 
             // The keys chosen by the user are kept so that a refresh can select them again.

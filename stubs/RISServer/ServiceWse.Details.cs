@@ -129,7 +129,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
         public ScanDocumentList getScanDocumentListByPersonKey(decimal aPersonKey) { return Call("getScanDocumentListByPersonKey", new object[] { aPersonKey }, () => LoadDetail<ScanDocumentList>("SCAN_DOCUMENT", "PERSON_KEY", aPersonKey)); }
         public ScanDocumentDetail getScanDocumentDetail(decimal aScanDocumentKey) { return Call("getScanDocumentDetail", new object[] { aScanDocumentKey }, () => LoadDetail<ScanDocumentDetail>("SCAN_DOCUMENT", "SCAN_DOCUMENT_KEY", aScanDocumentKey)); }
         public MessagingDetail getPriorsByMessageKey(decimal aMessageKey) { return Call("getPriorsByMessageKey", new object[] { aMessageKey }, () => LoadDetail<MessagingDetail>("MESSAGE", "MESSAGE_KEY", aMessageKey)); }
-        public PatientHistory getPatientHistory(decimal aPatientPK) { return Call("getPatientHistory", new object[] { aPatientPK }, () => { PatientHistory ph = new PatientHistory(); foreach (DataTable t in ph.Tables) Db.FillWhere(ph, t.TableName, "PATIENT_PERSON_KEY", aPatientPK); return ph; }); }
+        public PatientHistory getPatientHistory(decimal aPatientPK) { return Call("getPatientHistory", new object[] { aPatientPK }, () => { PatientHistory ph = new PatientHistory(); /* the patient's worklist rows with all their columns */ ph.SITE_WORKLIST.Merge(RowsAsDataSet("Worklist", "SITE_WORKLIST", Db.Find("SITE_WORKLIST", "PATIENT_PERSON_KEY", aPatientPK)).Tables[0], false, MissingSchemaAction.Add); return ph; }); }
         public OrderDetail getOrderDetailsByReportKey(decimal aReportKey)
         {
             return Call("getOrderDetailsByReportKey", new object[] { aReportKey }, () =>
