@@ -77,9 +77,9 @@ namespace Velneto.LandeTor.UI.Main_Components.PatientConditions
 
             foreach (var wl in worklists)
             {
-                // The first cell is WORKLIST_TITLE and the second is WORKLIST_NAME.
+                // The first (hidden) cell is WORKLIST_NAME and the second, shown, WORKLIST_TITLE.
                 // openSelectedWorkList passes the first cell's text on.
-                ListViewItem lItem = new ListViewItem(new string[] { wl.name , wl.key.ToString()});
+                ListViewItem lItem = new ListViewItem(new string[] { wl.key.ToString(), wl.name });
                 lstConditionsView.Items.Add(lItem);
             }
         }

@@ -72,6 +72,28 @@ namespace RIS.Tests.QA
         }
 
         [Fact]
+        public void The_reminders_screen_asks_for_a_choice_then_opens_the_chosen_worklist_of_its_group()
+        {
+            QAShell.Start();
+            QAShell.Run("Action=TabFocusOrCreate;Tab=PatientRemindersConditionSearch;WLGroupName=Reminders;OpenedWLNavBar=Navigation");
+            var form = Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren.OfType<PatientRemindersConditionSearch>().Last();
+            var list = QAShell.Find<ListView>(form, "lstConditionsView");
+            Assert.Equal(new[] { "Patients due a reminder" }, list.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text).ToArray());
+
+            QAShell.Find<Button>(form, "btnSelect").PerformClick();
+            Assert.Single(QAShell.Answers.Seen);
+
+            list.Items[0].Selected = true;
+            QAShell.Find<Button>(form, "btnSelect").PerformClick();
+            QAShell.Pump(1000);
+            var worklist = Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren.OfType<Velneto.LandeTor.UI.Main_Components.WorkList.BaseWorkListForm>()
+                .LastOrDefault(f => f.WorkListControl.Controller != null && f.WorkListControl.Controller.WLSpecKey == 9004m);
+            Assert.True(worklist != null, string.Join("\n", QAShell.Answers.Seen));
+            worklist.Close();
+            form.Close();
+        }
+
+        [Fact]
         public void Peer_review_settings_are_kept_in_the_user_preferences()
         {
             QAShell.Start();
