@@ -66,11 +66,16 @@ namespace Velneto.LandeTor.UI.Views
                     continue;
                 }
                 RISContext rowContext = CreateContextFromWorklistRow(rowView.Row);
-                // The row's flag cells go with its context: flags are set on the study through them.
-                if (row.Band.Columns.Exists("INCLUSIONS_FLAGSET") && row.Band.Columns.Exists("EXCLUSIONS_FLAGSET"))
+                // The flag cells of the row: flags set on the context show on the row.
+                if (row.Band.Columns.Exists(FlagCreator.INCLUSIONS) && row.Band.Columns.Exists(FlagCreator.EXCLUSIONS))
                 {
-                    rowContext.InclusionFlagsSignature = row.Cells["INCLUSIONS_FLAGSET"];
-                    rowContext.ExclusionFlagsSignature = row.Cells["EXCLUSIONS_FLAGSET"];
+                    rowContext.InclusionFlagsSignature = row.Cells[FlagCreator.INCLUSIONS];
+                    rowContext.ExclusionFlagsSignature = row.Cells[FlagCreator.EXCLUSIONS];
+                }
+                // The flag icons live in the grid's own "flags" column, not in the row's table.
+                if (rowContext.Flags == null && row.Cells.Exists("flags"))
+                {
+                    rowContext.Flags = row.Cells["flags"].Value as Bitmap;
                 }
                 contexts.Add(rowContext);
             }
