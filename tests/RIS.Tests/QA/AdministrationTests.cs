@@ -94,6 +94,21 @@ namespace RIS.Tests.QA
         }
 
         [Fact]
+        public void The_radiologist_role_profile_preloads_the_lookups_its_role_reaches()
+        {
+            QAShell.Start();
+            var profile = Velneto.LandeTor.UI.Main_Components.Tasks.RoleProfiles.RoleProfileFactory.GetProfile("RAD");
+            Assert.Equal("RadiolagistRoleProfile", profile.GetType().Name);
+            // Direct and indirect relations, each once; a role without a profile has none.
+            Assert.Equal(new[] { "ApprovalRule", "Modality" }, profile.GetRoleRelatedLookups("RAD").Distinct().OrderBy(n => n).ToArray());
+            Assert.Empty(profile.GetRoleRelatedLookups("NOSUCH"));
+
+            Velneto.LandeTor.UI.Main_Components.Tasks.RoleProfiles.RoleProfileLoader.Load("RAD");
+            QAShell.Pump(500);
+            Assert.True(QAShell.Answers.Seen.Count == 0, string.Join("\n", QAShell.Answers.Seen));
+        }
+
+        [Fact]
         public void Peer_review_settings_are_kept_in_the_user_preferences()
         {
             QAShell.Start();
