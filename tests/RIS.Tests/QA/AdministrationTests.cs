@@ -23,6 +23,12 @@ namespace RIS.Tests.QA
             var form = QAShell.OpenTab<ManagementReportsForm>("ManagementReports");
             QAShell.Pump(1000);
             Assert.True(QAShell.Answers.Seen.Count == 0, string.Join("\n", QAShell.Answers.Seen));
+            // The schedules tab lists the server's scheduled report (fetched asynchronously); the log tab opens beside it.
+            form.ManageScheduledReports();
+            form.ScheduleReportsLog();
+            Assert.Single(Descendants(form).OfType<Velneto.LandeTor.r2Common.MgmtRpts.ScheduleReportsLogCtl>());
+            var schedules = Descendants(Descendants(form).OfType<Velneto.LandeTor.r2Common.MgmtRpts.ScheduleMgmtRptCtl>().Single()).OfType<DataGridView>().Single();
+            Assert.True(schedules.Rows.Count >= 1, "schedules: " + schedules.Rows.Count);
             form.Close();
         }
 
