@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Velneto.LandeTor.r2Common.Utils;
 using Infragistics.Win.UltraWinGrid;
 using Velneto.LandeTor.UI.Main_Components.ApprovalRules;
+using Velneto.LandeTor.UI.Main_Components.DynamicWorklistSearch;
 using Velneto.LandeTor.UI.Main_Components.MgmtRpts;
 using Velneto.LandeTor.UI.Main_Components.PatientConditions;
 using Velneto.LandeTor.UI.Main_Components.PeerReview;
@@ -22,6 +23,12 @@ namespace RIS.Tests.QA
             var form = QAShell.OpenTab<ManagementReportsForm>("ManagementReports");
             QAShell.Pump(1000);
             Assert.True(QAShell.Answers.Seen.Count == 0, string.Join("\n", QAShell.Answers.Seen));
+            // The schedules tab lists the server's scheduled report (fetched asynchronously); the log tab opens beside it.
+            form.ManageScheduledReports();
+            form.ScheduleReportsLog();
+            Assert.Single(Descendants(form).OfType<Velneto.LandeTor.r2Common.MgmtRpts.ScheduleReportsLogCtl>());
+            var schedules = Descendants(Descendants(form).OfType<Velneto.LandeTor.r2Common.MgmtRpts.ScheduleMgmtRptCtl>().Single()).OfType<DataGridView>().Single();
+            Assert.True(schedules.Rows.Count >= 1, "schedules: " + schedules.Rows.Count);
             form.Close();
         }
 
@@ -68,6 +75,43 @@ namespace RIS.Tests.QA
             Assert.True(edit != null, string.Join("\n", QAShell.Answers.Seen));
             edit.Close();
             form.Close();
+        }
+
+        [Fact]
+        public void The_reminders_screen_asks_for_a_choice_then_opens_the_chosen_worklist_of_its_group()
+        {
+            QAShell.Start();
+            QAShell.Run("Action=TabFocusOrCreate;Tab=PatientRemindersConditionSearch;WLGroupName=Reminders;OpenedWLNavBar=Navigation");
+            var form = Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren.OfType<PatientRemindersConditionSearch>().Last();
+            var list = QAShell.Find<ListView>(form, "lstConditionsView");
+            Assert.Equal(new[] { "Patients due a reminder" }, list.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text).ToArray());
+
+            QAShell.Find<Button>(form, "btnSelect").PerformClick();
+            Assert.Single(QAShell.Answers.Seen);
+
+            list.Items[0].Selected = true;
+            QAShell.Find<Button>(form, "btnSelect").PerformClick();
+            QAShell.Pump(1000);
+            var worklist = Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren.OfType<Velneto.LandeTor.UI.Main_Components.WorkList.BaseWorkListForm>()
+                .LastOrDefault(f => f.WorkListControl.Controller != null && f.WorkListControl.Controller.WLSpecKey == 9004m);
+            Assert.True(worklist != null, string.Join("\n", QAShell.Answers.Seen));
+            worklist.Close();
+            form.Close();
+        }
+
+        [Fact]
+        public void The_radiologist_role_profile_preloads_the_lookups_its_role_reaches()
+        {
+            QAShell.Start();
+            var profile = Velneto.LandeTor.UI.Main_Components.Tasks.RoleProfiles.RoleProfileFactory.GetProfile("RAD");
+            Assert.Equal("RadiolagistRoleProfile", profile.GetType().Name);
+            // Direct and indirect relations, each once; a role without a profile has none.
+            Assert.Equal(new[] { "ApprovalRule", "Modality" }, profile.GetRoleRelatedLookups("RAD").Distinct().OrderBy(n => n).ToArray());
+            Assert.Empty(profile.GetRoleRelatedLookups("NOSUCH"));
+
+            Velneto.LandeTor.UI.Main_Components.Tasks.RoleProfiles.RoleProfileLoader.Load("RAD");
+            QAShell.Pump(500);
+            Assert.True(QAShell.Answers.Seen.Count == 0, string.Join("\n", QAShell.Answers.Seen));
         }
 
         [Fact]
@@ -144,6 +188,30 @@ namespace RIS.Tests.QA
             Assert.Equal(9001m, Convert.ToDecimal(QAShell.ServerRow("APRV_RULE_X_APP_USER", "APP_USER_PERSON_KEY", 12m)["APPROVAL_RULE_KEY"]));
             Assert.Equal(9001m, Convert.ToDecimal(QAShell.ServerRow("APRV_RULE_X_APP_USER", "APP_USER_PERSON_KEY", 13m)["APPROVAL_RULE_KEY"]));
             Assert.Equal(9001m, Convert.ToDecimal(QAShell.ServerRow("APRV_RULE_X_APP_USER", "APP_USER_PERSON_KEY", 11m)["APPROVAL_RULE_KEY"]));
+            form.Close();
+        }
+
+        [Fact]
+        public void A_dynamic_worklist_search_is_refused_without_a_name_then_saved_and_its_SQL_shown()
+        {
+            QAShell.Start();
+            var form = QAShell.OpenTab<DynamicWLSearchEditorForm>("DynamicWLSearchEditorForm");
+            QAShell.Find<Button>(form, "btnNewPersonal").PerformClick();
+            QAShell.Find<ComboBox>(form, "comboBoxSelectWLForResults").SelectedValue = 9003m;
+            QAShell.Find<ComboBox>(form, "comboBoxSelectNavigationBar").SelectedValue = 9001m;
+            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            Assert.Contains(QAShell.Answers.Seen, s => s.Contains("Fill name field"));
+
+            QAShell.Find<Control>(form, "txtBoxTabDisplayName").Text = "MRSearch9001";
+            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            QAShell.Pump();
+            var saved = QAShell.ServerRow("DYNAMIC_WORKLIST_CONFIG", "WL_DISPLAY_NAME", "MRSearch9001");
+            Assert.True(saved != null, string.Join("\n", QAShell.Answers.Seen));
+            Assert.Equal(9003m, Convert.ToDecimal(saved["REFERENCE_WL_SPEC_KEY"]));
+
+            QAShell.Answers.Seen.Clear();
+            QAShell.Find<Button>(form, "btnSQL").PerformClick();
+            Assert.Contains(QAShell.Answers.Seen, s => s.StartsWith("Worklist SQL"));
             form.Close();
         }
 
