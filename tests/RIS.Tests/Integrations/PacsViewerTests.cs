@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using RIS.Tests.Support;
+using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
+using Velneto.LandeTor.UI.Utils;
+using Velneto.LandeTor.UI.Views;
+using Xunit;
+
+namespace RIS.Tests.Integrations
+{
+    /// <summary>
+    /// The PACS viewer link: the client started with RISPACSINTEGRATION=&lt;address&gt; talks to the
+    /// viewer stand-in (stubs/PACSViewer, a separate program) over its two-way channel.
+    /// </summary>
+    public class PacsViewerTests
+    {
+        private const string Address = "net.tcp://localhost:8748/PACSViewer";
+
+        /// <summary>The viewer stand-in: what it prints, line by line, and its input for its own requests.</summary>
+        private sealed class Viewer : IDisposable
+        {
+            private readonly Process mProcess;
+            public readonly BlockingCollection<string> Lines = new BlockingCollection<string>();
+
+            public Viewer()
+            {
+                string dir = AppDomain.CurrentDomain.BaseDirectory;
+                while (!Directory.Exists(Path.Combine(dir, "stubs", "PACSViewer")))
+                {
+                    dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
+                }
+                string exe = Path.Combine(dir, "stubs", "PACSViewer", "bin", "Debug", "net48", "PACSViewer.exe");
+                mProcess = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + Address) { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
+                mProcess.OutputDataReceived += (s, e) => { if (e.Data != null) Lines.Add(e.Data); };
+                mProcess.BeginOutputReadLine();
+                Assert.True(Session.PumpUntil(() => Lines.Any(l => l.StartsWith("listening")), 20000));
+            }
+
+            /// <summary>Sends the client one of the viewer's requests and waits for its answer line.</summary>
+            public string Request(string aLine)
+            {
+                string name = aLine.Split(' ')[0];
+                int seen = Lines.Count;
+                mProcess.StandardInput.WriteLine(aLine);
+                Assert.True(Session.PumpUntil(() => Lines.Skip(seen).Any(l => l.StartsWith("-> " + name)), 20000));
+                return Lines.Skip(seen).First(l => l.StartsWith("-> " + name));
+            }
+
+            public bool Saw(string aText)
+            {
+                return Session.PumpUntil(() => Lines.Any(l => l.Contains(aText)), 20000);
+            }
+
+            public void Dispose()
+            {
+                if (!mProcess.HasExited)
+                {
+                    mProcess.Kill();
+                }
+            }
+        }
+
+        [Fact]
+        public void The_viewer_link_adds_its_menu_answers_the_viewers_requests_and_shows_the_users_study_in_the_viewer()
+        {
+            using (Viewer viewer = new Viewer())
+            using (Dialogs dialogs = new Dialogs())
+            {
+                // As main.Main does: the link starts before the login, its setup runs when the login completes.
+                RisPacsCommunicationHelper.Instance.StartHelper(Address);
+                Assert.True(RisPacsCommunicationHelper.Instance.HelperStarted());
+                RISShellView shell = Session.OpenShell(Session.Radiologist);
+                LoginHelpers.RaiseLoginCompleted();
+                Assert.True(viewer.Saw("RegisterForCM(" + Session.Radiologist));
+
+                ToolStripMenuItem menu = shell.menuStrip1.Items.OfType<ToolStripMenuItem>().Single(i => i.Name == "PACSIntegration");
+                Assert.Equal(new[] { "Always Sync", "Never Sync", "Auto Sync" }, menu.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
+
+                // The viewer's own requests act in the client.
+                viewer.Request("callRISLockWorkstation bool:true");
+                Assert.True(Session.PumpUntil(() => !shell.Visible, 10000));
+                viewer.Request("callRISLockWorkstation bool:false");
+                Assert.True(Session.PumpUntil(() => shell.Visible, 10000));
+                Assert.Contains(") = 0", viewer.Request("callRISShowStudy SPS9999"));
+                Assert.Contains(dialogs.Seen, s => s.Contains("Study not found: SPS9999"));
+                Assert.EndsWith(") = -1", viewer.Request("callRISNoSuchThing"));
+
+                // A study the user opens is shown in the viewer.
+                RIS.Tests.Reporting.Reporting.Open<ContextAwareDiagnose>("Diagnose", 5001);
+                Assert.True(viewer.Saw("shows study SPS5001"));
+            }
+        }
+    }
+}
