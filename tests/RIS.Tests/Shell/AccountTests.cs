@@ -78,5 +78,36 @@ namespace RIS.Tests.Shell
             dialog.Dispose();
             ShellMenuTests.Shell();
         }
+
+        [Fact]
+        public void A_user_switch_whose_login_is_cancelled_asks_to_log_out_and_going_back_signs_in_again()
+        {
+            RISShellView shell = ShellMenuTests.Shell();
+            int logins = 0;
+            using (Dialogs dialogs = new Dialogs(f =>
+            {
+                RISLogin login = f as RISLogin;
+                if (login == null)
+                {
+                    // "The following user will be logged out": Cancel goes back to the login.
+                    return DialogResult.Cancel;
+                }
+                if (++logins == 1)
+                {
+                    return DialogResult.Cancel;
+                }
+                login.txtPassword.Text = ShellMenuTests.ShellPassword;
+                login.btnOK.PerformClick();
+                return login.DialogResult;
+            }))
+            {
+                ShellMenuTests.Click(shell, "fastUserSwitchToolStripMenuItem");
+                Assert.Contains(dialogs.Seen, s => s.Contains("will be logged out"));
+            }
+
+            Assert.Equal(2, logins);
+            Assert.True(shell.Visible);
+            Assert.Equal(ShellMenuTests.ShellUser, UserContext.getInstance().userID);
+        }
     }
 }

@@ -45,6 +45,8 @@ namespace RIS.Tests.Support
                     continue;
                 }
                 mKnown.Add(f);
+                // Shown again at once (before a tick sees it hidden), it is still a new showing.
+                f.VisibleChanged += (s, e) => { if (!((Form)s).Visible) mKnown.Remove((Form)s); };
                 Seen.Add(f.Text + " | " + string.Join(" | ", AllTexts(f)) + MessageText(f));
                 f.DialogResult = mAnswer(f);
                 f.Close();
