@@ -34,7 +34,7 @@ namespace RIS.Tests.Integrations
                     dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
                 }
                 string exe = Path.Combine(dir, "stubs", "PACSViewer", "bin", "Debug", "net48", "PACSViewer.exe");
-                mProcess = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + Address) { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
+                mProcess = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + Address + " --sessions=1") { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
                 mProcess.OutputDataReceived += (s, e) => { if (e.Data != null) Lines.Add(e.Data); };
                 mProcess.BeginOutputReadLine();
                 Assert.True(Session.PumpUntil(() => Lines.Any(l => l.StartsWith("listening")), 20000));
@@ -65,7 +65,7 @@ namespace RIS.Tests.Integrations
         }
 
         [Fact]
-        public void The_viewer_link_adds_its_menu_answers_the_viewers_requests_and_shows_the_users_study_in_the_viewer()
+        public void The_viewer_link_adds_its_menu_answers_the_viewers_requests_shows_the_users_study_in_the_viewer_while_it_has_a_window_left()
         {
             using (Viewer viewer = new Viewer())
             using (Dialogs dialogs = new Dialogs())
@@ -92,6 +92,13 @@ namespace RIS.Tests.Integrations
                 // A study the user opens is shown in the viewer.
                 RIS.Tests.Reporting.Reporting.Open<ContextAwareDiagnose>("Diagnose", 5001);
                 Assert.True(viewer.Saw("shows study SPS5001"));
+
+                // The viewer has no window left for another study: the client opens no second one.
+                RISContext other = RIS.Tests.Reporting.Reporting.Context(5002);
+                shell.CurrentContext = other;
+                Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Diagnose", other);
+                Assert.True(Session.PumpUntil(() => dialogs.Seen.Any(s => s.Contains("New PACS session is not available")), 10000));
+                Assert.Single(shell.MdiChildren.OfType<ContextAwareDiagnose>());
             }
         }
     }
