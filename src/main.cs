@@ -562,9 +562,10 @@ namespace Velneto.LandeTor.UI
                             bRunning = true;
                             RISShellView wShellView = RISShellView.getInstance();
                             wShellView.Layout += new LayoutEventHandler(wShellView_Layout);
-                            // The login is complete: the setup that waits on it, then the
-                            // service that other programs call.
-                            LoginHelpers.RaiseLoginCompleted();
+                            // The login is complete: the setup that waits on it runs once the
+                            // shell has loaded (its menu joins the ribbon), then the service that
+                            // other programs call starts.
+                            wShellView.Load += (s, e) => LoginHelpers.RaiseLoginCompleted();
                             try
                             {
                                 ExternalActivationManager.GetInstance().Start();

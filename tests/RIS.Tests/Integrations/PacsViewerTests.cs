@@ -79,6 +79,7 @@ namespace RIS.Tests.Integrations
 
                 ToolStripMenuItem menu = shell.menuStrip1.Items.OfType<ToolStripMenuItem>().Single(i => i.Name == "PACSIntegration");
                 Assert.Equal(new[] { "Always Sync", "Never Sync", "Auto Sync" }, menu.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
+                Assert.True(shell.ShellUltraToolBarsManager.Ribbon.Tabs.Cast<Infragistics.Win.UltraWinToolbars.RibbonTab>().Single(t => t.Key == "PACSIntegration").Visible);
 
                 // The viewer's own requests act in the client.
                 viewer.Request("callRISLockWorkstation bool:true");
