@@ -138,6 +138,32 @@ namespace RIS.Tests.Worklists
     
 
         [Fact]
+        public void Procedure_search_by_an_sps_id_opens_the_history_of_its_patient()
+        {
+            RISShellView shell = WorklistTab.Shell(Session.Scheduler);
+            decimal sps = WorklistTab.NewStudy(204, "XR Finger 3024");
+            Timer typist = new Timer { Interval = 100 };
+            typist.Tick += (s, e) =>
+            {
+                SPSIDInput input = Application.OpenForms.OfType<SPSIDInput>().FirstOrDefault();
+                if (input != null)
+                {
+                    typist.Stop();
+                    input.txtInput.Text = sps.ToString();
+                    WorklistTab.All(input).OfType<Button>().Single(b => b.Name == "btnOK").PerformClick();
+                }
+            };
+            typist.Start();
+            typeof(RISShellView).GetMethod("ProcedureSearchMenuItem_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(shell, new object[] { null, EventArgs.Empty });
+
+            BaseWorkListForm history = WorklistTab.Open(null, Session.Scheduler, "Patient WL");
+            WorklistTab.Until(() => WorklistTab.Rows(history).Any(r => (decimal)r["SPS_ID"] == sps));
+            typist.Dispose();
+            Assert.All(WorklistTab.Rows(history), r => Assert.Equal(204m, r["PATIENT_PERSON_KEY"]));
+        }
+
+        [Fact]
         public void Show_procedures_lists_the_procedure_codes_of_the_selected_study()
         {
             BaseWorkListForm form = WorklistTab.Open("Ordered WL", Session.Scheduler);
