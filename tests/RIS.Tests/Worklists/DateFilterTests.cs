@@ -29,6 +29,41 @@ namespace RIS.Tests.Worklists
             Assert.Throws<FormatException>(() => DateTimeCalendarFilterCondition.GetDateTimeFromCustomFormula("{Today+1x}"));
         }
 
+        [Fact]
+        public void The_date_time_filter_dialog_keeps_the_rows_of_the_day_it_names()
+        {
+            BaseWorkListForm form = WorklistTab.Open("Ordered WL", Session.Scheduler);
+            decimal yesterday = WorklistTab.NewStudy(205, "XR Hip 3025", DateTime.Today.AddDays(-1).AddHours(9));
+            decimal today = WorklistTab.NewStudy(205, "XR Hip 3026", DateTime.Today.AddHours(9));
+            WorklistTab.Select(form, yesterday);
+            UltraGrid grid = form.WorkListControl.ultraGrid1;
+            UltraGridColumn start = grid.DisplayLayout.Bands[0].Columns["START_DATETIME"];
+            // A filter saved by the earlier filter dialog (version 0) reopens in that dialog.
+            grid.DisplayLayout.Bands[0].ColumnFilters[start].FilterConditions.Add(new DateTimeCalendarFilterCondition(start, FilterComparisionOperator.GreaterThanOrEqualTo, "{Today-5d}") { Version = 0 });
+            System.Windows.Forms.ToolStripMenuItem custom = (System.Windows.Forms.ToolStripMenuItem)typeof(Velneto.LandeTor.UI.Views.BaseWorkListControl)
+                .GetField("customFilterToolStripMenuItem", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form.WorkListControl);
+            custom.Tag = start;
+
+            using (new Dialogs(f =>
+            {
+                if (f is DateTimeRowFilterDialog)
+                {
+                    WorklistTab.All(f).OfType<System.Windows.Forms.ComboBox>().Single(c => c.Name == "cbxOp1").SelectedIndex = 0;
+                    WorklistTab.All(f).OfType<System.Windows.Forms.NumericUpDown>().Single(n => n.Name == "nudAdd1").Value = -1;
+                    WorklistTab.All(f).OfType<System.Windows.Forms.Button>().Single(b => b.Name == "btnOk").PerformClick();
+                    return f.DialogResult;
+                }
+                return System.Windows.Forms.DialogResult.OK;
+            }))
+            {
+                custom.PerformClick();
+                WorklistTab.Pump(500);
+            }
+            WorklistTab.Until(() => grid.Rows.Cast<UltraGridRow>().Any(r => Convert.ToDecimal(r.Cells["SPS_ID"].Value) == yesterday && !r.IsFilteredOut));
+            Assert.Equal("{Today-1d}", grid.DisplayLayout.Bands[0].ColumnFilters[start].FilterConditions.Cast<FilterCondition>().Single().CompareValue);
+            Assert.True(Row(form, today).IsFilteredOut);
+        }
+
         private static UltraGridRow Row(BaseWorkListForm aForm, decimal aSPSID)
         {
             return aForm.WorkListControl.ultraGrid1.Rows.Cast<UltraGridRow>().First(r => Convert.ToDecimal(r.Cells["SPS_ID"].Value) == aSPSID);
