@@ -69,7 +69,7 @@ namespace RIS.Tests.Worklists
         }
 
         [Fact]
-        public void The_set_flags_dialog_sets_the_checked_flag_on_the_selected_order_and_view_flags_shows_it()
+        public void The_set_flags_dialog_sets_the_checked_flag_and_its_row_colour_on_the_selected_order_and_view_flags_shows_it()
         {
             BaseWorkListForm form = WorklistTab.Open("Ordered WL", Session.Scheduler);
             decimal sps = WorklistTab.NewStudy(204, "XR Thumb 3019");
@@ -90,6 +90,7 @@ namespace RIS.Tests.Worklists
                 Assert.Single(dialogs.Seen);
             }
             WorklistTab.Until(() => FlagSignature(form, sps) == 1UL);
+            Assert.Equal(Color.FromArgb(255, 200, 200).ToArgb(), Row(form, sps).Appearance.BackColor.ToArgb());
 
             WorklistTab.Select(form, sps);
             System.Windows.Forms.CheckState shown = System.Windows.Forms.CheckState.Indeterminate;
