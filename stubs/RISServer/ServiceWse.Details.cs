@@ -208,31 +208,43 @@ namespace Velneto.LandeTor.Datastore.WebReference
 
         #region lists of rows
 
-        /// <summary>The patient's visits with their orders, one row per order (visits without orders too).</summary>
+        /// <summary>
+        /// The patient's visits (VISIT, one row each, DESCRIPTION its number and date) and their orders
+        /// (ORDERS, ORDER_DESC the accession number and studies), related by VISIT_KEY.
+        /// </summary>
         public DataSet getPatientVisitOrderList(decimal aPatientPK)
         {
             return Call("getPatientVisitOrderList", new object[] { aPatientPK }, () =>
             {
                 DataSet ds = RowsAsDataSet("PatientVisitOrderList", "VISIT", Db.Find("VISIT", "PATIENT_PERSON_KEY", aPatientPK));
                 DataTable visits = ds.Tables[0];
-                DataTable orders = Db.Table("ORDERS");
-                if (orders != null)
+                visits.Columns.Add("DESCRIPTION", typeof(string));
+                foreach (DataRow v in visits.Rows)
+                    v["DESCRIPTION"] = (Convert.ToString(v["VISIT_NUMBER"]) + " " + (v["CREATED_ON_DATE"] is DateTime ? ((DateTime)v["CREATED_ON_DATE"]).ToShortDateString() : "")).Trim();
+                DataTable source = Db.Table("ORDERS");
+                DataTable orders = source != null ? source.Clone() : new DataTable();
+                orders.TableName = "ORDERS";
+                orders.PrimaryKey = new DataColumn[0];
+                orders.Constraints.Clear();
+                if (!orders.Columns.Contains("VISIT_KEY"))
+                    orders.Columns.Add("VISIT_KEY", visits.Columns["VISIT_KEY"].DataType);
+                orders.Columns["VISIT_KEY"].DataType = visits.Columns["VISIT_KEY"].DataType;
+                orders.Columns.Add("ORDER_DESC", typeof(string));
+                ds.Tables.Add(orders);
+                foreach (DataRow v in visits.Rows)
                 {
-                    foreach (DataColumn c in orders.Columns)
-                        if (!visits.Columns.Contains(c.ColumnName))
-                            visits.Columns.Add(c.ColumnName, c.DataType);
-                    foreach (DataRow v in visits.Rows.Cast<DataRow>().ToList())
+                    foreach (DataRow o in Db.Find("ORDERS", "VISIT_KEY", v["VISIT_KEY"]))
                     {
-                        DataRow[] vo = Db.Find("ORDERS", "VISIT_KEY", v["VISIT_KEY"]);
-                        for (int i = 0; i < vo.Length; i++)
-                        {
-                            DataRow target = i == 0 ? v : visits.Rows.Add(v.ItemArray);
-                            foreach (DataColumn c in orders.Columns)
-                                if (c.ColumnName != "VISIT_KEY")
-                                    target[c.ColumnName] = vo[i][c];
-                        }
+                        orders.ImportRow(o);
+                        DataRow added = orders.Rows[orders.Rows.Count - 1];
+                        IEnumerable<string> studies = Db.Find("SITE_WORKLIST", "ORDER_KEY", o["ORDER_KEY"]).Select(w => Convert.ToString(w["DESCRIPTION"]));
+                        added["ORDER_DESC"] = (Convert.ToString(ServerDatabase.Value(o, "ACCESSION_NUMBER")) + " " + string.Join(", ", studies)).Trim();
                     }
                 }
+                ds.Relations.Add("VISIT_ORDERS", visits.Columns["VISIT_KEY"], orders.Columns["VISIT_KEY"], false);
+                // The client adds rows of its own to these lists (a new visit, the order being moved).
+                foreach (DataColumn c in visits.Columns.Cast<DataColumn>().Concat(orders.Columns.Cast<DataColumn>()))
+                    c.AllowDBNull = true;
                 ds.AcceptChanges();
                 return ds;
             });

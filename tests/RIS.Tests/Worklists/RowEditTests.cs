@@ -64,5 +64,32 @@ namespace RIS.Tests.Worklists
             }
             WorklistTab.Until(() => (string)WorklistTab.Study(sps)["PATIENT_ID"] == newId);
         }
+
+        [Fact]
+        public void Move_order_to_visit_moves_the_rows_order_to_the_patients_other_visit()
+        {
+            BaseWorkListForm form = WorklistTab.Open("Ordered WL", Session.Scheduler);
+            decimal sps = WorklistTab.NewStudy(203, "XR Heel 3023");
+            decimal order = Convert.ToDecimal(WorklistTab.Study(sps)["ORDER_KEY"]);
+            Velneto.LandeTor.Datastore.RISDataStore.getInstance().changeOrderVisit(order, 303);
+            WorklistTab.Select(form, sps);
+
+            using (Dialogs dialogs = new Dialogs(f =>
+            {
+                if (f is Velneto.LandeTor.UI.Main_Components.RISShell.OrdertoVisitDialog)
+                {
+                    WorklistTab.All(f).OfType<Button>().Single(b => b.Name == "btnAddOrder").PerformClick();
+                    WorklistTab.All(f).OfType<Button>().Single(b => b.Name == "btnOK").PerformClick();
+                    return f.DialogResult;
+                }
+                return DialogResult.OK;
+            }))
+            {
+                NavItemLauncher.Instance.Launch("Move Order to Visit");
+                WorklistTab.Pump(500);
+                Assert.Single(dialogs.Seen);
+            }
+            Assert.Equal(3001m, Convert.ToDecimal(WorklistTab.Study(sps)["VISIT_KEY"]));
+        }
     }
 }

@@ -18,6 +18,17 @@ namespace Infragistics.Win.UltraWinGrid
             mColumns = new SelectedColsCollection(grid);
         }
 
+        /// <summary>The selection as it will be once one of its collections holds the given items (for BeforeSelectChange).</summary>
+        internal Selected(Selected aCurrent, Type aType, IList aItems)
+        {
+            mRows = new SelectedRowsCollection(null);
+            mCells = new SelectedCellsCollection(null);
+            mColumns = new SelectedColsCollection(null);
+            mRows.Set(aType == typeof(UltraGridRow) ? (IEnumerable<UltraGridRow>)aItems : aCurrent.Rows);
+            mCells.Set(aType == typeof(UltraGridCell) ? (IEnumerable<UltraGridCell>)aItems : aCurrent.Cells);
+            mColumns.Set(aType == typeof(ColumnHeader) ? (IEnumerable<ColumnHeader>)aItems : aCurrent.Columns);
+        }
+
         public SelectedRowsCollection Rows { get { return mRows; } }
         public SelectedCellsCollection Cells { get { return mCells; } }
         public SelectedColsCollection Columns { get { return mColumns; } }
@@ -106,8 +117,15 @@ namespace Infragistics.Win.UltraWinGrid
 
         private void Change(Action action)
         {
-            if (mGrid != null && !mGrid.OnBeforeSelectChange(ItemType)) return;
+            // BeforeSelectChange is shown the selection that the change makes.
+            List<T> before = new List<T>(mItems);
             action();
+            List<T> after = new List<T>(mItems);
+            mItems.Clear();
+            mItems.AddRange(before);
+            if (mGrid != null && !mGrid.OnBeforeSelectChange(ItemType, after)) return;
+            mItems.Clear();
+            mItems.AddRange(after);
             if (mGrid != null) mGrid.OnSelectionChangedByCode(ItemType);
         }
 

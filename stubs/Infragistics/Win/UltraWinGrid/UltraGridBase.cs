@@ -558,10 +558,10 @@ namespace Infragistics.Win.UltraWinGrid
             if (AfterCellUpdate != null) AfterCellUpdate(this, new CellEventArgs(cell));
         }
 
-        internal bool OnBeforeSelectChange(Type type)
+        internal bool OnBeforeSelectChange(Type type, IList newItems)
         {
             if (BeforeSelectChange == null || mSyncing) return true;
-            BeforeSelectChangeEventArgs e = new BeforeSelectChangeEventArgs(type, mSelected);
+            BeforeSelectChangeEventArgs e = new BeforeSelectChangeEventArgs(type, new Selected(mSelected, type, newItems));
             BeforeSelectChange(this, e);
             return !e.Cancel;
         }
@@ -581,6 +581,9 @@ namespace Infragistics.Win.UltraWinGrid
             object item = bl.AddNew();
             DataRowView view = item as DataRowView;
             if (view != null) view.EndEdit();
+            UltraGridRow parent = band.Index == 0 ? null : mActiveRow;
+            while (parent != null && parent.Band != band.ParentBand) parent = parent.ParentRow;
+            if (parent != null) parent.ResetChildBands();
             ReloadRows();
             UltraGridRow row = FindRow(item, band);
             RefreshView();
@@ -597,6 +600,8 @@ namespace Infragistics.Win.UltraWinGrid
             UltraGridRow parent = mActiveRow;
             while (parent != null && parent.Band != band.ParentBand) parent = parent.ParentRow;
             if (parent == null) return null;
+            // Read again from the parent item: a child view made before the parent's key was set would file the row under no parent.
+            parent.ResetChildBands();
             UltraGridChildBand cb = parent.ChildBands[band];
             return cb == null ? null : cb.Rows.List;
         }
@@ -617,7 +622,7 @@ namespace Infragistics.Win.UltraWinGrid
             foreach (UltraGridRow r in rows.GetAllNonGroupByRows())
             {
                 yield return r;
-                if (!r.IsExpanded) continue;
+                // A row added to a collapsed parent's band is found too.
                 foreach (UltraGridChildBand cb in r.ChildBands)
                 {
                     foreach (UltraGridRow c in AllDataRows(cb.Rows)) yield return c;

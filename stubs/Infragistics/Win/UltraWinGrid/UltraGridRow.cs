@@ -138,6 +138,12 @@ namespace Infragistics.Win.UltraWinGrid
 
         public ChildBandsCollection ChildBands { get { return mChildBands ?? (mChildBands = new ChildBandsCollection(this)); } }
 
+        /// <summary>Forgets the child lists read so far (they follow the row's key as it was then).</summary>
+        internal void ResetChildBands()
+        {
+            mChildBands = null;
+        }
+
         public bool HasChild()
         {
             return HasChild(false);
