@@ -52,9 +52,9 @@ namespace Velneto.LandeTor.Datastore.WebReference
         public DataSetContainer getAppointmentDetails(decimal aSPSID) { return Study("getAppointmentDetails", "SPS", "SPS_ID", aSPSID); }
         public DataSetContainer getPPSDetailsAsDSC(decimal aPPSKey) { return Study("getPPSDetailsAsDSC", "PPS", "PPS_KEY", aPPSKey); }
         public DataSetContainer getDictationAndReportExtended(decimal aPPSKey) { return Study("getDictationAndReportExtended", "PPS", "PPS_KEY", aPPSKey); }
-        public DataSetContainer getDictationAndReportAsPDF(decimal aPPSKey) { return Study("getDictationAndReportAsPDF", "PPS", "PPS_KEY", aPPSKey); }
+        public DataSetContainer getDictationAndReportAsPDF(decimal aPPSKey) { return WithReportPDF(Study("getDictationAndReportAsPDF", "PPS", "PPS_KEY", aPPSKey)); }
         public DataSetContainer getReportAsPDF(decimal aPPSKey) { return Study("getReportAsPDF", "PPS", "PPS_KEY", aPPSKey); }
-        public DataSetContainer getDetailsWithPDF(decimal aSiteWorklistKey) { return Study("getDetailsWithPDF", "SITE_WORKLIST", "SITE_WORKLIST_KEY", aSiteWorklistKey); }
+        public DataSetContainer getDetailsWithPDF(decimal aSiteWorklistKey) { return WithReportPDF(Study("getDetailsWithPDF", "SITE_WORKLIST", "SITE_WORKLIST_KEY", aSiteWorklistKey)); }
         public DataSetContainer getReport(decimal aPPSKey) { return Study("getReport", "PPS", "PPS_KEY", aPPSKey); }
         public DataSetContainer getReportExtendedWithoutPriors(decimal aPPSKey) { return Study("getReportExtendedWithoutPriors", "PPS", "PPS_KEY", aPPSKey); }
         public DataSetContainer getPeerReviewDetails(decimal aPPSKey) { return Study("getPeerReviewDetails", "PPS", "PPS_KEY", aPPSKey); }
@@ -209,42 +209,40 @@ namespace Velneto.LandeTor.Datastore.WebReference
         #region lists of rows
 
         /// <summary>
-        /// The patient's visits (VISIT, one row each, DESCRIPTION its number and date) and their orders
-        /// (ORDERS, ORDER_DESC the accession number and studies), related by VISIT_KEY.
+        /// The patient's visits that hold orders (table 0, one row a visit, DESCRIPTION its number
+        /// and date) and their orders (table ORDERS, ORDER_DESC the accession number and request
+        /// time), related by VISIT_KEY: the two bands of the visit pickers.
         /// </summary>
         public DataSet getPatientVisitOrderList(decimal aPatientPK)
         {
             return Call("getPatientVisitOrderList", new object[] { aPatientPK }, () =>
             {
-                DataSet ds = RowsAsDataSet("PatientVisitOrderList", "VISIT", Db.Find("VISIT", "PATIENT_PERSON_KEY", aPatientPK));
-                DataTable visits = ds.Tables[0];
-                visits.Columns.Add("DESCRIPTION", typeof(string));
-                foreach (DataRow v in visits.Rows)
-                    v["DESCRIPTION"] = (Convert.ToString(v["VISIT_NUMBER"]) + " " + (v["CREATED_ON_DATE"] is DateTime ? ((DateTime)v["CREATED_ON_DATE"]).ToShortDateString() : "")).Trim();
-                DataTable source = Db.Table("ORDERS");
-                DataTable orders = source != null ? source.Clone() : new DataTable();
-                orders.TableName = "ORDERS";
-                orders.PrimaryKey = new DataColumn[0];
-                orders.Constraints.Clear();
-                if (!orders.Columns.Contains("VISIT_KEY"))
-                    orders.Columns.Add("VISIT_KEY", visits.Columns["VISIT_KEY"].DataType);
-                orders.Columns["VISIT_KEY"].DataType = visits.Columns["VISIT_KEY"].DataType;
-                orders.Columns.Add("ORDER_DESC", typeof(string));
-                ds.Tables.Add(orders);
-                foreach (DataRow v in visits.Rows)
+                DataSet ds = new DataSet("PatientVisitOrderList");
+                DataTable visits = ds.Tables.Add("VISIT"), orders = ds.Tables.Add("ORDERS");
+                foreach (DataTable t in new[] { visits, orders })
                 {
-                    foreach (DataRow o in Db.Find("ORDERS", "VISIT_KEY", v["VISIT_KEY"]))
-                    {
-                        orders.ImportRow(o);
-                        DataRow added = orders.Rows[orders.Rows.Count - 1];
-                        IEnumerable<string> studies = Db.Find("SITE_WORKLIST", "ORDER_KEY", o["ORDER_KEY"]).Select(w => Convert.ToString(w["DESCRIPTION"]));
-                        added["ORDER_DESC"] = (Convert.ToString(ServerDatabase.Value(o, "ACCESSION_NUMBER")) + " " + string.Join(", ", studies)).Trim();
-                    }
+                    t.Columns.Add("VISIT_KEY", typeof(decimal));
+                    t.Columns.Add("ORDER_KEY", typeof(decimal));
+                    t.Columns.Add("PATIENT_PERSON_KEY", typeof(decimal));
+                    t.Columns.Add("STATUS_KEY", typeof(decimal));
+                    t.Columns.Add("REQUEST_DATETIME", typeof(DateTime));
+                    t.Columns.Add("CREATED_ON_DATE", typeof(DateTime));
+                    t.Columns.Add("DESCRIPTION", typeof(string));
+                    t.Columns.Add("ORDER_DESC", typeof(string));
+                }
+                foreach (DataRow v in Db.Find("VISIT", "PATIENT_PERSON_KEY", aPatientPK))
+                {
+                    DataRow[] vo = Db.Find("ORDERS", "VISIT_KEY", v["VISIT_KEY"]);
+                    if (vo.Length == 0)
+                        continue;
+                    object created = ServerDatabase.Value(v, "CREATED_ON_DATE");
+                    visits.Rows.Add(v["VISIT_KEY"], vo[0]["ORDER_KEY"], aPatientPK, vo[0]["STATUS_KEY"], vo[0]["REQUEST_DATETIME"], created ?? DBNull.Value,
+                        ServerDatabase.Value(v, "VISIT_NUMBER") + (created == null ? "" : " " + Convert.ToDateTime(created).ToShortDateString()), DBNull.Value);
+                    foreach (DataRow o in vo)
+                        orders.Rows.Add(v["VISIT_KEY"], o["ORDER_KEY"], aPatientPK, o["STATUS_KEY"], o["REQUEST_DATETIME"], created ?? DBNull.Value, DBNull.Value,
+                            ServerDatabase.Value(o, "ACCESSION_NUMBER") + " " + ServerDatabase.Value(o, "REQUEST_DATETIME"));
                 }
                 ds.Relations.Add("VISIT_ORDERS", visits.Columns["VISIT_KEY"], orders.Columns["VISIT_KEY"], false);
-                // The client adds rows of its own to these lists (a new visit, the order being moved).
-                foreach (DataColumn c in visits.Columns.Cast<DataColumn>().Concat(orders.Columns.Cast<DataColumn>()))
-                    c.AllowDBNull = true;
                 ds.AcceptChanges();
                 return ds;
             });
@@ -252,7 +250,15 @@ namespace Velneto.LandeTor.Datastore.WebReference
 
         public DataSet getVisitListByPatientKey(decimal aPatientPK)
         {
-            return Call("getVisitListByPatientKey", new object[] { aPatientPK }, () => RowsAsDataSet("VisitList", "VISIT", Db.Find("VISIT", "PATIENT_PERSON_KEY", aPatientPK)));
+            return Call("getVisitListByPatientKey", new object[] { aPatientPK }, () =>
+            {
+                DataSet ds = RowsAsDataSet("VisitList", "VISIT", Db.Find("VISIT", "PATIENT_PERSON_KEY", aPatientPK));
+                ds.Tables[0].TableName = "SITE_VISITLIST";
+                // The screens add a keyless "New" visit row to the list.
+                foreach (DataColumn c in ds.Tables[0].Columns)
+                    c.AllowDBNull = true;
+                return ds;
+            });
         }
 
         /// <summary>The (empty) patient tables as the site keeps them, for a new patient form.</summary>
