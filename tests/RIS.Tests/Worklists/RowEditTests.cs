@@ -72,6 +72,9 @@ namespace RIS.Tests.Worklists
             decimal sps = WorklistTab.NewStudy(203, "XR Heel 3023");
             decimal order = Convert.ToDecimal(WorklistTab.Study(sps)["ORDER_KEY"]);
             Velneto.LandeTor.Datastore.RISDataStore.getInstance().changeOrderVisit(order, 303);
+            // The other visit holds an order of its own.
+            decimal other = WorklistTab.NewStudy(203, "XR Heel 3024");
+            Velneto.LandeTor.Datastore.RISDataStore.getInstance().changeOrderVisit(Convert.ToDecimal(WorklistTab.Study(other)["ORDER_KEY"]), 3001);
             WorklistTab.Select(form, sps);
 
             using (Dialogs dialogs = new Dialogs(f =>
