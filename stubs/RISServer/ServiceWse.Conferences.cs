@@ -48,5 +48,33 @@ namespace Velneto.LandeTor.Datastore.WebReference
             }
             return dsc;
         }
+
+        /// <summary>
+        /// A critical-result notification saved with a study (from its reporting screen or the
+        /// worklist's critical-result actions) is the study's: the message holds the study's PPS_KEY,
+        /// its recipients the MESSAGE_KEY, and the study's worklist rows point at it (MESSAGE_CR_KEY).
+        /// </summary>
+        protected static void LinkCriticalResult(DataSetContainer dsc)
+        {
+            MessagingDetail md = dsc.messageDetail;
+            if (md == null || md.MESSAGE.Count == 0 || dsc.ppsDetail == null || dsc.ppsDetail.PPS.Count == 0)
+                return;
+            decimal message = md.MESSAGE[0].MESSAGE_KEY, pps = dsc.ppsDetail.PPS[0].PPS_KEY;
+            Db.Update("MESSAGE", "MESSAGE_KEY", message, "PPS_KEY", pps);
+            foreach (MessagingDetail.MESSAGE_RECIPIENTSRow recipient in md.MESSAGE_RECIPIENTS.Select(string.Empty, string.Empty, DataViewRowState.CurrentRows))
+                Db.Update("MESSAGE_RECIPIENTS", "RECIPIENT_KEY", recipient.RECIPIENT_KEY, "MESSAGE_KEY", message);
+            Db.Update("SITE_WORKLIST", "PPS_KEY", pps, "MESSAGE_CR_KEY", message);
+        }
+
+        /// <summary>The signed-in user accepts the notification.</summary>
+        public void setMessageAccepted(decimal aMessageKey)
+        {
+            Call("setMessageAccepted", new object[] { aMessageKey }, () =>
+            {
+                Db.Update("MESSAGE", "MESSAGE_KEY", aMessageKey, "ACCEPTED_BY_PERSON_KEY", mSessionPersonKey);
+                Db.Update("MESSAGE", "MESSAGE_KEY", aMessageKey, "ACCEPTED_DATE", DateTime.Now);
+                Db.Update("MESSAGE", "MESSAGE_KEY", aMessageKey, "STATUS_KEY", StatusKey("Accepted"));
+            });
+        }
     }
 }

@@ -163,7 +163,6 @@ namespace Velneto.LandeTor.Datastore.WebReference
 
         public void abortLetterStream(decimal aMessageKey) { SetMessageStatus("abortLetterStream", aMessageKey, "Cancelled", -1m); }
         public void abortLetterStreamWithReason(decimal aMessageKey, decimal aReasonKey) { SetMessageStatus("abortLetterStreamWithReason", aMessageKey, "Cancelled", aReasonKey); }
-        public void setMessageAccepted(decimal aMessageKey) { SetMessageStatus("setMessageAccepted", aMessageKey, "Accepted", -1m); }
 
         /// <summary>The message goes out again: its retry count grows.</summary>
         public void setMessageRetry(decimal aMessageKey)

@@ -24,7 +24,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
         };
 
         /// <summary>The members that a study-centred load returns.</summary>
-        protected static readonly string[] StudyMembers = { "patientDetail", "visitDetail", "orderDetail", "spsDetail", "ppsDetail", "reportDetail", "dictationDetail", "protocolDetail", "findingDetail" };
+        protected static readonly string[] StudyMembers = { "patientDetail", "visitDetail", "orderDetail", "spsDetail", "ppsDetail", "reportDetail", "dictationDetail", "protocolDetail", "findingDetail", "messageDetail" };
 
         #region keys around a row
 
@@ -59,7 +59,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
             DataTable root = Db.Table(rootTable);
             string rootKey = root != null && root.PrimaryKey.Length == 1 ? root.PrimaryKey[0].ColumnName : keyColumn;
             decimal[] rootValues = roots.Select(r => ServerDatabase.Value(r, rootKey)).Where(v => v != null).Select(v => Convert.ToDecimal(v)).ToArray();
-            foreach (string table in new[] { "SITE_WORKLIST", "SPS_X_PPS", "SPS", "PPS", "REPORT", "DICTATION", "REQUESTED_PROCEDURE", "PROTOCOL" })
+            foreach (string table in new[] { "SITE_WORKLIST", "SPS_X_PPS", "SPS", "PPS", "REPORT", "DICTATION", "REQUESTED_PROCEDURE", "PROTOCOL", "MESSAGE" })
             {
                 if (table == rootTable || rootValues.Length == 0)
                     continue;
@@ -183,6 +183,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
                 return new Dictionary<string, List<decimal>>();
             DataSet[] sets = dsc.toDataSetArrayList().Cast<DataSet>().ToArray();
             var newKeys = Db.Save(sets);
+            LinkCriticalResult(dsc);
             // The requested procedures saved with one order belong to it.
             DataTable orders = dsc.orderDetail != null ? dsc.orderDetail.Tables["ORDERS"] : null;
             if (orders != null && orders.Rows.Count == 1)

@@ -1,0 +1,89 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using RIS.Tests.Support;
+using Velneto.LandeTor.Datastore.WebReference;
+using Velneto.LandeTor.UI.Main_Components.CRN;
+using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
+using Velneto.LandeTor.UI.Views;
+using Xunit;
+
+namespace RIS.Tests.Reporting
+{
+    /// <summary>Critical-result notifications: created on a study from the worklist, distributed and accepted.</summary>
+    public class CriticalResultTests
+    {
+        /// <summary>Runs the named worklist action on the study's row; what its dialogs said.</summary>
+        private static Dialogs Run(string aAction, decimal aSiteWorklistKey, Func<Form, DialogResult> aAnswer)
+        {
+            RISShellView.getInstance().CurrentContext = Reporting.Context(aSiteWorklistKey);
+            Dialogs d = new Dialogs(aAnswer);
+            using (d)
+            {
+                NavItemLauncher.Instance.Launch(aAction);
+                Reporting.Pump();
+            }
+            return d;
+        }
+
+        /// <summary>Fills the notification dialog: one recipient, by e-mail, who may accept; then OK.</summary>
+        private static Func<Form, DialogResult> Notify(decimal aRecipient, string aAllowedToAccept)
+        {
+            return f =>
+            {
+                DataWindowDialogCRN dialog = f as DataWindowDialogCRN;
+                if (dialog == null)
+                {
+                    return DialogResult.OK;
+                }
+                // The dialog's recipient grid shows the notification it was given last.
+                MessagingDetail md = dialog.mData.OfType<MessagingDetail>().Last();
+                MessagingDetail.MESSAGE_RECIPIENTSRow recipient = md.MESSAGE_RECIPIENTS.NewMESSAGE_RECIPIENTSRow();
+                recipient.RECIPIENT_PERSON_KEY = aRecipient;
+                recipient.DELIVERY_METHOD_KEY = 11002;
+                recipient.DELIVERY_METHOD_DETAIL = "rad1@hospital";
+                recipient.ALLOWED_TO_ACCEPT = aAllowedToAccept;
+                md.MESSAGE_RECIPIENTS.AddMESSAGE_RECIPIENTSRow(recipient);
+                dialog.BtnOK.PerformClick();
+                return dialog.DialogResult;
+            };
+        }
+
+        private static DataRow[] ServerRows(string aTable, string aColumn, object aValue)
+        {
+            Type db = typeof(RISShellView).Assembly.GetType("RISServer.ServerDatabase");
+            return (DataRow[])db.GetMethod("Find").Invoke(db.GetProperty("Instance").GetValue(null), new object[] { aTable, aColumn, new[] { aValue } });
+        }
+
+        [Fact]
+        public void A_critical_result_created_from_the_worklist_is_distributed_and_accepted_by_its_recipient()
+        {
+            Reporting.Shell(Session.Radiologist);
+            Run("Create External Critical Result", 5606, Notify(11, "Y"));
+
+            decimal message = Convert.ToDecimal(Reporting.Row(5606)["MESSAGE_CR_KEY"]);
+            DataRow created = ServerRows("MESSAGE", "MESSAGE_KEY", message).Single();
+            Assert.Equal(5601m, Convert.ToDecimal(created["MESSAGE_PRIORITY_KEY"]));
+            Assert.NotEqual(DBNull.Value, created["DISTRIBUTION_DATE"]);
+            Assert.Equal(5601m, Convert.ToDecimal(ServerRows("MESSAGE_RECIPIENTS", "MESSAGE_KEY", message).Single()["MESSAGE_STATUS_KEY"]));
+
+            Run("Accept Critical Result", 5606, f => DialogResult.OK);
+            Assert.Equal(11m, Convert.ToDecimal(ServerRows("MESSAGE", "MESSAGE_KEY", message).Single()["ACCEPTED_BY_PERSON_KEY"]));
+        }
+
+        [Fact]
+        public void A_recipient_not_allowed_to_accept_cannot_accept_and_a_study_without_one_has_none_to_distribute()
+        {
+            Reporting.Shell(Session.Radiologist);
+            Dialogs none = Run("Distribute Critical Result", 5607, f => DialogResult.OK);
+            Assert.Contains(none.Seen, t => t.Contains("Critical result notification does not exist."));
+
+            Run("Create External Critical Result", 5607, Notify(11, "N"));
+            Dialogs refused = Run("Accept Critical Result", 5607, f => DialogResult.OK);
+            Assert.Contains(refused.Seen, t => t.Contains("Current user is not allowed to accept this CRN."));
+            decimal message = Convert.ToDecimal(Reporting.Row(5607)["MESSAGE_CR_KEY"]);
+            Assert.Equal(DBNull.Value, ServerRows("MESSAGE", "MESSAGE_KEY", message).Single()["ACCEPTED_BY_PERSON_KEY"]);
+        }
+    }
+}
