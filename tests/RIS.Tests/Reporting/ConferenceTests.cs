@@ -76,6 +76,14 @@ namespace RIS.Tests.Reporting
             return shell.ActiveMdiChild as BaseWorkListForm;
         }
 
+        /// <summary>Brings the exam-done worklist to the front, as the radiologist picks it in the navigation bar.</summary>
+        private static void ExamDoneWorklist()
+        {
+            RISShellView shell = RISShellView.getInstance();
+            NavItemLauncher.Instance.Launch("Exam Done WL");
+            Session.PumpUntil(() => shell.ActiveMdiChild is BaseWorkListForm && shell.ActiveMdiChild.Text.StartsWith("Exam done"), 10000);
+        }
+
         /// <summary>Selects the conference worklist's row of the study, as a click on it does.</summary>
         private static RISContext Select(BaseWorkListForm aWorklist, decimal aSiteWorklistKey)
         {
@@ -96,6 +104,7 @@ namespace RIS.Tests.Reporting
         public void A_study_selected_on_the_worklist_is_added_to_a_conference_and_shows_on_its_worklist()
         {
             Reporting.Shell(Session.Radiologist);
+            ExamDoneWorklist();
             RISShellView.getInstance().CurrentContext = Reporting.Context(5601);
             using (new Dialogs(Pick("Tumour Board", "btnAdd")))
             {
@@ -112,6 +121,7 @@ namespace RIS.Tests.Reporting
         public void With_no_study_selected_the_conference_dialog_asks_for_one_and_adds_nothing()
         {
             Reporting.Shell(Session.Radiologist);
+            ExamDoneWorklist();
             RISShellView.getInstance().CurrentContexts = new List<RISContext>();
             using (Dialogs d = new Dialogs(DialogResult.OK))
             {

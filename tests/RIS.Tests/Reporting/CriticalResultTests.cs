@@ -28,7 +28,7 @@ namespace RIS.Tests.Reporting
         }
 
         /// <summary>Fills the notification dialog: one recipient, by e-mail, who may accept; then OK.</summary>
-        private static Func<Form, DialogResult> Notify(decimal aRecipient, string aAllowedToAccept)
+        internal static Func<Form, DialogResult> Notify(decimal aRecipient, string aAllowedToAccept)
         {
             return f =>
             {
