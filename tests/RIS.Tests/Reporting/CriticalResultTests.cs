@@ -73,7 +73,7 @@ namespace RIS.Tests.Reporting
         }
 
         [Fact]
-        public void A_recipient_not_allowed_to_accept_cannot_accept_and_a_study_without_one_has_none_to_distribute()
+        public void A_recipient_not_allowed_to_accept_cannot_accept_the_notification_which_is_sent_again_and_a_study_without_one_has_none_to_distribute()
         {
             Reporting.Shell(Session.Radiologist);
             Dialogs none = Run("Distribute Critical Result", 5607, f => DialogResult.OK);
@@ -84,6 +84,10 @@ namespace RIS.Tests.Reporting
             Assert.Contains(refused.Seen, t => t.Contains("Current user is not allowed to accept this CRN."));
             decimal message = Convert.ToDecimal(Reporting.Row(5607)["MESSAGE_CR_KEY"]);
             Assert.Equal(DBNull.Value, ServerRows("MESSAGE", "MESSAGE_KEY", message).Single()["ACCEPTED_BY_PERSON_KEY"]);
+
+            // Not accepted: the notification is sent again.
+            Run("Retry Critical Result", 5607, f => DialogResult.OK);
+            Assert.Equal(1m, Convert.ToDecimal(ServerRows("MESSAGE", "MESSAGE_KEY", message).Single()["RETRY"]));
         }
     }
 }
