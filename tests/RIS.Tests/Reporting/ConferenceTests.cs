@@ -15,7 +15,7 @@ namespace RIS.Tests.Reporting
 {
     /// <summary>
     /// Conferences: studies added to one from the worklist, the conference's worklist opened from the
-    /// conference dialog, a study moved to another conference, and a study presented.
+    /// conference dialog, a study moved to another conference or removed, and a study presented.
     /// </summary>
     public class ConferenceTests
     {
@@ -143,6 +143,17 @@ namespace RIS.Tests.Reporting
             Assert.Equal(new[] { ChestRounds }, ConferencesOf(5602));
             DataRow moved = ServerRows("CONFERENCE_STUDY", "SITE_WORKLIST_KEY", 5602m).Single();
             Assert.Equal(DateTime.Today, ((DateTime)moved["CONFERENCE_DATE"]).Date);
+        }
+
+        [Fact]
+        public void A_study_removed_from_the_conference_worklist_leaves_the_conference()
+        {
+            Reporting.Shell(Session.Radiologist);
+            BaseWorkListForm worklist = ViewConference("Tumour Board");
+            Select(worklist, 5604);
+            NavItemLauncher.Instance.Launch("Remove From Conference");
+            Assert.Empty(ConferencesOf(5604));
+            Assert.True(Session.PumpUntil(() => !WorklistRows(worklist).Any(r => Convert.ToDecimal(r["SITE_WORKLIST_KEY"]) == 5604m), 5000), "still listed");
         }
 
         [Fact]
