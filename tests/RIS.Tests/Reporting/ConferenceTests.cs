@@ -157,6 +157,34 @@ namespace RIS.Tests.Reporting
         }
 
         [Fact]
+        public void A_study_selected_on_the_conference_worklist_gets_a_new_place_in_the_conference()
+        {
+            Reporting.Shell(Session.Radiologist);
+            BaseWorkListForm worklist = ViewConference("Tumour Board");
+            Select(worklist, 5603);
+            // The row clicked is the one selected.
+            Infragistics.Win.UltraWinGrid.UltraGrid grid = worklist.WorkListControl.ultraGrid1;
+            grid.Selected.Rows.Clear();
+            grid.Rows.Cast<Infragistics.Win.UltraWinGrid.UltraGridRow>().First(r => Convert.ToDecimal(r.Cells["SITE_WORKLIST_KEY"].Value) == 5603m).Selected = true;
+            Select(worklist, 5603);
+            using (new Dialogs(f =>
+            {
+                // The toolbox shows the sequence form inside its own window.
+                TextBox sequence = f.Controls.Find("txtSequence", true).OfType<TextBox>().FirstOrDefault();
+                if (sequence != null)
+                {
+                    sequence.Text = "7";
+                    typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(sequence.FindForm(), new object[] { new KeyEventArgs(Keys.Return) });
+                }
+                return DialogResult.OK;
+            }))
+            {
+                NavItemLauncher.Instance.Launch("Conference Sequence");
+            }
+            Assert.Equal(7m, Convert.ToDecimal(ServerRows("CONFERENCE_STUDY", "SITE_WORKLIST_KEY", 5603m).Single()["SEQUENCE_ID"]));
+        }
+
+        [Fact]
         public void A_study_presented_from_the_conference_worklist_is_marked_presented()
         {
             Reporting.Shell(Session.Radiologist);
