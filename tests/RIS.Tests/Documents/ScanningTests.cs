@@ -27,7 +27,11 @@ namespace RIS.Tests.Documents
                 return false;
             }
             ((ComboBox)Member(dialog, "fileNameComboBox")).Text = aFile;
-            ((Button)Member(dialog, "openSaveButton")).PerformClick();
+            // Whatever the dialog says over itself (a remembered folder that is gone) is answered too.
+            using (new Dialogs())
+            {
+                ((Button)Member(dialog, "openSaveButton")).PerformClick();
+            }
             return true;
         }
 
@@ -39,6 +43,8 @@ namespace RIS.Tests.Documents
             WorklistTab.Select(worklist, sps);
             decimal patient = worklist.CurrentContext.PatientPK;
             string file = Path.Combine(Path.GetTempPath(), "referral8011.png");
+            // The file dialog opens in the folder it last showed (the desktop when none was).
+            Directory.CreateDirectory(System.Environment.GetFolderPath(System.Environment.SpecialFolder.DesktopDirectory));
             using (Bitmap page = new Bitmap(40, 30))
             {
                 page.Save(file, ImageFormat.Png);
