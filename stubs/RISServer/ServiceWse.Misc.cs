@@ -626,34 +626,53 @@ namespace Velneto.LandeTor.Datastore.WebReference
             });
         }
 
-        /// <summary>Sets the named columns of the worklist rows' studies (field=value) and returns the rows changed.</summary>
+        /// <summary>
+        /// Sets the fields of the worklist rows' studies ("DataSet;TABLE;FIELD;value", or "FIELD=value" on
+        /// the study, procedure or order) and returns the worklist keys that could not be updated.
+        /// </summary>
         public decimal[] setFields(string[] aUpdates, decimal[] aSiteWorklistKeys)
         {
             return Call("setFields", new object[] { aUpdates, aSiteWorklistKeys }, () =>
             {
-                var changed = new List<decimal>();
+                var failed = new List<decimal>(aSiteWorklistKeys);
                 foreach (DataRow wl in Db.Find("SITE_WORKLIST", "SITE_WORKLIST_KEY", aSiteWorklistKeys.Cast<object>().ToArray()))
                 {
+                    bool updated = true;
                     foreach (string update in aUpdates)
                     {
+                        string[] parts = update.Split(new[] { ';' }, 4);
+                        if (parts.Length == 4)
+                        {
+                            DataTable t = Db.Table(parts[1]);
+                            string keyColumn = t == null ? null : Db.KeyColumn(t);
+                            object k = keyColumn == null ? null : ServerDatabase.Value(wl, keyColumn == "PERSON_KEY" ? "PATIENT_PERSON_KEY" : keyColumn);
+                            updated &= k != null && Db.Update(parts[1], keyColumn, k, parts[2], parts[3]) > 0;
+                            continue;
+                        }
                         int eq = update.IndexOf('=');
                         if (eq <= 0)
                             continue;
                         string column = update.Substring(0, eq).Trim(), value = update.Substring(eq + 1).Trim().Trim('\'');
+                        bool done = false;
                         foreach (string table in new[] { "SPS", "REQUESTED_PROCEDURE", "ORDERS" })
                         {
                             string key = table == "SPS" ? "SPS_ID" : table == "ORDERS" ? "ORDER_KEY" : "REQUESTED_PROCEDURE_ID";
                             object k = ServerDatabase.Value(wl, key);
                             if (k != null && Db.Update(table, key, k, column, value) > 0)
+                            {
+                                done = true;
                                 break;
+                            }
                         }
+                        updated &= done;
                     }
                     decimal sps;
                     if (ServerDatabase.TryDecimal(wl["SPS_ID"], out sps))
                         RefreshWorklistRow(sps);
-                    changed.Add(Convert.ToDecimal(wl["SITE_WORKLIST_KEY"]));
+                    if (updated)
+                        failed.Remove(Convert.ToDecimal(wl["SITE_WORKLIST_KEY"]));
                 }
-                return changed.ToArray();
+                return failed.ToArray();
             });
         }
 
@@ -696,17 +715,21 @@ namespace Velneto.LandeTor.Datastore.WebReference
         {
             return Call("GetApplicationUsersJoinedWithRules", new object[0], () =>
             {
-                DataTable t = RowsAsDataSet("Users", "APPLICATION_USER", Db.Rows("APPLICATION_USER")).Tables[0];
-                DataTable rules = Db.Table("APPROVAL_RULE_USER");
-                if (rules != null)
+                // One row a user: names, the names of the user's groups and of the approval rule the user is joined to.
+                DataTable t = new DataTable("APPLICATION_USER");
+                t.Columns.Add("PERSON_KEY", typeof(decimal));
+                foreach (string column in new[] { "USERID", "FIRST_NAME", "LAST_NAME", "USER_GROUPS", "APPROVAL_RULE" })
+                    t.Columns.Add(column, typeof(string));
+                foreach (DataRow u in Db.Rows("APPLICATION_USER"))
                 {
-                    t.Columns.Add("APPROVAL_RULE_KEY", typeof(decimal));
-                    foreach (DataRow u in t.Rows)
-                    {
-                        object rule = Db.Find("APPROVAL_RULE_USER", "PERSON_KEY", ServerDatabase.Value(u, "PERSON_KEY")).Select(r => ServerDatabase.Value(r, "APPROVAL_RULE_KEY")).FirstOrDefault(v => v != null);
-                        if (rule != null)
-                            u["APPROVAL_RULE_KEY"] = rule;
-                    }
+                    object key = ServerDatabase.Value(u, "PERSON_KEY");
+                    DataRow person = Db.Find("PERSON", "PERSON_KEY", key).FirstOrDefault();
+                    IEnumerable<object> groups = Db.Find("USER_X_USER_GROUP", "PERSON_KEY", key)
+                        .Select(g => Db.Find("USER_GROUP", "USER_GROUP_KEY", ServerDatabase.Value(g, "USER_GROUP_KEY")).FirstOrDefault()).Where(g => g != null).Select(g => g["NAME"]);
+                    DataRow rule = Db.Find("APRV_RULE_X_APP_USER", "APP_USER_PERSON_KEY", key).Where(r => !Equals(ServerDatabase.Value(r, "ACTIVE"), "N"))
+                        .Select(r => Db.Find("APPROVAL_RULE", "APPROVAL_RULE_KEY", ServerDatabase.Value(r, "APPROVAL_RULE_KEY")).FirstOrDefault()).FirstOrDefault(r => r != null);
+                    t.Rows.Add(key, u["USERID"], person == null ? null : person["FIRST_NAME"], person == null ? null : person["LAST_NAME"],
+                        string.Join(", ", groups), rule == null ? null : rule["NAME"]);
                 }
                 t.AcceptChanges();
                 return t;
