@@ -49,8 +49,6 @@ namespace RIS.Tests.Documents
             {
                 page.Save(file, ImageFormat.Png);
             }
-            // Mono's file dialog opens on the user's desktop, which a server account may lack.
-            Directory.CreateDirectory(System.Environment.GetFolderPath(System.Environment.SpecialFolder.DesktopDirectory));
             int before = RISDataStore.getInstance().getScanDocumentListByPersonKey(patient).Tables["SCAN_DOCUMENT"].Rows.Count;
 
             using (new Dialogs(f =>
