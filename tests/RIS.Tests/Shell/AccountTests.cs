@@ -99,7 +99,7 @@ namespace RIS.Tests.Shell
                 login.txtPassword.Text = ShellMenuTests.ShellPassword;
                 login.btnOK.PerformClick();
                 return login.DialogResult;
-            }))
+            }) { AnswerEachShowing = true })
             {
                 ShellMenuTests.Click(shell, "fastUserSwitchToolStripMenuItem");
                 Assert.Contains(dialogs.Seen, s => s.Contains("will be logged out"));

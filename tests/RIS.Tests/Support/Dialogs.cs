@@ -18,6 +18,9 @@ namespace RIS.Tests.Support
         /// <summary>The texts (caption and labels) of the dialogs answered so far.</summary>
         public List<string> Seen { get; } = new List<string>();
 
+        /// <summary>Answers a dialog again that is shown again at once, before a tick sees it hidden.</summary>
+        public bool AnswerEachShowing { get; set; }
+
         public Dialogs(DialogResult aAnswer = DialogResult.OK) : this(f => aAnswer)
         {
         }
@@ -45,8 +48,10 @@ namespace RIS.Tests.Support
                     continue;
                 }
                 mKnown.Add(f);
-                // Shown again at once (before a tick sees it hidden), it is still a new showing.
-                f.VisibleChanged += (s, e) => { if (!((Form)s).Visible) mKnown.Remove((Form)s); };
+                if (AnswerEachShowing)
+                {
+                    f.VisibleChanged += (s, e) => { if (!((Form)s).Visible) mKnown.Remove((Form)s); };
+                }
                 Seen.Add(f.Text + " | " + string.Join(" | ", AllTexts(f)) + MessageText(f));
                 f.DialogResult = mAnswer(f);
                 f.Close();
