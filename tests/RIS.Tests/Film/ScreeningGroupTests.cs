@@ -44,5 +44,50 @@ namespace RIS.Tests.Film
                 form.Close();
             }
         }
+    
+        [Fact]
+        public void A_batch_made_from_a_group_is_scheduled_on_the_chosen_modality()
+        {
+            RISDataStore store = RISDataStore.getInstance();
+            using (Dialogs answers = new Dialogs())
+            {
+                FilmShell.Start();
+                MammoScreeningGroup group = store.getMammoScreeningGroup(-1);
+                MammoScreeningGroup.MAMMO_GROUPRow row = group.MAMMO_GROUP.NewMAMMO_GROUPRow();
+                row.DESCRIPTION = "Film batch group";
+                row.CREATED_DATE = System.DateTime.Now;
+                group.MAMMO_GROUP.AddMAMMO_GROUPRow(row);
+                decimal groupKey = store.updateMammoGroup(group);
+                store.assignImportToGroup(new[] { 907m }, groupKey);
+
+                ContextAwareEditBatchMammoSched form = FilmShell.OpenTab<ContextAwareEditBatchMammoSched>("EditBatchMammoScreening");
+                UltraGrid groups = FilmShell.Find<UltraGrid>(form, "ugGroups");
+                groups.Selected.Rows.Clear();
+                groups.Selected.Rows.Add(groups.Rows.Cast<UltraGridRow>().Single(r => groupKey.Equals(r.Cells["MAMMO_GROUP_KEY"].Value)));
+                UltraGrid available = FilmShell.Find<UltraGrid>(form, "ugPatientsAvailable");
+                available.Selected.Rows.Add(available.Rows[0]);
+                FilmShell.Find<NumericUpDown>(form, "nudNumOfPatients").Value = 1;
+                FilmShell.Find<Button>(form, "btnSelectFirstX").PerformClick();
+                FilmShell.Find<Button>(form, "btnSchedule").PerformClick();
+                FilmShell.Pump();
+
+                CreateMammoBatchModal schedule = Application.OpenForms.OfType<CreateMammoBatchModal>().Single();
+                FilmShell.Find<ComboBox>(schedule, "cboRP").SelectedValue = 901m;
+                FilmShell.Find<ComboBox>(schedule, "cboSPS").SelectedValue = 901m;
+                UltraGrid modalities = FilmShell.Find<UltraGrid>(schedule, "ugModalities");
+                modalities.Selected.Rows.AddRange(modalities.Rows.Cast<UltraGridRow>().ToArray());
+                FilmShell.Find<TextBox>(schedule, "txtBatchDesc").Text = "Film batch";
+                FilmShell.Find<Infragistics.Win.UltraWinEditors.UltraDateTimeEditor>(schedule, "dtSchedFrom").DateTime = System.DateTime.Today.AddDays(40);
+                FilmShell.Find<Infragistics.Win.UltraWinEditors.UltraDateTimeEditor>(schedule, "dtSchedTo").DateTime = System.DateTime.Today.AddDays(42);
+                FilmShell.Find<Button>(schedule, "btnOK").PerformClick();
+                FilmShell.Pump();
+                Assert.Empty(answers.Seen);
+
+                MammoScreeningGroup saved = store.getMammoScreeningGroup(groupKey);
+                Assert.Equal("Film batch", saved.MAMMO_BATCH.Single().DESCRIPTION);
+                Assert.False(saved.MAMMO_PATIENT.Single(p => p.PATIENT_PERSON_KEY == 211m).IsSPS_IDNull());
+                form.Close();
+            }
+        }
     }
 }
