@@ -70,7 +70,7 @@ namespace RIS.Tests.Film
         }
     
         [Fact]
-        public void A_folder_lent_from_the_film_management_screen_is_on_loan_until_it_is_returned()
+        public void A_folder_lent_from_the_film_management_screen_is_on_loan_until_it_is_returned_and_can_be_marked_for_a_future_loan()
         {
             using (Dialogs answers = new Dialogs(Answer))
             {
@@ -85,6 +85,9 @@ namespace RIS.Tests.Film
                 loan = manager.PatientFolderDS.LOAN.Single(l => l.PATIENT_FOLDER_KEY == 7004m);
                 Assert.Equal(1005m, loan.LOAN_STATUS_KEY);
                 Assert.False(loan.IsRETURN_DATENull());
+
+                Press(manager, "ubtnFutureLoan", 1);
+                Assert.Equal("Y", Folders(manager, 1).Single()["FUTURE_LOAN"]);
                 form.Close();
             }
         }
