@@ -62,5 +62,95 @@ namespace RIS.Tests.Patients
             Assert.Equal(11011m, exception.PERSON_KEY);
             Assert.Equal(from, exception.FROM_DATE);
         }
+
+        /// <summary>Opens the modality exceptions screen with the exception selected (as a click on its row does).</summary>
+        private static ContextAwareModalityAvailabilityException OpenWithException(decimal aExceptionKey)
+        {
+            ContextAwareModalityAvailabilityException form = Screens.Open<ContextAwareModalityAvailabilityException>("Action=TabFocusOrCreate;Tab=ModalityAvailabilityException");
+            form.dgExceptions.Selected.Rows.Clear();
+            typeof(ContextAwareModalityAvailabilityException).GetMethod("SelectDataRow", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(form, new object[] { aExceptionKey });
+            Application.DoEvents();
+            return form;
+        }
+
+        [Fact]
+        public void A_modality_availability_exception_is_edited_and_another_deleted()
+        {
+            Screens.Shell(Session.Scheduler);
+            List<string> seen = new List<string>();
+            using (Screens.Answer(seen, f =>
+            {
+                if (!(f is AddAvailabilityException))
+                    return DialogResult.Yes;
+                System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+                ((TextBox)f.GetType().GetField("txtReason", any).GetValue(f)).Text = "Training moved";
+                Screens.All(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "OK").PerformClick();
+                return DialogResult.None;
+            }))
+            {
+                Screens.All(OpenWithException(4002m)).OfType<Button>().First(b => b.Name == "btnEdit").PerformClick();
+                Application.DoEvents();
+                Screens.All(OpenWithException(4003m)).OfType<Button>().First(b => b.Name == "btnDelete").PerformClick();
+                Application.DoEvents();
+            }
+            Modality modality = (Modality)RISDataStore.getInstance().GetLookupTable("Modality");
+            Assert.Equal("Training moved", modality.MODALITY_AVAILABLE_EXCEPTION.Single(r => r.MODALITY_AVAIL_EXCEPTION_KEY == 4002m).REASON);
+            Assert.Equal(new DateTime(2026, 12, 28, 13, 0, 0), modality.MODALITY_AVAILABLE_EXCEPTION.Single(r => r.MODALITY_AVAIL_EXCEPTION_KEY == 4002m).FROM_DATE);
+            Assert.DoesNotContain(modality.MODALITY_AVAILABLE_EXCEPTION, r => r.MODALITY_AVAIL_EXCEPTION_KEY == 4003m);
+        }
+
+        [Fact]
+        public void The_modality_availability_calendar_shows_the_closed_time_of_the_day()
+        {
+            Screens.Shell(Session.Scheduler);
+            List<string> seen = new List<string>();
+            using (Screens.Answer(seen))
+            {
+                ModalityAvailabilityViewer viewer = Screens.Open<ModalityAvailabilityViewer>("Action=TabFocusOrCreate;Tab=ModalityAvailabilityViewer");
+                var calendar = Screens.All(viewer).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.ModalityAvailabilityViewer.CalendarViewContainer>().Single();
+                // The user picks the scheduling group and the day, and checks CT room 1 only.
+                ComboBox groups = Screens.All(calendar).OfType<ComboBox>().First();
+                groups.SelectedValue = 1m;
+                typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(groups, new object[] { EventArgs.Empty });
+                Screens.All(calendar).OfType<DateTimePicker>().First().Value = new DateTime(2026, 12, 22);
+                calendar.ModalityTree.CheckMultipleModalities(new[] { "1" });
+                Application.DoEvents();
+                var shown = calendar.CurrentCalendarView.DayView.CalendarInfo.Appointments.Cast<Infragistics.Win.UltraWinSchedule.Appointment>().ToList();
+                Assert.Contains(shown, a => a.Subject == "Maintenance" && a.StartDateTime == new DateTime(2026, 12, 22, 8, 0, 0) && a.Owner.Key == "1");
+            }
+            Assert.Empty(seen);
+        }
+
+        [Fact]
+        public void A_resource_availability_exception_is_edited_and_another_deleted()
+        {
+            Screens.Shell(Session.Scheduler);
+            List<string> seen = new List<string>();
+            System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            using (Screens.Answer(seen, f =>
+            {
+                if (!(f is AddResourceAvailabilityException))
+                    return DialogResult.Yes;
+                ((TextBox)f.GetType().GetField("txtReason", any).GetValue(f)).Text = "Away, moved";
+                Screens.All(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "OK").PerformClick();
+                return DialogResult.None;
+            }))
+            {
+                foreach (var step in new[] { Tuple.Create(4001m, "btnEdit"), Tuple.Create(4002m, "btnDelete") })
+                {
+                    // The user clicks the exception's row, then the button.
+                    ContextAwareResourceAvailabilityException form = Screens.Open<ContextAwareResourceAvailabilityException>("Action=TabFocusOrCreate;Tab=ResourceAvailabilityException");
+                    Screens.All(form).OfType<RadioButton>().First(b => b.Name == "rbAll").PerformClick();
+                    Application.DoEvents();
+                    form.dgExceptions.Selected.Rows.Clear();
+                    typeof(ContextAwareResourceAvailabilityException).GetMethod("SelectDataRow", any).Invoke(form, new object[] { step.Item1 });
+                    Screens.All(form).OfType<Button>().First(b => b.Name == step.Item2).PerformClick();
+                    Application.DoEvents();
+                }
+            }
+            ResourceAvailableException exceptions = (ResourceAvailableException)RISDataStore.getInstance().GetLookupTable("ResourceAvailableException");
+            Assert.Equal("Away, moved", exceptions.RESOURCE_AVAILABLE_EXCEPTION.Single(r => r.RESOURCE_AVAIL_EXCEPTION_KEY == 4001m).REASON);
+            Assert.DoesNotContain(exceptions.RESOURCE_AVAILABLE_EXCEPTION, r => r.RESOURCE_AVAIL_EXCEPTION_KEY == 4002m);
+        }
     }
 }

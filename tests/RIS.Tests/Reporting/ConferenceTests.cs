@@ -15,7 +15,7 @@ namespace RIS.Tests.Reporting
 {
     /// <summary>
     /// Conferences: studies added to one from the worklist, the conference's worklist opened from the
-    /// conference dialog, a study moved to another conference, and a study presented.
+    /// conference dialog, a study moved to another conference or removed, and a study presented.
     /// </summary>
     public class ConferenceTests
     {
@@ -76,6 +76,14 @@ namespace RIS.Tests.Reporting
             return shell.ActiveMdiChild as BaseWorkListForm;
         }
 
+        /// <summary>Brings the exam-done worklist to the front, as the radiologist picks it in the navigation bar.</summary>
+        private static void ExamDoneWorklist()
+        {
+            RISShellView shell = RISShellView.getInstance();
+            NavItemLauncher.Instance.Launch("Exam Done WL");
+            Session.PumpUntil(() => shell.ActiveMdiChild is BaseWorkListForm && shell.ActiveMdiChild.Text.StartsWith("Exam done"), 10000);
+        }
+
         /// <summary>Selects the conference worklist's row of the study, as a click on it does.</summary>
         private static RISContext Select(BaseWorkListForm aWorklist, decimal aSiteWorklistKey)
         {
@@ -96,6 +104,7 @@ namespace RIS.Tests.Reporting
         public void A_study_selected_on_the_worklist_is_added_to_a_conference_and_shows_on_its_worklist()
         {
             Reporting.Shell(Session.Radiologist);
+            ExamDoneWorklist();
             RISShellView.getInstance().CurrentContext = Reporting.Context(5601);
             using (new Dialogs(Pick("Tumour Board", "btnAdd")))
             {
@@ -112,6 +121,7 @@ namespace RIS.Tests.Reporting
         public void With_no_study_selected_the_conference_dialog_asks_for_one_and_adds_nothing()
         {
             Reporting.Shell(Session.Radiologist);
+            ExamDoneWorklist();
             RISShellView.getInstance().CurrentContexts = new List<RISContext>();
             using (Dialogs d = new Dialogs(DialogResult.OK))
             {
@@ -133,6 +143,45 @@ namespace RIS.Tests.Reporting
             Assert.Equal(new[] { ChestRounds }, ConferencesOf(5602));
             DataRow moved = ServerRows("CONFERENCE_STUDY", "SITE_WORKLIST_KEY", 5602m).Single();
             Assert.Equal(DateTime.Today, ((DateTime)moved["CONFERENCE_DATE"]).Date);
+        }
+
+        [Fact]
+        public void A_study_removed_from_the_conference_worklist_leaves_the_conference()
+        {
+            Reporting.Shell(Session.Radiologist);
+            BaseWorkListForm worklist = ViewConference("Tumour Board");
+            Select(worklist, 5604);
+            NavItemLauncher.Instance.Launch("Remove From Conference");
+            Assert.Empty(ConferencesOf(5604));
+            Assert.True(Session.PumpUntil(() => !WorklistRows(worklist).Any(r => Convert.ToDecimal(r["SITE_WORKLIST_KEY"]) == 5604m), 5000), "still listed");
+        }
+
+        [Fact]
+        public void A_study_selected_on_the_conference_worklist_gets_a_new_place_in_the_conference()
+        {
+            Reporting.Shell(Session.Radiologist);
+            BaseWorkListForm worklist = ViewConference("Tumour Board");
+            Select(worklist, 5603);
+            // The row clicked is the one selected.
+            Infragistics.Win.UltraWinGrid.UltraGrid grid = worklist.WorkListControl.ultraGrid1;
+            grid.Selected.Rows.Clear();
+            grid.Rows.Cast<Infragistics.Win.UltraWinGrid.UltraGridRow>().First(r => Convert.ToDecimal(r.Cells["SITE_WORKLIST_KEY"].Value) == 5603m).Selected = true;
+            Select(worklist, 5603);
+            using (new Dialogs(f =>
+            {
+                // The toolbox shows the sequence form inside its own window.
+                TextBox sequence = f.Controls.Find("txtSequence", true).OfType<TextBox>().FirstOrDefault();
+                if (sequence != null)
+                {
+                    sequence.Text = "7";
+                    typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(sequence.FindForm(), new object[] { new KeyEventArgs(Keys.Return) });
+                }
+                return DialogResult.OK;
+            }))
+            {
+                NavItemLauncher.Instance.Launch("Conference Sequence");
+            }
+            Assert.Equal(7m, Convert.ToDecimal(ServerRows("CONFERENCE_STUDY", "SITE_WORKLIST_KEY", 5603m).Single()["SEQUENCE_ID"]));
         }
 
         [Fact]
