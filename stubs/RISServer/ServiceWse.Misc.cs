@@ -848,7 +848,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
             {
                 MessageID = Convert.ToDecimal(r["HISP_MESSAGE_KEY"]), From = Convert.ToString(ServerDatabase.Value(r, "SENDER")), To = Convert.ToString(ServerDatabase.Value(r, "RECIPIENT")),
                 Subject = Convert.ToString(ServerDatabase.Value(r, "SUBJECT")), TextBody = Convert.ToString(ServerDatabase.Value(r, "BODY")),
-                CreateTime = (DateTime)(ServerDatabase.Value(r, "SENT_ON") ?? DateTime.MinValue), SentOn = (DateTime)(ServerDatabase.Value(r, "SENT_ON") ?? DateTime.MinValue),
+                CreateTime = Convert.ToDateTime(ServerDatabase.Value(r, "SENT_ON") ?? DateTime.MinValue), SentOn = Convert.ToDateTime(ServerDatabase.Value(r, "SENT_ON") ?? DateTime.MinValue),
                 Attachments = new EAttachment[0],
             };
         }
@@ -857,7 +857,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
         {
             return Call("GetMessages", new object[] { aHispKey, aMailbox, aPage }, () =>
             {
-                DataRow[] all = Mailbox(aHispKey, aMailbox).OrderByDescending(r => ServerDatabase.Value(r, "SENT_ON") as DateTime? ?? DateTime.MinValue).ToArray();
+                DataRow[] all = Mailbox(aHispKey, aMailbox).OrderByDescending(r => Convert.ToDateTime(ServerDatabase.Value(r, "SENT_ON") ?? DateTime.MinValue)).ToArray();
                 aPerPage = Math.Max(aPerPage, 1);
                 return new EMessages { Messages = all.Skip((Math.Max(aPage, 1) - 1) * aPerPage).Take(aPerPage).Select(ToEMessage).ToArray(), TotalMessages = all.Length, TotalPages = (all.Length + aPerPage - 1) / aPerPage };
             });
@@ -867,7 +867,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
         {
             return Call("GetMessage", new object[] { aHispKey, aMessageID }, () =>
             {
-                DataRow r = Db.FindByKey("HISP_MESSAGE", aMessageID);
+                DataRow r = Db.Find("HISP_MESSAGE", "HISP_MESSAGE_KEY", aMessageID).FirstOrDefault();
                 return r == null ? null : ToEMessage(r);
             });
         }
