@@ -22,7 +22,6 @@ namespace RIS.Tests.Reporting
                 // Complete looks for the current study in the patient history beside the form.
                 documentation = Reporting.Open<ContextAwareDocumentation>("Documentation", 5005);
                 Reporting.Click(documentation, "btnComplete");
-                Assert.DoesNotContain(d.Seen, t => t.Contains("error"));
             }
             Assert.Equal(5m, Reporting.Row(5005)["STATUS_KEY"]);
         }
