@@ -14,7 +14,7 @@ namespace RIS.Tests.Reporting
             {
                 Reporting.Shell(Session.Technologist);
                 ContextAwareDocumentation documentation = Reporting.Open<ContextAwareDocumentation>("Documentation", 5005);
-                Assert.NotNull(documentation);
+                Assert.True(documentation != null, string.Join("\n", d.Seen));
                 Reporting.Click(documentation, "btnStart");
                 Assert.DoesNotContain(d.Seen, t => t.Contains("could not be saved"));
                 Assert.Equal(4m, Reporting.Row(5005)["STATUS_KEY"]);

@@ -25,6 +25,16 @@ namespace RIS.Tests.Reporting
             {
                 shell.Show();
             }
+            // Screens that an earlier test left open are closed (their changes dropped), so the
+            // shell's context is the worklist's again.
+            using (new Dialogs(DialogResult.No))
+            {
+                foreach (ContextAwareForm earlier in shell.MdiChildren.OfType<ContextAwareForm>().ToList())
+                {
+                    earlier.Close();
+                    Pump();
+                }
+            }
             Pump();
             return shell;
         }
