@@ -81,6 +81,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
                 MessagingDetail.MESSAGERow letter = md.MESSAGE.NewMESSAGERow();
                 letter.PPS_KEY = aPPSKey;
                 letter.CREATED_DATE = DateTime.Now;
+                letter.VERSION = 1;
                 md.MESSAGE.AddMESSAGERow(letter);
                 dsc.messageDetail = md;
                 return dsc;
