@@ -3,7 +3,10 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using OfficeOpenXml;
 using RIS.Tests.Support;
+using Velneto.LandeTor.Lib.util;
+using Velneto.LandeTor.r2Common.ControlIntercept;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Views;
 using Xunit;
@@ -137,6 +140,30 @@ namespace RIS.Tests.Shell
                 Click(shell, "defaultPrintersToolStripMenuItem");
             }
             Assert.Equal("Reception printer", UserPreferenceContainer.getInstance().ServerPrinterName);
+        }
+
+        [Fact]
+        public void A_text_with_no_translation_is_exported_as_a_missing_language_tag_and_a_translated_one_is_not()
+        {
+            RISShellView shell = Shell();
+            Assert.Equal("Shell text nobody translated", GUIIntercept.ApplyTranslation("Shell text nobody translated"));
+            string folder = FolderHelper.getRISDirectoryPath(FolderHelper.RISFolders.UI);
+            string[] before = Directory.GetFiles(folder, "MissingLanguageTags*.xlsx");
+
+            using (new Dialogs())
+            {
+                Click(shell, "exportMissingLanguageTagsToolStripMenuItem");
+            }
+
+            string file = Directory.GetFiles(folder, "MissingLanguageTags*.xlsx").Except(before).Single();
+            using (ExcelPackage package = new ExcelPackage(new FileInfo(file)))
+            {
+                ExcelWorksheet sheet = package.Workbook.Worksheets["MissingLanguageTags"];
+                var tags = Enumerable.Range(2, sheet.Dimension.End.Row - 1).Select(r => (string)sheet.Cells[r, 1].Value).ToList();
+                Assert.Contains("Shell text nobody translated", tags);
+                Assert.DoesNotContain("Always Sync", tags);
+            }
+            File.Delete(file);
         }
     }
 }
