@@ -64,7 +64,8 @@ namespace RIS.Tests.Integrations
                 Assert.Equal("Unknown action: Open", Call("Open", null));
 
                 Assert.Null(Call("PatientSearch", 201));
-                Assert.Contains(shell.MdiChildren, f => f.Text.Contains("Andersen, Anna"));
+                // The tab takes the patient's name once its rows are in.
+                Assert.True(Session.PumpUntil(() => shell.MdiChildren.Any(f => f.Text.Contains("Andersen, Anna"))), string.Join(", ", shell.MdiChildren.Select(f => f.Text)));
 
                 Assert.Null(Call("PatientSearch", 999999));
                 Assert.Contains(dialogs.Seen, s => s.Contains("There is no patient history for this patient"));
