@@ -41,6 +41,15 @@ namespace Velneto.LandeTor.Datastore.WebReference
             wc.EntireWorklistRowsCount = rows.Length;
             wc.WorklistDataLastUpdated = mWorklistsChanged;
             wc.Worklist = RowsAsDataSet("Worklist", "SITE_WORKLIST", rows.Skip((page - 1) * rowsPerPage).Take(rowsPerPage));
+            // The program reads a row's last change as LAST_UPDATE_DATE (a screen's peek at its next study).
+            DataTable t = wc.Worklist.Tables[0];
+            if (t.Columns.Contains("LAST_UPDATED") && !t.Columns.Contains("LAST_UPDATE_DATE"))
+            {
+                t.Columns.Add("LAST_UPDATE_DATE", typeof(DateTime));
+                foreach (DataRow r in t.Rows)
+                    r["LAST_UPDATE_DATE"] = ServerDatabase.ConvertTo(r["LAST_UPDATED"], typeof(DateTime));
+                t.AcceptChanges();
+            }
             return wc;
         }
 

@@ -108,12 +108,12 @@ namespace RIS.Tests.Worklists
         public static void Select(BaseWorkListForm aForm, params decimal[] aSPSIDs)
         {
             UltraGrid grid = aForm.WorkListControl.ultraGrid1;
-            if (!grid.Rows.Cast<UltraGridRow>().Any(r => aSPSIDs.Contains(Convert.ToDecimal(r.Cells["SPS_ID"].Value))))
+            if (!grid.Rows.Cast<UltraGridRow>().Any(r => r.Cells["SPS_ID"].Value is decimal && aSPSIDs.Contains((decimal)r.Cells["SPS_ID"].Value)))
             {
                 Refresh(aForm);
             }
             grid.Selected.Rows.Clear();
-            foreach (UltraGridRow row in grid.Rows.Cast<UltraGridRow>().Where(r => aSPSIDs.Contains(Convert.ToDecimal(r.Cells["SPS_ID"].Value))))
+            foreach (UltraGridRow row in grid.Rows.Cast<UltraGridRow>().Where(r => r.Cells["SPS_ID"].Value is decimal && aSPSIDs.Contains((decimal)r.Cells["SPS_ID"].Value)))
             {
                 row.Selected = true;
                 grid.ActiveRow = row;
