@@ -8,7 +8,7 @@ using Xunit;
 
 namespace RIS.Tests.Worklists
 {
-    /// <summary>Right-click actions that edit the selected rows' data: set fields, change patient ID.</summary>
+    /// <summary>Right-click actions that edit the selected rows' data: set fields (one with a dynamically filtered list), change patient ID.</summary>
     public class RowEditTests
     {
         [Fact]
@@ -93,6 +93,35 @@ namespace RIS.Tests.Worklists
                 Assert.Single(dialogs.Seen);
             }
             Assert.Equal(3001m, Convert.ToDecimal(WorklistTab.Study(sps)["VISIT_KEY"]));
+        }
+
+        [Fact]
+        public void Set_technologist_offers_only_the_users_who_may_sign_in_and_writes_the_chosen_one_into_the_study()
+        {
+            BaseWorkListForm form = WorklistTab.Open("Reading WL", Session.Radiologist);
+            WorklistTab.Select(form, 3004m);
+            string[] offered = null;
+            using (Dialogs dialogs = new Dialogs(f =>
+            {
+                ComboBox technologist = WorklistTab.All(f).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.Combobox>().FirstOrDefault();
+                if (technologist != null)
+                {
+                    // The dynamic filter narrows the list as it drops down.
+                    typeof(ComboBox).GetMethod("OnDropDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(technologist, new object[] { EventArgs.Empty });
+                    offered = technologist.Items.Cast<System.Data.DataRowView>().Select(r => r["RESOURCE_ID"].ToString()).ToArray();
+                    technologist.SelectedValue = 12m;
+                }
+                return DialogResult.OK;
+            }))
+            {
+                NavItemLauncher.Instance.Launch("Set Technologist");
+                WorklistTab.Pump(500);
+                Assert.Single(dialogs.Seen);
+            }
+            Assert.Contains("TECH1", offered);
+            Assert.DoesNotContain("GONE1", offered);
+            Assert.DoesNotContain("PORTER", offered);
+            Assert.Equal(12m, Velneto.LandeTor.Datastore.RISDataStore.getInstance().getPPSDetailsAsDSC(3004m).ppsDetail.PPS[0].PRIMARY_TECH_PERSON_KEY);
         }
     }
 }
