@@ -1,6 +1,6 @@
 // In-process stand-in for the RIS application server: the worklists. A named worklist is a row of
 // the WORKLIST_SPEC table; its FILTER_EXPRESSION (a DataTable filter over SITE_WORKLIST columns,
-// kept in the server's seed data) chooses the rows, which are then paged as the call asks.
+// kept in the server's seed data) chooses the rows, which are then sorted and paged as the call asks.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -25,6 +25,31 @@ namespace Velneto.LandeTor.Datastore.WebReference
             else if (!string.IsNullOrEmpty(filterColumn) && wl.Columns.Contains(filterColumn))
                 rows = rows.Where(r => ServerDatabase.SameValue(r[filterColumn], filterValue));
             return rows.ToArray();
+        }
+
+        /// <summary>
+        /// The rows in the order the filter's SORT table asks (COLUMN_NAME, DESCENDING; the first
+        /// entry sorts first), as a paged worklist sorts on the server; unsorted without one.
+        /// </summary>
+        protected static DataRow[] Sorted(DataRow[] rows, WorklistFilter filter)
+        {
+            DataTable sort = filter == null ? null : filter.Tables["SORT"];
+            if (sort == null || rows.Length == 0)
+                return rows;
+            IOrderedEnumerable<DataRow> ordered = null;
+            foreach (DataRow entry in sort.Rows)
+            {
+                string column = Convert.ToString(entry["COLUMN_NAME"]);
+                if (!rows[0].Table.Columns.Contains(column))
+                    continue;
+                bool descending = entry["DESCENDING"] is bool && (bool)entry["DESCENDING"];
+                Func<DataRow, object> key = r => r[column] == DBNull.Value ? null : r[column];
+                if (ordered == null)
+                    ordered = descending ? rows.OrderByDescending(key, Comparer<object>.Default) : rows.OrderBy(key, Comparer<object>.Default);
+                else
+                    ordered = descending ? ordered.ThenByDescending(key, Comparer<object>.Default) : ordered.ThenBy(key, Comparer<object>.Default);
+            }
+            return ordered == null ? rows : ordered.ToArray();
         }
 
         /// <summary>A page of rows, as the SITE_WORKLIST table of the container's DataSet.</summary>
@@ -61,12 +86,12 @@ namespace Velneto.LandeTor.Datastore.WebReference
 
         public WorklistContainer getSiteWorklist(string aWorklistName, decimal aSection, WorklistFilter aFilter, int aPage)
         {
-            return Call("getSiteWorklist", new object[] { aWorklistName, aSection, aFilter, aPage }, () => (WorklistContainer)Page<WorklistContainer>(WorklistRows(aWorklistName, null, null), aPage, RowsPerPage(aWorklistName)));
+            return Call("getSiteWorklist", new object[] { aWorklistName, aSection, aFilter, aPage }, () => (WorklistContainer)Page<WorklistContainer>(Sorted(WorklistRows(aWorklistName, null, null), aFilter), aPage, RowsPerPage(aWorklistName)));
         }
 
         public SITE_WORKLIST getSiteWorklistByFilter(string aWorklistName, decimal aSection, string aColumnName, object aValue, WorklistFilter aFilter, int aPage)
         {
-            return Call("getSiteWorklistByFilter", new object[] { aWorklistName, aSection, aColumnName, aValue, aFilter, aPage }, () => Page<SITE_WORKLIST>(WorklistRows(aWorklistName, aColumnName, aValue), aPage, RowsPerPage(aWorklistName)));
+            return Call("getSiteWorklistByFilter", new object[] { aWorklistName, aSection, aColumnName, aValue, aFilter, aPage }, () => Page<SITE_WORKLIST>(Sorted(WorklistRows(aWorklistName, aColumnName, aValue), aFilter), aPage, RowsPerPage(aWorklistName)));
         }
 
         /// <summary>Several worklists in one call; each answers with the requested columns only.</summary>
@@ -74,7 +99,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
         {
             return Call("getSiteWorklists", new object[] { aRequests }, () => aRequests.Select(req =>
             {
-                WorklistContainer wc = Page<WorklistContainer>(WorklistRows(req.WorkListName, req.FilterColumnName, req.FilterColumnValue), req.page, RowsPerPage(req.WorkListName));
+                WorklistContainer wc = Page<WorklistContainer>(Sorted(WorklistRows(req.WorkListName, req.FilterColumnName, req.FilterColumnValue), req.dsFilter), req.page, RowsPerPage(req.WorkListName));
                 wc.Filter = req.dsFilter;
                 if (req.ColumnsToRetrieve != null && req.ColumnsToRetrieve.Length > 0)
                 {

@@ -48,6 +48,8 @@ namespace RIS.Tests.Worklists
             }
             finally
             {
+                // The tab goes back to the system default, so no later refresh looks for the deleted view.
+                Field<ToolStripMenuItem>(form, "systemDefaultToolStripMenuItem").PerformClick();
                 foreach (string key in keys)
                 {
                     UserPreferenceContainer.getInstance().deleteWorkListView(key);

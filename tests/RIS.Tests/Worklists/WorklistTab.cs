@@ -64,7 +64,7 @@ namespace RIS.Tests.Worklists
         }
 
         /// <summary>A new ordered study of the patient (through the server's order save); its SPS id.</summary>
-        public static decimal NewStudy(decimal aPatientKey, string aDescription, DateTime? aStart = null)
+        public static decimal NewStudy(decimal aPatientKey, string aDescription, DateTime? aStart = null, decimal aModalityKey = 1m)
         {
             DataSetContainer dsc = new DataSetContainer { orderDetail = new OrderDetail(), spsDetail = new SPSDetail(), patientDetail = RISDataStore.getInstance().getPatientDetails(aPatientKey).patientDetail };
             OrderDetail.ORDERSRow order = dsc.orderDetail.ORDERS.NewORDERSRow();
@@ -81,7 +81,7 @@ namespace RIS.Tests.Worklists
             step.SPS_ID = -1;
             step.REQUESTED_PROCEDURE_ID = -1;
             step.SPS_CODE_KEY = 11002;
-            step.MODALITY_KEY = 1;
+            step.MODALITY_KEY = aModalityKey;
             step.DESCRIPTION = aDescription;
             if (aStart.HasValue)
             {
