@@ -69,6 +69,8 @@ namespace RIS.Tests.Shell
         {
             RISShellView shell = ShellMenuTests.Shell();
             ToolStripDropDownButton roles = (ToolStripDropDownButton)typeof(RISShellView).GetField("ToolbarRoleDropDown", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(shell);
+            // A shell built for another test's user (shell2 has only the scheduler role) lists that user's roles.
+            typeof(RISShellView).GetMethod("ShowRoleItemsForUser", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(shell, null);
             Session.PumpUntil(() => roles.DropDownItems.OfType<ToolStripMenuItem>().Any(i => i.Text == "Scheduler"), 8000);
             ToolStripMenuItem scheduler = roles.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "Scheduler");
 
