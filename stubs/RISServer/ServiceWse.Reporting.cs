@@ -1,6 +1,5 @@
-// In-process stand-in for the RIS application server: the reporting web methods. A study opened for
-// reporting that has no report yet gets a blank new one (saved, and linked to the study, with the
-// first save of the form).
+// In-process stand-in for the RIS application server: the reporting web methods. A study that has no
+// report yet comes without one (the reporting screen starts the new report).
 using System;
 using System.Linq;
 using RISServer;
@@ -11,14 +10,15 @@ namespace Velneto.LandeTor.Datastore.WebReference
     {
         public DataSetContainer getDictationAndReport(decimal aPPSKey)
         {
-            return Call("getDictationAndReport", new object[] { aPPSKey }, () => WithBlankReport(aPPSKey <= 0 ? NewContainer(StudyMembers) : LoadContainer("PPS", "PPS_KEY", aPPSKey, StudyMembers)));
+            return Call("getDictationAndReport", new object[] { aPPSKey }, () => WithLatestReport(aPPSKey <= 0 ? NewContainer(StudyMembers) : LoadContainer("PPS", "PPS_KEY", aPPSKey, StudyMembers)));
         }
 
         /// <summary>
-        /// A study without a report gets a new blank one under a new (negative) key; a report kept in
-        /// several versions (an addendum adds one) comes as its latest version.
+        /// A report kept in several versions (an addendum adds one) comes as its latest version; a
+        /// study without a report comes with an empty report table. The reads (interpretations) come
+        /// closed: the reading screen opens the one that its user may edit.
         /// </summary>
-        private static DataSetContainer WithBlankReport(DataSetContainer dsc)
+        private static DataSetContainer WithLatestReport(DataSetContainer dsc)
         {
             if (dsc.ppsDetail == null || dsc.ppsDetail.PPS.Count == 0)
                 return dsc;
@@ -31,16 +31,9 @@ namespace Velneto.LandeTor.Datastore.WebReference
                     dsc.reportDetail.REPORT.RemoveREPORTRow(older);
                 dsc.reportDetail.REPORT.AcceptChanges();
             }
-            if (dsc.reportDetail.REPORT.Count > 0)
-                return dsc;
-            ReportDetail.REPORTRow report = dsc.reportDetail.REPORT.NewREPORTRow();
-            report["REPORT_KEY"] = -1;
-            report["VERSION"] = 1;
-            report["IS_MAX_VERSION"] = "Y";
-            report["ADDENDUM"] = "N";
-            report["REPORT_CREATED_DATE"] = DateTime.Now;
-            dsc.reportDetail.REPORT.AddREPORTRow(report);
-            dsc.ppsDetail.PPS[0]["REPORT_KEY"] = -1;
+            foreach (PPSDetail.INTERPRETATIONRow read in dsc.ppsDetail.INTERPRETATION)
+                read.READ_ENABLED = "N";
+            dsc.ppsDetail.INTERPRETATION.AcceptChanges();
             return dsc;
         }
     }

@@ -129,9 +129,18 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkItems
         public void LoadData(DataSetContainer aDSC)
         {
             ResetReport();
-            if (aDSC == null || aDSC.reportDetail == null || aDSC.reportDetail.REPORT.Count == 0)
+            if (aDSC == null || aDSC.reportDetail == null)
             {
                 return;
+            }
+            if (aDSC.reportDetail.REPORT.Count == 0)
+            {
+                // A study not reported yet comes without a report: a new one is started for it.
+                if (aDSC.ReadOnly || aDSC.ppsDetail == null || aDSC.ppsDetail.PPS.Count == 0)
+                {
+                    return;
+                }
+                NewReport(aDSC);
             }
             ReportDetail.REPORTRow report = aDSC.reportDetail.REPORT[0];
             bool newReport = report.IsDOCUMENTNull() || report.DOCUMENT.Length == 0;
@@ -302,6 +311,21 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkItems
             }
             Control container = (Control)ControlHelper.GetFirstControlByType(ParentContextForm, typeof(ContextAwareDWContainer), true);
             return container == null ? null : ControlHelper.FindDWC(container);
+        }
+
+        /// <summary>
+        /// Adds the study's new blank report under a new (negative) key, which the save replaces.
+        /// </summary>
+        private static void NewReport(DataSetContainer aDSC)
+        {
+            ReportDetail.REPORTRow report = aDSC.reportDetail.REPORT.NewREPORTRow();
+            report["REPORT_KEY"] = -1;
+            report.VERSION = 1;
+            report.IS_MAX_VERSION = "Y";
+            report.ADDENDUM = "N";
+            report.REPORT_CREATED_DATE = DateTime.Now;
+            aDSC.reportDetail.REPORT.AddREPORTRow(report);
+            aDSC.ppsDetail.PPS[0]["REPORT_KEY"] = -1;
         }
 
         private static string LocalFileName(DataSetContainer aDSC)
