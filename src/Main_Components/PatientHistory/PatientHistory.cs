@@ -635,7 +635,7 @@ namespace Velneto.LandeTor.UI.Main_Components.PatientHistory
                 if (mParentContextForm is DataWindowViewers.Document.ContextAwareDocumentationTogether || mParentContextForm is ContextAwareProtocolTogether)
                 {
                     availableContexts = (from x in mParentContextForm.CurrentContexts
-                                            where !x.getExtraInfo("PROTOCOL_REMOVED_STUDY").Equals(true)
+                                            where !true.Equals(x.getExtraInfo("PROTOCOL_REMOVED_STUDY"))
                                             select x).ToList();
                 }
                 foreach (UltraGridRow wRow in this.baseWorkListControl1.ultraGrid1.Rows)
