@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using RIS.Tests.Support;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
+using Velneto.LandeTor.r2Common.Reporting;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.DocumentDistribution.Letters;
 using Velneto.LandeTor.UI.Views;
@@ -45,11 +46,32 @@ namespace RIS.Tests.Documents
             DataRow letter = Letters(405).Last();
             Assert.StartsWith("Dear ", Encoding.UTF8.GetString((byte[])letter["DOCUMENT"]));
             BulkDistributerDialog queue = Application.OpenForms.OfType<BulkDistributerDialog>().Single();
-            using (new Dialogs(DialogResult.Yes))
+            Assert.True(Session.PumpUntil(() => ((StatusStrip)Member(queue, "ssStatus")).Items[0].Text == "Finished."));
+            ((Button)Member(queue, "btnClose")).PerformClick();
+            Assert.True(queue.IsDisposed);
+        }
+
+        [Fact]
+        public void The_letter_picker_of_one_study_says_that_letters_need_the_Aspose_licence_and_offers_no_printing()
+        {
+            RISShellView shell = FaxTests.ShellOnSignedStudy();
+            shell.CurrentContexts = new List<RISContext> { shell.CurrentContext };
+            bool? printable = null;
+            Dialogs answered;
+            using (answered = new Dialogs(f =>
             {
-                ((Button)Member(queue, "btnClose")).PerformClick();
-                Assert.True(Session.PumpUntil(() => queue.IsDisposed));
+                DocumentPickerDialog picker = f as DocumentPickerDialog;
+                if (picker != null)
+                {
+                    printable = ((Button)Member(picker, "btnPrint")).Enabled;
+                }
+                return DialogResult.OK;
+            }))
+            {
+                ((ToolStripMenuItem)Member(shell, "prepLetterToolStripMenuItem")).PerformClick();
             }
+            Assert.Contains(answered.Seen, s => s.Contains("Aspose license"));
+            Assert.False(printable);
         }
     }
 }
