@@ -535,9 +535,21 @@ namespace Velneto.LandeTor.UI.Utils
                 string wName = msg.MethodName;
                 object[] wArgs = msg.MethodArgs;
                 Func<object> wCall = () => this.GetType().InvokeMember(wName, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, this, wArgs);
-                // The viewer's requests arrive on the channel's threads: those that touch the
-                // shell run on its thread.
-                Object retVal = RISShellView.HasInstance && RISShellView.getInstance().InvokeRequired ? RISShellView.getInstance().Invoke(wCall) : wCall();
+                // The viewer's requests arrive on the channel's thread: those that touch the
+                // shell run on its thread, and are answered when done, or at once (with no
+                // result) when their work calls the viewer, whose reply this thread reads.
+                Object retVal;
+                if (RISShellView.HasInstance && RISShellView.getInstance().InvokeRequired)
+                {
+                    PacsCallWatch.Calling.Reset();
+                    IAsyncResult wDone = RISShellView.getInstance().BeginInvoke(wCall);
+                    System.Threading.WaitHandle.WaitAny(new System.Threading.WaitHandle[] { wDone.AsyncWaitHandle, PacsCallWatch.Calling });
+                    retVal = wDone.IsCompleted ? RISShellView.getInstance().EndInvoke(wDone) : null;
+                }
+                else
+                {
+                    retVal = wCall();
+                }
                 Logger.Log(124935M, "DoRisAction: result = " + retVal);
                 return retVal;
             }

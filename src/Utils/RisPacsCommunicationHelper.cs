@@ -188,6 +188,7 @@ namespace Velneto.LandeTor.UI.Utils
                     // calls into the RIS arrive on this object's IRisExternalCommunicationCallback
                     // members.
                     cnlFactory = new DuplexChannelFactory<IRisExternalCommunication>(this, binding, new EndpointAddress(url));
+                    cnlFactory.Endpoint.Behaviors.Add(new PacsCallWatch());
                     pacs = cnlFactory.CreateChannel();
                     pacs.Connect();
 
@@ -416,6 +417,7 @@ namespace Velneto.LandeTor.UI.Utils
                 // Passing "this" again as the callback instance keeps viewer-to-RIS callbacks
                 // routed to this helper.
                 cnlFactory = new DuplexChannelFactory<IRisExternalCommunication>(this, binding, new EndpointAddress(wcfURL));
+                cnlFactory.Endpoint.Behaviors.Add(new PacsCallWatch());
                 cnlFactory.Faulted += new EventHandler(cnlFactory_Faulted);
 
                 Logger.Log(124935m, "cnlFactory_Faulted: factory recreated");

@@ -90,9 +90,13 @@ namespace RIS.Tests.Integrations
                 Assert.Contains(dialogs.Seen, s => s.Contains("Study not found: SPS9999"));
                 Assert.EndsWith(") = -1", viewer.Request("callRISNoSuchThing"));
 
-                // A study the user opens is shown in the viewer.
-                RIS.Tests.Reporting.Reporting.Open<ContextAwareDiagnose>("Diagnose", 5001);
+                // A study the viewer asks for opens, and is shown in the viewer: the request is
+                // answered once the client calls the viewer back, well before the channel's timeout.
+                Stopwatch wWatch = Stopwatch.StartNew();
+                viewer.Request("callRISShowStudy SPS5001");
+                Assert.InRange(wWatch.ElapsedMilliseconds, 0, 15000);
                 Assert.True(viewer.Saw("shows study SPS5001"));
+                Assert.True(Session.PumpUntil(() => shell.MdiChildren.OfType<ContextAwareDiagnose>().Any(), 10000));
 
                 // The viewer has no window left for another study: the client opens no second one.
                 RISContext other = RIS.Tests.Reporting.Reporting.Context(5002);
