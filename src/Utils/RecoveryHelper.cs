@@ -991,7 +991,7 @@ namespace Velneto.LandeTor.UI.Utils
             DirectoryInfo dir = new DirectoryInfo(recoveryDir);
             try
             {
-                XDocument xmlDoc = XDocument.Load(recoveryDir + "\\" + LAST_ACTION_FILE_NAME);
+                XDocument xmlDoc = XDocument.Load(Path.Combine(recoveryDir, LAST_ACTION_FILE_NAME));
                 return xmlDoc;
             }
             catch (Exception e)
@@ -1008,7 +1008,7 @@ namespace Velneto.LandeTor.UI.Utils
             DirectoryInfo dir = new DirectoryInfo(recoveryDir);
             try
             {
-                XDocument xmlDoc = XDocument.Load(recoveryDir + "\\" + ORIGINAL_DATA_ROWS_FILE_NAME);
+                XDocument xmlDoc = XDocument.Load(Path.Combine(recoveryDir, ORIGINAL_DATA_ROWS_FILE_NAME));
                 return xmlDoc;
             }
             catch (Exception e)
@@ -1034,7 +1034,7 @@ namespace Velneto.LandeTor.UI.Utils
                 doc.Add(root);
 
                 //Save the XML document in our local folder
-                doc.Save(recoveryDirPath + @"\" + LAST_ACTION_FILE_NAME);
+                doc.Save(Path.Combine(recoveryDirPath, LAST_ACTION_FILE_NAME));
 
             }
             catch (Exception e)
@@ -1177,7 +1177,7 @@ namespace Velneto.LandeTor.UI.Utils
                 }
 
                 doc.Add(rows);
-                doc.Save(recoveryDirPath + @"\" + ORIGINAL_DATA_ROWS_FILE_NAME);
+                doc.Save(Path.Combine(recoveryDirPath, ORIGINAL_DATA_ROWS_FILE_NAME));
             }
             catch (Exception e)
             {

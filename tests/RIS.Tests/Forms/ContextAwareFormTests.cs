@@ -56,6 +56,9 @@ namespace RIS.Tests.Forms
         public void Close_with_unsaved_changes_asks_and_No_discards_them()
         {
             Session.LoginAs(Session.Scheduler);
+            // Signing in after another test's user makes the login dirty (no close prompt) until the
+            // shell is rebuilt for the new user, which the program does next.
+            Velneto.LandeTor.r2Common.Utils.UserContext.getInstance().dirtyLogin = false;
             ContextAwareForm form = Screens.Open(PostExam, Screens.Study(2002));
             Screens.Field(form, CommentField).Text = "not to be kept";
 

@@ -1,0 +1,59 @@
+using System.Linq;
+using System.Windows.Forms;
+using RIS.Tests.Support;
+using Velneto.LandeTor.ReportingController;
+using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
+using Xunit;
+
+namespace RIS.Tests.Forms
+{
+    /// <summary>
+    /// Recovery of a ContextAwareRecoverableForm (the report screen) over the draft report of study
+    /// 2005 of the forms seed: unsaved work is written to the local recovery files and offered on
+    /// the next opening.
+    /// </summary>
+    public class RecoveryTests
+    {
+        [Fact]
+        public void A_report_left_unsaved_is_offered_from_the_recovery_files_when_the_study_is_opened_again()
+        {
+            ContextAwareDiagnose diagnose;
+            // (Recovery files that an earlier run left are declined.)
+            using (new Dialogs(DialogResult.No))
+            {
+                Reporting.Reporting.Shell(Session.Radiologist);
+                diagnose = Reporting.Reporting.Open<ContextAwareDiagnose>("Diagnose", 2005);
+                Control editor = ReportingDirector.getInstance().ReportingSystem.ProvideEditorControl();
+                Assert.Contains("Findings: draft.", editor.Text);
+                editor.Text = "Findings: written before the program stopped.";
+                // Going to another tab writes the recovery files.
+                diagnose.MdiParent.MdiChildren.First(f => f != diagnose).Activate();
+                Reporting.Reporting.Pump();
+            }
+            using (new Dialogs(DialogResult.No))
+            {
+                diagnose.Close();
+            }
+
+            using (Dialogs answers = new Dialogs(DialogResult.Yes))
+            {
+                diagnose = Reporting.Reporting.Open<ContextAwareDiagnose>("Diagnose", 2005);
+                Assert.Contains(answers.Seen, s => s.Contains("found a recovery file"));
+                Assert.Contains("written before the program stopped", ReportingDirector.getInstance().ReportingSystem.ProvideEditorControl().Text);
+                Reporting.Reporting.Click(diagnose, "btnOk");
+            }
+            Assert.Contains("written before the program stopped", Reporting.Reporting.Report(2005).DOCUMENT_TEXT);
+
+            // Saved: the recovery files are gone, and the study opens without the offer.
+            using (Dialogs answers = new Dialogs(DialogResult.Yes))
+            {
+                diagnose = Reporting.Reporting.Open<ContextAwareDiagnose>("Diagnose", 2005);
+                Assert.DoesNotContain(answers.Seen, s => s.Contains("recovery"));
+            }
+            using (new Dialogs(DialogResult.No))
+            {
+                diagnose.Close();
+            }
+        }
+    }
+}
