@@ -137,8 +137,25 @@ namespace Velneto.LandeTor.Datastore.WebReference
             });
         }
     
-        public decimal orderCreated(DataSetContainer dsc) { return CreateOrder("orderCreated", dsc); }
-        public decimal orderSigned(DataSetContainer dsc) { return CreateOrder("orderSigned", dsc); }
+        public decimal orderCreated(DataSetContainer dsc) { return Call("orderCreated", new object[] { dsc }, () => StoreOrder(dsc)); }
+        public decimal orderSigned(DataSetContainer dsc) { return Call("orderSigned", new object[] { dsc }, () => StoreOrder(dsc)); }
+
+        /// <summary>
+        /// Stores the order (a new one as orderCreated does) and books its studies at once: they
+        /// are scheduled, or arrived when aArrive. A booking while the modality is closed is
+        /// refused unless aForceScheduled (a walk-in). Returns the order's key.
+        /// </summary>
+        public decimal studyScheduledNow2(DataSetContainer dsc, bool aForceScheduled, bool aArrive)
+        {
+            return Call("studyScheduledNow2", new object[] { dsc, aForceScheduled, aArrive }, () =>
+            {
+                if (!aForceScheduled)
+                    RefuseClosedTimes(dsc);
+                decimal order = StoreOrder(dsc);
+                SetStudyStatus(SpsIdsOf(dsc), aArrive ? "Arrived" : "Scheduled");
+                return order;
+            });
+        }
 
         /// <summary>
         /// Stores an order. A new order belongs to its patient and visit (both new ones are made
@@ -146,65 +163,62 @@ namespace Velneto.LandeTor.Datastore.WebReference
         /// the container stands for becomes a requested procedure with one scheduled step, ordered
         /// and on the worklist. Returns the order's key.
         /// </summary>
-        private decimal CreateOrder(string method, DataSetContainer dsc)
+        private decimal StoreOrder(DataSetContainer dsc)
         {
-            return Call(method, new object[] { dsc }, () =>
+            OrderDetail.ORDERSRow order = dsc.orderDetail.ORDERS.Count > 0 ? dsc.orderDetail.ORDERS[0] : null;
+            bool isNew = order != null && order.RowState == DataRowState.Added;
+            object visitKey = null;
+            if (isNew)
             {
-                OrderDetail.ORDERSRow order = dsc.orderDetail.ORDERS.Count > 0 ? dsc.orderDetail.ORDERS[0] : null;
-                bool isNew = order != null && order.RowState == DataRowState.Added;
-                object visitKey = null;
-                if (isNew)
+                PatientDetail.PERSONRow person = dsc.patientDetail != null && dsc.patientDetail.PERSON.Count > 0 ? dsc.patientDetail.PERSON[0] : null;
+                if (dsc.patientDetail != null && (person == null || person.IsPERSON_KEYNull() || person.PERSON_KEY <= 0))
+                    registerPatient(dsc);
+                if (dsc.patientDetail != null)
+                    order.PATIENT_PERSON_KEY = dsc.patientDetail.PERSON[0].PERSON_KEY;
+                decimal patient = order.IsPATIENT_PERSON_KEYNull() ? -1m : order.PATIENT_PERSON_KEY;
+                if (dsc.visitDetail != null && dsc.visitDetail.VISIT.Count > 0)
                 {
-                    PatientDetail.PERSONRow person = dsc.patientDetail != null && dsc.patientDetail.PERSON.Count > 0 ? dsc.patientDetail.PERSON[0] : null;
-                    if (dsc.patientDetail != null && (person == null || person.IsPERSON_KEYNull() || person.PERSON_KEY <= 0))
-                        registerPatient(dsc);
-                    if (dsc.patientDetail != null)
-                        order.PATIENT_PERSON_KEY = dsc.patientDetail.PERSON[0].PERSON_KEY;
-                    decimal patient = order.IsPATIENT_PERSON_KEYNull() ? -1m : order.PATIENT_PERSON_KEY;
-                    if (dsc.visitDetail != null && dsc.visitDetail.VISIT.Count > 0)
-                    {
-                        VisitDetail.VISITRow visit = dsc.visitDetail.VISIT[0];
-                        visit.PATIENT_PERSON_KEY = patient;
-                        if (visit.IsCREATED_ON_DATENull())
-                            visit.CREATED_ON_DATE = DateTime.Now;
-                        if (visit.IsVISIT_KEYNull() || visit.VISIT_KEY <= 0)
-                            visit.VISIT_KEY = Db.NextKey("VISIT", "VISIT_KEY");
-                        visitKey = visit.VISIT_KEY;
-                    }
+                    VisitDetail.VISITRow visit = dsc.visitDetail.VISIT[0];
+                    visit.PATIENT_PERSON_KEY = patient;
+                    if (visit.IsCREATED_ON_DATENull())
+                        visit.CREATED_ON_DATE = DateTime.Now;
+                    if (visit.IsVISIT_KEYNull() || visit.VISIT_KEY <= 0)
+                        visit.VISIT_KEY = Db.NextKey("VISIT", "VISIT_KEY");
+                    visitKey = visit.VISIT_KEY;
                 }
-                var keys = SaveWithStatus(dsc, null);
-                decimal[] containerStudies = SpsIdsOf(dsc).ToArray();
-                decimal orderKey = keys.ContainsKey("ORDERS") && keys["ORDERS"].Count > 0 ? keys["ORDERS"][0] : (order == null ? -1m : order.ORDER_KEY);
-                if (!isNew)
-                    return orderKey;
-                Db.Update("ORDERS", "ORDER_KEY", orderKey, "STATUS_KEY", StatusKey("Ordered"));
-                if (visitKey != null)
-                    Db.Update("ORDERS", "ORDER_KEY", orderKey, "VISIT_KEY", visitKey);
-                if (order.IsACCESSION_NUMBERNull())
-                    Db.Update("ORDERS", "ORDER_KEY", orderKey, "ACCESSION_NUMBER", "A" + orderKey);
-                bool hasStudies = dsc.spsDetail != null && dsc.spsDetail.SPS.Count > 0;
-                var spsIds = new List<decimal>();
-                if (!hasStudies)
-                {
-                    foreach (DataRow item in dsc.orderDetail.ORDERED_PROCEDURE_ITEM.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted))
-                    {
-                        DataRow code = Db.FindByKey("PROCEDURE_CODE", item["PROCEDURE_CODE_KEY"]);
-                        DataRow rp = Db.Insert("REQUESTED_PROCEDURE", new Dictionary<string, object> { { "ORDER_KEY", orderKey }, { "PATIENT_PERSON_KEY", order.PATIENT_PERSON_KEY },
-                            { "RP_CODE_KEY", item["RP_CODE_KEY"] != DBNull.Value ? item["RP_CODE_KEY"] : ServerDatabase.Value(code, "DEFAULT_RP_CODE_KEY") } });
-                        object spsCode = item["SPS_CODE_KEY"] != DBNull.Value ? item["SPS_CODE_KEY"] : ServerDatabase.Value(code, "DEFAULT_SPS_CODE_KEY");
-                        DataRow spsCodeRow = Db.FindByKey("SPS_CODE", spsCode);
-                        DataRow sps = Db.Insert("SPS", new Dictionary<string, object> { { "REQUESTED_PROCEDURE_ID", rp["REQUESTED_PROCEDURE_ID"] }, { "SPS_CODE_KEY", spsCode },
-                            { "DESCRIPTION", ServerDatabase.Value(code, "DESCRIPTION") }, { "DURATION", ServerDatabase.Value(spsCodeRow, "DURATION") }, { "MODALITY_KEY", ServerDatabase.Value(spsCodeRow, "MODALITY_KEY") } });
-                        spsIds.Add(Convert.ToDecimal(sps["SPS_ID"]));
-                    }
-                }
-                spsIds.AddRange(SpsIdsOfOrder(orderKey));
-                spsIds.AddRange(containerStudies);
-                SetStudyStatus(spsIds.Distinct(), "Ordered");
-                foreach (decimal sps in spsIds.Distinct())
-                    RefreshWorklistRow(sps);
+            }
+            var keys = SaveWithStatus(dsc, null);
+            decimal[] containerStudies = SpsIdsOf(dsc).ToArray();
+            decimal orderKey = keys.ContainsKey("ORDERS") && keys["ORDERS"].Count > 0 ? keys["ORDERS"][0] : (order == null ? -1m : order.ORDER_KEY);
+            if (!isNew)
                 return orderKey;
-            });
+            Db.Update("ORDERS", "ORDER_KEY", orderKey, "STATUS_KEY", StatusKey("Ordered"));
+            if (visitKey != null)
+                Db.Update("ORDERS", "ORDER_KEY", orderKey, "VISIT_KEY", visitKey);
+            if (order.IsACCESSION_NUMBERNull())
+                Db.Update("ORDERS", "ORDER_KEY", orderKey, "ACCESSION_NUMBER", "A" + orderKey);
+            bool hasStudies = dsc.spsDetail != null && dsc.spsDetail.SPS.Count > 0;
+            var spsIds = new List<decimal>();
+            if (!hasStudies)
+            {
+                foreach (DataRow item in dsc.orderDetail.ORDERED_PROCEDURE_ITEM.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted))
+                {
+                    DataRow code = Db.FindByKey("PROCEDURE_CODE", item["PROCEDURE_CODE_KEY"]);
+                    DataRow rp = Db.Insert("REQUESTED_PROCEDURE", new Dictionary<string, object> { { "ORDER_KEY", orderKey }, { "PATIENT_PERSON_KEY", order.PATIENT_PERSON_KEY },
+                        { "RP_CODE_KEY", item["RP_CODE_KEY"] != DBNull.Value ? item["RP_CODE_KEY"] : ServerDatabase.Value(code, "DEFAULT_RP_CODE_KEY") } });
+                    object spsCode = item["SPS_CODE_KEY"] != DBNull.Value ? item["SPS_CODE_KEY"] : ServerDatabase.Value(code, "DEFAULT_SPS_CODE_KEY");
+                    DataRow spsCodeRow = Db.FindByKey("SPS_CODE", spsCode);
+                    DataRow sps = Db.Insert("SPS", new Dictionary<string, object> { { "REQUESTED_PROCEDURE_ID", rp["REQUESTED_PROCEDURE_ID"] }, { "SPS_CODE_KEY", spsCode },
+                        { "DESCRIPTION", ServerDatabase.Value(code, "DESCRIPTION") }, { "DURATION", ServerDatabase.Value(spsCodeRow, "DURATION") }, { "MODALITY_KEY", ServerDatabase.Value(spsCodeRow, "MODALITY_KEY") } });
+                    spsIds.Add(Convert.ToDecimal(sps["SPS_ID"]));
+                }
+            }
+            spsIds.AddRange(SpsIdsOfOrder(orderKey));
+            spsIds.AddRange(containerStudies);
+            SetStudyStatus(spsIds.Distinct(), "Ordered");
+            foreach (decimal sps in spsIds.Distinct())
+                RefreshWorklistRow(sps);
+            return orderKey;
         }
     
         public void studyScheduled2(DataSetContainer dsc) { Call("studyScheduled2", new object[] { dsc }, () => { RefuseClosedTimes(dsc); SaveWithStatus(dsc, "Scheduled"); }); }

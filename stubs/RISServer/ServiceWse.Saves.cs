@@ -39,7 +39,6 @@ namespace Velneto.LandeTor.Datastore.WebReference
         public void orderJustificationCompleted(DataSetContainer dsc) { Save("orderJustificationCompleted", dsc, "Justified"); }
         public void orderJustificationOnHold(DataSetContainer dsc) { Save("orderJustificationOnHold", dsc, "Justification On Hold"); }
         public void orderJustificationRejected(DataSetContainer dsc) { Save("orderJustificationRejected", dsc, "Rejected"); }
-        public decimal studyScheduledNow2(DataSetContainer dsc) { return SaveOrder("studyScheduledNow2", dsc, "Scheduled"); }
         public void studyUpdatedArrived(DataSetContainer dsc) { Save("studyUpdatedArrived", dsc, "Arrived"); }
         public void externalReportingStudyUpdated(DataSetContainer dsc) { Save("externalReportingStudyUpdated", dsc, null); }
         public void CreateImportedStudy(DataSetContainer dsc) { Save("CreateImportedStudy", dsc, "Arrived"); }

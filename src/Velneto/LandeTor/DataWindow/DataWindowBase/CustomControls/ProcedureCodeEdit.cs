@@ -9,7 +9,8 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls
     /// <summary>
     /// A DataWindow field listing the procedures of a table (one row each, the code in the
     /// field's column) with a drop-down of the lookup's codes to add another; a new row copies
-    /// the other columns of the first row and gets a new temporary key.
+    /// the other columns of the first row and gets a new temporary key. A new study (SPS row)
+    /// instead gets a requested procedure of its own and the picked code's values.
     /// </summary>
     public class ProcedureCodeEdit : UserControl
     {
@@ -81,7 +82,10 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls
                 return;
             }
             DataTable table = mView.Table;
-            DataRow template = mView.Count > 0 ? mView[0].Row : null;
+            // A study (a step of a requested procedure) gets a requested procedure of its own.
+            DataTable requested = table.DataSet != null && table.TableName != "REQUESTED_PROCEDURE" && table.Columns.Contains("REQUESTED_PROCEDURE_ID")
+                ? table.DataSet.Tables["REQUESTED_PROCEDURE"] : null;
+            DataRow template = mView.Count > 0 && requested == null ? mView[0].Row : null;
             DataRow row = table.NewRow();
             if (template != null)
             {
@@ -90,14 +94,26 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls
                     row[c] = template[c];
                 }
             }
-            foreach (DataColumn key in table.PrimaryKey.Where(k => k.DataType == typeof(decimal) && !k.AutoIncrement))
-            {
-                decimal min = table.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted && !r.IsNull(key)).Select(r => (decimal)r[key]).DefaultIfEmpty(0).Min();
-                row[key] = Math.Min(min, 0) - 1;
-            }
+            NewKey(row);
             row[mColumn] = mCodes.SelectedValue;
+            // The picked code gives the values of the columns of the same name (a study's description and duration).
+            DataRowView code = mCodes.SelectedItem as DataRowView;
+            if (code != null)
+            {
+                foreach (DataColumn c in code.Row.Table.Columns.Cast<DataColumn>().Where(c => table.Columns.Contains(c.ColumnName) && row.IsNull(c.ColumnName) && !table.Columns[c.ColumnName].ReadOnly))
+                {
+                    row[c.ColumnName] = code.Row[c];
+                }
+            }
             try
             {
+                if (requested != null)
+                {
+                    DataRow procedure = requested.NewRow();
+                    NewKey(procedure);
+                    requested.Rows.Add(procedure);
+                    row["REQUESTED_PROCEDURE_ID"] = procedure["REQUESTED_PROCEDURE_ID"];
+                }
                 table.Rows.Add(row);
             }
             catch (Exception e)
@@ -107,6 +123,17 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls
             }
             ShowRows();
             if (ProceduresChanged != null) ProceduresChanged(this, EventArgs.Empty);
+        }
+
+        /// <summary>Gives the row's decimal key a new temporary (negative) value.</summary>
+        private static void NewKey(DataRow aRow)
+        {
+            DataTable table = aRow.Table;
+            foreach (DataColumn key in table.PrimaryKey.Where(k => k.DataType == typeof(decimal) && !k.AutoIncrement))
+            {
+                decimal min = table.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted && !r.IsNull(key)).Select(r => (decimal)r[key]).DefaultIfEmpty(0).Min();
+                aRow[key] = Math.Min(min, 0) - 1;
+            }
         }
 
         private void RemoveSelected()

@@ -339,6 +339,21 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentC
             }).ToList();
             Interlocked.Increment(ref mRunningValidations);
             if (OnValidationThreadStarted != null) OnValidationThreadStarted(this, EventArgs.Empty);
+            if (!IsHandleCreated)
+            {
+                // A calendar not shown yet (on a tab not opened) has no thread to report back to: it checks at once.
+                string result;
+                try
+                {
+                    result = Validate(studies);
+                }
+                catch (Exception e)
+                {
+                    result = e.Message;
+                }
+                EndValidation(result);
+                return;
+            }
             ThreadPool.QueueUserWorkItem(delegate
             {
                 string message;

@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using RIS.Tests.Support;
+using Velneto.LandeTor.Datastore;
+using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
+using Xunit;
+
+namespace RIS.Tests.Patients
+{
+    public class OrderScheduleTests
+    {
+        /// <summary>
+        /// Opens the wizard, types the patient's ID (the new visit's order opens at once), fills the
+        /// requesting physician and the visit's class, picks a study, its modality and start time,
+        /// and presses the button; what the dialogs said.
+        /// </summary>
+        private static List<string> OrderAndBook<T>(string aTab, string aPatientId, DateTime aStart, string aButton) where T : ContextAwareNewOrderSchedule
+        {
+            Screens.Shell(Session.Scheduler);
+            List<string> seen = new List<string>();
+            using (Screens.Answer(seen, f => DialogResult.Yes))
+            {
+                T form = Screens.Open<T>("Action=TabFocusOrCreate;Tab=" + aTab);
+                System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+                Control pid = (Control)typeof(ContextAwareNewOrderSchedule).GetField("txtPID", any).GetValue(form);
+                pid.Text = aPatientId;
+                // The user tabs out of the patient ID box.
+                typeof(ContextAwareNewOrderSchedule).GetMethod("txtPID_LostFocus", any).Invoke(form, new object[] { pid, EventArgs.Empty });
+                Assert.True(Session.PumpUntil(() => form.dwcStep2.Visible, 3000));
+                Screens.Fill(form.dwcStep2, "ORDERS", "REQUESTED_BY_RESOURCE_ID_KEY", 11011m);
+                Screens.Fill(form.dwcStep2, "VISIT", "PATIENT_CLASS_KEY", 1m);
+                NewOrderTests.AddProcedure(form.dwcStep2);
+                var calendar = Screens.All(form.dwcStep2).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.AppointmentCalendarCtr>().First();
+                DataGridView grid = Screens.All(calendar).OfType<DataGridView>().First();
+                grid.Rows[0].Cells.Cast<DataGridViewCell>().First(c => c.OwningColumn.DataPropertyName == "MODALITY_KEY").Value = 1m;
+                Assert.Equal("", Screens.Book(form.dwcStep2, aStart));
+                Screens.Click(form, aButton);
+            }
+            return seen;
+        }
+
+        /// <summary>The studies of the patient's orders on the server.</summary>
+        private static List<DataRow> StudiesOf(decimal aPatientKey)
+        {
+            RISDataStore store = RISDataStore.getInstance();
+            return store.getPatientVisitOrderList(aPatientKey).Tables["ORDERS"].Rows.Cast<DataRow>()
+                .SelectMany(o => store.getSiteWorklistByOrder((decimal)o["ORDER_KEY"]).Tables[0].Rows.Cast<DataRow>())
+                .SelectMany(w => store.getSPSDetails(Convert.ToDecimal(w["SPS_ID"])).spsDetail.SPS.Rows.Cast<DataRow>()).ToList();
+        }
+
+        [Fact]
+        public void Order_and_schedule_books_the_picked_study_on_a_new_order()
+        {
+            List<string> seen = OrderAndBook<ContextAwareNewOrderSchedule>("NewOrderSchedule", "P4015", new DateTime(2026, 12, 30, 9, 0, 0), "Save");
+            Assert.Empty(seen);
+            DataRow study = StudiesOf(4015m).Single();
+            Assert.Equal(new DateTime(2026, 12, 30, 9, 0, 0), study["START_DATETIME"]);
+            Assert.Equal(1m, study["MODALITY_KEY"]);
+            Assert.Equal(2m, study["STATUS_KEY"]);
+        }
+
+        [Fact]
+        public void Order_schedule_and_arrive_leaves_the_booked_study_arrived()
+        {
+            List<string> seen = OrderAndBook<ContextAwareNewOrderScheduleArrive>("NewOrderScheduleArrive", "P4016", new DateTime(2026, 12, 30, 11, 0, 0), "Arrive");
+            Assert.Empty(seen);
+            DataRow study = StudiesOf(4016m).Single();
+            Assert.Equal(new DateTime(2026, 12, 30, 11, 0, 0), study["START_DATETIME"]);
+            Assert.Equal(3m, study["STATUS_KEY"]);
+        }
+    }
+}
