@@ -1977,8 +1977,11 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ResourceAvailabi
 
             cmbLocations.DisplayMember = "DESCRIPTION";
             cmbLocations.ValueMember = "RESOURCE_LOCATION_KEY";
-            // cmbLocations_SelectedIndexChanged treats index 0 as this row.
+            // cmbLocations_SelectedIndexChanged treats index 0 as this row. Binding the list is no
+            // change of the user's: the handler would load before a resource is chosen.
+            cmbLocations.SelectedIndexChanged -= cmbLocations_SelectedIndexChanged;
             cmbLocations.DataSource = table;
+            cmbLocations.SelectedIndexChanged += cmbLocations_SelectedIndexChanged;
 
             if (logger.IsDebugEnabled) logger.Debug("ResourceAvailabilityViewControl.LoadReosurceLocations() finished");
         }

@@ -200,15 +200,29 @@ namespace Infragistics.Win.UltraWinSchedule
             return mItems.IndexOf(owner);
         }
 
+        /// <summary>Removes the owner and its appointments.</summary>
         public void Remove(Owner owner)
         {
-            if (mItems.Remove(owner)) mInfo.OnChanged();
+            if (!mItems.Remove(owner)) return;
+            RemoveAppointmentsOf(new List<Owner> { owner });
+            mInfo.OnChanged();
         }
 
+        /// <summary>Removes every owner and their appointments.</summary>
         public void Clear()
         {
+            List<Owner> removed = new List<Owner>(mItems);
             mItems.Clear();
+            RemoveAppointmentsOf(removed);
             mInfo.OnChanged();
+        }
+
+        private void RemoveAppointmentsOf(List<Owner> owners)
+        {
+            foreach (Appointment a in mInfo.Appointments)
+            {
+                if (a.OwnerKey != null && owners.Exists(o => o.Key == a.OwnerKey)) mInfo.Appointments.Remove(a);
+            }
         }
 
         public void RemoveAt(int index)

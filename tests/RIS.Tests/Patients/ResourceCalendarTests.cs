@@ -1,0 +1,40 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinSchedule;
+using RIS.Tests.Support;
+using Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls;
+using Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ResourceAvailability;
+using Velneto.LandeTor.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
+using Xunit;
+
+namespace RIS.Tests.Patients
+{
+    public class ResourceCalendarTests
+    {
+        [Fact]
+        public void The_resource_calendar_shows_the_studies_a_picked_resource_attends()
+        {
+            Screens.Shell(Session.Scheduler);
+            // What the program loads after its login.
+            ProcedureCodePickerCtr.LookupTables_Load();
+            List<string> seen = new List<string>();
+            using (Screens.Answer(seen))
+            {
+                ResourceCalendar calendar = Screens.Open<ResourceCalendar>("Action=TabFocusOrCreate;Tab=ResourceAvailabilityViewer");
+                // The user picks Dr Porter and the week of 2026-12-21.
+                Screens.All(calendar).OfType<TextBoxSearch>().Single(t => t.Name == "tbsResName").SelectedKey = 11011m;
+                Screens.All(calendar).OfType<VelnetoDateTimePicker>().Single(d => d.Name == "dtpToDate").Value = new DateTime(2026, 12, 21);
+                Screens.All(calendar).OfType<VelnetoDateTimePicker>().Single(d => d.Name == "dtpFromDate").Value = new DateTime(2026, 12, 21);
+                Application.DoEvents();
+                UltraDayView day = Screens.All(calendar).OfType<UltraDayView>().Single();
+                Appointment study = day.CalendarInfo.Appointments.Cast<Appointment>().Single();
+                Assert.Equal("CT Chest", study.Subject);
+                Assert.Equal(new TimeSpan(10, 0, 0), study.StartDateTime.TimeOfDay);
+                Assert.Contains("Porter Paul (Referring physician)", (string)study.Tag);
+            }
+            Assert.Empty(seen);
+        }
+    }
+}
