@@ -608,7 +608,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
 
         public DataTable getProtocolList(decimal[] aSPSIDs)
         {
-            return Call("getProtocolList", new object[] { aSPSIDs }, () => RowsAsDataSet("ProtocolList", "PROTOCOL", Db.Find("PROTOCOL", "SPS_ID", aSPSIDs.Cast<object>().ToArray())).Tables[0]);
+            return Call("getProtocolList", new object[] { aSPSIDs }, () => ProtocolList(aSPSIDs));
         }
 
         public DataSet getRelatedProtocolsBySpsIDs(decimal[] aSPSIDs)
@@ -622,7 +622,8 @@ namespace Velneto.LandeTor.Datastore.WebReference
             Call("OverrideProtocolHoldBySiteWorklistKeys", new object[] { aSiteWorklistKeys }, () =>
             {
                 foreach (DataRow wl in Db.Find("SITE_WORKLIST", "SITE_WORKLIST_KEY", aSiteWorklistKeys.Cast<object>().ToArray()))
-                    Db.Update("PROTOCOL", "SPS_ID", wl["SPS_ID"], "PROTOCOL_HOLD", "N");
+                    if (IsOnProtocolHold(Db.FindByKey("SPS", wl["SPS_ID"])))
+                        Db.Update("SPS", "SPS_ID", wl["SPS_ID"], "PROTOCOL_STATUS_KEY", DBNull.Value);
             });
         }
 

@@ -1,6 +1,7 @@
 // In-process stand-in for the RIS application server: the reporting web methods. A study that has no
 // report yet comes without one (the reporting screen starts the new report).
 using System;
+using System.Data;
 using System.Linq;
 using RISServer;
 
@@ -35,6 +36,53 @@ namespace Velneto.LandeTor.Datastore.WebReference
                 read.READ_ENABLED = "N";
             dsc.ppsDetail.INTERPRETATION.AcceptChanges();
             return dsc;
+        }
+    
+        /// <summary>The studies protocoled together are saved together (the current one is among them).</summary>
+        public void ProtocolUpdated(DataSetContainer dsc, DataSetContainerList aStudies)
+        {
+            Call("ProtocolUpdated", new object[] { dsc, aStudies }, () =>
+            {
+                DataSetContainer[] studies = aStudies == null || aStudies.List == null ? new DataSetContainer[0] : aStudies.List;
+                foreach (DataSetContainer study in studies.Concat(new[] { dsc }).Where(s => s != null).Distinct())
+                    SaveWithStatus(study, null);
+            });
+        }
+
+        /// <summary>
+        /// The protocol list of the studies (the site's view SITE_VW_PROTOCOL_LIST): for each SPS its
+        /// current protocol (ID, key and name), its protocol status and whether it is on protocol hold.
+        /// </summary>
+        private static DataTable ProtocolList(decimal[] aSPSIDs)
+        {
+            DataTable list = new DataTable("SITE_VW_PROTOCOL_LIST");
+            list.Columns.Add("SPS_ID", typeof(decimal));
+            list.Columns.Add("DESCRIPTION", typeof(string));
+            list.Columns.Add("PROTOCOL_ID", typeof(decimal));
+            list.Columns.Add("PROTOCOL_KEY", typeof(decimal));
+            list.Columns.Add("PROTOCOL", typeof(string));
+            list.Columns.Add("PROTOCOL_STATUS", typeof(string));
+            list.Columns.Add("IS_ON_HOLD", typeof(decimal));
+            foreach (DataRow sps in Db.Find("SPS", "SPS_ID", aSPSIDs.Cast<object>().ToArray()))
+            {
+                DataRow current = Db.Find("CURRENT_PROTOCOL_DATA", "SPS_ID", sps["SPS_ID"])
+                    .OrderByDescending(r => Convert.ToDecimal(ServerDatabase.Value(r, "VERSION") ?? 0m)).FirstOrDefault();
+                object protocolKey = ServerDatabase.Value(current, "PROTOCOL_KEY") ?? ServerDatabase.Value(sps, "PROTOCOL_KEY");
+                object statusKey = ServerDatabase.Value(sps, "PROTOCOL_STATUS_KEY");
+                list.Rows.Add(sps["SPS_ID"], ServerDatabase.Value(sps, "DESCRIPTION"), ServerDatabase.Value(current, "PROTOCOL_ID") ?? DBNull.Value, protocolKey ?? DBNull.Value,
+                    protocolKey == null ? null : ServerDatabase.Value(Db.FindByKey("PROTOCOL", protocolKey), "LOCAL_DESCRIPTION"),
+                    statusKey == null ? null : ServerDatabase.Value(Db.FindByKey("PROTOCOL_STATUS", statusKey), "DESCRIPTION"),
+                    IsOnProtocolHold(sps) ? 1m : 0m);
+            }
+            list.AcceptChanges();
+            return list;
+        }
+
+        /// <summary>A study is on protocol hold while its protocol status is the configured hold status.</summary>
+        private static bool IsOnProtocolHold(DataRow aStudy)
+        {
+            object hold = ServerDatabase.Value(Db.Find("CONFIGURATION", "CODE", "HoldStatusKey").FirstOrDefault(), "VALUE");
+            return hold != null && ServerDatabase.SameValue(ServerDatabase.Value(aStudy, "PROTOCOL_STATUS_KEY"), hold);
         }
     }
 }

@@ -75,7 +75,6 @@ namespace Velneto.LandeTor.Datastore.WebReference
         public void PPSCompleted(DataSetContainer dsc) { Save("PPSCompleted", dsc, "Exam Done"); }
         public void PPSDiscontinued(DataSetContainer dsc) { Save("PPSDiscontinued", dsc, "Discontinued"); }
         public void PPSUpdated(DataSetContainer dsc) { Save("PPSUpdated", dsc, null); }
-        public void ProtocolUpdated(DataSetContainer dsc) { Save("ProtocolUpdated", dsc, null); }
         public void updatePathology(DataSetContainer dsc) { Save("updatePathology", dsc, null); }
         public void submitAudit(DataSetContainer dsc) { Save("submitAudit", dsc, null); }
         public void saveNewLetterStream(DataSetContainer dsc) { Save("saveNewLetterStream", dsc, null); }

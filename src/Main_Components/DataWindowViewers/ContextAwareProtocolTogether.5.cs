@@ -219,6 +219,14 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
             {
                 SetCurrentRowImage();
             }
+            // The studies the screen opens with are on its list (none removed yet).
+            foreach (RISContext context in CurrentContexts)
+            {
+                if (context.getExtraInfo("PROTOCOL_REMOVED_STUDY") == null)
+                {
+                    context.setInfo("PROTOCOL_REMOVED_STUDY", false);
+                }
+            }
         }
 
         /// <summary>

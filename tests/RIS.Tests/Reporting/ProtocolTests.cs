@@ -1,6 +1,13 @@
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
 using System.Windows.Forms;
+using Infragistics.Win.UltraWinGrid;
 using RIS.Tests.Support;
+using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
+using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
+using Velneto.LandeTor.UI.Views;
 using Xunit;
 
 namespace RIS.Tests.Reporting
@@ -19,6 +26,43 @@ namespace RIS.Tests.Reporting
                 Reporting.Click(protocol, "ok1");
             }
             Assert.Equal("MR Knee, with contrast", Reporting.Row(5006)["DESCRIPTION"]);
+        }
+
+        [Fact]
+        public void Two_studies_of_a_patient_are_protocoled_together_with_one_protocol_and_completed()
+        {
+            using (Dialogs d = new Dialogs(DialogResult.Yes))
+            {
+                RISShellView shell = Reporting.Shell(Session.Radiologist);
+                // Both worklist rows are selected, then the action runs on them.
+                shell.CurrentContexts = new List<RISContext> { Reporting.Context(5201), Reporting.Context(5202) };
+                NavItemLauncher.Instance.Launch("Protocol Together");
+                UltraGrid protocols = null;
+                Session.PumpUntil(() =>
+                {
+                    ContextAwareProtocolTogether opened = shell.MdiChildren.OfType<ContextAwareProtocolTogether>().FirstOrDefault();
+                    protocols = opened == null ? null : Reporting.Member<UltraGrid>(opened, "ugProtocols");
+                    return protocols != null && protocols.Rows.Count > 0;
+                }, 10000);
+                ContextAwareProtocolTogether form = shell.MdiChildren.OfType<ContextAwareProtocolTogether>().SingleOrDefault();
+                Assert.True(protocols != null && protocols.Rows.Count > 0, string.Join("\n", d.Seen));
+                UltraGrid studies = Reporting.Member<UltraGrid>(form, "ugProtocolList");
+                Assert.Equal(2, studies.Rows.Count);
+
+                // The radiologist checks both studies, picks "MR with contrast" and assigns it to all.
+                foreach (UltraGridRow study in studies.Rows)
+                {
+                    study.Cells["SELECTED"].Value = true;
+                }
+                UltraGridRow contrast = protocols.Rows.Cast<UltraGridRow>().Single(r => (decimal)r.Cells["PROTOCOL_KEY"].Value == 5002m);
+                typeof(ContextAwareProtocolTogether).GetMethod("ugProtocols_ClickCell", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(form, new object[] { protocols, new ClickCellEventArgs(contrast.Cells["LOCAL_DESCRIPTION"]) });
+                Reporting.Click(form, "btnAssignAll");
+                Reporting.Click(form, "btnComplete");
+            }
+            DataTable list = RISDataStore.getInstance().getProtocolList(new[] { 5201m, 5202m });
+            Assert.Equal(new[] { "MR with contrast", "MR with contrast" }, list.Rows.Cast<DataRow>().Select(r => r["PROTOCOL"]));
+            Assert.Equal(list.Rows[0]["PROTOCOL_ID"], list.Rows[1]["PROTOCOL_ID"]);
         }
     }
 }
