@@ -2,8 +2,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using RIS.Tests.Support;
+using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers.Document;
+using Velneto.LandeTor.UI.Main_Components.WorkItems;
 using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Velneto.LandeTor.UI.Views;
 using Xunit;
@@ -35,7 +37,7 @@ namespace RIS.Tests.Reporting
         }
 
         [Fact]
-        public void Two_arrived_studies_of_one_order_are_started_together()
+        public void Two_studies_of_one_order_are_started_then_completed_together_with_the_primary_documentation_copied()
         {
             using (Dialogs d = new Dialogs(Answer))
             {
@@ -45,9 +47,24 @@ namespace RIS.Tests.Reporting
                 Assert.Equal(2, together.CurrentContexts.Count);
                 Reporting.Click(together, "btnStart");
                 Assert.DoesNotContain(d.Seen, t => t.Contains("could not be saved"));
+                Assert.Equal(4m, Reporting.Row(5801)["STATUS_KEY"]);
+                Assert.Equal(4m, Reporting.Row(5802)["STATUS_KEY"]);
+
+                // The primary study's documentation is copied to the other one on Complete.
+                together = OpenTogether(5801, 5802);
+                Assert.True(together != null, string.Join("\n", d.Seen));
+                var pps = together.CurrentContext.DSC.ppsDetail;
+                pps.PPS.FindByPPS_KEY(pps.Multi_SPS_PPS[0].PPS_KEY).PRIMARY_TECH_PERSON_KEY = 11;
+                // The technologist field shows the new value, as if picked there.
+                Reporting.Member<ContextAwareDWContainer>(together, "mDWC").LoadData(together.CurrentContext.DSC);
+                Reporting.Click(together, "btnComplete");
             }
-            Assert.Equal(4m, Reporting.Row(5801)["STATUS_KEY"]);
-            Assert.Equal(4m, Reporting.Row(5802)["STATUS_KEY"]);
+            foreach (decimal key in new decimal[] { 5801, 5802 })
+            {
+                Assert.Equal(5m, Reporting.Row(key)["STATUS_KEY"]);
+                decimal ppsKey = (decimal)Reporting.Row(key)["PPS_KEY"];
+                Assert.Equal(11m, RISDataStore.getInstance().getPPSDetailsAsDSC(ppsKey).ppsDetail.PPS.FindByPPS_KEY(ppsKey).PRIMARY_TECH_PERSON_KEY);
+            }
         }
     }
 }
