@@ -66,5 +66,36 @@ namespace RIS.Tests.Reporting
                 Assert.Equal(11m, RISDataStore.getInstance().getPPSDetailsAsDSC(ppsKey).ppsDetail.PPS.FindByPPS_KEY(ppsKey).PRIMARY_TECH_PERSON_KEY);
             }
         }
+    
+        /// <summary>The studies (SPS rows) the server holds for the order.</summary>
+        private static int StudiesOfOrder(decimal aOrderKey)
+        {
+            return RISDataStore.getInstance().getOrderDetail(aOrderKey).spsDetail.SPS.Count;
+        }
+
+        [Fact]
+        public void A_new_study_of_the_same_procedure_is_added_to_the_worklist_from_documentation()
+        {
+            using (Dialogs d = new Dialogs(f =>
+            {
+                AddUnscheduled add = f as AddUnscheduled;
+                if (add != null)
+                {
+                    // The study's own procedure is picked already; OK adds it, and "document it now" is answered.
+                    using (new Dialogs(DialogResult.Yes))
+                    {
+                        Reporting.Member<Button>(add, "btnOK").PerformClick();
+                    }
+                }
+                return DialogResult.Yes;
+            }))
+            {
+                Reporting.Shell(Session.Technologist);
+                ContextAwareDocumentation documentation = Reporting.Open<ContextAwareDocumentation>("Documentation", 5803);
+                Assert.True(documentation != null, string.Join("\n", d.Seen));
+                Reporting.Click(documentation, "btnAddUnscheduled");
+            }
+            Assert.Equal(2, StudiesOfOrder(5803));
+        }
     }
 }
