@@ -5,6 +5,7 @@ using RIS.Tests.Support;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers.Document;
+using Velneto.LandeTor.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
 using Velneto.LandeTor.UI.Main_Components.WorkItems;
 using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Velneto.LandeTor.UI.Views;
@@ -96,6 +97,34 @@ namespace RIS.Tests.Reporting
                 Reporting.Click(documentation, "btnAddUnscheduled");
             }
             Assert.Equal(2, StudiesOfOrder(5803));
+        }
+    
+        [Fact]
+        public void Change_study_gives_the_started_study_another_procedure_which_is_saved()
+        {
+            using (Dialogs d = new Dialogs(f =>
+            {
+                ChangeStudy change = f as ChangeStudy;
+                if (change != null)
+                {
+                    // CT Head is picked in place of the study's CT Chest.
+                    ProcedureCodePickerCtr picker = Reporting.Member<ProcedureCodePickerCtr>(change, "procedureCodePickerCtr1");
+                    picker.lstStudies.Items.Cast<ListViewItem>().First(i => (decimal)i.Tag == 1m).Checked = true;
+                    Reporting.Member<Button>(change, "btnOK").PerformClick();
+                    return DialogResult.OK;
+                }
+                return DialogResult.Yes;
+            }))
+            {
+                Reporting.Shell(Session.Technologist);
+                ContextAwareDocumentation documentation = Reporting.Open<ContextAwareDocumentation>("Documentation", 5804);
+                Assert.True(documentation != null, string.Join("\n", d.Seen));
+                Reporting.Click(documentation, "btnChangeStudy");
+                Reporting.Click(documentation, "ok1");
+            }
+            Velneto.LandeTor.Datastore.WebReference.PPSDetail.PPSRow pps = RISDataStore.getInstance().getPPSDetailsAsDSC(5804).ppsDetail.PPS.FindByPPS_KEY(5804);
+            Assert.Equal(1m, pps.PPS_CODE_KEY);
+            Assert.Equal("CT Head", pps.DESCRIPTION);
         }
     }
 }
