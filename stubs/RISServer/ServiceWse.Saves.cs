@@ -63,7 +63,9 @@ namespace Velneto.LandeTor.Datastore.WebReference
             return Call("studyArrivedForMultipleStudies", new object[] { dsc }, () =>
             {
                 SaveWithStatus(dsc, "Arrived");
-                return dsc;
+                // The studies as the server now holds them (their new keys and status).
+                List<decimal> ids = SpsIdsOf(dsc);
+                return ids.Count == 0 ? dsc : getMultipleSPSDetails(ids.ToArray());
             });
         }
 

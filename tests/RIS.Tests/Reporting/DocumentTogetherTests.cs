@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using RIS.Tests.Support;
@@ -125,6 +124,38 @@ namespace RIS.Tests.Reporting
             Velneto.LandeTor.Datastore.WebReference.PPSDetail.PPSRow pps = RISDataStore.getInstance().getPPSDetailsAsDSC(5804).ppsDetail.PPS.FindByPPS_KEY(5804);
             Assert.Equal(1m, pps.PPS_CODE_KEY);
             Assert.Equal("CT Head", pps.DESCRIPTION);
+        }
+    
+        [Fact]
+        public void A_study_added_while_documenting_together_joins_the_current_window_and_starts_with_the_others()
+        {
+            using (Dialogs d = new Dialogs(f =>
+            {
+                NewStudyMessageBox choice = f as NewStudyMessageBox;
+                if (choice != null)
+                {
+                    // "Document it now", in the current window.
+                    Reporting.Member<RadioButton>(choice, "rbYesWithCurrent").Checked = true;
+                    Reporting.Member<Button>(choice, "btnOK").PerformClick();
+                }
+                // The Add Study dialog keeps the study's own procedure, picked already.
+                if (f is AddUnscheduled)
+                {
+                    Reporting.Member<Button>(f, "btnOK").PerformClick();
+                    return DialogResult.OK;
+                }
+                return Answer(f);
+            }))
+            {
+                Reporting.Shell(Session.Technologist);
+                ContextAwareDocumentationTogether together = OpenTogether(5805, 5806);
+                Assert.True(together != null, string.Join("\n", d.Seen));
+                Reporting.Click(together, "btnAddUnscheduled");
+                Assert.Equal(3, together.CurrentContexts.Count);
+                Reporting.Click(together, "btnStart");
+            }
+            Assert.Equal(3, StudiesOfOrder(5805));
+            Assert.All(RISDataStore.getInstance().getOrderDetail(5805).spsDetail.SPS, sps => Assert.Equal(4m, sps.STATUS_KEY));
         }
     }
 }
