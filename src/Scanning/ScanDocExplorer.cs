@@ -159,6 +159,8 @@ namespace Velneto.LandeTor.UI.Scanning
 
             // The explorer does not take part in patient identification.
             allowPatientIdentification = false;
+            // It reads its scan list itself on Load (LoadScanDocumentList), not through a web service method.
+            GetDataOnLoad = false;
 
             this.ugrdScanDocs.BeforePerformAction += new Infragistics.Win.UltraWinGrid.BeforeUltraGridPerformActionEventHandler(ugrdScanDocs_BeforePerformAction);
             this.ugrdScanDocs.FilterCellValueChanged += new FilterCellValueChangedEventHandler(ugrdScanDocs_FilterCellValueChanged);
@@ -499,6 +501,11 @@ namespace Velneto.LandeTor.UI.Scanning
                 // A context without cached patient data is filled from the data store before the
                 // scan list is read.
                 ct.DSC = RISDataStore.getInstance().getPatientDetails(ct.PatientPK);
+            }
+            // A worklist row's container carries no scan list: it is read by the patient's key.
+            if (ct.DSC.scanDocumentList == null)
+            {
+                ct.DSC.scanDocumentList = RISDataStore.getInstance().getScanDocumentListByPersonKey(ct.PatientPK);
             }
 
             _ScanDocumentList = ct.DSC.scanDocumentList;

@@ -1,0 +1,34 @@
+using System.Linq;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinGrid;
+using RIS.Tests.Support;
+using RIS.Tests.Worklists;
+using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
+using Velneto.LandeTor.UI.Main_Components.WorkList;
+using Velneto.LandeTor.UI.Scanning;
+using Xunit;
+using static RIS.Tests.Messaging.ChatTests;
+
+namespace RIS.Tests.Documents
+{
+    public class ScanExplorerTests
+    {
+        [Fact]
+        public void The_scanned_documents_of_the_selected_patient_are_listed_in_the_document_explorer()
+        {
+            BaseWorkListForm worklist = WorklistTab.Open("Ordered WL", Session.Scheduler);
+            // The study of patient 201, whose scanned referral (8021) belongs to no order.
+            WorklistTab.Select(worklist, 601m);
+            using (new Dialogs())
+            {
+                NavItemLauncher.Instance.Launch("Scanned Documents");
+                Session.PumpUntil(() => Application.OpenForms.OfType<ScanDocExplorer>().Any(f => f.Visible), 5000);
+            }
+            ScanDocExplorer explorer = Application.OpenForms.OfType<ScanDocExplorer>().Single();
+            ((RadioButton)Member(explorer, "radPatient")).Checked = true;
+            UltraGrid scans = (UltraGrid)Member(explorer, "ugrdScanDocs");
+            Assert.Contains(scans.Rows.Cast<UltraGridRow>(), r => "Referral 8021".Equals(r.Cells["DESCRIPTION"].Value));
+            ((Button)Member(explorer, "btnClose")).PerformClick();
+        }
+    }
+}
