@@ -837,6 +837,9 @@ namespace Velneto.LandeTor.Datastore.WebReference
 
         #region HISP secure mail
 
+        // The secure mail providers (the local exchange, the DataMotion account the inbox signs in to) are a
+        // plain stand-in: the mailboxes are the seeded HISP_MESSAGE rows (HISP_ATTACHMENT: their attachments),
+        // and the credentials a client signs in with are taken as given.
         private static IEnumerable<DataRow> Mailbox(decimal hisp, MailboxType box)
         {
             return Db.Find("HISP_MESSAGE", "HISP_KEY", hisp).Where(r => Convert.ToString(ServerDatabase.Value(r, "MAILBOX") ?? "Inbox") == box.ToString());
@@ -849,7 +852,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
                 MessageID = Convert.ToDecimal(r["HISP_MESSAGE_KEY"]), From = Convert.ToString(ServerDatabase.Value(r, "SENDER")), To = Convert.ToString(ServerDatabase.Value(r, "RECIPIENT")),
                 Subject = Convert.ToString(ServerDatabase.Value(r, "SUBJECT")), TextBody = Convert.ToString(ServerDatabase.Value(r, "BODY")),
                 CreateTime = Convert.ToDateTime(ServerDatabase.Value(r, "SENT_ON") ?? DateTime.MinValue), SentOn = Convert.ToDateTime(ServerDatabase.Value(r, "SENT_ON") ?? DateTime.MinValue),
-                Attachments = new EAttachment[0],
+                Attachments = Db.Find("HISP_ATTACHMENT", "HISP_MESSAGE_KEY", r["HISP_MESSAGE_KEY"]).Select(a => new EAttachment { FileName = Convert.ToString(ServerDatabase.Value(a, "FILE_NAME")), Content = Convert.ToString(ServerDatabase.Value(a, "CONTENT")) }).ToArray(),
             };
         }
 

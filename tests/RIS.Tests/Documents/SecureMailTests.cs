@@ -1,10 +1,18 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using RIS.Tests.Support;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.UI.Main_Components.HISPInbox;
 using Velneto.LandeTor.UI.Main_Components.Inbox;
+using Velneto.LandeTor.UI.Main_Components.Patient_Search;
+using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
+using Velneto.LandeTor.UI.Views;
 using Infragistics.Win.UltraWinGrid;
 using Xunit;
 using static RIS.Tests.Messaging.ChatTests;
@@ -63,6 +71,68 @@ namespace RIS.Tests.Documents
             }
             EMessages outbox = RISDataStore.getInstance().GetMessages(8001, new[] { "11" }, MailboxType.Outbox, 1, 50, "TIME");
             Assert.Contains(outbox.Messages, m => m.To == "dr.referrer8001@local" && m.TextBody.Contains("Sent today."));
+        }
+
+        private static IEnumerable<Control> Descendants(Control aParent)
+        {
+            foreach (Control child in aParent.Controls)
+            {
+                yield return child;
+                foreach (Control grandChild in Descendants(child))
+                {
+                    yield return grandChild;
+                }
+            }
+        }
+
+        [Fact]
+        public void A_clinical_document_mailed_to_the_providers_inbox_is_uploaded_to_its_patient_after_a_sign_in_without_password()
+        {
+            FaxTests.ShellOnSignedStudy();
+            int signIns = 0;
+            Dialogs answered;
+            using (answered = new Dialogs(f =>
+            {
+                DataMotionLogInForm signIn = f as DataMotionLogInForm;
+                if (signIn != null && ++signIns > 1)
+                {
+                    ((TextBox)Member(signIn, "txtUserName")).Text = "dm.rad1";
+                    ((TextBox)Member(signIn, "txtPassword")).Text = "Secret8002";
+                }
+                return DialogResult.OK;
+            }) { AnswerEachShowing = true })
+            {
+                NavItemLauncher.Instance.Launch("Secure Mail");
+            }
+            Assert.Contains(answered.Seen, s => s.Contains("You must supply username and password!"));
+            Inbox inbox = Application.OpenForms.OfType<Inbox>().Single();
+            UltraGrid grid = (UltraGrid)Member(inbox, "inboxGrid");
+            UltraGridRow message = grid.Rows.Cast<UltraGridRow>().First(r => 8002m.Equals(r.Cells["MESSAGE_KEY"].Value));
+            grid.ActiveRow = message;
+            grid.Selected.Rows.Clear();
+            grid.Selected.Rows.Add(message);
+            Label attachment = Descendants(inbox).OfType<Label>().Single(l => l.Text == "summary8002.xml");
+            // A right click on the label opens its menu with the label as the menu's source, as Mono's right-click handling does.
+            ContextMenuStrip menu = (ContextMenuStrip)Member(inbox, "AttachmentMenu");
+            typeof(ContextMenuStrip).GetMethod("SetSourceControl", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(menu, new object[] { attachment });
+            menu.Show(attachment, Point.Empty);
+            using (Dialogs uploaded = new Dialogs())
+            {
+                ((ToolStripMenuItem)Member(inbox, "uploadMenuItem")).PerformClick();
+                BasePatientSearchControl search = Descendants(inbox).OfType<BasePatientSearchControl>().Single();
+                ((TextBox)Member(search, "txtLastName")).Text = "Andersen";
+                search.btnSearch.PerformClick();
+                DataGridView results = (DataGridView)Member(search, "grdResults");
+                Assert.True(Session.PumpUntil(() => results.Rows.Count > 0));
+                results.CurrentCell = results.Rows.Cast<DataGridViewRow>().First(r => 201m.Equals(((DataRowView)r.DataBoundItem).Row["PATIENT_PERSON_KEY"])).Cells[0];
+                ((Button)Member(search, "btnSelect")).PerformClick();
+                Assert.True(Session.PumpUntil(() => uploaded.Seen.Count > 0));
+                Assert.Contains("Document successfully uploaded", uploaded.Seen[0]);
+            }
+            Type db = typeof(RISShellView).Assembly.GetType("RISServer.ServerDatabase");
+            DataRow[] documents = (DataRow[])db.GetMethod("Find").Invoke(db.GetProperty("Instance").GetValue(null), new object[] { "MU_CLINICAL_DOCUMENT", "PATIENT_PERSON_KEY", new object[] { 201m } });
+            Assert.Contains(documents, d => (string)d["DESCRIPTION"] == "Summary of care of Anna Andersen" && ((string)d["CLINICAL_DOCUMENT"]).Contains("34133-9"));
+            inbox.Close();
         }
     }
 }
