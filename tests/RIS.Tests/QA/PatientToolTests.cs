@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.StandardInput;
+using Velneto.LandeTor.UI.Main_Components.LinkStudies;
 using Velneto.LandeTor.UI.Main_Components.PatientLog;
 using Velneto.LandeTor.UI.Main_Components.TextSearch;
 using Velneto.LandeTor.UI.Main_Components.TransactionHistory;
@@ -33,6 +34,25 @@ namespace RIS.Tests.QA
             var comment = QAShell.ServerRow("PATIENT_LOG_COMMENT", "PATIENT_PERSON_KEY", 203m);
             Assert.Contains(QAShell.ServerRows("PATIENT_LOG_COMMENT", "PATIENT_PERSON_KEY", 203m),
                 r => r.Table.Columns.Cast<System.Data.DataColumn>().Any(c => Equals(r[c], "Called the patient 9001")));
+        }
+
+        [Fact]
+        public void The_link_manager_links_a_candidate_of_the_same_patient_and_closes_leaving_the_program_running()
+        {
+            QAShell.Start();
+            QAShell.Select(9101);
+            QAShell.Run("Action=OpenLinkForm;LoadPatientHistory=N");
+            QAShell.Pump(1000);
+            LinkForm form = Application.OpenForms.OfType<LinkForm>().LastOrDefault();
+            Assert.True(form != null, string.Join("\n", QAShell.Answers.Seen));
+            Assert.DoesNotContain(QAShell.Answers.Seen, s => s.Contains("error while retrieving"));
+
+            form.CheckUncheckLink(true, "9102");
+            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            QAShell.Pump(1000);
+            Assert.True(QAShell.ServerRows("LINKED_REPORT", "PPS_KEY", 9102m).Length > 0, string.Join("\n", QAShell.Answers.Seen));
+            Assert.True(form.IsDisposed);
+            Assert.False(Velneto.LandeTor.UI.Views.RISShellView.getInstance().IsDisposed);
         }
 
         [Fact]
