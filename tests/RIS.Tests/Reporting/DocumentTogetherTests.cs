@@ -1,0 +1,161 @@
+using System.Linq;
+using System.Windows.Forms;
+using RIS.Tests.Support;
+using Velneto.LandeTor.Datastore;
+using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
+using Velneto.LandeTor.UI.Main_Components.DataWindowViewers.Document;
+using Velneto.LandeTor.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
+using Velneto.LandeTor.UI.Main_Components.WorkItems;
+using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
+using Velneto.LandeTor.UI.Views;
+using Xunit;
+
+namespace RIS.Tests.Reporting
+{
+    public class DocumentTogetherTests
+    {
+        /// <summary>Selects the worklist rows and launches Document Together on them; the screen it opened.</summary>
+        private static ContextAwareDocumentationTogether OpenTogether(params decimal[] aSiteWorklistKeys)
+        {
+            RISShellView shell = RISShellView.getInstance();
+            foreach (ContextAwareDocumentationTogether earlier in shell.MdiChildren.OfType<ContextAwareDocumentationTogether>().ToList())
+            {
+                earlier.Close();
+                Reporting.Pump();
+            }
+            shell.CurrentContexts = aSiteWorklistKeys.Select(Reporting.Context).ToList();
+            NavItemLauncher.Instance.Launch("Document Together");
+            Session.PumpUntil(() => shell.MdiChildren.OfType<ContextAwareDocumentationTogether>().Any(), 10000);
+            Reporting.Pump();
+            return shell.MdiChildren.OfType<ContextAwareDocumentationTogether>().LastOrDefault();
+        }
+
+        /// <summary>The first study is kept as the primary one; questions are answered Yes.</summary>
+        private static DialogResult Answer(Form aDialog)
+        {
+            return aDialog is Velneto.LandeTor.r2Common.Forms.DocumentTogether.DocumentTogetherPrimaryStudySelectionForm ? DialogResult.OK : DialogResult.Yes;
+        }
+
+        [Fact]
+        public void Two_studies_of_one_order_are_started_then_completed_together_with_the_primary_documentation_copied()
+        {
+            using (Dialogs d = new Dialogs(Answer))
+            {
+                Reporting.Shell(Session.Technologist);
+                ContextAwareDocumentationTogether together = OpenTogether(5801, 5802);
+                Assert.True(together != null, string.Join("\n", d.Seen));
+                Assert.Equal(2, together.CurrentContexts.Count);
+                Reporting.Click(together, "btnStart");
+                Assert.DoesNotContain(d.Seen, t => t.Contains("could not be saved"));
+                Assert.Equal(4m, Reporting.Row(5801)["STATUS_KEY"]);
+                Assert.Equal(4m, Reporting.Row(5802)["STATUS_KEY"]);
+
+                // The primary study's documentation is copied to the other one on Complete.
+                together = OpenTogether(5801, 5802);
+                Assert.True(together != null, string.Join("\n", d.Seen));
+                var pps = together.CurrentContext.DSC.ppsDetail;
+                pps.PPS.FindByPPS_KEY(pps.Multi_SPS_PPS[0].PPS_KEY).PRIMARY_TECH_PERSON_KEY = 11;
+                // The technologist field shows the new value, as if picked there.
+                Reporting.Member<ContextAwareDWContainer>(together, "mDWC").LoadData(together.CurrentContext.DSC);
+                Reporting.Click(together, "btnComplete");
+            }
+            foreach (decimal key in new decimal[] { 5801, 5802 })
+            {
+                Assert.Equal(5m, Reporting.Row(key)["STATUS_KEY"]);
+                decimal ppsKey = (decimal)Reporting.Row(key)["PPS_KEY"];
+                Assert.Equal(11m, RISDataStore.getInstance().getPPSDetailsAsDSC(ppsKey).ppsDetail.PPS.FindByPPS_KEY(ppsKey).PRIMARY_TECH_PERSON_KEY);
+            }
+        }
+    
+        /// <summary>The studies (SPS rows) the server holds for the order.</summary>
+        private static int StudiesOfOrder(decimal aOrderKey)
+        {
+            return RISDataStore.getInstance().getOrderDetail(aOrderKey).spsDetail.SPS.Count;
+        }
+
+        [Fact]
+        public void A_new_study_of_the_same_procedure_is_added_to_the_worklist_from_documentation()
+        {
+            using (Dialogs d = new Dialogs(f =>
+            {
+                AddUnscheduled add = f as AddUnscheduled;
+                if (add != null)
+                {
+                    // The study's own procedure is picked already; OK adds it, and "document it now" is answered.
+                    using (new Dialogs(DialogResult.Yes))
+                    {
+                        Reporting.Member<Button>(add, "btnOK").PerformClick();
+                    }
+                }
+                return DialogResult.Yes;
+            }))
+            {
+                Reporting.Shell(Session.Technologist);
+                ContextAwareDocumentation documentation = Reporting.Open<ContextAwareDocumentation>("Documentation", 5803);
+                Assert.True(documentation != null, string.Join("\n", d.Seen));
+                Reporting.Click(documentation, "btnAddUnscheduled");
+            }
+            Assert.Equal(2, StudiesOfOrder(5803));
+        }
+    
+        [Fact]
+        public void Change_study_gives_the_started_study_another_procedure_which_is_saved()
+        {
+            using (Dialogs d = new Dialogs(f =>
+            {
+                ChangeStudy change = f as ChangeStudy;
+                if (change != null)
+                {
+                    // CT Head is picked in place of the study's CT Chest.
+                    ProcedureCodePickerCtr picker = Reporting.Member<ProcedureCodePickerCtr>(change, "procedureCodePickerCtr1");
+                    picker.lstStudies.Items.Cast<ListViewItem>().First(i => (decimal)i.Tag == 1m).Checked = true;
+                    Reporting.Member<Button>(change, "btnOK").PerformClick();
+                    return DialogResult.OK;
+                }
+                return DialogResult.Yes;
+            }))
+            {
+                Reporting.Shell(Session.Technologist);
+                ContextAwareDocumentation documentation = Reporting.Open<ContextAwareDocumentation>("Documentation", 5804);
+                Assert.True(documentation != null, string.Join("\n", d.Seen));
+                Reporting.Click(documentation, "btnChangeStudy");
+                Reporting.Click(documentation, "ok1");
+            }
+            Velneto.LandeTor.Datastore.WebReference.PPSDetail.PPSRow pps = RISDataStore.getInstance().getPPSDetailsAsDSC(5804).ppsDetail.PPS.FindByPPS_KEY(5804);
+            Assert.Equal(1m, pps.PPS_CODE_KEY);
+            Assert.Equal("CT Head", pps.DESCRIPTION);
+        }
+    
+        [Fact]
+        public void A_study_added_while_documenting_together_joins_the_current_window_and_starts_with_the_others()
+        {
+            using (Dialogs d = new Dialogs(f =>
+            {
+                NewStudyMessageBox choice = f as NewStudyMessageBox;
+                if (choice != null)
+                {
+                    // "Document it now", in the current window.
+                    Reporting.Member<RadioButton>(choice, "rbYesWithCurrent").Checked = true;
+                    Reporting.Member<Button>(choice, "btnOK").PerformClick();
+                }
+                // The Add Study dialog keeps the study's own procedure, picked already.
+                if (f is AddUnscheduled)
+                {
+                    Reporting.Member<Button>(f, "btnOK").PerformClick();
+                    return DialogResult.OK;
+                }
+                return Answer(f);
+            }))
+            {
+                Reporting.Shell(Session.Technologist);
+                ContextAwareDocumentationTogether together = OpenTogether(5805, 5806);
+                Assert.True(together != null, string.Join("\n", d.Seen));
+                Reporting.Click(together, "btnAddUnscheduled");
+                Assert.Equal(3, together.CurrentContexts.Count);
+                Reporting.Click(together, "btnStart");
+            }
+            Assert.Equal(3, StudiesOfOrder(5805));
+            Assert.All(RISDataStore.getInstance().getOrderDetail(5805).spsDetail.SPS, sps => Assert.Equal(4m, sps.STATUS_KEY));
+        }
+    }
+}
