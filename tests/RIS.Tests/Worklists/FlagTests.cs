@@ -12,7 +12,7 @@ using Xunit;
 
 namespace RIS.Tests.Worklists
 {
-    /// <summary>Worklist flags: the icons of the flags set on a row, and the flags a user hides on a worklist.</summary>
+    /// <summary>Worklist flags: the icons and colours of the flags set on a row, and the flags a user hides on a worklist.</summary>
     public class FlagTests
     {
         [Fact]
@@ -80,6 +80,19 @@ namespace RIS.Tests.Worklists
             }
             WorklistTab.Until(() => FlagSignature(form, sps) == 1UL);
             Assert.Equal(Color.FromArgb(255, 200, 200).ToArgb(), Row(form, sps).Appearance.BackColor.ToArgb());
+        }
+
+        [Fact]
+        public void A_row_with_two_coloured_flags_takes_the_colours_of_the_rule_first_in_priority()
+        {
+            BaseWorkListForm form = WorklistTab.Open("Ordered WL", Session.Scheduler);
+            decimal sps = WorklistTab.NewStudy(205, "XR Knee 3032");
+            RISDataStore.getInstance().setOrderFlags(Convert.ToDecimal(WorklistTab.Study(sps)["ORDER_KEY"]), 3);
+            WorklistTab.Select(form, sps);
+
+            Assert.Equal(3UL, FlagSignature(form, sps));
+            Assert.Equal(Color.FromArgb(255, 255, 200).ToArgb(), Row(form, sps).Appearance.BackColor.ToArgb());
+            Assert.Equal(Color.FromArgb(128, 0, 0).ToArgb(), Row(form, sps).Appearance.ForeColor.ToArgb());
         }
 
         private static UltraGridRow Row(BaseWorkListForm aForm, decimal aSPSID)
