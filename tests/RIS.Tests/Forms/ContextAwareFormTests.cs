@@ -172,6 +172,8 @@ namespace RIS.Tests.Forms
             Assert.True(Velneto.LandeTor.UI.Views.RISShellView.getInstance().ActiveMdiChild is ContextAwarePostExamFollowUp, string.Join("\n", seen));
             ContextAwareForm form = Assert.IsType<ContextAwarePostExamFollowUp>(Velneto.LandeTor.UI.Views.RISShellView.getInstance().ActiveMdiChild);
             Assert.Equal(2002m, form.CurrentContext.DSC.spsDetail.SPS.Single().SPS_ID);
+            // Its buttons show in the bottom pane, under the patient history.
+            Assert.True(Screens.Button<OK>(form).Visible);
             using (new Dialogs(DialogResult.No))
             {
                 form.Close();

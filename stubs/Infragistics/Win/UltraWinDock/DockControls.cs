@@ -123,8 +123,8 @@ namespace Infragistics.Win.UltraWinDock
     /// <summary>The window of one pane: a caption with close and pin buttons over the pane's control.</summary>
     public class DockableWindow : Panel, System.ComponentModel.ISupportInitialize
     {
-        private const int CaptionHeight = 20;
         private Rectangle mCloseBox, mPinBox;
+        private DockableControlPane mPane;
 
         public DockableWindow()
         {
@@ -133,7 +133,23 @@ namespace Infragistics.Win.UltraWinDock
         }
 
         public UltraDockManager Owner { get; set; }
-        internal DockableControlPane Pane { get; set; }
+
+        internal DockableControlPane Pane
+        {
+            get { return mPane; }
+            set { mPane = value; Padding = new Padding(0, CaptionHeight, 0, 0); }
+        }
+
+        /// <summary>No caption where the pane's settings, or else its docked area's, hide it.</summary>
+        private int CaptionHeight
+        {
+            get
+            {
+                DefaultableBoolean show = mPane == null ? DefaultableBoolean.Default : mPane.Settings.ShowCaption;
+                if (show == DefaultableBoolean.Default && mPane != null && mPane.DockAreaPane != null) show = mPane.DockAreaPane.DefaultPaneSettings.ShowCaption;
+                return show == DefaultableBoolean.False ? 0 : 20;
+            }
+        }
 
         public void BeginInit()
         {
@@ -146,6 +162,7 @@ namespace Infragistics.Win.UltraWinDock
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
+            if (CaptionHeight == 0) return;
             Rectangle caption = new Rectangle(0, 0, Width, CaptionHeight);
             e.Graphics.FillRectangle(SystemBrushes.ActiveCaption, caption);
             int right = Width;

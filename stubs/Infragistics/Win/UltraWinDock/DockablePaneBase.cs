@@ -63,6 +63,8 @@ namespace Infragistics.Win.UltraWinDock
             {
                 if (mClosed == value) return;
                 mClosed = value;
+                // Showing a pane shows the closed groups and docked area it sits in.
+                for (DockablePaneBase p = mParentPane; p != null && !value; p = p.mParentPane) p.mClosed = false;
                 Changed();
                 if (!value && Manager != null) Manager.OnPaneDisplayed(this);
             }
