@@ -1,7 +1,7 @@
-// In-process stand-in for the RIS application server: the reporting web methods. A study opened for
-// reporting that has no report yet gets a blank new one (saved, and linked to the study, with the
-// first save of the form).
+// In-process stand-in for the RIS application server: the reporting web methods. A study that has no
+// report yet comes without one (the reporting screen starts the new report).
 using System;
+using System.Data;
 using System.Linq;
 using RISServer;
 
@@ -11,14 +11,15 @@ namespace Velneto.LandeTor.Datastore.WebReference
     {
         public DataSetContainer getDictationAndReport(decimal aPPSKey)
         {
-            return Call("getDictationAndReport", new object[] { aPPSKey }, () => WithBlankReport(aPPSKey <= 0 ? NewContainer(StudyMembers) : LoadContainer("PPS", "PPS_KEY", aPPSKey, StudyMembers)));
+            return Call("getDictationAndReport", new object[] { aPPSKey }, () => WithLatestReport(aPPSKey <= 0 ? NewContainer(StudyMembers) : LoadContainer("PPS", "PPS_KEY", aPPSKey, StudyMembers)));
         }
 
         /// <summary>
-        /// A study without a report gets a new blank one under a new (negative) key; a report kept in
-        /// several versions (an addendum adds one) comes as its latest version.
+        /// A report kept in several versions (an addendum adds one) comes as its latest version; a
+        /// study without a report comes with an empty report table. The reads (interpretations) come
+        /// closed: the reading screen opens the one that its user may edit.
         /// </summary>
-        private static DataSetContainer WithBlankReport(DataSetContainer dsc)
+        private static DataSetContainer WithLatestReport(DataSetContainer dsc)
         {
             if (dsc.ppsDetail == null || dsc.ppsDetail.PPS.Count == 0)
                 return dsc;
@@ -31,17 +32,57 @@ namespace Velneto.LandeTor.Datastore.WebReference
                     dsc.reportDetail.REPORT.RemoveREPORTRow(older);
                 dsc.reportDetail.REPORT.AcceptChanges();
             }
-            if (dsc.reportDetail.REPORT.Count > 0)
-                return dsc;
-            ReportDetail.REPORTRow report = dsc.reportDetail.REPORT.NewREPORTRow();
-            report["REPORT_KEY"] = -1;
-            report["VERSION"] = 1;
-            report["IS_MAX_VERSION"] = "Y";
-            report["ADDENDUM"] = "N";
-            report["REPORT_CREATED_DATE"] = DateTime.Now;
-            dsc.reportDetail.REPORT.AddREPORTRow(report);
-            dsc.ppsDetail.PPS[0]["REPORT_KEY"] = -1;
+            foreach (PPSDetail.INTERPRETATIONRow read in dsc.ppsDetail.INTERPRETATION)
+                read.READ_ENABLED = "N";
+            dsc.ppsDetail.INTERPRETATION.AcceptChanges();
             return dsc;
+        }
+    
+        /// <summary>The studies protocoled together are saved together (the current one is among them).</summary>
+        public void ProtocolUpdated(DataSetContainer dsc, DataSetContainerList aStudies)
+        {
+            Call("ProtocolUpdated", new object[] { dsc, aStudies }, () =>
+            {
+                DataSetContainer[] studies = aStudies == null || aStudies.List == null ? new DataSetContainer[0] : aStudies.List;
+                foreach (DataSetContainer study in studies.Concat(new[] { dsc }).Where(s => s != null).Distinct())
+                    SaveWithStatus(study, null);
+            });
+        }
+
+        /// <summary>
+        /// The protocol list of the studies (the site's view SITE_VW_PROTOCOL_LIST): for each SPS its
+        /// current protocol (ID, key and name), its protocol status and whether it is on protocol hold.
+        /// </summary>
+        private static DataTable ProtocolList(decimal[] aSPSIDs)
+        {
+            DataTable list = new DataTable("SITE_VW_PROTOCOL_LIST");
+            list.Columns.Add("SPS_ID", typeof(decimal));
+            list.Columns.Add("DESCRIPTION", typeof(string));
+            list.Columns.Add("PROTOCOL_ID", typeof(decimal));
+            list.Columns.Add("PROTOCOL_KEY", typeof(decimal));
+            list.Columns.Add("PROTOCOL", typeof(string));
+            list.Columns.Add("PROTOCOL_STATUS", typeof(string));
+            list.Columns.Add("IS_ON_HOLD", typeof(decimal));
+            foreach (DataRow sps in Db.Find("SPS", "SPS_ID", aSPSIDs.Cast<object>().ToArray()))
+            {
+                DataRow current = Db.Find("CURRENT_PROTOCOL_DATA", "SPS_ID", sps["SPS_ID"])
+                    .OrderByDescending(r => Convert.ToDecimal(ServerDatabase.Value(r, "VERSION") ?? 0m)).FirstOrDefault();
+                object protocolKey = ServerDatabase.Value(current, "PROTOCOL_KEY") ?? ServerDatabase.Value(sps, "PROTOCOL_KEY");
+                object statusKey = ServerDatabase.Value(sps, "PROTOCOL_STATUS_KEY");
+                list.Rows.Add(sps["SPS_ID"], ServerDatabase.Value(sps, "DESCRIPTION"), ServerDatabase.Value(current, "PROTOCOL_ID") ?? DBNull.Value, protocolKey ?? DBNull.Value,
+                    protocolKey == null ? null : ServerDatabase.Value(Db.FindByKey("PROTOCOL", protocolKey), "LOCAL_DESCRIPTION"),
+                    statusKey == null ? null : ServerDatabase.Value(Db.FindByKey("PROTOCOL_STATUS", statusKey), "DESCRIPTION"),
+                    IsOnProtocolHold(sps) ? 1m : 0m);
+            }
+            list.AcceptChanges();
+            return list;
+        }
+
+        /// <summary>A study is on protocol hold while its protocol status is the configured hold status.</summary>
+        private static bool IsOnProtocolHold(DataRow aStudy)
+        {
+            object hold = ServerDatabase.Value(Db.Find("CONFIGURATION", "CODE", "HoldStatusKey").FirstOrDefault(), "VALUE");
+            return hold != null && ServerDatabase.SameValue(ServerDatabase.Value(aStudy, "PROTOCOL_STATUS_KEY"), hold);
         }
     }
 }
