@@ -157,5 +157,27 @@ namespace RIS.Tests.Reporting
             Assert.Equal(3, StudiesOfOrder(5805));
             Assert.All(RISDataStore.getInstance().getOrderDetail(5805).spsDetail.SPS, sps => Assert.Equal(4m, sps.STATUS_KEY));
         }
+    
+        [Fact]
+        public void Completing_two_studies_together_moves_on_to_the_patients_third_study_with_paste_offered()
+        {
+            using (Dialogs d = new Dialogs(Answer))
+            {
+                Reporting.Shell(Session.Technologist);
+                ContextAwareDocumentationTogether together = OpenTogether(5807, 5808);
+                Assert.True(together != null, string.Join("\n", d.Seen));
+                // Complete looks for the next study in the patient history beside the form; the
+                // button is clicked as the user does (its post-action opens the next study).
+                Reporting.Pump(1500);
+                Reporting.Member<ActionButton>(together, "btnComplete").DoClick(null, System.EventArgs.Empty);
+                Session.PumpUntil(() => RISShellView.getInstance().MdiChildren.OfType<ContextAwareDocumentationTogether>().Any(f => !f.IsDisposed && f.CurrentContext.SiteWorklistKey == 5809m), 10000);
+                ContextAwareDocumentationTogether next = RISShellView.getInstance().MdiChildren.OfType<ContextAwareDocumentationTogether>().LastOrDefault(f => !f.IsDisposed);
+                Assert.True(next != null, string.Join("\n", d.Seen));
+                Assert.Equal(5809m, next.CurrentContext.SiteWorklistKey);
+                Assert.True(Reporting.Member<Control>(next, "btnPaste").Enabled);
+            }
+            Assert.Equal(5m, Reporting.Row(5807)["STATUS_KEY"]);
+            Assert.Equal(5m, Reporting.Row(5808)["STATUS_KEY"]);
+        }
     }
 }
