@@ -39,7 +39,6 @@ namespace Velneto.LandeTor.Datastore.WebReference
         public void orderJustificationCompleted(DataSetContainer dsc) { Save("orderJustificationCompleted", dsc, "Justified"); }
         public void orderJustificationOnHold(DataSetContainer dsc) { Save("orderJustificationOnHold", dsc, "Justification On Hold"); }
         public void orderJustificationRejected(DataSetContainer dsc) { Save("orderJustificationRejected", dsc, "Rejected"); }
-        public decimal studyScheduledNow2(DataSetContainer dsc) { return SaveOrder("studyScheduledNow2", dsc, "Scheduled"); }
         public void studyUpdatedArrived(DataSetContainer dsc) { Save("studyUpdatedArrived", dsc, "Arrived"); }
         public void externalReportingStudyUpdated(DataSetContainer dsc) { Save("externalReportingStudyUpdated", dsc, null); }
         public void CreateImportedStudy(DataSetContainer dsc) { Save("CreateImportedStudy", dsc, "Arrived"); }
@@ -77,7 +76,6 @@ namespace Velneto.LandeTor.Datastore.WebReference
         public void PPSCompleted(DataSetContainer dsc) { Save("PPSCompleted", dsc, "Exam Done"); }
         public void PPSDiscontinued(DataSetContainer dsc) { Save("PPSDiscontinued", dsc, "Discontinued"); }
         public void PPSUpdated(DataSetContainer dsc) { Save("PPSUpdated", dsc, null); }
-        public void ProtocolUpdated(DataSetContainer dsc) { Save("ProtocolUpdated", dsc, null); }
         public void updatePathology(DataSetContainer dsc) { Save("updatePathology", dsc, null); }
         public void submitAudit(DataSetContainer dsc) { Save("submitAudit", dsc, null); }
         public void saveNewLetterStream(DataSetContainer dsc) { Save("saveNewLetterStream", dsc, null); }
