@@ -196,9 +196,11 @@ namespace RIS.Tests.QA
         {
             QAShell.Start();
             var form = QAShell.OpenTab<DynamicWLSearchEditorForm>("DynamicWLSearchEditorForm");
+            // New is offered once a search of the (not empty) personal tree is selected.
+            SelectSearch(form, "Share9003");
             QAShell.Find<Button>(form, "btnNewPersonal").PerformClick();
-            QAShell.Find<ComboBox>(form, "comboBoxSelectWLForResults").SelectedValue = 9003m;
-            QAShell.Find<ComboBox>(form, "comboBoxSelectNavigationBar").SelectedValue = 9001m;
+            Pick(QAShell.Find<ComboBox>(form, "comboBoxSelectWLForResults"), 9003m);
+            Pick(QAShell.Find<ComboBox>(form, "comboBoxSelectNavigationBar"), 9001m);
             QAShell.Find<Button>(form, "btnSave").PerformClick();
             Assert.Contains(QAShell.Answers.Seen, s => s.Contains("Fill name field"));
 
@@ -213,6 +215,116 @@ namespace RIS.Tests.QA
             QAShell.Find<Button>(form, "btnSQL").PerformClick();
             Assert.Contains(QAShell.Answers.Seen, s => s.StartsWith("Worklist SQL"));
             form.Close();
+        }
+
+        [Fact]
+        public void A_saved_dynamic_search_is_edited_refused_without_a_name_and_saved_under_its_new_one()
+        {
+            QAShell.Start();
+            var form = QAShell.OpenTab<DynamicWLSearchEditorForm>("DynamicWLSearchEditorForm");
+            SelectSearch(form, "Edit9001");
+            QAShell.Find<Button>(form, "btnEditPersonal").PerformClick();
+            QAShell.Find<Control>(form, "txtBoxTabDisplayName").Text = "";
+            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            Assert.Contains(QAShell.Answers.Seen, s => s.Contains("Fill name field"));
+
+            QAShell.Find<Control>(form, "txtBoxTabDisplayName").Text = "Edited9001";
+            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            QAShell.Pump();
+            Assert.Equal("Edited9001", QAShell.ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9001m)["WL_DISPLAY_NAME"]);
+            form.Close();
+        }
+
+        [Fact]
+        public void A_saved_dynamic_search_is_deleted_once_the_user_confirms()
+        {
+            QAShell.Start();
+            var form = QAShell.OpenTab<DynamicWLSearchEditorForm>("DynamicWLSearchEditorForm");
+            SelectSearch(form, "Delete9002");
+            QAShell.Answer = f => DialogResult.Yes;
+            QAShell.Find<Button>(form, "btnDeletePersonal").PerformClick();
+            QAShell.Pump();
+            Assert.Contains(QAShell.Answers.Seen, s => s.Contains("Are you sure you want to delete this worklist?"));
+            Assert.Null(QAShell.ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9002m));
+            Assert.DoesNotContain(All(QAShell.Find<TreeView>(form, "trvPersonalSearch").Nodes), n => n.Text.StartsWith("Delete9002"));
+            form.Close();
+        }
+
+        [Fact]
+        public void A_personal_search_saved_as_shared_is_listed_among_the_shared_searches_and_withdrawn_from_them()
+        {
+            QAShell.Start();
+            var form = QAShell.OpenTab<DynamicWLSearchEditorForm>("DynamicWLSearchEditorForm");
+            SelectSearch(form, "Share9003");
+            QAShell.Find<Button>(form, "btnEditPersonal").PerformClick();
+            QAShell.Find<CheckBox>(form, "chkShared").Checked = true;
+            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            QAShell.Pump();
+            Assert.Equal("Y", QAShell.ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9003m)["SHARED"]);
+
+            string listed = null;
+            QAShell.Answer = f =>
+            {
+                if (f is SharedSearchesSelection)
+                {
+                    listed = CheckSharedSearch(f, "Share9003");
+                    QAShell.Find<Button>(f, "btnRemoveFromShared").PerformClick();
+                }
+                return DialogResult.Cancel;
+            };
+            QAShell.Find<Button>(form, "btnSharedPersonal").PerformClick();
+            QAShell.Pump();
+            Assert.Contains("Share9003", listed);
+            Assert.Equal("N", QAShell.ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9003m)["SHARED"]);
+            form.Close();
+        }
+
+        [Fact]
+        public void A_search_another_user_shares_is_imported_into_the_personal_searches()
+        {
+            QAShell.Start();
+            var form = QAShell.OpenTab<DynamicWLSearchEditorForm>("DynamicWLSearchEditorForm");
+            QAShell.Answer = f =>
+            {
+                if (f is SharedSearchesSelection)
+                {
+                    CheckSharedSearch(f, "Import9004");
+                    QAShell.Find<Button>(f, "btnImport").PerformClick();
+                }
+                return DialogResult.Cancel;
+            };
+            QAShell.Find<Button>(form, "btnSharedPersonal").PerformClick();
+            QAShell.Pump();
+            var imported = QAShell.ServerRows("DYNAMIC_WORKLIST_CONFIG", "WL_DISPLAY_NAME", "Import9004").Where(r => Equals(r["OWNER_PERSON_KEY"], 14m)).ToList();
+            Assert.True(imported.Count == 1, string.Join("\n", QAShell.Answers.Seen));
+            Assert.Equal("N", imported[0]["SHARED"]);
+            Assert.Equal(1m, QAShell.ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9004m)["NUMBER_OF_IMPORTS"]);
+            Assert.Equal("Import9004", QAShell.Find<TreeView>(form, "trvPersonalSearch").SelectedNode.Text);
+            form.Close();
+        }
+
+        /// <summary>Ticks a search's check box in the shared searches dialog, as a click does; the names it lists.</summary>
+        private static string CheckSharedSearch(Form aDialog, string aName)
+        {
+            DataGridView view = Descendants(aDialog).OfType<DataGridView>().Single();
+            DataGridViewRow row = view.Rows.Cast<DataGridViewRow>().Single(r => r.Cells.Cast<DataGridViewCell>().Any(c => Equals(c.Value, aName)));
+            row.Cells.OfType<DataGridViewCheckBoxCell>().Single().Value = true;
+            return string.Join(",", view.Rows.Cast<DataGridViewRow>().SelectMany(r => r.Cells.Cast<DataGridViewCell>().Select(c => c.Value)));
+        }
+
+        /// <summary>Picks a value from a list whose text New cleared (its selection may still be on that value).</summary>
+        private static void Pick(ComboBox aBox, decimal aValue)
+        {
+            aBox.SelectedIndex = -1;
+            aBox.SelectedValue = aValue;
+        }
+
+        /// <summary>Selects a saved personal search in the editor's tree, as a click on it does.</summary>
+        private static void SelectSearch(DynamicWLSearchEditorForm aForm, string aName)
+        {
+            TreeView tree = QAShell.Find<TreeView>(aForm, "trvPersonalSearch");
+            tree.SelectedNode = All(tree.Nodes).First(n => n.Text.StartsWith(aName));
+            QAShell.Pump();
         }
 
         private static System.Collections.Generic.IEnumerable<Control> Descendants(Control aParent)

@@ -1239,6 +1239,10 @@ namespace Infragistics.Win.UltraWinGrid
 
         #region Editing
 
+        /// <summary>The check box cell whose CellChange is being raised, and the state just clicked (not yet its value).</summary>
+        internal UltraGridCell ChangingCell { get; private set; }
+        internal object ChangingValue { get; private set; }
+
         internal bool IsEditing(UltraGridCell cell)
         {
             if (!mView.IsCurrentCellInEditMode || mView.CurrentCell == null) return false;
@@ -1918,7 +1922,13 @@ namespace Infragistics.Win.UltraWinGrid
             {
                 if (shown is string) value = column.ParseText((string)shown);
                 else if (shown is bool && column.EditorOrNull != null) value = column.EditorOrNull.ConvertValue(shown, ConversionDirection.EditorToOwner);
-                if (CellChange != null && shown is bool) CellChange(this, new CellEventArgs(cell));
+                if (CellChange != null && shown is bool)
+                {
+                    ChangingCell = cell;
+                    ChangingValue = value;
+                    try { CellChange(this, new CellEventArgs(cell)); }
+                    finally { ChangingCell = null; }
+                }
                 if (!cell.SetValue(value, true)) InvalidateRow(row);
                 if (AfterRowUpdate != null) AfterRowUpdate(this, new RowEventArgs(row));
             }

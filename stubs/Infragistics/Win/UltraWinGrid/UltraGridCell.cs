@@ -120,15 +120,15 @@ namespace Infragistics.Win.UltraWinGrid
             return true;
         }
 
-        /// <summary>The text shown: the value through the column's value list and format, or the editor's text while editing.</summary>
+        /// <summary>The text shown: the value (a check box's clicked state during CellChange) through the column's value list and format, or the editor's text while editing.</summary>
         public virtual string Text
         {
             get
             {
                 UltraGridBase grid = mRow.Grid;
-                if (grid != null && grid.IsEditing(this)) return grid.EditText;
+                if (grid != null && grid.IsEditing(this) && grid.ChangingCell != this) return grid.EditText;
                 IValueList list = ValueListResolved;
-                object v = Value;
+                object v = grid != null && grid.ChangingCell == this ? grid.ChangingValue : Value;
                 if (list != null && list != mColumn.ValueList)
                 {
                     string t = list.GetText(v);
