@@ -596,8 +596,9 @@ namespace Velneto.LandeTor.UI.Views
 
             // WM_PARENTNOTIFY arrives when a child window is clicked or created. Activating here
             // brings the shell forward when the user clicks into child content while it is not
-            // focused.
-            if (this.Focused==false && m.Msg == WM_PARENTNOTIFY)
+            // active (activating the active shell again would move the focus off a grid's new
+            // editing box, ending its edit).
+            if (this.Focused==false && m.Msg == WM_PARENTNOTIFY && !ContainsFocus)
             {
                 Activate();
             }

@@ -15,8 +15,27 @@ namespace RIS.Tests.Film
         private static void Scan(UltraGrid aGrid, string aColumn, string aValue)
         {
             aGrid.ActiveRow.Cells[aColumn].Value = aValue;
+            TextBox typing = aGrid.ActiveCell != null && aGrid.ActiveCell.IsInEditMode ? Typing(aGrid) : null;
+            if (typing != null)
+            {
+                typing.Text = aValue;
+            }
             typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(aGrid, new object[] { new KeyEventArgs(Keys.Return) });
             FilmShell.Pump();
+        }
+
+        /// <summary>The box of the cell being edited.</summary>
+        private static TextBox Typing(Control aParent)
+        {
+            foreach (Control child in aParent.Controls)
+            {
+                TextBox box = child as TextBox ?? Typing(child);
+                if (box != null && box.Visible)
+                {
+                    return box;
+                }
+            }
+            return null;
         }
 
         [Fact]
@@ -51,6 +70,30 @@ namespace RIS.Tests.Film
                 Velneto.LandeTor.Datastore.WebReference.PatientFolderDetail folders = RISDataStore.getInstance().getPatientFolderByPatientKey(210).patientFolderDetail;
                 Assert.Equal(1005m, folders.LOAN.Single(l => l.LOAN_KEY == 7001m).LOAN_STATUS_KEY);
                 Assert.Equal(1m, folders.PATIENT_FOLDER.Single().CURRENT_LOCATION_KEY);
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void Folders_of_a_scanned_patient_id_are_lent_to_the_chosen_location_and_an_unknown_id_is_reported()
+        {
+            using (Dialogs answers = new Dialogs())
+            {
+                ContextUnAwareFolderLoan form = FilmShell.OpenTab<ContextUnAwareFolderLoan>("FolderLoan");
+                UltraGrid folders = FilmShell.Find<UltraGrid>(form, "ugFolders");
+
+                Scan(folders, "PATIENT_ID", "P9999");
+                Assert.Equal("No patient information for Patient ID: P9999 found.", FilmShell.Find<Label>(form, "lblMessages").Text);
+
+                Scan(folders, "PATIENT_ID", "P0011");
+                Assert.Contains(folders.Rows.Cast<UltraGridRow>(), r => 7006m.Equals(r.Cells["PATIENT_FOLDER_KEY"].Value));
+                FilmShell.Find<ComboBox>(form, "cmbLocations").SelectedValue = 3m;
+                form.Save(null);
+                Assert.Empty(answers.Seen);
+
+                Velneto.LandeTor.Datastore.WebReference.PatientFolderDetail lent = RISDataStore.getInstance().getPatientFolderByPatientKey(211).patientFolderDetail;
+                Assert.Equal(1004m, lent.LOAN.Single(l => l.PATIENT_FOLDER_KEY == 7006m).LOAN_STATUS_KEY);
+                Assert.Equal(3m, lent.PATIENT_FOLDER.Single().CURRENT_LOCATION_KEY);
                 form.Close();
             }
         }

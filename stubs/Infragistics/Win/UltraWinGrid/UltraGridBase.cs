@@ -476,11 +476,23 @@ namespace Infragistics.Win.UltraWinGrid
             if (InitializeRowsCollection != null) InitializeRowsCollection(this, new InitializeRowsCollectionEventArgs(rows));
         }
 
+        // The row whose InitializeRow runs: values its handler sets raise no second one for it.
+        private UltraGridRow mInitializingRow;
+
         internal void FireInitializeRow(UltraGridRow row, bool reInitialize)
         {
-            if (InitializeRow != null && !row.IsGroupByRow && !row.IsFilterRow)
+            if (InitializeRow != null && !row.IsGroupByRow && !row.IsFilterRow && row != mInitializingRow)
             {
-                InitializeRow(this, new InitializeRowEventArgs(row, reInitialize));
+                UltraGridRow outer = mInitializingRow;
+                mInitializingRow = row;
+                try
+                {
+                    InitializeRow(this, new InitializeRowEventArgs(row, reInitialize));
+                }
+                finally
+                {
+                    mInitializingRow = outer;
+                }
             }
         }
 
