@@ -23,6 +23,11 @@ namespace RIS.Tests.Film
             {
                 FilmShell.Find<ComboBox>(aDialog, "cmbResource").SelectedIndex = 0;
             }
+            if (aDialog is TargetFolderForm)
+            {
+                ListBox folders = FilmShell.Find<ListBox>(aDialog, "lstFolders");
+                folders.SelectedIndex = folders.FindStringExact("Folder 2");
+            }
             Control ok = aDialog.Controls.Find("btnOK", true).FirstOrDefault();
             if (ok != null)
             {
@@ -88,6 +93,51 @@ namespace RIS.Tests.Film
 
                 Press(manager, "ubtnFutureLoan", 1);
                 Assert.Equal("Y", Folders(manager, 1).Single()["FUTURE_LOAN"]);
+                form.Close();
+            }
+        }
+
+        /// <summary>Selects the archived exam's row in the grid.</summary>
+        private static void SelectExam(FilmManagement aManager, decimal aArchivedFilmKey)
+        {
+            UltraGrid grid = FilmShell.Find<UltraGrid>(aManager, "ultraGrid1");
+            UltraGridRow exam = grid.Rows.GetAllNonGroupByRows().Single(r => aArchivedFilmKey.Equals(r.Cells["ARCHIVED_FILM_KEY"].Value));
+            grid.ActiveRow = exam;
+            grid.Selected.Rows.Clear();
+            grid.Selected.Rows.Add(exam);
+        }
+
+        [Fact]
+        public void An_exam_is_edited_and_moved_to_another_folder_and_the_column_chooser_hides_a_column()
+        {
+            using (new Dialogs(Answer))
+            {
+                ContextAwareFilmManagement form = FilmShell.OpenTab<ContextAwareFilmManagement>("FilmManagementForm", 7001, "P7001");
+                FilmManagement manager = form.Controls.OfType<FilmManagement>().Single();
+                UltraGrid grid = FilmShell.Find<UltraGrid>(manager, "ultraGrid1");
+
+                SelectExam(manager, 7002);
+                FilmShell.Find<Button>(manager, "ubtnEdit").PerformClick();
+                grid.ActiveRow.Cells["ARCHIVED_EXAMINATION_NUMBER"].Value = "770012";
+                FilmShell.Find<Button>(manager, "ubtnEditSave").PerformClick();
+                FilmShell.Pump();
+                PatientFolderDetail saved = Velneto.LandeTor.Datastore.RISDataStore.getInstance().getPatientFolderByPatientKey(7001).patientFolderDetail;
+                Assert.Equal("770012", saved.ARCHIVED_FILM.Single(f => f.ARCHIVED_FILM_KEY == 7002m).ARCHIVED_EXAMINATION_NUMBER.ToString());
+
+                SelectExam(manager, 7002);
+                FilmShell.Find<Button>(manager, "ubtnMoveExam").PerformClick();
+                FilmShell.Pump();
+                saved = Velneto.LandeTor.Datastore.RISDataStore.getInstance().getPatientFolderByPatientKey(7001).patientFolderDetail;
+                Assert.Equal(7008m, saved.ARCHIVED_FILM.Single(f => f.ARCHIVED_FILM_KEY == 7002m).PATIENT_FOLDER_KEY);
+
+                ContextMenuStrip chooser = (ContextMenuStrip)typeof(FilmManagement).GetField("cmsColumnChooser", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(manager);
+                chooser.Items["selectColumnsToolStripMenuItem"].PerformClick();
+                Velneto.LandeTor.UI.Main_Components.Base.GridColumnChooser columns = Application.OpenForms.OfType<Velneto.LandeTor.UI.Main_Components.Base.GridColumnChooser>().Single();
+                CheckedListBox list = FilmShell.Find<CheckedListBox>(columns, "clbColumns");
+                int exam = list.Items.Cast<object>().ToList().FindIndex(c => c.ToString() == grid.DisplayLayout.Bands[0].Columns["ARCHIVED_EXAMINATION_NUMBER"].Header.Caption);
+                list.SetItemChecked(exam, false);
+                Assert.True(grid.DisplayLayout.Bands[0].Columns["ARCHIVED_EXAMINATION_NUMBER"].Hidden);
+                columns.Close();
                 form.Close();
             }
         }
