@@ -247,8 +247,19 @@ namespace Velneto.LandeTor.Datastore.WebReference
                 {
                     DataRow p = patients.First(x => ServerDatabase.SameValue(x["PATIENT_PERSON_KEY"], bookedFor[i]));
                     p["SPS_ID"] = proposal.SPS.Rows[i]["SPS_ID"];
+                    BookOrder(Convert.ToDecimal(proposal.SPS.Rows[i]["SPS_ID"]));
                 }
             });
+        }
+
+        /// <summary>A booked invitation is an order of its patient: its requested procedure goes into a new order (with an accession number).</summary>
+        private static void BookOrder(decimal aSpsId)
+        {
+            DataRow rp = Db.FindByKey("REQUESTED_PROCEDURE", Db.FindByKey("SPS", aSpsId)["REQUESTED_PROCEDURE_ID"]);
+            decimal order = Convert.ToDecimal(Db.Insert("ORDERS", new Dictionary<string, object> { { "PATIENT_PERSON_KEY", rp["PATIENT_PERSON_KEY"] }, { "STATUS_KEY", StatusKey("Ordered") } })["ORDER_KEY"]);
+            Db.Update("ORDERS", "ORDER_KEY", order, "ACCESSION_NUMBER", "A" + order);
+            Db.Update("REQUESTED_PROCEDURE", "REQUESTED_PROCEDURE_ID", rp["REQUESTED_PROCEDURE_ID"], "ORDER_KEY", order);
+            RefreshWorklistRow(aSpsId);
         }
 
         /// <summary>
