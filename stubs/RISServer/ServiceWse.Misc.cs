@@ -608,7 +608,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
 
         public DataTable getProtocolList(decimal[] aSPSIDs)
         {
-            return Call("getProtocolList", new object[] { aSPSIDs }, () => RowsAsDataSet("ProtocolList", "PROTOCOL", Db.Find("PROTOCOL", "SPS_ID", aSPSIDs.Cast<object>().ToArray())).Tables[0]);
+            return Call("getProtocolList", new object[] { aSPSIDs }, () => ProtocolList(aSPSIDs));
         }
 
         public DataSet getRelatedProtocolsBySpsIDs(decimal[] aSPSIDs)
@@ -622,7 +622,8 @@ namespace Velneto.LandeTor.Datastore.WebReference
             Call("OverrideProtocolHoldBySiteWorklistKeys", new object[] { aSiteWorklistKeys }, () =>
             {
                 foreach (DataRow wl in Db.Find("SITE_WORKLIST", "SITE_WORKLIST_KEY", aSiteWorklistKeys.Cast<object>().ToArray()))
-                    Db.Update("PROTOCOL", "SPS_ID", wl["SPS_ID"], "PROTOCOL_HOLD", "N");
+                    if (IsOnProtocolHold(Db.FindByKey("SPS", wl["SPS_ID"])))
+                        Db.Update("SPS", "SPS_ID", wl["SPS_ID"], "PROTOCOL_STATUS_KEY", DBNull.Value);
             });
         }
 
@@ -837,6 +838,9 @@ namespace Velneto.LandeTor.Datastore.WebReference
 
         #region HISP secure mail
 
+        // The secure mail providers (the local exchange, the DataMotion account the inbox signs in to) are a
+        // plain stand-in: the mailboxes are the seeded HISP_MESSAGE rows (HISP_ATTACHMENT: their attachments),
+        // and the credentials a client signs in with are taken as given.
         private static IEnumerable<DataRow> Mailbox(decimal hisp, MailboxType box)
         {
             return Db.Find("HISP_MESSAGE", "HISP_KEY", hisp).Where(r => Convert.ToString(ServerDatabase.Value(r, "MAILBOX") ?? "Inbox") == box.ToString());
@@ -849,7 +853,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
                 MessageID = Convert.ToDecimal(r["HISP_MESSAGE_KEY"]), From = Convert.ToString(ServerDatabase.Value(r, "SENDER")), To = Convert.ToString(ServerDatabase.Value(r, "RECIPIENT")),
                 Subject = Convert.ToString(ServerDatabase.Value(r, "SUBJECT")), TextBody = Convert.ToString(ServerDatabase.Value(r, "BODY")),
                 CreateTime = Convert.ToDateTime(ServerDatabase.Value(r, "SENT_ON") ?? DateTime.MinValue), SentOn = Convert.ToDateTime(ServerDatabase.Value(r, "SENT_ON") ?? DateTime.MinValue),
-                Attachments = new EAttachment[0],
+                Attachments = Db.Find("HISP_ATTACHMENT", "HISP_MESSAGE_KEY", r["HISP_MESSAGE_KEY"]).Select(a => new EAttachment { FileName = Convert.ToString(ServerDatabase.Value(a, "FILE_NAME")), Content = Convert.ToString(ServerDatabase.Value(a, "CONTENT")) }).ToArray(),
             };
         }
 
