@@ -1,9 +1,12 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Infragistics.Win.Misc;
+using RIS.Tests.Documents;
 using RIS.Tests.Support;
+using r2lib;
 using Velneto.LandeTor.r2Dashboard;
 using Velneto.LandeTor.r2Dashboard.Factory;
 using Velneto.LandeTor.r2Common.Controls.SearchTreeView;
@@ -27,6 +30,32 @@ namespace RIS.Tests.Messaging
         {
             OpenChat(Session.Radiologist);
             return RISShellView.getInstance();
+        }
+
+        /// <summary>Picks the KPI for the empty tile of the tab, as a user does; whether the picker took OK with nothing picked.</summary>
+        private static bool PickKpi(DashboardControl aDashboard, string aWidget)
+        {
+            UltraButton emptyTile = AllControls(aDashboard).OfType<UltraButton>().First(b => b.Parent is Infragistics.Win.Misc.UltraTile);
+            string location = WidgetFactory.getWidget(aWidget).LocationInTree;
+            bool okWithoutKpi = true;
+            using (new Dialogs(f =>
+            {
+                WidgetSelectionTreeForm picker = f as WidgetSelectionTreeForm;
+                if (picker != null)
+                {
+                    Button ok = (Button)Member(picker, "btnOK");
+                    // Nothing picked yet: the picker cannot be accepted.
+                    okWithoutKpi = ok.Enabled;
+                    UltraSearchTree tree = (UltraSearchTree)Member(picker, "utWidgetTree");
+                    tree.Tree.ActiveNode = tree.Tree.GetNodeByKey(location);
+                    ok.PerformClick();
+                }
+                return DialogResult.OK;
+            }))
+            {
+                emptyTile.PerformClick();
+            }
+            return okWithoutKpi;
         }
 
         [Fact]
@@ -55,27 +84,7 @@ namespace RIS.Tests.Messaging
                 host.Show();
                 // The period of the seed studies, as picked in the dashboard's date filter.
                 dashboard.SelectedMasterFilterData.Date = new List<object> { new System.DateTime(2024, 1, 1), System.DateTime.Today };
-                UltraButton emptyTile = AllControls(dashboard).OfType<UltraButton>().First(b => b.Parent is Infragistics.Win.Misc.UltraTile);
-                string location = WidgetFactory.getWidget("StudiesByModalityWidget").LocationInTree;
-                bool okWithoutKpi = true;
-                using (new Dialogs(f =>
-                {
-                    WidgetSelectionTreeForm picker = f as WidgetSelectionTreeForm;
-                    if (picker != null)
-                    {
-                        Button ok = (Button)Member(picker, "btnOK");
-                        // Nothing picked yet: the picker cannot be accepted.
-                        okWithoutKpi = ok.Enabled;
-                        UltraSearchTree tree = (UltraSearchTree)Member(picker, "utWidgetTree");
-                        tree.Tree.ActiveNode = tree.Tree.GetNodeByKey(location);
-                        ok.PerformClick();
-                    }
-                    return DialogResult.OK;
-                }))
-                {
-                    emptyTile.PerformClick();
-                }
-                Assert.False(okWithoutKpi);
+                Assert.False(PickKpi(dashboard, "StudiesByModalityWidget"));
                 TileWidget tile = AllControls(dashboard).OfType<TileWidget>().Single();
                 Assert.True(IMServerProcess.Until(() => tile.Widget.WidgetCompoundSQL.DrillDownKeysHolder.Rows.Count > 0), "no data");
 
@@ -89,6 +98,48 @@ namespace RIS.Tests.Messaging
                 host.Controls.Add(restored);
                 restored.LoadXML(layout);
                 Assert.Contains(AllControls(restored).OfType<TileWidget>(), t => t.Widget.GetType().Name == "StudiesByModalityWidget");
+            }
+        }
+
+        [Fact]
+        public void A_tab_exported_to_a_dTab_file_holds_its_KPI_and_a_file_of_another_kind_is_refused_on_import()
+        {
+            ShowShell();
+            Dictionary<string, string> widgets = WidgetFactory.getWidgets().ToDictionary(w => WidgetFactory.getWidget(w).LocationInTree, w => w);
+            string file = Path.Combine(Path.GetTempPath(), "tab6020.dTab");
+            string other = Path.Combine(Path.GetTempPath(), "tab6020.txt");
+            File.Delete(file);
+            File.WriteAllText(other, "not a tab");
+            using (Form host = new Form())
+            {
+                DashboardControl dashboard = new DashboardControl(widgets) { Dock = DockStyle.Fill };
+                host.Controls.Add(dashboard);
+                host.Show();
+                PickKpi(dashboard, "StudiesByModalityWidget");
+                using (new Dialogs(d => ScanningTests.PickFile(d, file) ? DialogResult.OK : DialogResult.OK))
+                {
+                    ((UltraButton)Member(dashboard, "btnExport")).PerformClick();
+                }
+                XElement tab = XElement.Parse(DataCompression.Decompress(File.ReadAllBytes(file)));
+                // The container loads an imported tab this way (LoadNewTabFromXML); the container itself is behind the licence.
+                DashboardControl imported = new DashboardControl(widgets) { Dock = DockStyle.Fill };
+                host.Controls.Add(imported);
+                imported.LoadXML(tab);
+                Assert.Contains(AllControls(imported).OfType<TileWidget>(), t => t.Widget.GetType().Name == "StudiesByModalityWidget");
+
+                List<string> said = new List<string>();
+                using (new Dialogs(d =>
+                {
+                    if (!ScanningTests.PickFile(d, other))
+                    {
+                        said.Add(string.Join(" | ", AllControls(d).Select(c => c.Text)));
+                    }
+                    return DialogResult.OK;
+                }))
+                {
+                    ((UltraButton)Member(dashboard, "btnImport")).PerformClick();
+                }
+                Assert.Contains(said, s => s.Contains("Incorrect file format selected"));
             }
         }
     }

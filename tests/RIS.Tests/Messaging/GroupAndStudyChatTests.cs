@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using RIS.Tests.Support;
+using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.Instant_Messaging;
 using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
@@ -101,6 +102,48 @@ namespace RIS.Tests.Messaging
                     Assert.True(IMServerProcess.Until(() => history.m_resultsList.Any(r => r.ChatId == "11_13")), "chat not found");
                 }
             }
+        }
+
+        [Fact]
+        public void A_new_contact_group_is_kept_in_the_preferences_and_an_empty_or_taken_name_is_refused()
+        {
+            object chat = OpenChat(Session.Radiologist);
+            ContactAndGroupListControl contacts = (ContactAndGroupListControl)Member(chat, "m_ContactAndGroupsListSection");
+            ToolStripMenuItem newGroup = (ToolStripMenuItem)Member(contacts, "newGroupToolStripMenuItem1");
+            List<string> said = new List<string>();
+            System.Func<Form, DialogResult> answer = f =>
+            {
+                NewGroupPopUpForm popup = f as NewGroupPopUpForm;
+                if (popup == null)
+                {
+                    said.Add(Said(f));
+                    return DialogResult.OK;
+                }
+                Button add = (Button)Member(popup, "btnAdd");
+                using (new Dialogs(m => { said.Add(Said(m)); return DialogResult.OK; }))
+                {
+                    add.PerformClick();
+                    Session.PumpUntil(() => said.Count > 0, 3000);
+                }
+                ((TextBox)Member(popup, "txtBoxTypeGroupName")).Text = "Readers 6030";
+                add.PerformClick();
+                return DialogResult.OK;
+            };
+            using (new Dialogs(answer))
+            {
+                newGroup.PerformClick();
+            }
+            Assert.Contains("Please Fill New Group Name", said);
+            UserPreferenceContainer prefs = (UserPreferenceContainer)Member(Member(RisType("InstantMessagingController"), "Instance"), "m_Prefs");
+            Assert.Contains("Readers 6030", prefs.ChatUserGroups);
+
+            // The same name again is refused.
+            using (new Dialogs(answer))
+            {
+                newGroup.PerformClick();
+                Session.PumpUntil(() => said.Any(s => s.Contains("already exists")), 3000);
+            }
+            Assert.Contains("Group name: Readers 6030 already exists", said);
         }
     }
 }
