@@ -536,8 +536,10 @@ namespace Velneto.LandeTor.UI.Utils
                 object[] wArgs = msg.MethodArgs;
                 Func<object> wCall = () => this.GetType().InvokeMember(wName, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.InvokeMethod, null, this, wArgs);
                 // The viewer's requests arrive on the channel's threads: those that touch the
-                // shell run on its thread.
-                Object retVal = RISShellView.HasInstance && RISShellView.getInstance().InvokeRequired ? RISShellView.getInstance().Invoke(wCall) : wCall();
+                // shell run on its thread. The close requests move to their form's thread
+                // themselves and answer the viewer from there, after this call has returned.
+                bool wHopsItself = wName == "callRISPreSessionClose" || wName == "callRISSessionClose";
+                Object retVal = !wHopsItself && RISShellView.HasInstance && RISShellView.getInstance().InvokeRequired ? RISShellView.getInstance().Invoke(wCall) : wCall();
                 Logger.Log(124935M, "DoRisAction: result = " + retVal);
                 return retVal;
             }

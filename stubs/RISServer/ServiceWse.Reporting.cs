@@ -38,6 +38,17 @@ namespace Velneto.LandeTor.Datastore.WebReference
             return dsc;
         }
     
+        /// <summary>
+        /// The status that the client gave the study's performed step (the PACS that reported it
+        /// sets it when it closes the study), by name; null when it has none.
+        /// </summary>
+        private static string PerformedStatusName(DataSetContainer dsc)
+        {
+            if (dsc == null || dsc.ppsDetail == null || dsc.ppsDetail.PPS.Count == 0 || dsc.ppsDetail.PPS[0].IsSTATUS_KEYNull())
+                return null;
+            return ServerDatabase.Value(Db.FindByKey("STATUS", dsc.ppsDetail.PPS[0].STATUS_KEY), "NAME") as string;
+        }
+
         /// <summary>The studies protocoled together are saved together (the current one is among them).</summary>
         public void ProtocolUpdated(DataSetContainer dsc, DataSetContainerList aStudies)
         {

@@ -41,7 +41,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
         public void orderJustificationRejected(DataSetContainer dsc) { Save("orderJustificationRejected", dsc, "Rejected"); }
         public decimal studyScheduledNow2(DataSetContainer dsc) { return SaveOrder("studyScheduledNow2", dsc, "Scheduled"); }
         public void studyUpdatedArrived(DataSetContainer dsc) { Save("studyUpdatedArrived", dsc, "Arrived"); }
-        public void externalReportingStudyUpdated(DataSetContainer dsc) { Save("externalReportingStudyUpdated", dsc, null); }
+        public void externalReportingStudyUpdated(DataSetContainer dsc) { Save("externalReportingStudyUpdated", dsc, PerformedStatusName(dsc)); }
         public void CreateImportedStudy(DataSetContainer dsc) { Save("CreateImportedStudy", dsc, "Arrived"); }
 
         /// <summary>The patient has arrived for the study: it is stored as arrived; returns its requested procedure.</summary>

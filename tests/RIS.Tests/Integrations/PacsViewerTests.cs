@@ -18,10 +18,10 @@ namespace RIS.Tests.Integrations
     /// </summary>
     public class PacsViewerTests
     {
-        private const string Address = "net.tcp://localhost:8748/PACSViewer";
+        internal const string Address = "net.tcp://localhost:8748/PACSViewer";
 
         /// <summary>The viewer stand-in: what it prints, line by line, and its input for its own requests.</summary>
-        private sealed class Viewer : IDisposable
+        internal sealed class Viewer : IDisposable
         {
             private readonly Process mProcess;
             public readonly BlockingCollection<string> Lines = new BlockingCollection<string>();

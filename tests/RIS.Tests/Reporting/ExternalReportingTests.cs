@@ -19,7 +19,7 @@ namespace RIS.Tests.Reporting
     public class ExternalReportingTests
     {
         /// <summary>Makes the site report in the RIS (N) or externally (P), as its administrator sets it.</summary>
-        private static void SiteReporting(string aValue)
+        internal static void SiteReporting(string aValue)
         {
             Type db = typeof(RISShellView).Assembly.GetType("RISServer.ServerDatabase");
             db.GetMethod("Update").Invoke(db.GetProperty("Instance").GetValue(null), new object[] { "CONFIGURATION", "CODE", "UseExternalReporting", "VALUE", aValue });
