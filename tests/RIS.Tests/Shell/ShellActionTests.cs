@@ -41,7 +41,6 @@ namespace RIS.Tests.Shell
                 Assert.NotNull(action);
                 if (action.SHELL_ACTION == "PatientHistoryActions")
                 {
-                    // Made only with a patient history row as the context (see above).
                     continue;
                 }
                 string text = "Action=" + action.SHELL_ACTION + ";" + (action.IsACTION_PARAMSNull() ? string.Empty : action.ACTION_PARAMS);
