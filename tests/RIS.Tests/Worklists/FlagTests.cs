@@ -5,6 +5,7 @@ using Infragistics.Win.UltraWinGrid;
 using RIS.Tests.Support;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.UI.Flags;
+using Velneto.LandeTor.UI.Main_Components.Flags;
 using Velneto.LandeTor.r2Common.User_Preferences;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
@@ -25,13 +26,23 @@ namespace RIS.Tests.Worklists
             Assert.Equal(1UL, FlagSignature(form, sps));
 
             string before = UserPreferenceContainer.getInstance().FlagExclusions;
-            UserPrefDictionaryHelper exclusions = new UserPrefDictionaryHelper(before);
-            exclusions.SetKeyValuePair(form.WorkListControl.Controller.ToString(), 1);
-            UserPreferenceContainer.getInstance().FlagExclusions = exclusions.ToString();
             try
             {
-                WorklistTab.Refresh(form);
-                Assert.Equal(0UL, FlagSignature(form, sps));
+                using (new Dialogs(f =>
+                {
+                    if (f is ExcludeFlagsForm)
+                    {
+                        WorklistTab.All(f).OfType<Infragistics.Win.UltraWinTree.UltraTree>().Single().GetNodeByKey("1").CheckedState = System.Windows.Forms.CheckState.Unchecked;
+                        WorklistTab.All(f).OfType<System.Windows.Forms.Button>().Single(b => b.Text == "OK").PerformClick();
+                    }
+                    return System.Windows.Forms.DialogResult.OK;
+                }))
+                {
+                    Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Exclude Flags");
+                    WorklistTab.Pump(500);
+                }
+                Assert.Equal(1UL, new UserPrefDictionaryHelper(UserPreferenceContainer.getInstance().FlagExclusions).GetValueFromKey("Ordered WL"));
+                WorklistTab.Until(() => FlagSignature(form, sps) == 0UL);
             }
             finally
             {
@@ -58,7 +69,7 @@ namespace RIS.Tests.Worklists
         }
 
         [Fact]
-        public void The_set_flags_dialog_sets_the_checked_flag_and_its_row_colour_on_the_selected_order()
+        public void The_set_flags_dialog_sets_the_checked_flag_and_its_row_colour_on_the_selected_order_and_view_flags_shows_it()
         {
             BaseWorkListForm form = WorklistTab.Open("Ordered WL", Session.Scheduler);
             decimal sps = WorklistTab.NewStudy(204, "XR Thumb 3019");
@@ -80,6 +91,22 @@ namespace RIS.Tests.Worklists
             }
             WorklistTab.Until(() => FlagSignature(form, sps) == 1UL);
             Assert.Equal(Color.FromArgb(255, 200, 200).ToArgb(), Row(form, sps).Appearance.BackColor.ToArgb());
+
+            WorklistTab.Select(form, sps);
+            System.Windows.Forms.CheckState shown = System.Windows.Forms.CheckState.Indeterminate;
+            using (new Dialogs(f =>
+            {
+                if (f is ViewFlagsForm)
+                {
+                    shown = WorklistTab.All(f).OfType<Infragistics.Win.UltraWinTree.UltraTree>().Single().GetNodeByKey("1").CheckedState;
+                }
+                return System.Windows.Forms.DialogResult.OK;
+            }))
+            {
+                Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("View Flags");
+                WorklistTab.Pump(500);
+            }
+            Assert.Equal(System.Windows.Forms.CheckState.Checked, shown);
         }
 
         [Fact]
