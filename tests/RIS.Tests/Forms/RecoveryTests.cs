@@ -55,5 +55,30 @@ namespace RIS.Tests.Forms
                 diagnose.Close();
             }
         }
+
+        [Fact]
+        public void A_new_report_left_unsaved_is_offered_from_the_recovery_files_too()
+        {
+            ContextAwareDiagnose diagnose;
+            using (new Dialogs(DialogResult.No))
+            {
+                Reporting.Reporting.Shell(Session.Radiologist);
+                // Study 2006 has no report yet: the screen starts a new one.
+                diagnose = Reporting.Reporting.Open<ContextAwareDiagnose>("Diagnose", 2006);
+                ReportingDirector.getInstance().ReportingSystem.ProvideEditorControl().Text = "Findings: a new report.";
+                diagnose.MdiParent.MdiChildren.First(f => f != diagnose).Activate();
+                Reporting.Reporting.Pump();
+                diagnose.Close();
+            }
+
+            using (Dialogs answers = new Dialogs(DialogResult.Yes))
+            {
+                diagnose = Reporting.Reporting.Open<ContextAwareDiagnose>("Diagnose", 2006);
+                Assert.Contains(answers.Seen, s => s.Contains("found a recovery file"));
+                Assert.Contains("a new report", ReportingDirector.getInstance().ReportingSystem.ProvideEditorControl().Text);
+                Reporting.Reporting.Click(diagnose, "btnOk");
+            }
+            Assert.Contains("a new report", Reporting.Reporting.Report(2006).DOCUMENT_TEXT);
+        }
     }
 }
