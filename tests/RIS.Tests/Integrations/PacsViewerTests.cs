@@ -26,7 +26,7 @@ namespace RIS.Tests.Integrations
             private readonly Process mProcess;
             public readonly BlockingCollection<string> Lines = new BlockingCollection<string>();
 
-            public Viewer()
+            public Viewer(string aAddress = Address, string aOptions = "--sessions=1")
             {
                 string dir = AppDomain.CurrentDomain.BaseDirectory;
                 while (!Directory.Exists(Path.Combine(dir, "stubs", "PACSViewer")))
@@ -34,7 +34,7 @@ namespace RIS.Tests.Integrations
                     dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
                 }
                 string exe = Path.Combine(dir, "stubs", "PACSViewer", "bin", "Debug", "net48", "PACSViewer.exe");
-                mProcess = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + Address + " --sessions=1") { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
+                mProcess = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + aAddress + " " + aOptions) { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
                 mProcess.OutputDataReceived += (s, e) => { if (e.Data != null) Lines.Add(e.Data); };
                 mProcess.BeginOutputReadLine();
                 Assert.True(Session.PumpUntil(() => Lines.Any(l => l.StartsWith("listening")), 20000));
@@ -64,18 +64,34 @@ namespace RIS.Tests.Integrations
             }
         }
 
+        /// <summary>
+        /// Points the link at the viewer at this address, as main.Main starts it before the login; its
+        /// setup runs when the login completes, once a process (true then), as the link stays.
+        /// </summary>
+        internal static bool Link(string aAddress, out RISShellView aShell)
+        {
+            bool wFirst = !RisPacsCommunicationHelper.Instance.HelperStarted();
+            RisPacsCommunicationHelper.Instance.StartHelper(aAddress);
+            aShell = Session.OpenShell(Session.Radiologist);
+            if (wFirst)
+            {
+                LoginHelpers.RaiseLoginCompleted();
+            }
+            return wFirst;
+        }
+
         [Fact]
         public void The_viewer_link_adds_its_menu_answers_the_viewers_requests_shows_the_users_study_in_the_viewer_while_it_has_a_window_left()
         {
             using (Viewer viewer = new Viewer())
             using (Dialogs dialogs = new Dialogs())
             {
-                // As main.Main does: the link starts before the login, its setup runs when the login completes.
-                RisPacsCommunicationHelper.Instance.StartHelper(Address);
+                RISShellView shell;
+                if (Link(Address, out shell))
+                {
+                    Assert.True(viewer.Saw("RegisterForCM(" + Session.Radiologist));
+                }
                 Assert.True(RisPacsCommunicationHelper.Instance.HelperStarted());
-                RISShellView shell = Session.OpenShell(Session.Radiologist);
-                LoginHelpers.RaiseLoginCompleted();
-                Assert.True(viewer.Saw("RegisterForCM(" + Session.Radiologist));
 
                 ToolStripMenuItem menu = shell.menuStrip1.Items.OfType<ToolStripMenuItem>().Single(i => i.Name == "PACSIntegration");
                 Assert.Equal(new[] { "Always Sync", "Never Sync", "Auto Sync" }, menu.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
