@@ -100,13 +100,30 @@ namespace Infragistics.Win.UltraWinSchedule
         {
         }
 
+        private readonly bool mLive;
+
         internal AppointmentsSubsetCollection(IEnumerable<Appointment> items)
         {
             mItems.AddRange(items);
         }
 
-        public int Count { get { return mItems.Count; } }
-        public Appointment this[int index] { get { return mItems[index]; } }
+        /// <summary>A live subset (a range of the calendar): an appointment removed from the calendar leaves it.</summary>
+        internal AppointmentsSubsetCollection(IEnumerable<Appointment> items, bool live) : this(items)
+        {
+            mLive = live;
+        }
+
+        private List<Appointment> Items
+        {
+            get
+            {
+                if (mLive) mItems.RemoveAll(a => a.mInfo == null);
+                return mItems;
+            }
+        }
+
+        public int Count { get { return Items.Count; } }
+        public Appointment this[int index] { get { return Items[index]; } }
 
         public bool Contains(Appointment a)
         {
@@ -115,7 +132,7 @@ namespace Infragistics.Win.UltraWinSchedule
 
         public IEnumerator<Appointment> GetEnumerator()
         {
-            return new List<Appointment>(mItems).GetEnumerator();
+            return new List<Appointment>(Items).GetEnumerator();
         }
 
         IEnumerator IEnumerable.GetEnumerator()

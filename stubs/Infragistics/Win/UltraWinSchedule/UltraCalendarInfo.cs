@@ -21,7 +21,8 @@ namespace Infragistics.Win.UltraWinSchedule
             mSelectedAppointments = new SelectedAppointmentsCollection(this);
             mSelectedDateRanges = new SelectedDateRanges(this);
             DataBindingsForAppointments = new CalendarInfoDataBindings();
-            DataBindingsForOwners = new CalendarInfoDataBindings();
+            // Binding the owners to data puts the control's own dummy owner first in the list.
+            DataBindingsForOwners = new CalendarInfoDataBindings(delegate { if (!mOwners.Exists("{unassigned_owner}")) mOwners.Add("{unassigned_owner}").IsUnassigned = true; });
         }
 
         public UltraCalendarInfo(IContainer container) : this()
@@ -101,7 +102,7 @@ namespace Infragistics.Win.UltraWinSchedule
             {
                 if (a.IsInRange(start, end) || (a.StartDateTime >= start && a.StartDateTime <= end)) list.Add(a);
             }
-            return new AppointmentsSubsetCollection(list);
+            return new AppointmentsSubsetCollection(list, true);
         }
 
         public AppointmentsSubsetCollection GetAppointmentsInRange(DateTime start, DateTime end, bool includeAllDayEvents)
@@ -116,7 +117,7 @@ namespace Infragistics.Win.UltraWinSchedule
             {
                 if (owner == null || a.OwnerKey == owner.Key || (owner.IsUnassigned && string.IsNullOrEmpty(a.OwnerKey))) list.Add(a);
             }
-            return new AppointmentsSubsetCollection(list);
+            return new AppointmentsSubsetCollection(list, true);
         }
 
         public void BeginInit()
@@ -169,7 +170,19 @@ namespace Infragistics.Win.UltraWinSchedule
     /// <summary>Binding settings of a calendar to a data source (the program fills the calendar in code; only the binding context is kept).</summary>
     public class CalendarInfoDataBindings
     {
-        public Control BindingContextControl { get; set; }
+        private readonly Action mBound;
+        private Control mBindingContextControl;
+
+        public CalendarInfoDataBindings(Action aBound = null)
+        {
+            mBound = aBound;
+        }
+
+        public Control BindingContextControl
+        {
+            get { return mBindingContextControl; }
+            set { mBindingContextControl = value; if (value != null && mBound != null) mBound(); }
+        }
         public object DataSource { get; set; }
         public string DataMember { get; set; }
     }

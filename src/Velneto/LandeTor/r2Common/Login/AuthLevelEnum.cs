@@ -17,6 +17,8 @@ namespace Velneto.LandeTor.r2Common.Login
         AuthLevel_Hidden = NotAvailable,
         ViewScanDocType_Disabled = NotAvailable,
         AuthLevel0 = NotAvailable,
+        // The scheduling-group lists take a group when its level is All, or None, on the same item.
+        All = NotAvailable,
 
         /// <summary>Read only: the item is shown but cannot be used.</summary>
         AuthLevel_R = 1,
@@ -32,7 +34,6 @@ namespace Velneto.LandeTor.r2Common.Login
         Allowed = AuthLevel_RW,
         Access = AuthLevel_RW,
         ACCESS_ALLOWED = AuthLevel_RW,
-        All = AuthLevel_RW,
         Authorized = AuthLevel_RW,
         ENABLED = AuthLevel_RW,
         Full = AuthLevel_RW,

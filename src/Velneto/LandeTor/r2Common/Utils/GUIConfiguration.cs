@@ -927,9 +927,10 @@ namespace Velneto.LandeTor.r2Common.Utils
         /// <summary>
         /// The availability indicator new unavailable blocks of a schedule template get.
         /// </summary>
-        public decimal DefUnAvailIndKey
+        public int DefUnAvailIndKey
         {
-            get { return getDecimal("DefUnAvailIndKey", -1); }
+            // The editors keep a block's indicator as an int.
+            get { return (int)getDecimal("DefUnAvailIndKey", -1); }
         }
 
         /// <summary>
