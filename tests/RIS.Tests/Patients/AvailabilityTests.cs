@@ -99,6 +99,19 @@ namespace RIS.Tests.Patients
             Assert.DoesNotContain(modality.MODALITY_AVAILABLE_EXCEPTION, r => r.MODALITY_AVAIL_EXCEPTION_KEY == 4003m);
         }
 
+        /// <summary>The user picks the scheduling group and the day, and checks CT room 1 only; what the calendar shows.</summary>
+        private static List<Infragistics.Win.UltraWinSchedule.Appointment> CtRoomDay(Control aViewer, DateTime aDay)
+        {
+            var calendar = Screens.All(aViewer).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.ModalityAvailabilityViewer.CalendarViewContainer>().Single();
+            ComboBox groups = Screens.All(calendar).OfType<ComboBox>().First();
+            groups.SelectedValue = 1m;
+            typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(groups, new object[] { EventArgs.Empty });
+            Screens.All(calendar).OfType<DateTimePicker>().First().Value = aDay;
+            calendar.ModalityTree.CheckMultipleModalities(new[] { "1" });
+            Application.DoEvents();
+            return calendar.CurrentCalendarView.DayView.CalendarInfo.Appointments.Cast<Infragistics.Win.UltraWinSchedule.Appointment>().ToList();
+        }
+
         [Fact]
         public void The_modality_availability_calendar_shows_the_closed_time_of_the_day()
         {
@@ -107,16 +120,22 @@ namespace RIS.Tests.Patients
             using (Screens.Answer(seen))
             {
                 ModalityAvailabilityViewer viewer = Screens.Open<ModalityAvailabilityViewer>("Action=TabFocusOrCreate;Tab=ModalityAvailabilityViewer");
-                var calendar = Screens.All(viewer).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.ModalityAvailabilityViewer.CalendarViewContainer>().Single();
-                // The user picks the scheduling group and the day, and checks CT room 1 only.
-                ComboBox groups = Screens.All(calendar).OfType<ComboBox>().First();
-                groups.SelectedValue = 1m;
-                typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(groups, new object[] { EventArgs.Empty });
-                Screens.All(calendar).OfType<DateTimePicker>().First().Value = new DateTime(2026, 12, 22);
-                calendar.ModalityTree.CheckMultipleModalities(new[] { "1" });
-                Application.DoEvents();
-                var shown = calendar.CurrentCalendarView.DayView.CalendarInfo.Appointments.Cast<Infragistics.Win.UltraWinSchedule.Appointment>().ToList();
+                var shown = CtRoomDay(viewer, new DateTime(2026, 12, 22));
                 Assert.Contains(shown, a => a.Subject == "Maintenance" && a.StartDateTime == new DateTime(2026, 12, 22, 8, 0, 0) && a.Owner.Key == "1");
+            }
+            Assert.Empty(seen);
+        }
+
+        [Fact]
+        public void The_modality_schedule_shows_the_studies_booked_that_day()
+        {
+            Screens.Shell(Session.Scheduler);
+            List<string> seen = new List<string>();
+            using (Screens.Answer(seen))
+            {
+                ModalityScheduleViewer viewer = Screens.Open<ModalityScheduleViewer>("Action=TabFocusOrCreate;Tab=ModalityScheduleViewer");
+                var shown = CtRoomDay(viewer, new DateTime(2026, 12, 21));
+                Assert.Contains(shown, a => a.Subject == "CT Chest" && a.StartDateTime == new DateTime(2026, 12, 21, 10, 0, 0) && a.EndDateTime == new DateTime(2026, 12, 21, 10, 20, 0) && a.Owner.Key == "1");
             }
             Assert.Empty(seen);
         }
