@@ -24,7 +24,9 @@ namespace RIS.Tests.Patients
             {
                 ResourceCalendar calendar = Screens.Open<ResourceCalendar>("Action=TabFocusOrCreate;Tab=ResourceAvailabilityViewer");
                 // The user picks Dr Porter and the week of 2026-12-21.
-                Screens.All(calendar).OfType<TextBoxSearch>().Single(t => t.Name == "tbsResName").SelectedKey = 11011m;
+                TextBoxSearch resource = Screens.All(calendar).OfType<TextBoxSearch>().Single(t => t.Name == "tbsResName");
+                Assert.True(resource.Enabled);
+                resource.SelectedKey = 11011m;
                 Screens.All(calendar).OfType<VelnetoDateTimePicker>().Single(d => d.Name == "dtpToDate").Value = new DateTime(2026, 12, 21);
                 Screens.All(calendar).OfType<VelnetoDateTimePicker>().Single(d => d.Name == "dtpFromDate").Value = new DateTime(2026, 12, 21);
                 Application.DoEvents();
