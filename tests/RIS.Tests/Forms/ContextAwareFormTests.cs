@@ -56,6 +56,9 @@ namespace RIS.Tests.Forms
         public void Close_with_unsaved_changes_asks_and_No_discards_them()
         {
             Session.LoginAs(Session.Scheduler);
+            // Signing in after another test's user makes the login dirty (no close prompt) until the
+            // shell is rebuilt for the new user, which the program does next.
+            Velneto.LandeTor.r2Common.Utils.UserContext.getInstance().dirtyLogin = false;
             ContextAwareForm form = Screens.Open(PostExam, Screens.Study(2002));
             Screens.Field(form, CommentField).Text = "not to be kept";
 
@@ -169,6 +172,8 @@ namespace RIS.Tests.Forms
             Assert.True(Velneto.LandeTor.UI.Views.RISShellView.getInstance().ActiveMdiChild is ContextAwarePostExamFollowUp, string.Join("\n", seen));
             ContextAwareForm form = Assert.IsType<ContextAwarePostExamFollowUp>(Velneto.LandeTor.UI.Views.RISShellView.getInstance().ActiveMdiChild);
             Assert.Equal(2002m, form.CurrentContext.DSC.spsDetail.SPS.Single().SPS_ID);
+            // Its buttons show in the bottom pane, under the patient history.
+            Assert.True(Screens.Button<OK>(form).Visible);
             using (new Dialogs(DialogResult.No))
             {
                 form.Close();

@@ -476,11 +476,23 @@ namespace Infragistics.Win.UltraWinGrid
             if (InitializeRowsCollection != null) InitializeRowsCollection(this, new InitializeRowsCollectionEventArgs(rows));
         }
 
+        // The row whose InitializeRow runs: values its handler sets raise no second one for it.
+        private UltraGridRow mInitializingRow;
+
         internal void FireInitializeRow(UltraGridRow row, bool reInitialize)
         {
-            if (InitializeRow != null && !row.IsGroupByRow && !row.IsFilterRow)
+            if (InitializeRow != null && !row.IsGroupByRow && !row.IsFilterRow && row != mInitializingRow)
             {
-                InitializeRow(this, new InitializeRowEventArgs(row, reInitialize));
+                UltraGridRow outer = mInitializingRow;
+                mInitializingRow = row;
+                try
+                {
+                    InitializeRow(this, new InitializeRowEventArgs(row, reInitialize));
+                }
+                finally
+                {
+                    mInitializingRow = outer;
+                }
             }
         }
 
@@ -1239,6 +1251,10 @@ namespace Infragistics.Win.UltraWinGrid
 
         #region Editing
 
+        /// <summary>The check box cell whose CellChange is being raised, and the state just clicked (not yet its value).</summary>
+        internal UltraGridCell ChangingCell { get; private set; }
+        internal object ChangingValue { get; private set; }
+
         internal bool IsEditing(UltraGridCell cell)
         {
             if (!mView.IsCurrentCellInEditMode || mView.CurrentCell == null) return false;
@@ -1918,7 +1934,13 @@ namespace Infragistics.Win.UltraWinGrid
             {
                 if (shown is string) value = column.ParseText((string)shown);
                 else if (shown is bool && column.EditorOrNull != null) value = column.EditorOrNull.ConvertValue(shown, ConversionDirection.EditorToOwner);
-                if (CellChange != null && shown is bool) CellChange(this, new CellEventArgs(cell));
+                if (CellChange != null && shown is bool)
+                {
+                    ChangingCell = cell;
+                    ChangingValue = value;
+                    try { CellChange(this, new CellEventArgs(cell)); }
+                    finally { ChangingCell = null; }
+                }
                 if (!cell.SetValue(value, true)) InvalidateRow(row);
                 if (AfterRowUpdate != null) AfterRowUpdate(this, new RowEventArgs(row));
             }
