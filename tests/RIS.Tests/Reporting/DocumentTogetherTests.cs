@@ -169,12 +169,18 @@ namespace RIS.Tests.Reporting
                 // Complete looks for the next study in the patient history beside the form; the
                 // button is clicked as the user does (its post-action opens the next study).
                 Reporting.Pump(1500);
+                var pps = together.CurrentContext.DSC.ppsDetail;
+                pps.PPS.FindByPPS_KEY(pps.Multi_SPS_PPS[0].PPS_KEY).PRIMARY_TECH_PERSON_KEY = 11;
+                Reporting.Member<ContextAwareDWContainer>(together, "mDWC").LoadData(together.CurrentContext.DSC);
                 Reporting.Member<ActionButton>(together, "btnComplete").DoClick(null, System.EventArgs.Empty);
                 Session.PumpUntil(() => RISShellView.getInstance().MdiChildren.OfType<ContextAwareDocumentationTogether>().Any(f => !f.IsDisposed && f.CurrentContext.SiteWorklistKey == 5809m), 10000);
                 ContextAwareDocumentationTogether next = RISShellView.getInstance().MdiChildren.OfType<ContextAwareDocumentationTogether>().LastOrDefault(f => !f.IsDisposed);
                 Assert.True(next != null, string.Join("\n", d.Seen));
                 Assert.Equal(5809m, next.CurrentContext.SiteWorklistKey);
                 Assert.True(Reporting.Member<Control>(next, "btnPaste").Enabled);
+                // Paste brings the completed study's technologist into the third study.
+                Reporting.Click(next, "btnPaste");
+                Assert.Equal(11m, next.CurrentContext.DSC.ppsDetail.PPS[0].PRIMARY_TECH_PERSON_KEY);
             }
             Assert.Equal(5m, Reporting.Row(5807)["STATUS_KEY"]);
             Assert.Equal(5m, Reporting.Row(5808)["STATUS_KEY"]);
