@@ -159,8 +159,23 @@ namespace Velneto.LandeTor.Datastore.WebReference
             });
         }
 
-        public void abortLetterStream(decimal aMessageKey) { SetMessageStatus("abortLetterStream", aMessageKey, "Cancelled", -1m); }
-        public void abortLetterStreamWithReason(decimal aMessageKey, decimal aReasonKey) { SetMessageStatus("abortLetterStreamWithReason", aMessageKey, "Cancelled", aReasonKey); }
+        public void abortLetterStream(decimal aOrderKey) { AbortLetters("abortLetterStream", aOrderKey, -1m); }
+        public void abortLetterStreamWithReason(decimal aOrderKey, decimal aReasonKey) { AbortLetters("abortLetterStreamWithReason", aOrderKey, aReasonKey); }
+
+        /// <summary>The letter stream of an order (the letters of its studies) is aborted.</summary>
+        private void AbortLetters(string method, decimal orderKey, decimal reasonKey)
+        {
+            Call(method, new object[] { orderKey, reasonKey }, () =>
+            {
+                foreach (decimal sps in SpsIdsOfOrder(orderKey))
+                    foreach (DataRow letter in Db.Find("MESSAGE", "PPS_KEY", PpsKeysOf(sps)))
+                    {
+                        Db.Update("MESSAGE", "MESSAGE_KEY", letter["MESSAGE_KEY"], "STATUS_KEY", StatusKey("Letter Stream Aborted"));
+                        if (reasonKey > 0)
+                            Db.Update("MESSAGE", "MESSAGE_KEY", letter["MESSAGE_KEY"], "STATUS_REASON_KEY", reasonKey);
+                    }
+            });
+        }
 
         /// <summary>The message goes out again: its retry count grows.</summary>
         public void setMessageRetry(decimal aMessageKey)
@@ -169,16 +184,6 @@ namespace Velneto.LandeTor.Datastore.WebReference
             {
                 object retry = ServerDatabase.Value(Db.FindByKey("MESSAGE", aMessageKey), "RETRY");
                 Db.Update("MESSAGE", "MESSAGE_KEY", aMessageKey, "RETRY", (retry == null ? 0 : Convert.ToDecimal(retry)) + 1);
-            });
-        }
-
-        private void SetMessageStatus(string method, decimal messageKey, string status, decimal reasonKey)
-        {
-            Call(method, new object[] { messageKey, reasonKey }, () =>
-            {
-                Db.Update("MESSAGE", "MESSAGE_KEY", messageKey, "STATUS_KEY", StatusKey(status));
-                if (reasonKey > 0)
-                    Db.Update("MESSAGE", "MESSAGE_KEY", messageKey, "STATUS_REASON_KEY", reasonKey);
             });
         }
 
