@@ -148,7 +148,12 @@ namespace Infragistics.Win.UltraWinTabbedMdi
         {
             MdiTab tab;
             if (mTabs.TryGetValue(form, out tab)) return tab;
-            if (mTabGroups.Count == 0) mTabGroups.Add(new MdiTabGroup(this));
+            if (mTabGroups.Count == 0)
+            {
+                mTabGroups.Add(new MdiTabGroup(this));
+                // The group's control on the parent (the strip shows its tabs; this one only stands for it).
+                mParent.Controls.Add(new MdiTabGroupControl(mTabGroups[0]) { Visible = false, Size = Size.Empty });
+            }
             tab = new MdiTab(this, form);
             mTabs[form] = tab;
             mTabGroups[0].Tabs.Add(tab);

@@ -1,0 +1,56 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using RIS.Tests.Support;
+using RIS.Tests.Worklists;
+using Velneto.LandeTor.r2Common.Utils;
+using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
+using Velneto.LandeTor.UI.Main_Components.WorkList;
+using Velneto.LandeTor.UI.Views;
+using Velneto.Mainc;
+using Xunit;
+
+namespace RIS.Tests.Shell
+{
+    /// <summary>The shell's role drop-down resources and its worklist refresh timer.</summary>
+    public class ShellKeysTests
+    {
+        [Fact]
+        public void A_resource_chosen_in_the_role_drop_down_becomes_the_users_resource_and_section()
+        {
+            RISShellView shell = ShellMenuTests.Shell();
+            ToolStripDropDownButton roles = (ToolStripDropDownButton)typeof(RISShellView).GetField("ToolbarRoleDropDown", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(shell);
+            typeof(RISShellView).GetMethod("ShowRoleItemsForUser", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(shell, null);
+            Func<decimal, ToolStripMenuItem> resource = key => roles.DropDownItems.OfType<ToolStripMenuItem>().Single(i => key.Equals(i.Tag));
+
+            resource(1901m).PerformClick();
+            Assert.Equal(1901m, UserContext.getInstance().resourceID_key);
+            Assert.Contains("SHELL1IMG", shell.Text);
+            Assert.Equal(1002m, SectionManager.Instance.SectionCode);
+
+            resource(1001m).PerformClick();
+            Assert.Equal(1m, SectionManager.Instance.SectionCode);
+        }
+
+        [Fact]
+        public void A_worklist_in_front_is_refreshed_by_its_own_timer()
+        {
+            int automatic = 0;
+            EventHandler count = (s, e) => { if (e is RefreshWorklistEventArgs) automatic++; };
+            ShellMenuTests.Shell();
+            BaseWorkListForm form = WorklistTab.Open("Auto Refresh WL", ShellMenuTests.ShellUser);
+            GlobalEventHandler.getInstance().Subscribe("DoRefreshWorklist", count);
+            try
+            {
+                // Its worklist specification asks for a refresh every second.
+                Assert.True(Session.PumpUntil(() => automatic > 0, 5000));
+            }
+            finally
+            {
+                GlobalEventHandler.getInstance().UnSubscribe("DoRefreshWorklist", count);
+                form.Close();
+            }
+        }
+    }
+}
