@@ -154,6 +154,9 @@ namespace Velneto.LandeTor.UI.Views
             CachableDWContainer.EnteringTestInRIS += DataWindowContainerClass_EnteringTestInRIS;
             RISForm.RISFormClosed += RISForm_RISFormClosed;
             RoleGroupManager.Instance.OnRoleGroupChanged += OnUserGroupChanged;
+            // The keys are heard from the start: Mono sends no WM_ACTIVATEAPP, and the hook (a filter of
+            // this program's own message loop) hears only the keys of this program anyway.
+            RegisterKeyPress();
 
             // The worklist timer gets each worklist's own interval (ResetWorklistTimer); until
             // then, and for the indicators, the configured worklist refresh interval is used.

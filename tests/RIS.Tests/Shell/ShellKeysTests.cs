@@ -13,7 +13,7 @@ using Xunit;
 
 namespace RIS.Tests.Shell
 {
-    /// <summary>The shell's role drop-down resources and its worklist refresh timer.</summary>
+    /// <summary>The shell's role drop-down resources, its worklist refresh timer and its key hook.</summary>
     public class ShellKeysTests
     {
         [Fact]
@@ -51,6 +51,14 @@ namespace RIS.Tests.Shell
                 GlobalEventHandler.getInstance().UnSubscribe("DoRefreshWorklist", count);
                 form.Close();
             }
+        }
+
+        [Fact]
+        public void The_shell_hears_the_keyboard_from_its_start()
+        {
+            ShellMenuTests.Shell();
+            // Its global keys (F5, the RIS shortcuts, Ctrl+F4) come through the program's key hook.
+            Assert.True(InterceptKeys.IsHooked);
         }
     }
 }
