@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using RIS.Tests.Support;
 using RIS.Tests.Worklists;
+using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
@@ -59,6 +60,42 @@ namespace RIS.Tests.Shell
             ShellMenuTests.Shell();
             // Its global keys (F5, the RIS shortcuts, Ctrl+F4) come through the program's key hook.
             Assert.True(InterceptKeys.IsHooked);
+        }
+
+        [Fact]
+        public void A_restart_set_by_the_administrator_is_announced_once_its_grace_time_is_past()
+        {
+            RISShellView shell = ShellMenuTests.Shell();
+            System.Data.DataTable settings = RISDataStore.getInstance().getLookupTable("Configuration").Tables["CONFIGURATION"];
+            System.Data.DataRow[] added =
+            {
+                settings.Rows.Add(new object[0]), settings.Rows.Add(new object[0]), settings.Rows.Add(new object[0])
+            };
+            string[,] values = { { "RestartInitiatedTime", DateTime.Now.AddDays(1).ToString("s") }, { "RestartGraceTime", DateTime.Now.AddMinutes(-1).ToString("s") }, { "EarlyMessageBeforeRestart", "Restart 1901 tonight" } };
+            for (int i = 0; i < added.Length; i++)
+            {
+                added[i]["CODE"] = values[i, 0];
+                added[i]["VALUE"] = values[i, 1];
+            }
+            GUIConfiguration.getInstance().Reload();
+            Timer restart = (Timer)typeof(RISShellView).GetField("timerNotificationRestart", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(shell);
+            try
+            {
+                using (Dialogs dialogs = new Dialogs())
+                {
+                    restart.Interval = 100;
+                    Assert.True(Session.PumpUntil(() => dialogs.Seen.Any(d => d.Contains("Restart 1901 tonight")), 5000));
+                }
+            }
+            finally
+            {
+                restart.Interval = 120000;
+                foreach (System.Data.DataRow row in added)
+                {
+                    settings.Rows.Remove(row);
+                }
+                GUIConfiguration.getInstance().Reload();
+            }
         }
     }
 }
