@@ -303,6 +303,24 @@ namespace RIS.Tests.QA
             form.Close();
         }
 
+        [Fact]
+        public void A_saved_dynamic_search_opens_the_worklist_of_its_studies_and_shows_its_query_plan()
+        {
+            QAShell.Start();
+            var form = QAShell.OpenTab<DynamicWLSearchEditorForm>("DynamicWLSearchEditorForm");
+            SelectSearch(form, "Open9005");
+            QAShell.Find<Button>(form, "btnOpenPersonal").PerformClick();
+            QAShell.Pump(1500);
+            var results = Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren.OfType<Velneto.LandeTor.UI.Main_Components.WorkList.BaseWorkListForm>().LastOrDefault(f => f.Text.Contains("Open9005"));
+            Assert.True(results != null, string.Join("\n", QAShell.Answers.Seen));
+            Assert.Equal(new[] { 9102m }, results.WorkListControl.ultraGrid1.Rows.Cast<UltraGridRow>().Select(r => Convert.ToDecimal(r.Cells["SITE_WORKLIST_KEY"].Value)).ToArray());
+            results.Close();
+
+            QAShell.Find<Button>(form, "btExplainPlan").PerformClick();
+            Assert.Contains(QAShell.Answers.Seen, s => s.StartsWith("Explain Plan"));
+            form.Close();
+        }
+
         /// <summary>Ticks a search's check box in the shared searches dialog, as a click does; the names it lists.</summary>
         private static string CheckSharedSearch(Form aDialog, string aName)
         {
