@@ -365,11 +365,12 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
         /// <summary>
         /// Mono disposes an MDI child (and with it the handlers on this form) while it raises
         /// Closed, before FormClosed: the form's close-out (CloseData, which releases the study
-        /// lock) runs here, ahead of that.
+        /// lock) runs here, ahead of that. Another form keeps its close-out on FormClosed, whose
+        /// other subscribers (a link manager's controller) still run after it drops their handlers.
         /// </summary>
         protected override void OnClosed(EventArgs e)
         {
-            if (!DesignTime.Check)
+            if (!DesignTime.Check && IsMdiChild)
             {
                 Velneto.LandeTor.Lib.util.EventHelper.UnRegisterEvent(this, "FormClosed", new FormClosedEventHandler(ContextAwareForm_FormClosed));
                 ContextAwareForm_FormClosed(this, new FormClosedEventArgs(CloseReason.UserClosing));

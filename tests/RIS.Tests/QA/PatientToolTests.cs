@@ -40,7 +40,14 @@ namespace RIS.Tests.QA
         public void The_link_manager_links_a_candidate_of_the_same_patient_and_closes_leaving_the_program_running()
         {
             QAShell.Start();
-            QAShell.Select(9101);
+            // The study is selected in a worklist, as the user does: saving refreshes the worklists, and a refreshed
+            // worklist's selection becomes the shell's context again (another one closes the manager as a context switch).
+            QAShell.Run("Action=OpenWorkList;QAWorklistKey=9001;NavBar=QA_Coordinator_WL");
+            QAShell.Pump(1500);
+            var grid = ((BaseWorkListForm)Velneto.LandeTor.UI.Views.RISShellView.getInstance().ActiveMdiChild).WorkListControl.ultraGrid1;
+            grid.Selected.Rows.Clear();
+            grid.Selected.Rows.Add(grid.Rows.Cast<UltraGridRow>().Single(r => Convert.ToDecimal(r.Cells["SITE_WORKLIST_KEY"].Value) == 9101m));
+            QAShell.Pump();
             QAShell.Run("Action=OpenLinkForm;LoadPatientHistory=N");
             QAShell.Pump(1000);
             LinkForm form = Application.OpenForms.OfType<LinkForm>().LastOrDefault();
@@ -51,7 +58,9 @@ namespace RIS.Tests.QA
             QAShell.Find<Button>(form, "btnSave").PerformClick();
             QAShell.Pump(1000);
             Assert.True(QAShell.ServerRows("LINKED_REPORT", "PPS_KEY", 9102m).Length > 0, string.Join("\n", QAShell.Answers.Seen));
+            Assert.DoesNotContain(QAShell.Answers.Seen, s => s.Contains("context switch"));
             Assert.True(form.IsDisposed);
+            Assert.Null(LinkController.getInstance().LinkForm);
             Assert.False(Velneto.LandeTor.UI.Views.RISShellView.getInstance().IsDisposed);
         }
 

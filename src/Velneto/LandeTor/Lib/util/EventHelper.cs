@@ -166,6 +166,11 @@ namespace Velneto.LandeTor.Lib.util
             {
                 wEvent = t.GetEvent(aEventName, EventFlags | BindingFlags.DeclaredOnly);
             }
+            if (wEvent == null && !aAdd)
+            {
+                // A handler is never attached to an event the source lacks: there is nothing to detach.
+                return;
+            }
             if (wEvent == null)
             {
                 throw new ArgumentException(string.Format("Event '{0}' not found on {1}", aEventName, wType.FullName));
