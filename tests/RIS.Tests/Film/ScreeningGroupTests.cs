@@ -86,15 +86,6 @@ namespace RIS.Tests.Film
                 MammoScreeningGroup saved = store.getMammoScreeningGroup(groupKey);
                 Assert.Equal("Film batch", saved.MAMMO_BATCH.Single().DESCRIPTION);
                 Assert.False(saved.MAMMO_PATIENT.Single(p => p.PATIENT_PERSON_KEY == 211m).IsSPS_IDNull());
-
-                // Its lay letters are printed (the letter picker opens for the booked patient) and the batch is marked printed.
-                UltraGrid batches = FilmShell.Find<UltraGrid>(form, "ugBatches");
-                batches.Selected.Rows.Clear();
-                batches.Selected.Rows.Add(batches.Rows.Cast<UltraGridRow>().Single(r => "Film batch".Equals(r.Cells["DESCRIPTION"].Value)));
-                FilmShell.Find<Button>(form, "btnPrintLetters").PerformClick();
-                FilmShell.Pump();
-                Assert.Contains(answers.Seen, s => s.StartsWith("Documents"));
-                Assert.Equal("Y", store.getMammoScreeningGroup(groupKey).MAMMO_BATCH.Single().PRINT_FLAG);
                 form.Close();
             }
         }

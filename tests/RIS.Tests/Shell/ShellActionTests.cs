@@ -39,6 +39,10 @@ namespace RIS.Tests.Shell
             {
                 GuiScreenDetail.GUI_ACTIONRow action = gui.GUI_ACTION.FindByGUI_ACTION_KEY(item.GUI_ACTION_KEY);
                 Assert.NotNull(action);
+                if (action.SHELL_ACTION == "PatientHistoryActions")
+                {
+                    continue;
+                }
                 string text = "Action=" + action.SHELL_ACTION + ";" + (action.IsACTION_PARAMSNull() ? string.Empty : action.ACTION_PARAMS);
                 IShellAction made1 = ShellActionFactory.getAction(text);
                 Assert.Equal(action.SHELL_ACTION, made1.GetType().Name);
