@@ -114,6 +114,24 @@ namespace RIS.Tests.Messaging
             }
         }
 
+        [Fact]
+        public void The_state_picked_in_the_chat_window_reaches_the_other_users()
+        {
+            object chat = OpenChat(Session.Radiologist);
+            using (OtherChatUser tech = new OtherChatUser(12))
+            {
+                Form window = (Form)Member(chat, "m_RISChatForm");
+                ToolStripDropDownButton states = (ToolStripDropDownButton)Member(window, "toolStripDropDownBtnState");
+                ToolStripItem busy = (ToolStripItem)Member(window, "busyToolStripMenuItem1");
+                // What a click on the drop-down's "BUSY" item raises.
+                window.GetType().GetMethod("toolStripDrDownBtnState_DropDownItemClicked", ANY).Invoke(window, new object[] { states, new ToolStripItemClickedEventArgs(busy) });
+                Assert.True(IMServerProcess.Until(() => tech.Received.Any(r => r.Item1 == "UpdateUserState" && (long)r.Item2["UserPersonKey"] == 11 && (int)r.Item2["UserState"] == (int)InstantMessageServices.Common.CommonVariables.State.BUSY)), "state not sent");
+                Assert.True(IMServerProcess.Until(() => ((ToolStripItem)Member(window, "toolStripLblState")).Text == busy.Text), "state not shown");
+                // Back online for the other tests of the session.
+                window.GetType().GetMethod("toolStripDrDownBtnState_DropDownItemClicked", ANY).Invoke(window, new object[] { states, new ToolStripItemClickedEventArgs((ToolStripItem)Member(window, "onlineToolStripMenuItem1")) });
+            }
+        }
+
         internal static void JObjectMessage(OtherChatUser aFrom, string aChatId, string aText, long aTo = 11)
         {
             Newtonsoft.Json.Linq.JObject message = new Newtonsoft.Json.Linq.JObject

@@ -23,7 +23,7 @@ namespace RIS.Tests.Messaging
             mConnection = new HubConnection(IMServerProcess.Address, new Dictionary<string, string> { { "PersonKey", aPersonKey.ToString() }, { "MachineName", "OTHER-WS" } });
             mConnection.Headers.Add("Authorization", "Bearer other");
             Hub = mConnection.CreateHubProxy("InstantMessage");
-            foreach (string name in new[] { "RecieveMesssage", "ContactNotifiedThatHeWasAddedOrLeft", "BroadcastMessageWasSentRecipient" })
+            foreach (string name in new[] { "RecieveMesssage", "ContactNotifiedThatHeWasAddedOrLeft", "BroadcastMessageWasSentRecipient", "UpdateUserState" })
             {
                 string method = name;
                 Hub.On<JToken>(method, m => Received.Enqueue(Tuple.Create(method, m)));
