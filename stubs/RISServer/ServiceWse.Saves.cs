@@ -211,7 +211,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
             });
         }
 
-        /// <summary>The performed step goes back to not started: its report and dictation are removed.</summary>
+        /// <summary>The performed step goes back to exam done: its report and dictation are removed.</summary>
         public void ResetPPS(decimal aPPSKey)
         {
             Call("ResetPPS", new object[] { aPPSKey }, () =>
@@ -226,7 +226,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
                         pps[column] = DBNull.Value;
                     }
                 }
-                SetStudyStatus(SpsIdsOfPps(aPPSKey), "Arrived");
+                SetStudyStatus(SpsIdsOfPps(aPPSKey), "Exam Done");
             });
         }
 

@@ -1,0 +1,102 @@
+using System.Linq;
+using System.Windows.Forms;
+using RIS.Tests.Support;
+using Velneto.LandeTor.ReportingController;
+using Velneto.LandeTor.UI.Main_Components.Base.Signature;
+using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
+using Velneto.LandeTor.UI.Views;
+using Xunit;
+
+namespace RIS.Tests.Reporting
+{
+    /// <summary>The commands of the Diagnose screen's menu (merged into the shell's menu bar).</summary>
+    public class DiagnoseMenuTests
+    {
+        private static void Menu(ContextAwareDiagnose aDiagnose, string aItem)
+        {
+            Reporting.Member<ToolStripMenuItem>(aDiagnose, aItem).PerformClick();
+            Reporting.Pump();
+        }
+
+        [Fact]
+        public void Reset_to_exam_done_asks_first_then_removes_the_report_and_closes_the_screen()
+        {
+            Reporting.Shell(Session.Radiologist);
+            ContextAwareDiagnose diagnose;
+            using (Dialogs d = new Dialogs(DialogResult.Cancel))
+            {
+                diagnose = Reporting.Open<ContextAwareDiagnose>("Diagnose", 5900);
+                Menu(diagnose, "toolStripMenuItemResetExamDone");
+                Assert.Contains(d.Seen, t => t.Contains("This action will delete the dictation, report"));
+            }
+            Assert.False(diagnose.IsDisposed);
+            Assert.Equal(6m, Reporting.Row(5900)["STATUS_KEY"]);
+
+            using (Dialogs d = new Dialogs(DialogResult.OK))
+            {
+                Menu(diagnose, "toolStripMenuItemResetExamDone");
+            }
+            Assert.True(diagnose.IsDisposed);
+            Assert.Equal(5m, Reporting.Row(5900)["STATUS_KEY"]);
+            Assert.Empty(Reporting.ServerRows("REPORT", "REPORT_KEY", 5900m));
+        }
+
+        /// <summary>Signs in the signature dialog as the user, under his first resource ID.</summary>
+        private static DialogResult SignAs(SignatureVerification aDialog, string aUser)
+        {
+            RIS.Tests.Patients.Screens.Sign(aDialog, aUser);
+            aDialog.btnOK2.PerformClick();
+            return DialogResult.OK;
+        }
+
+        [Fact]
+        public void Change_credentials_lets_another_radiologist_sign_the_report_under_his_name()
+        {
+            Reporting.Shell(Session.Radiologist);
+            using (Dialogs d = new Dialogs(f => f is SignatureVerification ? SignAs((SignatureVerification)f, Session.Administrator) : DialogResult.Yes))
+            {
+                ContextAwareDiagnose diagnose = Reporting.Open<ContextAwareDiagnose>("Diagnose", 5901);
+                Menu(diagnose, "changeCredentialsToolStripMenuItem");
+                Assert.DoesNotContain(d.Seen, t => t.Contains("Reverting back to signed in user"));
+                ReportingDirector.getInstance().ReportingSystem.ProvideEditorControl().Text = "Findings: no fracture. Impression: normal chest, read for a colleague.";
+                Reporting.Click(diagnose, "btnSign");
+                Assert.True(diagnose.IsDisposed || !diagnose.Visible, string.Join("\n", d.Seen));
+            }
+            Velneto.LandeTor.Datastore.WebReference.ReportDetail.REPORTRow report = Reporting.Report(5901);
+            Assert.Contains("read for a colleague", report.DOCUMENT_TEXT);
+            Assert.Equal(14m, report.VERIFIED1_BY_RESOURCE_ID_KEY);
+            Assert.Equal(8m, Reporting.Row(5901)["STATUS_KEY"]);
+        }
+
+        [Fact]
+        public void Print_report_asks_for_the_printer_first_and_a_cancelled_choice_prints_nothing()
+        {
+            Reporting.Shell(Session.Radiologist);
+            using (Dialogs d = new Dialogs(DialogResult.Cancel))
+            {
+                ContextAwareDiagnose diagnose = Reporting.Open<ContextAwareDiagnose>("Diagnose", 5902);
+                Menu(diagnose, "toolStripMenuItemDiagnosticReport");
+                // The workstation's printer dialog (this machine has no printer, so the choice is cancelled).
+                Assert.Contains(d.Seen, t => t.StartsWith("Print |") && t.Contains("Number of &copies:"));
+                Assert.False(Velneto.LandeTor.r2Common.Peripherals.Printing.PrintEngine.toBeDistributed);
+                Assert.False(diagnose.IsDisposed);
+            }
+        }
+
+        [Fact]
+        public void The_device_commands_speech_trainer_lexicon_and_image_capture_do_not_break_the_screen()
+        {
+            Reporting.Shell(Session.Radiologist);
+            using (Dialogs d = new Dialogs(DialogResult.OK))
+            {
+                ContextAwareDiagnose diagnose = Reporting.Open<ContextAwareDiagnose>("Diagnose", 5902);
+                Menu(diagnose, "speechAccuracyTrainerMenuItem");
+                Menu(diagnose, "speechPersonalLexiconManagerMenuItem");
+                Menu(diagnose, "imageCaptureToolStripMenuItem");
+                Menu(diagnose, "imageCaptureToolStripMenuItem");
+                Assert.False(diagnose.IsDisposed);
+                Assert.Contains("no fracture", ReportingDirector.getInstance().ReportingSystem.ProvideEditorControl().Text);
+            }
+        }
+    }
+}
