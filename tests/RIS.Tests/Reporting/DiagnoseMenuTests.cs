@@ -98,5 +98,25 @@ namespace RIS.Tests.Reporting
                 Assert.Contains("no fracture", ReportingDirector.getInstance().ReportingSystem.ProvideEditorControl().Text);
             }
         }
+    
+        [Fact]
+        public void Reporting_helper_switches_the_helper_pane_and_conferences_opens_the_add_conference_form()
+        {
+            Reporting.Shell(Session.Radiologist);
+            bool conferenceForm = false;
+            using (Dialogs d = new Dialogs(f => { conferenceForm |= f is Velneto.LandeTor.UI.Main_Components.Conferences.ConferencesViewAddForm; return DialogResult.Cancel; }))
+            {
+                ContextAwareDiagnose diagnose = Reporting.Open<ContextAwareDiagnose>("Diagnose", 5902);
+                bool shown = Velneto.LandeTor.r2Common.Utils.UserPreferenceContainer.getInstance().ShowReportHelper;
+                Menu(diagnose, "toolStripMenuItemReporintHelper");
+                Assert.Equal(!shown, Velneto.LandeTor.r2Common.Utils.UserPreferenceContainer.getInstance().ShowReportHelper);
+                Menu(diagnose, "toolStripMenuItemReporintHelper");
+                Assert.Equal(shown, Velneto.LandeTor.r2Common.Utils.UserPreferenceContainer.getInstance().ShowReportHelper);
+
+                Menu(diagnose, "conferenceToolStripMenuItem");
+                Session.PumpUntil(() => conferenceForm, 5000);
+                Assert.True(conferenceForm, string.Join("\n", d.Seen));
+            }
+        }
     }
 }
