@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -39,7 +40,8 @@ namespace RIS.Tests.Documents
         public void An_image_file_is_imported_as_a_scanned_document_of_the_selected_patient()
         {
             BaseWorkListForm worklist = WorklistTab.Open("Ordered WL", Session.Scheduler);
-            decimal sps = WorklistTab.Rows(worklist).Select(r => (decimal)r["SPS_ID"]).First();
+            // Not patient 201, whose seeded scans the explorer tests list.
+            decimal sps = WorklistTab.Rows(worklist).Where(r => Convert.ToDecimal(r["PATIENT_PERSON_KEY"]) != 201m).Select(r => (decimal)r["SPS_ID"]).First();
             WorklistTab.Select(worklist, sps);
             decimal patient = worklist.CurrentContext.PatientPK;
             string file = Path.Combine(Path.GetTempPath(), "referral8011.png");
