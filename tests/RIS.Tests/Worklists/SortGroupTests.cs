@@ -36,6 +36,11 @@ namespace RIS.Tests.Worklists
         {
             BaseWorkListForm form = WorklistTab.Open("Reading WL", Session.Radiologist);
             UltraGrid grid = form.WorkListControl.ultraGrid1;
+            // The grid's layout is kept in the user's preferences; one left grouped is ungrouped first.
+            if (grid.Rows.OfType<UltraGridGroupByRow>().Any())
+            {
+                GroupByMenu(form, "PATIENT_ID");
+            }
 
             GroupByMenu(form, "PATIENT_ID");
             UltraGridGroupByRow[] groups = grid.Rows.OfType<UltraGridGroupByRow>().ToArray();
