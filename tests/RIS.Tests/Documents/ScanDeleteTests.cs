@@ -18,16 +18,8 @@ namespace RIS.Tests.Documents
         [Fact]
         public void A_scanned_document_deleted_in_its_viewer_is_gone_from_the_server_and_the_list()
         {
-            BaseWorkListForm worklist = WorklistTab.Open("Ordered WL", Session.Scheduler);
-            // The study of patient 201, whose scanned insurance card (8031) is an image.
-            WorklistTab.Select(worklist, 601m);
-            using (new Dialogs())
-            {
-                NavItemLauncher.Instance.Launch("Scanned Documents");
-                Session.PumpUntil(() => Application.OpenForms.OfType<ScanDocExplorer>().Any(f => f.Visible), 5000);
-            }
-            ScanDocExplorer explorer = Application.OpenForms.OfType<ScanDocExplorer>().Single();
-            ((RadioButton)Member(explorer, "radPatient")).Checked = true;
+            // Patient 201's scanned insurance card (8031) is an image.
+            ScanDocExplorer explorer = ScanExplorerTests.OpenForPatient201();
             UltraGrid scans = (UltraGrid)Member(explorer, "ugrdScanDocs");
             UltraGridRow card = scans.Rows.Cast<UltraGridRow>().Single(r => "Insurance card 8031".Equals(r.Cells["DESCRIPTION"].Value));
             scans.Selected.Rows.Clear();

@@ -16,8 +16,17 @@ namespace RIS.Tests.Documents
         [Fact]
         public void The_scanned_documents_of_the_selected_patient_are_listed_in_the_document_explorer()
         {
+            // Patient 201's scanned referral (8021) belongs to no order.
+            ScanDocExplorer explorer = OpenForPatient201();
+            UltraGrid scans = (UltraGrid)Member(explorer, "ugrdScanDocs");
+            Assert.Contains(scans.Rows.Cast<UltraGridRow>(), r => "Referral 8021".Equals(r.Cells["DESCRIPTION"].Value));
+            ((Button)Member(explorer, "btnClose")).PerformClick();
+        }
+
+        /// <summary>Opens the scanned-document explorer from the study of patient 201, showing the patient's scans.</summary>
+        internal static ScanDocExplorer OpenForPatient201()
+        {
             BaseWorkListForm worklist = WorklistTab.Open("Ordered WL", Session.Scheduler);
-            // The study of patient 201, whose scanned referral (8021) belongs to no order.
             WorklistTab.Select(worklist, 601m);
             using (new Dialogs())
             {
@@ -26,9 +35,7 @@ namespace RIS.Tests.Documents
             }
             ScanDocExplorer explorer = Application.OpenForms.OfType<ScanDocExplorer>().Single();
             ((RadioButton)Member(explorer, "radPatient")).Checked = true;
-            UltraGrid scans = (UltraGrid)Member(explorer, "ugrdScanDocs");
-            Assert.Contains(scans.Rows.Cast<UltraGridRow>(), r => "Referral 8021".Equals(r.Cells["DESCRIPTION"].Value));
-            ((Button)Member(explorer, "btnClose")).PerformClick();
+            return explorer;
         }
     }
 }
