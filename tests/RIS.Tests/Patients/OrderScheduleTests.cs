@@ -17,13 +17,22 @@ namespace RIS.Tests.Patients
         /// requesting physician and the visit's class, picks a study, its modality and start time,
         /// and presses the button; what the dialogs said.
         /// </summary>
-        private static List<string> OrderAndBook<T>(string aTab, string aPatientId, DateTime aStart, string aButton) where T : ContextAwareNewOrderSchedule
+        private static List<string> OrderAndBook<T>(string aItem, string aPatientId, DateTime aStart, string aButton) where T : ContextAwareNewOrderSchedule
+        {
+            T form;
+            return OrderAndBook(aItem, aPatientId, aStart, aButton, out form);
+        }
+
+        private static List<string> OrderAndBook<T>(string aItem, string aPatientId, DateTime aStart, string aButton, out T aForm) where T : ContextAwareNewOrderSchedule
         {
             Screens.Shell(Session.Scheduler);
             List<string> seen = new List<string>();
             using (Screens.Answer(seen, f => DialogResult.Yes))
             {
-                T form = Screens.Open<T>("Action=TabFocusOrCreate;Tab=" + aTab);
+                // The user clicks the wizard's navigation-bar item.
+                Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch(aItem);
+                Application.DoEvents();
+                T form = aForm = Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren.OfType<T>().Last(f => !f.IsDisposed && f.GetType() == typeof(T));
                 System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
                 Control pid = (Control)typeof(ContextAwareNewOrderSchedule).GetField("txtPID", any).GetValue(form);
                 pid.Text = aPatientId;
@@ -54,7 +63,7 @@ namespace RIS.Tests.Patients
         [Fact]
         public void Order_and_schedule_books_the_picked_study_on_a_new_order()
         {
-            List<string> seen = OrderAndBook<ContextAwareNewOrderSchedule>("NewOrderSchedule", "P4015", new DateTime(2026, 12, 30, 9, 0, 0), "Save");
+            List<string> seen = OrderAndBook<ContextAwareNewOrderSchedule>("Order and Schedule", "P4015", new DateTime(2026, 12, 30, 9, 0, 0), "Save");
             Assert.Empty(seen);
             DataRow study = StudiesOf(4015m).Single();
             Assert.Equal(new DateTime(2026, 12, 30, 9, 0, 0), study["START_DATETIME"]);
@@ -65,11 +74,23 @@ namespace RIS.Tests.Patients
         [Fact]
         public void Order_schedule_and_arrive_leaves_the_booked_study_arrived()
         {
-            List<string> seen = OrderAndBook<ContextAwareNewOrderScheduleArrive>("NewOrderScheduleArrive", "P4016", new DateTime(2026, 12, 30, 11, 0, 0), "Arrive");
+            List<string> seen = OrderAndBook<ContextAwareNewOrderScheduleArrive>("Order, Schedule and Arrive", "P4016", new DateTime(2026, 12, 30, 11, 0, 0), "Arrive");
             Assert.Empty(seen);
             DataRow study = StudiesOf(4016m).Single();
             Assert.Equal(new DateTime(2026, 12, 30, 11, 0, 0), study["START_DATETIME"]);
             Assert.Equal(3m, study["STATUS_KEY"]);
+        }
+
+        [Fact]
+        public void Referral_order_and_schedule_books_the_study_scheduled_without_arrive()
+        {
+            ContextAwareNewOrderScheduleReferring form;
+            List<string> seen = OrderAndBook("Referral Order and Schedule", "P4017", new DateTime(2026, 12, 30, 13, 0, 0), "Save", out form);
+            Assert.Empty(seen);
+            Assert.Equal("NewOrderScheduleReferringStep2", form.dwcStep2.DataWindowName);
+            DataRow study = StudiesOf(4017m).Single();
+            Assert.Equal(new DateTime(2026, 12, 30, 13, 0, 0), study["START_DATETIME"]);
+            Assert.Equal(2m, study["STATUS_KEY"]);
         }
     }
 }
