@@ -151,6 +151,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
             {
                 if (!aForceScheduled)
                     RefuseClosedTimes(dsc);
+                RefuseBrokenRules(dsc);
                 decimal order = StoreOrder(dsc);
                 SetStudyStatus(SpsIdsOf(dsc), aArrive ? "Arrived" : "Scheduled");
                 return order;
@@ -221,8 +222,45 @@ namespace Velneto.LandeTor.Datastore.WebReference
             return orderKey;
         }
     
-        public void studyScheduled2(DataSetContainer dsc) { Call("studyScheduled2", new object[] { dsc }, () => { RefuseClosedTimes(dsc); SaveWithStatus(dsc, "Scheduled"); }); }
-        public void studyUpdated(DataSetContainer dsc) { Call("studyUpdated", new object[] { dsc }, () => { RefuseClosedTimes(dsc); SaveWithStatus(dsc, null); }); }
+        public void studyScheduled2(DataSetContainer dsc) { Call("studyScheduled2", new object[] { dsc }, () => { RefuseClosedTimes(dsc); RefuseBrokenRules(dsc); SaveWithStatus(dsc, "Scheduled"); }); }
+        public void studyUpdated(DataSetContainer dsc) { Call("studyUpdated", new object[] { dsc }, () => { RefuseClosedTimes(dsc); RefuseBrokenRules(dsc); SaveWithStatus(dsc, null); }); }
+
+        /// <summary>The studies of the container that are booked anew or given a new time.</summary>
+        private static IEnumerable<SPSDetail.SPSRow> RebookedStudies(DataSetContainer dsc)
+        {
+            return dsc.spsDetail.SPS.Rows.Cast<SPSDetail.SPSRow>().Where(r => (r.RowState == DataRowState.Added || r.RowState == DataRowState.Modified) && !r.IsSTART_DATETIMENull()
+                && !(r.RowState == DataRowState.Modified && r["START_DATETIME", DataRowVersion.Original].Equals(r.START_DATETIME)));
+        }
+
+        /// <summary>
+        /// The site's schedule rules (ORDER_RULES, each a filter on a study): a study booked anew
+        /// that matches an active rule refuses the save with the rules it broke, as the server's
+        /// rule-violation fault does, unless the container accepts their severity (warnings and
+        /// info once the user has accepted them, errors only when all rules are overridden).
+        /// </summary>
+        private static void RefuseBrokenRules(DataSetContainer dsc)
+        {
+            DataTable rules = Db.Table("ORDER_RULES");
+            if (dsc == null || dsc.spsDetail == null || rules == null)
+                return;
+            RulesValidationOverride mode = dsc.ValidationRulesOverrideType;
+            int accepted = mode == RulesValidationOverride.OverrideAll ? 2 : mode == RulesValidationOverride.RulesOverride || mode == RulesValidationOverride.AcceptWarnings ? 1 : -1;
+            HashSet<DataRow> booked = new HashSet<DataRow>(RebookedStudies(dsc));
+            DataTable broken = rules.Clone();
+            foreach (DataRow rule in Db.Rows("ORDER_RULES"))
+            {
+                if ("Y".Equals(ServerDatabase.Value(rule, "ACTIVE")) && Convert.ToInt32(rule["WARNING_SEVERITY"]) > accepted
+                    && dsc.spsDetail.SPS.Select((string)rule["SQL_EXP"]).Any(booked.Contains))
+                    broken.ImportRow(rule);
+            }
+            if (broken.Rows.Count == 0)
+                return;
+            System.IO.StringWriter text = new System.IO.StringWriter();
+            using (System.Xml.XmlWriter writer = System.Xml.XmlWriter.Create(text, new System.Xml.XmlWriterSettings { OmitXmlDeclaration = true }))
+                broken.WriteXml(writer);
+            throw new System.Web.Services.Protocols.SoapException("<ExceptionDetail><ExceptionType>Velneto.LandeTor.DB.Messaging.ViolationOfSiteBasedScheduleRuleException</ExceptionType><ExceptionMessage>"
+                + text + "</ExceptionMessage></ExceptionDetail>", System.Web.Services.Protocols.SoapException.ServerFaultCode);
+        }
 
         /// <summary>
         /// A study given a new time may not be booked while its modality is closed: an
@@ -234,10 +272,9 @@ namespace Velneto.LandeTor.Datastore.WebReference
             if (dsc == null || dsc.spsDetail == null)
                 return;
             object closed = ServerDatabase.Value(Db.Find("CONFIGURATION", "CODE", "DefUnAvailIndKey").FirstOrDefault(), "VALUE");
-            foreach (SPSDetail.SPSRow sps in dsc.spsDetail.SPS.Rows.Cast<SPSDetail.SPSRow>().Where(r => r.RowState == DataRowState.Added || r.RowState == DataRowState.Modified))
+            foreach (SPSDetail.SPSRow sps in RebookedStudies(dsc))
             {
-                if (sps.IsSTART_DATETIMENull() || sps.IsMODALITY_KEYNull() || closed == null
-                    || (sps.RowState == DataRowState.Modified && sps["START_DATETIME", DataRowVersion.Original].Equals(sps.START_DATETIME)))
+                if (sps.IsMODALITY_KEYNull() || closed == null)
                     continue;
                 DateTime start = sps.START_DATETIME, end = start.AddMinutes(sps.IsDURATIONNull() ? 0 : (double)sps.DURATION);
                 foreach (DataRow exception in Db.Find("MODALITY_AVAILABLE_EXCEPTION", "MODALITY_KEY", sps.MODALITY_KEY))

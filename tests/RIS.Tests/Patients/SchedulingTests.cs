@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Forms;
 using RIS.Tests.Support;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
@@ -68,6 +69,29 @@ namespace RIS.Tests.Patients
             }
             Assert.Contains(seen, s => s.Contains("The modality is closed"));
             Assert.Equal(new DateTime(2026, 12, 17, 10, 0, 0), RISDataStore.getInstance().getSPSDetails(4013m).spsDetail.SPS.Single().START_DATETIME);
+        }
+
+        [Fact]
+        public void A_booking_against_a_site_rule_is_saved_on_a_warning_the_user_accepts_and_not_on_an_error()
+        {
+            Screens.Shell(Session.Scheduler);
+            List<string> seen = new List<string>();
+            // The user goes on where the message asks (a warning); an error only has OK.
+            using (Screens.Answer(seen, f => seen.Last().Contains("Do you wish to continue?") ? DialogResult.Yes : DialogResult.OK))
+            {
+                foreach (var booking in new[] { Tuple.Create(4031m, new DateTime(2027, 1, 6, 9, 0, 0)), Tuple.Create(4032m, new DateTime(2027, 1, 7, 9, 0, 0)) })
+                {
+                    ContextAwareEditSchedule form = Screens.Open<ContextAwareEditSchedule>("Action=TabFocusOrCreate;Tab=UpdateSchedule", Screens.Study(booking.Item1));
+                    Assert.Equal("", Screens.Book(form, booking.Item2));
+                    Screens.Click(form, "Save");
+                    // The user gives up on a booking the rules refused.
+                    form.Close();
+                }
+            }
+            Assert.Contains(seen, s => s.Contains("Epiphany: the CT room runs with one radiographer.") && s.Contains("Do you wish to continue?"));
+            Assert.Contains(seen, s => s.Contains("Inventory day: no studies are booked.") && !s.Contains("Do you wish to continue?"));
+            Assert.Equal(new DateTime(2027, 1, 6, 9, 0, 0), RISDataStore.getInstance().getSPSDetails(4031m).spsDetail.SPS.Single().START_DATETIME);
+            Assert.Equal(new DateTime(2026, 12, 17, 12, 0, 0), RISDataStore.getInstance().getSPSDetails(4032m).spsDetail.SPS.Single().START_DATETIME);
         }
     }
 }
