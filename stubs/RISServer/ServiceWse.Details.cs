@@ -287,32 +287,6 @@ namespace Velneto.LandeTor.Datastore.WebReference
             });
         }
 
-        public SPSList getSPSListByPersonAndDateRange(DateTime aFrom, DateTime aTo, decimal aPersonKey) { return SpsListBy("getSPSListByPersonAndDateRange", "PERSON_KEY", aPersonKey, aFrom, aTo); }
-
-        private SPSList SpsListBy(string method, string column, decimal key, DateTime from, DateTime to)
-        {
-            return Call(method, new object[] { from, to, key }, () =>
-            {
-                SPSList list = new SPSList();
-                foreach (DataTable t in list.Tables)
-                {
-                    Db.EnsureTable(t);
-                    foreach (DataRow r in Db.Where(t.TableName, r => ServerDatabase.SameValue(ServerDatabase.Value(r, column), key) && InRange(ServerDatabase.Value(r, "START_DATETIME"), from, to)))
-                        ServerDatabase.CopyRow(r, t);
-                }
-                list.AcceptChanges();
-                return list;
-            });
-        }
-
-        private static bool InRange(object date, DateTime from, DateTime to)
-        {
-            if (!(date is DateTime))
-                return true;
-            DateTime d = (DateTime)date;
-            return d >= from && d <= to;
-        }
-
         #endregion
     }
 }

@@ -121,20 +121,32 @@ namespace Velneto.LandeTor.Datastore.WebReference
         /// </summary>
         public SPSList getModalitySPSListByDateRange(DateTime aFrom, DateTime aTo, decimal aModalityKey)
         {
-            return Call("getModalitySPSListByDateRange", new object[] { aFrom, aTo, aModalityKey }, () =>
+            return Call("getModalitySPSListByDateRange", new object[] { aFrom, aTo, aModalityKey }, () => SpsListWhere(r => ServerDatabase.SameValue(ServerDatabase.Value(r, "MODALITY_KEY"), aModalityKey), aFrom, aTo));
+        }
+
+        /// <summary>The studies a person attends (SPS_X_RESOURCE) from one time up to another, as getModalitySPSListByDateRange gives them.</summary>
+        public SPSList getSPSListByPersonAndDateRange(DateTime aFrom, DateTime aTo, decimal aPersonKey)
+        {
+            return Call("getSPSListByPersonAndDateRange", new object[] { aFrom, aTo, aPersonKey }, () =>
             {
-                SPSList list = new SPSList();
-                object cancelled = StatusKey("Cancelled");
-                foreach (DataRow sps in Db.Where("SPS", r => ServerDatabase.SameValue(ServerDatabase.Value(r, "MODALITY_KEY"), aModalityKey) && !ServerDatabase.SameValue(ServerDatabase.Value(r, "STATUS_KEY"), cancelled)
-                    && ServerDatabase.Value(r, "START_DATETIME") is DateTime && (DateTime)r["START_DATETIME"] >= aFrom && (DateTime)r["START_DATETIME"] < aTo))
-                {
-                    DataRow row = ServerDatabase.CopyRow(sps, list.VWSPSLIST);
-                    object patient = ServerDatabase.Value(Db.FindByKey("REQUESTED_PROCEDURE", sps["REQUESTED_PROCEDURE_ID"]), "PATIENT_PERSON_KEY");
-                    row["PATIENT_PERSON_KEY"] = ServerDatabase.ConvertTo(patient, typeof(decimal));
-                }
-                list.AcceptChanges();
-                return list;
+                DataRow[] attended = Db.Find("SPS_X_RESOURCE", "PERSON_KEY", aPersonKey);
+                return SpsListWhere(r => attended.Any(a => ServerDatabase.SameValue(a["SPS_ID"], r["SPS_ID"])), aFrom, aTo);
             });
+        }
+
+        private static SPSList SpsListWhere(Func<DataRow, bool> aStudy, DateTime aFrom, DateTime aTo)
+        {
+            SPSList list = new SPSList();
+            object cancelled = StatusKey("Cancelled");
+            foreach (DataRow sps in Db.Where("SPS", r => aStudy(r) && !ServerDatabase.SameValue(ServerDatabase.Value(r, "STATUS_KEY"), cancelled)
+                && ServerDatabase.Value(r, "START_DATETIME") is DateTime && (DateTime)r["START_DATETIME"] >= aFrom && (DateTime)r["START_DATETIME"] < aTo))
+            {
+                DataRow row = ServerDatabase.CopyRow(sps, list.VWSPSLIST);
+                object patient = ServerDatabase.Value(Db.FindByKey("REQUESTED_PROCEDURE", sps["REQUESTED_PROCEDURE_ID"]), "PATIENT_PERSON_KEY");
+                row["PATIENT_PERSON_KEY"] = ServerDatabase.ConvertTo(patient, typeof(decimal));
+            }
+            list.AcceptChanges();
+            return list;
         }
     
         public decimal orderCreated(DataSetContainer dsc) { return Call("orderCreated", new object[] { dsc }, () => StoreOrder(dsc)); }

@@ -38,5 +38,28 @@ namespace RIS.Tests.Patients
             }
             Assert.Empty(seen);
         }
+
+        [Fact]
+        public void The_resource_schedule_lists_the_studies_of_the_picked_person_on_the_day()
+        {
+            Screens.Shell(Session.Scheduler);
+            List<string> seen = new List<string>();
+            using (Screens.Answer(seen))
+            {
+                Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Resource Schedule");
+                Application.DoEvents();
+                var view = Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren.OfType<Velneto.LandeTor.UI.Main_Components.ResourceCalendar.ResourceScheduleView>().Last(f => !f.IsDisposed);
+                // The user picks Dr Porter and 2026-12-21, then Apply.
+                Screens.All(view).OfType<ComboBox>().Single(c => c.Name == "cbxPerson").SelectedValue = 11011m;
+                Screens.All(view).OfType<VelnetoDateTimePicker>().Single(d => d.Name == "dtDate").Value = new DateTime(2026, 12, 21);
+                Screens.All(view).OfType<Button>().Single(b => b.Name == "btnApply").PerformClick();
+                var grid = Screens.All(view).OfType<Infragistics.Win.UltraWinGrid.UltraGrid>().Single(g => g.Name == "ugModalityUsage");
+                System.Data.DataRow study = ((System.Data.DataTable)grid.DataSource).Rows.Cast<System.Data.DataRow>().Single();
+                Assert.Equal("CT Chest", study["Study"]);
+                Assert.Equal(new TimeSpan(10, 0, 0), study["Time"]);
+                Assert.Equal(20m, study["Duration"]);
+            }
+            Assert.Empty(seen);
+        }
     }
 }
