@@ -18,7 +18,7 @@ namespace RIS.Tests.Patients
             List<string> seen = new List<string>();
             using (Screens.Answer(seen, f => DialogResult.Yes))
             {
-                MergePatient form = Screens.Open<MergePatient>("Action=TabFocusOrCreate;Tab=MergePatient");
+                MergePatient form = Screens.Launch<MergePatient>("Merge Patients");
                 System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
                 foreach (var pid in new[] { Tuple.Create("txtSrcPID", "P4011"), Tuple.Create("txtDestPID", "P4012") })
                 {

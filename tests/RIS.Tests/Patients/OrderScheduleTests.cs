@@ -29,10 +29,7 @@ namespace RIS.Tests.Patients
             List<string> seen = new List<string>();
             using (Screens.Answer(seen, f => DialogResult.Yes))
             {
-                // The user clicks the wizard's navigation-bar item.
-                Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch(aItem);
-                Application.DoEvents();
-                T form = aForm = Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren.OfType<T>().Last(f => !f.IsDisposed && f.GetType() == typeof(T));
+                T form = aForm = Screens.Launch<T>(aItem);
                 System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
                 Control pid = (Control)typeof(ContextAwareNewOrderSchedule).GetField("txtPID", any).GetValue(form);
                 pid.Text = aPatientId;

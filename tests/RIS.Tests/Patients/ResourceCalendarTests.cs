@@ -46,9 +46,7 @@ namespace RIS.Tests.Patients
             List<string> seen = new List<string>();
             using (Screens.Answer(seen))
             {
-                Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Resource Schedule");
-                Application.DoEvents();
-                var view = Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren.OfType<Velneto.LandeTor.UI.Main_Components.ResourceCalendar.ResourceScheduleView>().Last(f => !f.IsDisposed);
+                var view = Screens.Launch<Velneto.LandeTor.UI.Main_Components.ResourceCalendar.ResourceScheduleView>("Resource Schedule");
                 // The user picks Dr Porter and 2026-12-21, then Apply.
                 Screens.All(view).OfType<ComboBox>().Single(c => c.Name == "cbxPerson").SelectedValue = 11011m;
                 Screens.All(view).OfType<VelnetoDateTimePicker>().Single(d => d.Name == "dtDate").Value = new DateTime(2026, 12, 21);

@@ -47,6 +47,14 @@ namespace RIS.Tests.Patients
             return RISShellView.getInstance().MdiChildren.OfType<T>().LastOrDefault(f => !f.IsDisposed);
         }
     
+        /// <summary>Clicks the navigation-bar item and returns the screen of the type it opened.</summary>
+        public static T Launch<T>(string aItem) where T : RISForm
+        {
+            Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch(aItem);
+            Application.DoEvents();
+            return RISShellView.getInstance().MdiChildren.OfType<T>().LastOrDefault(f => !f.IsDisposed && f.GetType() == typeof(T));
+        }
+
         /// <summary>The controls below a control, depth first.</summary>
         public static IEnumerable<Control> All(Control aRoot)
         {

@@ -19,7 +19,7 @@ namespace RIS.Tests.Patients
             List<string> seen = new List<string>();
             using (Screens.Answer(seen))
             {
-                UnscheduledPPS form = Screens.Open<UnscheduledPPS>("Action=TabFocusOrCreate;Tab=UnscheduledPPS");
+                UnscheduledPPS form = Screens.Launch<UnscheduledPPS>("Unscheduled Performed Steps");
                 Assert.NotNull(form);
                 System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
                 var grid = ((Velneto.LandeTor.UI.Main_Components.Scheduling.GridPPSReconcile)typeof(UnscheduledPPS).GetField("gridPPSUnReconciled1", any).GetValue(form)).getGrid();
