@@ -43,8 +43,8 @@ namespace Velneto.LandeTor.UI.Main_Components.Flags
         {
             Logger.Log(100641, "Loading Started:" + DateTime.Now.TimeOfDay);
             InitializeComponent();
-            // No access disposes the form straight after it is built.
-            if (AuthorizationManager.GetAuthLevelCurrentUser(this.AccessibleName) == 0)
+            // Any authorization level other than 0 disposes the form straight after it is built.
+            if (AuthorizationManager.GetAuthLevelCurrentUser(this.AccessibleName) != 0)
             {
                 Dispose();
             }

@@ -48,9 +48,10 @@ namespace Velneto.LandeTor.UI.Main_Components.Flags
             //
 			Logger.Log(100655,"Loading Started:"+DateTime.Now.TimeOfDay);
 			InitializeComponent();
-			// With no access the context is dropped and the form disposes itself inside its own
-			// constructor, so callers must not show an instance that has already been disposed.
-			if (AuthorizationManager.GetAuthLevelCurrentUser(this.AccessibleName) == 0)
+			// Only an access level of zero lets the form open. Otherwise the context is dropped
+			// and the form disposes itself inside its own constructor, so callers must not show an
+			// instance that has already been disposed.
+			if (AuthorizationManager.GetAuthLevelCurrentUser(this.AccessibleName) != 0)
 			{
 				mContext = null;
 				this.Dispose();

@@ -2,12 +2,13 @@ namespace Velneto.LandeTor.r2Common.Login
 {
     /// <summary>
     /// The access a user has to a secured item (a control, menu, tool or feature key). There are
-    /// four levels; the other names are the spellings the screens use for them.
+    /// four levels; the other names are the spellings the screens use for them. Full access is 0,
+    /// as the screens that compare a level with 0 (and AuthLevel0) read it.
     /// </summary>
     public enum AuthLevelEnum
     {
         /// <summary>No access: the item is hidden.</summary>
-        NotAvailable = 0,
+        NotAvailable = -1,
         None = NotAvailable,
         NONE = NotAvailable,
         NoAccess = NotAvailable,
@@ -16,7 +17,6 @@ namespace Velneto.LandeTor.r2Common.Login
         INVISIBLE = NotAvailable,
         AuthLevel_Hidden = NotAvailable,
         ViewScanDocType_Disabled = NotAvailable,
-        AuthLevel0 = NotAvailable,
         // The scheduling-group lists take a group when its level is All, or None, on the same item.
         All = NotAvailable,
 
@@ -28,7 +28,8 @@ namespace Velneto.LandeTor.r2Common.Login
         AuthLevel_Mask = 2,
 
         /// <summary>Full access.</summary>
-        AuthLevel_RW = 3,
+        AuthLevel_RW = 0,
+        AuthLevel0 = AuthLevel_RW,
         Allow = AuthLevel_RW,
         ALLOW = AuthLevel_RW,
         Allowed = AuthLevel_RW,

@@ -183,13 +183,21 @@ namespace Velneto.LandeTor.r2Common.Login
                         continue;
                     }
                     AuthLevelEnum level = grant["AUTH_LEVEL"] == DBNull.Value ? AuthLevelEnum.AuthLevel_RW : (AuthLevelEnum)Convert.ToInt32(grant["AUTH_LEVEL"], CultureInfo.InvariantCulture);
-                    if (level > levels[name])
+                    if (Rank(level) > Rank(levels[name]))
                     {
                         levels[name] = level;
                     }
                 }
             }
             return levels;
+        }
+
+        /// <summary>
+        /// Orders the levels from no access, read only and masked up to full access (which is 0).
+        /// </summary>
+        private static int Rank(AuthLevelEnum aLevel)
+        {
+            return aLevel == AuthLevelEnum.AuthLevel_RW ? int.MaxValue : (int)aLevel;
         }
 
         /// <summary>
