@@ -362,20 +362,32 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
         #endregion
 
         #region Closing
+        private bool mFormClosedRaisedOnClosed;
+
         /// <summary>
-        /// Mono disposes an MDI child (and with it the handlers on this form) while it raises
-        /// Closed, before FormClosed: the form's close-out (CloseData, which releases the study
-        /// lock) runs here, ahead of that. Another form keeps its close-out on FormClosed, whose
-        /// other subscribers (a link manager's controller) still run after it drops their handlers.
+        /// Mono disposes an MDI child while it raises Closed, before FormClosed: FormClosed is
+        /// raised here, ahead of that, so that every subscriber (the form's close-out, which
+        /// releases the study lock, the shell, the PACS link ...) still finds the form whole, as on
+        /// .NET. Mono's own FormClosed that follows is then not raised a second time.
         /// </summary>
         protected override void OnClosed(EventArgs e)
         {
             if (!DesignTime.Check && IsMdiChild)
             {
-                Velneto.LandeTor.Lib.util.EventHelper.UnRegisterEvent(this, "FormClosed", new FormClosedEventHandler(ContextAwareForm_FormClosed));
-                ContextAwareForm_FormClosed(this, new FormClosedEventArgs(CloseReason.UserClosing));
+                OnFormClosed(new FormClosedEventArgs(CloseReason.UserClosing));
+                mFormClosedRaisedOnClosed = true;
             }
             base.OnClosed(e);
+        }
+
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            if (mFormClosedRaisedOnClosed)
+            {
+                mFormClosedRaisedOnClosed = false;
+                return;
+            }
+            base.OnFormClosed(e);
         }
         #endregion
 

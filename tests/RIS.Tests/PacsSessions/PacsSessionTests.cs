@@ -5,6 +5,7 @@ using RIS.Tests.Integrations;
 using RIS.Tests.Support;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.PatientHistory;
+using Velneto.LandeTor.UI.Permissions;
 using Velneto.LandeTor.UI.Utils;
 using Velneto.LandeTor.UI.Views;
 using Xunit;
@@ -12,22 +13,44 @@ using Xunit;
 namespace RIS.Tests.PacsSessions
 {
     /// <summary>
-    /// The viewer sessions of the report screen (forms seed patient: study 2007, its priors 2002-2004): the patient
-    /// history pane's viewer items. In a part of its own: the viewer link stays for its process, and
-    /// under Mono a closed screen's session stays with it (its FormClosed handlers are dropped first).
+    /// The viewer sessions of the report screen (forms seed patient: study 2007, its priors 2002-2004;
+    /// studies 2005 and 2006): the patient history pane's viewer items, and the end of a screen's
+    /// session. In a part of its own: the viewer link stays for its process, so its tests share one
+    /// viewer, each test with studies of its own.
     /// </summary>
-    public class PacsSessionTests
+    public class PacsSessionTests : IClassFixture<PacsSessionTests.LinkedViewer>
     {
         private const string Address = "net.tcp://localhost:8750/PACSViewer";
+
+        /// <summary>The viewer stand-in, linked to the program for the tests of this part.</summary>
+        public sealed class LinkedViewer : System.IDisposable
+        {
+            internal readonly PacsViewerTests.Viewer Viewer = new PacsViewerTests.Viewer(Address, "--sessions=2");
+
+            public LinkedViewer()
+            {
+                RISShellView shell;
+                PacsViewerTests.Link(Address, out shell);
+            }
+
+            public void Dispose()
+            {
+                Viewer.Dispose();
+            }
+        }
+
+        private readonly PacsViewerTests.Viewer viewer;
+
+        public PacsSessionTests(LinkedViewer aLinked)
+        {
+            viewer = aLinked.Viewer;
+        }
 
         [Fact]
         public void The_history_panes_viewer_items_load_a_prior_study_add_its_images_and_locate_the_patient()
         {
-            using (PacsViewerTests.Viewer viewer = new PacsViewerTests.Viewer(Address, "--sessions=2"))
             using (Dialogs dialogs = new Dialogs())
             {
-                RISShellView shell;
-                PacsViewerTests.Link(Address, out shell);
                 ContextAwareDiagnose diagnose = RIS.Tests.Reporting.Reporting.Open<ContextAwareDiagnose>("Diagnose", 2007);
                 Assert.True(viewer.Saw("shows study SPS2007"));
                 BaseWorkListControl history = RIS.Tests.Reporting.Reporting.Member<PatientHistory>(diagnose, "mPatientHistoryControl").baseWorkListControl;
@@ -52,6 +75,33 @@ namespace RIS.Tests.PacsSessions
                     RIS.Tests.Reporting.Reporting.Pump();
                 }
             }
+        }
+
+        [Fact]
+        public void Closing_a_study_screen_ends_its_viewer_session()
+        {
+            ContextAwareDiagnose diagnose = RIS.Tests.Reporting.Reporting.Open<ContextAwareDiagnose>("Diagnose", 2006);
+            Assert.True(viewer.Saw("shows study SPS2006"));
+            using (new Dialogs(DialogResult.No))
+            {
+                diagnose.Close();
+                RIS.Tests.Reporting.Reporting.Pump();
+            }
+            Assert.True(viewer.Saw("<- SessionClose(SPS2006"));
+        }
+
+        [Fact]
+        public void A_role_change_closes_the_study_screens_and_ends_their_viewer_sessions()
+        {
+            ContextAwareDiagnose diagnose = RIS.Tests.Reporting.Reporting.Open<ContextAwareDiagnose>("Diagnose", 2005);
+            Assert.True(viewer.Saw("shows study SPS2005"));
+            using (new Dialogs(DialogResult.No))
+            {
+                // The user's role chosen again from the role menu: its screens close first.
+                RoleGroupManager.Instance.RoleGroupKey = RoleGroupManager.Instance.RoleGroupKey;
+                Assert.True(Session.PumpUntil(() => diagnose.IsDisposed, 10000));
+            }
+            Assert.True(viewer.Saw("<- SessionClose(SPS2005"));
         }
 
         private static ToolStripItem Item(BaseWorkListControl aHistory, string aText)
