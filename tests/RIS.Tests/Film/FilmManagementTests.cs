@@ -75,7 +75,7 @@ namespace RIS.Tests.Film
         }
     
         [Fact]
-        public void A_folder_lent_from_the_film_management_screen_is_on_loan_until_it_is_returned_and_can_be_marked_for_a_future_loan()
+        public void A_folder_lent_from_the_film_management_screen_is_on_loan_until_it_is_returned_can_be_marked_for_a_future_loan_and_shows_its_notes()
         {
             using (Dialogs answers = new Dialogs(Answer))
             {
@@ -93,6 +93,9 @@ namespace RIS.Tests.Film
 
                 Press(manager, "ubtnFutureLoan", 1);
                 Assert.Equal("Y", Folders(manager, 1).Single()["FUTURE_LOAN"]);
+
+                Press(manager, "ubtnFolderNotes", 1);
+                Assert.Contains(answers.Seen, s => s.StartsWith("Folder Notes") && s.Contains("P0009") && s.Contains("Folder: 1"));
                 form.Close();
             }
         }

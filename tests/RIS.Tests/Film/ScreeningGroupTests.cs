@@ -46,7 +46,7 @@ namespace RIS.Tests.Film
         }
     
         [Fact]
-        public void A_batch_made_from_a_group_is_scheduled_on_the_chosen_modality()
+        public void A_batch_made_from_a_group_is_scheduled_on_the_chosen_modality_and_its_lay_letters_stop_at_the_licence()
         {
             RISDataStore store = RISDataStore.getInstance();
             using (Dialogs answers = new Dialogs())
@@ -86,8 +86,72 @@ namespace RIS.Tests.Film
                 MammoScreeningGroup saved = store.getMammoScreeningGroup(groupKey);
                 Assert.Equal("Film batch", saved.MAMMO_BATCH.Single().DESCRIPTION);
                 Assert.False(saved.MAMMO_PATIENT.Single(p => p.PATIENT_PERSON_KEY == 211m).IsSPS_IDNull());
+
+                // The batch's lay letters stop at the refused Aspose licence: past it the picker holds no letters to print.
+                UltraGrid batches = FilmShell.Find<UltraGrid>(form, "ugBatches");
+                batches.Selected.Rows.Clear();
+                batches.Selected.Rows.Add(batches.Rows.Cast<UltraGridRow>().Single(r => saved.MAMMO_BATCH[0].MAMMO_BATCH_KEY.Equals(r.Cells["MAMMO_BATCH_KEY"].Value)));
+                Record.Exception(() => FilmShell.Find<Button>(form, "btnPrintLetters").PerformClick());
+                FilmShell.Pump();
+                Assert.Contains(answers.Seen, s => s.Contains("Aspose license"));
                 form.Close();
             }
+        }
+
+        /// <summary>Sets how many screening patients one server call handles, as the site administrator does.</summary>
+        private static void RecordsPerCall(int aCount)
+        {
+            System.Type db = typeof(RISDataStore).Assembly.GetType("RISServer.ServerDatabase");
+            db.GetMethod("Update").Invoke(db.GetProperty("Instance").GetValue(null), new object[] { "CONFIGURATION", "CODE", "BatchMammoNumberOfRecordsToProcess", "VALUE", aCount.ToString() });
+            RISDataStore.getInstance().updateLookupTable(new DataSet("Configuration"));
+            Velneto.LandeTor.r2Common.Utils.GUIConfiguration.getInstance().Reload();
+        }
+
+        [Fact]
+        public void Patients_removed_in_the_edit_screen_leave_the_group_one_call_at_a_time_and_the_emptied_group_is_deleted()
+        {
+            RISDataStore store = RISDataStore.getInstance();
+            FilmShell.Start();
+            MammoScreeningGroup group = store.getMammoScreeningGroup(-1);
+            MammoScreeningGroup.MAMMO_GROUPRow row = group.MAMMO_GROUP.NewMAMMO_GROUPRow();
+            row.DESCRIPTION = "Film group to empty";
+            row.CREATED_DATE = System.DateTime.Now;
+            group.MAMMO_GROUP.AddMAMMO_GROUPRow(row);
+            decimal groupKey = store.updateMammoGroup(group);
+            store.assignImportToGroup(new[] { 902m, 903m }, groupKey);
+            ContextAwareEditBatchMammoSched form = FilmShell.OpenTab<ContextAwareEditBatchMammoSched>("EditBatchMammoScreening");
+            UltraGrid groups = FilmShell.Find<UltraGrid>(form, "ugGroups");
+            groups.Selected.Rows.Add(groups.Rows.Cast<UltraGridRow>().Single(r => groupKey.Equals(r.Cells["MAMMO_GROUP_KEY"].Value)));
+            UltraGrid available = FilmShell.Find<UltraGrid>(form, "ugPatientsAvailable");
+            // The first click starts a new batch and rebinds the list; the second takes the rest.
+            available.Selected.Rows.Add(available.Rows[0]);
+            foreach (UltraGridRow patient in available.Rows)
+            {
+                available.Selected.Rows.Add(patient);
+            }
+            // Two patients, one a call: the removal runs in the background behind the progress window.
+            int calls = 0;
+            ServiceWse.WSCall watch = (name, args) => { if (name == "removePersonKeysFromMammoScreeningGroup") calls++; };
+            ServiceWse.BeforeWSCall += watch;
+            RecordsPerCall(1);
+            try
+            {
+                FilmShell.Find<Button>(form, "btnRemovePatient").PerformClick();
+            }
+            finally
+            {
+                RecordsPerCall(100);
+                ServiceWse.BeforeWSCall -= watch;
+            }
+            Assert.Equal(2, calls);
+            Assert.Empty(store.getMammoGroupPatientListSchema(groupKey, -1).Tables[0].Rows);
+            Assert.Empty(Application.OpenForms.OfType<ProgressBarWindow>());
+
+            groups.Selected.Rows.Clear();
+            groups.Selected.Rows.Add(groups.Rows.Cast<UltraGridRow>().Single(r => groupKey.Equals(r.Cells["MAMMO_GROUP_KEY"].Value)));
+            FilmShell.Find<Button>(form, "btnDeleteGroup").PerformClick();
+            Assert.DoesNotContain(store.getDataByMammoGroup().MAMMO_GROUP, g => g.MAMMO_GROUP_KEY == groupKey);
+            form.Close();
         }
     }
 }
