@@ -17,20 +17,24 @@ namespace RIS.Tests.Film
 {
     public class MassSchedulingTests
     {
-        /// <summary>Builds and saves a filter "last name starts with aPrefix" in the filter editor.</summary>
-        private static void SaveNameFilter(string aName, string aPrefix)
+        /// <summary>Answers the filter editor that New opens: a filter "last name starts with aPrefix", saved.</summary>
+        private static DialogResult SaveNameFilter(Form aDialog, string aName, string aPrefix)
         {
-            MammoCreateFilterForm editor = new MammoCreateFilterForm();
-            editor.Show();
-            FilmShell.Find<TextBox>(editor, "nameTextBox").Text = aName;
-            FilmShell.Find<TextBox>(editor, "descriptionTextBox").Text = "Last names starting with " + aPrefix;
-            FilmShell.Find<Button>(editor, "addNewFieldButton").PerformClick();
-            FilmShell.Pump();
-            StringCondition condition = FilmShell.Find<StringCondition>(editor, "StringCondition");
-            FilmShell.Find<ComboBox>(condition, "relationCombobox").SelectedIndex = 0;
-            FilmShell.Find<TextBox>(condition, "Value").Text = aPrefix;
-            FilmShell.Find<Button>(editor, "btnSave").PerformClick();
-            editor.Close();
+            MammoCreateFilterForm editor = aDialog as MammoCreateFilterForm;
+            if (editor != null)
+            {
+                FilmShell.Find<TextBox>(editor, "nameTextBox").Text = aName;
+                FilmShell.Find<TextBox>(editor, "descriptionTextBox").Text = "Last names starting with " + aPrefix;
+                using (new Dialogs(PickLastName))
+                {
+                    FilmShell.Find<Button>(editor, "addNewFieldButton").PerformClick();
+                }
+                StringCondition condition = FilmShell.Find<StringCondition>(editor, "StringCondition");
+                FilmShell.Find<ComboBox>(condition, "relationCombobox").SelectedIndex = 0;
+                FilmShell.Find<TextBox>(condition, "Value").Text = aPrefix;
+                FilmShell.Find<Button>(editor, "btnSave").PerformClick();
+            }
+            return DialogResult.OK;
         }
 
         private static DialogResult PickLastName(Form aDialog)
@@ -49,12 +53,16 @@ namespace RIS.Tests.Film
         public void A_saved_filter_lists_its_patients_for_mass_scheduling_and_their_proposals_are_booked()
         {
             FilmShell.Start();
-            using (Dialogs answers = new Dialogs(PickLastName))
+            MassSchedulingFilteredList form;
+            using (new Dialogs(f => SaveNameFilter(f, "Names with And", "and")))
             {
-                SaveNameFilter("Names with And", "and");
-                MassSchedulingFilteredList form = FilmShell.OpenTab<MassSchedulingFilteredList>("MassSchedulingFilteredList");
-                ComboBox filters = FilmShell.Find<ComboBox>(form, "cboFilters");
-                filters.SelectedItem = filters.Items.Cast<MammoSavedFilters.MAMMO_SAVED_FILTERSRow>().Single(r => r.MAMMO_FILTER_NAME == "Names with And");
+                form = FilmShell.OpenTab<MassSchedulingFilteredList>("MassSchedulingFilteredList");
+                FilmShell.Find<Button>(form, "btnNew").PerformClick();
+            }
+            // The new filter is the one chosen.
+            Assert.Equal("Names with And", ((MammoSavedFilters.MAMMO_SAVED_FILTERSRow)FilmShell.Find<ComboBox>(form, "cboFilters").SelectedItem).MAMMO_FILTER_NAME);
+            using (Dialogs answers = new Dialogs())
+            {
                 FilmShell.Find<Button>(form, "btnApply").PerformClick();
                 DataTable patients = (DataTable)FilmShell.Find<UltraGrid>(form, "ugPatientList").DataSource;
                 Assert.Equal(new object[] { "Andersen" }, patients.Rows.Cast<DataRow>().Select(r => r["LAST_NAME"]).ToArray());
