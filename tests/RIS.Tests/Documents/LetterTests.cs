@@ -73,5 +73,40 @@ namespace RIS.Tests.Documents
             Assert.Contains(answered.Seen, s => s.Contains("Aspose license"));
             Assert.False(printable);
         }
+
+        /// <summary>Sets the visit classes whose new orders get preparation letters (none for null), as the site administrator does.</summary>
+        private static void PrepLetterClasses(string aClasses)
+        {
+            System.Type type = typeof(RISDataStore).Assembly.GetType("RISServer.ServerDatabase");
+            object db = type.GetProperty("Instance").GetValue(null);
+            type.GetMethod("Delete").Invoke(db, new object[] { "CONFIGURATION", "CODE", new object[] { "PrepLetterForPatientClass" } });
+            if (aClasses != null)
+            {
+                type.GetMethod("Insert").Invoke(db, new object[] { "CONFIGURATION", new Dictionary<string, object> { { "CODE", "PrepLetterForPatientClass" }, { "VALUE", aClasses } } });
+            }
+            RISDataStore.getInstance().updateLookupTable(new DataSet("Configuration"));
+            Velneto.LandeTor.r2Common.Utils.GUIConfiguration.getInstance().Reload();
+        }
+
+        [Fact]
+        public void Saving_a_new_order_of_a_preparation_letter_class_opens_its_letters_which_stop_at_the_Aspose_licence()
+        {
+            Session.LoginAs(Session.Scheduler);
+            PrepLetterClasses("1");
+            try
+            {
+                using (Dialogs answered = new Dialogs())
+                {
+                    List<string> seen = RIS.Tests.Patients.OrderScheduleTests.OrderAndBook<ContextAwareNewOrderSchedule>("NewOrderSchedule", "P7001", new System.DateTime(2026, 12, 29, 9, 0, 0), "Save");
+                    // The save commits in the background; the letters follow it.
+                    Session.PumpUntil(() => seen.Concat(answered.Seen).Any(s => s.Contains("Aspose license")), 10000);
+                    Assert.Contains(seen.Concat(answered.Seen), s => s.Contains("Aspose license"));
+                }
+            }
+            finally
+            {
+                PrepLetterClasses(null);
+            }
+        }
     }
 }

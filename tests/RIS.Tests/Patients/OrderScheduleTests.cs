@@ -17,7 +17,7 @@ namespace RIS.Tests.Patients
         /// requesting physician and the visit's class, picks a study, its modality and start time,
         /// and presses the button; what the dialogs said.
         /// </summary>
-        private static List<string> OrderAndBook<T>(string aTab, string aPatientId, DateTime aStart, string aButton) where T : ContextAwareNewOrderSchedule
+        internal static List<string> OrderAndBook<T>(string aTab, string aPatientId, DateTime aStart, string aButton) where T : ContextAwareNewOrderSchedule
         {
             Screens.Shell(Session.Scheduler);
             List<string> seen = new List<string>();
