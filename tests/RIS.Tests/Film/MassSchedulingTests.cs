@@ -103,5 +103,39 @@ namespace RIS.Tests.Film
                 }
             }
         }
+
+        [Fact]
+        public void The_distribution_command_of_a_batch_marks_its_studies_printed_and_sends_the_letters_one_study_a_call()
+        {
+            FilmShell.Start();
+            System.Collections.Generic.List<decimal[]> printed = new System.Collections.Generic.List<decimal[]>();
+            System.Collections.Concurrent.ConcurrentQueue<decimal[]> sent = new System.Collections.Concurrent.ConcurrentQueue<decimal[]>();
+            Velneto.LandeTor.Datastore.WebReference.ServiceWse.WSCall watch = (name, args) =>
+            {
+                if (name == "SetBatchPrintedFlagPerSPSs") printed.Add((decimal[])args[0]);
+                if (name == "DistributeMassReports") sent.Enqueue((decimal[])args[1]);
+            };
+            Velneto.LandeTor.Datastore.WebReference.ServiceWse.BeforeWSCall += watch;
+            try
+            {
+                WindowsFormsMassSchedulingApplication<MassSchedulingWorkItem, MassSchedulingShell> application =
+                    new WindowsFormsMassSchedulingApplication<MassSchedulingWorkItem, MassSchedulingShell>("MassSchedulingCatalog.xml", 1);
+                application.Run();
+                DistributeMassCallInLettersEventArgs letters = new DistributeMassCallInLettersEventArgs { SGTypeKey = 1, SPSIDs = new[] { 604m, 605m }, isBatch = true, DeliveryMethod = 1, SendTo = "Front desk", Copies = 1 };
+                application.RootWorkItem.Commands["DistributeMassReportsCommand"].Execute(letters);
+                Assert.True(letters.Distributed);
+                Assert.True(Session.PumpUntil(() => sent.Count == 2, 5000));
+            }
+            finally
+            {
+                Velneto.LandeTor.Datastore.WebReference.ServiceWse.BeforeWSCall -= watch;
+                foreach (Form form in RISShellView.getInstance().MdiChildren.OfType<MassSchedulingShell>())
+                {
+                    form.Close();
+                }
+            }
+            Assert.Equal(new[] { 604m, 605m }, printed.Single());
+            Assert.Equal(new[] { new[] { 604m }, new[] { 605m } }, sent.ToArray());
+        }
     }
 }
