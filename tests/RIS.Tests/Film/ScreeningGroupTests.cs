@@ -46,6 +46,47 @@ namespace RIS.Tests.Film
         }
     
         [Fact]
+        public void A_searched_patient_joins_an_existing_group_and_adding_none_is_refused()
+        {
+            RISDataStore store = RISDataStore.getInstance();
+            FilmShell.Start();
+            MammoScreeningGroup group = store.getMammoScreeningGroup(-1);
+            MammoScreeningGroup.MAMMO_GROUPRow row = group.MAMMO_GROUP.NewMAMMO_GROUPRow();
+            row.DESCRIPTION = "Film existing group";
+            row.CREATED_DATE = System.DateTime.Now;
+            group.MAMMO_GROUP.AddMAMMO_GROUPRow(row);
+            decimal groupKey = store.updateMammoGroup(group);
+            using (Dialogs answers = new Dialogs(f =>
+            {
+                if (f is ExistingGroupModal)
+                {
+                    DataGridView groups = FilmShell.Find<DataGridView>(f, "dgvGroups");
+                    groups.CurrentCell = groups.Rows.Cast<DataGridViewRow>().Single(r => groupKey.Equals(((DataRowView)r.DataBoundItem)["MAMMO_GROUP_KEY"])).Cells["DESCRIPTION"];
+                    FilmShell.Find<Button>(f, "btnOK").PerformClick();
+                }
+                return DialogResult.OK;
+            }))
+            {
+                ContextAwareNewBatchMammoSched form = FilmShell.OpenTab<ContextAwareNewBatchMammoSched>("BatchMammoScreening");
+                UltraGrid patients = FilmShell.Find<UltraGrid>(form, "ugPatients");
+                FilmShell.Find<Button>(form, "btnSearch").PerformClick();
+                Assert.True(Session.PumpUntil(() => patients.Rows.Count > 0), string.Join(" // ", answers.Seen));
+                patients.Selected.Rows.Clear();
+                FilmShell.Find<Button>(form, "btnAddToGroup").PerformClick();
+                FilmShell.Pump();
+                Assert.Contains(answers.Seen, s => s.Contains("This group will not be saved until there are patients selected."));
+
+                patients.Selected.Rows.Add(patients.Rows.Cast<UltraGridRow>().Single(r => 905m.Equals(r.Cells["MAMMO_IMPORT_KEY"].Value)));
+                FilmShell.Find<Button>(form, "btnAddToGroup").PerformClick();
+                FilmShell.Pump();
+                DataTable members = store.getMammoGroupPatientListSchema(groupKey, -1).Tables[0];
+                Assert.Equal(new[] { 209m }, members.Rows.Cast<DataRow>().Select(r => (decimal)r["PATIENT_PERSON_KEY"]).ToArray());
+                form.Close();
+            }
+            store.DeleteMammoGroup(groupKey);
+        }
+
+        [Fact]
         public void A_batch_made_from_a_group_is_scheduled_on_the_chosen_modality_and_its_lay_letters_stop_at_the_licence()
         {
             RISDataStore store = RISDataStore.getInstance();
