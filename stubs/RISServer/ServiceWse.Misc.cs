@@ -993,16 +993,33 @@ namespace Velneto.LandeTor.Datastore.WebReference
 
         #region management reports
 
-        public ManagementReports GetAutoPrintManagementReportsByOrderKey(decimal aOrderKey, decimal aSectionCode) { return AutoPrintReports("GetAutoPrintManagementReportsByOrderKey", aSectionCode); }
-        public ManagementReports GetAutoPrintManagementReportsByWorklistKey(decimal aSiteWorklistKey, decimal aSectionCode) { return AutoPrintReports("GetAutoPrintManagementReportsByWorklistKey", aSectionCode); }
+        public ManagementReports GetAutoPrintManagementReportsByOrderKey(decimal aOrderKey, decimal aSectionCode) { return AutoPrintReports("GetAutoPrintManagementReportsByOrderKey", "ORDER_KEY", aOrderKey, aSectionCode); }
+        public ManagementReports GetAutoPrintManagementReportsByWorklistKey(decimal aSiteWorklistKey, decimal aSectionCode) { return AutoPrintReports("GetAutoPrintManagementReportsByWorklistKey", "SITE_WORKLIST_KEY", aSiteWorklistKey, aSectionCode); }
 
-        private ManagementReports AutoPrintReports(string method, decimal section)
+        /// <summary>
+        /// The auto-print settings that apply to the studies now (those of the section, or of no section, whose
+        /// STATUS_KEY, when set, is the status a study of the worklist row or order has), with their procedures and reports.
+        /// </summary>
+        private ManagementReports AutoPrintReports(string method, string column, decimal key, decimal section)
         {
-            return Call(method, new object[] { section }, () =>
+            return Call(method, new object[] { key, section }, () =>
             {
                 ManagementReports mr = new ManagementReports();
-                foreach (DataTable t in mr.Tables)
-                    Db.FillWhere(mr, t.TableName, "AUTO_PRINT", "Y");
+                mr.EnforceConstraints = false;
+                List<object> statuses = Db.Find("SITE_WORKLIST", column, key).Select(r => ServerDatabase.Value(r, "STATUS_KEY")).ToList();
+                foreach (DataRow setting in Db.Rows("MANAGMNT_REPORT_AUTO_PRINT"))
+                {
+                    object org = ServerDatabase.Value(setting, "ORG_STRUCTURE_KEY"), status = ServerDatabase.Value(setting, "STATUS_KEY");
+                    if ((org != null && !ServerDatabase.SameValue(org, section)) || (status != null && !statuses.Any(s => ServerDatabase.SameValue(s, status))))
+                        continue;
+                    ServerDatabase.CopyRow(setting, mr.MANAGMNT_REPORT_AUTO_PRINT);
+                    foreach (DataRow procedure in Db.Find("MGMT_RPT_AUTO_PRINT_X_PROC", "MANAGMNT_REPORT_AUTO_PRINT_KEY", setting["MANAGMNT_REPORT_AUTO_PRINT_KEY"]))
+                        ServerDatabase.CopyRow(procedure, mr.MGMT_RPT_AUTO_PRINT_X_PROC);
+                    if (mr.MANAGEMENT_REPORTS.Select("MANAGEMENT_REPORTS_KEY = " + Convert.ToDecimal(setting["MANAGEMENT_REPORTS_KEY"])).Length == 0)
+                        foreach (DataRow report in Db.Find("MANAGEMENT_REPORTS", "MANAGEMENT_REPORTS_KEY", setting["MANAGEMENT_REPORTS_KEY"]))
+                            ServerDatabase.CopyRow(report, mr.MANAGEMENT_REPORTS);
+                }
+                mr.AcceptChanges();
                 return mr;
             });
         }

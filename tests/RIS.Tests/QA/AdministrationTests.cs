@@ -33,6 +33,37 @@ namespace RIS.Tests.QA
         }
 
         [Fact]
+        public void A_study_arriving_prints_its_patient_label_by_itself_where_the_site_auto_prints()
+        {
+            QAShell.Start(RIS.Tests.Support.Session.Scheduler);
+            var worklist = RIS.Tests.Worklists.WorklistTab.Open("Ordered WL", RIS.Tests.Support.Session.Scheduler);
+            decimal sps = RIS.Tests.Worklists.WorklistTab.NewStudy(203, "CT Chest 9001");
+            RIS.Tests.Worklists.WorklistTab.Select(worklist, sps);
+            string printed = null;
+            QAShell.Answer = f =>
+            {
+                if (f is LabelAndFormDialog)
+                {
+                    DataGridViewRow label = QAShell.Find<DataGridView>(f, "grdForms").Rows.Cast<DataGridViewRow>().Single(r => Convert.ToBoolean(r.Cells[0].Value));
+                    printed = label.Cells[1].Value + " x" + label.Cells[2].Value;
+                }
+                return DialogResult.Cancel;
+            };
+            QAShell.Setting("EnableLabelsAndFormsAutoPrint", "Y");
+            try
+            {
+                Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Arrive");
+                RIS.Tests.Support.Session.PumpUntil(() => printed != null, 5000);
+            }
+            finally
+            {
+                QAShell.Setting("EnableLabelsAndFormsAutoPrint", "N");
+            }
+            Assert.Equal(3m, RIS.Tests.Worklists.WorklistTab.Study(sps)["STATUS_KEY"]);
+            Assert.True(printed == "Patient label x2", string.Join("\n", QAShell.Answers.Seen));
+        }
+
+        [Fact]
         public void Shortcuts_are_listed()
         {
             QAShell.Start();

@@ -111,6 +111,15 @@ namespace RIS.Tests.QA
             return (System.Data.DataRow[])db.GetMethod("Find").Invoke(instance, new object[] { aTable, aColumn, new[] { aValue } });
         }
 
+        /// <summary>Sets a seeded site setting on the server, as its administrator does, and has the program read the settings again.</summary>
+        public static void Setting(string aCode, string aValue)
+        {
+            Type db = typeof(RISShellView).Assembly.GetType("RISServer.ServerDatabase");
+            db.GetMethod("Update").Invoke(db.GetProperty("Instance").GetValue(null), new object[] { "CONFIGURATION", "CODE", aCode, "VALUE", aValue });
+            Velneto.LandeTor.Datastore.RISDataStore.getInstance().updateLookupTable(new System.Data.DataSet("Configuration"));
+            Velneto.LandeTor.r2Common.Utils.GUIConfiguration.getInstance().Reload();
+        }
+
         /// <summary>Types a text into a box and leaves it, as the user does before pressing a button.</summary>
         public static void Type(Control aBox, string aText)
         {
