@@ -64,6 +64,51 @@ namespace RIS.Tests.QA
         }
 
         [Fact]
+        public void A_my_view_of_the_modality_availability_brings_back_its_modalities()
+        {
+            QAShell.Start(RIS.Tests.Support.Session.Scheduler);
+            QAShell.Run("Action=TabFocusOrCreate;Tab=ModalityAvailabilityViewer");
+            var viewer = Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren.OfType<Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ModalityAvailability.ModalityAvailabilityViewer>().Last();
+            var calendar = Descendants(viewer).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.ModalityAvailabilityViewer.CalendarViewContainer>().Single();
+            var toolStrip = Descendants(viewer).OfType<Velneto.LandeTor.r2Common.Controls.MyViews.MyViewToolStrip>().Single();
+            string[] all = calendar.ModalityTree.GetAllModalities().ToArray();
+            calendar.ModalityTree.CheckMultipleModalities(new[] { all[0] });
+            // Views are kept in the user's preference file across runs: each run saves its own name.
+            string name = "First modality " + DateTime.Now.ToString("HHmmss");
+            QAShell.Answer = f =>
+            {
+                TextBox text = Descendants(f).OfType<TextBox>().FirstOrDefault(t => t.Name == "txtMyViewName");
+                if (text != null)
+                {
+                    text.Text = name;
+                    Descendants(f).OfType<Button>().First(b => b.Name == "btnSave").PerformClick();
+                }
+                return DialogResult.OK;
+            };
+            ((ToolStripMenuItem)typeof(Velneto.LandeTor.r2Common.Controls.MyViews.MyViewToolStrip).GetField("myViewsNewContextMenuItemAddMyView", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(toolStrip)).PerformClick();
+            QAShell.Pump(500);
+            var views = (ToolStrip)typeof(Velneto.LandeTor.r2Common.Controls.MyViews.MyViewToolStrip).GetField("tsMyViewToolStrip", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(toolStrip);
+            ToolStripItem saved = views.Items.Cast<ToolStripItem>().SingleOrDefault(b => b.Text == name);
+            try
+            {
+                Assert.True(saved != null, string.Join("\n", QAShell.Answers.Seen));
+                calendar.ModalityTree.CheckAllModalities();
+                Assert.NotEqual(1, calendar.ModalityTree.GetAllActiveModalities().Count());
+                saved.PerformClick();
+                QAShell.Pump(500);
+                Assert.Equal(new[] { all[0] }, calendar.ModalityTree.GetAllActiveModalities().ToArray());
+            }
+            finally
+            {
+                foreach (string key in UserPreferenceContainer.getInstance().getWorkListViewByLayoutName(UserContext.getInstance().userPersonKey, "ModalityAvailabilityViewer", name, toolStrip.ModalityScheduleGroup))
+                {
+                    UserPreferenceContainer.getInstance().deleteWorkListView(key);
+                }
+                viewer.Close();
+            }
+        }
+
+        [Fact]
         public void Shortcuts_are_listed()
         {
             QAShell.Start();
