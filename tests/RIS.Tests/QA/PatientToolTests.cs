@@ -65,6 +65,28 @@ namespace RIS.Tests.QA
         }
 
         [Fact]
+        public void A_report_is_sent_by_EDI_to_the_chosen_recipient_once_one_is_chosen()
+        {
+            QAShell.Start();
+            // The signed seed study with its report.
+            QAShell.Select(905);
+            Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Send Report by EDI");
+            QAShell.Pump();
+            var form = Application.OpenForms.OfType<Velneto.LandeTor.UI.Main_Components.Edi.SendEdi>().Single();
+            Button send = form.Controls.OfType<Button>().Single(b => b.Text == "Send");
+            send.PerformClick();
+            Assert.Contains(QAShell.Answers.Seen, s => s.Contains("Please choose the recipient"));
+
+            var recipients = QAShell.Find<ComboBox>(form, "cboRecipients");
+            recipients.SelectedIndex = 0;
+            string key = recipients.SelectedItem.GetType().GetField("Key").GetValue(recipients.SelectedItem).ToString();
+            send.PerformClick();
+            QAShell.Pump();
+            Assert.True(form.IsDisposed);
+            Assert.Contains(QAShell.ServerRows("REPORT_DISTRIBUTION_AUDIT", "PPS_KEY", 705m), r => Equals(r["DELIVERY_METHOD_NAME"], "EDI") && Equals(r["SEND_TO"], key));
+        }
+
+        [Fact]
         public void Transaction_history_lists_the_study_audit_trail()
         {
             QAShell.Start();
