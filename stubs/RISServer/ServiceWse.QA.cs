@@ -17,6 +17,31 @@ namespace Velneto.LandeTor.Datastore.WebReference
     {
         private const string QAActiveListsView = "QA_ACTIVE_LISTS";
 
+        /// <summary>
+        /// The site's schedule rules (active ORDER_RULES rows, whose SQL_EXP is a filter on the study's worklist row as the
+        /// change would leave it): unless the caller overrides them all, a study that meets one is refused with the fault
+        /// that names the rules broken.
+        /// </summary>
+        private static void CheckSiteRules(decimal aSPSID, decimal aStatusKey, RulesValidationOverride aRules)
+        {
+            DataRow study = Db.Find("SITE_WORKLIST", "SPS_ID", aSPSID).FirstOrDefault();
+            if (aRules == RulesValidationOverride.OverrideAll || study == null)
+                return;
+            DataTable changed = study.Table.Clone();
+            changed.ImportRow(study);
+            changed.Rows[0]["STATUS_KEY"] = aStatusKey;
+            OrderRules broken = new OrderRules { DataSetName = "DocumentElement" };
+            foreach (DataRow rule in Db.Find("ORDER_RULES", "ACTIVE", "Y").Where(r => changed.Select(r["SQL_EXP"].ToString()).Length > 0))
+                ServerDatabase.CopyRow(rule, broken.ORDER_RULES);
+            if (broken.ORDER_RULES.Count == 0)
+                return;
+            var text = new System.Text.StringBuilder();
+            using (var writer = System.Xml.XmlWriter.Create(text, new System.Xml.XmlWriterSettings { OmitXmlDeclaration = true }))
+                broken.WriteXml(writer);
+            throw new System.Web.Services.Protocols.SoapException("<ExceptionType>Velneto.LandeTor.DB.Messaging.ViolationOfSiteBasedScheduleRuleException</ExceptionType><ExceptionMessage>"
+                + text + "</ExceptionMessage>", System.Web.Services.Protocols.SoapException.ServerFaultCode);
+        }
+
         /// <summary>The key of the QAAuditConfig status of the given code (general or individual).</summary>
         private static object QAStatusKey(string aTable, string aCode)
         {

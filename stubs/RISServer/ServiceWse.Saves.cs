@@ -121,6 +121,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
             {
                 if (Db.FindByKey("STATUS", statusKey) == null)
                     throw new ArgumentException("Unknown status " + statusKey);
+                CheckSiteRules(spsId, statusKey, rules);
                 Db.Update("SPS", "SPS_ID", spsId, "STATUS_KEY", statusKey);
                 if (reasonKey > 0)
                     Db.Update("SPS", "SPS_ID", spsId, "STATUS_REASON_KEY", reasonKey);

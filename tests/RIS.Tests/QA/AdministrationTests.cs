@@ -64,6 +64,27 @@ namespace RIS.Tests.QA
         }
 
         [Fact]
+        public void A_status_change_that_breaks_a_site_rule_warns_and_goes_ahead_only_when_the_user_says_yes()
+        {
+            QAShell.Start(RIS.Tests.Support.Session.Scheduler);
+            var worklist = RIS.Tests.Worklists.WorklistTab.Open("Ordered WL", RIS.Tests.Support.Session.Scheduler);
+            decimal sps = RIS.Tests.Worklists.WorklistTab.NewStudy(203, "CT Chest, IV contrast 9001");
+            var answer = DialogResult.No;
+            QAShell.Answer = f => answer;
+            RIS.Tests.Worklists.WorklistTab.Select(worklist, sps);
+            Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Arrive");
+            QAShell.Pump(500);
+            Assert.Contains(QAShell.Answers.Seen, s => s.Contains("check the patient's kidney function") && s.Contains("Do you wish to continue?"));
+            Assert.Equal(1m, RIS.Tests.Worklists.WorklistTab.Study(sps)["STATUS_KEY"]);
+
+            answer = DialogResult.Yes;
+            RIS.Tests.Worklists.WorklistTab.Select(worklist, sps);
+            Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Arrive");
+            QAShell.Pump(500);
+            Assert.Equal(3m, RIS.Tests.Worklists.WorklistTab.Study(sps)["STATUS_KEY"]);
+        }
+
+        [Fact]
         public void A_my_view_of_the_modality_availability_brings_back_its_modalities()
         {
             QAShell.Start(RIS.Tests.Support.Session.Scheduler);
