@@ -130,15 +130,22 @@ namespace RIS.Tests.QA
         }
 
         [Fact]
-        public void Shortcuts_are_listed()
+        public void View_RIS_shortcuts_lists_each_shortcut_with_its_keys()
         {
-            QAShell.Start();
-            using (var form = new ViewShortcuts())
+            var shell = QAShell.Start();
+            string listed = null;
+            QAShell.Answer = f =>
             {
-                form.Show();
-                QAShell.Pump();
-                Assert.True(QAShell.Answers.Seen.Count == 0, string.Join("\n", QAShell.Answers.Seen));
-            }
+                if (f is ViewShortcuts)
+                {
+                    listed = string.Join("|", Descendants(f).OfType<Label>().Select(l => l.Text));
+                }
+                return DialogResult.OK;
+            };
+            ((ToolStripMenuItem)typeof(Velneto.LandeTor.UI.Views.RISShellView).GetField("viewRISShortcutsToolStripMenuItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(shell)).PerformClick();
+            Assert.True(listed != null, string.Join("\n", QAShell.Answers.Seen));
+            Assert.Contains("ActionButtonsNext|" + new Velneto.LandeTor.r2Common.RISShortcuts.RISAppShortcut(false, true, true, "N"), listed);
+            Assert.Contains("ActionButtonsPrevious|", listed);
         }
 
         [Fact]

@@ -42,12 +42,7 @@ namespace RIS.Tests.QA
             QAShell.Start();
             // The study is selected in a worklist, as the user does: saving refreshes the worklists, and a refreshed
             // worklist's selection becomes the shell's context again (another one closes the manager as a context switch).
-            QAShell.Run("Action=OpenWorkList;QAWorklistKey=9001;NavBar=QA_Coordinator_WL");
-            QAShell.Pump(1500);
-            var grid = ((BaseWorkListForm)Velneto.LandeTor.UI.Views.RISShellView.getInstance().ActiveMdiChild).WorkListControl.ultraGrid1;
-            grid.Selected.Rows.Clear();
-            grid.Selected.Rows.Add(grid.Rows.Cast<UltraGridRow>().Single(r => Convert.ToDecimal(r.Cells["SITE_WORKLIST_KEY"].Value) == 9101m));
-            QAShell.Pump();
+            SelectInQAWorklist(9101);
             QAShell.Run("Action=OpenLinkForm;LoadPatientHistory=N");
             QAShell.Pump(1000);
             LinkForm form = Application.OpenForms.OfType<LinkForm>().LastOrDefault();
@@ -86,18 +81,36 @@ namespace RIS.Tests.QA
             Assert.Contains(QAShell.ServerRows("REPORT_DISTRIBUTION_AUDIT", "PPS_KEY", 705m), r => Equals(r["DELIVERY_METHOD_NAME"], "EDI") && Equals(r["SEND_TO"], key));
         }
 
+        /// <summary>Opens the seeded QA worklist and selects the study's row in it, as the user does.</summary>
+        private static void SelectInQAWorklist(decimal aSiteWorklistKey)
+        {
+            QAShell.Run("Action=OpenWorkList;QAWorklistKey=9001;NavBar=QA_Coordinator_WL");
+            QAShell.Pump(1500);
+            var grid = ((BaseWorkListForm)Velneto.LandeTor.UI.Views.RISShellView.getInstance().ActiveMdiChild).WorkListControl.ultraGrid1;
+            grid.Selected.Rows.Clear();
+            grid.Selected.Rows.Add(grid.Rows.Cast<UltraGridRow>().Single(r => Convert.ToDecimal(r.Cells["SITE_WORKLIST_KEY"].Value) == aSiteWorklistKey));
+            QAShell.Pump();
+        }
+
         [Fact]
-        public void Transaction_history_lists_the_study_audit_trail()
+        public void Transaction_history_lists_the_audit_trail_of_the_study_selected_in_the_worklist()
         {
             QAShell.Start();
-            using (var form = new TransactionHistory(203m, 403m, 0m, 9101m))
+            SelectInQAWorklist(9101);
+            int rows = -1;
+            QAShell.Answer = f =>
             {
-                form.Show();
-                QAShell.Pump();
-                var grid = QAShell.Find<UltraGrid>(form, "ugridTransHistory");
-                Assert.True(grid.Rows.Count >= 2, "rows: " + grid.Rows.Count);
-            }
+                if (f is TransactionHistory)
+                {
+                    rows = QAShell.Find<UltraGrid>(f, "ugridTransHistory").Rows.Count;
+                }
+                return DialogResult.OK;
+            };
+            Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Transaction History");
+            QAShell.Pump();
+            Assert.True(rows >= 2, "rows: " + rows + "\n" + string.Join("\n", QAShell.Answers.Seen));
         }
+
         [Fact]
         public void Text_search_refuses_a_search_without_criteria_then_finds_a_report_by_its_text_and_opens_the_results()
         {
