@@ -344,6 +344,46 @@ namespace Velneto.LandeTor.Datastore.WebReference
         public void SaveRadiologistAssignment(RadiologistAssignment aAssignment) { Call("SaveRadiologistAssignment", new object[] { aAssignment }, () => { Db.Save(aAssignment); }); }
 
         /// <summary>
+        /// The link group that a study's saved linked reports make (read before the save, applied after it): the study and
+        /// each study whose LINKED_REPORT row is added share one LINKED_ID (the study's own, or a new one) on their PPS and
+        /// worklist rows; a study whose row is deleted leaves the group, and the study too once no other is linked to it.
+        /// </summary>
+        private static Action LinkGroupChanges(DataSetContainer aContainer)
+        {
+            PPSDetail detail = aContainer.ppsDetail;
+            if (detail == null || detail.PPS.Count == 0 || detail.LINKED_REPORT.GetChanges() == null)
+                return () => { };
+            object owner = detail.PPS[0]["PPS_KEY", detail.PPS[0].RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Current];
+            var linked = detail.LINKED_REPORT.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted).Select(r => r["PPS_KEY"]).Where(k => !ServerDatabase.SameValue(k, owner)).ToList();
+            var unlinked = detail.LINKED_REPORT.Rows.Cast<DataRow>().Where(r => r.RowState == DataRowState.Deleted).Select(r => r["PPS_KEY", DataRowVersion.Original]).ToList();
+            return () =>
+            {
+                object group = linked.Count == 0 ? DBNull.Value : ServerDatabase.Value(QARow("PPS", owner), "LINKED_ID") ?? Db.NextKey("SITE_WORKLIST", "LINKED_ID");
+                foreach (object pps in unlinked.Concat(new[] { owner }).Concat(linked))
+                {
+                    object value = unlinked.Contains(pps) ? DBNull.Value : group;
+                    Db.Update("PPS", "PPS_KEY", pps, "LINKED_ID", value);
+                    Db.Update("SITE_WORKLIST", "PPS_KEY", pps, "LINKED_ID", value);
+                }
+            };
+        }
+
+        /// <summary>A study's detail lists the linked reports of its whole link group (the studies of its LINKED_ID).</summary>
+        private static PPSDetail WithLinkedReports(PPSDetail aDetail)
+        {
+            bool enforce = aDetail.EnforceConstraints;
+            aDetail.EnforceConstraints = false;
+            foreach (PPSDetail.PPSRow pps in aDetail.PPS.Where(p => !p.IsLINKED_IDNull() && p.LINKED_ID != 0).ToList())
+                foreach (DataRow member in Db.Find("PPS", "LINKED_ID", pps.LINKED_ID).Where(m => !ServerDatabase.SameValue(m["PPS_KEY"], pps.PPS_KEY)))
+                    foreach (DataRow linked in Db.Find("LINKED_REPORT", "PPS_KEY", member["PPS_KEY"]))
+                        if (aDetail.LINKED_REPORT.FindByPPS_KEY(Convert.ToDecimal(linked["PPS_KEY"])) == null)
+                            ServerDatabase.CopyRow(linked, aDetail.LINKED_REPORT);
+            aDetail.AcceptChanges();
+            aDetail.EnforceConstraints = enforce;
+            return aDetail;
+        }
+
+        /// <summary>
         /// The patient's studies that a study may be linked with: their worklist rows, with every
         /// column that link contexts need (empty where the server has no value).
         /// </summary>

@@ -137,6 +137,8 @@ namespace Velneto.LandeTor.Datastore.WebReference
                     else if (memberKey != null && keys.ContainsKey(memberKey))
                         Db.FillDetail(ds, memberRoot, memberKey, keys[memberKey].Cast<object>().ToArray());
                 }
+                if (ds is PPSDetail)
+                    WithLinkedReports((PPSDetail)ds);
                 p.SetValue(dsc, ds, null);
             }
             dsc.IsOnHold = keys.ContainsKey("SITE_WORKLIST_KEY") && keys["SITE_WORKLIST_KEY"].Any(k => mLocks.IsHeld(k));
@@ -182,7 +184,9 @@ namespace Velneto.LandeTor.Datastore.WebReference
             if (dsc == null)
                 return new Dictionary<string, List<decimal>>();
             DataSet[] sets = dsc.toDataSetArrayList().Cast<DataSet>().ToArray();
+            Action linkGroup = LinkGroupChanges(dsc);
             var newKeys = Db.Save(sets);
+            linkGroup();
             LinkCriticalResult(dsc);
             // The requested procedures saved with one order belong to it.
             DataTable orders = dsc.orderDetail != null ? dsc.orderDetail.Tables["ORDERS"] : null;

@@ -81,6 +81,25 @@ namespace RIS.Tests.QA
             Assert.Contains(QAShell.ServerRows("REPORT_DISTRIBUTION_AUDIT", "PPS_KEY", 705m), r => Equals(r["DELIVERY_METHOD_NAME"], "EDI") && Equals(r["SEND_TO"], key));
         }
 
+        [Fact]
+        public void The_link_manager_unlinks_a_linked_study_once_it_is_unchecked()
+        {
+            QAShell.Start();
+            foreach (bool link in new[] { true, false })
+            {
+                SelectInQAWorklist(9101);
+                QAShell.Run("Action=OpenLinkForm;LoadPatientHistory=N");
+                QAShell.Pump(1000);
+                LinkForm form = Application.OpenForms.OfType<LinkForm>().Last();
+                form.CheckUncheckLink(link, "9103");
+                QAShell.Find<Button>(form, "btnSave").PerformClick();
+                QAShell.Pump(1000);
+                Assert.True(link == QAShell.ServerRows("LINKED_REPORT", "PPS_KEY", 9103m).Length > 0, link + ": " + string.Join("\n", QAShell.Answers.Seen));
+                // The worklist shows the study in the link group (its LINKED_ID) while it is linked.
+                Assert.Equal(link, QAShell.ServerRow("SITE_WORKLIST", "SITE_WORKLIST_KEY", 9103m)["LINKED_ID"] != DBNull.Value);
+            }
+        }
+
         /// <summary>Opens the seeded QA worklist and selects the study's row in it, as the user does.</summary>
         private static void SelectInQAWorklist(decimal aSiteWorklistKey)
         {
