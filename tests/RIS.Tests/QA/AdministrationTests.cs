@@ -33,15 +33,119 @@ namespace RIS.Tests.QA
         }
 
         [Fact]
-        public void Shortcuts_are_listed()
+        public void A_study_arriving_prints_its_patient_label_by_itself_where_the_site_auto_prints()
         {
-            QAShell.Start();
-            using (var form = new ViewShortcuts())
+            QAShell.Start(RIS.Tests.Support.Session.Scheduler);
+            var worklist = RIS.Tests.Worklists.WorklistTab.Open("Ordered WL", RIS.Tests.Support.Session.Scheduler);
+            decimal sps = RIS.Tests.Worklists.WorklistTab.NewStudy(203, "CT Chest 9001");
+            RIS.Tests.Worklists.WorklistTab.Select(worklist, sps);
+            string printed = null;
+            QAShell.Answer = f =>
             {
-                form.Show();
-                QAShell.Pump();
-                Assert.True(QAShell.Answers.Seen.Count == 0, string.Join("\n", QAShell.Answers.Seen));
+                if (f is LabelAndFormDialog)
+                {
+                    DataGridViewRow label = QAShell.Find<DataGridView>(f, "grdForms").Rows.Cast<DataGridViewRow>().Single(r => Convert.ToBoolean(r.Cells[0].Value));
+                    printed = label.Cells[1].Value + " x" + label.Cells[2].Value;
+                }
+                return DialogResult.Cancel;
+            };
+            QAShell.Setting("EnableLabelsAndFormsAutoPrint", "Y");
+            try
+            {
+                Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Arrive");
+                RIS.Tests.Support.Session.PumpUntil(() => printed != null, 5000);
             }
+            finally
+            {
+                QAShell.Setting("EnableLabelsAndFormsAutoPrint", "N");
+            }
+            Assert.Equal(3m, RIS.Tests.Worklists.WorklistTab.Study(sps)["STATUS_KEY"]);
+            Assert.True(printed == "Patient label x2", string.Join("\n", QAShell.Answers.Seen));
+        }
+
+        [Fact]
+        public void A_status_change_that_breaks_a_site_rule_warns_and_goes_ahead_only_when_the_user_says_yes()
+        {
+            QAShell.Start(RIS.Tests.Support.Session.Scheduler);
+            var worklist = RIS.Tests.Worklists.WorklistTab.Open("Ordered WL", RIS.Tests.Support.Session.Scheduler);
+            decimal sps = RIS.Tests.Worklists.WorklistTab.NewStudy(203, "CT Chest, IV contrast 9001");
+            var answer = DialogResult.No;
+            QAShell.Answer = f => answer;
+            RIS.Tests.Worklists.WorklistTab.Select(worklist, sps);
+            Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Arrive");
+            QAShell.Pump(500);
+            Assert.Contains(QAShell.Answers.Seen, s => s.Contains("check the patient's kidney function") && s.Contains("Do you wish to continue?"));
+            Assert.Equal(1m, RIS.Tests.Worklists.WorklistTab.Study(sps)["STATUS_KEY"]);
+
+            answer = DialogResult.Yes;
+            RIS.Tests.Worklists.WorklistTab.Select(worklist, sps);
+            Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Arrive");
+            QAShell.Pump(500);
+            Assert.Equal(3m, RIS.Tests.Worklists.WorklistTab.Study(sps)["STATUS_KEY"]);
+        }
+
+        [Fact]
+        public void A_my_view_of_the_modality_availability_brings_back_its_modalities()
+        {
+            QAShell.Start(RIS.Tests.Support.Session.Scheduler);
+            QAShell.Run("Action=TabFocusOrCreate;Tab=ModalityAvailabilityViewer");
+            var viewer = Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren.OfType<Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ModalityAvailability.ModalityAvailabilityViewer>().Last();
+            var calendar = Descendants(viewer).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.ModalityAvailabilityViewer.CalendarViewContainer>().Single();
+            var toolStrip = Descendants(viewer).OfType<Velneto.LandeTor.r2Common.Controls.MyViews.MyViewToolStrip>().Single();
+            string[] all = calendar.ModalityTree.GetAllModalities().ToArray();
+            calendar.ModalityTree.CheckMultipleModalities(new[] { all[0] });
+            // Views are kept in the user's preference file across runs: each run saves its own name.
+            string name = "First modality " + DateTime.Now.ToString("HHmmss");
+            QAShell.Answer = f =>
+            {
+                TextBox text = Descendants(f).OfType<TextBox>().FirstOrDefault(t => t.Name == "txtMyViewName");
+                if (text != null)
+                {
+                    text.Text = name;
+                    Descendants(f).OfType<Button>().First(b => b.Name == "btnSave").PerformClick();
+                }
+                return DialogResult.OK;
+            };
+            ((ToolStripMenuItem)typeof(Velneto.LandeTor.r2Common.Controls.MyViews.MyViewToolStrip).GetField("myViewsNewContextMenuItemAddMyView", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(toolStrip)).PerformClick();
+            QAShell.Pump(500);
+            var views = (ToolStrip)typeof(Velneto.LandeTor.r2Common.Controls.MyViews.MyViewToolStrip).GetField("tsMyViewToolStrip", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(toolStrip);
+            ToolStripItem saved = views.Items.Cast<ToolStripItem>().SingleOrDefault(b => b.Text == name);
+            try
+            {
+                Assert.True(saved != null, string.Join("\n", QAShell.Answers.Seen));
+                calendar.ModalityTree.CheckAllModalities();
+                Assert.NotEqual(1, calendar.ModalityTree.GetAllActiveModalities().Count());
+                saved.PerformClick();
+                QAShell.Pump(500);
+                Assert.Equal(new[] { all[0] }, calendar.ModalityTree.GetAllActiveModalities().ToArray());
+            }
+            finally
+            {
+                foreach (string key in UserPreferenceContainer.getInstance().getWorkListViewByLayoutName(UserContext.getInstance().userPersonKey, "ModalityAvailabilityViewer", name, toolStrip.ModalityScheduleGroup))
+                {
+                    UserPreferenceContainer.getInstance().deleteWorkListView(key);
+                }
+                viewer.Close();
+            }
+        }
+
+        [Fact]
+        public void View_RIS_shortcuts_lists_each_shortcut_with_its_keys()
+        {
+            var shell = QAShell.Start();
+            string listed = null;
+            QAShell.Answer = f =>
+            {
+                if (f is ViewShortcuts)
+                {
+                    listed = string.Join("|", Descendants(f).OfType<Label>().Select(l => l.Text));
+                }
+                return DialogResult.OK;
+            };
+            ((ToolStripMenuItem)typeof(Velneto.LandeTor.UI.Views.RISShellView).GetField("viewRISShortcutsToolStripMenuItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(shell)).PerformClick();
+            Assert.True(listed != null, string.Join("\n", QAShell.Answers.Seen));
+            Assert.Contains("ActionButtonsNext|" + new Velneto.LandeTor.r2Common.RISShortcuts.RISAppShortcut(false, true, true, "N"), listed);
+            Assert.Contains("ActionButtonsPrevious|", listed);
         }
 
         [Fact]
