@@ -6,6 +6,7 @@ using RIS.Tests.Support;
 using Velneto.LandeTor.Lib.util;
 using Velneto.LandeTor.UI.Views;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Documents
 {
@@ -22,7 +23,7 @@ namespace RIS.Tests.Documents
             }
             using (new Dialogs())
             {
-                ((ToolStripMenuItem)RIS.Tests.Messaging.ChatTests.Member(shell, "exportMissingLanguageTagsToolStripMenuItem")).PerformClick();
+                Member<ToolStripMenuItem>(shell, "exportMissingLanguageTagsToolStripMenuItem").PerformClick();
             }
             string file = Directory.GetFiles(folder, "MissingLanguageTags*.xlsx").Single();
             using (ExcelPackage package = new ExcelPackage(new FileInfo(file)))

@@ -10,6 +10,7 @@ using Velneto.LandeTor.UI.Main_Components.Fax;
 using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
 using Velneto.LandeTor.UI.Views;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Documents
 {
@@ -43,8 +44,8 @@ namespace RIS.Tests.Documents
                 SendFax fax = f as SendFax;
                 if (fax != null)
                 {
-                    ((MaskedTextBox)RIS.Tests.Messaging.ChatTests.Member(fax, "txtPhone")).Text = "555-12a4,7";
-                    ((Button)RIS.Tests.Messaging.ChatTests.Member(fax, "btnSend")).PerformClick();
+                    Member<MaskedTextBox>(fax, "txtPhone").Text = "555-12a4,7";
+                    Member<Button>(fax, "btnSend").PerformClick();
                 }
                 return DialogResult.OK;
             }))

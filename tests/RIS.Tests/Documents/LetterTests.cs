@@ -11,7 +11,7 @@ using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.DocumentDistribution.Letters;
 using Velneto.LandeTor.UI.Views;
 using Xunit;
-using static RIS.Tests.Messaging.ChatTests;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Documents
 {
@@ -35,19 +35,19 @@ namespace RIS.Tests.Documents
                 BulkDistributerProperties properties = f as BulkDistributerProperties;
                 if (properties != null)
                 {
-                    ((Button)Member(properties, "btnOK")).PerformClick();
+                    Member<Button>(properties, "btnOK").PerformClick();
                 }
                 return DialogResult.OK;
             }))
             {
-                ((ToolStripMenuItem)Member(shell, "prepLetterToolStripMenuItem")).PerformClick();
+                Member<ToolStripMenuItem>(shell, "prepLetterToolStripMenuItem").PerformClick();
                 Assert.True(Session.PumpUntil(() => Letters(405).Count + Letters(404).Count == before + 2, 20000));
             }
             DataRow letter = Letters(405).Last();
             Assert.StartsWith("Dear ", Encoding.UTF8.GetString((byte[])letter["DOCUMENT"]));
             BulkDistributerDialog queue = Application.OpenForms.OfType<BulkDistributerDialog>().Single();
-            Assert.True(Session.PumpUntil(() => ((StatusStrip)Member(queue, "ssStatus")).Items[0].Text == "Finished."));
-            ((Button)Member(queue, "btnClose")).PerformClick();
+            Assert.True(Session.PumpUntil(() => Member<StatusStrip>(queue, "ssStatus").Items[0].Text == "Finished."));
+            Member<Button>(queue, "btnClose").PerformClick();
             Assert.True(queue.IsDisposed);
         }
 
@@ -63,12 +63,12 @@ namespace RIS.Tests.Documents
                 DocumentPickerDialog picker = f as DocumentPickerDialog;
                 if (picker != null)
                 {
-                    printable = ((Button)Member(picker, "btnPrint")).Enabled;
+                    printable = Member<Button>(picker, "btnPrint").Enabled;
                 }
                 return DialogResult.OK;
             }))
             {
-                ((ToolStripMenuItem)Member(shell, "prepLetterToolStripMenuItem")).PerformClick();
+                Member<ToolStripMenuItem>(shell, "prepLetterToolStripMenuItem").PerformClick();
             }
             Assert.Contains(answered.Seen, s => s.Contains("Aspose license"));
             Assert.False(printable);

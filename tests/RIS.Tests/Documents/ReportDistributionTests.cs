@@ -11,7 +11,7 @@ using Velneto.LandeTor.UI.Main_Components.DocumentDistribution.DiagnosticReport;
 using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
 using Velneto.LandeTor.UI.Views;
 using Xunit;
-using static RIS.Tests.Messaging.ChatTests;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Documents
 {
@@ -48,16 +48,16 @@ namespace RIS.Tests.Documents
                 SingleDiagnosticReportDistributionForm form = f as SingleDiagnosticReportDistributionForm;
                 if (form != null)
                 {
-                    ((RadioButton)Member(form, "rdbEmail")).Checked = true;
-                    EmailControl email = (EmailControl)Member(form, "ctrlEmail");
-                    ((RadioButton)Member(email, "rdbSearch")).Checked = true;
+                    Member<RadioButton>(form, "rdbEmail").Checked = true;
+                    EmailControl email = Member<EmailControl>(form, "ctrlEmail");
+                    Member<RadioButton>(email, "rdbSearch").Checked = true;
                     // The message boxes the dialog shows over itself are answered by a timer of their own.
                     using (Dialogs inner = new Dialogs())
                     {
-                        ((Button)Member(form, "btnDistribute")).PerformClick();
+                        Member<Button>(form, "btnDistribute").PerformClick();
                         Session.PumpUntil(() => inner.Seen.Count > 0, 5000);
-                        ((TextBox)Member(email, "tbsEmail")).Text = "dr.cc8002@example.org";
-                        ((Button)Member(form, "btnDistribute")).PerformClick();
+                        Member<TextBox>(email, "tbsEmail").Text = "dr.cc8002@example.org";
+                        Member<Button>(form, "btnDistribute").PerformClick();
                         seen.AddRange(inner.Seen);
                     }
                 }
@@ -81,20 +81,20 @@ namespace RIS.Tests.Documents
                 AddBulkDiagnosticReportsForm options = f as AddBulkDiagnosticReportsForm;
                 if (options != null)
                 {
-                    ((RadioButton)Member(options, "rdbFax")).Checked = true;
-                    ((MaskedTextBox)Member(Member(options, "ctrlFax"), "txtPhone")).Text = "555-8003";
-                    ((Button)Member(options, "btnOK")).PerformClick();
+                    Member<RadioButton>(options, "rdbFax").Checked = true;
+                    Member<MaskedTextBox>(Member<object>(options, "ctrlFax"), "txtPhone").Text = "555-8003";
+                    Member<Button>(options, "btnOK").PerformClick();
                 }
                 return DialogResult.OK;
             }))
             {
                 ShellActionFactory.getAction("Action=DiagnosticReports;DefaultDeliveryMethodCode=F").DoAction();
-                Assert.True(Session.PumpUntil(() => Application.OpenForms.OfType<BulkDiagnosticReportDistributionForm>().Any(f => ((Label)Member(f, "lblProgress")).Text.StartsWith("Processed 2 of 2"))));
+                Assert.True(Session.PumpUntil(() => Application.OpenForms.OfType<BulkDiagnosticReportDistributionForm>().Any(f => Member<Label>(f, "lblProgress").Text.StartsWith("Processed 2 of 2"))));
             }
             BulkDiagnosticReportDistributionForm queue = Application.OpenForms.OfType<BulkDiagnosticReportDistributionForm>().Single();
-            ((Button)Member(queue, "btnPause")).PerformClick();
-            ((Button)Member(queue, "btnStart")).PerformClick();
-            ((Button)Member(queue, "btnClose")).PerformClick();
+            Member<Button>(queue, "btnPause").PerformClick();
+            Member<Button>(queue, "btnStart").PerformClick();
+            Member<Button>(queue, "btnClose").PerformClick();
             Assert.True(Session.PumpUntil(() => queue.IsDisposed));
             Assert.Contains(History(shell.CurrentContext), r => (string)r["SEND_TO"] == "5558003");
             Assert.Contains(History(other), r => (string)r["SEND_TO"] == "5558003");

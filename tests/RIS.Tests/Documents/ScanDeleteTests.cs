@@ -9,7 +9,7 @@ using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Velneto.LandeTor.UI.Scanning;
 using Xunit;
-using static RIS.Tests.Messaging.ChatTests;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Documents
 {
@@ -20,22 +20,22 @@ namespace RIS.Tests.Documents
         {
             // Patient 201's scanned insurance card (8031) is an image.
             ScanDocExplorer explorer = ScanExplorerTests.OpenForPatient201();
-            UltraGrid scans = (UltraGrid)Member(explorer, "ugrdScanDocs");
+            UltraGrid scans = Member<UltraGrid>(explorer, "ugrdScanDocs");
             UltraGridRow card = scans.Rows.Cast<UltraGridRow>().Single(r => "Insurance card 8031".Equals(r.Cells["DESCRIPTION"].Value));
             scans.Selected.Rows.Clear();
             scans.Selected.Rows.Add(card);
-            ((Button)Member(explorer, "btnViewDoc")).PerformClick();
+            Member<Button>(explorer, "btnViewDoc").PerformClick();
             ScanDocViewer viewer = null;
             Assert.True(Session.PumpUntil(() => (viewer = Application.OpenForms.OfType<ScanDocViewer>().FirstOrDefault(f => f.Visible)) != null, 5000));
 
             using (new Dialogs(DialogResult.Yes))
             {
-                ((Button)Member(viewer, "mDelete")).PerformClick();
+                Member<Button>(viewer, "mDelete").PerformClick();
                 Session.PumpUntil(() => false, 500);
             }
             Assert.DoesNotContain(RISDataStore.getInstance().getScanDocumentListByPersonKey(201).SCAN_DOCUMENT, r => r.SCAN_DOCUMENT_KEY == 8031m);
             Assert.DoesNotContain(scans.Rows.Cast<UltraGridRow>(), r => "Insurance card 8031".Equals(r.Cells["DESCRIPTION"].Value));
-            ((Button)Member(explorer, "btnClose")).PerformClick();
+            Member<Button>(explorer, "btnClose").PerformClick();
         }
     }
 }

@@ -7,7 +7,7 @@ using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Velneto.LandeTor.UI.Scanning;
 using Xunit;
-using static RIS.Tests.Messaging.ChatTests;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Documents
 {
@@ -18,9 +18,9 @@ namespace RIS.Tests.Documents
         {
             // Patient 201's scanned referral (8021) belongs to no order.
             ScanDocExplorer explorer = OpenForPatient201();
-            UltraGrid scans = (UltraGrid)Member(explorer, "ugrdScanDocs");
+            UltraGrid scans = Member<UltraGrid>(explorer, "ugrdScanDocs");
             Assert.Contains(scans.Rows.Cast<UltraGridRow>(), r => "Referral 8021".Equals(r.Cells["DESCRIPTION"].Value));
-            ((Button)Member(explorer, "btnClose")).PerformClick();
+            Member<Button>(explorer, "btnClose").PerformClick();
         }
 
         /// <summary>Opens the scanned-document explorer from the study of patient 201, showing the patient's scans.</summary>
@@ -34,7 +34,7 @@ namespace RIS.Tests.Documents
                 Session.PumpUntil(() => Application.OpenForms.OfType<ScanDocExplorer>().Any(f => f.Visible), 5000);
             }
             ScanDocExplorer explorer = Application.OpenForms.OfType<ScanDocExplorer>().Single();
-            ((RadioButton)Member(explorer, "radPatient")).Checked = true;
+            Member<RadioButton>(explorer, "radPatient").Checked = true;
             return explorer;
         }
     }

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using RIS.Tests.Support;
 using RIS.Tests.Worklists;
@@ -13,7 +12,7 @@ using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Velneto.LandeTor.UI.Scanning;
 using Xunit;
-using static RIS.Tests.Messaging.ChatTests;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Documents
 {
@@ -22,16 +21,16 @@ namespace RIS.Tests.Documents
         /// <summary>Answers an open-file dialog as a user does: types the file's name and presses Open.</summary>
         internal static bool PickFile(Form aDialog, string aFile)
         {
-            FileDialog dialog = aDialog.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.GetValue(aDialog) as FileDialog;
+            FileDialog dialog = Member<FileDialog>(aDialog, "owner");
             if (dialog == null)
             {
                 return false;
             }
-            ((ComboBox)Member(dialog, "fileNameComboBox")).Text = aFile;
+            Member<ComboBox>(dialog, "fileNameComboBox").Text = aFile;
             // Whatever the dialog says over itself (a remembered folder that is gone) is answered too.
             using (new Dialogs())
             {
-                ((Button)Member(dialog, "openSaveButton")).PerformClick();
+                Member<Button>(dialog, "openSaveButton").PerformClick();
             }
             return true;
         }
@@ -58,13 +57,13 @@ namespace RIS.Tests.Documents
                 ScanningForm scan = f as ScanningForm;
                 if (scan != null)
                 {
-                    ((TextBox)Member(scan, "txtDescription")).Text = "Referral 8011";
-                    ComboBox source = (ComboBox)Member(scan, "cmbSource");
+                    Member<TextBox>(scan, "txtDescription").Text = "Referral 8011";
+                    ComboBox source = Member<ComboBox>(scan, "cmbSource");
                     source.SelectedItem = source.Items.Cast<object>().First(i => i.ToString() == "File System");
                     // The file dialog that Browse opens is answered by a timer of its own.
                     using (new Dialogs(d => PickFile(d, file) ? DialogResult.OK : DialogResult.OK))
                     {
-                        ((Button)Member(scan, "btnBrowse")).PerformClick();
+                        Member<Button>(scan, "btnBrowse").PerformClick();
                     }
                 }
                 return DialogResult.OK;

@@ -15,7 +15,7 @@ using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Velneto.LandeTor.UI.Views;
 using Infragistics.Win.UltraWinGrid;
 using Xunit;
-using static RIS.Tests.Messaging.ChatTests;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Documents
 {
@@ -31,15 +31,15 @@ namespace RIS.Tests.Documents
                 Compose compose = f as Compose;
                 if (compose != null)
                 {
-                    ((TextBox)Member(compose, "txtTo")).Text = "patient205@local";
-                    ((TextBox)Member(compose, "txtSubject")).Text = "Your results 8001";
-                    ((TextBox)Member(compose, "txtContent")).Text = "Your scan was normal.";
+                    Member<TextBox>(compose, "txtTo").Text = "patient205@local";
+                    Member<TextBox>(compose, "txtSubject").Text = "Your results 8001";
+                    Member<TextBox>(compose, "txtContent").Text = "Your scan was normal.";
                 }
                 return DialogResult.OK;
             }))
             {
                 mail.Show();
-                ((ToolStripButton)Member(mail, "tsbCompose")).PerformClick();
+                Member<ToolStripButton>(mail, "tsbCompose").PerformClick();
             }
             EMessages outbox = RISDataStore.getInstance().GetMessages(8001, new[] { "11" }, MailboxType.Outbox, 1, 50, "TIME");
             Assert.Contains(outbox.Messages, m => m.Subject == "Your results 8001" && m.To == "patient205@local");
@@ -54,20 +54,20 @@ namespace RIS.Tests.Documents
                 Compose compose = f as Compose;
                 if (compose != null)
                 {
-                    ((TextBox)Member(compose, "txtContent")).Text = "Sent today.";
+                    Member<TextBox>(compose, "txtContent").Text = "Sent today.";
                 }
                 return DialogResult.OK;
             }))
             using (SecureMail mail = new SecureMail())
             {
                 mail.Show();
-                UltraGrid grid = (UltraGrid)Member(mail, "inboxGrid");
+                UltraGrid grid = Member<UltraGrid>(mail, "inboxGrid");
                 UltraGridRow message = grid.Rows.Cast<UltraGridRow>().First(r => 8001m.Equals(r.Cells["MESSAGE_KEY"].Value));
                 grid.ActiveRow = message;
                 grid.Selected.Rows.Clear();
                 grid.Selected.Rows.Add(message);
-                Assert.Contains("Could you send me the report of the knee study?", ((RichTextBox)Member(mail, "messageContentTextBox")).Text);
-                ((ToolStripButton)Member(mail, "tsbReply")).PerformClick();
+                Assert.Contains("Could you send me the report of the knee study?", Member<RichTextBox>(mail, "messageContentTextBox").Text);
+                Member<ToolStripButton>(mail, "tsbReply").PerformClick();
             }
             EMessages outbox = RISDataStore.getInstance().GetMessages(8001, new[] { "11" }, MailboxType.Outbox, 1, 50, "TIME");
             Assert.Contains(outbox.Messages, m => m.To == "dr.referrer8001@local" && m.TextBody.Contains("Sent today."));
@@ -96,8 +96,8 @@ namespace RIS.Tests.Documents
                 DataMotionLogInForm signIn = f as DataMotionLogInForm;
                 if (signIn != null && ++signIns > 1)
                 {
-                    ((TextBox)Member(signIn, "txtUserName")).Text = "dm.rad1";
-                    ((TextBox)Member(signIn, "txtPassword")).Text = "Secret8002";
+                    Member<TextBox>(signIn, "txtUserName").Text = "dm.rad1";
+                    Member<TextBox>(signIn, "txtPassword").Text = "Secret8002";
                 }
                 return DialogResult.OK;
             }) { AnswerEachShowing = true })
@@ -106,26 +106,26 @@ namespace RIS.Tests.Documents
             }
             Assert.Contains(answered.Seen, s => s.Contains("You must supply username and password!"));
             Inbox inbox = Application.OpenForms.OfType<Inbox>().Single();
-            UltraGrid grid = (UltraGrid)Member(inbox, "inboxGrid");
+            UltraGrid grid = Member<UltraGrid>(inbox, "inboxGrid");
             UltraGridRow message = grid.Rows.Cast<UltraGridRow>().First(r => 8002m.Equals(r.Cells["MESSAGE_KEY"].Value));
             grid.ActiveRow = message;
             grid.Selected.Rows.Clear();
             grid.Selected.Rows.Add(message);
             Label attachment = Descendants(inbox).OfType<Label>().Single(l => l.Text == "summary8002.xml");
             // A right click on the label opens its menu with the label as the menu's source, as Mono's right-click handling does.
-            ContextMenuStrip menu = (ContextMenuStrip)Member(inbox, "AttachmentMenu");
+            ContextMenuStrip menu = Member<ContextMenuStrip>(inbox, "AttachmentMenu");
             typeof(ContextMenuStrip).GetMethod("SetSourceControl", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(menu, new object[] { attachment });
             menu.Show(attachment, Point.Empty);
             using (Dialogs uploaded = new Dialogs())
             {
-                ((ToolStripMenuItem)Member(inbox, "uploadMenuItem")).PerformClick();
+                Member<ToolStripMenuItem>(inbox, "uploadMenuItem").PerformClick();
                 BasePatientSearchControl search = Descendants(inbox).OfType<BasePatientSearchControl>().Single();
-                ((TextBox)Member(search, "txtLastName")).Text = "Andersen";
+                Member<TextBox>(search, "txtLastName").Text = "Andersen";
                 search.btnSearch.PerformClick();
-                DataGridView results = (DataGridView)Member(search, "grdResults");
+                DataGridView results = Member<DataGridView>(search, "grdResults");
                 Assert.True(Session.PumpUntil(() => results.Rows.Count > 0));
                 results.CurrentCell = results.Rows.Cast<DataGridViewRow>().First(r => 201m.Equals(((DataRowView)r.DataBoundItem).Row["PATIENT_PERSON_KEY"])).Cells[0];
-                ((Button)Member(search, "btnSelect")).PerformClick();
+                Member<Button>(search, "btnSelect").PerformClick();
                 Assert.True(Session.PumpUntil(() => uploaded.Seen.Count > 0));
                 Assert.Contains("Document successfully uploaded", uploaded.Seen[0]);
             }

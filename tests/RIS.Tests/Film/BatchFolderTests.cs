@@ -6,6 +6,7 @@ using RIS.Tests.Support;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Film
 {
@@ -44,11 +45,11 @@ namespace RIS.Tests.Film
             using (new Dialogs())
             {
                 ContextAwareBatchFilmMove form = FilmShell.OpenTab<ContextAwareBatchFilmMove>("FolderMove");
-                UltraGrid folders = FilmShell.Find<UltraGrid>(form, "ugFolders");
+                UltraGrid folders = Member<UltraGrid>(form, "ugFolders");
 
                 Scan(folders, "PATIENT_ID", "P0207");
                 Assert.Contains(folders.Rows.Cast<UltraGridRow>(), r => 7002m.Equals(r.Cells["PATIENT_FOLDER_KEY"].Value));
-                FilmShell.Find<ComboBox>(form, "cbxPatientFolderLocation").SelectedValue = 2m;
+                Member<ComboBox>(form, "cbxPatientFolderLocation").SelectedValue = 2m;
                 form.Save(null);
 
                 Assert.Equal(2m, RISDataStore.getInstance().getPatientFolderByPatientKey(207).patientFolderDetail.PATIENT_FOLDER.Single().CURRENT_LOCATION_KEY);
@@ -62,7 +63,7 @@ namespace RIS.Tests.Film
             using (new Dialogs())
             {
                 ContextUnAwareFolderReturn form = FilmShell.OpenTab<ContextUnAwareFolderReturn>("FolderReturn");
-                UltraGrid loans = FilmShell.Find<UltraGrid>(form, "ugLoans");
+                UltraGrid loans = Member<UltraGrid>(form, "ugLoans");
                 Scan(loans, "PATIENT_ID", "P0010");
                 Assert.Contains(loans.Rows.Cast<UltraGridRow>(), r => 7005m.Equals(r.Cells["PATIENT_FOLDER_KEY"].Value));
                 form.Save(null);
@@ -80,14 +81,14 @@ namespace RIS.Tests.Film
             using (Dialogs answers = new Dialogs())
             {
                 ContextUnAwareFolderLoan form = FilmShell.OpenTab<ContextUnAwareFolderLoan>("FolderLoan");
-                UltraGrid folders = FilmShell.Find<UltraGrid>(form, "ugFolders");
+                UltraGrid folders = Member<UltraGrid>(form, "ugFolders");
 
                 Scan(folders, "PATIENT_ID", "P9999");
-                Assert.Equal("No patient information for Patient ID: P9999 found.", FilmShell.Find<Label>(form, "lblMessages").Text);
+                Assert.Equal("No patient information for Patient ID: P9999 found.", Member<Label>(form, "lblMessages").Text);
 
                 Scan(folders, "PATIENT_ID", "P0011");
                 Assert.Contains(folders.Rows.Cast<UltraGridRow>(), r => 7006m.Equals(r.Cells["PATIENT_FOLDER_KEY"].Value));
-                FilmShell.Find<ComboBox>(form, "cmbLocations").SelectedValue = 3m;
+                Member<ComboBox>(form, "cmbLocations").SelectedValue = 3m;
                 form.Save(null);
                 Assert.Empty(answers.Seen);
 

@@ -7,6 +7,7 @@ using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.FilmManagement;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Film
 {
@@ -17,15 +18,15 @@ namespace RIS.Tests.Film
         {
             if (aDialog is RelocateForm)
             {
-                FilmShell.Find<ComboBox>(aDialog, "cmbLocation").SelectedValue = 2m;
+                Member<ComboBox>(aDialog, "cmbLocation").SelectedValue = 2m;
             }
             if (aDialog is LoanForm)
             {
-                FilmShell.Find<ComboBox>(aDialog, "cmbResource").SelectedIndex = 0;
+                Member<ComboBox>(aDialog, "cmbResource").SelectedIndex = 0;
             }
             if (aDialog is TargetFolderForm)
             {
-                ListBox folders = FilmShell.Find<ListBox>(aDialog, "lstFolders");
+                ListBox folders = Member<ListBox>(aDialog, "lstFolders");
                 folders.SelectedIndex = folders.FindStringExact("Folder 2");
             }
             Control ok = aDialog.Controls.Find("btnOK", true).FirstOrDefault();
@@ -39,12 +40,12 @@ namespace RIS.Tests.Film
         /// <summary>Selects the folder's row in the grid and presses the button.</summary>
         private static void Press(FilmManagement aManager, string aButton, decimal aFolderNumber)
         {
-            UltraGrid grid = FilmShell.Find<UltraGrid>(aManager, "ultraGrid1");
+            UltraGrid grid = Member<UltraGrid>(aManager, "ultraGrid1");
             UltraGridRow folder = grid.Rows.Cast<UltraGridRow>().Single(r => r.Description.StartsWith("Folder " + aFolderNumber + " "));
             grid.ActiveRow = folder;
             grid.Selected.Rows.Clear();
             grid.Selected.Rows.Add(folder);
-            FilmShell.Find<Button>(aManager, aButton).PerformClick();
+            Member<Button>(aManager, aButton).PerformClick();
             FilmShell.Pump();
         }
 
@@ -100,7 +101,7 @@ namespace RIS.Tests.Film
         /// <summary>Selects the archived exam's row in the grid.</summary>
         private static void SelectExam(FilmManagement aManager, decimal aArchivedFilmKey)
         {
-            UltraGrid grid = FilmShell.Find<UltraGrid>(aManager, "ultraGrid1");
+            UltraGrid grid = Member<UltraGrid>(aManager, "ultraGrid1");
             UltraGridRow exam = grid.Rows.GetAllNonGroupByRows().Single(r => aArchivedFilmKey.Equals(r.Cells["ARCHIVED_FILM_KEY"].Value));
             grid.ActiveRow = exam;
             grid.Selected.Rows.Clear();
@@ -114,26 +115,26 @@ namespace RIS.Tests.Film
             {
                 ContextAwareFilmManagement form = FilmShell.OpenTab<ContextAwareFilmManagement>("FilmManagementForm", 7001, "P7001");
                 FilmManagement manager = form.Controls.OfType<FilmManagement>().Single();
-                UltraGrid grid = FilmShell.Find<UltraGrid>(manager, "ultraGrid1");
+                UltraGrid grid = Member<UltraGrid>(manager, "ultraGrid1");
 
                 SelectExam(manager, 7002);
-                FilmShell.Find<Button>(manager, "ubtnEdit").PerformClick();
+                Member<Button>(manager, "ubtnEdit").PerformClick();
                 grid.ActiveRow.Cells["ARCHIVED_EXAMINATION_NUMBER"].Value = "770012";
-                FilmShell.Find<Button>(manager, "ubtnEditSave").PerformClick();
+                Member<Button>(manager, "ubtnEditSave").PerformClick();
                 FilmShell.Pump();
                 PatientFolderDetail saved = Velneto.LandeTor.Datastore.RISDataStore.getInstance().getPatientFolderByPatientKey(7001).patientFolderDetail;
                 Assert.Equal("770012", saved.ARCHIVED_FILM.Single(f => f.ARCHIVED_FILM_KEY == 7002m).ARCHIVED_EXAMINATION_NUMBER.ToString());
 
                 SelectExam(manager, 7002);
-                FilmShell.Find<Button>(manager, "ubtnMoveExam").PerformClick();
+                Member<Button>(manager, "ubtnMoveExam").PerformClick();
                 FilmShell.Pump();
                 saved = Velneto.LandeTor.Datastore.RISDataStore.getInstance().getPatientFolderByPatientKey(7001).patientFolderDetail;
                 Assert.Equal(7008m, saved.ARCHIVED_FILM.Single(f => f.ARCHIVED_FILM_KEY == 7002m).PATIENT_FOLDER_KEY);
 
-                ContextMenuStrip chooser = (ContextMenuStrip)typeof(FilmManagement).GetField("cmsColumnChooser", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(manager);
+                ContextMenuStrip chooser = Member<ContextMenuStrip>(manager, "cmsColumnChooser");
                 chooser.Items["selectColumnsToolStripMenuItem"].PerformClick();
                 Velneto.LandeTor.UI.Main_Components.Base.GridColumnChooser columns = Application.OpenForms.OfType<Velneto.LandeTor.UI.Main_Components.Base.GridColumnChooser>().Single();
-                CheckedListBox list = FilmShell.Find<CheckedListBox>(columns, "clbColumns");
+                CheckedListBox list = Member<CheckedListBox>(columns, "clbColumns");
                 int exam = list.Items.Cast<object>().ToList().FindIndex(c => c.ToString() == grid.DisplayLayout.Bands[0].Columns["ARCHIVED_EXAMINATION_NUMBER"].Header.Caption);
                 list.SetItemChecked(exam, false);
                 Assert.True(grid.DisplayLayout.Bands[0].Columns["ARCHIVED_EXAMINATION_NUMBER"].Hidden);

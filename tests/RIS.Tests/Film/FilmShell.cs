@@ -52,10 +52,5 @@ namespace RIS.Tests.Film
             Run(args);
             return RISShellView.getInstance().MdiChildren.OfType<T>().Last();
         }
-
-        public static T Find<T>(Control aParent, string aName) where T : Control
-        {
-            return (T)aParent.Controls.Find(aName, true).First();
-        }
     }
 }

@@ -12,6 +12,7 @@ using Velneto.LandeTor.UI.Main_Components.MammoScreening;
 using Velneto.LandeTor.UI.Main_Components.NordicMammo;
 using Velneto.LandeTor.UI.Views;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Film
 {
@@ -22,14 +23,14 @@ namespace RIS.Tests.Film
         {
             MammoCreateFilterForm editor = new MammoCreateFilterForm();
             editor.Show();
-            FilmShell.Find<TextBox>(editor, "nameTextBox").Text = aName;
-            FilmShell.Find<TextBox>(editor, "descriptionTextBox").Text = "Last names starting with " + aPrefix;
-            FilmShell.Find<Button>(editor, "addNewFieldButton").PerformClick();
+            Member<TextBox>(editor, "nameTextBox").Text = aName;
+            Member<TextBox>(editor, "descriptionTextBox").Text = "Last names starting with " + aPrefix;
+            Member<Button>(editor, "addNewFieldButton").PerformClick();
             FilmShell.Pump();
-            StringCondition condition = FilmShell.Find<StringCondition>(editor, "StringCondition");
-            FilmShell.Find<ComboBox>(condition, "relationCombobox").SelectedIndex = 0;
-            FilmShell.Find<TextBox>(condition, "Value").Text = aPrefix;
-            FilmShell.Find<Button>(editor, "btnSave").PerformClick();
+            StringCondition condition = Member<StringCondition>(editor, "StringCondition");
+            Member<ComboBox>(condition, "relationCombobox").SelectedIndex = 0;
+            Member<TextBox>(condition, "Value").Text = aPrefix;
+            Member<Button>(editor, "btnSave").PerformClick();
             editor.Close();
         }
 
@@ -38,9 +39,9 @@ namespace RIS.Tests.Film
             NewFieldForm fields = aDialog as NewFieldForm;
             if (fields != null)
             {
-                ListBox list = FilmShell.Find<ListBox>(fields, "lstFields");
+                ListBox list = Member<ListBox>(fields, "lstFields");
                 list.SelectedItem = list.Items.Cast<MammoFilterField>().First(x => x.DataField == "LAST_NAME");
-                FilmShell.Find<Button>(fields, "btnOK").PerformClick();
+                Member<Button>(fields, "btnOK").PerformClick();
             }
             return DialogResult.OK;
         }
@@ -53,20 +54,20 @@ namespace RIS.Tests.Film
             {
                 SaveNameFilter("Names with And", "and");
                 MassSchedulingFilteredList form = FilmShell.OpenTab<MassSchedulingFilteredList>("MassSchedulingFilteredList");
-                ComboBox filters = FilmShell.Find<ComboBox>(form, "cboFilters");
+                ComboBox filters = Member<ComboBox>(form, "cboFilters");
                 filters.SelectedItem = filters.Items.Cast<MammoSavedFilters.MAMMO_SAVED_FILTERSRow>().Single(r => r.MAMMO_FILTER_NAME == "Names with And");
-                FilmShell.Find<Button>(form, "btnApply").PerformClick();
-                DataTable patients = (DataTable)FilmShell.Find<UltraGrid>(form, "ugPatientList").DataSource;
+                Member<Button>(form, "btnApply").PerformClick();
+                DataTable patients = (DataTable)Member<UltraGrid>(form, "ugPatientList").DataSource;
                 Assert.Equal(new object[] { "Andersen" }, patients.Rows.Cast<DataRow>().Select(r => r["LAST_NAME"]).ToArray());
 
-                FilmShell.Find<DateTimePicker>(form, "dtSchedStartDate").Value = DateTime.Today.AddDays(30);
-                FilmShell.Find<DateTimePicker>(form, "dtSchedStartTime").Value = DateTime.Today.AddHours(7);
-                FilmShell.Find<DateTimePicker>(form, "dtSchedEndDate").Value = DateTime.Today.AddDays(31);
-                FilmShell.Find<DateTimePicker>(form, "dtSchedEndTime").Value = DateTime.Today.AddHours(18);
-                FilmShell.Find<Button>(form, "btnNext").PerformClick();
+                Member<DateTimePicker>(form, "dtSchedStartDate").Value = DateTime.Today.AddDays(30);
+                Member<DateTimePicker>(form, "dtSchedStartTime").Value = DateTime.Today.AddHours(7);
+                Member<DateTimePicker>(form, "dtSchedEndDate").Value = DateTime.Today.AddDays(31);
+                Member<DateTimePicker>(form, "dtSchedEndTime").Value = DateTime.Today.AddHours(18);
+                Member<Button>(form, "btnNext").PerformClick();
                 Assert.Equal(DateTime.Today.AddDays(30).AddHours(8).ToString(), patients.Rows[0]["START_DATETIME"]);
 
-                FilmShell.Find<Button>(form, "btnNext").PerformClick();
+                Member<Button>(form, "btnNext").PerformClick();
                 FilmShell.Pump();
                 Assert.Contains(answers.Seen, s => s.Contains("Mass Scheduling result saved successfully"));
                 Assert.True(form.IsDisposed);

@@ -7,6 +7,7 @@ using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.UI.Main_Components.MammoScreening;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Film
 {
@@ -16,8 +17,8 @@ namespace RIS.Tests.Film
         {
             if (aDialog is BatchNameModal)
             {
-                FilmShell.Find<TextBox>(aDialog, "txtDescription").Text = "Film screening group";
-                FilmShell.Find<Button>(aDialog, "btnOK").PerformClick();
+                Member<TextBox>(aDialog, "txtDescription").Text = "Film screening group";
+                Member<Button>(aDialog, "btnOK").PerformClick();
             }
             return DialogResult.OK;
         }
@@ -28,14 +29,14 @@ namespace RIS.Tests.Film
             using (Dialogs answers = new Dialogs(NameTheGroup))
             {
                 ContextAwareNewBatchMammoSched form = FilmShell.OpenTab<ContextAwareNewBatchMammoSched>("BatchMammoScreening");
-                UltraGrid patients = FilmShell.Find<UltraGrid>(form, "ugPatients");
-                FilmShell.Find<Button>(form, "btnSearch").PerformClick();
+                UltraGrid patients = Member<UltraGrid>(form, "ugPatients");
+                Member<Button>(form, "btnSearch").PerformClick();
                 Assert.True(Session.PumpUntil(() => patients.Rows.Count > 0), string.Join(" // ", answers.Seen));
 
                 UltraGridRow holm = patients.Rows.Cast<UltraGridRow>().Single(r => 904m.Equals(r.Cells["MAMMO_IMPORT_KEY"].Value));
                 patients.Selected.Rows.Clear();
                 patients.Selected.Rows.Add(holm);
-                FilmShell.Find<Button>(form, "btnOK").PerformClick();
+                Member<Button>(form, "btnOK").PerformClick();
                 FilmShell.Pump();
 
                 MammoScreeningGroup.MAMMO_GROUPRow group = RISDataStore.getInstance().getDataByMammoGroup().MAMMO_GROUP.Single(g => g.DESCRIPTION == "Film screening group");
@@ -61,25 +62,25 @@ namespace RIS.Tests.Film
                 store.assignImportToGroup(new[] { 907m }, groupKey);
 
                 ContextAwareEditBatchMammoSched form = FilmShell.OpenTab<ContextAwareEditBatchMammoSched>("EditBatchMammoScreening");
-                UltraGrid groups = FilmShell.Find<UltraGrid>(form, "ugGroups");
+                UltraGrid groups = Member<UltraGrid>(form, "ugGroups");
                 groups.Selected.Rows.Clear();
                 groups.Selected.Rows.Add(groups.Rows.Cast<UltraGridRow>().Single(r => groupKey.Equals(r.Cells["MAMMO_GROUP_KEY"].Value)));
-                UltraGrid available = FilmShell.Find<UltraGrid>(form, "ugPatientsAvailable");
+                UltraGrid available = Member<UltraGrid>(form, "ugPatientsAvailable");
                 available.Selected.Rows.Add(available.Rows[0]);
-                FilmShell.Find<NumericUpDown>(form, "nudNumOfPatients").Value = 1;
-                FilmShell.Find<Button>(form, "btnSelectFirstX").PerformClick();
-                FilmShell.Find<Button>(form, "btnSchedule").PerformClick();
+                Member<NumericUpDown>(form, "nudNumOfPatients").Value = 1;
+                Member<Button>(form, "btnSelectFirstX").PerformClick();
+                Member<Button>(form, "btnSchedule").PerformClick();
                 FilmShell.Pump();
 
                 CreateMammoBatchModal schedule = Application.OpenForms.OfType<CreateMammoBatchModal>().Single();
-                FilmShell.Find<ComboBox>(schedule, "cboRP").SelectedValue = 901m;
-                FilmShell.Find<ComboBox>(schedule, "cboSPS").SelectedValue = 901m;
-                UltraGrid modalities = FilmShell.Find<UltraGrid>(schedule, "ugModalities");
+                Member<ComboBox>(schedule, "cboRP").SelectedValue = 901m;
+                Member<ComboBox>(schedule, "cboSPS").SelectedValue = 901m;
+                UltraGrid modalities = Member<UltraGrid>(schedule, "ugModalities");
                 modalities.Selected.Rows.AddRange(modalities.Rows.Cast<UltraGridRow>().ToArray());
-                FilmShell.Find<TextBox>(schedule, "txtBatchDesc").Text = "Film batch";
-                FilmShell.Find<Infragistics.Win.UltraWinEditors.UltraDateTimeEditor>(schedule, "dtSchedFrom").DateTime = System.DateTime.Today.AddDays(40);
-                FilmShell.Find<Infragistics.Win.UltraWinEditors.UltraDateTimeEditor>(schedule, "dtSchedTo").DateTime = System.DateTime.Today.AddDays(42);
-                FilmShell.Find<Button>(schedule, "btnOK").PerformClick();
+                Member<TextBox>(schedule, "txtBatchDesc").Text = "Film batch";
+                Member<Infragistics.Win.UltraWinEditors.UltraDateTimeEditor>(schedule, "dtSchedFrom").DateTime = System.DateTime.Today.AddDays(40);
+                Member<Infragistics.Win.UltraWinEditors.UltraDateTimeEditor>(schedule, "dtSchedTo").DateTime = System.DateTime.Today.AddDays(42);
+                Member<Button>(schedule, "btnOK").PerformClick();
                 FilmShell.Pump();
                 Assert.Empty(answers.Seen);
 

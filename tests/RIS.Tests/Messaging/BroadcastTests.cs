@@ -7,6 +7,7 @@ using Velneto.LandeTor.r2Common.Controls.MultiSelect;
 using Velneto.LandeTor.UI.Main_Components.Instant_Messaging.Broadcast_message;
 using Xunit;
 using static RIS.Tests.Messaging.ChatTests;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Messaging
 {
@@ -30,7 +31,7 @@ namespace RIS.Tests.Messaging
                 List<TextBox> boxes = AllControls(compose).OfType<TextBox>().ToList();
                 boxes[0].Text = "Downtime 6010";
                 boxes[1].Text = "The CT is down at noon";
-                DataTable users = (DataTable)((MultiSelectControlExtended)Member(compose, "m_Recipients")).DataSource;
+                DataTable users = (DataTable)Member<MultiSelectControlExtended>(compose, "m_Recipients").DataSource;
                 users.Select("PERSON_KEY = 12")[0][MultiSelectControlExtended.SelectedColumn] = 'Y';
                 return DialogResult.OK;
             }))
@@ -45,8 +46,8 @@ namespace RIS.Tests.Messaging
 
                 BroadcastMessageController broadcasts = BroadcastMessageController.Instance;
                 broadcasts.LoadBroadcastMessageWindow();
-                Form window = (Form)Member(broadcasts, "m_Form");
-                ((ToolStripButton)Member(window, "m_BtnNew")).PerformClick();
+                Form window = Member<Form>(broadcasts, "m_Form");
+                Member<ToolStripButton>(window, "m_BtnNew").PerformClick();
 
                 Assert.True(IMServerProcess.Until(() => tech.Received.Any(r => r.Item1 == "BroadcastMessageWasSentRecipient" && (string)r.Item2["Title"] == "Downtime 6010")), "not received");
                 Assert.True(IMServerProcess.Until(() => broadcasts.SentMessages.Any(m => m.Title == "Downtime 6010")), "not among the sent");

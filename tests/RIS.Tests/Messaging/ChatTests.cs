@@ -5,6 +5,7 @@ using RIS.Tests.Support;
 using Velneto.LandeTor.UI.Main_Components.Instant_Messaging;
 using WPFBubblesChatControl;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Messaging
 {
@@ -16,21 +17,6 @@ namespace RIS.Tests.Messaging
     public class ChatTests
     {
         private const BindingFlags ANY = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
-
-        internal static object Member(object aTarget, string aName)
-        {
-            System.Type type = aTarget as System.Type ?? aTarget.GetType();
-            object target = aTarget is System.Type ? null : aTarget;
-            for (System.Type t = type; t != null; t = t.BaseType)
-            {
-                FieldInfo field = t.GetField(aName, ANY);
-                if (field != null)
-                {
-                    return field.GetValue(target);
-                }
-            }
-            return type.GetProperty(aName, ANY).GetValue(target);
-        }
 
         internal static System.Type RisType(string aName)
         {
@@ -53,22 +39,21 @@ namespace RIS.Tests.Messaging
                     shell.Show();
                 }
             }
-            object chat = Member(RisType("RISChatController"), "Instance");
+            object chat = Member<object>(RisType("RISChatController"), "Instance");
             chat.GetType().GetMethod("LoadChatWindow").Invoke(chat, null);
-            Assert.True(IMServerProcess.Until(() => (bool)Member(RisType("InstantMessagingController"), "m_IMIsConnected")), "not connected");
+            Assert.True(IMServerProcess.Until(() => Member<bool>(RisType("InstantMessagingController"), "m_IMIsConnected")), "not connected");
             return chat;
         }
 
         /// <summary>What a dialog says: a message box's text, else the form's caption.</summary>
         internal static string Said(Form aDialog)
         {
-            FieldInfo text = aDialog.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-            return text != null ? (string)text.GetValue(aDialog) : aDialog.Text;
+            return Member<string>(aDialog, "msgbox_text") ?? aDialog.Text;
         }
 
         internal static void Send(object aChat, string aText)
         {
-            ChatWindow_WinformsHost box = (ChatWindow_WinformsHost)Member(aChat, "m_BubblesConversationControl");
+            ChatWindow_WinformsHost box = Member<ChatWindow_WinformsHost>(aChat, "m_BubblesConversationControl");
             Button send = AllControls(box).OfType<Button>().First(b => b.Text == "Send");
             Assert.True(IMServerProcess.Until(() => send.Enabled), "the chat box takes no message");
             box.TypingText = aText;
@@ -93,13 +78,13 @@ namespace RIS.Tests.Messaging
             object chat = OpenChat(Session.Radiologist);
             using (OtherChatUser tech = new OtherChatUser(12))
             {
-                ContactAndGroupListControl contacts = (ContactAndGroupListControl)Member(chat, "m_ContactAndGroupsListSection");
+                ContactAndGroupListControl contacts = Member<ContactAndGroupListControl>(chat, "m_ContactAndGroupsListSection");
                 contacts.PopulateUserGroupsTrv("<root><GROUP_NODE val=\"Techs 6001\"><CONTACT_NODE NODE_KEY=\"12\" val=\"Tom Tecker\"/></GROUP_NODE></root>");
                 contacts.StartNewChatWithGroup("Techs 6001");
 
-                ChatsContainerController list = (ChatsContainerController)Member(chat, "m_ChatContainerController");
+                ChatsContainerController list = Member<ChatsContainerController>(chat, "m_ChatContainerController");
                 Assert.True(IMServerProcess.Until(() => list.FindChat("11_12") != null), "no chat with tech1");
-                Assert.True(IMServerProcess.Until(() => Member(chat, "m_FocusedChatController") == list.FindChat("11_12")));
+                Assert.True(IMServerProcess.Until(() => Member<object>(chat, "m_FocusedChatController") == list.FindChat("11_12")));
 
                 // A blank message is not sent.
                 Send(chat, "   ");
@@ -108,7 +93,7 @@ namespace RIS.Tests.Messaging
                 Assert.DoesNotContain(tech.Received, r => ((string)r.Item2["Content"] ?? "").Trim().Length == 0 && (string)r.Item2["ImType"] == "M");
 
                 // The answer arrives while the window is hidden: the chat counts as unread.
-                ((Form)Member(chat, "m_RISChatForm")).Hide();
+                Member<Form>(chat, "m_RISChatForm").Hide();
                 JObjectMessage(tech, "11_12", "Hi Ruth 6001");
                 Assert.True(IMServerProcess.Until(() => list.NumberOfUnreadChats == 1), "unread count");
             }
@@ -120,15 +105,15 @@ namespace RIS.Tests.Messaging
             object chat = OpenChat(Session.Radiologist);
             using (OtherChatUser tech = new OtherChatUser(12))
             {
-                Form window = (Form)Member(chat, "m_RISChatForm");
-                ToolStripDropDownButton states = (ToolStripDropDownButton)Member(window, "toolStripDropDownBtnState");
-                ToolStripItem busy = (ToolStripItem)Member(window, "busyToolStripMenuItem1");
+                Form window = Member<Form>(chat, "m_RISChatForm");
+                ToolStripDropDownButton states = Member<ToolStripDropDownButton>(window, "toolStripDropDownBtnState");
+                ToolStripItem busy = Member<ToolStripItem>(window, "busyToolStripMenuItem1");
                 // What a click on the drop-down's "BUSY" item raises.
                 window.GetType().GetMethod("toolStripDrDownBtnState_DropDownItemClicked", ANY).Invoke(window, new object[] { states, new ToolStripItemClickedEventArgs(busy) });
                 Assert.True(IMServerProcess.Until(() => tech.Received.Any(r => r.Item1 == "UpdateUserState" && (long)r.Item2["UserPersonKey"] == 11 && (int)r.Item2["UserState"] == (int)InstantMessageServices.Common.CommonVariables.State.BUSY)), "state not sent");
-                Assert.True(IMServerProcess.Until(() => ((ToolStripItem)Member(window, "toolStripLblState")).Text == busy.Text), "state not shown");
+                Assert.True(IMServerProcess.Until(() => Member<ToolStripItem>(window, "toolStripLblState").Text == busy.Text), "state not shown");
                 // Back online for the other tests of the session.
-                window.GetType().GetMethod("toolStripDrDownBtnState_DropDownItemClicked", ANY).Invoke(window, new object[] { states, new ToolStripItemClickedEventArgs((ToolStripItem)Member(window, "onlineToolStripMenuItem1")) });
+                window.GetType().GetMethod("toolStripDrDownBtnState_DropDownItemClicked", ANY).Invoke(window, new object[] { states, new ToolStripItemClickedEventArgs(Member<ToolStripItem>(window, "onlineToolStripMenuItem1")) });
             }
         }
 

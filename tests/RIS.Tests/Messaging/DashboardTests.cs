@@ -16,6 +16,7 @@ using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
 using Velneto.LandeTor.UI.Views;
 using Xunit;
 using static RIS.Tests.Messaging.ChatTests;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Messaging
 {
@@ -43,10 +44,10 @@ namespace RIS.Tests.Messaging
                 WidgetSelectionTreeForm picker = f as WidgetSelectionTreeForm;
                 if (picker != null)
                 {
-                    Button ok = (Button)Member(picker, "btnOK");
+                    Button ok = Member<Button>(picker, "btnOK");
                     // Nothing picked yet: the picker cannot be accepted.
                     okWithoutKpi = ok.Enabled;
-                    UltraSearchTree tree = (UltraSearchTree)Member(picker, "utWidgetTree");
+                    UltraSearchTree tree = Member<UltraSearchTree>(picker, "utWidgetTree");
                     tree.Tree.ActiveNode = tree.Tree.GetNodeByKey(location);
                     ok.PerformClick();
                 }
@@ -118,7 +119,7 @@ namespace RIS.Tests.Messaging
                 PickKpi(dashboard, "StudiesByModalityWidget");
                 using (new Dialogs(d => ScanningTests.PickFile(d, file) ? DialogResult.OK : DialogResult.OK))
                 {
-                    ((UltraButton)Member(dashboard, "btnExport")).PerformClick();
+                    Member<UltraButton>(dashboard, "btnExport").PerformClick();
                 }
                 XElement tab = XElement.Parse(DataCompression.Decompress(File.ReadAllBytes(file)));
                 // The container loads an imported tab this way (LoadNewTabFromXML); the container itself is behind the licence.
@@ -137,7 +138,7 @@ namespace RIS.Tests.Messaging
                     return DialogResult.OK;
                 }))
                 {
-                    ((UltraButton)Member(dashboard, "btnImport")).PerformClick();
+                    Member<UltraButton>(dashboard, "btnImport").PerformClick();
                 }
                 Assert.Contains(said, s => s.Contains("Incorrect file format selected"));
             }

@@ -8,6 +8,7 @@ using Velneto.LandeTor.UI.Main_Components.Instant_Messaging;
 using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
 using Xunit;
 using static RIS.Tests.Messaging.ChatTests;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Messaging
 {
@@ -41,7 +42,7 @@ namespace RIS.Tests.Messaging
                         .Invoke(chat, new object[] { new List<ChatUser> { new ChatUser("Tom Tecker", 12), new ChatUser("Sara Schedler", 13) } });
                 }
                 Assert.True(emptyRefused);
-                ChatsContainerController list = (ChatsContainerController)Member(chat, "m_ChatContainerController");
+                ChatsContainerController list = Member<ChatsContainerController>(chat, "m_ChatContainerController");
                 SingleChatController group = list.ChatsList.First(c => c.m_ChatTitle == "Shift 6002");
                 Assert.True(IMServerProcess.Until(() => tech.Received.Any(r => (string)r.Item2["ChatInstanceId"] == group.m_ChatInstanceId)
                     && sched.Received.Any(r => (string)r.Item2["ChatInstanceId"] == group.m_ChatInstanceId)), "participants not told");
@@ -66,7 +67,7 @@ namespace RIS.Tests.Messaging
                 Assert.Contains("No context has been chosen", said);
 
                 start.Invoke(action, new object[] { new RISContext { SiteWorklistKey = 902 }, new List<ChatUser> { new ChatUser("Tom Tecker", 12) } });
-                ChatsContainerController list = (ChatsContainerController)Member(chat, "m_ChatContainerController");
+                ChatsContainerController list = Member<ChatsContainerController>(chat, "m_ChatContainerController");
                 Assert.True(IMServerProcess.Until(() => list.ChatsList.Any(c => c.m_Context != null && c.m_SiteWLKey == 902)), "no study chat");
                 SingleChatController study = list.ChatsList.First(c => c.m_Context != null && c.m_SiteWLKey == 902);
                 Assert.True(IMServerProcess.Until(() => tech.Received.Any(r => (string)r.Item2["ChatInstanceId"] == study.m_ChatInstanceId)), "tech1 not added");
@@ -80,7 +81,7 @@ namespace RIS.Tests.Messaging
             List<string> said = new List<string>();
             using (OtherChatUser sched = new OtherChatUser(13))
             {
-                ChatsContainerController list = (ChatsContainerController)Member(chat, "m_ChatContainerController");
+                ChatsContainerController list = Member<ChatsContainerController>(chat, "m_ChatContainerController");
                 JObjectMessage(sched, "11_13", "History 6003");
                 Assert.True(IMServerProcess.Until(() => list.FindChat("11_13") != null));
 
@@ -88,9 +89,9 @@ namespace RIS.Tests.Messaging
                 using (new Dialogs(f => { said.Add(Said(f)); return DialogResult.OK; }))
                 {
                     history.Show();
-                    Button search = (Button)Member(history, "btnSearch");
-                    var from = (Infragistics.Win.UltraWinEditors.UltraDateTimeEditor)Member(history, "dateTimePickerFrom");
-                    var to = (Infragistics.Win.UltraWinEditors.UltraDateTimeEditor)Member(history, "dateTimePickerTo");
+                    Button search = Member<Button>(history, "btnSearch");
+                    var from = Member<Infragistics.Win.UltraWinEditors.UltraDateTimeEditor>(history, "dateTimePickerFrom");
+                    var to = Member<Infragistics.Win.UltraWinEditors.UltraDateTimeEditor>(history, "dateTimePickerTo");
                     from.Value = System.DateTime.Today.AddDays(2);
                     to.Value = System.DateTime.Today;
                     search.PerformClick();
@@ -108,8 +109,8 @@ namespace RIS.Tests.Messaging
         public void A_new_contact_group_is_kept_in_the_preferences_and_an_empty_or_taken_name_is_refused()
         {
             object chat = OpenChat(Session.Radiologist);
-            ContactAndGroupListControl contacts = (ContactAndGroupListControl)Member(chat, "m_ContactAndGroupsListSection");
-            ToolStripMenuItem newGroup = (ToolStripMenuItem)Member(contacts, "newGroupToolStripMenuItem1");
+            ContactAndGroupListControl contacts = Member<ContactAndGroupListControl>(chat, "m_ContactAndGroupsListSection");
+            ToolStripMenuItem newGroup = Member<ToolStripMenuItem>(contacts, "newGroupToolStripMenuItem1");
             List<string> said = new List<string>();
             System.Func<Form, DialogResult> answer = f =>
             {
@@ -119,13 +120,13 @@ namespace RIS.Tests.Messaging
                     said.Add(Said(f));
                     return DialogResult.OK;
                 }
-                Button add = (Button)Member(popup, "btnAdd");
+                Button add = Member<Button>(popup, "btnAdd");
                 using (new Dialogs(m => { said.Add(Said(m)); return DialogResult.OK; }))
                 {
                     add.PerformClick();
                     Session.PumpUntil(() => said.Count > 0, 3000);
                 }
-                ((TextBox)Member(popup, "txtBoxTypeGroupName")).Text = "Readers 6030";
+                Member<TextBox>(popup, "txtBoxTypeGroupName").Text = "Readers 6030";
                 add.PerformClick();
                 return DialogResult.OK;
             };
@@ -134,7 +135,7 @@ namespace RIS.Tests.Messaging
                 newGroup.PerformClick();
             }
             Assert.Contains("Please Fill New Group Name", said);
-            UserPreferenceContainer prefs = (UserPreferenceContainer)Member(Member(RisType("InstantMessagingController"), "Instance"), "m_Prefs");
+            UserPreferenceContainer prefs = Member<UserPreferenceContainer>(Member<object>(RisType("InstantMessagingController"), "Instance"), "m_Prefs");
             Assert.Contains("Readers 6030", prefs.ChatUserGroups);
 
             // The same name again is refused.

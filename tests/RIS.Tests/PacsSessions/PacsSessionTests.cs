@@ -8,6 +8,7 @@ using Velneto.LandeTor.UI.Main_Components.PatientHistory;
 using Velneto.LandeTor.UI.Utils;
 using Velneto.LandeTor.UI.Views;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.PacsSessions
 {
@@ -30,7 +31,7 @@ namespace RIS.Tests.PacsSessions
                 PacsViewerTests.Link(Address, out shell);
                 ContextAwareDiagnose diagnose = RIS.Tests.Reporting.Reporting.Open<ContextAwareDiagnose>("Diagnose", 2007);
                 Assert.True(viewer.Saw("shows study SPS2007"));
-                BaseWorkListControl history = RIS.Tests.Reporting.Reporting.Member<PatientHistory>(diagnose, "mPatientHistoryControl").baseWorkListControl;
+                BaseWorkListControl history = Member<PatientHistory>(diagnose, "mPatientHistoryControl").baseWorkListControl;
                 Assert.True(Session.PumpUntil(() => Item(history, "Load Study") != null, 10000));
 
                 Select(history, 2002m);

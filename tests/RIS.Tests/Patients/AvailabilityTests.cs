@@ -8,6 +8,7 @@ using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ModalityAvailability;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ResourceAvailability;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Patients
 {
@@ -16,13 +17,11 @@ namespace RIS.Tests.Patients
         /// <summary>Fills the exception dialog (modality, period, availability, reason) and presses its OK.</summary>
         private static DialogResult FillException(Form aDialog, decimal aModality, DateTime aFrom, DateTime aTo, string aReason)
         {
-            System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-            Func<string, object> field = n => aDialog.GetType().GetField(n, any).GetValue(aDialog);
-            ((ComboBox)field(aDialog is AddAvailabilityException ? "cmbModality" : "cmbResource")).SelectedValue = aModality;
-            ((DateTimePicker)field("dtpFrom")).Value = aFrom;
-            ((DateTimePicker)field("dtpTo")).Value = aTo;
-            ((ComboBox)field("cmbAvailability")).SelectedValue = 4002m;
-            ((TextBox)field("txtReason")).Text = aReason;
+            Member<ComboBox>(aDialog, aDialog is AddAvailabilityException ? "cmbModality" : "cmbResource").SelectedValue = aModality;
+            Member<DateTimePicker>(aDialog, "dtpFrom").Value = aFrom;
+            Member<DateTimePicker>(aDialog, "dtpTo").Value = aTo;
+            Member<ComboBox>(aDialog, "cmbAvailability").SelectedValue = 4002m;
+            Member<TextBox>(aDialog, "txtReason").Text = aReason;
             Screens.All(aDialog).OfType<Button>().First(b => b.Text.Replace("&", "") == "OK").PerformClick();
             return DialogResult.None;
         }
@@ -82,8 +81,7 @@ namespace RIS.Tests.Patients
             {
                 if (!(f is AddAvailabilityException))
                     return DialogResult.Yes;
-                System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-                ((TextBox)f.GetType().GetField("txtReason", any).GetValue(f)).Text = "Training moved";
+                Member<TextBox>(f, "txtReason").Text = "Training moved";
                 Screens.All(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "OK").PerformClick();
                 return DialogResult.None;
             }))
@@ -150,7 +148,7 @@ namespace RIS.Tests.Patients
             {
                 if (!(f is AddResourceAvailabilityException))
                     return DialogResult.Yes;
-                ((TextBox)f.GetType().GetField("txtReason", any).GetValue(f)).Text = "Away, moved";
+                Member<TextBox>(f, "txtReason").Text = "Away, moved";
                 Screens.All(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "OK").PerformClick();
                 return DialogResult.None;
             }))

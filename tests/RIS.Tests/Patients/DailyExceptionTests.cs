@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinSchedule;
 using RIS.Tests.Support;
@@ -11,18 +10,12 @@ using Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalen
 using Velneto.LandeTor.DataWindow.FormDesigner.ContentArea.ScheduleTemp;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ModalityAvailability;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Patients
 {
     public class DailyExceptionTests
     {
-        private const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic;
-
-        private static T Field<T>(object aOwner, string aName)
-        {
-            return (T)aOwner.GetType().GetField(aName, Any).GetValue(aOwner);
-        }
-
         /// <summary>The user picks the day clinic group and its CT chest study, then Next.</summary>
         private static DialogResult PickStudy(AddEditSchedulingException aDialog)
         {
@@ -30,23 +23,23 @@ namespace RIS.Tests.Patients
             if (aDialog.Tag != null)
                 return DialogResult.None;
             aDialog.Tag = "picked";
-            Field<ComboBox>(aDialog, "cmbSchedulingGroup").SelectedValue = 4001m;
+            Member<ComboBox>(aDialog, "cmbSchedulingGroup").SelectedValue = 4001m;
             DataGridView source = Screens.All(aDialog).OfType<DataGridView>().First();
             Session.PumpUntil(() => source.Rows.Count > 0, 2000);
             source.Rows[0].Selected = true;
             Screens.All(aDialog).OfType<Button>().First(b => b.Text == ">").PerformClick();
             // Next opens the editor as a dialog of its own: it is pressed once this answer is done.
-            aDialog.BeginInvoke(new MethodInvoker(Field<Button>(aDialog, "btnOK").PerformClick));
+            aDialog.BeginInvoke(new MethodInvoker(Member<Button>(aDialog, "btnOK").PerformClick));
             return DialogResult.None;
         }
 
         /// <summary>The user opens the study's afternoon from 13:00 to 15:00, then OK.</summary>
         private static DialogResult OpenAfternoon(ScheduleExceptionEditor aEditor)
         {
-            Field<AvailabilityIndicators>(aEditor, "availabilityIndicators1").SelectedRB = 4001m;
-            UltraCalendarInfo info = Field<UltraCalendarInfo>(aEditor, "ultraCalendarInfo1");
+            Member<AvailabilityIndicators>(aEditor, "availabilityIndicators1").SelectedRB = 4001m;
+            UltraCalendarInfo info = Member<UltraCalendarInfo>(aEditor, "ultraCalendarInfo1");
             info.Appointments.Add(new Appointment(DateTime.Today.AddHours(13), DateTime.Today.AddHours(15)) { Owner = info.Owners["11002"] });
-            Field<Button>(aEditor, "okButton").PerformClick();
+            Member<Button>(aEditor, "okButton").PerformClick();
             return DialogResult.None;
         }
 

@@ -6,6 +6,7 @@ using RIS.Tests.Support;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.UI.Main_Components;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Patients
 {
@@ -22,7 +23,7 @@ namespace RIS.Tests.Patients
                 System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
                 foreach (var pid in new[] { Tuple.Create("txtSrcPID", "P4011"), Tuple.Create("txtDestPID", "P4012") })
                 {
-                    MaskedTextBox box = (MaskedTextBox)typeof(MergePatient).GetField(pid.Item1, any).GetValue(form);
+                    MaskedTextBox box = Member<MaskedTextBox>(form, pid.Item1);
                     box.Text = pid.Item2;
                     typeof(MergePatient).GetMethod("txtPID_Leave", any).Invoke(form, new object[] { box, EventArgs.Empty });
                 }

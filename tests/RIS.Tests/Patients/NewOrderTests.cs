@@ -6,6 +6,7 @@ using RIS.Tests.Support;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Patients
 {
@@ -28,7 +29,7 @@ namespace RIS.Tests.Patients
             {
                 ContextAwareNewOrder form = Screens.Open<ContextAwareNewOrder>("Action=TabFocusOrCreate;Tab=NewOrder");
                 System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-                Control pid = (Control)typeof(ContextAwareNewOrder).GetField("txtPID", any).GetValue(form);
+                Control pid = Member<Control>(form, "txtPID");
                 pid.Text = "P4006";
                 // The user tabs out of the patient ID box.
                 typeof(ContextAwareNewOrder).GetMethod("txtPID_LostFocus", any).Invoke(form, new object[] { pid, EventArgs.Empty });

@@ -7,6 +7,7 @@ using RIS.Tests.Support;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Patients
 {
@@ -25,7 +26,7 @@ namespace RIS.Tests.Patients
             {
                 T form = Screens.Open<T>("Action=TabFocusOrCreate;Tab=" + aTab);
                 System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-                Control pid = (Control)typeof(ContextAwareNewOrderSchedule).GetField("txtPID", any).GetValue(form);
+                Control pid = Member<Control>(form, "txtPID");
                 pid.Text = aPatientId;
                 // The user tabs out of the patient ID box.
                 typeof(ContextAwareNewOrderSchedule).GetMethod("txtPID_LostFocus", any).Invoke(form, new object[] { pid, EventArgs.Empty });

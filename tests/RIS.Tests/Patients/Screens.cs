@@ -9,6 +9,7 @@ using Velneto.LandeTor.DataWindow.DataWindowBase;
 using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
 using Velneto.LandeTor.UI.Utils;
 using Velneto.LandeTor.UI.Views;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Patients
 {
@@ -137,10 +138,9 @@ namespace RIS.Tests.Patients
         /// <summary>Signs in the signature dialog as the user, pressing its OK button.</summary>
         public static DialogResult Sign(Form aDialog, string aUser)
         {
-            System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
-            ((TextBox)aDialog.GetType().GetField("txtUser", any).GetValue(aDialog)).Text = aUser;
-            ((TextBox)aDialog.GetType().GetField("txtPassword", any).GetValue(aDialog)).Text = Session.PasswordOf(aUser);
-            ((Button)aDialog.GetType().GetField("btnOK", any).GetValue(aDialog)).PerformClick();
+            Member<TextBox>(aDialog, "txtUser").Text = aUser;
+            Member<TextBox>(aDialog, "txtPassword").Text = Session.PasswordOf(aUser);
+            Member<Button>(aDialog, "btnOK").PerformClick();
             return DialogResult.None;
         }
     

@@ -6,6 +6,7 @@ using RIS.Tests.Support;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.UI.Main_Components.UnscheduledPPS;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Patients
 {
@@ -21,11 +22,10 @@ namespace RIS.Tests.Patients
             {
                 UnscheduledPPS form = Screens.Open<UnscheduledPPS>("Action=TabFocusOrCreate;Tab=UnscheduledPPS");
                 Assert.NotNull(form);
-                System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-                var grid = ((Velneto.LandeTor.UI.Main_Components.Scheduling.GridPPSReconcile)typeof(UnscheduledPPS).GetField("gridPPSUnReconciled1", any).GetValue(form)).getGrid();
+                var grid = Member<Velneto.LandeTor.UI.Main_Components.Scheduling.GridPPSReconcile>(form, "gridPPSUnReconciled1").getGrid();
                 // The user picks the walk-in's performed step and presses Create New Order/Visit.
                 grid.Rows.Cast<Infragistics.Win.UltraWinGrid.UltraGridRow>().Single(r => r.Cells["PPS_KEY"].Text == "4020").Selected = true;
-                ((Infragistics.Win.Misc.UltraButton)typeof(UnscheduledPPS).GetField("ultraButton2", any).GetValue(form)).PerformClick();
+                Member<Infragistics.Win.Misc.UltraButton>(form, "ultraButton2").PerformClick();
                 Application.DoEvents();
             }
             Assert.Empty(seen);

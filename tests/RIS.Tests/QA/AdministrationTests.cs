@@ -11,6 +11,7 @@ using Velneto.LandeTor.UI.Main_Components.PatientConditions;
 using Velneto.LandeTor.UI.Main_Components.PeerReview;
 using Velneto.LandeTor.UI.Main_Components.RISShortcuts;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.QA
 {
@@ -58,10 +59,10 @@ namespace RIS.Tests.QA
         {
             QAShell.Start();
             var form = QAShell.OpenTab<PatientConditionSearch>("PatientConditionSearch");
-            var queries = QAShell.Find<ListBox>(form, "lstSearchCriteria");
+            var queries = Member<ListBox>(form, "lstSearchCriteria");
             queries.SelectedValue = 9001m;
-            QAShell.Find<Button>(form, "btnSearch").PerformClick();
-            var results = QAShell.Find<ListView>(form, "lstResults");
+            Member<Button>(form, "btnSearch").PerformClick();
+            var results = Member<ListView>(form, "lstResults");
             for (int i = 0; i < 50 && results.Items.Count == 0; i++)
             {
                 QAShell.Pump(100);
@@ -83,14 +84,14 @@ namespace RIS.Tests.QA
             QAShell.Start();
             QAShell.Run("Action=TabFocusOrCreate;Tab=PatientRemindersConditionSearch;WLGroupName=Reminders;OpenedWLNavBar=Navigation");
             var form = Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren.OfType<PatientRemindersConditionSearch>().Last();
-            var list = QAShell.Find<ListView>(form, "lstConditionsView");
+            var list = Member<ListView>(form, "lstConditionsView");
             Assert.Equal(new[] { "Patients due a reminder" }, list.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text).ToArray());
 
-            QAShell.Find<Button>(form, "btnSelect").PerformClick();
+            Member<Button>(form, "btnSelect").PerformClick();
             Assert.Single(QAShell.Answers.Seen);
 
             list.Items[0].Selected = true;
-            QAShell.Find<Button>(form, "btnSelect").PerformClick();
+            Member<Button>(form, "btnSelect").PerformClick();
             QAShell.Pump(1000);
             var worklist = Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren.OfType<Velneto.LandeTor.UI.Main_Components.WorkList.BaseWorkListForm>()
                 .LastOrDefault(f => f.WorkListControl.Controller != null && f.WorkListControl.Controller.WLSpecKey == 9004m);
@@ -123,9 +124,9 @@ namespace RIS.Tests.QA
             {
                 form.Show();
                 form.LoadFromUserPreferenceContainer(preferences);
-                QAShell.Find<CheckBox>(form, "checkBoxAnonymize").Checked = !preferences.PeerReviewAnonymizeReport;
-                bool wanted = QAShell.Find<CheckBox>(form, "checkBoxAnonymize").Checked;
-                QAShell.Find<Button>(form, "btnSetAsDefaultForNewSearches").PerformClick();
+                Member<CheckBox>(form, "checkBoxAnonymize").Checked = !preferences.PeerReviewAnonymizeReport;
+                bool wanted = Member<CheckBox>(form, "checkBoxAnonymize").Checked;
+                Member<Button>(form, "btnSetAsDefaultForNewSearches").PerformClick();
                 Assert.Equal(wanted, UserPreferenceContainer.getInstance(UserContext.getInstance().userID).PeerReviewAnonymizeReport);
             }
         }
@@ -143,7 +144,7 @@ namespace RIS.Tests.QA
                 using (var picker = new Velneto.LandeTor.UI.Permissions.SectionPicker())
                 {
                     picker.Show();
-                    var tree = QAShell.Find<TreeView>(picker, "tvOrgPicker");
+                    var tree = Member<TreeView>(picker, "tvOrgPicker");
                     decimal current = Velneto.Mainc.SectionManager.Instance.SectionCode;
                     // Another of the role's sections when it has one.
                     TreeNode other = All(tree.Nodes).Where(n => Velneto.Mainc.SectionManager.Instance.getUsersRoleOrgKeys.Contains(Key(n).ToString()))
@@ -169,19 +170,19 @@ namespace RIS.Tests.QA
             var form = QAShell.OpenTab<ApprovalRuleUserAssociation>("ApprovalRuleUserAssociation");
 
             // By rule: the first active rule is chosen; tech1 is moved to its users.
-            var picker = QAShell.Find<Control>(form, "mpMultiPickerUsersLower");
+            var picker = Member<Control>(form, "mpMultiPickerUsersLower");
             var available = Descendants(picker).OfType<DataGridView>().First();
             available.ClearSelection();
             available.Rows.Cast<DataGridViewRow>().Single(r => Equals(((System.Data.DataRowView)r.DataBoundItem)["USERID"], "tech1")).Selected = true;
             Descendants(picker).OfType<Button>().First(b => b.Text == ">").PerformClick();
 
             // By user: sched1 gets the rule from the list.
-            QAShell.Find<RadioButton>(form, "rbUsers").Checked = true;
-            var users = QAShell.Find<UltraGrid>(form, "ugUsers");
+            Member<RadioButton>(form, "rbUsers").Checked = true;
+            var users = Member<UltraGrid>(form, "ugUsers");
             users.Selected.Rows.Clear();
             users.Selected.Rows.Add(users.Rows.Cast<UltraGridRow>().Single(r => Equals(r.Cells["USERID"].Value, "sched1")));
-            QAShell.Find<ComboBox>(form, "cmbApprovalRules").SelectedValue = 9001m;
-            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            Member<ComboBox>(form, "cmbApprovalRules").SelectedValue = 9001m;
+            Member<Button>(form, "btnSave").PerformClick();
             QAShell.Pump();
 
             Assert.True(QAShell.Answers.Seen.Count == 0, string.Join("\n", QAShell.Answers.Seen));
@@ -198,21 +199,21 @@ namespace RIS.Tests.QA
             var form = QAShell.OpenTab<DynamicWLSearchEditorForm>("DynamicWLSearchEditorForm");
             // New is offered once a search of the (not empty) personal tree is selected.
             SelectSearch(form, "Share9003");
-            QAShell.Find<Button>(form, "btnNewPersonal").PerformClick();
-            Pick(QAShell.Find<ComboBox>(form, "comboBoxSelectWLForResults"), 9003m);
-            Pick(QAShell.Find<ComboBox>(form, "comboBoxSelectNavigationBar"), 9001m);
-            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            Member<Button>(form, "btnNewPersonal").PerformClick();
+            Pick(Member<ComboBox>(form, "comboBoxSelectWLForResults"), 9003m);
+            Pick(Member<ComboBox>(form, "comboBoxSelectNavigationBar"), 9001m);
+            Member<Button>(form, "btnSave").PerformClick();
             Assert.Contains(QAShell.Answers.Seen, s => s.Contains("Fill name field"));
 
-            QAShell.Find<Control>(form, "txtBoxTabDisplayName").Text = "MRSearch9001";
-            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            Member<Control>(form, "txtBoxTabDisplayName").Text = "MRSearch9001";
+            Member<Button>(form, "btnSave").PerformClick();
             QAShell.Pump();
             var saved = QAShell.ServerRow("DYNAMIC_WORKLIST_CONFIG", "WL_DISPLAY_NAME", "MRSearch9001");
             Assert.True(saved != null, string.Join("\n", QAShell.Answers.Seen));
             Assert.Equal(9003m, Convert.ToDecimal(saved["REFERENCE_WL_SPEC_KEY"]));
 
             QAShell.Answers.Seen.Clear();
-            QAShell.Find<Button>(form, "btnSQL").PerformClick();
+            Member<Button>(form, "btnSQL").PerformClick();
             Assert.Contains(QAShell.Answers.Seen, s => s.StartsWith("Worklist SQL"));
             form.Close();
         }
@@ -223,13 +224,13 @@ namespace RIS.Tests.QA
             QAShell.Start();
             var form = QAShell.OpenTab<DynamicWLSearchEditorForm>("DynamicWLSearchEditorForm");
             SelectSearch(form, "Edit9001");
-            QAShell.Find<Button>(form, "btnEditPersonal").PerformClick();
-            QAShell.Find<Control>(form, "txtBoxTabDisplayName").Text = "";
-            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            Member<Button>(form, "btnEditPersonal").PerformClick();
+            Member<Control>(form, "txtBoxTabDisplayName").Text = "";
+            Member<Button>(form, "btnSave").PerformClick();
             Assert.Contains(QAShell.Answers.Seen, s => s.Contains("Fill name field"));
 
-            QAShell.Find<Control>(form, "txtBoxTabDisplayName").Text = "Edited9001";
-            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            Member<Control>(form, "txtBoxTabDisplayName").Text = "Edited9001";
+            Member<Button>(form, "btnSave").PerformClick();
             QAShell.Pump();
             Assert.Equal("Edited9001", QAShell.ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9001m)["WL_DISPLAY_NAME"]);
             form.Close();
@@ -242,11 +243,11 @@ namespace RIS.Tests.QA
             var form = QAShell.OpenTab<DynamicWLSearchEditorForm>("DynamicWLSearchEditorForm");
             SelectSearch(form, "Delete9002");
             QAShell.Answer = f => DialogResult.Yes;
-            QAShell.Find<Button>(form, "btnDeletePersonal").PerformClick();
+            Member<Button>(form, "btnDeletePersonal").PerformClick();
             QAShell.Pump();
             Assert.Contains(QAShell.Answers.Seen, s => s.Contains("Are you sure you want to delete this worklist?"));
             Assert.Null(QAShell.ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9002m));
-            Assert.DoesNotContain(All(QAShell.Find<TreeView>(form, "trvPersonalSearch").Nodes), n => n.Text.StartsWith("Delete9002"));
+            Assert.DoesNotContain(All(Member<TreeView>(form, "trvPersonalSearch").Nodes), n => n.Text.StartsWith("Delete9002"));
             form.Close();
         }
 
@@ -256,9 +257,9 @@ namespace RIS.Tests.QA
             QAShell.Start();
             var form = QAShell.OpenTab<DynamicWLSearchEditorForm>("DynamicWLSearchEditorForm");
             SelectSearch(form, "Share9003");
-            QAShell.Find<Button>(form, "btnEditPersonal").PerformClick();
-            QAShell.Find<CheckBox>(form, "chkShared").Checked = true;
-            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            Member<Button>(form, "btnEditPersonal").PerformClick();
+            Member<CheckBox>(form, "chkShared").Checked = true;
+            Member<Button>(form, "btnSave").PerformClick();
             QAShell.Pump();
             Assert.Equal("Y", QAShell.ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9003m)["SHARED"]);
 
@@ -268,11 +269,11 @@ namespace RIS.Tests.QA
                 if (f is SharedSearchesSelection)
                 {
                     listed = CheckSharedSearch(f, "Share9003");
-                    QAShell.Find<Button>(f, "btnRemoveFromShared").PerformClick();
+                    Member<Button>(f, "btnRemoveFromShared").PerformClick();
                 }
                 return DialogResult.Cancel;
             };
-            QAShell.Find<Button>(form, "btnSharedPersonal").PerformClick();
+            Member<Button>(form, "btnSharedPersonal").PerformClick();
             QAShell.Pump();
             Assert.Contains("Share9003", listed);
             Assert.Equal("N", QAShell.ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9003m)["SHARED"]);
@@ -289,17 +290,17 @@ namespace RIS.Tests.QA
                 if (f is SharedSearchesSelection)
                 {
                     CheckSharedSearch(f, "Import9004");
-                    QAShell.Find<Button>(f, "btnImport").PerformClick();
+                    Member<Button>(f, "btnImport").PerformClick();
                 }
                 return DialogResult.Cancel;
             };
-            QAShell.Find<Button>(form, "btnSharedPersonal").PerformClick();
+            Member<Button>(form, "btnSharedPersonal").PerformClick();
             QAShell.Pump();
             var imported = QAShell.ServerRows("DYNAMIC_WORKLIST_CONFIG", "WL_DISPLAY_NAME", "Import9004").Where(r => Equals(r["OWNER_PERSON_KEY"], 14m)).ToList();
             Assert.True(imported.Count == 1, string.Join("\n", QAShell.Answers.Seen));
             Assert.Equal("N", imported[0]["SHARED"]);
             Assert.Equal(1m, QAShell.ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9004m)["NUMBER_OF_IMPORTS"]);
-            Assert.Equal("Import9004", QAShell.Find<TreeView>(form, "trvPersonalSearch").SelectedNode.Text);
+            Assert.Equal("Import9004", Member<TreeView>(form, "trvPersonalSearch").SelectedNode.Text);
             form.Close();
         }
 
@@ -309,14 +310,14 @@ namespace RIS.Tests.QA
             QAShell.Start();
             var form = QAShell.OpenTab<DynamicWLSearchEditorForm>("DynamicWLSearchEditorForm");
             SelectSearch(form, "Open9005");
-            QAShell.Find<Button>(form, "btnOpenPersonal").PerformClick();
+            Member<Button>(form, "btnOpenPersonal").PerformClick();
             QAShell.Pump(1500);
             var results = Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren.OfType<Velneto.LandeTor.UI.Main_Components.WorkList.BaseWorkListForm>().LastOrDefault(f => f.Text.Contains("Open9005"));
             Assert.True(results != null, string.Join("\n", QAShell.Answers.Seen));
             Assert.Equal(new[] { 9102m }, results.WorkListControl.ultraGrid1.Rows.Cast<UltraGridRow>().Select(r => Convert.ToDecimal(r.Cells["SITE_WORKLIST_KEY"].Value)).ToArray());
             results.Close();
 
-            QAShell.Find<Button>(form, "btExplainPlan").PerformClick();
+            Member<Button>(form, "btExplainPlan").PerformClick();
             Assert.Contains(QAShell.Answers.Seen, s => s.StartsWith("Explain Plan"));
             form.Close();
         }
@@ -340,7 +341,7 @@ namespace RIS.Tests.QA
         /// <summary>Selects a saved personal search in the editor's tree, as a click on it does.</summary>
         private static void SelectSearch(DynamicWLSearchEditorForm aForm, string aName)
         {
-            TreeView tree = QAShell.Find<TreeView>(aForm, "trvPersonalSearch");
+            TreeView tree = Member<TreeView>(aForm, "trvPersonalSearch");
             tree.SelectedNode = All(tree.Nodes).First(n => n.Text.StartsWith(aName));
             QAShell.Pump();
         }

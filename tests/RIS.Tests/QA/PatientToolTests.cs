@@ -9,6 +9,7 @@ using Velneto.LandeTor.UI.Main_Components.TextSearch;
 using Velneto.LandeTor.UI.Main_Components.TransactionHistory;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.QA
 {
@@ -22,13 +23,13 @@ namespace RIS.Tests.QA
             using (var form = new PatientLogForm())
             {
                 form.Show();
-                QAShell.Find<Button>(form, "btnNew").PerformClick();
-                QAShell.Find<Button>(form, "btnSave").PerformClick();
+                Member<Button>(form, "btnNew").PerformClick();
+                Member<Button>(form, "btnSave").PerformClick();
                 QAShell.Pump();
                 Assert.Contains(QAShell.Answers.Seen, s => s.Contains("Comments must be entered"));
 
-                QAShell.Find<Control>(form, "rtbComments").Text = "Called the patient 9001";
-                QAShell.Find<Button>(form, "btnSave").PerformClick();
+                Member<Control>(form, "rtbComments").Text = "Called the patient 9001";
+                Member<Button>(form, "btnSave").PerformClick();
                 QAShell.Pump();
             }
             var comment = QAShell.ServerRow("PATIENT_LOG_COMMENT", "PATIENT_PERSON_KEY", 203m);
@@ -55,7 +56,7 @@ namespace RIS.Tests.QA
             Assert.DoesNotContain(QAShell.Answers.Seen, s => s.Contains("error while retrieving"));
 
             form.CheckUncheckLink(true, "9102");
-            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            Member<Button>(form, "btnSave").PerformClick();
             QAShell.Pump(1000);
             Assert.True(QAShell.ServerRows("LINKED_REPORT", "PPS_KEY", 9102m).Length > 0, string.Join("\n", QAShell.Answers.Seen));
             Assert.DoesNotContain(QAShell.Answers.Seen, s => s.Contains("context switch"));
@@ -72,7 +73,7 @@ namespace RIS.Tests.QA
             {
                 form.Show();
                 QAShell.Pump();
-                var grid = QAShell.Find<UltraGrid>(form, "ugridTransHistory");
+                var grid = Member<UltraGrid>(form, "ugridTransHistory");
                 Assert.True(grid.Rows.Count >= 2, "rows: " + grid.Rows.Count);
             }
         }
@@ -93,12 +94,12 @@ namespace RIS.Tests.QA
             };
             try
             {
-                QAShell.Find<Button>(form, "btnNewSearch").PerformClick();
-                QAShell.Find<Button>(form, "btnSaveCriteria").PerformClick();
+                Member<Button>(form, "btnNewSearch").PerformClick();
+                Member<Button>(form, "btnSaveCriteria").PerformClick();
                 Assert.Contains(QAShell.Answers.Seen, s => s.Contains("Please fill in at least one search criteria"));
 
-                QAShell.Find<Control>(form, "txtReportText").Text = "pneumothorax";
-                QAShell.Find<Button>(form, "btnSearch").PerformClick();
+                Member<Control>(form, "txtReportText").Text = "pneumothorax";
+                Member<Button>(form, "btnSearch").PerformClick();
                 QAShell.Pump(1500);
             }
             finally

@@ -117,10 +117,5 @@ namespace RIS.Tests.QA
             aBox.Text = aText;
             typeof(Control).GetMethod("OnLeave", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(aBox, new object[] { EventArgs.Empty });
         }
-
-        public static T Find<T>(Control aParent, string aName) where T : Control
-        {
-            return (T)aParent.Controls.Find(aName, true).First();
-        }
     }
 }

@@ -6,6 +6,7 @@ using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.UI.Main_Components.QA;
 using Velneto.LandeTor.UI.Main_Components.QualityAssurance;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.QA
 {
@@ -22,41 +23,41 @@ namespace RIS.Tests.QA
         {
             QAShell.Start();
             var form = QAShell.OpenTab<QACoordinatorManagementScreen>("QACoordinatorManagementScreen");
-            QAShell.Find<Button>(form, "btnNewSearch").PerformClick();
+            Member<Button>(form, "btnNewSearch").PerformClick();
 
             // An empty description is refused.
-            QAShell.Find<Button>(form, "btnSaveSearchCriteria").PerformClick();
+            Member<Button>(form, "btnSaveSearchCriteria").PerformClick();
             QAShell.Pump();
             Assert.Contains(QAShell.Answers.Seen, s => s.Contains("cannot be empty"));
             Assert.Null(QAShell.ServerRow("QA_WORKLIST_CONFIG", "DESCRIPTION", "MR audit 9001"));
 
-            QAShell.Type(QAShell.Find<TextBox>(form, "txtListDescription"), "MR audit 9001");
-            QAShell.Find<TextBox>(form, "txtModalities").Text = "mr";
-            QAShell.Find<NumericUpDown>(form, "numDaysBack").Value = 3650;
-            QAShell.Find<NumericUpDown>(form, "numPercentage").Value = 100;
-            QAShell.Find<Button>(form, "btnSaveSearchCriteria").PerformClick();
+            QAShell.Type(Member<TextBox>(form, "txtListDescription"), "MR audit 9001");
+            Member<TextBox>(form, "txtModalities").Text = "mr";
+            Member<NumericUpDown>(form, "numDaysBack").Value = 3650;
+            Member<NumericUpDown>(form, "numPercentage").Value = 100;
+            Member<Button>(form, "btnSaveSearchCriteria").PerformClick();
             QAShell.Pump();
             var config = QAShell.ServerRow("QA_WORKLIST_CONFIG", "DESCRIPTION", "MR audit 9001");
             Assert.True(config != null, string.Join("\n", QAShell.Answers.Seen));
             Assert.Contains("Modalities=\"MR\"", config["SEARCH_CRITERIA_VALUES"].ToString());
 
             QAShell.Answers.Seen.Clear();
-            QAShell.Find<Button>(form, "btnEditRunSearch").PerformClick();
-            QAShell.Find<Button>(form, "btnRunWorklist").PerformClick();
+            Member<Button>(form, "btnEditRunSearch").PerformClick();
+            Member<Button>(form, "btnRunWorklist").PerformClick();
             QAShell.Pump(1000);
             Assert.Contains(QAShell.Answers.Seen, s => s.Contains("executed succesfully"));
             var list = QAShell.ServerRow("QA_WORKLIST", "NAME", "MR audit 9001");
             Assert.NotNull(list);
             Assert.Contains(QAShell.ServerRows("QA_WORKLIST_ITEM", "QA_WORKLIST_KEY", list["QA_WORKLIST_KEY"]), i => Convert.ToDecimal(i["PPS_KEY"]) == 704m);
 
-            var grid = QAShell.Find<UltraGrid>(form, "ugActiveQAList");
+            var grid = Member<UltraGrid>(form, "ugActiveQAList");
             UltraGridRow row = grid.Rows.Cast<UltraGridRow>().Single(r => Equals(r.Cells["NAME"].Value, "MR audit 9001"));
             grid.Selected.Rows.Clear();
             grid.Selected.Rows.Add(row);
             QAShell.Answer = f => DialogResult.Yes;
             try
             {
-                QAShell.Find<Button>(form, "btnDeleteQAList").PerformClick();
+                Member<Button>(form, "btnDeleteQAList").PerformClick();
                 QAShell.Pump();
             }
             finally
@@ -81,7 +82,7 @@ namespace RIS.Tests.QA
                 }
                 dynamic search = dialog.Controls.Find("txtAuditor1Search", true).First();
                 search.SelectedKeyResolved = 11m;
-                QAShell.Find<Button>(dialog, "btnAssign").PerformClick();
+                Member<Button>(dialog, "btnAssign").PerformClick();
                 return dialog.DialogResult;
             };
             try
@@ -175,7 +176,7 @@ namespace RIS.Tests.QA
                 }
                 dynamic search = dialog.Controls.Find("txtSearchRadiologist", true).First();
                 search.SelectedKey = 11m;
-                QAShell.Find<Button>(dialog, "btnSave").PerformClick();
+                Member<Button>(dialog, "btnSave").PerformClick();
                 return DialogResult.OK;
             };
             try

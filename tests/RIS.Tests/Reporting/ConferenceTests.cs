@@ -10,6 +10,7 @@ using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Velneto.LandeTor.UI.Views;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Reporting
 {
@@ -26,14 +27,14 @@ namespace RIS.Tests.Reporting
         {
             return f =>
             {
-                TreeView tree = Reporting.Member<TreeView>(f, "trvConfList");
+                TreeView tree = Member<TreeView>(f, "trvConfList");
                 TreeNode node = tree == null ? null : All(tree.Nodes).FirstOrDefault(n => n.Text == aConference);
                 if (node != null)
                 {
                     tree.SelectedNode = node;
                     typeof(Control).GetMethod("OnKeyUp", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(tree, new object[] { new KeyEventArgs(Keys.Down) });
-                    Reporting.Member<CheckBox>(f, "chkRemoveFromConf").Checked = aRemoveFromOriginal;
-                    Reporting.Member<Button>(f, aButton).PerformClick();
+                    Member<CheckBox>(f, "chkRemoveFromConf").Checked = aRemoveFromOriginal;
+                    Member<Button>(f, aButton).PerformClick();
                 }
                 return DialogResult.OK;
             };
@@ -198,7 +199,7 @@ namespace RIS.Tests.Reporting
                 Assert.NotNull(presentation);
                 Assert.Equal(TumourBoard, presentation.CurrentContext.ConferenceKey);
                 Assert.Contains("(1 pages)", ViewExamsTests.ShownReport(presentation));
-                Reporting.Member<CheckBox>(presentation, "chkPresented").Checked = true;
+                Member<CheckBox>(presentation, "chkPresented").Checked = true;
                 Reporting.Click(presentation, "btnOk");
             }
             Assert.Equal("Y", ServerRows("CONFERENCE_STUDY", "SITE_WORKLIST_KEY", 5603m).Single()["PRESENTED"]);

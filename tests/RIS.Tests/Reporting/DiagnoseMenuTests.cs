@@ -6,6 +6,7 @@ using Velneto.LandeTor.UI.Main_Components.Base.Signature;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Views;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Reporting
 {
@@ -14,7 +15,7 @@ namespace RIS.Tests.Reporting
     {
         private static void Menu(ContextAwareDiagnose aDiagnose, string aItem)
         {
-            Reporting.Member<ToolStripMenuItem>(aDiagnose, aItem).PerformClick();
+            Member<ToolStripMenuItem>(aDiagnose, aItem).PerformClick();
             Reporting.Pump();
         }
 

@@ -5,6 +5,7 @@ using Velneto.LandeTor.ReportingController;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.WorkItems;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Reporting
 {
@@ -77,7 +78,7 @@ namespace RIS.Tests.Reporting
                 Reporting.Click(diagnose, "btnAddendum");
                 Assert.DoesNotContain(d.Seen, t => t.Contains("Addendum fields are missing"));
                 Assert.Equal("Y", diagnose.CurrentContext.DSC.reportDetail.REPORT[0].ADDENDUM);
-                Assert.False(Reporting.Member<ActionButton>(diagnose, "btnSign").Enabled);
+                Assert.False(Member<ActionButton>(diagnose, "btnSign").Enabled);
 
                 // The addendum field holds the title autotext; the radiologist writes after it.
                 Control editor = ReportingDirector.getInstance().ReportingSystem.ProvideEditorControl();

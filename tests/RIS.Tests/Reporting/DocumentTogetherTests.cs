@@ -9,6 +9,7 @@ using Velneto.LandeTor.UI.Main_Components.WorkItems;
 using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Velneto.LandeTor.UI.Views;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Reporting
 {
@@ -56,7 +57,7 @@ namespace RIS.Tests.Reporting
                 var pps = together.CurrentContext.DSC.ppsDetail;
                 pps.PPS.FindByPPS_KEY(pps.Multi_SPS_PPS[0].PPS_KEY).PRIMARY_TECH_PERSON_KEY = 11;
                 // The technologist field shows the new value, as if picked there.
-                Reporting.Member<ContextAwareDWContainer>(together, "mDWC").LoadData(together.CurrentContext.DSC);
+                Member<ContextAwareDWContainer>(together, "mDWC").LoadData(together.CurrentContext.DSC);
                 Reporting.Click(together, "btnComplete");
             }
             foreach (decimal key in new decimal[] { 5801, 5802 })
@@ -84,7 +85,7 @@ namespace RIS.Tests.Reporting
                     // The study's own procedure is picked already; OK adds it, and "document it now" is answered.
                     using (new Dialogs(DialogResult.Yes))
                     {
-                        Reporting.Member<Button>(add, "btnOK").PerformClick();
+                        Member<Button>(add, "btnOK").PerformClick();
                     }
                 }
                 return DialogResult.Yes;
@@ -107,9 +108,9 @@ namespace RIS.Tests.Reporting
                 if (change != null)
                 {
                     // CT Head is picked in place of the study's CT Chest.
-                    ProcedureCodePickerCtr picker = Reporting.Member<ProcedureCodePickerCtr>(change, "procedureCodePickerCtr1");
+                    ProcedureCodePickerCtr picker = Member<ProcedureCodePickerCtr>(change, "procedureCodePickerCtr1");
                     picker.lstStudies.Items.Cast<ListViewItem>().First(i => (decimal)i.Tag == 1m).Checked = true;
-                    Reporting.Member<Button>(change, "btnOK").PerformClick();
+                    Member<Button>(change, "btnOK").PerformClick();
                     return DialogResult.OK;
                 }
                 return DialogResult.Yes;
@@ -135,13 +136,13 @@ namespace RIS.Tests.Reporting
                 if (choice != null)
                 {
                     // "Document it now", in the current window.
-                    Reporting.Member<RadioButton>(choice, "rbYesWithCurrent").Checked = true;
-                    Reporting.Member<Button>(choice, "btnOK").PerformClick();
+                    Member<RadioButton>(choice, "rbYesWithCurrent").Checked = true;
+                    Member<Button>(choice, "btnOK").PerformClick();
                 }
                 // The Add Study dialog keeps the study's own procedure, picked already.
                 if (f is AddUnscheduled)
                 {
-                    Reporting.Member<Button>(f, "btnOK").PerformClick();
+                    Member<Button>(f, "btnOK").PerformClick();
                     return DialogResult.OK;
                 }
                 return Answer(f);
@@ -171,13 +172,13 @@ namespace RIS.Tests.Reporting
                 Reporting.Pump(1500);
                 var pps = together.CurrentContext.DSC.ppsDetail;
                 pps.PPS.FindByPPS_KEY(pps.Multi_SPS_PPS[0].PPS_KEY).PRIMARY_TECH_PERSON_KEY = 11;
-                Reporting.Member<ContextAwareDWContainer>(together, "mDWC").LoadData(together.CurrentContext.DSC);
-                Reporting.Member<ActionButton>(together, "btnComplete").DoClick(null, System.EventArgs.Empty);
+                Member<ContextAwareDWContainer>(together, "mDWC").LoadData(together.CurrentContext.DSC);
+                Member<ActionButton>(together, "btnComplete").DoClick(null, System.EventArgs.Empty);
                 Session.PumpUntil(() => RISShellView.getInstance().MdiChildren.OfType<ContextAwareDocumentationTogether>().Any(f => !f.IsDisposed && f.CurrentContext.SiteWorklistKey == 5809m), 10000);
                 ContextAwareDocumentationTogether next = RISShellView.getInstance().MdiChildren.OfType<ContextAwareDocumentationTogether>().LastOrDefault(f => !f.IsDisposed);
                 Assert.True(next != null, string.Join("\n", d.Seen));
                 Assert.Equal(5809m, next.CurrentContext.SiteWorklistKey);
-                Assert.True(Reporting.Member<Control>(next, "btnPaste").Enabled);
+                Assert.True(Member<Control>(next, "btnPaste").Enabled);
                 // Paste brings the completed study's technologist into the third study.
                 Reporting.Click(next, "btnPaste");
                 Assert.Equal(11m, next.CurrentContext.DSC.ppsDetail.PPS[0].PRIMARY_TECH_PERSON_KEY);

@@ -9,6 +9,7 @@ using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Views;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Reporting
 {
@@ -45,7 +46,7 @@ namespace RIS.Tests.Reporting
 
                 using (new Dialogs(CriticalResultTests.Notify(11, "Y")))
                 {
-                    Reporting.Member<ButtonTool>(panel, "ribbonToolCriticalResult").PerformClick();
+                    Member<ButtonTool>(panel, "ribbonToolCriticalResult").PerformClick();
                     Reporting.Pump();
                 }
                 Assert.True(panel.HasChanges);

@@ -9,6 +9,7 @@ using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Velneto.LandeTor.UI.Views;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Reporting
 {
@@ -41,12 +42,12 @@ namespace RIS.Tests.Reporting
                 Session.PumpUntil(() =>
                 {
                     ContextAwareProtocolTogether opened = shell.MdiChildren.OfType<ContextAwareProtocolTogether>().FirstOrDefault();
-                    protocols = opened == null ? null : Reporting.Member<UltraGrid>(opened, "ugProtocols");
+                    protocols = opened == null ? null : Member<UltraGrid>(opened, "ugProtocols");
                     return protocols != null && protocols.Rows.Count > 0;
                 }, 10000);
                 ContextAwareProtocolTogether form = shell.MdiChildren.OfType<ContextAwareProtocolTogether>().SingleOrDefault();
                 Assert.True(protocols != null && protocols.Rows.Count > 0, string.Join("\n", d.Seen));
-                UltraGrid studies = Reporting.Member<UltraGrid>(form, "ugProtocolList");
+                UltraGrid studies = Member<UltraGrid>(form, "ugProtocolList");
                 Assert.Equal(2, studies.Rows.Count);
 
                 // The radiologist checks both studies, picks "MR with contrast" and assigns it to all.

@@ -8,6 +8,7 @@ using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Velneto.LandeTor.UI.Views;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Reporting
 {
@@ -64,20 +65,6 @@ namespace RIS.Tests.Reporting
             Session.PumpUntil(() => opened() != null, 10000);
             Pump();
             return opened();
-        }
-
-        /// <summary>A control or other member of a screen, by its field name (as its designer names it).</summary>
-        public static T Member<T>(object aOwner, string aName) where T : class
-        {
-            for (Type t = aOwner.GetType(); t != null; t = t.BaseType)
-            {
-                System.Reflection.FieldInfo f = t.GetField(aName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly);
-                if (f != null)
-                {
-                    return f.GetValue(aOwner) as T;
-                }
-            }
-            return null;
         }
 
         /// <summary>Clicks a button of the screen by its field name and lets the screen finish.</summary>

@@ -4,6 +4,7 @@ using RIS.Tests.Support;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.WorkItems;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Reporting
 {
@@ -13,7 +14,7 @@ namespace RIS.Tests.Reporting
         /// <summary>What the screen's PDF viewer says of the document it shows.</summary>
         public static string ShownReport(Form aScreen)
         {
-            ContextAwarePDFViewer viewer = Reporting.Member<ContextAwarePDFViewer>(aScreen, "contextAwarePDFViewer1");
+            ContextAwarePDFViewer viewer = Member<ContextAwarePDFViewer>(aScreen, "contextAwarePDFViewer1");
             return string.Join(" | ", All(viewer).OfType<Label>().Select(l => l.Text));
         }
 

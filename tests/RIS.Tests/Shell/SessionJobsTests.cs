@@ -8,6 +8,7 @@ using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Permissions;
 using Velneto.LandeTor.UI.Views;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Shell
 {
@@ -68,7 +69,7 @@ namespace RIS.Tests.Shell
         public void Choosing_another_role_runs_that_roles_first_screen()
         {
             RISShellView shell = ShellMenuTests.Shell();
-            ToolStripDropDownButton roles = (ToolStripDropDownButton)typeof(RISShellView).GetField("ToolbarRoleDropDown", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(shell);
+            ToolStripDropDownButton roles = Member<ToolStripDropDownButton>(shell, "ToolbarRoleDropDown");
             // A shell built for another test's user (shell2 has only the scheduler role) lists that user's roles.
             typeof(RISShellView).GetMethod("ShowRoleItemsForUser", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(shell, null);
             Session.PumpUntil(() => roles.DropDownItems.OfType<ToolStripMenuItem>().Any(i => i.Text == "Scheduler"), 8000);

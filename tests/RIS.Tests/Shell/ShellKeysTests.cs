@@ -11,6 +11,7 @@ using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Velneto.LandeTor.UI.Views;
 using Velneto.Mainc;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Shell
 {
@@ -21,7 +22,7 @@ namespace RIS.Tests.Shell
         public void A_resource_chosen_in_the_role_drop_down_becomes_the_users_resource_and_section()
         {
             RISShellView shell = ShellMenuTests.Shell();
-            ToolStripDropDownButton roles = (ToolStripDropDownButton)typeof(RISShellView).GetField("ToolbarRoleDropDown", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(shell);
+            ToolStripDropDownButton roles = Member<ToolStripDropDownButton>(shell, "ToolbarRoleDropDown");
             typeof(RISShellView).GetMethod("ShowRoleItemsForUser", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(shell, null);
             Func<decimal, ToolStripMenuItem> resource = key => roles.DropDownItems.OfType<ToolStripMenuItem>().Single(i => key.Equals(i.Tag));
 
@@ -78,7 +79,7 @@ namespace RIS.Tests.Shell
                 added[i]["VALUE"] = values[i, 1];
             }
             GUIConfiguration.getInstance().Reload();
-            Timer restart = (Timer)typeof(RISShellView).GetField("timerNotificationRestart", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(shell);
+            Timer restart = Member<Timer>(shell, "timerNotificationRestart");
             try
             {
                 using (Dialogs dialogs = new Dialogs())

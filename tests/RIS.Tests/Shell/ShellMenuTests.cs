@@ -10,6 +10,7 @@ using Velneto.LandeTor.r2Common.ControlIntercept;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Views;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Shell
 {
@@ -29,8 +30,7 @@ namespace RIS.Tests.Shell
         /// <summary>Clicks the shell's menu item of that (designer) field name.</summary>
         internal static void Click(RISShellView aShell, string aMenuItem)
         {
-            FieldInfo field = typeof(RISShellView).GetField(aMenuItem, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-            ((ToolStripMenuItem)field.GetValue(aShell)).PerformClick();
+            Member<ToolStripMenuItem>(aShell, aMenuItem).PerformClick();
         }
 
         [Fact]

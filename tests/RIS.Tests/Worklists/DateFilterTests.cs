@@ -5,6 +5,7 @@ using RIS.Tests.Support;
 using Velneto.LandeTor.UI;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Worklists
 {
@@ -40,8 +41,7 @@ namespace RIS.Tests.Worklists
             UltraGridColumn start = grid.DisplayLayout.Bands[0].Columns["START_DATETIME"];
             // A filter saved by the earlier filter dialog (version 0) reopens in that dialog.
             grid.DisplayLayout.Bands[0].ColumnFilters[start].FilterConditions.Add(new DateTimeCalendarFilterCondition(start, FilterComparisionOperator.GreaterThanOrEqualTo, "{Today-5d}") { Version = 0 });
-            System.Windows.Forms.ToolStripMenuItem custom = (System.Windows.Forms.ToolStripMenuItem)typeof(Velneto.LandeTor.UI.Views.BaseWorkListControl)
-                .GetField("customFilterToolStripMenuItem", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form.WorkListControl);
+            System.Windows.Forms.ToolStripMenuItem custom = Member<System.Windows.Forms.ToolStripMenuItem>(form.WorkListControl, "customFilterToolStripMenuItem");
             custom.Tag = start;
 
             using (new Dialogs(f =>

@@ -1,12 +1,12 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using RIS.Tests.Support;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Worklists
 {
@@ -33,7 +33,7 @@ namespace RIS.Tests.Worklists
                 return DialogResult.OK;
             }))
             {
-                Field<ToolStripMenuItem>(form, "myViewsNewContextMenuItemAddMyView").PerformClick();
+                Member<ToolStripMenuItem>(form.WorkListControl, "myViewsNewContextMenuItemAddMyView").PerformClick();
                 WorklistTab.Pump(500);
             }
             string[] keys = UserPreferenceContainer.getInstance().getWorkListViewByLayoutName(UserContext.getInstance().userPersonKey, "Ordered WL", name);
@@ -49,17 +49,12 @@ namespace RIS.Tests.Worklists
             finally
             {
                 // The tab goes back to the system default, so no later refresh looks for the deleted view.
-                Field<ToolStripMenuItem>(form, "systemDefaultToolStripMenuItem").PerformClick();
+                Member<ToolStripMenuItem>(form.WorkListControl, "systemDefaultToolStripMenuItem").PerformClick();
                 foreach (string key in keys)
                 {
                     UserPreferenceContainer.getInstance().deleteWorkListView(key);
                 }
             }
-        }
-
-        private static T Field<T>(BaseWorkListForm aForm, string aName)
-        {
-            return (T)aForm.WorkListControl.GetType().GetField(aName, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(aForm.WorkListControl);
         }
     }
 }

@@ -1,0 +1,40 @@
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+
+namespace RIS.Tests.Support
+{
+    /// <summary>Reaches what the program's screens keep to themselves (their controls and state) by name.</summary>
+    public static class Members
+    {
+        /// <summary>
+        /// A member of an object by its name (as the designer names a control): a field of its class or a base class,
+        /// else such a property, else a control below it of that name; of a type, its static member.
+        /// The first of these that is a T; default when there is none.
+        /// </summary>
+        public static T Member<T>(object aOwner, string aName)
+        {
+            System.Type type = aOwner as System.Type ?? aOwner.GetType();
+            object target = aOwner is System.Type ? null : aOwner;
+            BindingFlags any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.DeclaredOnly | (target == null ? 0 : BindingFlags.Instance);
+            for (System.Type t = type; t != null; t = t.BaseType)
+            {
+                object value = t.GetField(aName, any)?.GetValue(target);
+                if (value is T)
+                {
+                    return (T)value;
+                }
+            }
+            for (System.Type t = type; t != null; t = t.BaseType)
+            {
+                object value = t.GetProperty(aName, any)?.GetValue(target);
+                if (value is T)
+                {
+                    return (T)value;
+                }
+            }
+            Control parent = target as Control;
+            return parent == null ? default(T) : parent.Controls.Find(aName, true).OfType<T>().FirstOrDefault();
+        }
+    }
+}
