@@ -73,18 +73,6 @@ namespace RIS.Tests.Documents
             Assert.Contains(outbox.Messages, m => m.To == "dr.referrer8001@local" && m.TextBody.Contains("Sent today."));
         }
 
-        private static IEnumerable<Control> Descendants(Control aParent)
-        {
-            foreach (Control child in aParent.Controls)
-            {
-                yield return child;
-                foreach (Control grandChild in Descendants(child))
-                {
-                    yield return grandChild;
-                }
-            }
-        }
-
         [Fact]
         public void A_clinical_document_mailed_to_the_providers_inbox_is_uploaded_to_its_patient_after_a_sign_in_without_password()
         {
@@ -111,7 +99,7 @@ namespace RIS.Tests.Documents
             grid.ActiveRow = message;
             grid.Selected.Rows.Clear();
             grid.Selected.Rows.Add(message);
-            Label attachment = Descendants(inbox).OfType<Label>().Single(l => l.Text == "summary8002.xml");
+            Label attachment = AllControls(inbox).OfType<Label>().Single(l => l.Text == "summary8002.xml");
             // A right click on the label opens its menu with the label as the menu's source, as Mono's right-click handling does.
             ContextMenuStrip menu = Member<ContextMenuStrip>(inbox, "AttachmentMenu");
             typeof(ContextMenuStrip).GetMethod("SetSourceControl", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(menu, new object[] { attachment });
@@ -119,7 +107,7 @@ namespace RIS.Tests.Documents
             using (Dialogs uploaded = new Dialogs())
             {
                 Member<ToolStripMenuItem>(inbox, "uploadMenuItem").PerformClick();
-                BasePatientSearchControl search = Descendants(inbox).OfType<BasePatientSearchControl>().Single();
+                BasePatientSearchControl search = AllControls(inbox).OfType<BasePatientSearchControl>().Single();
                 Member<TextBox>(search, "txtLastName").Text = "Andersen";
                 search.btnSearch.PerformClick();
                 DataGridView results = Member<DataGridView>(search, "grdResults");

@@ -25,7 +25,7 @@ namespace RIS.Tests.Messaging
                 NewBroadcastMessageForm compose = f as NewBroadcastMessageForm;
                 if (compose == null)
                 {
-                    said.Add(Said(f));
+                    said.Add(MessageText(f));
                     return DialogResult.OK;
                 }
                 List<TextBox> boxes = AllControls(compose).OfType<TextBox>().ToList();

@@ -45,12 +45,6 @@ namespace RIS.Tests.Messaging
             return chat;
         }
 
-        /// <summary>What a dialog says: a message box's text, else the form's caption.</summary>
-        internal static string Said(Form aDialog)
-        {
-            return Member<string>(aDialog, "msgbox_text") ?? aDialog.Text;
-        }
-
         internal static void Send(object aChat, string aText)
         {
             ChatWindow_WinformsHost box = Member<ChatWindow_WinformsHost>(aChat, "m_BubblesConversationControl");
@@ -58,18 +52,6 @@ namespace RIS.Tests.Messaging
             Assert.True(IMServerProcess.Until(() => send.Enabled), "the chat box takes no message");
             box.TypingText = aText;
             send.PerformClick();
-        }
-
-        internal static System.Collections.Generic.IEnumerable<Control> AllControls(Control aParent)
-        {
-            foreach (Control c in aParent.Controls)
-            {
-                yield return c;
-                foreach (Control d in AllControls(c))
-                {
-                    yield return d;
-                }
-            }
         }
 
         [Fact]

@@ -64,7 +64,7 @@ namespace RIS.Tests.Messaging
         {
             RISShellView shell = ShowShell();
             List<string> said = new List<string>();
-            using (new Dialogs(f => { said.Add(Said(f)); return DialogResult.OK; }))
+            using (new Dialogs(f => { said.Add(MessageText(f)); return DialogResult.OK; }))
             {
                 ShellActionFactory.getAction("Action=TabFocusOrCreate;Tab=DashboardContainerForm").DoAction();
                 IMServerProcess.Until(() => said.Count > 0, 5);

@@ -58,7 +58,7 @@ namespace RIS.Tests.Messaging
             object chat = OpenChat(Session.Radiologist);
             List<string> said = new List<string>();
             using (OtherChatUser tech = new OtherChatUser(12))
-            using (new Dialogs(f => { said.Add(Said(f)); return DialogResult.OK; }))
+            using (new Dialogs(f => { said.Add(MessageText(f)); return DialogResult.OK; }))
             {
                 IShellAction action = ShellActionFactory.getAction("Action=CreateNewChat");
                 System.Reflection.MethodInfo start = action.GetType().GetMethod("DoAction", new[] { typeof(RISContext), typeof(List<ChatUser>) });
@@ -86,7 +86,7 @@ namespace RIS.Tests.Messaging
                 Assert.True(IMServerProcess.Until(() => list.FindChat("11_13") != null));
 
                 using (HistoryForm history = new HistoryForm())
-                using (new Dialogs(f => { said.Add(Said(f)); return DialogResult.OK; }))
+                using (new Dialogs(f => { said.Add(MessageText(f)); return DialogResult.OK; }))
                 {
                     history.Show();
                     Button search = Member<Button>(history, "btnSearch");
@@ -117,11 +117,11 @@ namespace RIS.Tests.Messaging
                 NewGroupPopUpForm popup = f as NewGroupPopUpForm;
                 if (popup == null)
                 {
-                    said.Add(Said(f));
+                    said.Add(MessageText(f));
                     return DialogResult.OK;
                 }
                 Button add = Member<Button>(popup, "btnAdd");
-                using (new Dialogs(m => { said.Add(Said(m)); return DialogResult.OK; }))
+                using (new Dialogs(m => { said.Add(MessageText(m)); return DialogResult.OK; }))
                 {
                     add.PerformClick();
                     Session.PumpUntil(() => said.Count > 0, 3000);

@@ -22,7 +22,7 @@ namespace RIS.Tests.Patients
             Member<DateTimePicker>(aDialog, "dtpTo").Value = aTo;
             Member<ComboBox>(aDialog, "cmbAvailability").SelectedValue = 4002m;
             Member<TextBox>(aDialog, "txtReason").Text = aReason;
-            Screens.All(aDialog).OfType<Button>().First(b => b.Text.Replace("&", "") == "OK").PerformClick();
+            AllControls(aDialog).OfType<Button>().First(b => b.Text.Replace("&", "") == "OK").PerformClick();
             return DialogResult.None;
         }
 
@@ -35,7 +35,7 @@ namespace RIS.Tests.Patients
             using (Screens.Answer(seen, f => f is AddAvailabilityException ? FillException(f, 2m, from, from.AddHours(4), "Service visit") : DialogResult.OK))
             {
                 ContextAwareModalityAvailabilityException form = Screens.Open<ContextAwareModalityAvailabilityException>("Action=TabFocusOrCreate;Tab=ModalityAvailabilityException");
-                Screens.All(form).OfType<Button>().First(b => b.Name == "btnAdd").PerformClick();
+                AllControls(form).OfType<Button>().First(b => b.Name == "btnAdd").PerformClick();
                 Application.DoEvents();
             }
             Modality modality = (Modality)RISDataStore.getInstance().GetLookupTable("Modality");
@@ -53,7 +53,7 @@ namespace RIS.Tests.Patients
             using (Screens.Answer(seen, f => f is AddResourceAvailabilityException ? FillException(f, 11011m, from, from.AddHours(3), "Course") : DialogResult.OK))
             {
                 ContextAwareResourceAvailabilityException form = Screens.Open<ContextAwareResourceAvailabilityException>("Action=TabFocusOrCreate;Tab=ResourceAvailabilityException");
-                Screens.All(form).OfType<Button>().First(b => b.Name == "btnAdd").PerformClick();
+                AllControls(form).OfType<Button>().First(b => b.Name == "btnAdd").PerformClick();
                 Application.DoEvents();
             }
             ResourceAvailableException exceptions = (ResourceAvailableException)RISDataStore.getInstance().GetLookupTable("ResourceAvailableException");
@@ -82,13 +82,13 @@ namespace RIS.Tests.Patients
                 if (!(f is AddAvailabilityException))
                     return DialogResult.Yes;
                 Member<TextBox>(f, "txtReason").Text = "Training moved";
-                Screens.All(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "OK").PerformClick();
+                AllControls(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "OK").PerformClick();
                 return DialogResult.None;
             }))
             {
-                Screens.All(OpenWithException(4002m)).OfType<Button>().First(b => b.Name == "btnEdit").PerformClick();
+                AllControls(OpenWithException(4002m)).OfType<Button>().First(b => b.Name == "btnEdit").PerformClick();
                 Application.DoEvents();
-                Screens.All(OpenWithException(4003m)).OfType<Button>().First(b => b.Name == "btnDelete").PerformClick();
+                AllControls(OpenWithException(4003m)).OfType<Button>().First(b => b.Name == "btnDelete").PerformClick();
                 Application.DoEvents();
             }
             Modality modality = (Modality)RISDataStore.getInstance().GetLookupTable("Modality");
@@ -100,11 +100,11 @@ namespace RIS.Tests.Patients
         /// <summary>The user picks the scheduling group and the day, and checks CT room 1 only; what the calendar shows.</summary>
         private static List<Infragistics.Win.UltraWinSchedule.Appointment> CtRoomDay(Control aViewer, DateTime aDay)
         {
-            var calendar = Screens.All(aViewer).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.ModalityAvailabilityViewer.CalendarViewContainer>().Single();
-            ComboBox groups = Screens.All(calendar).OfType<ComboBox>().First();
+            var calendar = AllControls(aViewer).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.ModalityAvailabilityViewer.CalendarViewContainer>().Single();
+            ComboBox groups = AllControls(calendar).OfType<ComboBox>().First();
             groups.SelectedValue = 1m;
             typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(groups, new object[] { EventArgs.Empty });
-            Screens.All(calendar).OfType<DateTimePicker>().First().Value = aDay;
+            AllControls(calendar).OfType<DateTimePicker>().First().Value = aDay;
             calendar.ModalityTree.CheckMultipleModalities(new[] { "1" });
             Application.DoEvents();
             return calendar.CurrentCalendarView.DayView.CalendarInfo.Appointments.Cast<Infragistics.Win.UltraWinSchedule.Appointment>().ToList();
@@ -149,7 +149,7 @@ namespace RIS.Tests.Patients
                 if (!(f is AddResourceAvailabilityException))
                     return DialogResult.Yes;
                 Member<TextBox>(f, "txtReason").Text = "Away, moved";
-                Screens.All(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "OK").PerformClick();
+                AllControls(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "OK").PerformClick();
                 return DialogResult.None;
             }))
             {
@@ -157,11 +157,11 @@ namespace RIS.Tests.Patients
                 {
                     // The user clicks the exception's row, then the button.
                     ContextAwareResourceAvailabilityException form = Screens.Open<ContextAwareResourceAvailabilityException>("Action=TabFocusOrCreate;Tab=ResourceAvailabilityException");
-                    Screens.All(form).OfType<RadioButton>().First(b => b.Name == "rbAll").PerformClick();
+                    AllControls(form).OfType<RadioButton>().First(b => b.Name == "rbAll").PerformClick();
                     Application.DoEvents();
                     form.dgExceptions.Selected.Rows.Clear();
                     typeof(ContextAwareResourceAvailabilityException).GetMethod("SelectDataRow", any).Invoke(form, new object[] { step.Item1 });
-                    Screens.All(form).OfType<Button>().First(b => b.Name == step.Item2).PerformClick();
+                    AllControls(form).OfType<Button>().First(b => b.Name == step.Item2).PerformClick();
                     Application.DoEvents();
                 }
             }

@@ -24,10 +24,10 @@ namespace RIS.Tests.Patients
                 return DialogResult.None;
             aDialog.Tag = "picked";
             Member<ComboBox>(aDialog, "cmbSchedulingGroup").SelectedValue = 4001m;
-            DataGridView source = Screens.All(aDialog).OfType<DataGridView>().First();
+            DataGridView source = AllControls(aDialog).OfType<DataGridView>().First();
             Session.PumpUntil(() => source.Rows.Count > 0, 2000);
             source.Rows[0].Selected = true;
-            Screens.All(aDialog).OfType<Button>().First(b => b.Text == ">").PerformClick();
+            AllControls(aDialog).OfType<Button>().First(b => b.Text == ">").PerformClick();
             // Next opens the editor as a dialog of its own: it is pressed once this answer is done.
             aDialog.BeginInvoke(new MethodInvoker(Member<Button>(aDialog, "btnOK").PerformClick));
             return DialogResult.None;
@@ -51,7 +51,7 @@ namespace RIS.Tests.Patients
             using (Screens.Answer(seen, f => f is AddEditSchedulingException ? PickStudy((AddEditSchedulingException)f) : f is ScheduleExceptionEditor ? OpenAfternoon((ScheduleExceptionEditor)f) : DialogResult.OK))
             {
                 ModalityAvailabilityViewer viewer = Screens.Open<ModalityAvailabilityViewer>("Action=TabFocusOrCreate;Tab=ModalityAvailabilityViewer");
-                CalendarViewContainer calendar = Screens.All(viewer).OfType<CalendarViewContainer>().Single();
+                CalendarViewContainer calendar = AllControls(viewer).OfType<CalendarViewContainer>().Single();
                 // The user right-clicks the mammography room on 2026-12-24 and picks the menu item.
                 calendar.CurrentCalendarView.CalandarClickedTime = new DateTime(2026, 12, 24, 9, 0, 0);
                 calendar.CurrentCalendarView.ClickedModalityKey = 3m;

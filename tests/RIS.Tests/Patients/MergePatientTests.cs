@@ -27,7 +27,7 @@ namespace RIS.Tests.Patients
                     box.Text = pid.Item2;
                     typeof(MergePatient).GetMethod("txtPID_Leave", any).Invoke(form, new object[] { box, EventArgs.Empty });
                 }
-                Screens.All(form).OfType<Button>().First(b => b.Name == "btnMergePatient").PerformClick();
+                AllControls(form).OfType<Button>().First(b => b.Name == "btnMergePatient").PerformClick();
                 Application.DoEvents();
             }
             Assert.Contains(seen, s => s.Contains("successfully merged"));

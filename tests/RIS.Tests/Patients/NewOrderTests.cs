@@ -15,9 +15,9 @@ namespace RIS.Tests.Patients
         /// <summary>Picks the first procedure code in the order's procedure box and presses its Add, as a user does.</summary>
         internal static void AddProcedure(Control aForm)
         {
-            var procedures = Screens.All(aForm).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.ProcedureCodeEdit>().First();
-            Screens.All(procedures).OfType<ComboBox>().First().SelectedIndex = 0;
-            Screens.All(procedures).OfType<Button>().First(b => b.Text == "Add").PerformClick();
+            var procedures = AllControls(aForm).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.ProcedureCodeEdit>().First();
+            AllControls(procedures).OfType<ComboBox>().First().SelectedIndex = 0;
+            AllControls(procedures).OfType<Button>().First(b => b.Text == "Add").PerformClick();
         }
 
         [Fact]

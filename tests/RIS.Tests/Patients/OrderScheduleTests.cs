@@ -34,8 +34,8 @@ namespace RIS.Tests.Patients
                 Screens.Fill(form.dwcStep2, "ORDERS", "REQUESTED_BY_RESOURCE_ID_KEY", 11011m);
                 Screens.Fill(form.dwcStep2, "VISIT", "PATIENT_CLASS_KEY", 1m);
                 NewOrderTests.AddProcedure(form.dwcStep2);
-                var calendar = Screens.All(form.dwcStep2).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.AppointmentCalendarCtr>().First();
-                DataGridView grid = Screens.All(calendar).OfType<DataGridView>().First();
+                var calendar = AllControls(form.dwcStep2).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.AppointmentCalendarCtr>().First();
+                DataGridView grid = AllControls(calendar).OfType<DataGridView>().First();
                 grid.Rows[0].Cells.Cast<DataGridViewCell>().First(c => c.OwningColumn.DataPropertyName == "MODALITY_KEY").Value = 1m;
                 Assert.Equal("", Screens.Book(form.dwcStep2, aStart));
                 Screens.Click(form, aButton);

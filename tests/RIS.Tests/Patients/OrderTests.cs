@@ -6,6 +6,7 @@ using RIS.Tests.Support;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Patients
 {
@@ -75,7 +76,7 @@ namespace RIS.Tests.Patients
             using (Screens.Answer(seen, f => f is Velneto.LandeTor.UI.Main_Components.Base.Signature.SignatureVerification ? Screens.Sign(f, Session.Scheduler) : DialogResult.OK))
             {
                 ContextAwareSignOrder form = Screens.Open<ContextAwareSignOrder>("Action=TabFocusOrCreate;Tab=SignOrder", Screens.Study(4005m));
-                Screens.All(form).OfType<Velneto.LandeTor.UI.Main_Components.Base.SignatureControl>().Single().launchSignatureVerification();
+                AllControls(form).OfType<Velneto.LandeTor.UI.Main_Components.Base.SignatureControl>().Single().launchSignatureVerification();
                 Screens.Click(form, "Sign");
             }
             var order = RISDataStore.getInstance().getOrderDetail(4005m).orderDetail.ORDERS.Single();

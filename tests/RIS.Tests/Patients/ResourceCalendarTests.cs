@@ -8,6 +8,7 @@ using Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ResourceAvailability;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Patients
 {
@@ -24,13 +25,13 @@ namespace RIS.Tests.Patients
             {
                 ResourceCalendar calendar = Screens.Open<ResourceCalendar>("Action=TabFocusOrCreate;Tab=ResourceAvailabilityViewer");
                 // The user picks Dr Porter and the week of 2026-12-21.
-                TextBoxSearch resource = Screens.All(calendar).OfType<TextBoxSearch>().Single(t => t.Name == "tbsResName");
+                TextBoxSearch resource = AllControls(calendar).OfType<TextBoxSearch>().Single(t => t.Name == "tbsResName");
                 Assert.True(resource.Enabled);
                 resource.SelectedKey = 11011m;
-                Screens.All(calendar).OfType<VelnetoDateTimePicker>().Single(d => d.Name == "dtpToDate").Value = new DateTime(2026, 12, 21);
-                Screens.All(calendar).OfType<VelnetoDateTimePicker>().Single(d => d.Name == "dtpFromDate").Value = new DateTime(2026, 12, 21);
+                AllControls(calendar).OfType<VelnetoDateTimePicker>().Single(d => d.Name == "dtpToDate").Value = new DateTime(2026, 12, 21);
+                AllControls(calendar).OfType<VelnetoDateTimePicker>().Single(d => d.Name == "dtpFromDate").Value = new DateTime(2026, 12, 21);
                 Application.DoEvents();
-                UltraDayView day = Screens.All(calendar).OfType<UltraDayView>().Single();
+                UltraDayView day = AllControls(calendar).OfType<UltraDayView>().Single();
                 Appointment study = day.CalendarInfo.Appointments.Cast<Appointment>().Single();
                 Assert.Equal("CT Chest", study.Subject);
                 Assert.Equal(new TimeSpan(10, 0, 0), study.StartDateTime.TimeOfDay);

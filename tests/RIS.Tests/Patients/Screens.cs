@@ -48,23 +48,10 @@ namespace RIS.Tests.Patients
             return RISShellView.getInstance().MdiChildren.OfType<T>().LastOrDefault(f => !f.IsDisposed);
         }
     
-        /// <summary>The controls below a control, depth first.</summary>
-        public static IEnumerable<Control> All(Control aRoot)
-        {
-            foreach (Control c in aRoot.Controls)
-            {
-                yield return c;
-                foreach (Control d in All(c))
-                {
-                    yield return d;
-                }
-            }
-        }
-
         /// <summary>Types a value into the DataWindow field bound to the table's column, as a user does (the field then loses the focus).</summary>
         public static void Fill(Control aForm, string aTable, string aColumn, object aValue)
         {
-            foreach (Velneto.LandeTor.DataWindow.DataWindowBase.DataWindow dw in All(aForm).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.DataWindow>())
+            foreach (Velneto.LandeTor.DataWindow.DataWindowBase.DataWindow dw in AllControls(aForm).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.DataWindow>())
             {
                 Control field = dw.mControlsCachedExcludingLables.FirstOrDefault(c => dw.fieldInfoProvider.GetDataTable(c) == aTable && dw.fieldInfoProvider.GetField(c) == aColumn);
                 if (field != null)
@@ -80,7 +67,7 @@ namespace RIS.Tests.Patients
         /// <summary>Clicks the form's action button that shows this text.</summary>
         public static void Click(Control aForm, string aText)
         {
-            ActionButton button = All(aForm).OfType<ActionButton>().First(b => b.DisplayText.Replace("&", "") == aText);
+            ActionButton button = AllControls(aForm).OfType<ActionButton>().First(b => b.DisplayText.Replace("&", "") == aText);
             button.DoClick(button, EventArgs.Empty);
             Application.DoEvents();
         }
@@ -105,8 +92,7 @@ namespace RIS.Tests.Patients
                         continue;
                     }
                     answered[f] = DateTime.Now;
-                    System.Reflection.FieldInfo text = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-                    aSeen.Add(f.Text + ": " + (text != null ? text.GetValue(f) : string.Join(" | ", All(f).Select(c => c.Text).Where(t => !string.IsNullOrEmpty(t)))));
+                    aSeen.Add(f.Text + ": " + (Member<string>(f, "msgbox_text") ?? string.Join(" | ", AllControls(f).Select(c => c.Text).Where(t => !string.IsNullOrEmpty(t)))));
                     // None: the answer worked the dialog itself (filled it and pressed its button).
                     DialogResult result = aAnswer != null ? aAnswer(f) : DialogResult.OK;
                     if (result != DialogResult.None)
@@ -150,8 +136,8 @@ namespace RIS.Tests.Patients
         /// </summary>
         public static string Book(Control aForm, DateTime aStart)
         {
-            var calendar = All(aForm).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.AppointmentCalendarCtr>().First();
-            DataGridView grid = All(calendar).OfType<DataGridView>().First();
+            var calendar = AllControls(aForm).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.AppointmentCalendarCtr>().First();
+            DataGridView grid = AllControls(calendar).OfType<DataGridView>().First();
             DataGridViewCell cell = grid.Rows[0].Cells.Cast<DataGridViewCell>().First(c => c.OwningColumn.DataPropertyName == "START_DATETIME");
             grid.CurrentCell = cell;
             cell.Value = aStart;

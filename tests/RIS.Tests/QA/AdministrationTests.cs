@@ -27,8 +27,8 @@ namespace RIS.Tests.QA
             // The schedules tab lists the server's scheduled report (fetched asynchronously); the log tab opens beside it.
             form.ManageScheduledReports();
             form.ScheduleReportsLog();
-            Assert.Single(Descendants(form).OfType<Velneto.LandeTor.r2Common.MgmtRpts.ScheduleReportsLogCtl>());
-            var schedules = Descendants(Descendants(form).OfType<Velneto.LandeTor.r2Common.MgmtRpts.ScheduleMgmtRptCtl>().Single()).OfType<DataGridView>().Single();
+            Assert.Single(AllControls(form).OfType<Velneto.LandeTor.r2Common.MgmtRpts.ScheduleReportsLogCtl>());
+            var schedules = AllControls(AllControls(form).OfType<Velneto.LandeTor.r2Common.MgmtRpts.ScheduleMgmtRptCtl>().Single()).OfType<DataGridView>().Single();
             Assert.True(schedules.Rows.Count >= 1, "schedules: " + schedules.Rows.Count);
             form.Close();
         }
@@ -147,7 +147,7 @@ namespace RIS.Tests.QA
                     var tree = Member<TreeView>(picker, "tvOrgPicker");
                     decimal current = Velneto.Mainc.SectionManager.Instance.SectionCode;
                     // Another of the role's sections when it has one.
-                    TreeNode other = All(tree.Nodes).Where(n => Velneto.Mainc.SectionManager.Instance.getUsersRoleOrgKeys.Contains(Key(n).ToString()))
+                    TreeNode other = AllNodes(tree.Nodes).Where(n => Velneto.Mainc.SectionManager.Instance.getUsersRoleOrgKeys.Contains(Key(n).ToString()))
                         .OrderBy(n => Key(n) == current).First();
                     typeof(Velneto.LandeTor.UI.Permissions.SectionPicker).GetMethod("tvOrgPicker_NodeMouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
                         .Invoke(picker, new object[] { tree, new TreeNodeMouseClickEventArgs(other, MouseButtons.Left, 1, 0, 0) });
@@ -171,10 +171,10 @@ namespace RIS.Tests.QA
 
             // By rule: the first active rule is chosen; tech1 is moved to its users.
             var picker = Member<Control>(form, "mpMultiPickerUsersLower");
-            var available = Descendants(picker).OfType<DataGridView>().First();
+            var available = AllControls(picker).OfType<DataGridView>().First();
             available.ClearSelection();
             available.Rows.Cast<DataGridViewRow>().Single(r => Equals(((System.Data.DataRowView)r.DataBoundItem)["USERID"], "tech1")).Selected = true;
-            Descendants(picker).OfType<Button>().First(b => b.Text == ">").PerformClick();
+            AllControls(picker).OfType<Button>().First(b => b.Text == ">").PerformClick();
 
             // By user: sched1 gets the rule from the list.
             Member<RadioButton>(form, "rbUsers").Checked = true;
@@ -247,7 +247,7 @@ namespace RIS.Tests.QA
             QAShell.Pump();
             Assert.Contains(QAShell.Answers.Seen, s => s.Contains("Are you sure you want to delete this worklist?"));
             Assert.Null(QAShell.ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9002m));
-            Assert.DoesNotContain(All(Member<TreeView>(form, "trvPersonalSearch").Nodes), n => n.Text.StartsWith("Delete9002"));
+            Assert.DoesNotContain(AllNodes(Member<TreeView>(form, "trvPersonalSearch").Nodes), n => n.Text.StartsWith("Delete9002"));
             form.Close();
         }
 
@@ -325,7 +325,7 @@ namespace RIS.Tests.QA
         /// <summary>Ticks a search's check box in the shared searches dialog, as a click does; the names it lists.</summary>
         private static string CheckSharedSearch(Form aDialog, string aName)
         {
-            DataGridView view = Descendants(aDialog).OfType<DataGridView>().Single();
+            DataGridView view = AllControls(aDialog).OfType<DataGridView>().Single();
             DataGridViewRow row = view.Rows.Cast<DataGridViewRow>().Single(r => r.Cells.Cast<DataGridViewCell>().Any(c => Equals(c.Value, aName)));
             row.Cells.OfType<DataGridViewCheckBoxCell>().Single().Value = true;
             return string.Join(",", view.Rows.Cast<DataGridViewRow>().SelectMany(r => r.Cells.Cast<DataGridViewCell>().Select(c => c.Value)));
@@ -342,31 +342,14 @@ namespace RIS.Tests.QA
         private static void SelectSearch(DynamicWLSearchEditorForm aForm, string aName)
         {
             TreeView tree = Member<TreeView>(aForm, "trvPersonalSearch");
-            tree.SelectedNode = All(tree.Nodes).First(n => n.Text.StartsWith(aName));
+            tree.SelectedNode = AllNodes(tree.Nodes).First(n => n.Text.StartsWith(aName));
             QAShell.Pump();
-        }
-
-        private static System.Collections.Generic.IEnumerable<Control> Descendants(Control aParent)
-        {
-            return aParent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
         }
 
         private static decimal Key(TreeNode aNode)
         {
             dynamic info = aNode.Tag;
             return info.Key;
-        }
-
-        private static System.Collections.Generic.IEnumerable<TreeNode> All(TreeNodeCollection aNodes)
-        {
-            foreach (TreeNode node in aNodes)
-            {
-                yield return node;
-                foreach (TreeNode child in All(node.Nodes))
-                {
-                    yield return child;
-                }
-            }
         }
     }
 }

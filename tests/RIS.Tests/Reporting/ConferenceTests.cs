@@ -28,7 +28,7 @@ namespace RIS.Tests.Reporting
             return f =>
             {
                 TreeView tree = Member<TreeView>(f, "trvConfList");
-                TreeNode node = tree == null ? null : All(tree.Nodes).FirstOrDefault(n => n.Text == aConference);
+                TreeNode node = tree == null ? null : AllNodes(tree.Nodes).FirstOrDefault(n => n.Text == aConference);
                 if (node != null)
                 {
                     tree.SelectedNode = node;
@@ -38,18 +38,6 @@ namespace RIS.Tests.Reporting
                 }
                 return DialogResult.OK;
             };
-        }
-
-        private static IEnumerable<TreeNode> All(TreeNodeCollection aNodes)
-        {
-            foreach (TreeNode n in aNodes)
-            {
-                yield return n;
-                foreach (TreeNode c in All(n.Nodes))
-                {
-                    yield return c;
-                }
-            }
         }
 
         /// <summary>The conferences that the server lists the study in.</summary>

@@ -15,19 +15,7 @@ namespace RIS.Tests.Reporting
         public static string ShownReport(Form aScreen)
         {
             ContextAwarePDFViewer viewer = Member<ContextAwarePDFViewer>(aScreen, "contextAwarePDFViewer1");
-            return string.Join(" | ", All(viewer).OfType<Label>().Select(l => l.Text));
-        }
-
-        private static System.Collections.Generic.IEnumerable<Control> All(Control aParent)
-        {
-            foreach (Control c in aParent.Controls)
-            {
-                yield return c;
-                foreach (Control d in All(c))
-                {
-                    yield return d;
-                }
-            }
+            return string.Join(" | ", AllControls(viewer).OfType<Label>().Select(l => l.Text));
         }
 
         [Fact]

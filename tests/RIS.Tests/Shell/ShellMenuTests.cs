@@ -85,17 +85,12 @@ namespace RIS.Tests.Shell
 
         private static DialogResult PressOpenOrSave(Form aDialog)
         {
-            Button button = Controls(aDialog).OfType<Button>().FirstOrDefault(b => b.Text == "Open" || b.Text == "Save");
+            Button button = AllControls(aDialog).OfType<Button>().FirstOrDefault(b => b.Text == "Open" || b.Text == "Save");
             if (button != null)
             {
                 button.PerformClick();
             }
             return DialogResult.OK;
-        }
-
-        private static System.Collections.Generic.IEnumerable<Control> Controls(Control aParent)
-        {
-            return aParent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
         }
 
         [Fact]

@@ -52,7 +52,7 @@ namespace RIS.Tests.Support
                 {
                     f.VisibleChanged += (s, e) => { if (!((Form)s).Visible) mKnown.Remove((Form)s); };
                 }
-                Seen.Add(f.Text + " | " + string.Join(" | ", AllTexts(f)) + MessageText(f));
+                Seen.Add(f.Text + " | " + string.Join(" | ", AllTexts(f)));
                 f.DialogResult = mAnswer(f);
                 f.Close();
             }
@@ -61,10 +61,10 @@ namespace RIS.Tests.Support
         private static IEnumerable<string> AllTexts(Control c)
         {
             // Mono's message box draws its text itself; it keeps it in a private field.
-            object boxText = c.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.GetValue(c);
+            string boxText = Members.Member<string>(c, "msgbox_text");
             if (boxText != null)
             {
-                yield return boxText.ToString();
+                yield return boxText;
             }
             foreach (Control child in c.Controls)
             {
@@ -77,13 +77,6 @@ namespace RIS.Tests.Support
                     yield return s;
                 }
             }
-        }
-
-        /// <summary>The text of a Mono message box, which draws it itself rather than in a label.</summary>
-        private static string MessageText(Form f)
-        {
-            var field = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-            return field == null ? string.Empty : " | " + field.GetValue(f);
         }
 
         public void Dispose()

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -35,6 +36,24 @@ namespace RIS.Tests.Support
             }
             Control parent = target as Control;
             return parent == null ? default(T) : parent.Controls.Find(aName, true).OfType<T>().FirstOrDefault();
+        }
+
+        /// <summary>What a dialog says: a message box's text (Mono draws it itself rather than in a label), else the form's caption.</summary>
+        public static string MessageText(Form aDialog)
+        {
+            return Member<string>(aDialog, "msgbox_text") ?? aDialog.Text;
+        }
+
+        /// <summary>The controls below a control, depth first.</summary>
+        public static IEnumerable<Control> AllControls(Control aParent)
+        {
+            return aParent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(AllControls(c)));
+        }
+
+        /// <summary>The nodes of a tree below these, depth first.</summary>
+        public static IEnumerable<TreeNode> AllNodes(TreeNodeCollection aNodes)
+        {
+            return aNodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(AllNodes(n.Nodes)));
         }
     }
 }

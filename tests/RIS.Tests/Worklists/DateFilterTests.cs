@@ -48,9 +48,9 @@ namespace RIS.Tests.Worklists
             {
                 if (f is DateTimeRowFilterDialog)
                 {
-                    WorklistTab.All(f).OfType<System.Windows.Forms.ComboBox>().Single(c => c.Name == "cbxOp1").SelectedIndex = 0;
-                    WorklistTab.All(f).OfType<System.Windows.Forms.NumericUpDown>().Single(n => n.Name == "nudAdd1").Value = -1;
-                    WorklistTab.All(f).OfType<System.Windows.Forms.Button>().Single(b => b.Name == "btnOk").PerformClick();
+                    AllControls(f).OfType<System.Windows.Forms.ComboBox>().Single(c => c.Name == "cbxOp1").SelectedIndex = 0;
+                    AllControls(f).OfType<System.Windows.Forms.NumericUpDown>().Single(n => n.Name == "nudAdd1").Value = -1;
+                    AllControls(f).OfType<System.Windows.Forms.Button>().Single(b => b.Name == "btnOk").PerformClick();
                     return f.DialogResult;
                 }
                 return System.Windows.Forms.DialogResult.OK;

@@ -10,6 +10,7 @@ using Velneto.LandeTor.r2Common.User_Preferences;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Worklists
 {
@@ -32,8 +33,8 @@ namespace RIS.Tests.Worklists
                 {
                     if (f is ExcludeFlagsForm)
                     {
-                        WorklistTab.All(f).OfType<Infragistics.Win.UltraWinTree.UltraTree>().Single().GetNodeByKey("1").CheckedState = System.Windows.Forms.CheckState.Unchecked;
-                        WorklistTab.All(f).OfType<System.Windows.Forms.Button>().Single(b => b.Text == "OK").PerformClick();
+                        AllControls(f).OfType<Infragistics.Win.UltraWinTree.UltraTree>().Single().GetNodeByKey("1").CheckedState = System.Windows.Forms.CheckState.Unchecked;
+                        AllControls(f).OfType<System.Windows.Forms.Button>().Single(b => b.Text == "OK").PerformClick();
                     }
                     return System.Windows.Forms.DialogResult.OK;
                 }))
@@ -79,8 +80,8 @@ namespace RIS.Tests.Worklists
             {
                 if (f is SetFlagsForm)
                 {
-                    WorklistTab.All(f).OfType<Infragistics.Win.UltraWinTree.UltraTree>().Single().GetNodeByKey("1").CheckedState = System.Windows.Forms.CheckState.Checked;
-                    WorklistTab.All(f).OfType<System.Windows.Forms.Button>().Single(b => b.Text == "OK").PerformClick();
+                    AllControls(f).OfType<Infragistics.Win.UltraWinTree.UltraTree>().Single().GetNodeByKey("1").CheckedState = System.Windows.Forms.CheckState.Checked;
+                    AllControls(f).OfType<System.Windows.Forms.Button>().Single(b => b.Text == "OK").PerformClick();
                 }
                 return System.Windows.Forms.DialogResult.OK;
             }))
@@ -98,7 +99,7 @@ namespace RIS.Tests.Worklists
             {
                 if (f is ViewFlagsForm)
                 {
-                    shown = WorklistTab.All(f).OfType<Infragistics.Win.UltraWinTree.UltraTree>().Single().GetNodeByKey("1").CheckedState;
+                    shown = AllControls(f).OfType<Infragistics.Win.UltraWinTree.UltraTree>().Single().GetNodeByKey("1").CheckedState;
                 }
                 return System.Windows.Forms.DialogResult.OK;
             }))

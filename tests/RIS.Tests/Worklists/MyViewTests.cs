@@ -24,11 +24,11 @@ namespace RIS.Tests.Worklists
 
             using (new Dialogs(f =>
             {
-                TextBox text = WorklistTab.All(f).OfType<TextBox>().FirstOrDefault(t => t.Name == "txtMyViewName");
+                TextBox text = AllControls(f).OfType<TextBox>().FirstOrDefault(t => t.Name == "txtMyViewName");
                 if (text != null)
                 {
                     text.Text = name;
-                    WorklistTab.All(f).OfType<Button>().First(b => b.Name == "btnSave").PerformClick();
+                    AllControls(f).OfType<Button>().First(b => b.Name == "btnSave").PerformClick();
                 }
                 return DialogResult.OK;
             }))

@@ -3,6 +3,7 @@ using System.Linq;
 using RIS.Tests.Support;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Worklists
 {
@@ -35,7 +36,7 @@ namespace RIS.Tests.Worklists
             decimal[] first = WorklistTab.Rows(form).Select(r => (decimal)r["SITE_WORKLIST_KEY"]).ToArray();
             Assert.Equal(5, first.Length);
 
-            WorklistTab.All(form).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).Single(b => b.Name == "tsbNextPage").PerformClick();
+            AllControls(form).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).Single(b => b.Name == "tsbNextPage").PerformClick();
             WorklistTab.Until(() => form.Text.Contains("Page: 2"));
             WorklistTab.Until(() => !WorklistTab.Rows(form).Any(r => first.Contains((decimal)r["SITE_WORKLIST_KEY"])));
             Assert.InRange(WorklistTab.Rows(form).Length, 1, 5);

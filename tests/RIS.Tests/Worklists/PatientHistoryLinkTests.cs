@@ -6,6 +6,7 @@ using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Velneto.LandeTor.UI.Views;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Worklists
 {
@@ -20,7 +21,7 @@ namespace RIS.Tests.Worklists
             NavItemLauncher.Instance.Launch("Study Details");
             ContextAwareForm details = null;
             WorklistTab.Until(() => (details = WorklistTab.Shell(Session.Radiologist).ActiveMdiChild as ContextAwareForm) != null && details.CurrentContext != null && details.CurrentContext.SPSID == 3002m && details.CurrentContext.DSC != null);
-            BaseWorkListControl history = WorklistTab.All(details).OfType<BaseWorkListControl>().Single();
+            BaseWorkListControl history = AllControls(details).OfType<BaseWorkListControl>().Single();
             WorklistTab.Until(() => HistoryRow(history, 3003m) != null);
 
             using (Dialogs dialogs = new Dialogs())

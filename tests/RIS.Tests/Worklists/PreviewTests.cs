@@ -5,6 +5,7 @@ using RIS.Tests.Support;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Worklists
 {
@@ -24,7 +25,7 @@ namespace RIS.Tests.Worklists
                 WorklistTab.Select(form, sps);
 
                 string id = sps.ToString(CultureInfo.CurrentCulture);
-                WorklistTab.Until(() => WorklistTab.All(form).OfType<PatientSummary>().Any(p => p.Visible && WorklistTab.All(p).Any(c => c.Text == id)));
+                WorklistTab.Until(() => AllControls(form).OfType<PatientSummary>().Any(p => p.Visible && AllControls(p).Any(c => c.Text == id)));
             }
             finally
             {

@@ -5,6 +5,7 @@ using RIS.Tests.Support;
 using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Worklists
 {
@@ -60,7 +61,7 @@ namespace RIS.Tests.Worklists
             WorklistTab.Until(() => WorklistTab.Shell(Session.Scheduler).ActiveMdiChild is BaseWorkListForm f
                 && f.WorkListControl.Controller.GetType().Name == "WorklistViewControllerForEmptyWorklist");
             List<string> messages = new List<string>();
-            using (new Dialogs(f => { messages.Add(WorklistTab.MessageText(f)); return DialogResult.OK; }))
+            using (new Dialogs(f => { messages.Add(MessageText(f)); return DialogResult.OK; }))
             {
                 NavItemLauncher.Instance.Launch("Cancel Order");
                 WorklistTab.Pump(500);

@@ -5,6 +5,7 @@ using RIS.Tests.Support;
 using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Worklists
 {
@@ -21,7 +22,7 @@ namespace RIS.Tests.Worklists
 
             using (Dialogs dialogs = new Dialogs(f =>
             {
-                TextBox duration = WorklistTab.All(f).OfType<TextBox>().FirstOrDefault();
+                TextBox duration = AllControls(f).OfType<TextBox>().FirstOrDefault();
                 if (duration != null)
                 {
                     duration.Text = "45";
@@ -49,11 +50,11 @@ namespace RIS.Tests.Worklists
 
             using (Dialogs dialogs = new Dialogs(f =>
             {
-                TextBox id = WorklistTab.All(f).OfType<TextBox>().FirstOrDefault(t => t.Name == "txtDestinationID");
+                TextBox id = AllControls(f).OfType<TextBox>().FirstOrDefault(t => t.Name == "txtDestinationID");
                 if (id != null)
                 {
                     id.Text = newId;
-                    WorklistTab.All(f).OfType<Button>().First(b => b.Text == "OK").PerformClick();
+                    AllControls(f).OfType<Button>().First(b => b.Text == "OK").PerformClick();
                 }
                 return DialogResult.OK;
             }))
@@ -81,8 +82,8 @@ namespace RIS.Tests.Worklists
             {
                 if (f is Velneto.LandeTor.UI.Main_Components.RISShell.OrdertoVisitDialog)
                 {
-                    WorklistTab.All(f).OfType<Button>().Single(b => b.Name == "btnAddOrder").PerformClick();
-                    WorklistTab.All(f).OfType<Button>().Single(b => b.Name == "btnOK").PerformClick();
+                    AllControls(f).OfType<Button>().Single(b => b.Name == "btnAddOrder").PerformClick();
+                    AllControls(f).OfType<Button>().Single(b => b.Name == "btnOK").PerformClick();
                     return f.DialogResult;
                 }
                 return DialogResult.OK;
@@ -103,7 +104,7 @@ namespace RIS.Tests.Worklists
             string[] offered = null;
             using (Dialogs dialogs = new Dialogs(f =>
             {
-                ComboBox technologist = WorklistTab.All(f).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.Combobox>().FirstOrDefault();
+                ComboBox technologist = AllControls(f).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.Combobox>().FirstOrDefault();
                 if (technologist != null)
                 {
                     // The dynamic filter narrows the list as it drops down.

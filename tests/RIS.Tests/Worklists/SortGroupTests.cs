@@ -8,6 +8,7 @@ using Infragistics.Win.UltraWinGrid;
 using RIS.Tests.Support;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Worklists
 {
@@ -77,7 +78,7 @@ namespace RIS.Tests.Worklists
         /// <summary>A mouse event on the column's header, as the grid's view gets it from the user.</summary>
         private static void HeaderMouse(BaseWorkListForm aForm, string aColumnKey, string aEvent, MouseButtons aButton)
         {
-            DataGridView view = WorklistTab.All(aForm.WorkListControl.ultraGrid1).OfType<DataGridView>().First();
+            DataGridView view = AllControls(aForm.WorkListControl.ultraGrid1).OfType<DataGridView>().First();
             int index = view.Columns.Cast<DataGridViewColumn>().Single(c => c.Tag is UltraGridColumn && ((UltraGridColumn)c.Tag).Key == aColumnKey).Index;
             Rectangle header = view.GetCellDisplayRectangle(index, -1, false);
             MouseEventArgs mouse = new MouseEventArgs(aButton, 1, header.X + 5, header.Y + 5, 0);

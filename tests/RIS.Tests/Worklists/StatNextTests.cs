@@ -7,6 +7,7 @@ using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Velneto.LandeTor.UI.Main_Components.WorkItems;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Worklists
 {
@@ -27,7 +28,7 @@ namespace RIS.Tests.Worklists
             NavItemLauncher.Instance.Launch("Study Details");
             ContextAwareForm details = null;
             WorklistTab.Until(() => (details = WorklistTab.Shell(Session.Radiologist).ActiveMdiChild as ContextAwareForm) != null && details.CurrentContext != null && details.CurrentContext.SPSID == current);
-            WebServiceActionButton next = WorklistTab.All(details).OfType<WebServiceActionButton>().Single(b => b.Name == "btnNext");
+            WebServiceActionButton next = AllControls(details).OfType<WebServiceActionButton>().Single(b => b.Name == "btnNext");
             WorklistTab.Until(() => next.Enabled && details.StatNextWorklistHelper._dataSet != null);
 
             using (Dialogs dialogs = new Dialogs())

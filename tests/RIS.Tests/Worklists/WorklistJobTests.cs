@@ -11,6 +11,7 @@ using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Velneto.LandeTor.UI.Views;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Worklists
 {
@@ -79,10 +80,10 @@ namespace RIS.Tests.Worklists
 
             GlobalEventHandler.getInstance().FireEvent("DoShowPatientSearch", new PatientSearchArgs { earlySearchString = "Gray" });
             Form search = shell.MdiChildren.Single(f => f.Text == "Patient Search");
-            DataGridView results = WorklistTab.All(search).OfType<DataGridView>().Single();
+            DataGridView results = AllControls(search).OfType<DataGridView>().Single();
             WorklistTab.Until(() => results.Rows.Count > 0);
             results.CurrentCell = results.Rows[0].Cells[0];
-            WorklistTab.All(search).OfType<Button>().Single(b => b.Name == "btnSelect").PerformClick();
+            AllControls(search).OfType<Button>().Single(b => b.Name == "btnSelect").PerformClick();
 
             BaseWorkListForm history = WorklistTab.Open(null, Session.Scheduler, "Patient WL");
             WorklistTab.Until(() => WorklistTab.Rows(history).Any(r => (decimal)r["SPS_ID"] == sps));
@@ -121,9 +122,9 @@ namespace RIS.Tests.Worklists
                 if (input != null)
                 {
                     typist.Stop();
-                    answers = new Dialogs(f => { messages.Add(WorklistTab.MessageText(f)); return DialogResult.OK; });
+                    answers = new Dialogs(f => { messages.Add(MessageText(f)); return DialogResult.OK; });
                     input.txtInput.Text = "987654";
-                    WorklistTab.All(input).OfType<Button>().Single(b => b.Name == "btnOK").PerformClick();
+                    AllControls(input).OfType<Button>().Single(b => b.Name == "btnOK").PerformClick();
                     input.Close();
                 }
             };
@@ -150,7 +151,7 @@ namespace RIS.Tests.Worklists
                 {
                     typist.Stop();
                     input.txtInput.Text = sps.ToString();
-                    WorklistTab.All(input).OfType<Button>().Single(b => b.Name == "btnOK").PerformClick();
+                    AllControls(input).OfType<Button>().Single(b => b.Name == "btnOK").PerformClick();
                 }
             };
             typist.Start();

@@ -14,6 +14,7 @@ using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Velneto.LandeTor.UI.Views;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Worklists
 {
@@ -133,33 +134,14 @@ namespace RIS.Tests.Worklists
         /// <summary>Answers a dialog: a list of reasons gets its first entry picked, then the dialog is confirmed.</summary>
         public static DialogResult PickFirst(Form aDialog)
         {
-            ListBox list = All(aDialog).OfType<ListBox>().FirstOrDefault(l => l.Items.Count > 0);
+            ListBox list = AllControls(aDialog).OfType<ListBox>().FirstOrDefault(l => l.Items.Count > 0);
             if (list != null)
             {
                 list.SelectedIndex = 0;
-                All(aDialog).OfType<Button>().First(b => b.Text == "OK" || b.Name == "btnOK").PerformClick();
+                AllControls(aDialog).OfType<Button>().First(b => b.Text == "OK" || b.Name == "btnOK").PerformClick();
                 return DialogResult.OK;
             }
-            return aDialog.AcceptButton == null && All(aDialog).OfType<Button>().Any(b => b.Text == "&Yes" || b.Text == "Yes") ? DialogResult.Yes : DialogResult.OK;
-        }
-
-        /// <summary>The text of a message box, which Mono draws itself rather than in a label.</summary>
-        public static string MessageText(Form aDialog)
-        {
-            System.Reflection.FieldInfo text = aDialog.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-            return text == null ? aDialog.Text : Convert.ToString(text.GetValue(aDialog));
-        }
-
-        public static System.Collections.Generic.IEnumerable<Control> All(Control aParent)
-        {
-            foreach (Control c in aParent.Controls)
-            {
-                yield return c;
-                foreach (Control d in All(c))
-                {
-                    yield return d;
-                }
-            }
+            return aDialog.AcceptButton == null && AllControls(aDialog).OfType<Button>().Any(b => b.Text == "&Yes" || b.Text == "Yes") ? DialogResult.Yes : DialogResult.OK;
         }
 
         public static void Pump(int aMilliseconds)
