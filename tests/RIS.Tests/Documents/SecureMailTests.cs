@@ -117,9 +117,7 @@ namespace RIS.Tests.Documents
                 Assert.True(Session.PumpUntil(() => uploaded.Seen.Count > 0));
                 Assert.Contains("Document successfully uploaded", uploaded.Seen[0]);
             }
-            Type db = typeof(RISShellView).Assembly.GetType("RISServer.ServerDatabase");
-            DataRow[] documents = (DataRow[])db.GetMethod("Find").Invoke(db.GetProperty("Instance").GetValue(null), new object[] { "MU_CLINICAL_DOCUMENT", "PATIENT_PERSON_KEY", new object[] { 201m } });
-            Assert.Contains(documents, d => (string)d["DESCRIPTION"] == "Summary of care of Anna Andersen" && ((string)d["CLINICAL_DOCUMENT"]).Contains("34133-9"));
+            Assert.Contains(ServerRows("MU_CLINICAL_DOCUMENT", "PATIENT_PERSON_KEY", 201m), d => (string)d["DESCRIPTION"] == "Summary of care of Anna Andersen" && ((string)d["CLINICAL_DOCUMENT"]).Contains("34133-9"));
             inbox.Close();
         }
     }

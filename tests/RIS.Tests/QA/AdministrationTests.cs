@@ -186,9 +186,9 @@ namespace RIS.Tests.QA
             QAShell.Pump();
 
             Assert.True(QAShell.Answers.Seen.Count == 0, string.Join("\n", QAShell.Answers.Seen));
-            Assert.Equal(9001m, Convert.ToDecimal(QAShell.ServerRow("APRV_RULE_X_APP_USER", "APP_USER_PERSON_KEY", 12m)["APPROVAL_RULE_KEY"]));
-            Assert.Equal(9001m, Convert.ToDecimal(QAShell.ServerRow("APRV_RULE_X_APP_USER", "APP_USER_PERSON_KEY", 13m)["APPROVAL_RULE_KEY"]));
-            Assert.Equal(9001m, Convert.ToDecimal(QAShell.ServerRow("APRV_RULE_X_APP_USER", "APP_USER_PERSON_KEY", 11m)["APPROVAL_RULE_KEY"]));
+            Assert.Equal(9001m, Convert.ToDecimal(ServerRow("APRV_RULE_X_APP_USER", "APP_USER_PERSON_KEY", 12m)["APPROVAL_RULE_KEY"]));
+            Assert.Equal(9001m, Convert.ToDecimal(ServerRow("APRV_RULE_X_APP_USER", "APP_USER_PERSON_KEY", 13m)["APPROVAL_RULE_KEY"]));
+            Assert.Equal(9001m, Convert.ToDecimal(ServerRow("APRV_RULE_X_APP_USER", "APP_USER_PERSON_KEY", 11m)["APPROVAL_RULE_KEY"]));
             form.Close();
         }
 
@@ -208,7 +208,7 @@ namespace RIS.Tests.QA
             Member<Control>(form, "txtBoxTabDisplayName").Text = "MRSearch9001";
             Member<Button>(form, "btnSave").PerformClick();
             QAShell.Pump();
-            var saved = QAShell.ServerRow("DYNAMIC_WORKLIST_CONFIG", "WL_DISPLAY_NAME", "MRSearch9001");
+            var saved = ServerRow("DYNAMIC_WORKLIST_CONFIG", "WL_DISPLAY_NAME", "MRSearch9001");
             Assert.True(saved != null, string.Join("\n", QAShell.Answers.Seen));
             Assert.Equal(9003m, Convert.ToDecimal(saved["REFERENCE_WL_SPEC_KEY"]));
 
@@ -232,7 +232,7 @@ namespace RIS.Tests.QA
             Member<Control>(form, "txtBoxTabDisplayName").Text = "Edited9001";
             Member<Button>(form, "btnSave").PerformClick();
             QAShell.Pump();
-            Assert.Equal("Edited9001", QAShell.ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9001m)["WL_DISPLAY_NAME"]);
+            Assert.Equal("Edited9001", ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9001m)["WL_DISPLAY_NAME"]);
             form.Close();
         }
 
@@ -246,7 +246,7 @@ namespace RIS.Tests.QA
             Member<Button>(form, "btnDeletePersonal").PerformClick();
             QAShell.Pump();
             Assert.Contains(QAShell.Answers.Seen, s => s.Contains("Are you sure you want to delete this worklist?"));
-            Assert.Null(QAShell.ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9002m));
+            Assert.Null(ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9002m));
             Assert.DoesNotContain(AllNodes(Member<TreeView>(form, "trvPersonalSearch").Nodes), n => n.Text.StartsWith("Delete9002"));
             form.Close();
         }
@@ -261,7 +261,7 @@ namespace RIS.Tests.QA
             Member<CheckBox>(form, "chkShared").Checked = true;
             Member<Button>(form, "btnSave").PerformClick();
             QAShell.Pump();
-            Assert.Equal("Y", QAShell.ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9003m)["SHARED"]);
+            Assert.Equal("Y", ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9003m)["SHARED"]);
 
             string listed = null;
             QAShell.Answer = f =>
@@ -276,7 +276,7 @@ namespace RIS.Tests.QA
             Member<Button>(form, "btnSharedPersonal").PerformClick();
             QAShell.Pump();
             Assert.Contains("Share9003", listed);
-            Assert.Equal("N", QAShell.ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9003m)["SHARED"]);
+            Assert.Equal("N", ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9003m)["SHARED"]);
             form.Close();
         }
 
@@ -296,10 +296,10 @@ namespace RIS.Tests.QA
             };
             Member<Button>(form, "btnSharedPersonal").PerformClick();
             QAShell.Pump();
-            var imported = QAShell.ServerRows("DYNAMIC_WORKLIST_CONFIG", "WL_DISPLAY_NAME", "Import9004").Where(r => Equals(r["OWNER_PERSON_KEY"], 14m)).ToList();
+            var imported = ServerRows("DYNAMIC_WORKLIST_CONFIG", "WL_DISPLAY_NAME", "Import9004").Where(r => Equals(r["OWNER_PERSON_KEY"], 14m)).ToList();
             Assert.True(imported.Count == 1, string.Join("\n", QAShell.Answers.Seen));
             Assert.Equal("N", imported[0]["SHARED"]);
-            Assert.Equal(1m, QAShell.ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9004m)["NUMBER_OF_IMPORTS"]);
+            Assert.Equal(1m, ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9004m)["NUMBER_OF_IMPORTS"]);
             Assert.Equal("Import9004", Member<TreeView>(form, "trvPersonalSearch").SelectedNode.Text);
             form.Close();
         }

@@ -32,8 +32,8 @@ namespace RIS.Tests.QA
                 Member<Button>(form, "btnSave").PerformClick();
                 QAShell.Pump();
             }
-            var comment = QAShell.ServerRow("PATIENT_LOG_COMMENT", "PATIENT_PERSON_KEY", 203m);
-            Assert.Contains(QAShell.ServerRows("PATIENT_LOG_COMMENT", "PATIENT_PERSON_KEY", 203m),
+            var comment = ServerRow("PATIENT_LOG_COMMENT", "PATIENT_PERSON_KEY", 203m);
+            Assert.Contains(ServerRows("PATIENT_LOG_COMMENT", "PATIENT_PERSON_KEY", 203m),
                 r => r.Table.Columns.Cast<System.Data.DataColumn>().Any(c => Equals(r[c], "Called the patient 9001")));
         }
 
@@ -58,7 +58,7 @@ namespace RIS.Tests.QA
             form.CheckUncheckLink(true, "9102");
             Member<Button>(form, "btnSave").PerformClick();
             QAShell.Pump(1000);
-            Assert.True(QAShell.ServerRows("LINKED_REPORT", "PPS_KEY", 9102m).Length > 0, string.Join("\n", QAShell.Answers.Seen));
+            Assert.True(ServerRows("LINKED_REPORT", "PPS_KEY", 9102m).Length > 0, string.Join("\n", QAShell.Answers.Seen));
             Assert.DoesNotContain(QAShell.Answers.Seen, s => s.Contains("context switch"));
             Assert.True(form.IsDisposed);
             Assert.Null(LinkController.getInstance().LinkForm);

@@ -5,6 +5,7 @@ using RIS.Tests.Support;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
 using Velneto.LandeTor.UI.Views;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.QA
 {
@@ -95,20 +96,6 @@ namespace RIS.Tests.QA
             }
             RISShellView.getInstance().CurrentContexts = table.Rows.Cast<System.Data.DataRow>()
                 .Select(Velneto.LandeTor.UI.Main_Components.DataWindowViewers.RISContext.CreateContextFromWLRow).ToList();
-        }
-
-        /// <summary>A server row, as the stand-in keeps it.</summary>
-        public static System.Data.DataRow ServerRow(string aTable, string aColumn, object aValue)
-        {
-            return ServerRows(aTable, aColumn, aValue).FirstOrDefault();
-        }
-
-        /// <summary>The stand-in's rows of a table whose column holds the value (its database is internal to the program).</summary>
-        public static System.Data.DataRow[] ServerRows(string aTable, string aColumn, object aValue)
-        {
-            Type db = typeof(RISShellView).Assembly.GetType("RISServer.ServerDatabase");
-            object instance = db.GetProperty("Instance").GetValue(null);
-            return (System.Data.DataRow[])db.GetMethod("Find").Invoke(instance, new object[] { aTable, aColumn, new[] { aValue } });
         }
 
         /// <summary>Types a text into a box and leaves it, as the user does before pressing a button.</summary>

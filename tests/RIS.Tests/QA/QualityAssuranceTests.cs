@@ -14,8 +14,8 @@ namespace RIS.Tests.QA
     {
         private static object GeneralStatus(decimal aPPSKey)
         {
-            var audit = QAShell.ServerRow("QA_STUDY_GENERAL_AUDIT", "PPS_KEY", aPPSKey);
-            return audit == null ? null : QAShell.ServerRow("QA_GENERAL_AUDIT_STATUS", "QA_GENERAL_AUDIT_STATUS_KEY", audit["QA_AUDIT_STATUS_KEY"])["CODE"];
+            var audit = ServerRow("QA_STUDY_GENERAL_AUDIT", "PPS_KEY", aPPSKey);
+            return audit == null ? null : ServerRow("QA_GENERAL_AUDIT_STATUS", "QA_GENERAL_AUDIT_STATUS_KEY", audit["QA_AUDIT_STATUS_KEY"])["CODE"];
         }
 
         [Fact]
@@ -29,7 +29,7 @@ namespace RIS.Tests.QA
             Member<Button>(form, "btnSaveSearchCriteria").PerformClick();
             QAShell.Pump();
             Assert.Contains(QAShell.Answers.Seen, s => s.Contains("cannot be empty"));
-            Assert.Null(QAShell.ServerRow("QA_WORKLIST_CONFIG", "DESCRIPTION", "MR audit 9001"));
+            Assert.Null(ServerRow("QA_WORKLIST_CONFIG", "DESCRIPTION", "MR audit 9001"));
 
             QAShell.Type(Member<TextBox>(form, "txtListDescription"), "MR audit 9001");
             Member<TextBox>(form, "txtModalities").Text = "mr";
@@ -37,7 +37,7 @@ namespace RIS.Tests.QA
             Member<NumericUpDown>(form, "numPercentage").Value = 100;
             Member<Button>(form, "btnSaveSearchCriteria").PerformClick();
             QAShell.Pump();
-            var config = QAShell.ServerRow("QA_WORKLIST_CONFIG", "DESCRIPTION", "MR audit 9001");
+            var config = ServerRow("QA_WORKLIST_CONFIG", "DESCRIPTION", "MR audit 9001");
             Assert.True(config != null, string.Join("\n", QAShell.Answers.Seen));
             Assert.Contains("Modalities=\"MR\"", config["SEARCH_CRITERIA_VALUES"].ToString());
 
@@ -46,9 +46,9 @@ namespace RIS.Tests.QA
             Member<Button>(form, "btnRunWorklist").PerformClick();
             QAShell.Pump(1000);
             Assert.Contains(QAShell.Answers.Seen, s => s.Contains("executed succesfully"));
-            var list = QAShell.ServerRow("QA_WORKLIST", "NAME", "MR audit 9001");
+            var list = ServerRow("QA_WORKLIST", "NAME", "MR audit 9001");
             Assert.NotNull(list);
-            Assert.Contains(QAShell.ServerRows("QA_WORKLIST_ITEM", "QA_WORKLIST_KEY", list["QA_WORKLIST_KEY"]), i => Convert.ToDecimal(i["PPS_KEY"]) == 704m);
+            Assert.Contains(ServerRows("QA_WORKLIST_ITEM", "QA_WORKLIST_KEY", list["QA_WORKLIST_KEY"]), i => Convert.ToDecimal(i["PPS_KEY"]) == 704m);
 
             var grid = Member<UltraGrid>(form, "ugActiveQAList");
             UltraGridRow row = grid.Rows.Cast<UltraGridRow>().Single(r => Equals(r.Cells["NAME"].Value, "MR audit 9001"));
@@ -64,7 +64,7 @@ namespace RIS.Tests.QA
             {
                 QAShell.Answer = f => DialogResult.OK;
             }
-            Assert.Null(QAShell.ServerRow("QA_WORKLIST", "NAME", "MR audit 9001"));
+            Assert.Null(ServerRow("QA_WORKLIST", "NAME", "MR audit 9001"));
             form.Close();
         }
 
@@ -93,10 +93,10 @@ namespace RIS.Tests.QA
             {
                 QAShell.Answer = f => DialogResult.OK;
             }
-            var audit = QAShell.ServerRow("QA_STUDY_GENERAL_AUDIT", "PPS_KEY", 9102m);
+            var audit = ServerRow("QA_STUDY_GENERAL_AUDIT", "PPS_KEY", 9102m);
             Assert.NotNull(audit);
             Assert.Equal("NW", GeneralStatus(9102m));
-            var auditor = QAShell.ServerRow("QA_STUDY_INDIVIDUAL_AUDIT", "QA_STUDY_GENERAL_AUDIT_KEY", audit["QA_STUDY_GENERAL_AUDIT_KEY"]);
+            var auditor = ServerRow("QA_STUDY_INDIVIDUAL_AUDIT", "QA_STUDY_GENERAL_AUDIT_KEY", audit["QA_STUDY_GENERAL_AUDIT_KEY"]);
             Assert.Equal(11m, Convert.ToDecimal(auditor["AUDITOR_PERSON_KEY"]));
         }
 
@@ -139,7 +139,7 @@ namespace RIS.Tests.QA
             {
                 QAShell.Answer = f => DialogResult.OK;
             }
-            Assert.Equal(13m, Convert.ToDecimal(QAShell.ServerRow("QA_STUDY_GENERAL_AUDIT", "PPS_KEY", 9101m)["SUPERVISOR_PERSON_KEY"]));
+            Assert.Equal(13m, Convert.ToDecimal(ServerRow("QA_STUDY_GENERAL_AUDIT", "PPS_KEY", 9101m)["SUPERVISOR_PERSON_KEY"]));
         }
 
         [Fact]
@@ -158,8 +158,8 @@ namespace RIS.Tests.QA
             {
                 QAShell.Answer = f => DialogResult.OK;
             }
-            Assert.DoesNotContain(QAShell.ServerRows("QA_WORKLIST_ITEM", "QA_WORKLIST_KEY", 9001m), i => Convert.ToDecimal(i["PPS_KEY"]) == 9105m);
-            Assert.Contains(QAShell.ServerRows("QA_WORKLIST_ITEM", "QA_WORKLIST_KEY", 9001m), i => Convert.ToDecimal(i["PPS_KEY"]) == 9104m);
+            Assert.DoesNotContain(ServerRows("QA_WORKLIST_ITEM", "QA_WORKLIST_KEY", 9001m), i => Convert.ToDecimal(i["PPS_KEY"]) == 9105m);
+            Assert.Contains(ServerRows("QA_WORKLIST_ITEM", "QA_WORKLIST_KEY", 9001m), i => Convert.ToDecimal(i["PPS_KEY"]) == 9104m);
         }
     
         [Fact]

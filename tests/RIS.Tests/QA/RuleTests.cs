@@ -10,6 +10,7 @@ using Velneto.LandeTor.UI.Main_Components.ApprovalRules;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Utils;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.QA
 {
@@ -20,7 +21,7 @@ namespace RIS.Tests.QA
             var table = new WorklistTable().SITE_WORKLIST;
             // Worklist rows carry the report key (patient history rows do; the link rules need it).
             table.Columns.Add("REPORT_KEY", typeof(decimal));
-            table.ImportRow(QAShell.ServerRow("SITE_WORKLIST", "SITE_WORKLIST_KEY", aSiteWorklistKey));
+            table.ImportRow(ServerRow("SITE_WORKLIST", "SITE_WORKLIST_KEY", aSiteWorklistKey));
             RISContext context = RISContext.CreateContextFromWLRow(table.Rows[0]);
             if (aWithDetail)
             {

@@ -46,13 +46,6 @@ namespace RIS.Tests.Reporting
             return ServerRows("CONFERENCE_STUDY", "SITE_WORKLIST_KEY", aSiteWorklistKey).Select(r => Convert.ToDecimal(r["CONFERENCE_KEY"])).ToArray();
         }
 
-        /// <summary>The stand-in's rows of a table whose column holds the value (its database is internal to the program).</summary>
-        private static DataRow[] ServerRows(string aTable, string aColumn, object aValue)
-        {
-            Type db = typeof(RISShellView).Assembly.GetType("RISServer.ServerDatabase");
-            return (DataRow[])db.GetMethod("Find").Invoke(db.GetProperty("Instance").GetValue(null), new object[] { aTable, aColumn, new[] { aValue } });
-        }
-
         /// <summary>Opens the conference's worklist through the View Conference dialog; the worklist tab.</summary>
         private static BaseWorkListForm ViewConference(string aConference)
         {

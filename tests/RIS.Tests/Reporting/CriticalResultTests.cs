@@ -8,6 +8,7 @@ using Velneto.LandeTor.UI.Main_Components.CRN;
 using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Velneto.LandeTor.UI.Views;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Reporting
 {
@@ -48,12 +49,6 @@ namespace RIS.Tests.Reporting
                 dialog.BtnOK.PerformClick();
                 return dialog.DialogResult;
             };
-        }
-
-        private static DataRow[] ServerRows(string aTable, string aColumn, object aValue)
-        {
-            Type db = typeof(RISShellView).Assembly.GetType("RISServer.ServerDatabase");
-            return (DataRow[])db.GetMethod("Find").Invoke(db.GetProperty("Instance").GetValue(null), new object[] { aTable, aColumn, new[] { aValue } });
         }
 
         [Fact]

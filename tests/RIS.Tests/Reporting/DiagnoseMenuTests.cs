@@ -39,7 +39,7 @@ namespace RIS.Tests.Reporting
             }
             Assert.True(diagnose.IsDisposed);
             Assert.Equal(5m, Reporting.Row(5900)["STATUS_KEY"]);
-            Assert.Empty(Reporting.ServerRows("REPORT", "REPORT_KEY", 5900m));
+            Assert.Empty(ServerRows("REPORT", "REPORT_KEY", 5900m));
         }
 
         /// <summary>Signs in the signature dialog as the user, under his first resource ID.</summary>

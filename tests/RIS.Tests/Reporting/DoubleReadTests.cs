@@ -8,6 +8,7 @@ using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Velneto.LandeTor.UI.Views;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Reporting
 {
@@ -38,7 +39,7 @@ namespace RIS.Tests.Reporting
             PPSDetail pps = RISDataStore.getInstance().getDictationAndReport(5903).ppsDetail;
             Assert.Empty(pps.INTERPRETATION_RESOLUTION);
             Assert.Equal(5910m, pps.PPS[0].STATUS_KEY);
-            Assert.Empty(Reporting.ServerRows("REPORT", "REPORT_KEY", 5903m));
+            Assert.Empty(ServerRows("REPORT", "REPORT_KEY", 5903m));
 
             using (Dialogs d = new Dialogs(DialogResult.Yes))
             {

@@ -90,12 +90,5 @@ namespace RIS.Tests.Reporting
         {
             return RISDataStore.getInstance().getSiteWorklistBySiteWLKey(aSiteWorklistKey).Tables[0].Rows[0];
         }
-
-        /// <summary>The stand-in's rows of a table whose column holds the value (its database is internal to the program).</summary>
-        public static DataRow[] ServerRows(string aTable, string aColumn, object aValue)
-        {
-            Type db = typeof(RISShellView).Assembly.GetType("RISServer.ServerDatabase");
-            return (DataRow[])db.GetMethod("Find").Invoke(db.GetProperty("Instance").GetValue(null), new object[] { aTable, aColumn, new[] { aValue } });
-        }
     }
 }

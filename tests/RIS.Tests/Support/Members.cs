@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -42,6 +43,19 @@ namespace RIS.Tests.Support
         public static string MessageText(Form aDialog)
         {
             return Member<string>(aDialog, "msgbox_text") ?? aDialog.Text;
+        }
+
+        /// <summary>The server stand-in's rows of a table whose column holds the value (its database is internal to the program).</summary>
+        public static DataRow[] ServerRows(string aTable, string aColumn, object aValue)
+        {
+            System.Type db = typeof(Velneto.LandeTor.UI.Views.RISShellView).Assembly.GetType("RISServer.ServerDatabase");
+            return (DataRow[])db.GetMethod("Find").Invoke(Member<object>(db, "Instance"), new object[] { aTable, aColumn, new[] { aValue } });
+        }
+
+        /// <summary>The first of those rows; null when there is none.</summary>
+        public static DataRow ServerRow(string aTable, string aColumn, object aValue)
+        {
+            return ServerRows(aTable, aColumn, aValue).FirstOrDefault();
         }
 
         /// <summary>The controls below a control, depth first.</summary>
