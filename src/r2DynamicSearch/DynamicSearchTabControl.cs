@@ -38,7 +38,6 @@ namespace r2DynamicSearch
         private string mTableName = "SITE_WORKLIST";
         private DataTable mSearchedTable;
         private string mChangesNotification = string.Empty;
-        private bool mIsPersonalSearch;
 
         public DynamicSearchTabControl()
         {
@@ -52,12 +51,6 @@ namespace r2DynamicSearch
         public string ChangesNotification
         {
             get { return mChangesNotification; }
-        }
-
-        /// <summary>Whether the definition loaded last is a personal one.</summary>
-        public bool IsPersonalSearch
-        {
-            get { return mIsPersonalSearch; }
         }
 
         /// <summary>
@@ -133,7 +126,6 @@ namespace r2DynamicSearch
         public void LoadFilterFieldsValuesFromXML(string aXml, bool aIsPersonalSearch)
         {
             Clear();
-            mIsPersonalSearch = aIsPersonalSearch;
             if (string.IsNullOrEmpty(aXml))
             {
                 return;

@@ -89,11 +89,6 @@ namespace Microsoft.Practices.CompositeUI
             return id != null && mItems.ContainsKey(id);
         }
 
-        public bool ContainsObject(TItem item)
-        {
-            return IdOf(item) != null;
-        }
-
         public T AddNew<T>() where T : TItem, new()
         {
             return AddNew<T>(null);

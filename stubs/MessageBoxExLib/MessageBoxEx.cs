@@ -33,46 +33,6 @@ namespace Utils.MessageBoxExLib
             mButtons.Add(button);
         }
 
-        /// <summary>
-        /// Adds the standard buttons of a MessageBoxButtons set; their values are their names ("OK", "Yes", ...).
-        /// </summary>
-        public void AddButtons(MessageBoxButtons buttons)
-        {
-            switch (buttons)
-            {
-                case MessageBoxButtons.OK:
-                    AddStandard("OK", true, true);
-                    break;
-                case MessageBoxButtons.OKCancel:
-                    AddStandard("OK", true, false);
-                    AddStandard("Cancel", false, true);
-                    break;
-                case MessageBoxButtons.YesNo:
-                    AddStandard("Yes", true, false);
-                    AddStandard("No", false, true);
-                    break;
-                case MessageBoxButtons.YesNoCancel:
-                    AddStandard("Yes", true, false);
-                    AddStandard("No", false, false);
-                    AddStandard("Cancel", false, true);
-                    break;
-                case MessageBoxButtons.RetryCancel:
-                    AddStandard("Retry", true, false);
-                    AddStandard("Cancel", false, true);
-                    break;
-                case MessageBoxButtons.AbortRetryIgnore:
-                    AddStandard("Abort", true, true);
-                    AddStandard("Retry", false, false);
-                    AddStandard("Ignore", false, false);
-                    break;
-            }
-        }
-
-        private void AddStandard(string value, bool isDefault, bool isCancel)
-        {
-            AddButton(new MessageBoxExCustomButton { Text = value, Value = value, IsDefault = isDefault, IsCancelButton = isCancel });
-        }
-
         public string Show()
         {
             return Show(null);

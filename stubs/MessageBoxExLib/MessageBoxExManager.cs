@@ -20,22 +20,5 @@ namespace Utils.MessageBoxExLib
             }
             return box;
         }
-
-        public static MessageBoxEx GetMessageBox(string name)
-        {
-            lock (sNamed)
-            {
-                MessageBoxEx box;
-                return name != null && sNamed.TryGetValue(name, out box) ? box : null;
-            }
-        }
-
-        public static void DeleteMessageBox(string name)
-        {
-            lock (sNamed)
-            {
-                sNamed.Remove(name);
-            }
-        }
     }
 }

@@ -47,11 +47,6 @@ namespace PACSViewer
             mBinding.ReaderQuotas.MaxArrayLength = int.MaxValue;
         }
 
-        public bool IsConnected
-        {
-            get { return mClient != null; }
-        }
-
         public void Open(Uri aAddress)
         {
             mListener = mBinding.BuildChannelListener<IDuplexSessionChannel>(aAddress, new BindingParameterCollection());

@@ -1052,16 +1052,6 @@ namespace Velneto.LandeTor.Datastore.WebReference
         public event reportAliveSessionCompletedEventHandler reportAliveSessionCompleted;
         public event reportEndSessionCompletedEventHandler reportEndSessionCompleted;
 
-        public void reportTryToAcquireLicenseAsync(decimal aSessionTypeKey, decimal aPersonKey, decimal aResourceIdKey, decimal aSiteWorklistKey, bool aShowAlert)
-        {
-            CallAsync("reportTryToAcquireLicense", new object[] { aSessionTypeKey, aPersonKey }, () => VRLicenseAcquireStatus.NoLicenseAvailable, null, (r, e, c, s) =>
-            {
-                var handler = reportTryToAcquireLicenseCompleted;
-                if (handler != null)
-                    handler(this, new reportTryToAcquireLicenseCompletedEventArgs(r, e, c, s));
-            });
-        }
-
         /// <summary>Moving a seat to another study fails the same way: there is no seat to move.</summary>
         public void reportSwitchActiveLicenseAsync(decimal aSessionTypeKey, decimal aPersonKey, decimal aResourceIdKey, decimal aOldSiteWorklistKey, decimal aNewSiteWorklistKey)
         {

@@ -150,11 +150,6 @@ namespace WPFBubblesChatControl
             ShowPreviousMsgesEvent?.Invoke(this, EventArgs.Empty);
         }
 
-        public IList<Message> ShownMessages
-        {
-            get { return mShown.AsReadOnly(); }
-        }
-
         public void ClearMessages()
         {
             mShown.Clear();

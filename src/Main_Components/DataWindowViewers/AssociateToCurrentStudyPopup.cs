@@ -46,12 +46,6 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
             LoadStudies();
         }
 
-        /// <summary>The current study the exam was associated with (null until OK).</summary>
-        public DataRow AssociatedStudy
-        {
-            get { return mAssociatedStudy; }
-        }
-
         private void LoadStudies()
         {
             if (mReviewedStudies == null)

@@ -23,15 +23,5 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkItems
             object value;
             return name != null && mProperties.TryGetValue(name, out value) ? value : null;
         }
-
-        public bool ContainsProperty(string name)
-        {
-            return name != null && mProperties.ContainsKey(name);
-        }
-
-        public bool RemoveProperty(string name)
-        {
-            return name != null && mProperties.Remove(name);
-        }
     }
 }

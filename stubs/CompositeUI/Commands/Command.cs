@@ -64,27 +64,6 @@ namespace Microsoft.Practices.CompositeUI.Commands
             ExecuteAction?.Invoke(sender, e);
         }
 
-        /// <summary>
-        /// Executes the command when the invoker raises the named event (e.g. a ToolStripItem's "Click").
-        /// </summary>
-        public void AddInvoker(object invoker, string eventName)
-        {
-            EventInfo eventInfo = invoker.GetType().GetEvent(eventName);
-            if (eventInfo == null)
-            {
-                throw new ArgumentException("The invoker has no event " + eventName);
-            }
-            MethodInfo handler = typeof(Command).GetMethod("InvokerFired", BindingFlags.Instance | BindingFlags.NonPublic);
-            eventInfo.AddEventHandler(invoker, Delegate.CreateDelegate(eventInfo.EventHandlerType, this, handler));
-            mInvokers.Add(invoker);
-            ApplyStatus(invoker);
-        }
-
-        private void InvokerFired(object sender, EventArgs e)
-        {
-            Execute(e);
-        }
-
         private void ApplyStatus(object invoker)
         {
             ToolStripItem item = invoker as ToolStripItem;

@@ -22,11 +22,6 @@ namespace Microsoft.Practices.CompositeUI.EventBroker
 
         public bool Enabled { get; set; }
 
-        public int SubscriptionCount
-        {
-            get { lock (mSubscriptions) { return mSubscriptions.Count; } }
-        }
-
         public void AddSubscription(object subscriber, MethodInfo method, WorkItem workItem, ThreadOption thread)
         {
             lock (mSubscriptions)

@@ -10,11 +10,6 @@ namespace Fusion8.Cropper.Core
         private static string sConfigPath;
         private static Settings sCurrent;
 
-        public static string ConfigPath
-        {
-            get { return sConfigPath; }
-        }
-
         /// <summary>
         /// Points the configuration at a file and loads it (defaults when the file does not exist yet).
         /// </summary>

@@ -23,10 +23,5 @@ namespace Infragistics.Shared
         {
             return GetCustomizedString(name) ?? defaultValue;
         }
-
-        public void ResetAllCustomizedStrings()
-        {
-            mStrings.Clear();
-        }
     }
 }

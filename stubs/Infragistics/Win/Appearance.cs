@@ -45,7 +45,6 @@ namespace Infragistics.Win
         public Alpha ForegroundAlpha { get; set; }
         public Alpha ImageAlpha { get; set; }
         public Alpha ThemedElementAlpha { get; set; }
-        public int AlphaLevel { get; set; }
         public int BorderSize { get; set; }
         public Cursor Cursor { get; set; }
         public TextTrimming TextTrimming { get; set; }
@@ -66,8 +65,6 @@ namespace Infragistics.Win
         public string TextVAlignAsString { get { return mTextVAlign.ToString(); } set { TextVAlign = (VAlign)Enum.Parse(typeof(VAlign), value, true); } }
 
         public void ResetForeColor() { ForeColor = Color.Empty; }
-        public void ResetBackColor() { BackColor = Color.Empty; }
-        public void ResetImage() { Image = null; }
 
         public void Reset()
         {
@@ -89,20 +86,6 @@ namespace Infragistics.Win
             Appearance copy = (Appearance)MemberwiseClone();
             copy.PropertyChanged = null;
             return copy;
-        }
-
-        /// <summary>Copies the settings of another appearance over this one (set values only).</summary>
-        public void MergeFrom(Appearance source)
-        {
-            if (source == null) return;
-            if (!source.mBackColor.IsEmpty) mBackColor = source.mBackColor;
-            if (!source.mForeColor.IsEmpty) mForeColor = source.mForeColor;
-            if (!source.mBorderColor.IsEmpty) mBorderColor = source.mBorderColor;
-            if (source.mImage != null) mImage = source.mImage;
-            if (source.mTextHAlign != HAlign.Default) mTextHAlign = source.mTextHAlign;
-            if (source.mTextVAlign != VAlign.Default) mTextVAlign = source.mTextVAlign;
-            if (source.mFontData.ShouldSerialize()) mFontData.CopyFrom(source.mFontData);
-            OnChanged();
         }
 
         /// <summary>Resolves Image to a real picture, looking an index or key up in the given image list.</summary>

@@ -63,8 +63,6 @@ namespace Infragistics.Win
         public System.Windows.Forms.Control EditingControl { get; set; }
         public System.Windows.Forms.Control RenderingControl { get; set; }
         public Infragistics.Win.UltraWinEditors.EnterEditModeMouseBehavior EnterEditModeMouseBehavior { get; set; }
-        public string EditingControlPropertyName { get; set; }
-        public string RenderingControlPropertyName { get; set; }
     }
 
     /// <summary>Editors that show text (grid text cells).</summary>
@@ -74,6 +72,5 @@ namespace Infragistics.Win
 
     public class EditorWithMask : EmbeddableEditorBase
     {
-        public string InputMask { get; set; }
     }
 }

@@ -22,7 +22,6 @@ namespace Infragistics.Win
         public string BoldAsString { get { return mBold.ToString(); } set { Bold = Parse(value); } }
         public string ItalicAsString { get { return mItalic.ToString(); } set { Italic = Parse(value); } }
         public string UnderlineAsString { get { return mUnderline.ToString(); } set { Underline = Parse(value); } }
-        public string StrikeoutAsString { get { return mStrikeout.ToString(); } set { Strikeout = Parse(value); } }
 
         public bool ShouldSerialize()
         {

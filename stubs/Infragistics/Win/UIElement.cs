@@ -27,7 +27,6 @@ namespace Infragistics.Win
         public UIElement Parent { get { return mParent; } set { mParent = value; } }
         public UIElementsCollection ChildElements { get { return mChildElements; } }
         public Rectangle Rect { get; set; }
-        public Rectangle RectInsideBorders { get { return Rect; } }
         public virtual object SelectableItem { get { return mContext; } }
         public virtual string Text { get; set; }
         public object ToolTipItem { get; set; }

@@ -5,8 +5,6 @@ namespace Velneto.LandeTor.Lib
     /// </summary>
     public static class RIS_LOGIN_STATE
     {
-        public const long NOT_LOGGED_IN = -1;
         public const long LOGIN_FAILED = 0;
-        public const long LOGGED_IN = 1;
     }
 }

@@ -64,11 +64,6 @@ namespace Infragistics.Documents.Excel
         public bool Hidden { get; set; }
         public int Height { get; set; }
 
-        public void SetCellValue(int columnIndex, object value)
-        {
-            Cells[columnIndex].Value = value;
-        }
-
         public object GetCellValue(int columnIndex)
         {
             WorksheetCell cell;

@@ -11,11 +11,6 @@ namespace Infragistics.Win.AppStyling
         /// <summary>Raised after a style library is loaded or reset.</summary>
         public static event EventHandler StyleChanged;
 
-        /// <summary>The loaded style library, or null when the default look is in use.</summary>
-        public static byte[] StyleLibrary { get { return sStyleLibrary; } }
-
-        public static bool IsStyleLibraryLoaded { get { return sStyleLibrary != null; } }
-
         public static void Load(Stream stream)
         {
             using (MemoryStream copy = new MemoryStream())

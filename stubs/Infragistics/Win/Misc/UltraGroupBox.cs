@@ -8,18 +8,15 @@ namespace Infragistics.Win.Misc
     {
         private readonly AppearanceHolder mAppearance;
         private readonly AppearanceHolder mHeaderAppearance;
-        private readonly AppearanceHolder mContentAreaAppearance;
 
         public UltraGroupBox()
         {
             mAppearance = new AppearanceHolder(ApplyAppearance);
             mHeaderAppearance = new AppearanceHolder(Invalidate);
-            mContentAreaAppearance = new AppearanceHolder(ApplyAppearance);
         }
 
         public Appearance Appearance { get { return mAppearance.Value; } set { mAppearance.Value = value; } }
         public Appearance HeaderAppearance { get { return mHeaderAppearance.Value; } set { mHeaderAppearance.Value = value; } }
-        public Appearance ContentAreaAppearance { get { return mContentAreaAppearance.Value; } set { mContentAreaAppearance.Value = value; } }
         public GroupBoxHeaderPosition HeaderPosition { get; set; }
         public GroupBoxCaptionAlignment CaptionAlignment { get; set; }
         public GroupBoxBorderStyle BorderStyle { get; set; }
@@ -30,7 +27,6 @@ namespace Infragistics.Win.Misc
         public string StyleSetName { get; set; }
         public bool WrapText { get; set; }
         public TextRenderingMode TextRenderingMode { get; set; }
-        public bool SupportThemes { get; set; }
 
         public void BeginInit()
         {
@@ -43,7 +39,6 @@ namespace Infragistics.Win.Misc
         private void ApplyAppearance()
         {
             if (mAppearance.ValueOrNull != null) mAppearance.ValueOrNull.ApplyTo(this);
-            if (mContentAreaAppearance.ValueOrNull != null) mContentAreaAppearance.ValueOrNull.ApplyTo(this);
             Invalidate();
         }
 

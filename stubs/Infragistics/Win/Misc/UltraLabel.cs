@@ -23,8 +23,6 @@ namespace Infragistics.Win.Misc
         public string StyleSetName { get; set; }
         public bool WrapText { get; set; } = true;
         public Size ImageSize { get; set; }
-        public UIElementBorderStyle BorderStyleInner { get; set; }
-        public UIElementBorderStyle BorderStyleOuter { get; set; }
 
         private void ApplyAppearance()
         {

@@ -30,7 +30,6 @@ namespace Infragistics.Win.Misc
         public event EventHandler Closed;
 
         public Control PopupControl { get; set; }
-        public bool IsDisplayed { get { return mDropDown != null && mDropDown.Visible; } }
 
         public void Show()
         {

@@ -31,7 +31,6 @@ namespace Infragistics.Win.UltraWinDock
         public Size FlyoutSize { get; set; } = new Size(-1, -1);
         public Size MinimumSize { get; set; }
         public string TextTab { get; set; }
-        public DockableGroupPane ParentPane { get { return mParentPane; } }
 
         public UltraDockManager Manager
         {

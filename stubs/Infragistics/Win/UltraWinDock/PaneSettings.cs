@@ -3,7 +3,7 @@ namespace Infragistics.Win.UltraWinDock
 {
     public class PaneSettings
     {
-        private Appearance mActiveCaptionAppearance, mCaptionAppearance;
+        private Appearance mCaptionAppearance;
 
         public DefaultableBoolean AllowClose { get; set; }
         public DefaultableBoolean AllowDockAsTab { get; set; }
@@ -26,7 +26,6 @@ namespace Infragistics.Win.UltraWinDock
         public PaneDoubleClickAction DoubleClickAction { get; set; }
         public ChildPaneStyle ChildPaneStyle { get; set; }
         public object Tag { get; set; }
-        public Appearance ActiveCaptionAppearance { get { return mActiveCaptionAppearance ?? (mActiveCaptionAppearance = new Appearance()); } set { mActiveCaptionAppearance = value; } }
         public Appearance CaptionAppearance { get { return mCaptionAppearance ?? (mCaptionAppearance = new Appearance()); } set { mCaptionAppearance = value; } }
     }
 

@@ -53,7 +53,6 @@ namespace Infragistics.Win.UltraWinDock
         public bool ShowDisabledButtons { get; set; }
         public bool ShowMaximizeButton { get; set; }
         public bool ShowCloseButton { get; set; } = true;
-        public bool ShowPinButton { get; set; } = true;
         public DefaultableBoolean ShowMenuButton { get; set; }
         public bool ShowFloatingWindows { get; set; } = true;
         public bool UseDefaultContextMenus { get; set; } = true;
@@ -61,7 +60,6 @@ namespace Infragistics.Win.UltraWinDock
         public bool UseAppStyling { get; set; } = true;
         public string StyleSetName { get; set; }
         public Appearance UnpinnedTabAreaAppearance { get; set; }
-        public Appearance PaneAppearance { get; set; }
         internal DockableControlPane FlyoutPane { get { return mFlyoutPane; } }
 
         public Control HostControl
@@ -429,29 +427,6 @@ namespace Infragistics.Win.UltraWinDock
                 }
             }
             w.Flush();
-        }
-
-        /// <summary>Reads a state written by SaveAsBinary back onto the panes with the same keys.</summary>
-        public void LoadFromBinary(Stream stream)
-        {
-            BinaryReader r = new BinaryReader(stream);
-            int areas = r.ReadInt32();
-            for (int a = 0; a < areas; a++)
-            {
-                r.ReadInt32();
-                Size size = new Size(r.ReadInt32(), r.ReadInt32());
-                if (a < mDockAreas.Count) mDockAreas[a].Size = size;
-                int panes = r.ReadInt32();
-                for (int i = 0; i < panes; i++)
-                {
-                    string key = r.ReadString();
-                    bool closed = r.ReadBoolean(), pinned = r.ReadBoolean();
-                    DockableControlPane p = mControlPanes[key];
-                    if (p == null) continue;
-                    p.Closed = closed;
-                    p.Pinned = pinned;
-                }
-            }
         }
 
         protected override void Dispose(bool disposing)

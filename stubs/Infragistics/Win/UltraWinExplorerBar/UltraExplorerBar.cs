@@ -229,7 +229,6 @@ namespace Infragistics.Win.UltraWinExplorerBar
         public DefaultableBoolean AllowItemDrop { get; set; }
         public DefaultableBoolean ShowExpansionIndicator { get; set; }
         public GroupStyle Style { get; set; }
-        public int ContainerHeight { get; set; }
     }
 
     public class ItemSettings

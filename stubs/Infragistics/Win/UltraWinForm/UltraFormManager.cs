@@ -39,7 +39,6 @@ namespace Infragistics.Win.UltraWinForm
         public UltraFormStyle Style { get; set; }
         public Appearance CaptionAreaAppearance { get; set; }
         public Appearance CaptionAreaActiveAppearance { get; set; }
-        public Appearance FormBorderAppearance { get; set; }
     }
 
     public class UltraFormDockArea : Control

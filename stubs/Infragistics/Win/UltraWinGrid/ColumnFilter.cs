@@ -175,11 +175,6 @@ namespace Infragistics.Win.UltraWinGrid
             foreach (ColumnFilter f in mFilters) f.FilterConditions.Clear();
         }
 
-        internal bool HasConditions
-        {
-            get { return mFilters.Exists(f => f.FilterConditions.Count > 0); }
-        }
-
         internal bool MeetsCriteria(UltraGridRow row)
         {
             foreach (ColumnFilter f in mFilters)

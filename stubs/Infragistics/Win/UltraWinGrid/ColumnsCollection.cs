@@ -100,15 +100,6 @@ namespace Infragistics.Win.UltraWinGrid
             Remove(this[index]);
         }
 
-        public void ClearUnbound()
-        {
-            foreach (UltraGridColumn c in this)
-            {
-                if (!c.IsBound) InternalRemove(c);
-            }
-            mBand.OnColumnsChanged();
-        }
-
         public bool Exists(UltraGridColumn column)
         {
             return Contains(column);

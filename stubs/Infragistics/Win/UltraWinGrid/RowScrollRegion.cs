@@ -51,11 +51,6 @@ namespace Infragistics.Win.UltraWinGrid
         {
             get { return mGrid.GetVisibleHeaders(); }
         }
-
-        public void ScrollColIntoView(UltraGridColumn column)
-        {
-            mGrid.EnsureColumnVisible(column);
-        }
     }
 
     public class VisibleHeader

@@ -122,11 +122,6 @@ namespace Infragistics.Win.UltraWinGrid
             return mEntries.IndexOf(GetEntry(column));
         }
 
-        public void RefreshSort(bool regroup)
-        {
-            Changed();
-        }
-
         public UltraGridColumn[] All
         {
             get { return mEntries.ConvertAll(Resolve).ToArray(); }

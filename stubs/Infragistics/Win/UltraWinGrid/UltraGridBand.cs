@@ -42,32 +42,13 @@ namespace Infragistics.Win.UltraWinGrid
         public UltraGridOverride Override { get { return mOverride ?? (mOverride = new UltraGridOverride()); } }
         internal UltraGridOverride OverrideOrNull { get { return mOverride; } }
         public bool HasSortedColumns { get { return mSortedColumns.Count > 0; } }
-        public bool HasColumnFilters { get { return mColumnFilters.HasConditions; } }
         public bool Hidden { get; set; }
         public bool ColHeadersVisible { get; set; } = true;
         public bool HeaderVisible { get; set; }
         public bool UseRowLayout { get; set; }
         public RowLayoutStyle RowLayoutStyle { get; set; }
-        public int ColHeaderLines { get; set; } = 1;
-        public int Indentation { get; set; } = -1;
-        public bool CardView { get; set; }
-        public string AddButtonCaption { get; set; }
         public object Tag { get; set; }
         public UltraGridCardSettings CardSettings { get; } = new UltraGridCardSettings();
-
-        public UltraGridColumn ParentColumn
-        {
-            get { return mParentBand == null ? null : mParentBand.Columns.Find(mKey); }
-        }
-
-        public bool IsDescendantOfBand(UltraGridBand band)
-        {
-            for (UltraGridBand b = mParentBand; b != null; b = b.mParentBand)
-            {
-                if (b == band) return true;
-            }
-            return false;
-        }
 
         /// <summary>Adds a new item to the bound list of band 0, raises the grid's events and returns its row.</summary>
         public UltraGridRow AddNew()
@@ -91,15 +72,6 @@ namespace Infragistics.Win.UltraWinGrid
             {
                 if (sizeHiddenColumns || !column.Hidden) column.PerformAutoResize(type, includeHeader);
             }
-        }
-
-        public UltraGridColumn GetFirstVisibleCol(object colScrollRegion, bool includeNonActivateable)
-        {
-            foreach (UltraGridColumn column in mColumns.InVisibleOrder())
-            {
-                if (!column.Hidden) return column;
-            }
-            return null;
         }
 
         /// <summary>Resolves an override setting: the band's own unless Default, else the layout's.</summary>
@@ -151,7 +123,6 @@ namespace Infragistics.Win.UltraWinGrid
     public class UltraGridCardSettings
     {
         public bool AutoFit { get; set; }
-        public int MaxCardAreaCols { get; set; }
         public int Width { get; set; }
     }
 }

@@ -111,7 +111,6 @@ namespace Infragistics.Win.UltraWinGrid
         public DefaultableBoolean UseOsThemes { get; set; }
         public string StyleSetName { get; set; }
         public string StyleLibraryName { get; set; }
-        public bool SyncWithCurrencyManager { get; set; } = true;
         public bool UseFlatMode { get; set; }
         public UpdateMode UpdateMode { get; set; }
         public bool IsBound { get { return mList != null; } }
@@ -122,7 +121,6 @@ namespace Infragistics.Win.UltraWinGrid
         public LayoutsCollection Layouts { get { return new LayoutsCollection(this); } }
         internal UIElement RootElement { get { return mRootElement; } }
         internal DataGridView View { get { return mView; } }
-        internal IList BoundList { get { return mList; } }
 
         public object DataSource
         {
@@ -1207,12 +1205,6 @@ namespace Infragistics.Win.UltraWinGrid
             try { mView.FirstDisplayedScrollingRowIndex = index; } catch (InvalidOperationException) { }
         }
 
-        internal void EnsureColumnVisible(UltraGridColumn column)
-        {
-            int col = ViewColumnOf(column);
-            if (col >= 0) try { mView.FirstDisplayedScrollingColumnIndex = col; } catch (InvalidOperationException) { }
-        }
-
         internal List<VisibleHeader> GetVisibleHeaders()
         {
             if (mViewDirty) RefreshView();
@@ -1692,11 +1684,8 @@ namespace Infragistics.Win.UltraWinGrid
                 if (row.AppearanceOrNull != null) row.AppearanceOrNull.ApplyTo(style, Font);
                 return;
             }
-            int flat;
-            bool alternate = mFlatIndex.TryGetValue(row, out flat) && (flat % 2) == 1;
             Apply(style, mLayout.Override.RowAppearanceOrNull);
             if (band.OverrideOrNull != null) Apply(style, band.OverrideOrNull.RowAppearanceOrNull);
-            if (alternate) Apply(style, mLayout.Override.RowAlternateAppearanceOrNull);
             Apply(style, mLayout.Override.CellAppearanceOrNull);
             if (band.OverrideOrNull != null) Apply(style, band.OverrideOrNull.CellAppearanceOrNull);
             UltraGridColumn column = ColumnOfViewCell(row, e.ColumnIndex);

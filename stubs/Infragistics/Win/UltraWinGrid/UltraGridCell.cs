@@ -12,7 +12,7 @@ namespace Infragistics.Win.UltraWinGrid
         private readonly UltraGridColumn mColumn;
         private object mUnboundValue;
         private bool mHasUnboundValue;
-        private Appearance mAppearance, mActiveAppearance, mButtonAppearance;
+        private Appearance mAppearance;
         private Activation mActivation = Activation.AllowEdit;
 
         internal UltraGridCell(UltraGridRow row, UltraGridColumn column)
@@ -45,8 +45,6 @@ namespace Infragistics.Win.UltraWinGrid
         }
 
         public Appearance Appearance { get { return mAppearance ?? (mAppearance = NewAppearance()); } set { mAppearance = value; mRow.Changed(false); } }
-        public Appearance ActiveAppearance { get { return mActiveAppearance ?? (mActiveAppearance = new Appearance()); } set { mActiveAppearance = value; } }
-        public Appearance ButtonAppearance { get { return mButtonAppearance ?? (mButtonAppearance = new Appearance()); } set { mButtonAppearance = value; } }
         internal Appearance AppearanceOrNull { get { return mAppearance; } }
 
         private Appearance NewAppearance()

@@ -11,7 +11,7 @@ namespace Infragistics.Win.UltraWinGrid
     {
         private string mKey;
         private readonly ColumnHeader mHeader;
-        private Appearance mCellAppearance, mCellButtonAppearance;
+        private Appearance mCellAppearance;
         private bool mHidden;
         private int mWidth = 100;
         private Type mDataType;
@@ -43,7 +43,6 @@ namespace Infragistics.Win.UltraWinGrid
         public int Index { get { return mBand == null ? -1 : mBand.Columns.IndexOf(this); } }
         public ColumnHeader Header { get { return mHeader; } }
         public bool IsBound { get { return mDescriptor != null; } }
-        public string PropertyDescriptorName { get { return mDescriptor == null ? null : mDescriptor.Name; } }
         public object Tag { get; set; }
 
         /// <summary>The field type of a bound column, or the set type (string by default) of an unbound one.</summary>
@@ -65,7 +64,6 @@ namespace Infragistics.Win.UltraWinGrid
         public object DefaultCellValue { get; set; }
         public DefaultableBoolean AllowRowFiltering { get; set; }
         public DefaultableBoolean AllowGroupBy { get; set; }
-        public DefaultableBoolean AllowRowSummaries { get; set; }
         public DefaultableBoolean CellMultiLine { get; set; }
         public DefaultableBoolean FilterClearButtonVisible { get; set; }
         public ExcludeFromColumnChooser ExcludeFromColumnChooser { get; set; }
@@ -84,8 +82,6 @@ namespace Infragistics.Win.UltraWinGrid
 
         /// <summary>True when the column shows in the grid.</summary>
         public bool IsVisibleInLayout { get { return !mHidden && (mBand == null || !mBand.Hidden); } }
-        public bool LockedWidth { get; set; }
-        public bool AutoSizeEdit { get; set; }
         public ColumnAutoSizeMode AutoSizeMode { get; set; }
         public CellClickAction CellClickAction { get; set; }
         public FilterEvaluationTrigger FilterEvaluationTrigger { get; set; }
@@ -98,7 +94,6 @@ namespace Infragistics.Win.UltraWinGrid
         public char PromptChar { get; set; } = '_';
         public Infragistics.Win.UltraWinMaskedEdit.MaskMode MaskDisplayMode { get; set; }
         public Infragistics.Win.UltraWinMaskedEdit.MaskMode MaskClipMode { get; set; }
-        public Infragistics.Win.UltraWinMaskedEdit.MaskMode MaskDataMode { get; set; }
         public IComparer SortComparer { get; set; }
         public IComparer GroupByComparer { get; set; }
         public IGroupByEvaluator GroupByEvaluator { get; set; }
@@ -136,11 +131,8 @@ namespace Infragistics.Win.UltraWinGrid
         /// <summary>The column's editor (made on first use, so that a data filter can be set on it).</summary>
         public EmbeddableEditorBase Editor { get { return mEditor ?? (mEditor = new EditorWithText()); } set { mEditor = value; } }
         internal EmbeddableEditorBase EditorOrNull { get { return mEditor; } }
-        public object EditorComponent { get; set; }
-        public System.Windows.Forms.Control EditorControl { get; set; }
 
         public Appearance CellAppearance { get { return mCellAppearance ?? (mCellAppearance = new Appearance()); } set { mCellAppearance = value; } }
-        public Appearance CellButtonAppearance { get { return mCellButtonAppearance ?? (mCellButtonAppearance = new Appearance()); } set { mCellButtonAppearance = value; } }
         internal Appearance CellAppearanceOrNull { get { return mCellAppearance; } }
 
         public UltraGridLayout Layout { get { return mBand == null ? null : mBand.Layout; } }
@@ -165,12 +157,6 @@ namespace Infragistics.Win.UltraWinGrid
         public void PerformAutoResize(int rowCount)
         {
             PerformAutoResize(PerformAutoSizeType.VisibleRows);
-        }
-
-        public int CalculateAutoResizeWidth(PerformAutoSizeType type, bool includeHeader)
-        {
-            UltraGridBase grid = Layout == null ? null : Layout.Grid;
-            return grid == null ? mWidth : grid.MeasureColumn(this, type, includeHeader);
         }
 
         public void SetHeaderCheckedState(RowsCollection rows, bool isChecked)

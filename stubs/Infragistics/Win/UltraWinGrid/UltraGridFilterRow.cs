@@ -87,11 +87,5 @@ namespace Infragistics.Win.UltraWinGrid
             filter.FilterConditions.Clear();
             if (!string.IsNullOrEmpty(text)) filter.FilterConditions.Add(new FilterCondition(Column, FilterOperator, text));
         }
-
-        public void ClearFilter()
-        {
-            mValue = null;
-            Column.Band.ColumnFilters[Column].FilterConditions.Clear();
-        }
     }
 }

@@ -61,7 +61,6 @@ namespace Infragistics.Win.UltraWinGrid
         public DefaultableBoolean ColumnChooserEnabled { get; set; }
         public DefaultableBoolean NoDataSourceMessageEnabled { get; set; }
         public string NoDataSourceMessageText { get; set; }
-        public int InterBandSpacing { get; set; }
         public object Key { get; set; }
         public bool IsPrintLayout { get; internal set; }
 
@@ -156,11 +155,6 @@ namespace Infragistics.Win.UltraWinGrid
         public void PerformAutoResizeColumns(bool sizeHiddenColumns, PerformAutoSizeType type, bool includeHeader)
         {
             foreach (UltraGridBand band in mBands) band.PerformAutoResizeColumns(sizeHiddenColumns, type, includeHeader);
-        }
-
-        public void RefreshFilters()
-        {
-            if (mGrid != null) mGrid.OnFilterChanged(null);
         }
 
         public void Dispose()

@@ -7,8 +7,7 @@ namespace Infragistics.Win.UltraWinGrid
     {
         private Appearance mActiveCellAppearance, mActiveRowAppearance, mAddRowAppearance, mCardAreaAppearance, mCellAppearance,
             mFilterClearButtonAppearance, mFilterRowAppearance, mGroupByRowAppearance, mHeaderAppearance, mRowAppearance,
-            mRowAlternateAppearance, mSelectedRowAppearance, mSelectedCellAppearance, mTemplateAddRowAppearance, mRowSelectorAppearance,
-            mFilterCellAppearance;
+            mSelectedRowAppearance, mTemplateAddRowAppearance, mRowSelectorAppearance;
 
         public DefaultableBoolean AllowUpdate { get; set; }
         public DefaultableBoolean AllowDelete { get; set; }
@@ -28,10 +27,8 @@ namespace Infragistics.Win.UltraWinGrid
         public AutoResizeColumnWidthOptions AutoResizeColumnWidthOptions { get; set; }
         public UIElementBorderStyle BorderStyleCell { get; set; }
         public UIElementBorderStyle BorderStyleRow { get; set; }
-        public UIElementBorderStyle BorderStyleHeader { get; set; }
         public CellClickAction CellClickAction { get; set; }
         public int CellPadding { get; set; } = -1;
-        public int CellSpacing { get; set; } = -1;
         public ColumnAutoSizeMode ColumnAutoSizeMode { get; set; }
         public TextOrientationInfo ColumnHeaderTextOrientation { get; set; }
         public ColumnSizingArea ColumnSizingArea { get; set; }
@@ -49,14 +46,12 @@ namespace Infragistics.Win.UltraWinGrid
         public HeaderStyle HeaderStyle { get; set; }
         public InvalidValueBehavior InvalidValueBehavior { get; set; }
         public int MinRowHeight { get; set; }
-        public int DefaultRowHeight { get; set; }
         public DefaultableBoolean NoRowsInDataSourceMessageEnabled { get; set; }
         public string NoRowsInDataSourceMessageText { get; set; }
         public RowFilterAction RowFilterAction { get; set; }
         public RowFilterMode RowFilterMode { get; set; }
         public RowSelectorHeaderStyle RowSelectorHeaderStyle { get; set; }
         public DefaultableBoolean RowSelectors { get; set; }
-        public int RowSelectorWidth { get; set; }
         public RowSizing RowSizing { get; set; }
         public RowSizingArea RowSizingArea { get; set; }
         public SelectType SelectTypeCell { get; set; }
@@ -65,10 +60,8 @@ namespace Infragistics.Win.UltraWinGrid
         public SelectType SelectTypeRow { get; set; }
         public SupportDataErrorInfo SupportDataErrorInfo { get; set; }
         public DefaultableBoolean ReserveCheckBoxSpace { get; set; }
-        public DefaultableBoolean WrapHeaderText { get; set; }
         public DefaultableBoolean CellMultiLine { get; set; }
         public GroupByRowExpansionStyle GroupByRowExpansionStyle { get; set; }
-        public string GroupByRowDescriptionMask { get; set; }
 
         public Appearance ActiveCellAppearance { get { return Get(ref mActiveCellAppearance); } set { mActiveCellAppearance = value; } }
         public Appearance ActiveRowAppearance { get { return Get(ref mActiveRowAppearance); } set { mActiveRowAppearance = value; } }
@@ -77,30 +70,22 @@ namespace Infragistics.Win.UltraWinGrid
         public Appearance CellAppearance { get { return Get(ref mCellAppearance); } set { mCellAppearance = value; } }
         public Appearance FilterClearButtonAppearance { get { return Get(ref mFilterClearButtonAppearance); } set { mFilterClearButtonAppearance = value; } }
         public Appearance FilterRowAppearance { get { return Get(ref mFilterRowAppearance); } set { mFilterRowAppearance = value; } }
-        public Appearance FilterCellAppearance { get { return Get(ref mFilterCellAppearance); } set { mFilterCellAppearance = value; } }
         public Appearance GroupByRowAppearance { get { return Get(ref mGroupByRowAppearance); } set { mGroupByRowAppearance = value; } }
         public Appearance HeaderAppearance { get { return Get(ref mHeaderAppearance); } set { mHeaderAppearance = value; } }
         public Appearance RowAppearance { get { return Get(ref mRowAppearance); } set { mRowAppearance = value; } }
-        public Appearance RowAlternateAppearance { get { return Get(ref mRowAlternateAppearance); } set { mRowAlternateAppearance = value; } }
         public Appearance RowSelectorAppearance { get { return Get(ref mRowSelectorAppearance); } set { mRowSelectorAppearance = value; } }
         public Appearance SelectedRowAppearance { get { return Get(ref mSelectedRowAppearance); } set { mSelectedRowAppearance = value; } }
-        public Appearance SelectedCellAppearance { get { return Get(ref mSelectedCellAppearance); } set { mSelectedCellAppearance = value; } }
         public Appearance TemplateAddRowAppearance { get { return Get(ref mTemplateAddRowAppearance); } set { mTemplateAddRowAppearance = value; } }
 
         internal bool HasActiveRowAppearance { get { return mActiveRowAppearance != null && mActiveRowAppearance.HasSettings; } }
         internal bool HasSelectedRowAppearance { get { return mSelectedRowAppearance != null && mSelectedRowAppearance.HasSettings; } }
         internal Appearance RowAppearanceOrNull { get { return mRowAppearance; } }
-        internal Appearance RowAlternateAppearanceOrNull { get { return mRowAlternateAppearance; } }
         internal Appearance CellAppearanceOrNull { get { return mCellAppearance; } }
         internal Appearance GroupByRowAppearanceOrNull { get { return mGroupByRowAppearance; } }
         internal Appearance HeaderAppearanceOrNull { get { return mHeaderAppearance; } }
         internal Appearance FilterRowAppearanceOrNull { get { return mFilterRowAppearance; } }
 
         public void ResetActiveRowAppearance() { mActiveRowAppearance = null; }
-        public void ResetActiveCellAppearance() { mActiveCellAppearance = null; }
-        public void ResetSelectedRowAppearance() { mSelectedRowAppearance = null; }
-        public void ResetRowAppearance() { mRowAppearance = null; }
-        public void ResetCellAppearance() { mCellAppearance = null; }
 
         internal void CopyFrom(UltraGridOverride source)
         {

@@ -14,7 +14,6 @@ namespace Infragistics.Win.UltraWinGrid
 
         public UltraGrid Grid { get; set; }
         public int FitWidthToPages { get; set; }
-        public int FitHeightToPages { get; set; }
         public UltraGridLayout PrintLayout { get; set; }
 
         protected override void BeginDocument()

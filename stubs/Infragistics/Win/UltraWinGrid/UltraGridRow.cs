@@ -41,9 +41,6 @@ namespace Infragistics.Win.UltraWinGrid
 
         public virtual bool IsGroupByRow { get { return false; } }
         public virtual bool IsFilterRow { get { return false; } }
-        public virtual bool IsAddRow { get { return false; } }
-        public bool IsTemplateAddRow { get { return false; } }
-        public bool IsUnmodifiedTemplateAddRow { get { return false; } }
         public bool IsDataRow { get { return !IsGroupByRow && !IsFilterRow; } }
         public bool IsFilteredOut { get { return mFilteredOut; } }
         public bool IsDeleted { get { return mDeleted; } }
@@ -53,7 +50,6 @@ namespace Infragistics.Win.UltraWinGrid
         public UltraGridRow ParentRow { get { return mParentCollection == null ? null : mParentCollection.ParentRow; } }
 
         public int Index { get { return mParentCollection == null ? -1 : mParentCollection.IndexOf(this); } }
-        public int ListIndex { get { IList list = mParentCollection == null ? null : mParentCollection.List; return list == null ? -1 : list.IndexOf(mListObject); } }
         public int VisibleIndex { get { UltraGridBase g = Grid; return g == null ? -1 : g.VisibleIndexOf(this); } }
 
         public bool Hidden
@@ -167,31 +163,6 @@ namespace Infragistics.Win.UltraWinGrid
             return false;
         }
 
-        public UltraGridRow GetChild(ChildRow child)
-        {
-            foreach (UltraGridChildBand cb in ChildBands)
-            {
-                if (cb.Rows.Count > 0) return child == ChildRow.Last ? cb.Rows[cb.Rows.Count - 1] : cb.Rows[0];
-            }
-            return null;
-        }
-
-        public bool HasNextSibling() { return mParentCollection != null && Index < mParentCollection.Count - 1; }
-        public bool HasPrevSibling() { return Index > 0; }
-
-        public UltraGridRow GetSibling(SiblingRow sibling)
-        {
-            if (mParentCollection == null || mParentCollection.Count == 0) return null;
-            int i = Index;
-            switch (sibling)
-            {
-                case SiblingRow.First: return mParentCollection[0];
-                case SiblingRow.Last: return mParentCollection[mParentCollection.Count - 1];
-                case SiblingRow.Next: return i + 1 < mParentCollection.Count ? mParentCollection[i + 1] : null;
-                default: return i > 0 ? mParentCollection[i - 1] : null;
-            }
-        }
-
         public void ExpandAll()
         {
             Expanded = true;
@@ -296,16 +267,6 @@ namespace Infragistics.Win.UltraWinGrid
             if (g == null) return;
             if (structure) g.OnRowsStructureChanged();
             else g.InvalidateRow(this);
-        }
-
-        internal void ResetCells()
-        {
-            mCells = null;
-        }
-
-        internal void ResetChildren()
-        {
-            mChildBands = null;
         }
     }
 

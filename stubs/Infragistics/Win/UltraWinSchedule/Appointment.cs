@@ -31,7 +31,6 @@ namespace Infragistics.Win.UltraWinSchedule
         public string Location { get; set; }
         public object Tag { get; set; }
         public object DataKey { get; set; }
-        public bool AllDayEvent { get; set; }
         public bool Locked { get; set; }
         public bool Visible { get; set; } = true;
 

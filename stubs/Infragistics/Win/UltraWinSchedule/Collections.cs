@@ -313,7 +313,6 @@ namespace Infragistics.Win.UltraWinSchedule
         public DateTime StartDate { get; private set; }
         public DateTime EndDate { get; private set; }
         public Day FirstDay { get { return new Day(StartDate); } }
-        public Day LastDay { get { return new Day(EndDate); } }
     }
 
     public class SelectedDateRanges : IEnumerable<DateRange>
@@ -328,7 +327,6 @@ namespace Infragistics.Win.UltraWinSchedule
 
         public int Count { get { return mRanges.Count; } }
         public DateRange this[int index] { get { return mRanges[index]; } }
-        public int SelectedDaysCount { get { return Days.Count; } }
 
         public DateRange Add(DateTime date)
         {

@@ -190,7 +190,7 @@ namespace Infragistics.Win.UltraWinSchedule
     /// <summary>The look of schedule views: header appearances and style.</summary>
     public class UltraCalendarLook : Component
     {
-        private Appearance mDayHeaderAppearance, mOwnerHeaderAppearance, mAppointmentAppearance;
+        private Appearance mDayHeaderAppearance, mOwnerHeaderAppearance;
 
         public UltraCalendarLook()
         {
@@ -208,7 +208,6 @@ namespace Infragistics.Win.UltraWinSchedule
         public Appearance DayOfWeekHeaderAppearance { get { return mDayOfWeekHeaderAppearance ?? (mDayOfWeekHeaderAppearance = new Appearance()); } set { mDayOfWeekHeaderAppearance = value; } }
         public Appearance DayHeaderAppearance { get { return mDayHeaderAppearance ?? (mDayHeaderAppearance = new Appearance()); } set { mDayHeaderAppearance = value; } }
         public Appearance OwnerHeaderAppearance { get { return mOwnerHeaderAppearance ?? (mOwnerHeaderAppearance = new Appearance()); } set { mOwnerHeaderAppearance = value; } }
-        public Appearance AppointmentAppearance { get { return mAppointmentAppearance ?? (mAppointmentAppearance = new Appearance()); } set { mAppointmentAppearance = value; } }
         internal Appearance DayHeaderAppearanceOrNull { get { return mDayHeaderAppearance; } }
         internal Appearance OwnerHeaderAppearanceOrNull { get { return mOwnerHeaderAppearance; } }
     }

@@ -36,7 +36,6 @@ namespace Infragistics.Win.UltraWinTabControl
 
         public UltraTabsCollection Tabs { get { return mTabs; } }
         public bool AllowTabMoving { get; set; }
-        public bool AllowTabClosing { get; set; }
         public TabCloseButtonLocation CloseButtonLocation { get; set; }
         public TabCloseButtonVisibility TabCloseButtonVisibility { get; set; }
         public NewTabButtonLocation NewTabButtonLocation { get; set; }

@@ -29,7 +29,6 @@ namespace Infragistics.Win.UltraWinTabbedMdi
         public string ToolTip { get; set; }
         public MdiTabGroup TabGroup { get { return mManager.TabGroups.Count > 0 ? mManager.TabGroups[0] : null; } }
         public int Index { get { return TabGroup == null ? -1 : TabGroup.Tabs.IndexOf(this); } }
-        public bool IsFormActive { get { return mManager.ActiveTab == this; } }
         public bool Visible { get { return mForm.Visible; } set { mForm.Visible = value; mManager.UpdateStrip(); } }
 
         /// <summary>The tab caption: the set text, or the form's text.</summary>
@@ -65,12 +64,10 @@ namespace Infragistics.Win.UltraWinTabbedMdi
 
     public class MdiTabSettings
     {
-        private Appearance mTabAppearance, mSelectedTabAppearance;
+        private Appearance mSelectedTabAppearance;
 
         public DefaultableBoolean AllowClose { get; set; }
         public DefaultableBoolean AllowDrag { get; set; }
-        public DefaultableBoolean DisplayFormIcon { get; set; }
-        public Appearance TabAppearance { get { return mTabAppearance ?? (mTabAppearance = new Appearance()); } set { mTabAppearance = value; } }
         public Appearance SelectedTabAppearance { get { return mSelectedTabAppearance ?? (mSelectedTabAppearance = new Appearance()); } set { mSelectedTabAppearance = value; } }
     }
 

@@ -27,32 +27,6 @@ namespace Infragistics.Win.UltraWinToolTip
         public int AutoPopDelay { get { return mToolTip.AutoPopDelay; } set { mToolTip.AutoPopDelay = value; } }
         public string StyleSetName { get; set; }
 
-        public UltraToolTipInfo GetUltraToolTip(Control control)
-        {
-            UltraToolTipInfo info;
-            if (!mInfos.TryGetValue(control, out info))
-            {
-                info = new UltraToolTipInfo();
-                info.Changed += delegate { Apply(control, info); };
-                mInfos[control] = info;
-            }
-            return info;
-        }
-
-        public void SetUltraToolTip(Control control, UltraToolTipInfo info)
-        {
-            if (control == null) return;
-            if (info == null)
-            {
-                mInfos.Remove(control);
-                mToolTip.SetToolTip(control, null);
-                return;
-            }
-            mInfos[control] = info;
-            info.Changed += delegate { Apply(control, info); };
-            Apply(control, info);
-        }
-
         public void ShowToolTip(Control control)
         {
             UltraToolTipInfo info;
@@ -63,11 +37,6 @@ namespace Infragistics.Win.UltraWinToolTip
         {
             UltraToolTipInfo info;
             if (mInfos.TryGetValue(control, out info)) mToolTip.Show(info.ToolTipText ?? string.Empty, control, control.PointToClient(screenLocation));
-        }
-
-        public void HideToolTip()
-        {
-            foreach (Control c in mInfos.Keys) mToolTip.Hide(c);
         }
 
         private void Apply(Control control, UltraToolTipInfo info)
@@ -107,7 +76,6 @@ namespace Infragistics.Win.UltraWinToolTip
         public string ToolTipTitle { get { return mTitle; } set { mTitle = value; OnChanged(); } }
         public DefaultableBoolean Enabled { get { return mEnabled; } set { mEnabled = value; OnChanged(); } }
         public ToolTipImage ToolTipImage { get; set; }
-        public Image ToolTipImageCustom { get; set; }
         public Appearance Appearance { get; set; }
 
         private void OnChanged()

@@ -24,7 +24,6 @@ namespace Infragistics.Win.UltraWinToolbars
 
         public string Key { get { return mKey; } }
         public object Tag { get; set; }
-        public bool IsRootTool { get { return Manager != null && Manager.Tools.Contains(this); } }
 
         /// <summary>The properties of all tools with this key (those of the manager's root tool).</summary>
         public SharedProps SharedProps

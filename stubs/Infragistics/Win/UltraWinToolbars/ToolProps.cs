@@ -27,7 +27,6 @@ namespace Infragistics.Win.UltraWinToolbars
         public string ToolTipText { get; set; }
         public string ToolTipTitle { get; set; }
         public string Category { get; set; }
-        public string CustomizerCaption { get; set; }
         public int Width { get; set; }
         public Shortcut Shortcut { get; set; }
         public ToolDisplayStyle DisplayStyle { get; set; }
@@ -64,10 +63,8 @@ namespace Infragistics.Win.UltraWinToolbars
 
         public RibbonToolSize PreferredSizeOnRibbon { get; set; }
         public RibbonToolSize MinimumSizeOnRibbon { get; set; }
-        public RibbonToolSize MaximumSizeOnRibbon { get; set; }
         public string Caption { get; set; }
         public int Width { get; set; }
-        public bool IsFirstInGroup { get; set; }
         public DefaultableBoolean Visible { get; set; }
         public ToolDisplayStyle DisplayStyle { get; set; }
         public AppearancesHolder AppearancesLarge { get { return mAppearancesLarge; } }

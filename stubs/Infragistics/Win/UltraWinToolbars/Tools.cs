@@ -18,7 +18,6 @@ namespace Infragistics.Win.UltraWinToolbars
         public StateButtonTool(string key, string optionSetKey) : base(key) { OptionSetKey = optionSetKey; }
 
         public string OptionSetKey { get; set; }
-        public StateButtonMenuDisplayStyle MenuDisplayStyle { get; set; }
 
         public bool Checked
         {
@@ -85,7 +84,6 @@ namespace Infragistics.Win.UltraWinToolbars
             }
         }
 
-        public DefaultableBoolean DropDownArrowStyle { get; set; }
         public PopupMenuSettings Settings { get; } = new PopupMenuSettings();
 
         public event EventHandler BeforeToolDropdown;

@@ -55,7 +55,6 @@ namespace Infragistics.Win.UltraWinToolbars
         public IUIElementCreationFilter CreationFilter { get; set; }
         public IUIElementDrawFilter DrawFilter { get; set; }
         public DefaultableBoolean UseOsThemes { get; set; }
-        public bool MenuAnimationStyle { get; set; }
 
         public void BeginInit()
         {
@@ -146,13 +145,6 @@ namespace Infragistics.Win.UltraWinToolbars
             mManager = manager;
         }
 
-        public UltraToolbar AddToolbar(string key)
-        {
-            UltraToolbar tb = new UltraToolbar(key);
-            Add(tb);
-            return tb;
-        }
-
         public void Add(UltraToolbar toolbar)
         {
             toolbar.mManager = mManager;
@@ -187,8 +179,6 @@ namespace Infragistics.Win.UltraWinToolbars
         public string Text { get; set; }
         public bool Visible { get; set; } = true;
         public DockedPosition DockedPosition { get; set; } = DockedPosition.Top;
-        public int DockedRow { get; set; }
-        public int DockedColumn { get; set; }
         public ToolsCollection Tools { get { return mTools; } }
         public ToolsCollection NonInheritedTools { get { return mTools; } }
     }

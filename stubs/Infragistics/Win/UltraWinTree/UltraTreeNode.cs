@@ -43,7 +43,6 @@ namespace Infragistics.Win.UltraWinTree
         public UltraTreeNode Parent { get { return mParentCollection == null ? null : mParentCollection.ParentNode; } }
         public UltraTree Control { get { return mParentCollection == null ? null : mParentCollection.Tree; } }
         public int Index { get { return mParentCollection == null ? -1 : mParentCollection.IndexOf(this); } }
-        public bool HasNodes { get { return mNodes.Count > 0; } }
         public int Level { get { int l = 0; for (UltraTreeNode p = Parent; p != null; p = p.Parent) l++; return l; } }
         public string FullPath { get { return Parent == null ? Text : Parent.FullPath + "\\" + Text; } }
 
@@ -103,11 +102,6 @@ namespace Infragistics.Win.UltraWinTree
         public void Remove()
         {
             if (mParentCollection != null) mParentCollection.Remove(this);
-        }
-
-        public void BringIntoView()
-        {
-            if (mViewNode != null) mViewNode.EnsureVisible();
         }
 
         /// <summary>A copy of the node and its children (not attached to a tree).</summary>

@@ -51,6 +51,5 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase
         public string GetLinkedToDataGridRow(Control aControl) { return GetFieldLayout(aControl).LinkedToDataGridRow; }
         public bool GetExcludeFromPaste(Control aControl) { return GetFieldLayout(aControl).ExcludeFromPaste; }
         public bool GetDocumentTogetherSkipCopy(Control aControl) { return GetFieldLayout(aControl).DocumentTogetherSkipCopy; }
-        public bool GetRequired(Control aControl) { return GetFieldLayout(aControl).Required; }
     }
 }

@@ -39,14 +39,5 @@ namespace Velneto.LandeTor.r2Common.Controls
             tip.ToolTipTitle = GUIIntercept.ApplyTranslation(aTitle ?? string.Empty);
             tip.SetToolTip(aControl, GUIIntercept.ApplyTranslation(aText ?? string.Empty));
         }
-
-        public void RemoveToolTip(Control aControl)
-        {
-            ToolTip tip;
-            if (aControl != null && mToolTips.TryGetValue(aControl, out tip))
-            {
-                tip.SetToolTip(aControl, null);
-            }
-        }
     }
 }

@@ -46,12 +46,6 @@ namespace Infragistics.Win.AppStyling.Runtime
             if (control != null) mSettings[control] = settings;
         }
 
-        public InboxControlStyleSettings GetStyleSettings(Control control)
-        {
-            InboxControlStyleSettings s;
-            return control != null && mSettings.TryGetValue(control, out s) ? s : null;
-        }
-
         public void BeginInit()
         {
         }

@@ -14,8 +14,6 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase.CustomDataSet
         /// <summary>While false, edits of view rows are not written back to their source rows.</summary>
         public static bool EnableSync = true;
 
-        private const string SourceRowKey = "DSCustomViewSource";
-
         /// <summary>The DataSet the view belongs to.</summary>
         public abstract string DataSetName { get; }
 

@@ -19,9 +19,5 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentC
         {
             get { return "ONLINE_RGB_COLOR"; }
         }
-
-        public Color BookedColor = Color.LightSteelBlue;
-        public Color ClosedColor = Color.LightGray;
-        public Color ExceptionColor = Color.MistyRose;
     }
 }
