@@ -8,19 +8,16 @@ namespace Infragistics.Win.Misc
     public class UltraButton : Button
     {
         private readonly AppearanceHolder mAppearance;
-        private readonly AppearanceHolder mHotTrackAppearance;
         private readonly AppearanceHolder mPressedAppearance;
         private UIElementButtonStyle mButtonStyle;
 
         public UltraButton()
         {
             mAppearance = new AppearanceHolder(ApplyAppearance);
-            mHotTrackAppearance = new AppearanceHolder(delegate { });
             mPressedAppearance = new AppearanceHolder(delegate { });
         }
 
         public Appearance Appearance { get { return mAppearance.Value; } set { mAppearance.Value = value; } }
-        public Appearance HotTrackAppearance { get { return mHotTrackAppearance.Value; } set { mHotTrackAppearance.Value = value; } }
         public Appearance PressedAppearance { get { return mPressedAppearance.Value; } set { mPressedAppearance.Value = value; } }
         public DefaultableBoolean UseHotTracking { get; set; }
         public DefaultableBoolean UseOsThemes { get; set; }
@@ -30,7 +27,6 @@ namespace Infragistics.Win.Misc
         public bool ShowOutline { get; set; } = true;
         public bool SupportsZooming { get; set; }
         public string StyleSetName { get; set; }
-        public string StyleLibraryName { get; set; }
         public Size ImageSize { get; set; }
         public Image ShapeImage { get; set; }
         public Color ImageTransparentColor { get; set; }

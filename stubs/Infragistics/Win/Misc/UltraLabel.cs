@@ -7,16 +7,13 @@ namespace Infragistics.Win.Misc
     public class UltraLabel : Label
     {
         private readonly AppearanceHolder mAppearance;
-        private readonly AppearanceHolder mHotTrackAppearance;
 
         public UltraLabel()
         {
             mAppearance = new AppearanceHolder(ApplyAppearance);
-            mHotTrackAppearance = new AppearanceHolder(delegate { });
         }
 
         public Appearance Appearance { get { return mAppearance.Value; } set { mAppearance.Value = value; } }
-        public Appearance HotTrackAppearance { get { return mHotTrackAppearance.Value; } set { mHotTrackAppearance.Value = value; } }
         public DefaultableBoolean UseHotTracking { get; set; }
         public DefaultableBoolean UseOsThemes { get; set; }
         public bool UseAppStyling { get; set; } = true;

@@ -46,8 +46,6 @@ namespace Infragistics.Win.UltraWinExplorerBar
         public DefaultableBoolean UseOsThemes { get; set; }
         public bool UseAppStyling { get; set; } = true;
         public string StyleSetName { get; set; }
-        public ImageList ImageListSmall { get; set; }
-        public ImageList ImageListLarge { get; set; }
 
         private bool IsListbar { get { return Style == UltraExplorerBarStyle.Listbar || Style == UltraExplorerBarStyle.OutlookNavigationPane; } }
 

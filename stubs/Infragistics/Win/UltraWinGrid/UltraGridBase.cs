@@ -110,7 +110,6 @@ namespace Infragistics.Win.UltraWinGrid
         public bool UseAppStyling { get; set; } = true;
         public DefaultableBoolean UseOsThemes { get; set; }
         public string StyleSetName { get; set; }
-        public string StyleLibraryName { get; set; }
         public bool UseFlatMode { get; set; }
         public UpdateMode UpdateMode { get; set; }
         public bool IsBound { get { return mList != null; } }

@@ -64,7 +64,6 @@ namespace Infragistics.Win.UltraWinGrid
         public object DefaultCellValue { get; set; }
         public DefaultableBoolean AllowRowFiltering { get; set; }
         public DefaultableBoolean AllowGroupBy { get; set; }
-        public DefaultableBoolean CellMultiLine { get; set; }
         public DefaultableBoolean FilterClearButtonVisible { get; set; }
         public ExcludeFromColumnChooser ExcludeFromColumnChooser { get; set; }
         public bool TabStop { get; set; } = true;

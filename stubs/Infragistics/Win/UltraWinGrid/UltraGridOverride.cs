@@ -7,7 +7,7 @@ namespace Infragistics.Win.UltraWinGrid
     {
         private Appearance mActiveCellAppearance, mActiveRowAppearance, mAddRowAppearance, mCardAreaAppearance, mCellAppearance,
             mFilterClearButtonAppearance, mFilterRowAppearance, mGroupByRowAppearance, mHeaderAppearance, mRowAppearance,
-            mSelectedRowAppearance, mTemplateAddRowAppearance, mRowSelectorAppearance;
+            mSelectedRowAppearance, mTemplateAddRowAppearance;
 
         public DefaultableBoolean AllowUpdate { get; set; }
         public DefaultableBoolean AllowDelete { get; set; }
@@ -60,7 +60,6 @@ namespace Infragistics.Win.UltraWinGrid
         public SelectType SelectTypeRow { get; set; }
         public SupportDataErrorInfo SupportDataErrorInfo { get; set; }
         public DefaultableBoolean ReserveCheckBoxSpace { get; set; }
-        public DefaultableBoolean CellMultiLine { get; set; }
         public GroupByRowExpansionStyle GroupByRowExpansionStyle { get; set; }
 
         public Appearance ActiveCellAppearance { get { return Get(ref mActiveCellAppearance); } set { mActiveCellAppearance = value; } }
@@ -73,7 +72,6 @@ namespace Infragistics.Win.UltraWinGrid
         public Appearance GroupByRowAppearance { get { return Get(ref mGroupByRowAppearance); } set { mGroupByRowAppearance = value; } }
         public Appearance HeaderAppearance { get { return Get(ref mHeaderAppearance); } set { mHeaderAppearance = value; } }
         public Appearance RowAppearance { get { return Get(ref mRowAppearance); } set { mRowAppearance = value; } }
-        public Appearance RowSelectorAppearance { get { return Get(ref mRowSelectorAppearance); } set { mRowSelectorAppearance = value; } }
         public Appearance SelectedRowAppearance { get { return Get(ref mSelectedRowAppearance); } set { mSelectedRowAppearance = value; } }
         public Appearance TemplateAddRowAppearance { get { return Get(ref mTemplateAddRowAppearance); } set { mTemplateAddRowAppearance = value; } }
 

@@ -14,7 +14,7 @@ namespace Infragistics.Win.UltraWinGrid
         internal object mListObject;
         private CellsCollection mCells;
         private ChildBandsCollection mChildBands;
-        private Appearance mAppearance, mCellAppearance, mRowSelectorAppearance;
+        private Appearance mAppearance, mCellAppearance;
         private bool mHidden, mExpanded;
         internal bool mFilteredOut;
         internal bool mDeleted;
@@ -83,7 +83,6 @@ namespace Infragistics.Win.UltraWinGrid
 
         public Appearance Appearance { get { return mAppearance ?? (mAppearance = NewAppearance()); } set { mAppearance = value; Changed(false); } }
         public Appearance CellAppearance { get { return mCellAppearance ?? (mCellAppearance = NewAppearance()); } set { mCellAppearance = value; Changed(false); } }
-        public Appearance RowSelectorAppearance { get { return mRowSelectorAppearance ?? (mRowSelectorAppearance = NewAppearance()); } set { mRowSelectorAppearance = value; } }
         internal Appearance AppearanceOrNull { get { return mAppearance; } }
         internal Appearance CellAppearanceOrNull { get { return mCellAppearance; } }
 
@@ -271,8 +270,4 @@ namespace Infragistics.Win.UltraWinGrid
     }
 
     public enum RefreshRow { RefreshDisplay, FireInitializeRow, ReloadData }
-
-    public enum SiblingRow { First, Last, Next, Previous }
-
-    public enum ChildRow { First, Last }
 }

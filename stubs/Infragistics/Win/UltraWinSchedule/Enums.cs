@@ -15,6 +15,4 @@ namespace Infragistics.Win.UltraWinSchedule
     public enum ViewStyle { Standard, Office2003, Office2007, Office2010 }
 
     public enum WeekHeaderDisplayStyle { Default, None, WeekNumber, DateRange }
-
-    public enum AppointmentTimeDisplayStyle { Default, None, Time }
 }

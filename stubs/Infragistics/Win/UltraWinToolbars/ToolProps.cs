@@ -87,7 +87,6 @@ namespace Infragistics.Win.UltraWinToolbars
         }
 
         public Appearance Appearance { get { return mAppearance.Value; } set { mAppearance.Value = value; } }
-        public Appearance HotTrackAppearance { get; set; }
         public Appearance PressedAppearance { get; set; }
         internal Appearance AppearanceOrNull { get { return mAppearance.ValueOrNull; } }
 

@@ -63,8 +63,6 @@ namespace Infragistics.Win.UltraWinToolbars
         internal override ToolBase CreateInstance() { return new StateButtonTool(Key, OptionSetKey); }
     }
 
-    public enum StateButtonMenuDisplayStyle { DisplayCheckmark, DisplayToolImage }
-
     public class PopupMenuTool : ToolBase
     {
         private readonly ToolsCollection mTools;

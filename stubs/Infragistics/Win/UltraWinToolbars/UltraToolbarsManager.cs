@@ -48,8 +48,6 @@ namespace Infragistics.Win.UltraWinToolbars
         public bool ShowToolTips { get; set; } = true;
         public ToolbarStyle Style { get; set; }
         public FormDisplayStyle FormDisplayStyle { get; set; }
-        public ImageList ImageListSmall { get; set; }
-        public ImageList ImageListLarge { get; set; }
         public bool UseAppStyling { get; set; } = true;
         public string StyleSetName { get; set; }
         public IUIElementCreationFilter CreationFilter { get; set; }
