@@ -74,28 +74,30 @@ namespace Velneto.LandeTor.UI.Utils
 
         #region Remembered form sizes
 
-        private static string FormSizesFile
+        /// <summary>
+        /// The signed-in user's own file of that name in a folder under the local application data
+        /// (the shared "default" user's before sign-in).
+        /// </summary>
+        public static string UserFile(string aFolder, string aName)
         {
-            get
+            string user = "default";
+            try
             {
-                string user = "default";
-                try
+                if (!string.IsNullOrEmpty(UserContext.getInstance().userID))
                 {
-                    if (!string.IsNullOrEmpty(UserContext.getInstance().userID))
-                    {
-                        user = UserContext.getInstance().userID;
-                    }
+                    user = UserContext.getInstance().userID;
                 }
-                catch (Exception)
-                {
-                    // Before sign-in the shared default file is used.
-                }
-                foreach (char c in Path.GetInvalidFileNameChars())
-                {
-                    user = user.Replace(c, '_');
-                }
-                return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "RIS", "FormSizes", user + ".xml");
             }
+            catch (Exception)
+            {
+                // Before sign-in the shared default file is used.
+            }
+            foreach (char c in Path.GetInvalidFileNameChars())
+            {
+                user = user.Replace(c, '_');
+                aName = aName.Replace(c, '_');
+            }
+            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "RIS", aFolder, user, aName + ".xml");
         }
 
         /// <summary>
@@ -105,7 +107,7 @@ namespace Velneto.LandeTor.UI.Utils
         {
             try
             {
-                string file = FormSizesFile;
+                string file = UserFile("FormSizes", "FormSizes");
                 if (File.Exists(file))
                 {
                     XElement form = XDocument.Load(file).Root.Elements("Form").FirstOrDefault(f => (string)f.Attribute("name") == aFormName);
@@ -126,7 +128,7 @@ namespace Velneto.LandeTor.UI.Utils
         {
             try
             {
-                string file = FormSizesFile;
+                string file = UserFile("FormSizes", "FormSizes");
                 XDocument doc = File.Exists(file) ? XDocument.Load(file) : new XDocument(new XElement("FormSizes"));
                 XElement form = doc.Root.Elements("Form").FirstOrDefault(f => (string)f.Attribute("name") == aFormName);
                 if (form == null)

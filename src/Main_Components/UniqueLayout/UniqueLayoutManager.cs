@@ -7,6 +7,7 @@ using System.Xml.Linq;
 using Velneto.LandeTor.Lib.LogWriter;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Main_Components.Base;
+using Velneto.LandeTor.UI.Utils;
 
 namespace Velneto.LandeTor.UI.Main_Components.UniqueLayout
 {
@@ -125,7 +126,7 @@ namespace Velneto.LandeTor.UI.Main_Components.UniqueLayout
                 return;
             }
             string name = LayoutName(aForm);
-            string file = LayoutFile(name);
+            string file = UtilsLib.UserFile("Layouts", name);
             if (File.Exists(file))
             {
                 File.Delete(file);
@@ -202,33 +203,10 @@ namespace Velneto.LandeTor.UI.Main_Components.UniqueLayout
 
         #region Storage
 
-        private static string LayoutFile(string aName)
-        {
-            string user = "default";
-            try
-            {
-                if (!string.IsNullOrEmpty(UserContext.getInstance().userID))
-                {
-                    user = UserContext.getInstance().userID;
-                }
-            }
-            catch (Exception)
-            {
-                // Without a signed-in user the shared default layout file is used.
-            }
-            foreach (char c in Path.GetInvalidFileNameChars())
-            {
-                user = user.Replace(c, '_');
-                aName = aName.Replace(c, '_');
-            }
-            string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "RIS", "Layouts", user);
-            return Path.Combine(dir, aName + ".xml");
-        }
-
         private static Dictionary<string, object> ReadLayout(string aName)
         {
             Dictionary<string, object> layout = new Dictionary<string, object>();
-            string file = LayoutFile(aName);
+            string file = UtilsLib.UserFile("Layouts", aName);
             if (File.Exists(file))
             {
                 foreach (XElement item in XDocument.Load(file).Root.Elements("Control"))
@@ -241,7 +219,7 @@ namespace Velneto.LandeTor.UI.Main_Components.UniqueLayout
 
         private static void WriteLayout(string aName, Dictionary<string, object> aLayout)
         {
-            string file = LayoutFile(aName);
+            string file = UtilsLib.UserFile("Layouts", aName);
             Directory.CreateDirectory(Path.GetDirectoryName(file));
             new XDocument(new XElement("Layout",
                 aLayout.Select(p => new XElement("Control", new XAttribute("path", p.Key), new XAttribute("distance", p.Value))))).Save(file);
