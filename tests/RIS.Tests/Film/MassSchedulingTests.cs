@@ -12,6 +12,7 @@ using Velneto.LandeTor.UI.Main_Components.MammoScreening;
 using Velneto.LandeTor.UI.Main_Components.NordicMammo;
 using Velneto.LandeTor.UI.Views;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Film
 {
@@ -23,16 +24,16 @@ namespace RIS.Tests.Film
             MammoCreateFilterForm editor = aDialog as MammoCreateFilterForm;
             if (editor != null)
             {
-                FilmShell.Find<TextBox>(editor, "nameTextBox").Text = aName;
-                FilmShell.Find<TextBox>(editor, "descriptionTextBox").Text = "Last names starting with " + aPrefix;
+                Member<TextBox>(editor, "nameTextBox").Text = aName;
+                Member<TextBox>(editor, "descriptionTextBox").Text = "Last names starting with " + aPrefix;
                 using (new Dialogs(PickLastName))
                 {
-                    FilmShell.Find<Button>(editor, "addNewFieldButton").PerformClick();
+                    Member<Button>(editor, "addNewFieldButton").PerformClick();
                 }
-                StringCondition condition = FilmShell.Find<StringCondition>(editor, "StringCondition");
-                FilmShell.Find<ComboBox>(condition, "relationCombobox").SelectedIndex = 0;
-                FilmShell.Find<TextBox>(condition, "Value").Text = aPrefix;
-                FilmShell.Find<Button>(editor, "btnSave").PerformClick();
+                StringCondition condition = Member<StringCondition>(editor, "StringCondition");
+                Member<ComboBox>(condition, "relationCombobox").SelectedIndex = 0;
+                Member<TextBox>(condition, "Value").Text = aPrefix;
+                Member<Button>(editor, "btnSave").PerformClick();
             }
             return DialogResult.OK;
         }
@@ -42,9 +43,9 @@ namespace RIS.Tests.Film
             NewFieldForm fields = aDialog as NewFieldForm;
             if (fields != null)
             {
-                ListBox list = FilmShell.Find<ListBox>(fields, "lstFields");
+                ListBox list = Member<ListBox>(fields, "lstFields");
                 list.SelectedItem = list.Items.Cast<MammoFilterField>().First(x => x.DataField == "LAST_NAME");
-                FilmShell.Find<Button>(fields, "btnOK").PerformClick();
+                Member<Button>(fields, "btnOK").PerformClick();
             }
             return DialogResult.OK;
         }
@@ -57,24 +58,24 @@ namespace RIS.Tests.Film
             using (new Dialogs(f => SaveNameFilter(f, "Names with And", "and")))
             {
                 form = FilmShell.OpenTab<MassSchedulingFilteredList>("MassSchedulingFilteredList");
-                FilmShell.Find<Button>(form, "btnNew").PerformClick();
+                Member<Button>(form, "btnNew").PerformClick();
             }
             // The new filter is the one chosen.
-            Assert.Equal("Names with And", ((MammoSavedFilters.MAMMO_SAVED_FILTERSRow)FilmShell.Find<ComboBox>(form, "cboFilters").SelectedItem).MAMMO_FILTER_NAME);
+            Assert.Equal("Names with And", ((MammoSavedFilters.MAMMO_SAVED_FILTERSRow)Member<ComboBox>(form, "cboFilters").SelectedItem).MAMMO_FILTER_NAME);
             using (Dialogs answers = new Dialogs())
             {
-                FilmShell.Find<Button>(form, "btnApply").PerformClick();
-                DataTable patients = (DataTable)FilmShell.Find<UltraGrid>(form, "ugPatientList").DataSource;
+                Member<Button>(form, "btnApply").PerformClick();
+                DataTable patients = (DataTable)Member<UltraGrid>(form, "ugPatientList").DataSource;
                 Assert.Equal(new object[] { "Andersen" }, patients.Rows.Cast<DataRow>().Select(r => r["LAST_NAME"]).ToArray());
 
-                FilmShell.Find<DateTimePicker>(form, "dtSchedStartDate").Value = DateTime.Today.AddDays(30);
-                FilmShell.Find<DateTimePicker>(form, "dtSchedStartTime").Value = DateTime.Today.AddHours(7);
-                FilmShell.Find<DateTimePicker>(form, "dtSchedEndDate").Value = DateTime.Today.AddDays(31);
-                FilmShell.Find<DateTimePicker>(form, "dtSchedEndTime").Value = DateTime.Today.AddHours(18);
-                FilmShell.Find<Button>(form, "btnNext").PerformClick();
+                Member<DateTimePicker>(form, "dtSchedStartDate").Value = DateTime.Today.AddDays(30);
+                Member<DateTimePicker>(form, "dtSchedStartTime").Value = DateTime.Today.AddHours(7);
+                Member<DateTimePicker>(form, "dtSchedEndDate").Value = DateTime.Today.AddDays(31);
+                Member<DateTimePicker>(form, "dtSchedEndTime").Value = DateTime.Today.AddHours(18);
+                Member<Button>(form, "btnNext").PerformClick();
                 Assert.Equal(DateTime.Today.AddDays(30).AddHours(8).ToString(), patients.Rows[0]["START_DATETIME"]);
 
-                FilmShell.Find<Button>(form, "btnNext").PerformClick();
+                Member<Button>(form, "btnNext").PerformClick();
                 FilmShell.Pump();
                 Assert.Contains(answers.Seen, s => s.Contains("Mass Scheduling result saved successfully"));
                 Assert.True(form.IsDisposed);

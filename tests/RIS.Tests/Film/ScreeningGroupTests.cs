@@ -7,6 +7,7 @@ using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.UI.Main_Components.MammoScreening;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Film
 {
@@ -16,8 +17,8 @@ namespace RIS.Tests.Film
         {
             if (aDialog is BatchNameModal)
             {
-                FilmShell.Find<TextBox>(aDialog, "txtDescription").Text = "Film screening group";
-                FilmShell.Find<Button>(aDialog, "btnOK").PerformClick();
+                Member<TextBox>(aDialog, "txtDescription").Text = "Film screening group";
+                Member<Button>(aDialog, "btnOK").PerformClick();
             }
             return DialogResult.OK;
         }
@@ -28,14 +29,14 @@ namespace RIS.Tests.Film
             using (Dialogs answers = new Dialogs(NameTheGroup))
             {
                 ContextAwareNewBatchMammoSched form = FilmShell.OpenTab<ContextAwareNewBatchMammoSched>("BatchMammoScreening");
-                UltraGrid patients = FilmShell.Find<UltraGrid>(form, "ugPatients");
-                FilmShell.Find<Button>(form, "btnSearch").PerformClick();
+                UltraGrid patients = Member<UltraGrid>(form, "ugPatients");
+                Member<Button>(form, "btnSearch").PerformClick();
                 Assert.True(Session.PumpUntil(() => patients.Rows.Count > 0), string.Join(" // ", answers.Seen));
 
                 UltraGridRow holm = patients.Rows.Cast<UltraGridRow>().Single(r => 904m.Equals(r.Cells["MAMMO_IMPORT_KEY"].Value));
                 patients.Selected.Rows.Clear();
                 patients.Selected.Rows.Add(holm);
-                FilmShell.Find<Button>(form, "btnOK").PerformClick();
+                Member<Button>(form, "btnOK").PerformClick();
                 FilmShell.Pump();
 
                 MammoScreeningGroup.MAMMO_GROUPRow group = RISDataStore.getInstance().getDataByMammoGroup().MAMMO_GROUP.Single(g => g.DESCRIPTION == "Film screening group");
@@ -60,24 +61,24 @@ namespace RIS.Tests.Film
             {
                 if (f is ExistingGroupModal)
                 {
-                    DataGridView groups = FilmShell.Find<DataGridView>(f, "dgvGroups");
+                    DataGridView groups = Member<DataGridView>(f, "dgvGroups");
                     groups.CurrentCell = groups.Rows.Cast<DataGridViewRow>().Single(r => groupKey.Equals(((DataRowView)r.DataBoundItem)["MAMMO_GROUP_KEY"])).Cells["DESCRIPTION"];
-                    FilmShell.Find<Button>(f, "btnOK").PerformClick();
+                    Member<Button>(f, "btnOK").PerformClick();
                 }
                 return DialogResult.OK;
             }))
             {
                 ContextAwareNewBatchMammoSched form = FilmShell.OpenTab<ContextAwareNewBatchMammoSched>("BatchMammoScreening");
-                UltraGrid patients = FilmShell.Find<UltraGrid>(form, "ugPatients");
-                FilmShell.Find<Button>(form, "btnSearch").PerformClick();
+                UltraGrid patients = Member<UltraGrid>(form, "ugPatients");
+                Member<Button>(form, "btnSearch").PerformClick();
                 Assert.True(Session.PumpUntil(() => patients.Rows.Count > 0), string.Join(" // ", answers.Seen));
                 patients.Selected.Rows.Clear();
-                FilmShell.Find<Button>(form, "btnAddToGroup").PerformClick();
+                Member<Button>(form, "btnAddToGroup").PerformClick();
                 FilmShell.Pump();
                 Assert.Contains(answers.Seen, s => s.Contains("This group will not be saved until there are patients selected."));
 
                 patients.Selected.Rows.Add(patients.Rows.Cast<UltraGridRow>().Single(r => 905m.Equals(r.Cells["MAMMO_IMPORT_KEY"].Value)));
-                FilmShell.Find<Button>(form, "btnAddToGroup").PerformClick();
+                Member<Button>(form, "btnAddToGroup").PerformClick();
                 FilmShell.Pump();
                 DataTable members = store.getMammoGroupPatientListSchema(groupKey, -1).Tables[0];
                 Assert.Equal(new[] { 209m }, members.Rows.Cast<DataRow>().Select(r => (decimal)r["PATIENT_PERSON_KEY"]).ToArray());
@@ -102,25 +103,25 @@ namespace RIS.Tests.Film
                 store.assignImportToGroup(new[] { 907m }, groupKey);
 
                 ContextAwareEditBatchMammoSched form = FilmShell.OpenTab<ContextAwareEditBatchMammoSched>("EditBatchMammoScreening");
-                UltraGrid groups = FilmShell.Find<UltraGrid>(form, "ugGroups");
+                UltraGrid groups = Member<UltraGrid>(form, "ugGroups");
                 groups.Selected.Rows.Clear();
                 groups.Selected.Rows.Add(groups.Rows.Cast<UltraGridRow>().Single(r => groupKey.Equals(r.Cells["MAMMO_GROUP_KEY"].Value)));
-                UltraGrid available = FilmShell.Find<UltraGrid>(form, "ugPatientsAvailable");
+                UltraGrid available = Member<UltraGrid>(form, "ugPatientsAvailable");
                 available.Selected.Rows.Add(available.Rows[0]);
-                FilmShell.Find<NumericUpDown>(form, "nudNumOfPatients").Value = 1;
-                FilmShell.Find<Button>(form, "btnSelectFirstX").PerformClick();
-                FilmShell.Find<Button>(form, "btnSchedule").PerformClick();
+                Member<NumericUpDown>(form, "nudNumOfPatients").Value = 1;
+                Member<Button>(form, "btnSelectFirstX").PerformClick();
+                Member<Button>(form, "btnSchedule").PerformClick();
                 FilmShell.Pump();
 
                 CreateMammoBatchModal schedule = Application.OpenForms.OfType<CreateMammoBatchModal>().Single();
-                FilmShell.Find<ComboBox>(schedule, "cboRP").SelectedValue = 901m;
-                FilmShell.Find<ComboBox>(schedule, "cboSPS").SelectedValue = 901m;
-                UltraGrid modalities = FilmShell.Find<UltraGrid>(schedule, "ugModalities");
+                Member<ComboBox>(schedule, "cboRP").SelectedValue = 901m;
+                Member<ComboBox>(schedule, "cboSPS").SelectedValue = 901m;
+                UltraGrid modalities = Member<UltraGrid>(schedule, "ugModalities");
                 modalities.Selected.Rows.AddRange(modalities.Rows.Cast<UltraGridRow>().ToArray());
-                FilmShell.Find<TextBox>(schedule, "txtBatchDesc").Text = "Film batch";
-                FilmShell.Find<Infragistics.Win.UltraWinEditors.UltraDateTimeEditor>(schedule, "dtSchedFrom").DateTime = System.DateTime.Today.AddDays(40);
-                FilmShell.Find<Infragistics.Win.UltraWinEditors.UltraDateTimeEditor>(schedule, "dtSchedTo").DateTime = System.DateTime.Today.AddDays(42);
-                FilmShell.Find<Button>(schedule, "btnOK").PerformClick();
+                Member<TextBox>(schedule, "txtBatchDesc").Text = "Film batch";
+                Member<Infragistics.Win.UltraWinEditors.UltraDateTimeEditor>(schedule, "dtSchedFrom").DateTime = System.DateTime.Today.AddDays(40);
+                Member<Infragistics.Win.UltraWinEditors.UltraDateTimeEditor>(schedule, "dtSchedTo").DateTime = System.DateTime.Today.AddDays(42);
+                Member<Button>(schedule, "btnOK").PerformClick();
                 FilmShell.Pump();
                 Assert.Empty(answers.Seen);
 
@@ -129,10 +130,10 @@ namespace RIS.Tests.Film
                 Assert.False(saved.MAMMO_PATIENT.Single(p => p.PATIENT_PERSON_KEY == 211m).IsSPS_IDNull());
 
                 // The batch's lay letters stop at the refused Aspose licence: past it the picker holds no letters to print.
-                UltraGrid batches = FilmShell.Find<UltraGrid>(form, "ugBatches");
+                UltraGrid batches = Member<UltraGrid>(form, "ugBatches");
                 batches.Selected.Rows.Clear();
                 batches.Selected.Rows.Add(batches.Rows.Cast<UltraGridRow>().Single(r => saved.MAMMO_BATCH[0].MAMMO_BATCH_KEY.Equals(r.Cells["MAMMO_BATCH_KEY"].Value)));
-                Record.Exception(() => FilmShell.Find<Button>(form, "btnPrintLetters").PerformClick());
+                Record.Exception(() => Member<Button>(form, "btnPrintLetters").PerformClick());
                 FilmShell.Pump();
                 Assert.Contains(answers.Seen, s => s.Contains("Aspose license"));
                 form.Close();
@@ -161,9 +162,9 @@ namespace RIS.Tests.Film
             decimal groupKey = store.updateMammoGroup(group);
             store.assignImportToGroup(new[] { 902m, 903m }, groupKey);
             ContextAwareEditBatchMammoSched form = FilmShell.OpenTab<ContextAwareEditBatchMammoSched>("EditBatchMammoScreening");
-            UltraGrid groups = FilmShell.Find<UltraGrid>(form, "ugGroups");
+            UltraGrid groups = Member<UltraGrid>(form, "ugGroups");
             groups.Selected.Rows.Add(groups.Rows.Cast<UltraGridRow>().Single(r => groupKey.Equals(r.Cells["MAMMO_GROUP_KEY"].Value)));
-            UltraGrid available = FilmShell.Find<UltraGrid>(form, "ugPatientsAvailable");
+            UltraGrid available = Member<UltraGrid>(form, "ugPatientsAvailable");
             // The first click starts a new batch and rebinds the list; the second takes the rest.
             available.Selected.Rows.Add(available.Rows[0]);
             foreach (UltraGridRow patient in available.Rows)
@@ -177,7 +178,7 @@ namespace RIS.Tests.Film
             RecordsPerCall(1);
             try
             {
-                FilmShell.Find<Button>(form, "btnRemovePatient").PerformClick();
+                Member<Button>(form, "btnRemovePatient").PerformClick();
             }
             finally
             {
@@ -190,7 +191,7 @@ namespace RIS.Tests.Film
 
             groups.Selected.Rows.Clear();
             groups.Selected.Rows.Add(groups.Rows.Cast<UltraGridRow>().Single(r => groupKey.Equals(r.Cells["MAMMO_GROUP_KEY"].Value)));
-            FilmShell.Find<Button>(form, "btnDeleteGroup").PerformClick();
+            Member<Button>(form, "btnDeleteGroup").PerformClick();
             Assert.DoesNotContain(store.getDataByMammoGroup().MAMMO_GROUP, g => g.MAMMO_GROUP_KEY == groupKey);
             form.Close();
         }

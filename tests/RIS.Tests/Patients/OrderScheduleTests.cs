@@ -7,6 +7,7 @@ using RIS.Tests.Support;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Patients
 {
@@ -34,7 +35,7 @@ namespace RIS.Tests.Patients
                 Application.DoEvents();
                 T form = aForm = Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren.OfType<T>().Last(f => !f.IsDisposed && f.GetType() == typeof(T));
                 System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-                Control pid = (Control)typeof(ContextAwareNewOrderSchedule).GetField("txtPID", any).GetValue(form);
+                Control pid = Member<Control>(form, "txtPID");
                 pid.Text = aPatientId;
                 // The user tabs out of the patient ID box.
                 typeof(ContextAwareNewOrderSchedule).GetMethod("txtPID_LostFocus", any).Invoke(form, new object[] { pid, EventArgs.Empty });
@@ -42,8 +43,8 @@ namespace RIS.Tests.Patients
                 Screens.Fill(form.dwcStep2, "ORDERS", "REQUESTED_BY_RESOURCE_ID_KEY", 11011m);
                 Screens.Fill(form.dwcStep2, "VISIT", "PATIENT_CLASS_KEY", 1m);
                 NewOrderTests.AddProcedure(form.dwcStep2);
-                var calendar = Screens.All(form.dwcStep2).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.AppointmentCalendarCtr>().First();
-                DataGridView grid = Screens.All(calendar).OfType<DataGridView>().First();
+                var calendar = AllControls(form.dwcStep2).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.AppointmentCalendarCtr>().First();
+                DataGridView grid = AllControls(calendar).OfType<DataGridView>().First();
                 grid.Rows[0].Cells.Cast<DataGridViewCell>().First(c => c.OwningColumn.DataPropertyName == "MODALITY_KEY").Value = 1m;
                 Assert.Equal("", Screens.Book(form.dwcStep2, aStart));
                 Screens.Click(form, aButton);

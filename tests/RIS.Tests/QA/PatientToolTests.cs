@@ -9,6 +9,7 @@ using Velneto.LandeTor.UI.Main_Components.TextSearch;
 using Velneto.LandeTor.UI.Main_Components.TransactionHistory;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.QA
 {
@@ -22,17 +23,17 @@ namespace RIS.Tests.QA
             using (var form = new PatientLogForm())
             {
                 form.Show();
-                QAShell.Find<Button>(form, "btnNew").PerformClick();
-                QAShell.Find<Button>(form, "btnSave").PerformClick();
+                Member<Button>(form, "btnNew").PerformClick();
+                Member<Button>(form, "btnSave").PerformClick();
                 QAShell.Pump();
                 Assert.Contains(QAShell.Answers.Seen, s => s.Contains("Comments must be entered"));
 
-                QAShell.Find<Control>(form, "rtbComments").Text = "Called the patient 9001";
-                QAShell.Find<Button>(form, "btnSave").PerformClick();
+                Member<Control>(form, "rtbComments").Text = "Called the patient 9001";
+                Member<Button>(form, "btnSave").PerformClick();
                 QAShell.Pump();
             }
-            var comment = QAShell.ServerRow("PATIENT_LOG_COMMENT", "PATIENT_PERSON_KEY", 203m);
-            Assert.Contains(QAShell.ServerRows("PATIENT_LOG_COMMENT", "PATIENT_PERSON_KEY", 203m),
+            var comment = ServerRow("PATIENT_LOG_COMMENT", "PATIENT_PERSON_KEY", 203m);
+            Assert.Contains(ServerRows("PATIENT_LOG_COMMENT", "PATIENT_PERSON_KEY", 203m),
                 r => r.Table.Columns.Cast<System.Data.DataColumn>().Any(c => Equals(r[c], "Called the patient 9001")));
         }
 
@@ -50,9 +51,9 @@ namespace RIS.Tests.QA
             Assert.DoesNotContain(QAShell.Answers.Seen, s => s.Contains("error while retrieving"));
 
             form.CheckUncheckLink(true, "9102");
-            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            Member<Button>(form, "btnSave").PerformClick();
             QAShell.Pump(1000);
-            Assert.True(QAShell.ServerRows("LINKED_REPORT", "PPS_KEY", 9102m).Length > 0, string.Join("\n", QAShell.Answers.Seen));
+            Assert.True(ServerRows("LINKED_REPORT", "PPS_KEY", 9102m).Length > 0, string.Join("\n", QAShell.Answers.Seen));
             Assert.DoesNotContain(QAShell.Answers.Seen, s => s.Contains("context switch"));
             Assert.True(form.IsDisposed);
             Assert.Null(LinkController.getInstance().LinkForm);
@@ -72,13 +73,13 @@ namespace RIS.Tests.QA
             send.PerformClick();
             Assert.Contains(QAShell.Answers.Seen, s => s.Contains("Please choose the recipient"));
 
-            var recipients = QAShell.Find<ComboBox>(form, "cboRecipients");
+            var recipients = Member<ComboBox>(form, "cboRecipients");
             recipients.SelectedIndex = 0;
             string key = recipients.SelectedItem.GetType().GetField("Key").GetValue(recipients.SelectedItem).ToString();
             send.PerformClick();
             QAShell.Pump();
             Assert.True(form.IsDisposed);
-            Assert.Contains(QAShell.ServerRows("REPORT_DISTRIBUTION_AUDIT", "PPS_KEY", 705m), r => Equals(r["DELIVERY_METHOD_NAME"], "EDI") && Equals(r["SEND_TO"], key));
+            Assert.Contains(ServerRows("REPORT_DISTRIBUTION_AUDIT", "PPS_KEY", 705m), r => Equals(r["DELIVERY_METHOD_NAME"], "EDI") && Equals(r["SEND_TO"], key));
         }
 
         [Fact]
@@ -92,11 +93,11 @@ namespace RIS.Tests.QA
                 QAShell.Pump(1000);
                 LinkForm form = Application.OpenForms.OfType<LinkForm>().Last();
                 form.CheckUncheckLink(link, "9103");
-                QAShell.Find<Button>(form, "btnSave").PerformClick();
+                Member<Button>(form, "btnSave").PerformClick();
                 QAShell.Pump(1000);
-                Assert.True(link == QAShell.ServerRows("LINKED_REPORT", "PPS_KEY", 9103m).Length > 0, link + ": " + string.Join("\n", QAShell.Answers.Seen));
+                Assert.True(link == ServerRows("LINKED_REPORT", "PPS_KEY", 9103m).Length > 0, link + ": " + string.Join("\n", QAShell.Answers.Seen));
                 // The worklist shows the study in the link group (its LINKED_ID) while it is linked.
-                Assert.Equal(link, QAShell.ServerRow("SITE_WORKLIST", "SITE_WORKLIST_KEY", 9103m)["LINKED_ID"] != DBNull.Value);
+                Assert.Equal(link, ServerRow("SITE_WORKLIST", "SITE_WORKLIST_KEY", 9103m)["LINKED_ID"] != DBNull.Value);
             }
         }
 
@@ -121,7 +122,7 @@ namespace RIS.Tests.QA
             {
                 if (f is TransactionHistory)
                 {
-                    rows = QAShell.Find<UltraGrid>(f, "ugridTransHistory").Rows.Count;
+                    rows = Member<UltraGrid>(f, "ugridTransHistory").Rows.Count;
                 }
                 return DialogResult.OK;
             };
@@ -147,12 +148,12 @@ namespace RIS.Tests.QA
             };
             try
             {
-                QAShell.Find<Button>(form, "btnNewSearch").PerformClick();
-                QAShell.Find<Button>(form, "btnSaveCriteria").PerformClick();
+                Member<Button>(form, "btnNewSearch").PerformClick();
+                Member<Button>(form, "btnSaveCriteria").PerformClick();
                 Assert.Contains(QAShell.Answers.Seen, s => s.Contains("Please fill in at least one search criteria"));
 
-                QAShell.Find<Control>(form, "txtReportText").Text = "pneumothorax";
-                QAShell.Find<Button>(form, "btnSearch").PerformClick();
+                Member<Control>(form, "txtReportText").Text = "pneumothorax";
+                Member<Button>(form, "btnSearch").PerformClick();
                 QAShell.Pump(1500);
             }
             finally
