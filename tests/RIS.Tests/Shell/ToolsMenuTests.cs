@@ -1,0 +1,199 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinGrid;
+using RIS.Tests.Documents;
+using RIS.Tests.Support;
+using RIS.Tests.Worklists;
+using Velneto.LandeTor.Datastore;
+using Velneto.LandeTor.DataWindow.FormDesigner.Forms;
+using Velneto.LandeTor.r2Common.Utils;
+using Velneto.LandeTor.UI.Main_Components.CQM;
+using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
+using Velneto.LandeTor.UI.Main_Components.MgmtRpts;
+using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
+using Velneto.LandeTor.UI.Main_Components.WorkList;
+using Velneto.LandeTor.UI.Views;
+using Xunit;
+using static RIS.Tests.Messaging.ChatTests;
+
+namespace RIS.Tests.Shell
+{
+    /// <summary>
+    /// The shell's Tools and Print menu jobs (labels, quality measures, the customization studio, the
+    /// speech items, the test document framework) and the barcode scan into a worklist.
+    /// </summary>
+    public class ToolsMenuTests
+    {
+        /// <summary>The seeded study of Anna Andersen (P0001, accession 5001), as a worklist row gives it.</summary>
+        private static RISContext Study901()
+        {
+            return RISContext.CreateContextFromWLRow(RISDataStore.getInstance().getSiteWorklistBySiteWLKey(901).Tables[0].Rows[0]);
+        }
+
+        private static Button ButtonOf(Control aParent, string aText)
+        {
+            return AllControls(aParent).OfType<Button>().First(b => b.Text == aText);
+        }
+
+        [Fact]
+        public void Labels_of_the_selected_study_are_exported_one_page_a_copy_and_nothing_ticked_is_refused()
+        {
+            RISShellView shell = ShellMenuTests.Shell();
+            shell.CurrentContexts = new List<RISContext> { Study901() };
+            string file = Path.Combine(Path.GetTempPath(), "labels1902.txt");
+            File.Delete(file);
+            List<string> said = new List<string>();
+            using (new Dialogs(f =>
+            {
+                LabelAndFormDialog labels = f as LabelAndFormDialog;
+                if (labels == null)
+                {
+                    return DialogResult.OK;
+                }
+                using (new Dialogs(d => { if (!ScanningTests.PickFile(d, file)) said.Add(Said(d)); return DialogResult.OK; }))
+                {
+                    ButtonOf(labels, "Export").PerformClick();
+                    DataGridViewRow label = ((DataGridView)labels.Controls.Find("grdForms", false)[0]).Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[1].Value == "Patient label");
+                    label.Cells[0].Value = true;
+                    label.Cells[2].Value = 2;
+                    ButtonOf(labels, "Export").PerformClick();
+                }
+                return DialogResult.Cancel;
+            }))
+            {
+                ShellMenuTests.Click(shell, "labelsAndFormsToolStripMenuItem");
+            }
+            Assert.Contains("Please tick the labels and forms to output.", said);
+            string[] pages = File.ReadAllText(file).Split('\f');
+            Assert.Equal(2, pages.Length);
+            Assert.All(pages, p => Assert.Contains("Andersen, Anna", p));
+            Assert.All(pages, p => Assert.Contains("P0001", p));
+        }
+
+        [Fact]
+        public void Quality_measures_need_the_file_share_and_are_saved_there_as_a_csv_file()
+        {
+            RISShellView shell = ShellMenuTests.Shell();
+            List<string> said = new List<string>();
+            using (new Dialogs(f => { said.Add(Said(f)); return DialogResult.OK; }))
+            {
+                ShellMenuTests.Click(shell, "cqmToolStripMenuItem");
+                Assert.Contains(said, s => s.StartsWith("FilesShareServer configuration key should be pre-configured"));
+                Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f is CQMForm);
+            }
+
+            string share = Path.Combine(Path.GetTempPath(), "ris-share-" + Guid.NewGuid().ToString("N"));
+            DataTable settings = RISDataStore.getInstance().getLookupTable("Configuration").Tables["CONFIGURATION"];
+            DataRow setting = settings.Rows.Add(new object[0]);
+            setting["CODE"] = "FilesShareServer";
+            setting["VALUE"] = share;
+            GUIConfiguration.getInstance().Reload();
+            try
+            {
+                ShellMenuTests.Click(shell, "cqmToolStripMenuItem");
+                CQMForm cqm = Application.OpenForms.OfType<CQMForm>().Single();
+                ((DateTimePicker)Member(cqm, "dtpFrom")).Value = new DateTime(2024, 1, 1);
+                ButtonOf(cqm, "Calculate").PerformClick();
+                Assert.NotEmpty(((DataTable)((DataGridView)Member(cqm, "grdMeasures")).DataSource).Rows);
+                using (new Dialogs(f => { said.Add(Said(f)); return DialogResult.OK; }))
+                {
+                    ButtonOf(cqm, "Export").PerformClick();
+                }
+                string csv = Directory.GetFiles(Path.Combine(share, "CQM"), "CQM_20240101_*.csv").Single();
+                Assert.StartsWith("\"MODALITY\",\"DENOMINATOR\",\"NUMERATOR\",\"RATE\"", File.ReadAllText(csv));
+                Assert.Contains(said, s => s.Contains("The measures were saved in " + csv));
+                cqm.Close();
+            }
+            finally
+            {
+                settings.Rows.Remove(setting);
+                GUIConfiguration.getInstance().Reload();
+                if (Directory.Exists(share))
+                {
+                    Directory.Delete(share, true);
+                }
+            }
+        }
+
+        [Fact]
+        public void The_customization_studio_opens_only_on_a_test_system_once_and_shows_a_layout()
+        {
+            RISShellView shell = ShellMenuTests.Shell();
+            using (new Dialogs(DialogResult.No))
+            {
+                ShellMenuTests.Click(shell, "customizationStudioStripMenuItem");
+            }
+            Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f is MainShell);
+
+            using (Dialogs asked = new Dialogs(DialogResult.Yes))
+            {
+                ShellMenuTests.Click(shell, "customizationStudioStripMenuItem");
+                ShellMenuTests.Click(shell, "customizationStudioStripMenuItem");
+                Assert.Single(asked.Seen, s => s.Contains("Are you connected to a test system?"));
+            }
+            MainShell studio = Application.OpenForms.OfType<MainShell>().Single();
+            ListBox layouts = AllControls(studio).OfType<ListBox>().Single();
+            layouts.SelectedIndex = 0;
+            Assert.Equal(layouts.SelectedItem, studio.StatusBar.Text);
+            studio.Close();
+        }
+
+        [Fact]
+        public void The_speech_items_say_the_engine_is_missing_and_a_session_reset_leaves_reporting_ready()
+        {
+            RISShellView shell = ShellMenuTests.Shell();
+            using (Dialogs dialogs = new Dialogs())
+            {
+                foreach (string item in new[] { "initialTrainingToolStripMenuItem", "audioWizardToolStripMenuItem", "syncAdaptationDataToolStripMenuItem", "syncAdaptationDataToolStripMenuItem1" })
+                {
+                    ShellMenuTests.Click(shell, item);
+                }
+                Assert.Contains(dialogs.Seen, s => s.Contains("No Speech User defined. Initial Training can't be performed."));
+                Assert.Equal(4, dialogs.Seen.Count(s => s.Contains("Speech recognition is not installed on this workstation.")));
+            }
+
+            int ready = 0;
+            EventHandler count = (s, e) => ready++;
+            GlobalEventHandler.getInstance().Subscribe("ReportingReady", count);
+            try
+            {
+                ShellMenuTests.Click(shell, "resetSpeechSessionToolStripMenuItem");
+            }
+            finally
+            {
+                GlobalEventHandler.getInstance().UnSubscribe("ReportingReady", count);
+            }
+            Assert.Equal(1, ready);
+            Assert.Equal(Velneto.LandeTor.ReportingController.ReportingDirector.ReportingMode.DictationBox, Member(shell, "mReportingMode"));
+        }
+
+        [Fact]
+        public void The_test_document_framework_opens_the_letters_of_the_current_procedure_and_without_one_says_so()
+        {
+            RISShellView shell = ShellMenuTests.Shell();
+            shell.CurrentContext = new RISContext();
+            using (Dialogs dialogs = new Dialogs())
+            {
+                ShellMenuTests.Click(shell, "testDocumentFrameworkToolStripMenuItem");
+                Assert.Contains(dialogs.Seen, s => s.Contains("No documents associated with the current requested procedure"));
+            }
+
+            shell.CurrentContext = Study901();
+            using (Dialogs dialogs = new Dialogs())
+            {
+                ShellMenuTests.Click(shell, "testDocumentFrameworkToolStripMenuItem");
+                // Letters need the Aspose licence, which the stand-in refuses (it stays in force).
+                Assert.True(Session.PumpUntil(() => dialogs.Seen.Any(s => s.Contains("Aspose license")), 3000));
+            }
+            Form picker = Application.OpenForms.OfType<Velneto.LandeTor.r2Common.Reporting.DocumentPickerDialog>().Single();
+            Assert.Same(shell, picker.Owner);
+            picker.Close();
+        }
+    }
+}
