@@ -41,6 +41,87 @@ namespace RIS.Tests.Shell
             return AllControls(aParent).OfType<Button>().First(b => b.Text == aText);
         }
 
+        [DllImport("libX11")]
+        private static extern IntPtr XOpenDisplay(IntPtr aName);
+
+        [DllImport("libX11")]
+        private static extern IntPtr XDefaultRootWindow(IntPtr aDisplay);
+
+        [DllImport("libX11")]
+        private static extern IntPtr XInternAtom(IntPtr aDisplay, string aName, bool aOnlyIfExists);
+
+        [DllImport("libX11")]
+        private static extern int XChangeProperty(IntPtr aDisplay, IntPtr aWindow, IntPtr aProperty, IntPtr aType, int aFormat, int aMode, ref IntPtr aData, int aCount);
+
+        [DllImport("libX11")]
+        private static extern int XDeleteProperty(IntPtr aDisplay, IntPtr aWindow, IntPtr aProperty);
+
+        [DllImport("libX11")]
+        private static extern int XCloseDisplay(IntPtr aDisplay);
+
+        /// <summary>
+        /// Marks the window as the active one, as a window manager does (Xvfb runs none); a null
+        /// window marks none.
+        /// </summary>
+        private static void SetActiveWindow(Control aWindow)
+        {
+            IntPtr display = XOpenDisplay(IntPtr.Zero);
+            IntPtr root = XDefaultRootWindow(display);
+            IntPtr property = XInternAtom(display, "_NET_ACTIVE_WINDOW", false);
+            if (aWindow == null)
+            {
+                XDeleteProperty(display, root, property);
+            }
+            else
+            {
+                IntPtr window = aWindow.Handle;
+                // XA_WINDOW, 32-bit items, PropModeReplace.
+                XChangeProperty(display, root, property, new IntPtr(33), 32, 0, ref window, 1);
+            }
+            XCloseDisplay(display);
+        }
+
+        /// <summary>What a keyboard-wedge scanner sends: each character's key, released.</summary>
+        private static void Scan(string aCode)
+        {
+            MethodInfo raise = typeof(InterceptKeys).GetMethod("RaiseKey", BindingFlags.Static | BindingFlags.NonPublic);
+            foreach (char c in aCode)
+            {
+                raise.Invoke(null, new object[] { true, (Keys)c });
+            }
+        }
+
+        [Fact]
+        public void A_scanned_accession_number_selects_its_row_in_the_worklist_in_front_and_an_unknown_one_is_reported()
+        {
+            RISShellView shell = ShellMenuTests.Shell();
+            UserPreferenceContainer.getInstance().BarcodeScanColumn = "ACCESSION_NUMBER";
+            shell.CurrentContext = null;
+            ShellActionFactory.getAction("Action=OpenWorkList;WorklistName=Patient WL;NavBar=Navigation;FilterColumnName=PATIENT_PERSON_KEY;FilterColumnValue=201").DoAction();
+            BaseWorkListForm worklist = WorklistTab.Open(null, ShellMenuTests.ShellUser, "Patient WL");
+            UltraGrid grid = worklist.WorkListControl.ultraGrid1;
+            grid.Selected.Rows.Clear();
+            SetActiveWindow(shell);
+            try
+            {
+                Assert.True(Session.PumpUntil(() => Form.ActiveForm == shell, 3000), "the shell is not the active window");
+                Scan("5001");
+                Assert.True(Session.PumpUntil(() => grid.Selected.Rows.Count == 1, 3000), "no row selected");
+                Assert.Equal(901m, Convert.ToDecimal(grid.Selected.Rows[0].Cells["SITE_WORKLIST_KEY"].Value));
+
+                using (Dialogs dialogs = new Dialogs())
+                {
+                    Scan("59X");
+                    Assert.True(Session.PumpUntil(() => dialogs.Seen.Any(s => s.Contains("ACCESSION_NUMBER '59X' not found in")), 3000));
+                }
+            }
+            finally
+            {
+                SetActiveWindow(null);
+                worklist.Close();
+            }
+        }
+
         [Fact]
         public void Labels_of_the_selected_study_are_exported_one_page_a_copy_and_nothing_ticked_is_refused()
         {
