@@ -144,7 +144,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
         {
             return Call("getMessageRecipientWorklist", new object[] { aWorklistName, aPersonKey }, () =>
             {
-                var messages = Db.Find("MESSAGE_RECIPIENT", "PERSON_KEY", aPersonKey).Select(r => r["MESSAGE_KEY"]).ToArray();
+                var messages = Db.Find("MESSAGE_RECIPIENTS", "RECIPIENT_PERSON_KEY", aPersonKey).Select(r => ServerDatabase.Value(r, "MESSAGE_KEY")).ToArray();
                 var pps = Db.Find("MESSAGE", "MESSAGE_KEY", messages).Select(r => ServerDatabase.Value(r, "PPS_KEY")).Where(v => v != null).ToArray();
                 return RowsAsDataSet("Worklist", "SITE_WORKLIST", Db.Find("SITE_WORKLIST", "PPS_KEY", pps));
             });
