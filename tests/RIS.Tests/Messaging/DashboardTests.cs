@@ -65,7 +65,7 @@ namespace RIS.Tests.Messaging
             List<string> said = new List<string>();
             using (new Dialogs(f => { said.Add(Said(f)); return DialogResult.OK; }))
             {
-                ShellActionFactory.getAction("Action=TabFocusOrCreate;Tab=DashboardContainerForm").DoAction();
+                RIS.Tests.Shell.ShellMenuTests.Click(shell, "DashboardToolStripMenuItem");
                 IMServerProcess.Until(() => said.Count > 0, 5);
             }
             Assert.Contains("You must have a license to use RIS Dashboard.", said);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using RIS.Tests.Support;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
@@ -144,6 +145,58 @@ namespace RIS.Tests.Messaging
                 Session.PumpUntil(() => said.Any(s => s.Contains("already exists")), 3000);
             }
             Assert.Contains("Group name: Readers 6030 already exists", said);
+        }
+
+        [Fact]
+        public void A_chat_participant_added_to_my_contacts_goes_into_the_group_picked_and_no_group_picked_is_refused()
+        {
+            object chat = OpenChat(Session.Radiologist);
+            using (OtherChatUser tech = new OtherChatUser(12))
+            {
+                ContactAndGroupListControl contacts = (ContactAndGroupListControl)Member(chat, "m_ContactAndGroupsListSection");
+                contacts.PopulateUserGroupsTrv("<root><GROUP_NODE val=\"Techs 6050\"><CONTACT_NODE NODE_KEY=\"12\" val=\"Tom Tecker\"/></GROUP_NODE><GROUP_NODE val=\"Readers 6050\"/></root>");
+                contacts.StartNewChatWithGroup("Techs 6050");
+                ChatsContainerController list = (ChatsContainerController)Member(chat, "m_ChatContainerController");
+                Assert.True(IMServerProcess.Until(() => list.FindChat("11_12") != null), "no chat with tech1");
+
+                // The chat's participant list: the user right-clicks Tom Tecker and picks "Add to my contacts".
+                object participants = Member(list.FindChat("11_12").ChatControl, "currentChatContactsCtl");
+                Velneto.LandeTor.r2Common.Controls.TreeNodeCS techNode = Nodes(((TreeView)Member(participants, "trvForCurrentChat")).Nodes).OfType<Velneto.LandeTor.r2Common.Controls.TreeNodeCS>().First(n => n.NodeKey == "12");
+                participants.GetType().GetField("m_lastSelectedNode", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(participants, techNode);
+                List<string> said = new List<string>();
+                using (new Dialogs(f =>
+                {
+                    SearchContactForm search = f as SearchContactForm;
+                    if (search == null)
+                    {
+                        said.Add(Said(f));
+                        return DialogResult.OK;
+                    }
+                    ComboBox groups = (ComboBox)Member(search, "cmboBoxListOfGroups");
+                    Button add = (Button)Member(search, "btnAdd");
+                    groups.SelectedIndex = -1;
+                    using (new Dialogs(m => { said.Add(Said(m)); return DialogResult.OK; }))
+                    {
+                        add.PerformClick();
+                        Session.PumpUntil(() => said.Count > 0, 3000);
+                    }
+                    groups.SelectedIndex = groups.FindStringExact("Readers 6050");
+                    add.PerformClick();
+                    return DialogResult.OK;
+                }))
+                {
+                    ((ToolStripMenuItem)Member(participants, "addToMyContactsMenuItem")).PerformClick();
+                }
+                Assert.Contains("Please pick a group", said);
+                UserPreferenceContainer prefs = (UserPreferenceContainer)Member(Member(RisType("InstantMessagingController"), "Instance"), "m_Prefs");
+                XElement readers = XElement.Parse(prefs.ChatUserGroups).Descendants("GROUP_NODE").Single(g => (string)g.Attribute("val") == "Readers 6050");
+                Assert.Contains(readers.Elements("CONTACT_NODE"), c => (string)c.Attribute("NODE_KEY") == "12");
+            }
+        }
+
+        private static IEnumerable<TreeNode> Nodes(TreeNodeCollection aNodes)
+        {
+            return aNodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(Nodes(n.Nodes)));
         }
     }
 }
