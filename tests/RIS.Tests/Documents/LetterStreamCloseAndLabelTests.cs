@@ -11,6 +11,7 @@ using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Xunit;
 using static RIS.Tests.Messaging.ChatTests;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Documents
 {
@@ -33,10 +34,10 @@ namespace RIS.Tests.Documents
                     LetterStreamDialog streams = f as LetterStreamDialog;
                     if (streams != null)
                     {
-                        CheckedListBox orders = (CheckedListBox)Member(streams, "lstOrders");
+                        CheckedListBox orders = Member<CheckedListBox>(streams, "lstOrders");
                         string text = "Order " + order;
                         orders.SetItemChecked(orders.Items.Cast<object>().ToList().FindIndex(i => i.ToString() == text || i.ToString().StartsWith(text + " ")), true);
-                        ((Button)Member(streams, "btnClose")).PerformClick();
+                        (Member<Button>(streams, "btnClose")).PerformClick();
                     }
                     return DialogResult.OK;
                 }))
@@ -69,14 +70,14 @@ namespace RIS.Tests.Documents
                 {
                     using (Dialogs inner = new Dialogs())
                     {
-                        ((Button)Member(labels, "btnExport")).PerformClick();
+                        (Member<Button>(labels, "btnExport")).PerformClick();
                         refused.AddRange(inner.Seen);
                     }
-                    DataGridView forms = (DataGridView)Member(labels, "grdForms");
+                    DataGridView forms = Member<DataGridView>(labels, "grdForms");
                     forms.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[1].Value == "Patient label").Cells[0].Value = true;
                     using (new Dialogs(d => ScanningTests.PickFile(d, file) ? DialogResult.OK : DialogResult.OK))
                     {
-                        ((Button)Member(labels, "btnExport")).PerformClick();
+                        (Member<Button>(labels, "btnExport")).PerformClick();
                     }
                 }
                 return DialogResult.Cancel;

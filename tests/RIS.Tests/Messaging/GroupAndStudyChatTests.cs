@@ -154,15 +154,15 @@ namespace RIS.Tests.Messaging
             object chat = OpenChat(Session.Radiologist);
             using (OtherChatUser tech = new OtherChatUser(12))
             {
-                ContactAndGroupListControl contacts = (ContactAndGroupListControl)Member(chat, "m_ContactAndGroupsListSection");
+                ContactAndGroupListControl contacts = Member<ContactAndGroupListControl>(chat, "m_ContactAndGroupsListSection");
                 contacts.PopulateUserGroupsTrv("<root><GROUP_NODE val=\"Techs 6050\"><CONTACT_NODE NODE_KEY=\"12\" val=\"Tom Tecker\"/></GROUP_NODE><GROUP_NODE val=\"Readers 6050\"/></root>");
                 contacts.StartNewChatWithGroup("Techs 6050");
-                ChatsContainerController list = (ChatsContainerController)Member(chat, "m_ChatContainerController");
+                ChatsContainerController list = Member<ChatsContainerController>(chat, "m_ChatContainerController");
                 Assert.True(IMServerProcess.Until(() => list.FindChat("11_12") != null), "no chat with tech1");
 
                 // The chat's participant list: the user right-clicks Tom Tecker and picks "Add to my contacts".
-                object participants = Member(list.FindChat("11_12").ChatControl, "currentChatContactsCtl");
-                Velneto.LandeTor.r2Common.Controls.TreeNodeCS techNode = Nodes(((TreeView)Member(participants, "trvForCurrentChat")).Nodes).OfType<Velneto.LandeTor.r2Common.Controls.TreeNodeCS>().First(n => n.NodeKey == "12");
+                object participants = Member<object>(list.FindChat("11_12").ChatControl, "currentChatContactsCtl");
+                Velneto.LandeTor.r2Common.Controls.TreeNodeCS techNode = Nodes((Member<TreeView>(participants, "trvForCurrentChat")).Nodes).OfType<Velneto.LandeTor.r2Common.Controls.TreeNodeCS>().First(n => n.NodeKey == "12");
                 participants.GetType().GetField("m_lastSelectedNode", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(participants, techNode);
                 List<string> said = new List<string>();
                 using (new Dialogs(f =>
@@ -170,13 +170,13 @@ namespace RIS.Tests.Messaging
                     SearchContactForm search = f as SearchContactForm;
                     if (search == null)
                     {
-                        said.Add(Said(f));
+                        said.Add(MessageText(f));
                         return DialogResult.OK;
                     }
-                    ComboBox groups = (ComboBox)Member(search, "cmboBoxListOfGroups");
-                    Button add = (Button)Member(search, "btnAdd");
+                    ComboBox groups = Member<ComboBox>(search, "cmboBoxListOfGroups");
+                    Button add = Member<Button>(search, "btnAdd");
                     groups.SelectedIndex = -1;
-                    using (new Dialogs(m => { said.Add(Said(m)); return DialogResult.OK; }))
+                    using (new Dialogs(m => { said.Add(MessageText(m)); return DialogResult.OK; }))
                     {
                         add.PerformClick();
                         Session.PumpUntil(() => said.Count > 0, 3000);
@@ -186,10 +186,10 @@ namespace RIS.Tests.Messaging
                     return DialogResult.OK;
                 }))
                 {
-                    ((ToolStripMenuItem)Member(participants, "addToMyContactsMenuItem")).PerformClick();
+                    (Member<ToolStripMenuItem>(participants, "addToMyContactsMenuItem")).PerformClick();
                 }
                 Assert.Contains("Please pick a group", said);
-                UserPreferenceContainer prefs = (UserPreferenceContainer)Member(Member(RisType("InstantMessagingController"), "Instance"), "m_Prefs");
+                UserPreferenceContainer prefs = Member<UserPreferenceContainer>(Member<object>(RisType("InstantMessagingController"), "Instance"), "m_Prefs");
                 XElement readers = XElement.Parse(prefs.ChatUserGroups).Descendants("GROUP_NODE").Single(g => (string)g.Attribute("val") == "Readers 6050");
                 Assert.Contains(readers.Elements("CONTACT_NODE"), c => (string)c.Attribute("NODE_KEY") == "12");
             }

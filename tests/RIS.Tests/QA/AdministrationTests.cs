@@ -91,19 +91,19 @@ namespace RIS.Tests.QA
             QAShell.Start(RIS.Tests.Support.Session.Scheduler);
             QAShell.Run("Action=TabFocusOrCreate;Tab=ModalityAvailabilityViewer");
             var viewer = Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren.OfType<Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ModalityAvailability.ModalityAvailabilityViewer>().Last();
-            var calendar = Descendants(viewer).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.ModalityAvailabilityViewer.CalendarViewContainer>().Single();
-            var toolStrip = Descendants(viewer).OfType<Velneto.LandeTor.r2Common.Controls.MyViews.MyViewToolStrip>().Single();
+            var calendar = AllControls(viewer).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.ModalityAvailabilityViewer.CalendarViewContainer>().Single();
+            var toolStrip = AllControls(viewer).OfType<Velneto.LandeTor.r2Common.Controls.MyViews.MyViewToolStrip>().Single();
             string[] all = calendar.ModalityTree.GetAllModalities().ToArray();
             calendar.ModalityTree.CheckMultipleModalities(new[] { all[0] });
             // Views are kept in the user's preference file across runs: each run saves its own name.
             string name = "First modality " + DateTime.Now.ToString("HHmmss");
             QAShell.Answer = f =>
             {
-                TextBox text = Descendants(f).OfType<TextBox>().FirstOrDefault(t => t.Name == "txtMyViewName");
+                TextBox text = AllControls(f).OfType<TextBox>().FirstOrDefault(t => t.Name == "txtMyViewName");
                 if (text != null)
                 {
                     text.Text = name;
-                    Descendants(f).OfType<Button>().First(b => b.Name == "btnSave").PerformClick();
+                    AllControls(f).OfType<Button>().First(b => b.Name == "btnSave").PerformClick();
                 }
                 return DialogResult.OK;
             };
@@ -139,7 +139,7 @@ namespace RIS.Tests.QA
             {
                 if (f is ViewShortcuts)
                 {
-                    listed = string.Join("|", Descendants(f).OfType<Label>().Select(l => l.Text));
+                    listed = string.Join("|", AllControls(f).OfType<Label>().Select(l => l.Text));
                 }
                 return DialogResult.OK;
             };

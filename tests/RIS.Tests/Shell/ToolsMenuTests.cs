@@ -21,6 +21,7 @@ using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Velneto.LandeTor.UI.Views;
 using Xunit;
 using static RIS.Tests.Messaging.ChatTests;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Shell
 {
@@ -137,7 +138,7 @@ namespace RIS.Tests.Shell
                 {
                     return DialogResult.OK;
                 }
-                using (new Dialogs(d => { if (!ScanningTests.PickFile(d, file)) said.Add(Said(d)); return DialogResult.OK; }))
+                using (new Dialogs(d => { if (!ScanningTests.PickFile(d, file)) said.Add(MessageText(d)); return DialogResult.OK; }))
                 {
                     ButtonOf(labels, "Export").PerformClick();
                     DataGridViewRow label = ((DataGridView)labels.Controls.Find("grdForms", false)[0]).Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[1].Value == "Patient label");
@@ -162,7 +163,7 @@ namespace RIS.Tests.Shell
         {
             RISShellView shell = ShellMenuTests.Shell();
             List<string> said = new List<string>();
-            using (new Dialogs(f => { said.Add(Said(f)); return DialogResult.OK; }))
+            using (new Dialogs(f => { said.Add(MessageText(f)); return DialogResult.OK; }))
             {
                 ShellMenuTests.Click(shell, "cqmToolStripMenuItem");
                 Assert.Contains(said, s => s.StartsWith("FilesShareServer configuration key should be pre-configured"));
@@ -179,10 +180,10 @@ namespace RIS.Tests.Shell
             {
                 ShellMenuTests.Click(shell, "cqmToolStripMenuItem");
                 CQMForm cqm = Application.OpenForms.OfType<CQMForm>().Single();
-                ((DateTimePicker)Member(cqm, "dtpFrom")).Value = new DateTime(2024, 1, 1);
+                (Member<DateTimePicker>(cqm, "dtpFrom")).Value = new DateTime(2024, 1, 1);
                 ButtonOf(cqm, "Calculate").PerformClick();
-                Assert.NotEmpty(((DataTable)((DataGridView)Member(cqm, "grdMeasures")).DataSource).Rows);
-                using (new Dialogs(f => { said.Add(Said(f)); return DialogResult.OK; }))
+                Assert.NotEmpty(((DataTable)(Member<DataGridView>(cqm, "grdMeasures")).DataSource).Rows);
+                using (new Dialogs(f => { said.Add(MessageText(f)); return DialogResult.OK; }))
                 {
                     ButtonOf(cqm, "Export").PerformClick();
                 }
@@ -251,7 +252,7 @@ namespace RIS.Tests.Shell
                 GlobalEventHandler.getInstance().UnSubscribe("ReportingReady", count);
             }
             Assert.Equal(1, ready);
-            Assert.Equal(Velneto.LandeTor.ReportingController.ReportingDirector.ReportingMode.DictationBox, Member(shell, "mReportingMode"));
+            Assert.Equal(Velneto.LandeTor.ReportingController.ReportingDirector.ReportingMode.DictationBox, Member<object>(shell, "mReportingMode"));
         }
 
         [Fact]
