@@ -97,7 +97,7 @@ namespace RIS.Tests.Documents
             {
                 using (Dialogs answered = new Dialogs())
                 {
-                    List<string> seen = RIS.Tests.Patients.OrderScheduleTests.OrderAndBook<ContextAwareNewOrderSchedule>("NewOrderSchedule", "P7001", new System.DateTime(2026, 12, 29, 9, 0, 0), "Save");
+                    List<string> seen = RIS.Tests.Patients.OrderScheduleTests.OrderAndBook<ContextAwareNewOrderSchedule>("Order and Schedule", "P7001", new System.DateTime(2026, 12, 29, 9, 0, 0), "Save");
                     // The save commits in the background; the letters follow it.
                     Session.PumpUntil(() => seen.Concat(answered.Seen).Any(s => s.Contains("Aspose license")), 10000);
                     Assert.Contains(seen.Concat(answered.Seen), s => s.Contains("Aspose license"));
