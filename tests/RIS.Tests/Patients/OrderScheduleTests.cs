@@ -7,6 +7,7 @@ using RIS.Tests.Support;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Patients
 {
@@ -17,7 +18,7 @@ namespace RIS.Tests.Patients
         /// requesting physician and the visit's class, picks a study, its modality and start time,
         /// and presses the button; what the dialogs said.
         /// </summary>
-        private static List<string> OrderAndBook<T>(string aItem, string aPatientId, DateTime aStart, string aButton) where T : ContextAwareNewOrderSchedule
+        internal static List<string> OrderAndBook<T>(string aItem, string aPatientId, DateTime aStart, string aButton) where T : ContextAwareNewOrderSchedule
         {
             T form;
             return OrderAndBook(aItem, aPatientId, aStart, aButton, out form);
@@ -31,7 +32,7 @@ namespace RIS.Tests.Patients
             {
                 T form = aForm = Screens.Launch<T>(aItem);
                 System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-                Control pid = (Control)typeof(ContextAwareNewOrderSchedule).GetField("txtPID", any).GetValue(form);
+                Control pid = Member<Control>(form, "txtPID");
                 pid.Text = aPatientId;
                 // The user tabs out of the patient ID box.
                 typeof(ContextAwareNewOrderSchedule).GetMethod("txtPID_LostFocus", any).Invoke(form, new object[] { pid, EventArgs.Empty });
@@ -39,8 +40,8 @@ namespace RIS.Tests.Patients
                 Screens.Fill(form.dwcStep2, "ORDERS", "REQUESTED_BY_RESOURCE_ID_KEY", 11011m);
                 Screens.Fill(form.dwcStep2, "VISIT", "PATIENT_CLASS_KEY", 1m);
                 NewOrderTests.AddProcedure(form.dwcStep2);
-                var calendar = Screens.All(form.dwcStep2).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.AppointmentCalendarCtr>().First();
-                DataGridView grid = Screens.All(calendar).OfType<DataGridView>().First();
+                var calendar = AllControls(form.dwcStep2).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.AppointmentCalendarCtr>().First();
+                DataGridView grid = AllControls(calendar).OfType<DataGridView>().First();
                 grid.Rows[0].Cells.Cast<DataGridViewCell>().First(c => c.OwningColumn.DataPropertyName == "MODALITY_KEY").Value = 1m;
                 Assert.Equal("", Screens.Book(form.dwcStep2, aStart));
                 Screens.Click(form, aButton);

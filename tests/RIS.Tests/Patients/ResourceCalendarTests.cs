@@ -8,6 +8,7 @@ using Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ResourceAvailability;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Patients
 {
@@ -24,13 +25,13 @@ namespace RIS.Tests.Patients
             {
                 ResourceCalendar calendar = Screens.Open<ResourceCalendar>("Action=TabFocusOrCreate;Tab=ResourceAvailabilityViewer");
                 // The user picks Dr Porter and the week of 2026-12-21.
-                TextBoxSearch resource = Screens.All(calendar).OfType<TextBoxSearch>().Single(t => t.Name == "tbsResName");
+                TextBoxSearch resource = AllControls(calendar).OfType<TextBoxSearch>().Single(t => t.Name == "tbsResName");
                 Assert.True(resource.Enabled);
                 resource.SelectedKey = 11011m;
-                Screens.All(calendar).OfType<VelnetoDateTimePicker>().Single(d => d.Name == "dtpToDate").Value = new DateTime(2026, 12, 21);
-                Screens.All(calendar).OfType<VelnetoDateTimePicker>().Single(d => d.Name == "dtpFromDate").Value = new DateTime(2026, 12, 21);
+                AllControls(calendar).OfType<VelnetoDateTimePicker>().Single(d => d.Name == "dtpToDate").Value = new DateTime(2026, 12, 21);
+                AllControls(calendar).OfType<VelnetoDateTimePicker>().Single(d => d.Name == "dtpFromDate").Value = new DateTime(2026, 12, 21);
                 Application.DoEvents();
-                UltraDayView day = Screens.All(calendar).OfType<UltraDayView>().Single();
+                UltraDayView day = AllControls(calendar).OfType<UltraDayView>().Single();
                 Appointment study = day.CalendarInfo.Appointments.Cast<Appointment>().Single();
                 Assert.Equal("CT Chest", study.Subject);
                 Assert.Equal(new TimeSpan(10, 0, 0), study.StartDateTime.TimeOfDay);
@@ -48,10 +49,10 @@ namespace RIS.Tests.Patients
             {
                 var view = Screens.Launch<Velneto.LandeTor.UI.Main_Components.ResourceCalendar.ResourceScheduleView>("Resource Schedule");
                 // The user picks Dr Porter and 2026-12-21, then Apply.
-                Screens.All(view).OfType<ComboBox>().Single(c => c.Name == "cbxPerson").SelectedValue = 11011m;
-                Screens.All(view).OfType<VelnetoDateTimePicker>().Single(d => d.Name == "dtDate").Value = new DateTime(2026, 12, 21);
-                Screens.All(view).OfType<Button>().Single(b => b.Name == "btnApply").PerformClick();
-                var grid = Screens.All(view).OfType<Infragistics.Win.UltraWinGrid.UltraGrid>().Single(g => g.Name == "ugModalityUsage");
+                Member<ComboBox>(view, "cbxPerson").SelectedValue = 11011m;
+                Member<VelnetoDateTimePicker>(view, "dtDate").Value = new DateTime(2026, 12, 21);
+                Member<Button>(view, "btnApply").PerformClick();
+                var grid = Member<Infragistics.Win.UltraWinGrid.UltraGrid>(view, "ugModalityUsage");
                 System.Data.DataRow study = ((System.Data.DataTable)grid.DataSource).Rows.Cast<System.Data.DataRow>().Single();
                 Assert.Equal("CT Chest", study["Study"]);
                 Assert.Equal(new TimeSpan(10, 0, 0), study["Time"]);
