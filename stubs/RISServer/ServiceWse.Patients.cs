@@ -244,34 +244,11 @@ namespace Velneto.LandeTor.Datastore.WebReference
                 && !(r.RowState == DataRowState.Modified && r["START_DATETIME", DataRowVersion.Original].Equals(r.START_DATETIME)));
         }
 
-        /// <summary>
-        /// The site's schedule rules (ORDER_RULES, each a filter on a study): a study booked anew
-        /// that matches an active rule refuses the save with the rules it broke, as the server's
-        /// rule-violation fault does, unless the container accepts their severity (warnings and
-        /// info once the user has accepted them, errors only when all rules are overridden).
-        /// </summary>
+        /// <summary>The site's schedule rules (CheckSiteRules) on the studies the container books anew.</summary>
         private static void RefuseBrokenRules(DataSetContainer dsc)
         {
-            DataTable rules = Db.Table("ORDER_RULES");
-            if (dsc == null || dsc.spsDetail == null || rules == null)
-                return;
-            RulesValidationOverride mode = dsc.ValidationRulesOverrideType;
-            int accepted = mode == RulesValidationOverride.OverrideAll ? 2 : mode == RulesValidationOverride.RulesOverride || mode == RulesValidationOverride.AcceptWarnings ? 1 : -1;
-            HashSet<DataRow> booked = new HashSet<DataRow>(RebookedStudies(dsc));
-            DataTable broken = rules.Clone();
-            foreach (DataRow rule in Db.Rows("ORDER_RULES"))
-            {
-                if ("Y".Equals(ServerDatabase.Value(rule, "ACTIVE")) && Convert.ToInt32(rule["WARNING_SEVERITY"]) > accepted
-                    && dsc.spsDetail.SPS.Select((string)rule["SQL_EXP"]).Any(booked.Contains))
-                    broken.ImportRow(rule);
-            }
-            if (broken.Rows.Count == 0)
-                return;
-            System.IO.StringWriter text = new System.IO.StringWriter();
-            using (System.Xml.XmlWriter writer = System.Xml.XmlWriter.Create(text, new System.Xml.XmlWriterSettings { OmitXmlDeclaration = true }))
-                broken.WriteXml(writer);
-            throw new System.Web.Services.Protocols.SoapException("<ExceptionDetail><ExceptionType>Velneto.LandeTor.DB.Messaging.ViolationOfSiteBasedScheduleRuleException</ExceptionType><ExceptionMessage>"
-                + text + "</ExceptionMessage></ExceptionDetail>", System.Web.Services.Protocols.SoapException.ServerFaultCode);
+            if (dsc != null && dsc.spsDetail != null)
+                CheckSiteRules(RebookedStudies(dsc).ToArray<DataRow>(), dsc.ValidationRulesOverrideType);
         }
 
         /// <summary>

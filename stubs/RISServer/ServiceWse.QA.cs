@@ -19,19 +19,33 @@ namespace Velneto.LandeTor.Datastore.WebReference
 
         /// <summary>
         /// The site's schedule rules (active ORDER_RULES rows, whose SQL_EXP is a filter on the study's worklist row as the
-        /// change would leave it): unless the caller overrides them all, a study that meets one is refused with the fault
+        /// change would leave it): unless the caller accepts them, a study that meets one is refused with the fault
         /// that names the rules broken.
         /// </summary>
         private static void CheckSiteRules(decimal aSPSID, decimal aStatusKey, RulesValidationOverride aRules)
         {
             DataRow study = Db.Find("SITE_WORKLIST", "SPS_ID", aSPSID).FirstOrDefault();
-            if (aRules == RulesValidationOverride.OverrideAll || study == null)
+            if (study == null)
                 return;
             DataTable changed = study.Table.Clone();
             changed.ImportRow(study);
             changed.Rows[0]["STATUS_KEY"] = aStatusKey;
+            CheckSiteRules(changed.Rows.Cast<DataRow>().ToArray(), aRules);
+        }
+
+        /// <summary>
+        /// The rules on studies of one table (worklist rows, or the scheduled steps a save books): a rule that one of them
+        /// meets refuses the change, unless the caller accepts its severity: every rule when it overrides them all, warnings
+        /// and info once the user has accepted them (RulesOverride, AcceptWarnings). A rule on a column the studies lack is
+        /// not one of theirs.
+        /// </summary>
+        private static void CheckSiteRules(DataRow[] aStudies, RulesValidationOverride aRules)
+        {
+            int accepted = aRules == RulesValidationOverride.OverrideAll ? 2 : aRules == RulesValidationOverride.RulesOverride || aRules == RulesValidationOverride.AcceptWarnings ? 1 : -1;
+            if (aStudies.Length == 0)
+                return;
             OrderRules broken = new OrderRules { DataSetName = "DocumentElement" };
-            foreach (DataRow rule in Db.Find("ORDER_RULES", "ACTIVE", "Y").Where(r => changed.Select(r["SQL_EXP"].ToString()).Length > 0))
+            foreach (DataRow rule in Db.Find("ORDER_RULES", "ACTIVE", "Y").Where(r => Convert.ToInt32(r["WARNING_SEVERITY"]) > accepted && Meets(aStudies, r["SQL_EXP"].ToString())))
                 ServerDatabase.CopyRow(rule, broken.ORDER_RULES);
             if (broken.ORDER_RULES.Count == 0)
                 return;
@@ -40,6 +54,18 @@ namespace Velneto.LandeTor.Datastore.WebReference
                 broken.WriteXml(writer);
             throw new System.Web.Services.Protocols.SoapException("<ExceptionType>Velneto.LandeTor.DB.Messaging.ViolationOfSiteBasedScheduleRuleException</ExceptionType><ExceptionMessage>"
                 + text + "</ExceptionMessage>", System.Web.Services.Protocols.SoapException.ServerFaultCode);
+        }
+
+        private static bool Meets(DataRow[] aStudies, string aFilter)
+        {
+            try
+            {
+                return aStudies[0].Table.Select(aFilter).Any(aStudies.Contains);
+            }
+            catch (EvaluateException)
+            {
+                return false;
+            }
         }
 
         /// <summary>The key of the QAAuditConfig status of the given code (general or individual).</summary>
