@@ -99,5 +99,31 @@ namespace RIS.Tests.Patients
             Assert.Equal(new DateTime(2026, 12, 4, 10, 0, 0), RISDataStore.getInstance().getOrderDetail(4015m).orderDetail.ORDERS.Single().REQUEST_DATETIME);
             Assert.Equal(3m, RISDataStore.getInstance().getSPSDetails(4015m).spsDetail.SPS.Single().STATUS_KEY);
         }
+
+        [Fact]
+        public void Sign_and_next_signs_the_order_and_moves_on_to_the_next_study_of_the_worklist()
+        {
+            var worklist = RIS.Tests.Worklists.WorklistTab.Open("Ordered WL", Session.Scheduler);
+            decimal first = RIS.Tests.Worklists.WorklistTab.NewStudy(4005m, "CT Chest, to sign 4005a");
+            RIS.Tests.Worklists.WorklistTab.NewStudy(4005m, "CT Chest, to sign 4005b");
+            RIS.Tests.Worklists.WorklistTab.Select(worklist, first);
+            List<string> seen = new List<string>();
+            using (Screens.Answer(seen, f => f is Velneto.LandeTor.UI.Main_Components.Base.Signature.SignatureVerification ? Screens.Sign(f, Session.Scheduler) : DialogResult.OK))
+            {
+                ContextAwareSignOrder form = Screens.Open<ContextAwareSignOrder>("Action=TabFocusOrCreate;Tab=SignOrder;PullContextFromShell=true");
+                Assert.Equal(first, form.CurrentContext.SPSID);
+                Screens.Fill(form, "ORDERS", "REQUESTED_BY_RESOURCE_ID_KEY", 11011m);
+                Screens.Fill(form, "ORDERS", "ORG_STRUCTURE_KEY", 1m);
+                AllControls(form).OfType<Velneto.LandeTor.UI.Main_Components.Base.SignatureControl>().Single().launchSignatureVerification();
+                var signNext = Member<Velneto.LandeTor.UI.Main_Components.WorkItems.WebServiceActionButton>(form, "btnSignNext");
+                signNext.DoClick(signNext, EventArgs.Empty);
+                Session.PumpUntil(() => form.CurrentContext.SPSID != first, 3000);
+                Assert.NotEqual(first, form.CurrentContext.SPSID);
+                // The user is done signing.
+                form.Close();
+            }
+            decimal order = Convert.ToDecimal(RIS.Tests.Worklists.WorklistTab.Study(first)["ORDER_KEY"]);
+            Assert.Equal(Velneto.LandeTor.r2Common.Utils.UserContext.getInstance().resourceID_key, RISDataStore.getInstance().getOrderDetail(order).orderDetail.ORDERS.Single().SIGNED_BY_RESOURCE_ID_KEY);
+        }
     }
 }
