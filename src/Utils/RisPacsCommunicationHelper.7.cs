@@ -219,6 +219,9 @@ namespace Velneto.LandeTor.UI.Utils {
 
                 RISContext contextInfo = new RISContext();
                 contextInfo.PPSKEY = ppsKey;
+                // The report screen locks the study's worklist row, so the context names it.
+                contextInfo.SPSID = studyKey;
+                contextInfo.SiteWorklistKey = RISDataStore.getInstance().getSiteWorklistKeyFromSPSID(studyKey);
 
                 TabFocusOrCreate showStudyWithPPSKey = new TabFocusOrCreate(contextInfo);
                 showStudyWithPPSKey.Initialize(ShellActionFactory.parseActionParameters("Tab=Diagnose"));

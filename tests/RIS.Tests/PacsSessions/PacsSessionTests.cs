@@ -91,6 +91,27 @@ namespace RIS.Tests.PacsSessions
         }
 
         [Fact]
+        public void A_third_study_screen_is_refused_while_two_hold_viewer_sessions()
+        {
+            using (Dialogs dialogs = new Dialogs(DialogResult.No))
+            {
+                ContextAwareDiagnose diagnose = RIS.Tests.Reporting.Reporting.Open<ContextAwareDiagnose>("Diagnose", 2006);
+                ContextAwareGeneric details = RIS.Tests.Reporting.Reporting.Open<ContextAwareGeneric>("Study Details", 2005);
+                Assert.True(viewer.Saw("shows study SPS2005"));
+
+                RISContext third = RIS.Tests.Reporting.Reporting.Context(2004);
+                RISShellView.getInstance().CurrentContext = third;
+                Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Diagnose", third);
+                Assert.True(Session.PumpUntil(() => dialogs.Seen.Any(s => s.Contains("There are already 2 PACS integrated windows opened")), 10000));
+                Assert.DoesNotContain(RISShellView.getInstance().MdiChildren.OfType<ContextAwareDiagnose>(), d => d.CurrentContext.SiteWorklistKey == 2004m);
+
+                details.Close();
+                diagnose.Close();
+                RIS.Tests.Reporting.Reporting.Pump();
+            }
+        }
+
+        [Fact]
         public void A_role_change_closes_the_study_screens_and_ends_their_viewer_sessions()
         {
             ContextAwareDiagnose diagnose = RIS.Tests.Reporting.Reporting.Open<ContextAwareDiagnose>("Diagnose", 2005);
