@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using RIS.Tests.Support;
 using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
@@ -8,6 +9,7 @@ using Velneto.LandeTor.UI.Main_Components.Instant_Messaging;
 using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
 using Xunit;
 using static RIS.Tests.Messaging.ChatTests;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Messaging
 {
@@ -41,7 +43,7 @@ namespace RIS.Tests.Messaging
                         .Invoke(chat, new object[] { new List<ChatUser> { new ChatUser("Tom Tecker", 12), new ChatUser("Sara Schedler", 13) } });
                 }
                 Assert.True(emptyRefused);
-                ChatsContainerController list = (ChatsContainerController)Member(chat, "m_ChatContainerController");
+                ChatsContainerController list = Member<ChatsContainerController>(chat, "m_ChatContainerController");
                 SingleChatController group = list.ChatsList.First(c => c.m_ChatTitle == "Shift 6002");
                 Assert.True(IMServerProcess.Until(() => tech.Received.Any(r => (string)r.Item2["ChatInstanceId"] == group.m_ChatInstanceId)
                     && sched.Received.Any(r => (string)r.Item2["ChatInstanceId"] == group.m_ChatInstanceId)), "participants not told");
@@ -57,7 +59,7 @@ namespace RIS.Tests.Messaging
             object chat = OpenChat(Session.Radiologist);
             List<string> said = new List<string>();
             using (OtherChatUser tech = new OtherChatUser(12))
-            using (new Dialogs(f => { said.Add(Said(f)); return DialogResult.OK; }))
+            using (new Dialogs(f => { said.Add(MessageText(f)); return DialogResult.OK; }))
             {
                 IShellAction action = ShellActionFactory.getAction("Action=CreateNewChat");
                 System.Reflection.MethodInfo start = action.GetType().GetMethod("DoAction", new[] { typeof(RISContext), typeof(List<ChatUser>) });
@@ -66,7 +68,7 @@ namespace RIS.Tests.Messaging
                 Assert.Contains("No context has been chosen", said);
 
                 start.Invoke(action, new object[] { new RISContext { SiteWorklistKey = 902 }, new List<ChatUser> { new ChatUser("Tom Tecker", 12) } });
-                ChatsContainerController list = (ChatsContainerController)Member(chat, "m_ChatContainerController");
+                ChatsContainerController list = Member<ChatsContainerController>(chat, "m_ChatContainerController");
                 Assert.True(IMServerProcess.Until(() => list.ChatsList.Any(c => c.m_Context != null && c.m_SiteWLKey == 902)), "no study chat");
                 SingleChatController study = list.ChatsList.First(c => c.m_Context != null && c.m_SiteWLKey == 902);
                 Assert.True(IMServerProcess.Until(() => tech.Received.Any(r => (string)r.Item2["ChatInstanceId"] == study.m_ChatInstanceId)), "tech1 not added");
@@ -80,17 +82,17 @@ namespace RIS.Tests.Messaging
             List<string> said = new List<string>();
             using (OtherChatUser sched = new OtherChatUser(13))
             {
-                ChatsContainerController list = (ChatsContainerController)Member(chat, "m_ChatContainerController");
+                ChatsContainerController list = Member<ChatsContainerController>(chat, "m_ChatContainerController");
                 JObjectMessage(sched, "11_13", "History 6003");
                 Assert.True(IMServerProcess.Until(() => list.FindChat("11_13") != null));
 
                 using (HistoryForm history = new HistoryForm())
-                using (new Dialogs(f => { said.Add(Said(f)); return DialogResult.OK; }))
+                using (new Dialogs(f => { said.Add(MessageText(f)); return DialogResult.OK; }))
                 {
                     history.Show();
-                    Button search = (Button)Member(history, "btnSearch");
-                    var from = (Infragistics.Win.UltraWinEditors.UltraDateTimeEditor)Member(history, "dateTimePickerFrom");
-                    var to = (Infragistics.Win.UltraWinEditors.UltraDateTimeEditor)Member(history, "dateTimePickerTo");
+                    Button search = Member<Button>(history, "btnSearch");
+                    var from = Member<Infragistics.Win.UltraWinEditors.UltraDateTimeEditor>(history, "dateTimePickerFrom");
+                    var to = Member<Infragistics.Win.UltraWinEditors.UltraDateTimeEditor>(history, "dateTimePickerTo");
                     from.Value = System.DateTime.Today.AddDays(2);
                     to.Value = System.DateTime.Today;
                     search.PerformClick();
@@ -108,24 +110,24 @@ namespace RIS.Tests.Messaging
         public void A_new_contact_group_is_kept_in_the_preferences_and_an_empty_or_taken_name_is_refused()
         {
             object chat = OpenChat(Session.Radiologist);
-            ContactAndGroupListControl contacts = (ContactAndGroupListControl)Member(chat, "m_ContactAndGroupsListSection");
-            ToolStripMenuItem newGroup = (ToolStripMenuItem)Member(contacts, "newGroupToolStripMenuItem1");
+            ContactAndGroupListControl contacts = Member<ContactAndGroupListControl>(chat, "m_ContactAndGroupsListSection");
+            ToolStripMenuItem newGroup = Member<ToolStripMenuItem>(contacts, "newGroupToolStripMenuItem1");
             List<string> said = new List<string>();
             System.Func<Form, DialogResult> answer = f =>
             {
                 NewGroupPopUpForm popup = f as NewGroupPopUpForm;
                 if (popup == null)
                 {
-                    said.Add(Said(f));
+                    said.Add(MessageText(f));
                     return DialogResult.OK;
                 }
-                Button add = (Button)Member(popup, "btnAdd");
-                using (new Dialogs(m => { said.Add(Said(m)); return DialogResult.OK; }))
+                Button add = Member<Button>(popup, "btnAdd");
+                using (new Dialogs(m => { said.Add(MessageText(m)); return DialogResult.OK; }))
                 {
                     add.PerformClick();
                     Session.PumpUntil(() => said.Count > 0, 3000);
                 }
-                ((TextBox)Member(popup, "txtBoxTypeGroupName")).Text = "Readers 6030";
+                Member<TextBox>(popup, "txtBoxTypeGroupName").Text = "Readers 6030";
                 add.PerformClick();
                 return DialogResult.OK;
             };
@@ -134,7 +136,7 @@ namespace RIS.Tests.Messaging
                 newGroup.PerformClick();
             }
             Assert.Contains("Please Fill New Group Name", said);
-            UserPreferenceContainer prefs = (UserPreferenceContainer)Member(Member(RisType("InstantMessagingController"), "Instance"), "m_Prefs");
+            UserPreferenceContainer prefs = Member<UserPreferenceContainer>(Member<object>(RisType("InstantMessagingController"), "Instance"), "m_Prefs");
             Assert.Contains("Readers 6030", prefs.ChatUserGroups);
 
             // The same name again is refused.
@@ -144,6 +146,58 @@ namespace RIS.Tests.Messaging
                 Session.PumpUntil(() => said.Any(s => s.Contains("already exists")), 3000);
             }
             Assert.Contains("Group name: Readers 6030 already exists", said);
+        }
+
+        [Fact]
+        public void A_chat_participant_added_to_my_contacts_goes_into_the_group_picked_and_no_group_picked_is_refused()
+        {
+            object chat = OpenChat(Session.Radiologist);
+            using (OtherChatUser tech = new OtherChatUser(12))
+            {
+                ContactAndGroupListControl contacts = Member<ContactAndGroupListControl>(chat, "m_ContactAndGroupsListSection");
+                contacts.PopulateUserGroupsTrv("<root><GROUP_NODE val=\"Techs 6050\"><CONTACT_NODE NODE_KEY=\"12\" val=\"Tom Tecker\"/></GROUP_NODE><GROUP_NODE val=\"Readers 6050\"/></root>");
+                contacts.StartNewChatWithGroup("Techs 6050");
+                ChatsContainerController list = Member<ChatsContainerController>(chat, "m_ChatContainerController");
+                Assert.True(IMServerProcess.Until(() => list.FindChat("11_12") != null), "no chat with tech1");
+
+                // The chat's participant list: the user right-clicks Tom Tecker and picks "Add to my contacts".
+                object participants = Member<object>(list.FindChat("11_12").ChatControl, "currentChatContactsCtl");
+                Velneto.LandeTor.r2Common.Controls.TreeNodeCS techNode = Nodes((Member<TreeView>(participants, "trvForCurrentChat")).Nodes).OfType<Velneto.LandeTor.r2Common.Controls.TreeNodeCS>().First(n => n.NodeKey == "12");
+                participants.GetType().GetField("m_lastSelectedNode", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(participants, techNode);
+                List<string> said = new List<string>();
+                using (new Dialogs(f =>
+                {
+                    SearchContactForm search = f as SearchContactForm;
+                    if (search == null)
+                    {
+                        said.Add(MessageText(f));
+                        return DialogResult.OK;
+                    }
+                    ComboBox groups = Member<ComboBox>(search, "cmboBoxListOfGroups");
+                    Button add = Member<Button>(search, "btnAdd");
+                    groups.SelectedIndex = -1;
+                    using (new Dialogs(m => { said.Add(MessageText(m)); return DialogResult.OK; }))
+                    {
+                        add.PerformClick();
+                        Session.PumpUntil(() => said.Count > 0, 3000);
+                    }
+                    groups.SelectedIndex = groups.FindStringExact("Readers 6050");
+                    add.PerformClick();
+                    return DialogResult.OK;
+                }))
+                {
+                    (Member<ToolStripMenuItem>(participants, "addToMyContactsMenuItem")).PerformClick();
+                }
+                Assert.Contains("Please pick a group", said);
+                UserPreferenceContainer prefs = Member<UserPreferenceContainer>(Member<object>(RisType("InstantMessagingController"), "Instance"), "m_Prefs");
+                XElement readers = XElement.Parse(prefs.ChatUserGroups).Descendants("GROUP_NODE").Single(g => (string)g.Attribute("val") == "Readers 6050");
+                Assert.Contains(readers.Elements("CONTACT_NODE"), c => (string)c.Attribute("NODE_KEY") == "12");
+            }
+        }
+
+        private static IEnumerable<TreeNode> Nodes(TreeNodeCollection aNodes)
+        {
+            return aNodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(Nodes(n.Nodes)));
         }
     }
 }

@@ -9,6 +9,7 @@ using Velneto.LandeTor.UI.Main_Components.TextSearch;
 using Velneto.LandeTor.UI.Main_Components.TransactionHistory;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.QA
 {
@@ -22,17 +23,17 @@ namespace RIS.Tests.QA
             using (var form = new PatientLogForm())
             {
                 form.Show();
-                QAShell.Find<Button>(form, "btnNew").PerformClick();
-                QAShell.Find<Button>(form, "btnSave").PerformClick();
+                Member<Button>(form, "btnNew").PerformClick();
+                Member<Button>(form, "btnSave").PerformClick();
                 QAShell.Pump();
                 Assert.Contains(QAShell.Answers.Seen, s => s.Contains("Comments must be entered"));
 
-                QAShell.Find<Control>(form, "rtbComments").Text = "Called the patient 9001";
-                QAShell.Find<Button>(form, "btnSave").PerformClick();
+                Member<Control>(form, "rtbComments").Text = "Called the patient 9001";
+                Member<Button>(form, "btnSave").PerformClick();
                 QAShell.Pump();
             }
-            var comment = QAShell.ServerRow("PATIENT_LOG_COMMENT", "PATIENT_PERSON_KEY", 203m);
-            Assert.Contains(QAShell.ServerRows("PATIENT_LOG_COMMENT", "PATIENT_PERSON_KEY", 203m),
+            var comment = ServerRow("PATIENT_LOG_COMMENT", "PATIENT_PERSON_KEY", 203m);
+            Assert.Contains(ServerRows("PATIENT_LOG_COMMENT", "PATIENT_PERSON_KEY", 203m),
                 r => r.Table.Columns.Cast<System.Data.DataColumn>().Any(c => Equals(r[c], "Called the patient 9001")));
         }
 
@@ -42,12 +43,7 @@ namespace RIS.Tests.QA
             QAShell.Start();
             // The study is selected in a worklist, as the user does: saving refreshes the worklists, and a refreshed
             // worklist's selection becomes the shell's context again (another one closes the manager as a context switch).
-            QAShell.Run("Action=OpenWorkList;QAWorklistKey=9001;NavBar=QA_Coordinator_WL");
-            QAShell.Pump(1500);
-            var grid = ((BaseWorkListForm)Velneto.LandeTor.UI.Views.RISShellView.getInstance().ActiveMdiChild).WorkListControl.ultraGrid1;
-            grid.Selected.Rows.Clear();
-            grid.Selected.Rows.Add(grid.Rows.Cast<UltraGridRow>().Single(r => Convert.ToDecimal(r.Cells["SITE_WORKLIST_KEY"].Value) == 9101m));
-            QAShell.Pump();
+            SelectInQAWorklist(9101);
             QAShell.Run("Action=OpenLinkForm;LoadPatientHistory=N");
             QAShell.Pump(1000);
             LinkForm form = Application.OpenForms.OfType<LinkForm>().LastOrDefault();
@@ -55,9 +51,9 @@ namespace RIS.Tests.QA
             Assert.DoesNotContain(QAShell.Answers.Seen, s => s.Contains("error while retrieving"));
 
             form.CheckUncheckLink(true, "9102");
-            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            Member<Button>(form, "btnSave").PerformClick();
             QAShell.Pump(1000);
-            Assert.True(QAShell.ServerRows("LINKED_REPORT", "PPS_KEY", 9102m).Length > 0, string.Join("\n", QAShell.Answers.Seen));
+            Assert.True(ServerRows("LINKED_REPORT", "PPS_KEY", 9102m).Length > 0, string.Join("\n", QAShell.Answers.Seen));
             Assert.DoesNotContain(QAShell.Answers.Seen, s => s.Contains("context switch"));
             Assert.True(form.IsDisposed);
             Assert.Null(LinkController.getInstance().LinkForm);
@@ -65,17 +61,76 @@ namespace RIS.Tests.QA
         }
 
         [Fact]
-        public void Transaction_history_lists_the_study_audit_trail()
+        public void A_report_is_sent_by_EDI_to_the_chosen_recipient_once_one_is_chosen()
         {
             QAShell.Start();
-            using (var form = new TransactionHistory(203m, 403m, 0m, 9101m))
+            // The signed seed study with its report.
+            QAShell.Select(905);
+            Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Send Report by EDI");
+            QAShell.Pump();
+            var form = Application.OpenForms.OfType<Velneto.LandeTor.UI.Main_Components.Edi.SendEdi>().Single();
+            Button send = form.Controls.OfType<Button>().Single(b => b.Text == "Send");
+            send.PerformClick();
+            Assert.Contains(QAShell.Answers.Seen, s => s.Contains("Please choose the recipient"));
+
+            var recipients = Member<ComboBox>(form, "cboRecipients");
+            recipients.SelectedIndex = 0;
+            string key = recipients.SelectedItem.GetType().GetField("Key").GetValue(recipients.SelectedItem).ToString();
+            send.PerformClick();
+            QAShell.Pump();
+            Assert.True(form.IsDisposed);
+            Assert.Contains(ServerRows("REPORT_DISTRIBUTION_AUDIT", "PPS_KEY", 705m), r => Equals(r["DELIVERY_METHOD_NAME"], "EDI") && Equals(r["SEND_TO"], key));
+        }
+
+        [Fact]
+        public void The_link_manager_unlinks_a_linked_study_once_it_is_unchecked()
+        {
+            QAShell.Start();
+            foreach (bool link in new[] { true, false })
             {
-                form.Show();
-                QAShell.Pump();
-                var grid = QAShell.Find<UltraGrid>(form, "ugridTransHistory");
-                Assert.True(grid.Rows.Count >= 2, "rows: " + grid.Rows.Count);
+                SelectInQAWorklist(9101);
+                QAShell.Run("Action=OpenLinkForm;LoadPatientHistory=N");
+                QAShell.Pump(1000);
+                LinkForm form = Application.OpenForms.OfType<LinkForm>().Last();
+                form.CheckUncheckLink(link, "9103");
+                Member<Button>(form, "btnSave").PerformClick();
+                QAShell.Pump(1000);
+                Assert.True(link == ServerRows("LINKED_REPORT", "PPS_KEY", 9103m).Length > 0, link + ": " + string.Join("\n", QAShell.Answers.Seen));
+                // The worklist shows the study in the link group (its LINKED_ID) while it is linked.
+                Assert.Equal(link, ServerRow("SITE_WORKLIST", "SITE_WORKLIST_KEY", 9103m)["LINKED_ID"] != DBNull.Value);
             }
         }
+
+        /// <summary>Opens the seeded QA worklist and selects the study's row in it, as the user does.</summary>
+        private static void SelectInQAWorklist(decimal aSiteWorklistKey)
+        {
+            QAShell.Run("Action=OpenWorkList;QAWorklistKey=9001;NavBar=QA_Coordinator_WL");
+            QAShell.Pump(1500);
+            var grid = ((BaseWorkListForm)Velneto.LandeTor.UI.Views.RISShellView.getInstance().ActiveMdiChild).WorkListControl.ultraGrid1;
+            grid.Selected.Rows.Clear();
+            grid.Selected.Rows.Add(grid.Rows.Cast<UltraGridRow>().Single(r => Convert.ToDecimal(r.Cells["SITE_WORKLIST_KEY"].Value) == aSiteWorklistKey));
+            QAShell.Pump();
+        }
+
+        [Fact]
+        public void Transaction_history_lists_the_audit_trail_of_the_study_selected_in_the_worklist()
+        {
+            QAShell.Start();
+            SelectInQAWorklist(9101);
+            int rows = -1;
+            QAShell.Answer = f =>
+            {
+                if (f is TransactionHistory)
+                {
+                    rows = Member<UltraGrid>(f, "ugridTransHistory").Rows.Count;
+                }
+                return DialogResult.OK;
+            };
+            Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Transaction History");
+            QAShell.Pump();
+            Assert.True(rows >= 2, "rows: " + rows + "\n" + string.Join("\n", QAShell.Answers.Seen));
+        }
+
         [Fact]
         public void Text_search_refuses_a_search_without_criteria_then_finds_a_report_by_its_text_and_opens_the_results()
         {
@@ -93,12 +148,12 @@ namespace RIS.Tests.QA
             };
             try
             {
-                QAShell.Find<Button>(form, "btnNewSearch").PerformClick();
-                QAShell.Find<Button>(form, "btnSaveCriteria").PerformClick();
+                Member<Button>(form, "btnNewSearch").PerformClick();
+                Member<Button>(form, "btnSaveCriteria").PerformClick();
                 Assert.Contains(QAShell.Answers.Seen, s => s.Contains("Please fill in at least one search criteria"));
 
-                QAShell.Find<Control>(form, "txtReportText").Text = "pneumothorax";
-                QAShell.Find<Button>(form, "btnSearch").PerformClick();
+                Member<Control>(form, "txtReportText").Text = "pneumothorax";
+                Member<Button>(form, "btnSearch").PerformClick();
                 QAShell.Pump(1500);
             }
             finally

@@ -6,6 +6,7 @@ using Velneto.LandeTor.UI.Main_Components.Base.Signature;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Views;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Reporting
 {
@@ -14,7 +15,7 @@ namespace RIS.Tests.Reporting
     {
         private static void Menu(ContextAwareDiagnose aDiagnose, string aItem)
         {
-            Reporting.Member<ToolStripMenuItem>(aDiagnose, aItem).PerformClick();
+            Member<ToolStripMenuItem>(aDiagnose, aItem).PerformClick();
             Reporting.Pump();
         }
 
@@ -38,7 +39,7 @@ namespace RIS.Tests.Reporting
             }
             Assert.True(diagnose.IsDisposed);
             Assert.Equal(5m, Reporting.Row(5900)["STATUS_KEY"]);
-            Assert.Empty(Reporting.ServerRows("REPORT", "REPORT_KEY", 5900m));
+            Assert.Empty(ServerRows("REPORT", "REPORT_KEY", 5900m));
         }
 
         /// <summary>Signs in the signature dialog as the user, under his first resource ID.</summary>

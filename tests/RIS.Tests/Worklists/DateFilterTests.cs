@@ -5,6 +5,7 @@ using RIS.Tests.Support;
 using Velneto.LandeTor.UI;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Worklists
 {
@@ -40,17 +41,16 @@ namespace RIS.Tests.Worklists
             UltraGridColumn start = grid.DisplayLayout.Bands[0].Columns["START_DATETIME"];
             // A filter saved by the earlier filter dialog (version 0) reopens in that dialog.
             grid.DisplayLayout.Bands[0].ColumnFilters[start].FilterConditions.Add(new DateTimeCalendarFilterCondition(start, FilterComparisionOperator.GreaterThanOrEqualTo, "{Today-5d}") { Version = 0 });
-            System.Windows.Forms.ToolStripMenuItem custom = (System.Windows.Forms.ToolStripMenuItem)typeof(Velneto.LandeTor.UI.Views.BaseWorkListControl)
-                .GetField("customFilterToolStripMenuItem", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form.WorkListControl);
+            System.Windows.Forms.ToolStripMenuItem custom = Member<System.Windows.Forms.ToolStripMenuItem>(form.WorkListControl, "customFilterToolStripMenuItem");
             custom.Tag = start;
 
             using (new Dialogs(f =>
             {
                 if (f is DateTimeRowFilterDialog)
                 {
-                    WorklistTab.All(f).OfType<System.Windows.Forms.ComboBox>().Single(c => c.Name == "cbxOp1").SelectedIndex = 0;
-                    WorklistTab.All(f).OfType<System.Windows.Forms.NumericUpDown>().Single(n => n.Name == "nudAdd1").Value = -1;
-                    WorklistTab.All(f).OfType<System.Windows.Forms.Button>().Single(b => b.Name == "btnOk").PerformClick();
+                    AllControls(f).OfType<System.Windows.Forms.ComboBox>().Single(c => c.Name == "cbxOp1").SelectedIndex = 0;
+                    AllControls(f).OfType<System.Windows.Forms.NumericUpDown>().Single(n => n.Name == "nudAdd1").Value = -1;
+                    AllControls(f).OfType<System.Windows.Forms.Button>().Single(b => b.Name == "btnOk").PerformClick();
                     return f.DialogResult;
                 }
                 return System.Windows.Forms.DialogResult.OK;

@@ -46,8 +46,6 @@ namespace Infragistics.Win.UltraWinExplorerBar
         public DefaultableBoolean UseOsThemes { get; set; }
         public bool UseAppStyling { get; set; } = true;
         public string StyleSetName { get; set; }
-        public ImageList ImageListSmall { get; set; }
-        public ImageList ImageListLarge { get; set; }
 
         private bool IsListbar { get { return Style == UltraExplorerBarStyle.Listbar || Style == UltraExplorerBarStyle.OutlookNavigationPane; } }
 
@@ -229,7 +227,6 @@ namespace Infragistics.Win.UltraWinExplorerBar
         public DefaultableBoolean AllowItemDrop { get; set; }
         public DefaultableBoolean ShowExpansionIndicator { get; set; }
         public GroupStyle Style { get; set; }
-        public int ContainerHeight { get; set; }
     }
 
     public class ItemSettings
