@@ -86,7 +86,8 @@ namespace Velneto.LandeTor.Datastore.WebReference
                 return keys;
             string column = rows == LockRowsType.AllRelaredToPatientLogic ? "PATIENT_PERSON_KEY" : (ServerDatabase.Value(row, "LINKED_ID") != null ? "LINKED_ID" : "PPS_KEY");
             object value = ServerDatabase.Value(row, column);
-            if (value != null && !(value is decimal && (decimal)value <= 0))
+            decimal number;
+            if (value != null && !(ServerDatabase.TryDecimal(value, out number) && number <= 0))
                 keys.AddRange(Db.Find("SITE_WORKLIST", column, value).Select(r => Convert.ToDecimal(r["SITE_WORKLIST_KEY"])).Where(k => !keys.Contains(k)));
             return keys;
         }

@@ -128,7 +128,7 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkItems
 
         public void LoadData(DataSetContainer aDSC)
         {
-            ResetReport();
+            CloseReport();
             if (aDSC == null || aDSC.reportDetail == null)
             {
                 return;
@@ -199,9 +199,25 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkItems
         }
 
         /// <summary>
-        /// Closes the document; the viewer is empty until the next LoadData.
+        /// Starts the report over: the written text is cleared to the blank report, which holds
+        /// no changes until the radiologist writes again.
         /// </summary>
         public void ResetReport()
+        {
+            CloseReport();
+            DataSetContainer dsc = ParentContextForm == null ? null : ParentContextForm.CurrentContext.DSC;
+            if (ReportingSystem != null && dsc != null && dsc.reportDetail != null && dsc.reportDetail.REPORT.Count > 0)
+            {
+                ReportHelper.Populate(ReportingSystem, new byte[0], LocalFileName(dsc), FindParentDWC(), mReadOnly, true, dsc);
+                ReportingSystem.Saved = true;
+                IsUsingBlankStandardAnswer = true;
+            }
+        }
+
+        /// <summary>
+        /// Closes the document; the viewer is empty until the next LoadData.
+        /// </summary>
+        private void CloseReport()
         {
             if (ReportingSystem != null && ReportingSystem.Document != null)
             {

@@ -118,5 +118,27 @@ namespace RIS.Tests.Reporting
                 Assert.True(conferenceForm, string.Join("\n", d.Seen));
             }
         }
+
+        [Fact]
+        public void Reset_report_text_clears_what_was_written_to_the_blank_report_with_nothing_left_to_save()
+        {
+            Reporting.Shell(Session.Radiologist);
+            using (Dialogs d = new Dialogs(DialogResult.OK))
+            {
+                // A first draft is kept, so the report has text that can be reset.
+                ContextAwareDiagnose diagnose = Reporting.Open<ContextAwareDiagnose>("Diagnose", 5010);
+                ReportingDirector.getInstance().ReportingSystem.ProvideEditorControl().Text = "Findings: first draft.";
+                Reporting.Click(diagnose, "btnOk");
+
+                diagnose = Reporting.Open<ContextAwareDiagnose>("Diagnose", 5010);
+                TextBoxBase editor = (TextBoxBase)ReportingDirector.getInstance().ReportingSystem.ProvideEditorControl();
+                editor.Text = "Findings: first draft, then more written and thrown away.";
+                Assert.True(diagnose.HasChanges);
+                Menu(diagnose, "toolStripMenuItemReport");
+                Assert.DoesNotContain("Findings", editor.Text);
+                Assert.False(diagnose.HasChanges);
+                Assert.False(editor.ReadOnly);
+            }
+        }
     }
 }

@@ -19,21 +19,25 @@ namespace RIS.Tests.Reporting
     {
         public static RISShellView Shell(string aUser)
         {
+            // Screens that an earlier test left open are closed (their changes dropped) while their
+            // user is still signed in, so their locks are released and the shell's context is the
+            // worklist's again.
+            if (RISShellView.HasInstance)
+            {
+                using (new Dialogs(DialogResult.No))
+                {
+                    foreach (ContextAwareForm earlier in RISShellView.getInstance().MdiChildren.OfType<ContextAwareForm>().ToList())
+                    {
+                        earlier.Close();
+                        Pump();
+                    }
+                }
+            }
             Session.LoginAs(aUser);
             RISShellView shell = RISShellView.getInstance();
             if (!shell.Visible)
             {
                 shell.Show();
-            }
-            // Screens that an earlier test left open are closed (their changes dropped), so the
-            // shell's context is the worklist's again.
-            using (new Dialogs(DialogResult.No))
-            {
-                foreach (ContextAwareForm earlier in shell.MdiChildren.OfType<ContextAwareForm>().ToList())
-                {
-                    earlier.Close();
-                    Pump();
-                }
             }
             Pump();
             return shell;
