@@ -339,6 +339,7 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkItems
             report.VERSION = 1;
             report.IS_MAX_VERSION = "Y";
             report.ADDENDUM = "N";
+            report.FORMAT = "XML.1";
             report.REPORT_CREATED_DATE = DateTime.Now;
             aDSC.reportDetail.REPORT.AddREPORTRow(report);
             aDSC.ppsDetail.PPS[0]["REPORT_KEY"] = -1;
