@@ -57,7 +57,7 @@ namespace RIS.Tests.Reporting
         }
 
         [Fact]
-        public void A_critical_result_created_from_the_worklist_is_distributed_and_accepted_by_its_recipient()
+        public void A_critical_result_created_from_the_worklist_is_distributed_edited_and_accepted_by_its_recipient()
         {
             Reporting.Shell(Session.Radiologist);
             Run("Create External Critical Result", 5606, Notify(11, "Y"));
@@ -67,6 +67,10 @@ namespace RIS.Tests.Reporting
             Assert.Equal(5601m, Convert.ToDecimal(created["MESSAGE_PRIORITY_KEY"]));
             Assert.NotEqual(DBNull.Value, created["DISTRIBUTION_DATE"]);
             Assert.Equal(5601m, Convert.ToDecimal(ServerRows("MESSAGE_RECIPIENTS", "MESSAGE_KEY", message).Single()["MESSAGE_STATUS_KEY"]));
+
+            // Edited: a second recipient is added to the notification.
+            Run("Edit Critical Result", 5606, Notify(14, "N"));
+            Assert.Equal(new[] { 11m, 14m }, ServerRows("MESSAGE_RECIPIENTS", "MESSAGE_KEY", message).Select(r => Convert.ToDecimal(r["RECIPIENT_PERSON_KEY"])).OrderBy(k => k));
 
             Run("Accept Critical Result", 5606, f => DialogResult.OK);
             Assert.Equal(11m, Convert.ToDecimal(ServerRows("MESSAGE", "MESSAGE_KEY", message).Single()["ACCEPTED_BY_PERSON_KEY"]));
