@@ -6,6 +6,7 @@ using RIS.Tests.Support;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Patients
 {
@@ -14,9 +15,9 @@ namespace RIS.Tests.Patients
         /// <summary>Picks the first procedure code in the order's procedure box and presses its Add, as a user does.</summary>
         internal static void AddProcedure(Control aForm)
         {
-            var procedures = Screens.All(aForm).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.ProcedureCodeEdit>().First();
-            Screens.All(procedures).OfType<ComboBox>().First().SelectedIndex = 0;
-            Screens.All(procedures).OfType<Button>().First(b => b.Text == "Add").PerformClick();
+            var procedures = AllControls(aForm).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.ProcedureCodeEdit>().First();
+            AllControls(procedures).OfType<ComboBox>().First().SelectedIndex = 0;
+            AllControls(procedures).OfType<Button>().First(b => b.Text == "Add").PerformClick();
         }
 
         [Fact]
@@ -28,7 +29,7 @@ namespace RIS.Tests.Patients
             {
                 ContextAwareNewOrder form = Screens.Open<ContextAwareNewOrder>("Action=TabFocusOrCreate;Tab=NewOrder");
                 System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-                Control pid = (Control)typeof(ContextAwareNewOrder).GetField("txtPID", any).GetValue(form);
+                Control pid = Member<Control>(form, "txtPID");
                 pid.Text = "P4006";
                 // The user tabs out of the patient ID box.
                 typeof(ContextAwareNewOrder).GetMethod("txtPID_LostFocus", any).Invoke(form, new object[] { pid, EventArgs.Empty });

@@ -11,6 +11,7 @@ using Velneto.LandeTor.UI.Main_Components.PatientConditions;
 using Velneto.LandeTor.UI.Main_Components.PeerReview;
 using Velneto.LandeTor.UI.Main_Components.RISShortcuts;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.QA
 {
@@ -26,22 +27,126 @@ namespace RIS.Tests.QA
             // The schedules tab lists the server's scheduled report (fetched asynchronously); the log tab opens beside it.
             form.ManageScheduledReports();
             form.ScheduleReportsLog();
-            Assert.Single(Descendants(form).OfType<Velneto.LandeTor.r2Common.MgmtRpts.ScheduleReportsLogCtl>());
-            var schedules = Descendants(Descendants(form).OfType<Velneto.LandeTor.r2Common.MgmtRpts.ScheduleMgmtRptCtl>().Single()).OfType<DataGridView>().Single();
+            Assert.Single(AllControls(form).OfType<Velneto.LandeTor.r2Common.MgmtRpts.ScheduleReportsLogCtl>());
+            var schedules = AllControls(AllControls(form).OfType<Velneto.LandeTor.r2Common.MgmtRpts.ScheduleMgmtRptCtl>().Single()).OfType<DataGridView>().Single();
             Assert.True(schedules.Rows.Count >= 1, "schedules: " + schedules.Rows.Count);
             form.Close();
         }
 
         [Fact]
-        public void Shortcuts_are_listed()
+        public void A_study_arriving_prints_its_patient_label_by_itself_where_the_site_auto_prints()
         {
-            QAShell.Start();
-            using (var form = new ViewShortcuts())
+            QAShell.Start(RIS.Tests.Support.Session.Scheduler);
+            var worklist = RIS.Tests.Worklists.WorklistTab.Open("Ordered WL", RIS.Tests.Support.Session.Scheduler);
+            decimal sps = RIS.Tests.Worklists.WorklistTab.NewStudy(203, "CT Chest 9001");
+            RIS.Tests.Worklists.WorklistTab.Select(worklist, sps);
+            string printed = null;
+            QAShell.Answer = f =>
             {
-                form.Show();
-                QAShell.Pump();
-                Assert.True(QAShell.Answers.Seen.Count == 0, string.Join("\n", QAShell.Answers.Seen));
+                if (f is LabelAndFormDialog)
+                {
+                    DataGridViewRow label = Member<DataGridView>(f, "grdForms").Rows.Cast<DataGridViewRow>().Single(r => Convert.ToBoolean(r.Cells[0].Value));
+                    printed = label.Cells[1].Value + " x" + label.Cells[2].Value;
+                }
+                return DialogResult.Cancel;
+            };
+            QAShell.Setting("EnableLabelsAndFormsAutoPrint", "Y");
+            try
+            {
+                Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Arrive");
+                RIS.Tests.Support.Session.PumpUntil(() => printed != null, 5000);
             }
+            finally
+            {
+                QAShell.Setting("EnableLabelsAndFormsAutoPrint", "N");
+            }
+            Assert.Equal(3m, RIS.Tests.Worklists.WorklistTab.Study(sps)["STATUS_KEY"]);
+            Assert.True(printed == "Patient label x2", string.Join("\n", QAShell.Answers.Seen));
+        }
+
+        [Fact]
+        public void A_status_change_that_breaks_a_site_rule_warns_and_goes_ahead_only_when_the_user_says_yes()
+        {
+            QAShell.Start(RIS.Tests.Support.Session.Scheduler);
+            var worklist = RIS.Tests.Worklists.WorklistTab.Open("Ordered WL", RIS.Tests.Support.Session.Scheduler);
+            decimal sps = RIS.Tests.Worklists.WorklistTab.NewStudy(203, "CT Chest, IV contrast 9001");
+            var answer = DialogResult.No;
+            QAShell.Answer = f => answer;
+            RIS.Tests.Worklists.WorklistTab.Select(worklist, sps);
+            Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Arrive");
+            QAShell.Pump(500);
+            Assert.Contains(QAShell.Answers.Seen, s => s.Contains("check the patient's kidney function") && s.Contains("Do you wish to continue?"));
+            Assert.Equal(1m, RIS.Tests.Worklists.WorklistTab.Study(sps)["STATUS_KEY"]);
+
+            answer = DialogResult.Yes;
+            RIS.Tests.Worklists.WorklistTab.Select(worklist, sps);
+            Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Arrive");
+            QAShell.Pump(500);
+            Assert.Equal(3m, RIS.Tests.Worklists.WorklistTab.Study(sps)["STATUS_KEY"]);
+        }
+
+        [Fact]
+        public void A_my_view_of_the_modality_availability_brings_back_its_modalities()
+        {
+            QAShell.Start(RIS.Tests.Support.Session.Scheduler);
+            QAShell.Run("Action=TabFocusOrCreate;Tab=ModalityAvailabilityViewer");
+            var viewer = Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren.OfType<Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ModalityAvailability.ModalityAvailabilityViewer>().Last();
+            var calendar = AllControls(viewer).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.ModalityAvailabilityViewer.CalendarViewContainer>().Single();
+            var toolStrip = AllControls(viewer).OfType<Velneto.LandeTor.r2Common.Controls.MyViews.MyViewToolStrip>().Single();
+            string[] all = calendar.ModalityTree.GetAllModalities().ToArray();
+            calendar.ModalityTree.CheckMultipleModalities(new[] { all[0] });
+            // Views are kept in the user's preference file across runs: each run saves its own name.
+            string name = "First modality " + DateTime.Now.ToString("HHmmss");
+            QAShell.Answer = f =>
+            {
+                TextBox text = AllControls(f).OfType<TextBox>().FirstOrDefault(t => t.Name == "txtMyViewName");
+                if (text != null)
+                {
+                    text.Text = name;
+                    AllControls(f).OfType<Button>().First(b => b.Name == "btnSave").PerformClick();
+                }
+                return DialogResult.OK;
+            };
+            ((ToolStripMenuItem)typeof(Velneto.LandeTor.r2Common.Controls.MyViews.MyViewToolStrip).GetField("myViewsNewContextMenuItemAddMyView", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(toolStrip)).PerformClick();
+            QAShell.Pump(500);
+            var views = (ToolStrip)typeof(Velneto.LandeTor.r2Common.Controls.MyViews.MyViewToolStrip).GetField("tsMyViewToolStrip", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(toolStrip);
+            ToolStripItem saved = views.Items.Cast<ToolStripItem>().SingleOrDefault(b => b.Text == name);
+            try
+            {
+                Assert.True(saved != null, string.Join("\n", QAShell.Answers.Seen));
+                calendar.ModalityTree.CheckAllModalities();
+                Assert.NotEqual(1, calendar.ModalityTree.GetAllActiveModalities().Count());
+                saved.PerformClick();
+                QAShell.Pump(500);
+                Assert.Equal(new[] { all[0] }, calendar.ModalityTree.GetAllActiveModalities().ToArray());
+            }
+            finally
+            {
+                foreach (string key in UserPreferenceContainer.getInstance().getWorkListViewByLayoutName(UserContext.getInstance().userPersonKey, "ModalityAvailabilityViewer", name, toolStrip.ModalityScheduleGroup))
+                {
+                    UserPreferenceContainer.getInstance().deleteWorkListView(key);
+                }
+                viewer.Close();
+            }
+        }
+
+        [Fact]
+        public void View_RIS_shortcuts_lists_each_shortcut_with_its_keys()
+        {
+            var shell = QAShell.Start();
+            string listed = null;
+            QAShell.Answer = f =>
+            {
+                if (f is ViewShortcuts)
+                {
+                    listed = string.Join("|", AllControls(f).OfType<Label>().Select(l => l.Text));
+                }
+                return DialogResult.OK;
+            };
+            ((ToolStripMenuItem)typeof(Velneto.LandeTor.UI.Views.RISShellView).GetField("viewRISShortcutsToolStripMenuItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(shell)).PerformClick();
+            Assert.True(listed != null, string.Join("\n", QAShell.Answers.Seen));
+            Assert.Contains("ActionButtonsNext|" + new Velneto.LandeTor.r2Common.RISShortcuts.RISAppShortcut(false, true, true, "N"), listed);
+            Assert.Contains("ActionButtonsPrevious|", listed);
         }
 
         [Fact]
@@ -58,10 +163,10 @@ namespace RIS.Tests.QA
         {
             QAShell.Start();
             var form = QAShell.OpenTab<PatientConditionSearch>("PatientConditionSearch");
-            var queries = QAShell.Find<ListBox>(form, "lstSearchCriteria");
+            var queries = Member<ListBox>(form, "lstSearchCriteria");
             queries.SelectedValue = 9001m;
-            QAShell.Find<Button>(form, "btnSearch").PerformClick();
-            var results = QAShell.Find<ListView>(form, "lstResults");
+            Member<Button>(form, "btnSearch").PerformClick();
+            var results = Member<ListView>(form, "lstResults");
             for (int i = 0; i < 50 && results.Items.Count == 0; i++)
             {
                 QAShell.Pump(100);
@@ -83,14 +188,14 @@ namespace RIS.Tests.QA
             QAShell.Start();
             QAShell.Run("Action=TabFocusOrCreate;Tab=PatientRemindersConditionSearch;WLGroupName=Reminders;OpenedWLNavBar=Navigation");
             var form = Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren.OfType<PatientRemindersConditionSearch>().Last();
-            var list = QAShell.Find<ListView>(form, "lstConditionsView");
+            var list = Member<ListView>(form, "lstConditionsView");
             Assert.Equal(new[] { "Patients due a reminder" }, list.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text).ToArray());
 
-            QAShell.Find<Button>(form, "btnSelect").PerformClick();
+            Member<Button>(form, "btnSelect").PerformClick();
             Assert.Single(QAShell.Answers.Seen);
 
             list.Items[0].Selected = true;
-            QAShell.Find<Button>(form, "btnSelect").PerformClick();
+            Member<Button>(form, "btnSelect").PerformClick();
             QAShell.Pump(1000);
             var worklist = Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren.OfType<Velneto.LandeTor.UI.Main_Components.WorkList.BaseWorkListForm>()
                 .LastOrDefault(f => f.WorkListControl.Controller != null && f.WorkListControl.Controller.WLSpecKey == 9004m);
@@ -123,9 +228,9 @@ namespace RIS.Tests.QA
             {
                 form.Show();
                 form.LoadFromUserPreferenceContainer(preferences);
-                QAShell.Find<CheckBox>(form, "checkBoxAnonymize").Checked = !preferences.PeerReviewAnonymizeReport;
-                bool wanted = QAShell.Find<CheckBox>(form, "checkBoxAnonymize").Checked;
-                QAShell.Find<Button>(form, "btnSetAsDefaultForNewSearches").PerformClick();
+                Member<CheckBox>(form, "checkBoxAnonymize").Checked = !preferences.PeerReviewAnonymizeReport;
+                bool wanted = Member<CheckBox>(form, "checkBoxAnonymize").Checked;
+                Member<Button>(form, "btnSetAsDefaultForNewSearches").PerformClick();
                 Assert.Equal(wanted, UserPreferenceContainer.getInstance(UserContext.getInstance().userID).PeerReviewAnonymizeReport);
             }
         }
@@ -143,10 +248,10 @@ namespace RIS.Tests.QA
                 using (var picker = new Velneto.LandeTor.UI.Permissions.SectionPicker())
                 {
                     picker.Show();
-                    var tree = QAShell.Find<TreeView>(picker, "tvOrgPicker");
+                    var tree = Member<TreeView>(picker, "tvOrgPicker");
                     decimal current = Velneto.Mainc.SectionManager.Instance.SectionCode;
                     // Another of the role's sections when it has one.
-                    TreeNode other = All(tree.Nodes).Where(n => Velneto.Mainc.SectionManager.Instance.getUsersRoleOrgKeys.Contains(Key(n).ToString()))
+                    TreeNode other = AllNodes(tree.Nodes).Where(n => Velneto.Mainc.SectionManager.Instance.getUsersRoleOrgKeys.Contains(Key(n).ToString()))
                         .OrderBy(n => Key(n) == current).First();
                     typeof(Velneto.LandeTor.UI.Permissions.SectionPicker).GetMethod("tvOrgPicker_NodeMouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
                         .Invoke(picker, new object[] { tree, new TreeNodeMouseClickEventArgs(other, MouseButtons.Left, 1, 0, 0) });
@@ -169,25 +274,25 @@ namespace RIS.Tests.QA
             var form = QAShell.OpenTab<ApprovalRuleUserAssociation>("ApprovalRuleUserAssociation");
 
             // By rule: the first active rule is chosen; tech1 is moved to its users.
-            var picker = QAShell.Find<Control>(form, "mpMultiPickerUsersLower");
-            var available = Descendants(picker).OfType<DataGridView>().First();
+            var picker = Member<Control>(form, "mpMultiPickerUsersLower");
+            var available = AllControls(picker).OfType<DataGridView>().First();
             available.ClearSelection();
             available.Rows.Cast<DataGridViewRow>().Single(r => Equals(((System.Data.DataRowView)r.DataBoundItem)["USERID"], "tech1")).Selected = true;
-            Descendants(picker).OfType<Button>().First(b => b.Text == ">").PerformClick();
+            AllControls(picker).OfType<Button>().First(b => b.Text == ">").PerformClick();
 
             // By user: sched1 gets the rule from the list.
-            QAShell.Find<RadioButton>(form, "rbUsers").Checked = true;
-            var users = QAShell.Find<UltraGrid>(form, "ugUsers");
+            Member<RadioButton>(form, "rbUsers").Checked = true;
+            var users = Member<UltraGrid>(form, "ugUsers");
             users.Selected.Rows.Clear();
             users.Selected.Rows.Add(users.Rows.Cast<UltraGridRow>().Single(r => Equals(r.Cells["USERID"].Value, "sched1")));
-            QAShell.Find<ComboBox>(form, "cmbApprovalRules").SelectedValue = 9001m;
-            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            Member<ComboBox>(form, "cmbApprovalRules").SelectedValue = 9001m;
+            Member<Button>(form, "btnSave").PerformClick();
             QAShell.Pump();
 
             Assert.True(QAShell.Answers.Seen.Count == 0, string.Join("\n", QAShell.Answers.Seen));
-            Assert.Equal(9001m, Convert.ToDecimal(QAShell.ServerRow("APRV_RULE_X_APP_USER", "APP_USER_PERSON_KEY", 12m)["APPROVAL_RULE_KEY"]));
-            Assert.Equal(9001m, Convert.ToDecimal(QAShell.ServerRow("APRV_RULE_X_APP_USER", "APP_USER_PERSON_KEY", 13m)["APPROVAL_RULE_KEY"]));
-            Assert.Equal(9001m, Convert.ToDecimal(QAShell.ServerRow("APRV_RULE_X_APP_USER", "APP_USER_PERSON_KEY", 11m)["APPROVAL_RULE_KEY"]));
+            Assert.Equal(9001m, Convert.ToDecimal(ServerRow("APRV_RULE_X_APP_USER", "APP_USER_PERSON_KEY", 12m)["APPROVAL_RULE_KEY"]));
+            Assert.Equal(9001m, Convert.ToDecimal(ServerRow("APRV_RULE_X_APP_USER", "APP_USER_PERSON_KEY", 13m)["APPROVAL_RULE_KEY"]));
+            Assert.Equal(9001m, Convert.ToDecimal(ServerRow("APRV_RULE_X_APP_USER", "APP_USER_PERSON_KEY", 11m)["APPROVAL_RULE_KEY"]));
             form.Close();
         }
 
@@ -198,21 +303,21 @@ namespace RIS.Tests.QA
             var form = QAShell.OpenTab<DynamicWLSearchEditorForm>("DynamicWLSearchEditorForm");
             // New is offered once a search of the (not empty) personal tree is selected.
             SelectSearch(form, "Share9003");
-            QAShell.Find<Button>(form, "btnNewPersonal").PerformClick();
-            Pick(QAShell.Find<ComboBox>(form, "comboBoxSelectWLForResults"), 9003m);
-            Pick(QAShell.Find<ComboBox>(form, "comboBoxSelectNavigationBar"), 9001m);
-            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            Member<Button>(form, "btnNewPersonal").PerformClick();
+            Pick(Member<ComboBox>(form, "comboBoxSelectWLForResults"), 9003m);
+            Pick(Member<ComboBox>(form, "comboBoxSelectNavigationBar"), 9001m);
+            Member<Button>(form, "btnSave").PerformClick();
             Assert.Contains(QAShell.Answers.Seen, s => s.Contains("Fill name field"));
 
-            QAShell.Find<Control>(form, "txtBoxTabDisplayName").Text = "MRSearch9001";
-            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            Member<Control>(form, "txtBoxTabDisplayName").Text = "MRSearch9001";
+            Member<Button>(form, "btnSave").PerformClick();
             QAShell.Pump();
-            var saved = QAShell.ServerRow("DYNAMIC_WORKLIST_CONFIG", "WL_DISPLAY_NAME", "MRSearch9001");
+            var saved = ServerRow("DYNAMIC_WORKLIST_CONFIG", "WL_DISPLAY_NAME", "MRSearch9001");
             Assert.True(saved != null, string.Join("\n", QAShell.Answers.Seen));
             Assert.Equal(9003m, Convert.ToDecimal(saved["REFERENCE_WL_SPEC_KEY"]));
 
             QAShell.Answers.Seen.Clear();
-            QAShell.Find<Button>(form, "btnSQL").PerformClick();
+            Member<Button>(form, "btnSQL").PerformClick();
             Assert.Contains(QAShell.Answers.Seen, s => s.StartsWith("Worklist SQL"));
             form.Close();
         }
@@ -223,15 +328,15 @@ namespace RIS.Tests.QA
             QAShell.Start();
             var form = QAShell.OpenTab<DynamicWLSearchEditorForm>("DynamicWLSearchEditorForm");
             SelectSearch(form, "Edit9001");
-            QAShell.Find<Button>(form, "btnEditPersonal").PerformClick();
-            QAShell.Find<Control>(form, "txtBoxTabDisplayName").Text = "";
-            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            Member<Button>(form, "btnEditPersonal").PerformClick();
+            Member<Control>(form, "txtBoxTabDisplayName").Text = "";
+            Member<Button>(form, "btnSave").PerformClick();
             Assert.Contains(QAShell.Answers.Seen, s => s.Contains("Fill name field"));
 
-            QAShell.Find<Control>(form, "txtBoxTabDisplayName").Text = "Edited9001";
-            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            Member<Control>(form, "txtBoxTabDisplayName").Text = "Edited9001";
+            Member<Button>(form, "btnSave").PerformClick();
             QAShell.Pump();
-            Assert.Equal("Edited9001", QAShell.ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9001m)["WL_DISPLAY_NAME"]);
+            Assert.Equal("Edited9001", ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9001m)["WL_DISPLAY_NAME"]);
             form.Close();
         }
 
@@ -242,11 +347,11 @@ namespace RIS.Tests.QA
             var form = QAShell.OpenTab<DynamicWLSearchEditorForm>("DynamicWLSearchEditorForm");
             SelectSearch(form, "Delete9002");
             QAShell.Answer = f => DialogResult.Yes;
-            QAShell.Find<Button>(form, "btnDeletePersonal").PerformClick();
+            Member<Button>(form, "btnDeletePersonal").PerformClick();
             QAShell.Pump();
             Assert.Contains(QAShell.Answers.Seen, s => s.Contains("Are you sure you want to delete this worklist?"));
-            Assert.Null(QAShell.ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9002m));
-            Assert.DoesNotContain(All(QAShell.Find<TreeView>(form, "trvPersonalSearch").Nodes), n => n.Text.StartsWith("Delete9002"));
+            Assert.Null(ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9002m));
+            Assert.DoesNotContain(AllNodes(Member<TreeView>(form, "trvPersonalSearch").Nodes), n => n.Text.StartsWith("Delete9002"));
             form.Close();
         }
 
@@ -256,11 +361,11 @@ namespace RIS.Tests.QA
             QAShell.Start();
             var form = QAShell.OpenTab<DynamicWLSearchEditorForm>("DynamicWLSearchEditorForm");
             SelectSearch(form, "Share9003");
-            QAShell.Find<Button>(form, "btnEditPersonal").PerformClick();
-            QAShell.Find<CheckBox>(form, "chkShared").Checked = true;
-            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            Member<Button>(form, "btnEditPersonal").PerformClick();
+            Member<CheckBox>(form, "chkShared").Checked = true;
+            Member<Button>(form, "btnSave").PerformClick();
             QAShell.Pump();
-            Assert.Equal("Y", QAShell.ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9003m)["SHARED"]);
+            Assert.Equal("Y", ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9003m)["SHARED"]);
 
             string listed = null;
             QAShell.Answer = f =>
@@ -268,14 +373,14 @@ namespace RIS.Tests.QA
                 if (f is SharedSearchesSelection)
                 {
                     listed = CheckSharedSearch(f, "Share9003");
-                    QAShell.Find<Button>(f, "btnRemoveFromShared").PerformClick();
+                    Member<Button>(f, "btnRemoveFromShared").PerformClick();
                 }
                 return DialogResult.Cancel;
             };
-            QAShell.Find<Button>(form, "btnSharedPersonal").PerformClick();
+            Member<Button>(form, "btnSharedPersonal").PerformClick();
             QAShell.Pump();
             Assert.Contains("Share9003", listed);
-            Assert.Equal("N", QAShell.ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9003m)["SHARED"]);
+            Assert.Equal("N", ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9003m)["SHARED"]);
             form.Close();
         }
 
@@ -289,17 +394,17 @@ namespace RIS.Tests.QA
                 if (f is SharedSearchesSelection)
                 {
                     CheckSharedSearch(f, "Import9004");
-                    QAShell.Find<Button>(f, "btnImport").PerformClick();
+                    Member<Button>(f, "btnImport").PerformClick();
                 }
                 return DialogResult.Cancel;
             };
-            QAShell.Find<Button>(form, "btnSharedPersonal").PerformClick();
+            Member<Button>(form, "btnSharedPersonal").PerformClick();
             QAShell.Pump();
-            var imported = QAShell.ServerRows("DYNAMIC_WORKLIST_CONFIG", "WL_DISPLAY_NAME", "Import9004").Where(r => Equals(r["OWNER_PERSON_KEY"], 14m)).ToList();
+            var imported = ServerRows("DYNAMIC_WORKLIST_CONFIG", "WL_DISPLAY_NAME", "Import9004").Where(r => Equals(r["OWNER_PERSON_KEY"], 14m)).ToList();
             Assert.True(imported.Count == 1, string.Join("\n", QAShell.Answers.Seen));
             Assert.Equal("N", imported[0]["SHARED"]);
-            Assert.Equal(1m, QAShell.ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9004m)["NUMBER_OF_IMPORTS"]);
-            Assert.Equal("Import9004", QAShell.Find<TreeView>(form, "trvPersonalSearch").SelectedNode.Text);
+            Assert.Equal(1m, ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9004m)["NUMBER_OF_IMPORTS"]);
+            Assert.Equal("Import9004", Member<TreeView>(form, "trvPersonalSearch").SelectedNode.Text);
             form.Close();
         }
 
@@ -309,14 +414,14 @@ namespace RIS.Tests.QA
             QAShell.Start();
             var form = QAShell.OpenTab<DynamicWLSearchEditorForm>("DynamicWLSearchEditorForm");
             SelectSearch(form, "Open9005");
-            QAShell.Find<Button>(form, "btnOpenPersonal").PerformClick();
+            Member<Button>(form, "btnOpenPersonal").PerformClick();
             QAShell.Pump(1500);
             var results = Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren.OfType<Velneto.LandeTor.UI.Main_Components.WorkList.BaseWorkListForm>().LastOrDefault(f => f.Text.Contains("Open9005"));
             Assert.True(results != null, string.Join("\n", QAShell.Answers.Seen));
             Assert.Equal(new[] { 9102m }, results.WorkListControl.ultraGrid1.Rows.Cast<UltraGridRow>().Select(r => Convert.ToDecimal(r.Cells["SITE_WORKLIST_KEY"].Value)).ToArray());
             results.Close();
 
-            QAShell.Find<Button>(form, "btExplainPlan").PerformClick();
+            Member<Button>(form, "btExplainPlan").PerformClick();
             Assert.Contains(QAShell.Answers.Seen, s => s.StartsWith("Explain Plan"));
             form.Close();
         }
@@ -324,7 +429,7 @@ namespace RIS.Tests.QA
         /// <summary>Ticks a search's check box in the shared searches dialog, as a click does; the names it lists.</summary>
         private static string CheckSharedSearch(Form aDialog, string aName)
         {
-            DataGridView view = Descendants(aDialog).OfType<DataGridView>().Single();
+            DataGridView view = AllControls(aDialog).OfType<DataGridView>().Single();
             DataGridViewRow row = view.Rows.Cast<DataGridViewRow>().Single(r => r.Cells.Cast<DataGridViewCell>().Any(c => Equals(c.Value, aName)));
             row.Cells.OfType<DataGridViewCheckBoxCell>().Single().Value = true;
             return string.Join(",", view.Rows.Cast<DataGridViewRow>().SelectMany(r => r.Cells.Cast<DataGridViewCell>().Select(c => c.Value)));
@@ -340,32 +445,15 @@ namespace RIS.Tests.QA
         /// <summary>Selects a saved personal search in the editor's tree, as a click on it does.</summary>
         private static void SelectSearch(DynamicWLSearchEditorForm aForm, string aName)
         {
-            TreeView tree = QAShell.Find<TreeView>(aForm, "trvPersonalSearch");
-            tree.SelectedNode = All(tree.Nodes).First(n => n.Text.StartsWith(aName));
+            TreeView tree = Member<TreeView>(aForm, "trvPersonalSearch");
+            tree.SelectedNode = AllNodes(tree.Nodes).First(n => n.Text.StartsWith(aName));
             QAShell.Pump();
-        }
-
-        private static System.Collections.Generic.IEnumerable<Control> Descendants(Control aParent)
-        {
-            return aParent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
         }
 
         private static decimal Key(TreeNode aNode)
         {
             dynamic info = aNode.Tag;
             return info.Key;
-        }
-
-        private static System.Collections.Generic.IEnumerable<TreeNode> All(TreeNodeCollection aNodes)
-        {
-            foreach (TreeNode node in aNodes)
-            {
-                yield return node;
-                foreach (TreeNode child in All(node.Nodes))
-                {
-                    yield return child;
-                }
-            }
         }
     }
 }

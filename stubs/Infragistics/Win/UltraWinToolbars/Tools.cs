@@ -18,7 +18,6 @@ namespace Infragistics.Win.UltraWinToolbars
         public StateButtonTool(string key, string optionSetKey) : base(key) { OptionSetKey = optionSetKey; }
 
         public string OptionSetKey { get; set; }
-        public StateButtonMenuDisplayStyle MenuDisplayStyle { get; set; }
 
         public bool Checked
         {
@@ -64,8 +63,6 @@ namespace Infragistics.Win.UltraWinToolbars
         internal override ToolBase CreateInstance() { return new StateButtonTool(Key, OptionSetKey); }
     }
 
-    public enum StateButtonMenuDisplayStyle { DisplayCheckmark, DisplayToolImage }
-
     public class PopupMenuTool : ToolBase
     {
         private readonly ToolsCollection mTools;
@@ -85,7 +82,6 @@ namespace Infragistics.Win.UltraWinToolbars
             }
         }
 
-        public DefaultableBoolean DropDownArrowStyle { get; set; }
         public PopupMenuSettings Settings { get; } = new PopupMenuSettings();
 
         public event EventHandler BeforeToolDropdown;

@@ -48,14 +48,11 @@ namespace Infragistics.Win.UltraWinToolbars
         public bool ShowToolTips { get; set; } = true;
         public ToolbarStyle Style { get; set; }
         public FormDisplayStyle FormDisplayStyle { get; set; }
-        public ImageList ImageListSmall { get; set; }
-        public ImageList ImageListLarge { get; set; }
         public bool UseAppStyling { get; set; } = true;
         public string StyleSetName { get; set; }
         public IUIElementCreationFilter CreationFilter { get; set; }
         public IUIElementDrawFilter DrawFilter { get; set; }
         public DefaultableBoolean UseOsThemes { get; set; }
-        public bool MenuAnimationStyle { get; set; }
 
         public void BeginInit()
         {
@@ -146,13 +143,6 @@ namespace Infragistics.Win.UltraWinToolbars
             mManager = manager;
         }
 
-        public UltraToolbar AddToolbar(string key)
-        {
-            UltraToolbar tb = new UltraToolbar(key);
-            Add(tb);
-            return tb;
-        }
-
         public void Add(UltraToolbar toolbar)
         {
             toolbar.mManager = mManager;
@@ -187,8 +177,6 @@ namespace Infragistics.Win.UltraWinToolbars
         public string Text { get; set; }
         public bool Visible { get; set; } = true;
         public DockedPosition DockedPosition { get; set; } = DockedPosition.Top;
-        public int DockedRow { get; set; }
-        public int DockedColumn { get; set; }
         public ToolsCollection Tools { get { return mTools; } }
         public ToolsCollection NonInheritedTools { get { return mTools; } }
     }
