@@ -48,6 +48,14 @@ namespace RIS.Tests.Patients
             return RISShellView.getInstance().MdiChildren.OfType<T>().LastOrDefault(f => !f.IsDisposed);
         }
     
+        /// <summary>Clicks the navigation-bar item and returns the screen of the type it opened.</summary>
+        public static T Launch<T>(string aItem) where T : RISForm
+        {
+            Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch(aItem);
+            Application.DoEvents();
+            return RISShellView.getInstance().MdiChildren.OfType<T>().LastOrDefault(f => !f.IsDisposed && f.GetType() == typeof(T));
+        }
+
         /// <summary>Types a value into the DataWindow field bound to the table's column, as a user does (the field then loses the focus).</summary>
         public static void Fill(Control aForm, string aTable, string aColumn, object aValue)
         {

@@ -20,7 +20,7 @@ namespace RIS.Tests.Patients
             List<string> seen = new List<string>();
             using (Screens.Answer(seen))
             {
-                UnscheduledPPS form = Screens.Open<UnscheduledPPS>("Action=TabFocusOrCreate;Tab=UnscheduledPPS");
+                UnscheduledPPS form = Screens.Launch<UnscheduledPPS>("Unscheduled Performed Steps");
                 Assert.NotNull(form);
                 var grid = Member<Velneto.LandeTor.UI.Main_Components.Scheduling.GridPPSReconcile>(form, "gridPPSUnReconciled1").getGrid();
                 // The user picks the walk-in's performed step and presses Create New Order/Visit.
