@@ -6,7 +6,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
     /// Holds back the reloading of bound controls while a screen rewrites many rows at once
     /// (suppress), then lets it happen once (unSuppressAndLoadCtrs). Calls may nest; the controls
     /// are reloaded when the outermost suppression ends. Code that reloads controls on data
-    /// changes checks IsSuppressed and listens to LoadControls.
+    /// changes listens to LoadControls.
     /// </summary>
     public class Suppressor
     {
@@ -24,11 +24,6 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
         public static Suppressor getInstance()
         {
             return mInstance;
-        }
-
-        public bool IsSuppressed
-        {
-            get { lock (mLock) { return mDepth > 0; } }
         }
 
         public void suppress()

@@ -7,8 +7,8 @@ using Velneto.LandeTor.r2Common.ControlIntercept;
 namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
 {
     /// <summary>
-    /// Asks the description of a new mammography screening group (or batch). After OK the text is
-    /// in GroupDescription (resp. BatchDescription); an empty description is not accepted.
+    /// Asks the description of a new mammography screening group (or batch). After OK a group's text is
+    /// in GroupDescription; an empty description is not accepted.
     /// </summary>
     public class BatchNameModal : Form
     {
@@ -46,11 +46,6 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
         public string GroupDescription
         {
             get { return mMode == DescriptionMode.Group ? txtDescription.Text.Trim() : string.Empty; }
-        }
-
-        public string BatchDescription
-        {
-            get { return mMode == DescriptionMode.Batch ? txtDescription.Text.Trim() : string.Empty; }
         }
 
         private void btnOK_Click(object sender, EventArgs e)

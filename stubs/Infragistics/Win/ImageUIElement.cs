@@ -11,7 +11,6 @@ namespace Infragistics.Win
         }
 
         public Image Image { get; set; }
-        public bool Scaled { get; set; }
 
         /// <summary>The area the picture takes: its own size at the element's corner, clipped to nothing.</summary>
         public Rectangle ImageRect

@@ -10,7 +10,6 @@ namespace Infragistics.Win.UltraWinGrid
         public bool Hidden { get; set; }
         public UIElementBorderStyle BorderStyle { get; set; }
         public GroupByBoxStyle Style { get; set; }
-        public string Prompt { get; set; }
         public Appearance Appearance { get { return mAppearance ?? (mAppearance = new Appearance()); } set { mAppearance = value; } }
         public Appearance BandLabelAppearance { get { return mBandLabelAppearance ?? (mBandLabelAppearance = new Appearance()); } set { mBandLabelAppearance = value; } }
         public Appearance PromptAppearance { get { return mPromptAppearance ?? (mPromptAppearance = new Appearance()); } set { mPromptAppearance = value; } }
