@@ -129,13 +129,16 @@ namespace RIS.Tests.Film
                 Assert.Equal("Film batch", saved.MAMMO_BATCH.Single().DESCRIPTION);
                 Assert.False(saved.MAMMO_PATIENT.Single(p => p.PATIENT_PERSON_KEY == 211m).IsSPS_IDNull());
 
-                // The batch's lay letters stop at the refused Aspose licence: past it the picker holds no letters to print.
+                // The batch's lay letters stop at the refused Aspose licence: past it the picker holds no letters to
+                // print, and no error follows; the batch is marked printed.
                 UltraGrid batches = Member<UltraGrid>(form, "ugBatches");
                 batches.Selected.Rows.Clear();
                 batches.Selected.Rows.Add(batches.Rows.Cast<UltraGridRow>().Single(r => saved.MAMMO_BATCH[0].MAMMO_BATCH_KEY.Equals(r.Cells["MAMMO_BATCH_KEY"].Value)));
-                Record.Exception(() => Member<Button>(form, "btnPrintLetters").PerformClick());
+                Assert.Null(Record.Exception(() => Member<Button>(form, "btnPrintLetters").PerformClick()));
                 FilmShell.Pump();
-                Assert.Contains(answers.Seen, s => s.Contains("Aspose license"));
+                Assert.Contains("Aspose license", answers.Seen[0]);
+                Assert.All(answers.Seen.Skip(1), s => Assert.StartsWith("Documents |", s));
+                Assert.Equal("Y", store.getMammoScreeningGroup(groupKey).MAMMO_BATCH.Single().PRINT_FLAG);
                 form.Close();
             }
         }

@@ -90,6 +90,7 @@ namespace Velneto.LandeTor.r2Common.Reporting
                 Logger.Log(124865, "loadDocument: couldn't load Aspose word license.");
                 btnPrint.Enabled = false;
                 chkPreview.Enabled = false;
+                PrepareTables();
                 return;
             }
             EventHelper.RegisterEvent(this, "FormClosing", new FormClosingEventHandler(f_FormClosing));
