@@ -77,15 +77,48 @@ namespace RIS.Tests.Documents
         /// <summary>Sets the visit classes whose new orders get preparation letters (none for null), as the site administrator does.</summary>
         private static void PrepLetterClasses(string aClasses)
         {
+            Setting("PrepLetterForPatientClass", aClasses);
+        }
+
+        /// <summary>Sets a site setting (removes it for null), as the site administrator does.</summary>
+        private static void Setting(string aCode, string aValue)
+        {
             System.Type type = typeof(RISDataStore).Assembly.GetType("RISServer.ServerDatabase");
             object db = type.GetProperty("Instance").GetValue(null);
-            type.GetMethod("Delete").Invoke(db, new object[] { "CONFIGURATION", "CODE", new object[] { "PrepLetterForPatientClass" } });
-            if (aClasses != null)
+            type.GetMethod("Delete").Invoke(db, new object[] { "CONFIGURATION", "CODE", new object[] { aCode } });
+            if (aValue != null)
             {
-                type.GetMethod("Insert").Invoke(db, new object[] { "CONFIGURATION", new Dictionary<string, object> { { "CODE", "PrepLetterForPatientClass" }, { "VALUE", aClasses } } });
+                type.GetMethod("Insert").Invoke(db, new object[] { "CONFIGURATION", new Dictionary<string, object> { { "CODE", aCode }, { "VALUE", aValue } } });
             }
             RISDataStore.getInstance().updateLookupTable(new DataSet("Configuration"));
             Velneto.LandeTor.r2Common.Utils.GUIConfiguration.getInstance().Reload();
+        }
+
+        [Fact]
+        public void Signing_a_report_whose_BIRADS_category_asks_for_the_lay_letter_saves_and_the_letter_stops_at_the_Aspose_licence()
+        {
+            // The mammography flow prints lay letters on signing; study 6501's category prints at once.
+            Setting("MammographyFlowInUse", "US_MM");
+            Setting("PrintLayLetterAutoOnStatus", "8");
+            try
+            {
+                using (Dialogs answered = new Dialogs(DialogResult.Yes))
+                {
+                    RIS.Tests.Reporting.Reporting.Shell(Session.Radiologist);
+                    ContextAwareDiagnose diagnose = RIS.Tests.Reporting.Reporting.Open<ContextAwareDiagnose>("Diagnose", 6501);
+                    Assert.Null(Record.Exception(() => RIS.Tests.Reporting.Reporting.Click(diagnose, "btnSign")));
+                    Session.PumpUntil(() => 8m.Equals(RIS.Tests.Reporting.Reporting.Row(6501)["STATUS_KEY"]), 10000);
+                    // The licence message, then the picker with no letters; no error follows.
+                    Assert.Contains("Aspose license", answered.Seen[0]);
+                    Assert.All(answered.Seen.Skip(1), s => Assert.StartsWith("Documents |", s));
+                }
+                Assert.Equal(8m, RIS.Tests.Reporting.Reporting.Row(6501)["STATUS_KEY"]);
+            }
+            finally
+            {
+                Setting("MammographyFlowInUse", null);
+                Setting("PrintLayLetterAutoOnStatus", null);
+            }
         }
 
         [Fact]
