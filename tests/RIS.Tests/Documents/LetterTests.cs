@@ -102,14 +102,18 @@ namespace RIS.Tests.Documents
             Setting("PrintLayLetterAutoOnStatus", "8");
             try
             {
-                using (Dialogs answered = new Dialogs(DialogResult.Yes))
+                ContextAwareDiagnose diagnose;
+                using (new Dialogs())
                 {
                     RIS.Tests.Reporting.Reporting.Shell(Session.Radiologist);
-                    ContextAwareDiagnose diagnose = RIS.Tests.Reporting.Reporting.Open<ContextAwareDiagnose>("Diagnose", 6501);
+                    diagnose = RIS.Tests.Reporting.Reporting.Open<ContextAwareDiagnose>("Diagnose", 6501);
+                }
+                using (Dialogs answered = new Dialogs(DialogResult.Yes))
+                {
                     Assert.Null(Record.Exception(() => RIS.Tests.Reporting.Reporting.Click(diagnose, "btnSign")));
                     Session.PumpUntil(() => 8m.Equals(RIS.Tests.Reporting.Reporting.Row(6501)["STATUS_KEY"]), 10000);
                     // The licence message, then the picker with no letters; no error follows.
-                    Assert.Contains("Aspose license", answered.Seen[0]);
+                    Assert.True(answered.Seen.FirstOrDefault()?.Contains("Aspose license") == true, string.Join(" ## ", answered.Seen));
                     Assert.All(answered.Seen.Skip(1), s => Assert.StartsWith("Documents |", s));
                 }
                 Assert.Equal(8m, RIS.Tests.Reporting.Reporting.Row(6501)["STATUS_KEY"]);
