@@ -53,7 +53,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
         public DataSetContainer getPPSDetailsAsDSC(decimal aPPSKey) { return Study("getPPSDetailsAsDSC", "PPS", "PPS_KEY", aPPSKey); }
         public DataSetContainer getDictationAndReportExtended(decimal aPPSKey) { return Study("getDictationAndReportExtended", "PPS", "PPS_KEY", aPPSKey); }
         public DataSetContainer getDictationAndReportAsPDF(decimal aPPSKey) { return WithReportPDF(Study("getDictationAndReportAsPDF", "PPS", "PPS_KEY", aPPSKey)); }
-        public DataSetContainer getReportAsPDF(decimal aPPSKey) { return Study("getReportAsPDF", "PPS", "PPS_KEY", aPPSKey); }
+        public DataSetContainer getReportAsPDF(decimal aPPSKey) { return WithReportPDF(Study("getReportAsPDF", "PPS", "PPS_KEY", aPPSKey)); }
         public DataSetContainer getDetailsWithPDF(decimal aSiteWorklistKey) { return WithReportPDF(Study("getDetailsWithPDF", "SITE_WORKLIST", "SITE_WORKLIST_KEY", aSiteWorklistKey)); }
         public DataSetContainer getReport(decimal aPPSKey) { return Study("getReport", "PPS", "PPS_KEY", aPPSKey); }
         public DataSetContainer getReportExtendedWithoutPriors(decimal aPPSKey) { return Study("getReportExtendedWithoutPriors", "PPS", "PPS_KEY", aPPSKey); }

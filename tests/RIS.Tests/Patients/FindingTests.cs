@@ -4,6 +4,7 @@ using RIS.Tests.Support;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Patients
 {
@@ -45,12 +46,17 @@ namespace RIS.Tests.Patients
         [Fact]
         public void Radiologist_patient_history_shows_the_report_of_the_study()
         {
-            Screens.Shell(Session.Scheduler);
+            // The radiologist picks the study in the Exam Done worklist and opens its history.
+            var worklist = RIS.Tests.Worklists.WorklistTab.Open("Exam Done WL", Session.Radiologist);
+            RIS.Tests.Worklists.WorklistTab.Select(worklist, 4010m);
             List<string> seen = new List<string>();
             using (Screens.Answer(seen))
             {
-                ContextAwareRadiologistPatientHistory form = Screens.Open<ContextAwareRadiologistPatientHistory>("Action=TabFocusOrCreate;Tab=PatientHistory", Screens.Study(4010m));
+                ContextAwareRadiologistPatientHistory form = Screens.Open<ContextAwareRadiologistPatientHistory>("Action=TabFocusOrCreate;Tab=PatientHistory;PullContextFromShell=true");
                 Assert.Equal(4010m, form.CurrentContext.DSC.ppsDetail.PPS.Single().PPS_KEY);
+                // The report shows as a PDF in the viewer below the study.
+                Assert.StartsWith("%PDF", System.Text.Encoding.ASCII.GetString(form.CurrentContext.DSC.reportDetail.REPORT.Single().PDF_DOCUMENT, 0, 4));
+                Assert.True(AllControls(form).OfType<Velneto.LandeTor.UI.Main_Components.WorkItems.ContextAwarePDFViewer>().Single().Controls[0].Visible);
             }
             Assert.Empty(seen);
         }
