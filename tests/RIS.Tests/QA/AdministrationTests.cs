@@ -17,18 +17,54 @@ namespace RIS.Tests.QA
     public class AdministrationTests : QATest
     {
         [Fact]
-        public void Management_reports_open_with_their_schedules()
+        public void A_management_report_is_refused_for_a_period_that_ends_before_it_starts_then_lists_the_studies_of_the_period()
         {
             QAShell.Start();
             var form = QAShell.OpenTab<ManagementReportsForm>("ManagementReports");
-            QAShell.Pump(1000);
-            Assert.True(QAShell.Answers.Seen.Count == 0, string.Join("\n", QAShell.Answers.Seen));
-            // The schedules tab lists the server's scheduled report (fetched asynchronously); the log tab opens beside it.
-            form.ManageScheduledReports();
-            form.ScheduleReportsLog();
-            Assert.Single(Descendants(form).OfType<Velneto.LandeTor.r2Common.MgmtRpts.ScheduleReportsLogCtl>());
-            var schedules = Descendants(Descendants(form).OfType<Velneto.LandeTor.r2Common.MgmtRpts.ScheduleMgmtRptCtl>().Single()).OfType<DataGridView>().Single();
-            Assert.True(schedules.Rows.Count >= 1, "schedules: " + schedules.Rows.Count);
+            var reports = QAShell.Find<DataGridView>(form, "dgvReports");
+            reports.CurrentCell = reports.Rows.Cast<DataGridViewRow>().Single(r => Equals(r.Cells["REPORT"].Value, "Studies by period")).Cells["REPORT"];
+            QAShell.Find<DateTimePicker>(form, "dtpTo").Value = new DateTime(2024, 12, 31);
+            QAShell.Find<DateTimePicker>(form, "dtpFrom").Value = new DateTime(2025, 1, 1);
+            QAShell.Find<Button>(form, "btnRun").PerformClick();
+            Assert.Contains(QAShell.Answers.Seen, s => s.Contains("The start of the period is after its end"));
+
+            QAShell.Find<DateTimePicker>(form, "dtpFrom").Value = new DateTime(2024, 8, 1);
+            QAShell.Find<Button>(form, "btnRun").PerformClick();
+            var result = (System.Data.DataTable)QAShell.Find<DataGridView>(form, "dgvResult").DataSource;
+            // The conference studies of August 2024 (5601-5603 start on its first days).
+            Assert.Contains(result.Rows.Cast<System.Data.DataRow>(), r => Convert.ToDecimal(r["SITE_WORKLIST_KEY"]) == 5601m);
+            Assert.All(result.Rows.Cast<System.Data.DataRow>(), r => Assert.Equal(2024, ((DateTime)r["START_DATETIME"]).Year));
+            form.Close();
+        }
+
+        [Fact]
+        public void Scheduled_reports_show_their_run_log_and_a_new_schedule_is_refused_with_a_bad_e_mail_then_saved()
+        {
+            QAShell.Start();
+            var form = QAShell.OpenTab<ManagementReportsForm>("ManagementReports");
+            QAShell.Find<Button>(form, "btnScheduleLog").PerformClick();
+            // The seeded monthly schedule was due: reading the schedules (asynchronously) ran it into the log.
+            RIS.Tests.Support.Session.PumpUntil(() => form.Controls.Find("dgvLog", true).Length > 0, 5000);
+            Assert.True(QAShell.Find<DataGridView>(form, "dgvLog").Rows.Count > 0, string.Join("\n", QAShell.Answers.Seen));
+
+            // Back on the reports tab, the user opens the schedules.
+            var tabs = QAShell.Find<Infragistics.Win.UltraWinTabControl.UltraTabControl>(form, "utcManageAndSchedule");
+            tabs.SelectedTab = tabs.Tabs["Management Reports"];
+            QAShell.Find<Button>(form, "btnManageScheduled").PerformClick();
+            var schedules = QAShell.Find<DataGridView>(form, "dgvSchedules");
+            QAShell.Find<Button>(form, "btnAdd").PerformClick();
+            var added = ((System.Data.DataRowView)schedules.Rows.Cast<DataGridViewRow>().Last(r => r.DataBoundItem != null).DataBoundItem).Row;
+            added["MANAGEMENT_REPORTS_KEY"] = 2m;
+            added["EMAIL_ADDRESS"] = "front desk 9001";
+            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            Assert.Contains(QAShell.Answers.Seen, s => s.Contains("'front desk 9001' is not an e-mail address"));
+            Assert.Null(QAShell.ServerRow("SCHEDULE_MGMT_RPT", "EMAIL_ADDRESS", "front desk 9001"));
+
+            added["EMAIL_ADDRESS"] = "frontdesk9001@example.org";
+            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            var saved = QAShell.ServerRow("SCHEDULE_MGMT_RPT", "EMAIL_ADDRESS", "frontdesk9001@example.org");
+            Assert.True(saved != null, string.Join("\n", QAShell.Answers.Seen));
+            Assert.Equal(2m, Convert.ToDecimal(saved["MANAGEMENT_REPORTS_KEY"]));
             form.Close();
         }
 
