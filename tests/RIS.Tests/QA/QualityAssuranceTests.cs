@@ -100,7 +100,7 @@ namespace RIS.Tests.QA
         }
 
         [Fact]
-        public void Confirm_and_acknowledge_move_the_audit_on_and_a_study_without_audit_is_reported()
+        public void Confirm_audits_confirms_an_audited_study_and_reports_one_without_audit()
         {
             QAShell.Start();
             RISDataStore.getInstance().assignAuditors(new[] { 9103m }, 11m, null, null);
@@ -109,10 +109,18 @@ namespace RIS.Tests.QA
             QAShell.Run("Action=ConfirmAuditsAction");
             Assert.Equal("CF", GeneralStatus(9103m));
             Assert.Contains(QAShell.Answers.Seen, s => s.Contains("Not all audits could be confirmed"));
+        }
 
-            QAShell.Select(9103);
+        [Fact]
+        public void The_auditee_acknowledges_a_confirmed_audit()
+        {
+            QAShell.Start();
+            RISDataStore.getInstance().assignAuditors(new[] { 9101m }, 11m, null, null);
+            RISDataStore.getInstance().confirmAudit(9101m);
+
+            QAShell.Select(9101);
             QAShell.Run("Action=AuditeeAcknowledgeAuditAction");
-            Assert.Equal("AK", GeneralStatus(9103m));
+            Assert.Equal("AK", GeneralStatus(9101m));
         }
 
         [Fact]
