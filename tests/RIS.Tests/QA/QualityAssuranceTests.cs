@@ -68,6 +68,35 @@ namespace RIS.Tests.QA
         }
 
         [Fact]
+        public void The_coordinator_schedules_a_saved_search_on_the_application_server()
+        {
+            QAShell.Start();
+            var form = QAShell.OpenTab<QACoordinatorManagementScreen>("QACoordinatorManagementScreen");
+            var configs = QAShell.Find<UltraGrid>(form, "ugQAWorklistConfig");
+            configs.Selected.Rows.Clear();
+            configs.Selected.Rows.Add(configs.Rows.Cast<UltraGridRow>().Single(r => Equals(r.Cells["DESCRIPTION"].Value, "CT weekly audit 9001")));
+            QAShell.Pump();
+            string trigger = null;
+            QAShell.Answer = f =>
+            {
+                var scheduler = f as Velneto.LandeTor.UI.Utils.ApplicationServer.AppServerSchedulerForm;
+                if (scheduler != null)
+                {
+                    scheduler.TriggerData = "Type=Weekly;Day=Monday;Time=06:30";
+                    trigger = scheduler.TriggerData;
+                }
+                return DialogResult.OK;
+            };
+            QAShell.Find<Button>(form, "btnEditSchedule").PerformClick();
+            QAShell.Pump();
+            var schedule = QAShell.ServerRow("APP_SERV_TASK_SCHEDULE", "PARAMETERS", "QAWorklistConfigKey=9001");
+            Assert.True(schedule != null, string.Join("\n", QAShell.Answers.Seen));
+            Assert.Equal(trigger, schedule["TRIGGER_DATA"]);
+            Assert.Equal("Y", QAShell.ServerRow("QA_WORKLIST_CONFIG", "QA_WORKLIST_CONFIG_KEY", 9001m)["SCHEDULED"]);
+            form.Close();
+        }
+
+        [Fact]
         public void Assign_auditors_gives_the_selected_study_its_auditor()
         {
             QAShell.Start();
