@@ -15,25 +15,34 @@ namespace RIS.Tests.QA
     public class PatientToolTests : QATest
     {
         [Fact]
-        public void The_patient_log_adds_a_comment_for_the_current_order_and_refuses_an_empty_one()
+        public void The_patient_log_of_an_edited_order_refuses_an_empty_comment_then_adds_one()
         {
             QAShell.Start();
-            QAShell.Select(9101);
-            using (var form = new PatientLogForm())
+            var order = RIS.Tests.Patients.Screens.Open<Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ContextAwareEditOrder>("Action=TabFocusOrCreate;Tab=EditOrder", RIS.Tests.Patients.Screens.Study(403m));
+            QAShell.Pump();
+            bool refused = false;
+            QAShell.Answer = f =>
             {
-                form.Show();
-                QAShell.Find<Button>(form, "btnNew").PerformClick();
-                QAShell.Find<Button>(form, "btnSave").PerformClick();
-                QAShell.Pump();
-                Assert.Contains(QAShell.Answers.Seen, s => s.Contains("Comments must be entered"));
-
-                QAShell.Find<Control>(form, "rtbComments").Text = "Called the patient 9001";
-                QAShell.Find<Button>(form, "btnSave").PerformClick();
-                QAShell.Pump();
-            }
-            var comment = QAShell.ServerRow("PATIENT_LOG_COMMENT", "PATIENT_PERSON_KEY", 203m);
+                if (f is PatientLogForm)
+                {
+                    // The log's own message boxes are answered while it is open.
+                    using (var inner = new RIS.Tests.Support.Dialogs())
+                    {
+                        QAShell.Find<Button>(f, "btnNew").PerformClick();
+                        QAShell.Find<Button>(f, "btnSave").PerformClick();
+                        refused = inner.Seen.Any(m => m.Contains("Comments must be entered"));
+                        QAShell.Find<Control>(f, "rtbComments").Text = "Called the patient 9001";
+                        QAShell.Find<Button>(f, "btnSave").PerformClick();
+                    }
+                }
+                return DialogResult.OK;
+            };
+            ((Infragistics.Win.Misc.UltraButton)typeof(Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ContextAwareEditOrder).GetField("btnPatientLog", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(order)).PerformClick();
+            QAShell.Pump();
+            Assert.True(refused, string.Join("\n", QAShell.Answers.Seen));
             Assert.Contains(QAShell.ServerRows("PATIENT_LOG_COMMENT", "PATIENT_PERSON_KEY", 203m),
                 r => r.Table.Columns.Cast<System.Data.DataColumn>().Any(c => Equals(r[c], "Called the patient 9001")));
+            order.Close();
         }
 
         [Fact]
