@@ -11,7 +11,7 @@ using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.DocumentDistribution.Letters;
 using Velneto.LandeTor.UI.Views;
 using Xunit;
-using static RIS.Tests.Messaging.ChatTests;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Documents
 {
@@ -35,19 +35,19 @@ namespace RIS.Tests.Documents
                 BulkDistributerProperties properties = f as BulkDistributerProperties;
                 if (properties != null)
                 {
-                    ((Button)Member(properties, "btnOK")).PerformClick();
+                    Member<Button>(properties, "btnOK").PerformClick();
                 }
                 return DialogResult.OK;
             }))
             {
-                ((ToolStripMenuItem)Member(shell, "prepLetterToolStripMenuItem")).PerformClick();
+                Member<ToolStripMenuItem>(shell, "prepLetterToolStripMenuItem").PerformClick();
                 Assert.True(Session.PumpUntil(() => Letters(405).Count + Letters(404).Count == before + 2, 20000));
             }
             DataRow letter = Letters(405).Last();
             Assert.StartsWith("Dear ", Encoding.UTF8.GetString((byte[])letter["DOCUMENT"]));
             BulkDistributerDialog queue = Application.OpenForms.OfType<BulkDistributerDialog>().Single();
-            Assert.True(Session.PumpUntil(() => ((StatusStrip)Member(queue, "ssStatus")).Items[0].Text == "Finished."));
-            ((Button)Member(queue, "btnClose")).PerformClick();
+            Assert.True(Session.PumpUntil(() => Member<StatusStrip>(queue, "ssStatus").Items[0].Text == "Finished."));
+            Member<Button>(queue, "btnClose").PerformClick();
             Assert.True(queue.IsDisposed);
         }
 
@@ -63,15 +63,50 @@ namespace RIS.Tests.Documents
                 DocumentPickerDialog picker = f as DocumentPickerDialog;
                 if (picker != null)
                 {
-                    printable = ((Button)Member(picker, "btnPrint")).Enabled;
+                    printable = Member<Button>(picker, "btnPrint").Enabled;
                 }
                 return DialogResult.OK;
             }))
             {
-                ((ToolStripMenuItem)Member(shell, "prepLetterToolStripMenuItem")).PerformClick();
+                Member<ToolStripMenuItem>(shell, "prepLetterToolStripMenuItem").PerformClick();
             }
             Assert.Contains(answered.Seen, s => s.Contains("Aspose license"));
             Assert.False(printable);
+        }
+
+        /// <summary>Sets the visit classes whose new orders get preparation letters (none for null), as the site administrator does.</summary>
+        private static void PrepLetterClasses(string aClasses)
+        {
+            System.Type type = typeof(RISDataStore).Assembly.GetType("RISServer.ServerDatabase");
+            object db = type.GetProperty("Instance").GetValue(null);
+            type.GetMethod("Delete").Invoke(db, new object[] { "CONFIGURATION", "CODE", new object[] { "PrepLetterForPatientClass" } });
+            if (aClasses != null)
+            {
+                type.GetMethod("Insert").Invoke(db, new object[] { "CONFIGURATION", new Dictionary<string, object> { { "CODE", "PrepLetterForPatientClass" }, { "VALUE", aClasses } } });
+            }
+            RISDataStore.getInstance().updateLookupTable(new DataSet("Configuration"));
+            Velneto.LandeTor.r2Common.Utils.GUIConfiguration.getInstance().Reload();
+        }
+
+        [Fact]
+        public void Saving_a_new_order_of_a_preparation_letter_class_opens_its_letters_which_stop_at_the_Aspose_licence()
+        {
+            Session.LoginAs(Session.Scheduler);
+            PrepLetterClasses("1");
+            try
+            {
+                using (Dialogs answered = new Dialogs())
+                {
+                    List<string> seen = RIS.Tests.Patients.OrderScheduleTests.OrderAndBook<ContextAwareNewOrderSchedule>("Order and Schedule", "P7001", new System.DateTime(2026, 12, 29, 9, 0, 0), "Save");
+                    // The save commits in the background; the letters follow it.
+                    Session.PumpUntil(() => seen.Concat(answered.Seen).Any(s => s.Contains("Aspose license")), 10000);
+                    Assert.Contains(seen.Concat(answered.Seen), s => s.Contains("Aspose license"));
+                }
+            }
+            finally
+            {
+                PrepLetterClasses(null);
+            }
         }
     }
 }

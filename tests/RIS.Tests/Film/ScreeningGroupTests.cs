@@ -7,6 +7,7 @@ using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.UI.Main_Components.MammoScreening;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Film
 {
@@ -16,8 +17,8 @@ namespace RIS.Tests.Film
         {
             if (aDialog is BatchNameModal)
             {
-                FilmShell.Find<TextBox>(aDialog, "txtDescription").Text = "Film screening group";
-                FilmShell.Find<Button>(aDialog, "btnOK").PerformClick();
+                Member<TextBox>(aDialog, "txtDescription").Text = "Film screening group";
+                Member<Button>(aDialog, "btnOK").PerformClick();
             }
             return DialogResult.OK;
         }
@@ -28,14 +29,14 @@ namespace RIS.Tests.Film
             using (Dialogs answers = new Dialogs(NameTheGroup))
             {
                 ContextAwareNewBatchMammoSched form = FilmShell.OpenTab<ContextAwareNewBatchMammoSched>("BatchMammoScreening");
-                UltraGrid patients = FilmShell.Find<UltraGrid>(form, "ugPatients");
-                FilmShell.Find<Button>(form, "btnSearch").PerformClick();
+                UltraGrid patients = Member<UltraGrid>(form, "ugPatients");
+                Member<Button>(form, "btnSearch").PerformClick();
                 Assert.True(Session.PumpUntil(() => patients.Rows.Count > 0), string.Join(" // ", answers.Seen));
 
                 UltraGridRow holm = patients.Rows.Cast<UltraGridRow>().Single(r => 904m.Equals(r.Cells["MAMMO_IMPORT_KEY"].Value));
                 patients.Selected.Rows.Clear();
                 patients.Selected.Rows.Add(holm);
-                FilmShell.Find<Button>(form, "btnOK").PerformClick();
+                Member<Button>(form, "btnOK").PerformClick();
                 FilmShell.Pump();
 
                 MammoScreeningGroup.MAMMO_GROUPRow group = RISDataStore.getInstance().getDataByMammoGroup().MAMMO_GROUP.Single(g => g.DESCRIPTION == "Film screening group");
@@ -46,7 +47,48 @@ namespace RIS.Tests.Film
         }
     
         [Fact]
-        public void A_batch_made_from_a_group_is_scheduled_on_the_chosen_modality()
+        public void A_searched_patient_joins_an_existing_group_and_adding_none_is_refused()
+        {
+            RISDataStore store = RISDataStore.getInstance();
+            FilmShell.Start();
+            MammoScreeningGroup group = store.getMammoScreeningGroup(-1);
+            MammoScreeningGroup.MAMMO_GROUPRow row = group.MAMMO_GROUP.NewMAMMO_GROUPRow();
+            row.DESCRIPTION = "Film existing group";
+            row.CREATED_DATE = System.DateTime.Now;
+            group.MAMMO_GROUP.AddMAMMO_GROUPRow(row);
+            decimal groupKey = store.updateMammoGroup(group);
+            using (Dialogs answers = new Dialogs(f =>
+            {
+                if (f is ExistingGroupModal)
+                {
+                    DataGridView groups = Member<DataGridView>(f, "dgvGroups");
+                    groups.CurrentCell = groups.Rows.Cast<DataGridViewRow>().Single(r => groupKey.Equals(((DataRowView)r.DataBoundItem)["MAMMO_GROUP_KEY"])).Cells["DESCRIPTION"];
+                    Member<Button>(f, "btnOK").PerformClick();
+                }
+                return DialogResult.OK;
+            }))
+            {
+                ContextAwareNewBatchMammoSched form = FilmShell.OpenTab<ContextAwareNewBatchMammoSched>("BatchMammoScreening");
+                UltraGrid patients = Member<UltraGrid>(form, "ugPatients");
+                Member<Button>(form, "btnSearch").PerformClick();
+                Assert.True(Session.PumpUntil(() => patients.Rows.Count > 0), string.Join(" // ", answers.Seen));
+                patients.Selected.Rows.Clear();
+                Member<Button>(form, "btnAddToGroup").PerformClick();
+                FilmShell.Pump();
+                Assert.Contains(answers.Seen, s => s.Contains("This group will not be saved until there are patients selected."));
+
+                patients.Selected.Rows.Add(patients.Rows.Cast<UltraGridRow>().Single(r => 905m.Equals(r.Cells["MAMMO_IMPORT_KEY"].Value)));
+                Member<Button>(form, "btnAddToGroup").PerformClick();
+                FilmShell.Pump();
+                DataTable members = store.getMammoGroupPatientListSchema(groupKey, -1).Tables[0];
+                Assert.Equal(new[] { 209m }, members.Rows.Cast<DataRow>().Select(r => (decimal)r["PATIENT_PERSON_KEY"]).ToArray());
+                form.Close();
+            }
+            store.DeleteMammoGroup(groupKey);
+        }
+
+        [Fact]
+        public void A_batch_made_from_a_group_is_scheduled_on_the_chosen_modality_and_its_lay_letters_stop_at_the_licence()
         {
             RISDataStore store = RISDataStore.getInstance();
             using (Dialogs answers = new Dialogs())
@@ -61,33 +103,97 @@ namespace RIS.Tests.Film
                 store.assignImportToGroup(new[] { 907m }, groupKey);
 
                 ContextAwareEditBatchMammoSched form = FilmShell.OpenTab<ContextAwareEditBatchMammoSched>("EditBatchMammoScreening");
-                UltraGrid groups = FilmShell.Find<UltraGrid>(form, "ugGroups");
+                UltraGrid groups = Member<UltraGrid>(form, "ugGroups");
                 groups.Selected.Rows.Clear();
                 groups.Selected.Rows.Add(groups.Rows.Cast<UltraGridRow>().Single(r => groupKey.Equals(r.Cells["MAMMO_GROUP_KEY"].Value)));
-                UltraGrid available = FilmShell.Find<UltraGrid>(form, "ugPatientsAvailable");
+                UltraGrid available = Member<UltraGrid>(form, "ugPatientsAvailable");
                 available.Selected.Rows.Add(available.Rows[0]);
-                FilmShell.Find<NumericUpDown>(form, "nudNumOfPatients").Value = 1;
-                FilmShell.Find<Button>(form, "btnSelectFirstX").PerformClick();
-                FilmShell.Find<Button>(form, "btnSchedule").PerformClick();
+                Member<NumericUpDown>(form, "nudNumOfPatients").Value = 1;
+                Member<Button>(form, "btnSelectFirstX").PerformClick();
+                Member<Button>(form, "btnSchedule").PerformClick();
                 FilmShell.Pump();
 
                 CreateMammoBatchModal schedule = Application.OpenForms.OfType<CreateMammoBatchModal>().Single();
-                FilmShell.Find<ComboBox>(schedule, "cboRP").SelectedValue = 901m;
-                FilmShell.Find<ComboBox>(schedule, "cboSPS").SelectedValue = 901m;
-                UltraGrid modalities = FilmShell.Find<UltraGrid>(schedule, "ugModalities");
+                Member<ComboBox>(schedule, "cboRP").SelectedValue = 901m;
+                Member<ComboBox>(schedule, "cboSPS").SelectedValue = 901m;
+                UltraGrid modalities = Member<UltraGrid>(schedule, "ugModalities");
                 modalities.Selected.Rows.AddRange(modalities.Rows.Cast<UltraGridRow>().ToArray());
-                FilmShell.Find<TextBox>(schedule, "txtBatchDesc").Text = "Film batch";
-                FilmShell.Find<Infragistics.Win.UltraWinEditors.UltraDateTimeEditor>(schedule, "dtSchedFrom").DateTime = System.DateTime.Today.AddDays(40);
-                FilmShell.Find<Infragistics.Win.UltraWinEditors.UltraDateTimeEditor>(schedule, "dtSchedTo").DateTime = System.DateTime.Today.AddDays(42);
-                FilmShell.Find<Button>(schedule, "btnOK").PerformClick();
+                Member<TextBox>(schedule, "txtBatchDesc").Text = "Film batch";
+                Member<Infragistics.Win.UltraWinEditors.UltraDateTimeEditor>(schedule, "dtSchedFrom").DateTime = System.DateTime.Today.AddDays(40);
+                Member<Infragistics.Win.UltraWinEditors.UltraDateTimeEditor>(schedule, "dtSchedTo").DateTime = System.DateTime.Today.AddDays(42);
+                Member<Button>(schedule, "btnOK").PerformClick();
                 FilmShell.Pump();
                 Assert.Empty(answers.Seen);
 
                 MammoScreeningGroup saved = store.getMammoScreeningGroup(groupKey);
                 Assert.Equal("Film batch", saved.MAMMO_BATCH.Single().DESCRIPTION);
                 Assert.False(saved.MAMMO_PATIENT.Single(p => p.PATIENT_PERSON_KEY == 211m).IsSPS_IDNull());
+
+                // The batch's lay letters stop at the refused Aspose licence: past it the picker holds no letters to print.
+                UltraGrid batches = Member<UltraGrid>(form, "ugBatches");
+                batches.Selected.Rows.Clear();
+                batches.Selected.Rows.Add(batches.Rows.Cast<UltraGridRow>().Single(r => saved.MAMMO_BATCH[0].MAMMO_BATCH_KEY.Equals(r.Cells["MAMMO_BATCH_KEY"].Value)));
+                Record.Exception(() => Member<Button>(form, "btnPrintLetters").PerformClick());
+                FilmShell.Pump();
+                Assert.Contains(answers.Seen, s => s.Contains("Aspose license"));
                 form.Close();
             }
+        }
+
+        /// <summary>Sets how many screening patients one server call handles, as the site administrator does.</summary>
+        private static void RecordsPerCall(int aCount)
+        {
+            System.Type db = typeof(RISDataStore).Assembly.GetType("RISServer.ServerDatabase");
+            db.GetMethod("Update").Invoke(db.GetProperty("Instance").GetValue(null), new object[] { "CONFIGURATION", "CODE", "BatchMammoNumberOfRecordsToProcess", "VALUE", aCount.ToString() });
+            RISDataStore.getInstance().updateLookupTable(new DataSet("Configuration"));
+            Velneto.LandeTor.r2Common.Utils.GUIConfiguration.getInstance().Reload();
+        }
+
+        [Fact]
+        public void Patients_removed_in_the_edit_screen_leave_the_group_one_call_at_a_time_and_the_emptied_group_is_deleted()
+        {
+            RISDataStore store = RISDataStore.getInstance();
+            FilmShell.Start();
+            MammoScreeningGroup group = store.getMammoScreeningGroup(-1);
+            MammoScreeningGroup.MAMMO_GROUPRow row = group.MAMMO_GROUP.NewMAMMO_GROUPRow();
+            row.DESCRIPTION = "Film group to empty";
+            row.CREATED_DATE = System.DateTime.Now;
+            group.MAMMO_GROUP.AddMAMMO_GROUPRow(row);
+            decimal groupKey = store.updateMammoGroup(group);
+            store.assignImportToGroup(new[] { 902m, 903m }, groupKey);
+            ContextAwareEditBatchMammoSched form = FilmShell.OpenTab<ContextAwareEditBatchMammoSched>("EditBatchMammoScreening");
+            UltraGrid groups = Member<UltraGrid>(form, "ugGroups");
+            groups.Selected.Rows.Add(groups.Rows.Cast<UltraGridRow>().Single(r => groupKey.Equals(r.Cells["MAMMO_GROUP_KEY"].Value)));
+            UltraGrid available = Member<UltraGrid>(form, "ugPatientsAvailable");
+            // The first click starts a new batch and rebinds the list; the second takes the rest.
+            available.Selected.Rows.Add(available.Rows[0]);
+            foreach (UltraGridRow patient in available.Rows)
+            {
+                available.Selected.Rows.Add(patient);
+            }
+            // Two patients, one a call: the removal runs in the background behind the progress window.
+            int calls = 0;
+            ServiceWse.WSCall watch = (name, args) => { if (name == "removePersonKeysFromMammoScreeningGroup") calls++; };
+            ServiceWse.BeforeWSCall += watch;
+            RecordsPerCall(1);
+            try
+            {
+                Member<Button>(form, "btnRemovePatient").PerformClick();
+            }
+            finally
+            {
+                RecordsPerCall(100);
+                ServiceWse.BeforeWSCall -= watch;
+            }
+            Assert.Equal(2, calls);
+            Assert.Empty(store.getMammoGroupPatientListSchema(groupKey, -1).Tables[0].Rows);
+            Assert.Empty(Application.OpenForms.OfType<ProgressBarWindow>());
+
+            groups.Selected.Rows.Clear();
+            groups.Selected.Rows.Add(groups.Rows.Cast<UltraGridRow>().Single(r => groupKey.Equals(r.Cells["MAMMO_GROUP_KEY"].Value)));
+            Member<Button>(form, "btnDeleteGroup").PerformClick();
+            Assert.DoesNotContain(store.getDataByMammoGroup().MAMMO_GROUP, g => g.MAMMO_GROUP_KEY == groupKey);
+            form.Close();
         }
     }
 }

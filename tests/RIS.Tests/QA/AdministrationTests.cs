@@ -11,6 +11,7 @@ using Velneto.LandeTor.UI.Main_Components.PatientConditions;
 using Velneto.LandeTor.UI.Main_Components.PeerReview;
 using Velneto.LandeTor.UI.Main_Components.RISShortcuts;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.QA
 {
@@ -21,16 +22,16 @@ namespace RIS.Tests.QA
         {
             QAShell.Start();
             var form = QAShell.OpenTab<ManagementReportsForm>("ManagementReports");
-            var reports = QAShell.Find<DataGridView>(form, "dgvReports");
+            var reports = Member<DataGridView>(form, "dgvReports");
             reports.CurrentCell = reports.Rows.Cast<DataGridViewRow>().Single(r => Equals(r.Cells["REPORT"].Value, "Studies by period")).Cells["REPORT"];
-            QAShell.Find<DateTimePicker>(form, "dtpTo").Value = new DateTime(2024, 12, 31);
-            QAShell.Find<DateTimePicker>(form, "dtpFrom").Value = new DateTime(2025, 1, 1);
-            QAShell.Find<Button>(form, "btnRun").PerformClick();
+            Member<DateTimePicker>(form, "dtpTo").Value = new DateTime(2024, 12, 31);
+            Member<DateTimePicker>(form, "dtpFrom").Value = new DateTime(2025, 1, 1);
+            Member<Button>(form, "btnRun").PerformClick();
             Assert.Contains(QAShell.Answers.Seen, s => s.Contains("The start of the period is after its end"));
 
-            QAShell.Find<DateTimePicker>(form, "dtpFrom").Value = new DateTime(2024, 8, 1);
-            QAShell.Find<Button>(form, "btnRun").PerformClick();
-            var result = (System.Data.DataTable)QAShell.Find<DataGridView>(form, "dgvResult").DataSource;
+            Member<DateTimePicker>(form, "dtpFrom").Value = new DateTime(2024, 8, 1);
+            Member<Button>(form, "btnRun").PerformClick();
+            var result = (System.Data.DataTable)Member<DataGridView>(form, "dgvResult").DataSource;
             // The conference studies of August 2024 (5601-5603 start on its first days).
             Assert.Contains(result.Rows.Cast<System.Data.DataRow>(), r => Convert.ToDecimal(r["SITE_WORKLIST_KEY"]) == 5601m);
             Assert.All(result.Rows.Cast<System.Data.DataRow>(), r => Assert.Equal(2024, ((DateTime)r["START_DATETIME"]).Year));
@@ -42,26 +43,26 @@ namespace RIS.Tests.QA
         {
             QAShell.Start();
             var form = QAShell.OpenTab<ManagementReportsForm>("ManagementReports");
-            QAShell.Find<Button>(form, "btnScheduleLog").PerformClick();
+            Member<Button>(form, "btnScheduleLog").PerformClick();
             // The seeded monthly schedule was due: reading the schedules (asynchronously) ran it into the log.
             RIS.Tests.Support.Session.PumpUntil(() => form.Controls.Find("dgvLog", true).Length > 0, 5000);
-            Assert.True(QAShell.Find<DataGridView>(form, "dgvLog").Rows.Count > 0, string.Join("\n", QAShell.Answers.Seen));
+            Assert.True(Member<DataGridView>(form, "dgvLog").Rows.Count > 0, string.Join("\n", QAShell.Answers.Seen));
 
             // Back on the reports tab, the user opens the schedules.
-            var tabs = QAShell.Find<Infragistics.Win.UltraWinTabControl.UltraTabControl>(form, "utcManageAndSchedule");
+            var tabs = Member<Infragistics.Win.UltraWinTabControl.UltraTabControl>(form, "utcManageAndSchedule");
             tabs.SelectedTab = tabs.Tabs["Management Reports"];
-            QAShell.Find<Button>(form, "btnManageScheduled").PerformClick();
-            var schedules = QAShell.Find<DataGridView>(form, "dgvSchedules");
-            QAShell.Find<Button>(form, "btnAdd").PerformClick();
+            Member<Button>(form, "btnManageScheduled").PerformClick();
+            var schedules = Member<DataGridView>(form, "dgvSchedules");
+            Member<Button>(form, "btnAdd").PerformClick();
             var added = ((System.Data.DataRowView)schedules.Rows.Cast<DataGridViewRow>().Last(r => r.DataBoundItem != null).DataBoundItem).Row;
             added["MANAGEMENT_REPORTS_KEY"] = 2m;
             added["EMAIL_ADDRESS"] = "front desk 9001";
-            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            Member<Button>(form, "btnSave").PerformClick();
             Assert.Contains(QAShell.Answers.Seen, s => s.Contains("'front desk 9001' is not an e-mail address"));
             Assert.Null(QAShell.ServerRow("SCHEDULE_MGMT_RPT", "EMAIL_ADDRESS", "front desk 9001"));
 
             added["EMAIL_ADDRESS"] = "frontdesk9001@example.org";
-            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            Member<Button>(form, "btnSave").PerformClick();
             var saved = QAShell.ServerRow("SCHEDULE_MGMT_RPT", "EMAIL_ADDRESS", "frontdesk9001@example.org");
             Assert.True(saved != null, string.Join("\n", QAShell.Answers.Seen));
             Assert.Equal(2m, Convert.ToDecimal(saved["MANAGEMENT_REPORTS_KEY"]));
@@ -80,7 +81,7 @@ namespace RIS.Tests.QA
             {
                 if (f is LabelAndFormDialog)
                 {
-                    DataGridViewRow label = QAShell.Find<DataGridView>(f, "grdForms").Rows.Cast<DataGridViewRow>().Single(r => Convert.ToBoolean(r.Cells[0].Value));
+                    DataGridViewRow label = Member<DataGridView>(f, "grdForms").Rows.Cast<DataGridViewRow>().Single(r => Convert.ToBoolean(r.Cells[0].Value));
                     printed = label.Cells[1].Value + " x" + label.Cells[2].Value;
                 }
                 return DialogResult.Cancel;
@@ -126,19 +127,19 @@ namespace RIS.Tests.QA
             QAShell.Start(RIS.Tests.Support.Session.Scheduler);
             QAShell.Run("Action=TabFocusOrCreate;Tab=ModalityAvailabilityViewer");
             var viewer = Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren.OfType<Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ModalityAvailability.ModalityAvailabilityViewer>().Last();
-            var calendar = Descendants(viewer).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.ModalityAvailabilityViewer.CalendarViewContainer>().Single();
-            var toolStrip = Descendants(viewer).OfType<Velneto.LandeTor.r2Common.Controls.MyViews.MyViewToolStrip>().Single();
+            var calendar = AllControls(viewer).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.ModalityAvailabilityViewer.CalendarViewContainer>().Single();
+            var toolStrip = AllControls(viewer).OfType<Velneto.LandeTor.r2Common.Controls.MyViews.MyViewToolStrip>().Single();
             string[] all = calendar.ModalityTree.GetAllModalities().ToArray();
             calendar.ModalityTree.CheckMultipleModalities(new[] { all[0] });
             // Views are kept in the user's preference file across runs: each run saves its own name.
             string name = "First modality " + DateTime.Now.ToString("HHmmss");
             QAShell.Answer = f =>
             {
-                TextBox text = Descendants(f).OfType<TextBox>().FirstOrDefault(t => t.Name == "txtMyViewName");
+                TextBox text = AllControls(f).OfType<TextBox>().FirstOrDefault(t => t.Name == "txtMyViewName");
                 if (text != null)
                 {
                     text.Text = name;
-                    Descendants(f).OfType<Button>().First(b => b.Name == "btnSave").PerformClick();
+                    AllControls(f).OfType<Button>().First(b => b.Name == "btnSave").PerformClick();
                 }
                 return DialogResult.OK;
             };
@@ -174,7 +175,7 @@ namespace RIS.Tests.QA
             {
                 if (f is ViewShortcuts)
                 {
-                    listed = string.Join("|", Descendants(f).OfType<Label>().Select(l => l.Text));
+                    listed = string.Join("|", AllControls(f).OfType<Label>().Select(l => l.Text));
                 }
                 return DialogResult.OK;
             };
@@ -198,10 +199,10 @@ namespace RIS.Tests.QA
         {
             QAShell.Start();
             var form = QAShell.OpenTab<PatientConditionSearch>("PatientConditionSearch");
-            var queries = QAShell.Find<ListBox>(form, "lstSearchCriteria");
+            var queries = Member<ListBox>(form, "lstSearchCriteria");
             queries.SelectedValue = 9001m;
-            QAShell.Find<Button>(form, "btnSearch").PerformClick();
-            var results = QAShell.Find<ListView>(form, "lstResults");
+            Member<Button>(form, "btnSearch").PerformClick();
+            var results = Member<ListView>(form, "lstResults");
             for (int i = 0; i < 50 && results.Items.Count == 0; i++)
             {
                 QAShell.Pump(100);
@@ -223,14 +224,14 @@ namespace RIS.Tests.QA
             QAShell.Start();
             QAShell.Run("Action=TabFocusOrCreate;Tab=PatientRemindersConditionSearch;WLGroupName=Reminders;OpenedWLNavBar=Navigation");
             var form = Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren.OfType<PatientRemindersConditionSearch>().Last();
-            var list = QAShell.Find<ListView>(form, "lstConditionsView");
+            var list = Member<ListView>(form, "lstConditionsView");
             Assert.Equal(new[] { "Patients due a reminder" }, list.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text).ToArray());
 
-            QAShell.Find<Button>(form, "btnSelect").PerformClick();
+            Member<Button>(form, "btnSelect").PerformClick();
             Assert.Single(QAShell.Answers.Seen);
 
             list.Items[0].Selected = true;
-            QAShell.Find<Button>(form, "btnSelect").PerformClick();
+            Member<Button>(form, "btnSelect").PerformClick();
             QAShell.Pump(1000);
             var worklist = Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren.OfType<Velneto.LandeTor.UI.Main_Components.WorkList.BaseWorkListForm>()
                 .LastOrDefault(f => f.WorkListControl.Controller != null && f.WorkListControl.Controller.WLSpecKey == 9004m);
@@ -263,9 +264,9 @@ namespace RIS.Tests.QA
             {
                 form.Show();
                 form.LoadFromUserPreferenceContainer(preferences);
-                QAShell.Find<CheckBox>(form, "checkBoxAnonymize").Checked = !preferences.PeerReviewAnonymizeReport;
-                bool wanted = QAShell.Find<CheckBox>(form, "checkBoxAnonymize").Checked;
-                QAShell.Find<Button>(form, "btnSetAsDefaultForNewSearches").PerformClick();
+                Member<CheckBox>(form, "checkBoxAnonymize").Checked = !preferences.PeerReviewAnonymizeReport;
+                bool wanted = Member<CheckBox>(form, "checkBoxAnonymize").Checked;
+                Member<Button>(form, "btnSetAsDefaultForNewSearches").PerformClick();
                 Assert.Equal(wanted, UserPreferenceContainer.getInstance(UserContext.getInstance().userID).PeerReviewAnonymizeReport);
             }
         }
@@ -283,10 +284,10 @@ namespace RIS.Tests.QA
                 using (var picker = new Velneto.LandeTor.UI.Permissions.SectionPicker())
                 {
                     picker.Show();
-                    var tree = QAShell.Find<TreeView>(picker, "tvOrgPicker");
+                    var tree = Member<TreeView>(picker, "tvOrgPicker");
                     decimal current = Velneto.Mainc.SectionManager.Instance.SectionCode;
                     // Another of the role's sections when it has one.
-                    TreeNode other = All(tree.Nodes).Where(n => Velneto.Mainc.SectionManager.Instance.getUsersRoleOrgKeys.Contains(Key(n).ToString()))
+                    TreeNode other = AllNodes(tree.Nodes).Where(n => Velneto.Mainc.SectionManager.Instance.getUsersRoleOrgKeys.Contains(Key(n).ToString()))
                         .OrderBy(n => Key(n) == current).First();
                     typeof(Velneto.LandeTor.UI.Permissions.SectionPicker).GetMethod("tvOrgPicker_NodeMouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
                         .Invoke(picker, new object[] { tree, new TreeNodeMouseClickEventArgs(other, MouseButtons.Left, 1, 0, 0) });
@@ -309,25 +310,25 @@ namespace RIS.Tests.QA
             var form = QAShell.OpenTab<ApprovalRuleUserAssociation>("ApprovalRuleUserAssociation");
 
             // By rule: the first active rule is chosen; tech1 is moved to its users.
-            var picker = QAShell.Find<Control>(form, "mpMultiPickerUsersLower");
-            var available = Descendants(picker).OfType<DataGridView>().First();
+            var picker = Member<Control>(form, "mpMultiPickerUsersLower");
+            var available = AllControls(picker).OfType<DataGridView>().First();
             available.ClearSelection();
             available.Rows.Cast<DataGridViewRow>().Single(r => Equals(((System.Data.DataRowView)r.DataBoundItem)["USERID"], "tech1")).Selected = true;
-            Descendants(picker).OfType<Button>().First(b => b.Text == ">").PerformClick();
+            AllControls(picker).OfType<Button>().First(b => b.Text == ">").PerformClick();
 
             // By user: sched1 gets the rule from the list.
-            QAShell.Find<RadioButton>(form, "rbUsers").Checked = true;
-            var users = QAShell.Find<UltraGrid>(form, "ugUsers");
+            Member<RadioButton>(form, "rbUsers").Checked = true;
+            var users = Member<UltraGrid>(form, "ugUsers");
             users.Selected.Rows.Clear();
             users.Selected.Rows.Add(users.Rows.Cast<UltraGridRow>().Single(r => Equals(r.Cells["USERID"].Value, "sched1")));
-            QAShell.Find<ComboBox>(form, "cmbApprovalRules").SelectedValue = 9001m;
-            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            Member<ComboBox>(form, "cmbApprovalRules").SelectedValue = 9001m;
+            Member<Button>(form, "btnSave").PerformClick();
             QAShell.Pump();
 
             Assert.True(QAShell.Answers.Seen.Count == 0, string.Join("\n", QAShell.Answers.Seen));
-            Assert.Equal(9001m, Convert.ToDecimal(QAShell.ServerRow("APRV_RULE_X_APP_USER", "APP_USER_PERSON_KEY", 12m)["APPROVAL_RULE_KEY"]));
-            Assert.Equal(9001m, Convert.ToDecimal(QAShell.ServerRow("APRV_RULE_X_APP_USER", "APP_USER_PERSON_KEY", 13m)["APPROVAL_RULE_KEY"]));
-            Assert.Equal(9001m, Convert.ToDecimal(QAShell.ServerRow("APRV_RULE_X_APP_USER", "APP_USER_PERSON_KEY", 11m)["APPROVAL_RULE_KEY"]));
+            Assert.Equal(9001m, Convert.ToDecimal(ServerRow("APRV_RULE_X_APP_USER", "APP_USER_PERSON_KEY", 12m)["APPROVAL_RULE_KEY"]));
+            Assert.Equal(9001m, Convert.ToDecimal(ServerRow("APRV_RULE_X_APP_USER", "APP_USER_PERSON_KEY", 13m)["APPROVAL_RULE_KEY"]));
+            Assert.Equal(9001m, Convert.ToDecimal(ServerRow("APRV_RULE_X_APP_USER", "APP_USER_PERSON_KEY", 11m)["APPROVAL_RULE_KEY"]));
             form.Close();
         }
 
@@ -338,21 +339,21 @@ namespace RIS.Tests.QA
             var form = QAShell.OpenTab<DynamicWLSearchEditorForm>("DynamicWLSearchEditorForm");
             // New is offered once a search of the (not empty) personal tree is selected.
             SelectSearch(form, "Share9003");
-            QAShell.Find<Button>(form, "btnNewPersonal").PerformClick();
-            Pick(QAShell.Find<ComboBox>(form, "comboBoxSelectWLForResults"), 9003m);
-            Pick(QAShell.Find<ComboBox>(form, "comboBoxSelectNavigationBar"), 9001m);
-            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            Member<Button>(form, "btnNewPersonal").PerformClick();
+            Pick(Member<ComboBox>(form, "comboBoxSelectWLForResults"), 9003m);
+            Pick(Member<ComboBox>(form, "comboBoxSelectNavigationBar"), 9001m);
+            Member<Button>(form, "btnSave").PerformClick();
             Assert.Contains(QAShell.Answers.Seen, s => s.Contains("Fill name field"));
 
-            QAShell.Find<Control>(form, "txtBoxTabDisplayName").Text = "MRSearch9001";
-            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            Member<Control>(form, "txtBoxTabDisplayName").Text = "MRSearch9001";
+            Member<Button>(form, "btnSave").PerformClick();
             QAShell.Pump();
-            var saved = QAShell.ServerRow("DYNAMIC_WORKLIST_CONFIG", "WL_DISPLAY_NAME", "MRSearch9001");
+            var saved = ServerRow("DYNAMIC_WORKLIST_CONFIG", "WL_DISPLAY_NAME", "MRSearch9001");
             Assert.True(saved != null, string.Join("\n", QAShell.Answers.Seen));
             Assert.Equal(9003m, Convert.ToDecimal(saved["REFERENCE_WL_SPEC_KEY"]));
 
             QAShell.Answers.Seen.Clear();
-            QAShell.Find<Button>(form, "btnSQL").PerformClick();
+            Member<Button>(form, "btnSQL").PerformClick();
             Assert.Contains(QAShell.Answers.Seen, s => s.StartsWith("Worklist SQL"));
             form.Close();
         }
@@ -363,15 +364,15 @@ namespace RIS.Tests.QA
             QAShell.Start();
             var form = QAShell.OpenTab<DynamicWLSearchEditorForm>("DynamicWLSearchEditorForm");
             SelectSearch(form, "Edit9001");
-            QAShell.Find<Button>(form, "btnEditPersonal").PerformClick();
-            QAShell.Find<Control>(form, "txtBoxTabDisplayName").Text = "";
-            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            Member<Button>(form, "btnEditPersonal").PerformClick();
+            Member<Control>(form, "txtBoxTabDisplayName").Text = "";
+            Member<Button>(form, "btnSave").PerformClick();
             Assert.Contains(QAShell.Answers.Seen, s => s.Contains("Fill name field"));
 
-            QAShell.Find<Control>(form, "txtBoxTabDisplayName").Text = "Edited9001";
-            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            Member<Control>(form, "txtBoxTabDisplayName").Text = "Edited9001";
+            Member<Button>(form, "btnSave").PerformClick();
             QAShell.Pump();
-            Assert.Equal("Edited9001", QAShell.ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9001m)["WL_DISPLAY_NAME"]);
+            Assert.Equal("Edited9001", ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9001m)["WL_DISPLAY_NAME"]);
             form.Close();
         }
 
@@ -382,11 +383,11 @@ namespace RIS.Tests.QA
             var form = QAShell.OpenTab<DynamicWLSearchEditorForm>("DynamicWLSearchEditorForm");
             SelectSearch(form, "Delete9002");
             QAShell.Answer = f => DialogResult.Yes;
-            QAShell.Find<Button>(form, "btnDeletePersonal").PerformClick();
+            Member<Button>(form, "btnDeletePersonal").PerformClick();
             QAShell.Pump();
             Assert.Contains(QAShell.Answers.Seen, s => s.Contains("Are you sure you want to delete this worklist?"));
-            Assert.Null(QAShell.ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9002m));
-            Assert.DoesNotContain(All(QAShell.Find<TreeView>(form, "trvPersonalSearch").Nodes), n => n.Text.StartsWith("Delete9002"));
+            Assert.Null(ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9002m));
+            Assert.DoesNotContain(AllNodes(Member<TreeView>(form, "trvPersonalSearch").Nodes), n => n.Text.StartsWith("Delete9002"));
             form.Close();
         }
 
@@ -396,11 +397,11 @@ namespace RIS.Tests.QA
             QAShell.Start();
             var form = QAShell.OpenTab<DynamicWLSearchEditorForm>("DynamicWLSearchEditorForm");
             SelectSearch(form, "Share9003");
-            QAShell.Find<Button>(form, "btnEditPersonal").PerformClick();
-            QAShell.Find<CheckBox>(form, "chkShared").Checked = true;
-            QAShell.Find<Button>(form, "btnSave").PerformClick();
+            Member<Button>(form, "btnEditPersonal").PerformClick();
+            Member<CheckBox>(form, "chkShared").Checked = true;
+            Member<Button>(form, "btnSave").PerformClick();
             QAShell.Pump();
-            Assert.Equal("Y", QAShell.ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9003m)["SHARED"]);
+            Assert.Equal("Y", ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9003m)["SHARED"]);
 
             string listed = null;
             QAShell.Answer = f =>
@@ -408,14 +409,14 @@ namespace RIS.Tests.QA
                 if (f is SharedSearchesSelection)
                 {
                     listed = CheckSharedSearch(f, "Share9003");
-                    QAShell.Find<Button>(f, "btnRemoveFromShared").PerformClick();
+                    Member<Button>(f, "btnRemoveFromShared").PerformClick();
                 }
                 return DialogResult.Cancel;
             };
-            QAShell.Find<Button>(form, "btnSharedPersonal").PerformClick();
+            Member<Button>(form, "btnSharedPersonal").PerformClick();
             QAShell.Pump();
             Assert.Contains("Share9003", listed);
-            Assert.Equal("N", QAShell.ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9003m)["SHARED"]);
+            Assert.Equal("N", ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9003m)["SHARED"]);
             form.Close();
         }
 
@@ -429,17 +430,17 @@ namespace RIS.Tests.QA
                 if (f is SharedSearchesSelection)
                 {
                     CheckSharedSearch(f, "Import9004");
-                    QAShell.Find<Button>(f, "btnImport").PerformClick();
+                    Member<Button>(f, "btnImport").PerformClick();
                 }
                 return DialogResult.Cancel;
             };
-            QAShell.Find<Button>(form, "btnSharedPersonal").PerformClick();
+            Member<Button>(form, "btnSharedPersonal").PerformClick();
             QAShell.Pump();
-            var imported = QAShell.ServerRows("DYNAMIC_WORKLIST_CONFIG", "WL_DISPLAY_NAME", "Import9004").Where(r => Equals(r["OWNER_PERSON_KEY"], 14m)).ToList();
+            var imported = ServerRows("DYNAMIC_WORKLIST_CONFIG", "WL_DISPLAY_NAME", "Import9004").Where(r => Equals(r["OWNER_PERSON_KEY"], 14m)).ToList();
             Assert.True(imported.Count == 1, string.Join("\n", QAShell.Answers.Seen));
             Assert.Equal("N", imported[0]["SHARED"]);
-            Assert.Equal(1m, QAShell.ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9004m)["NUMBER_OF_IMPORTS"]);
-            Assert.Equal("Import9004", QAShell.Find<TreeView>(form, "trvPersonalSearch").SelectedNode.Text);
+            Assert.Equal(1m, ServerRow("DYNAMIC_WORKLIST_CONFIG", "DYNAMIC_WORKLIST_CONFIG_KEY", 9004m)["NUMBER_OF_IMPORTS"]);
+            Assert.Equal("Import9004", Member<TreeView>(form, "trvPersonalSearch").SelectedNode.Text);
             form.Close();
         }
 
@@ -449,14 +450,14 @@ namespace RIS.Tests.QA
             QAShell.Start();
             var form = QAShell.OpenTab<DynamicWLSearchEditorForm>("DynamicWLSearchEditorForm");
             SelectSearch(form, "Open9005");
-            QAShell.Find<Button>(form, "btnOpenPersonal").PerformClick();
+            Member<Button>(form, "btnOpenPersonal").PerformClick();
             QAShell.Pump(1500);
             var results = Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren.OfType<Velneto.LandeTor.UI.Main_Components.WorkList.BaseWorkListForm>().LastOrDefault(f => f.Text.Contains("Open9005"));
             Assert.True(results != null, string.Join("\n", QAShell.Answers.Seen));
             Assert.Equal(new[] { 9102m }, results.WorkListControl.ultraGrid1.Rows.Cast<UltraGridRow>().Select(r => Convert.ToDecimal(r.Cells["SITE_WORKLIST_KEY"].Value)).ToArray());
             results.Close();
 
-            QAShell.Find<Button>(form, "btExplainPlan").PerformClick();
+            Member<Button>(form, "btExplainPlan").PerformClick();
             Assert.Contains(QAShell.Answers.Seen, s => s.StartsWith("Explain Plan"));
             form.Close();
         }
@@ -464,7 +465,7 @@ namespace RIS.Tests.QA
         /// <summary>Ticks a search's check box in the shared searches dialog, as a click does; the names it lists.</summary>
         private static string CheckSharedSearch(Form aDialog, string aName)
         {
-            DataGridView view = Descendants(aDialog).OfType<DataGridView>().Single();
+            DataGridView view = AllControls(aDialog).OfType<DataGridView>().Single();
             DataGridViewRow row = view.Rows.Cast<DataGridViewRow>().Single(r => r.Cells.Cast<DataGridViewCell>().Any(c => Equals(c.Value, aName)));
             row.Cells.OfType<DataGridViewCheckBoxCell>().Single().Value = true;
             return string.Join(",", view.Rows.Cast<DataGridViewRow>().SelectMany(r => r.Cells.Cast<DataGridViewCell>().Select(c => c.Value)));
@@ -480,32 +481,15 @@ namespace RIS.Tests.QA
         /// <summary>Selects a saved personal search in the editor's tree, as a click on it does.</summary>
         private static void SelectSearch(DynamicWLSearchEditorForm aForm, string aName)
         {
-            TreeView tree = QAShell.Find<TreeView>(aForm, "trvPersonalSearch");
-            tree.SelectedNode = All(tree.Nodes).First(n => n.Text.StartsWith(aName));
+            TreeView tree = Member<TreeView>(aForm, "trvPersonalSearch");
+            tree.SelectedNode = AllNodes(tree.Nodes).First(n => n.Text.StartsWith(aName));
             QAShell.Pump();
-        }
-
-        private static System.Collections.Generic.IEnumerable<Control> Descendants(Control aParent)
-        {
-            return aParent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
         }
 
         private static decimal Key(TreeNode aNode)
         {
             dynamic info = aNode.Tag;
             return info.Key;
-        }
-
-        private static System.Collections.Generic.IEnumerable<TreeNode> All(TreeNodeCollection aNodes)
-        {
-            foreach (TreeNode node in aNodes)
-            {
-                yield return node;
-                foreach (TreeNode child in All(node.Nodes))
-                {
-                    yield return child;
-                }
-            }
         }
     }
 }

@@ -5,6 +5,7 @@ using RIS.Tests.Support;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
 using Velneto.LandeTor.UI.Views;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.QA
 {
@@ -125,11 +126,6 @@ namespace RIS.Tests.QA
         {
             aBox.Text = aText;
             typeof(Control).GetMethod("OnLeave", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(aBox, new object[] { EventArgs.Empty });
-        }
-
-        public static T Find<T>(Control aParent, string aName) where T : Control
-        {
-            return (T)aParent.Controls.Find(aName, true).First();
         }
     }
 }

@@ -10,6 +10,7 @@ using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Velneto.LandeTor.UI.Views;
 using Xunit;
+using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Reporting
 {
@@ -26,42 +27,23 @@ namespace RIS.Tests.Reporting
         {
             return f =>
             {
-                TreeView tree = Reporting.Member<TreeView>(f, "trvConfList");
-                TreeNode node = tree == null ? null : All(tree.Nodes).FirstOrDefault(n => n.Text == aConference);
+                TreeView tree = Member<TreeView>(f, "trvConfList");
+                TreeNode node = tree == null ? null : AllNodes(tree.Nodes).FirstOrDefault(n => n.Text == aConference);
                 if (node != null)
                 {
                     tree.SelectedNode = node;
                     typeof(Control).GetMethod("OnKeyUp", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(tree, new object[] { new KeyEventArgs(Keys.Down) });
-                    Reporting.Member<CheckBox>(f, "chkRemoveFromConf").Checked = aRemoveFromOriginal;
-                    Reporting.Member<Button>(f, aButton).PerformClick();
+                    Member<CheckBox>(f, "chkRemoveFromConf").Checked = aRemoveFromOriginal;
+                    Member<Button>(f, aButton).PerformClick();
                 }
                 return DialogResult.OK;
             };
-        }
-
-        private static IEnumerable<TreeNode> All(TreeNodeCollection aNodes)
-        {
-            foreach (TreeNode n in aNodes)
-            {
-                yield return n;
-                foreach (TreeNode c in All(n.Nodes))
-                {
-                    yield return c;
-                }
-            }
         }
 
         /// <summary>The conferences that the server lists the study in.</summary>
         private static decimal[] ConferencesOf(decimal aSiteWorklistKey)
         {
             return ServerRows("CONFERENCE_STUDY", "SITE_WORKLIST_KEY", aSiteWorklistKey).Select(r => Convert.ToDecimal(r["CONFERENCE_KEY"])).ToArray();
-        }
-
-        /// <summary>The stand-in's rows of a table whose column holds the value (its database is internal to the program).</summary>
-        private static DataRow[] ServerRows(string aTable, string aColumn, object aValue)
-        {
-            Type db = typeof(RISShellView).Assembly.GetType("RISServer.ServerDatabase");
-            return (DataRow[])db.GetMethod("Find").Invoke(db.GetProperty("Instance").GetValue(null), new object[] { aTable, aColumn, new[] { aValue } });
         }
 
         /// <summary>Opens the conference's worklist through the View Conference dialog; the worklist tab.</summary>
@@ -198,7 +180,7 @@ namespace RIS.Tests.Reporting
                 Assert.NotNull(presentation);
                 Assert.Equal(TumourBoard, presentation.CurrentContext.ConferenceKey);
                 Assert.Contains("(1 pages)", ViewExamsTests.ShownReport(presentation));
-                Reporting.Member<CheckBox>(presentation, "chkPresented").Checked = true;
+                Member<CheckBox>(presentation, "chkPresented").Checked = true;
                 Reporting.Click(presentation, "btnOk");
             }
             Assert.Equal("Y", ServerRows("CONFERENCE_STUDY", "SITE_WORKLIST_KEY", 5603m).Single()["PRESENTED"]);
