@@ -121,20 +121,32 @@ namespace Velneto.LandeTor.Datastore.WebReference
         /// </summary>
         public SPSList getModalitySPSListByDateRange(DateTime aFrom, DateTime aTo, decimal aModalityKey)
         {
-            return Call("getModalitySPSListByDateRange", new object[] { aFrom, aTo, aModalityKey }, () =>
+            return Call("getModalitySPSListByDateRange", new object[] { aFrom, aTo, aModalityKey }, () => SpsListWhere(r => ServerDatabase.SameValue(ServerDatabase.Value(r, "MODALITY_KEY"), aModalityKey), aFrom, aTo));
+        }
+
+        /// <summary>The studies a person attends (SPS_X_RESOURCE) from one time up to another, as getModalitySPSListByDateRange gives them.</summary>
+        public SPSList getSPSListByPersonAndDateRange(DateTime aFrom, DateTime aTo, decimal aPersonKey)
+        {
+            return Call("getSPSListByPersonAndDateRange", new object[] { aFrom, aTo, aPersonKey }, () =>
             {
-                SPSList list = new SPSList();
-                object cancelled = StatusKey("Cancelled");
-                foreach (DataRow sps in Db.Where("SPS", r => ServerDatabase.SameValue(ServerDatabase.Value(r, "MODALITY_KEY"), aModalityKey) && !ServerDatabase.SameValue(ServerDatabase.Value(r, "STATUS_KEY"), cancelled)
-                    && ServerDatabase.Value(r, "START_DATETIME") is DateTime && (DateTime)r["START_DATETIME"] >= aFrom && (DateTime)r["START_DATETIME"] < aTo))
-                {
-                    DataRow row = ServerDatabase.CopyRow(sps, list.VWSPSLIST);
-                    object patient = ServerDatabase.Value(Db.FindByKey("REQUESTED_PROCEDURE", sps["REQUESTED_PROCEDURE_ID"]), "PATIENT_PERSON_KEY");
-                    row["PATIENT_PERSON_KEY"] = ServerDatabase.ConvertTo(patient, typeof(decimal));
-                }
-                list.AcceptChanges();
-                return list;
+                DataRow[] attended = Db.Find("SPS_X_RESOURCE", "PERSON_KEY", aPersonKey);
+                return SpsListWhere(r => attended.Any(a => ServerDatabase.SameValue(a["SPS_ID"], r["SPS_ID"])), aFrom, aTo);
             });
+        }
+
+        private static SPSList SpsListWhere(Func<DataRow, bool> aStudy, DateTime aFrom, DateTime aTo)
+        {
+            SPSList list = new SPSList();
+            object cancelled = StatusKey("Cancelled");
+            foreach (DataRow sps in Db.Where("SPS", r => aStudy(r) && !ServerDatabase.SameValue(ServerDatabase.Value(r, "STATUS_KEY"), cancelled)
+                && ServerDatabase.Value(r, "START_DATETIME") is DateTime && (DateTime)r["START_DATETIME"] >= aFrom && (DateTime)r["START_DATETIME"] < aTo))
+            {
+                DataRow row = ServerDatabase.CopyRow(sps, list.VWSPSLIST);
+                object patient = ServerDatabase.Value(Db.FindByKey("REQUESTED_PROCEDURE", sps["REQUESTED_PROCEDURE_ID"]), "PATIENT_PERSON_KEY");
+                row["PATIENT_PERSON_KEY"] = ServerDatabase.ConvertTo(patient, typeof(decimal));
+            }
+            list.AcceptChanges();
+            return list;
         }
     
         public decimal orderCreated(DataSetContainer dsc) { return Call("orderCreated", new object[] { dsc }, () => StoreOrder(dsc)); }
@@ -232,41 +244,11 @@ namespace Velneto.LandeTor.Datastore.WebReference
                 && !(r.RowState == DataRowState.Modified && r["START_DATETIME", DataRowVersion.Original].Equals(r.START_DATETIME)));
         }
 
-        /// <summary>
-        /// The site's schedule rules (ORDER_RULES, each a filter on a study): a study booked anew
-        /// that matches an active rule refuses the save with the rules it broke, as the server's
-        /// rule-violation fault does, unless the container accepts their severity (warnings and
-        /// info once the user has accepted them, errors only when all rules are overridden).
-        /// </summary>
+        /// <summary>The site's schedule rules (CheckSiteRules) on the studies the container books anew.</summary>
         private static void RefuseBrokenRules(DataSetContainer dsc)
         {
-            if (dsc == null || dsc.spsDetail == null)
-                return;
-            HashSet<DataRow> booked = new HashSet<DataRow>(RebookedStudies(dsc));
-            RefuseBrokenRules(dsc.spsDetail.SPS, booked.Contains, dsc.ValidationRulesOverrideType);
-        }
-
-        /// <summary>The rules check on the studies (rows of a table) that a save changes.</summary>
-        private static void RefuseBrokenRules(DataTable aStudies, Func<DataRow, bool> aChanged, RulesValidationOverride mode)
-        {
-            DataTable rules = Db.Table("ORDER_RULES");
-            if (rules == null)
-                return;
-            int accepted = mode == RulesValidationOverride.OverrideAll ? 2 : mode == RulesValidationOverride.RulesOverride || mode == RulesValidationOverride.AcceptWarnings ? 1 : -1;
-            DataTable broken = rules.Clone();
-            foreach (DataRow rule in Db.Rows("ORDER_RULES"))
-            {
-                if ("Y".Equals(ServerDatabase.Value(rule, "ACTIVE")) && Convert.ToInt32(rule["WARNING_SEVERITY"]) > accepted
-                    && aStudies.Select((string)rule["SQL_EXP"]).Any(aChanged))
-                    broken.ImportRow(rule);
-            }
-            if (broken.Rows.Count == 0)
-                return;
-            System.IO.StringWriter text = new System.IO.StringWriter();
-            using (System.Xml.XmlWriter writer = System.Xml.XmlWriter.Create(text, new System.Xml.XmlWriterSettings { OmitXmlDeclaration = true }))
-                broken.WriteXml(writer);
-            throw new System.Web.Services.Protocols.SoapException("<ExceptionDetail><ExceptionType>Velneto.LandeTor.DB.Messaging.ViolationOfSiteBasedScheduleRuleException</ExceptionType><ExceptionMessage>"
-                + text + "</ExceptionMessage></ExceptionDetail>", System.Web.Services.Protocols.SoapException.ServerFaultCode);
+            if (dsc != null && dsc.spsDetail != null)
+                CheckSiteRules(RebookedStudies(dsc).ToArray<DataRow>(), dsc.ValidationRulesOverrideType);
         }
 
         /// <summary>
