@@ -69,6 +69,35 @@ namespace RIS.Tests.QA
         }
 
         [Fact]
+        public void The_coordinator_schedules_a_saved_search_on_the_application_server()
+        {
+            QAShell.Start();
+            var form = QAShell.OpenTab<QACoordinatorManagementScreen>("QACoordinatorManagementScreen");
+            var configs = Member<UltraGrid>(form, "ugQAWorklistConfig");
+            configs.Selected.Rows.Clear();
+            configs.Selected.Rows.Add(configs.Rows.Cast<UltraGridRow>().Single(r => Equals(r.Cells["DESCRIPTION"].Value, "CT weekly audit 9001")));
+            QAShell.Pump();
+            string trigger = null;
+            QAShell.Answer = f =>
+            {
+                var scheduler = f as Velneto.LandeTor.UI.Utils.ApplicationServer.AppServerSchedulerForm;
+                if (scheduler != null)
+                {
+                    scheduler.TriggerData = "Type=Weekly;Day=Monday;Time=06:30";
+                    trigger = scheduler.TriggerData;
+                }
+                return DialogResult.OK;
+            };
+            Member<Button>(form, "btnEditSchedule").PerformClick();
+            QAShell.Pump();
+            var schedule = QAShell.ServerRow("APP_SERV_TASK_SCHEDULE", "PARAMETERS", "QAWorklistConfigKey=9001");
+            Assert.True(schedule != null, string.Join("\n", QAShell.Answers.Seen));
+            Assert.Equal(trigger, schedule["TRIGGER_DATA"]);
+            Assert.Equal("Y", QAShell.ServerRow("QA_WORKLIST_CONFIG", "QA_WORKLIST_CONFIG_KEY", 9001m)["SCHEDULED"]);
+            form.Close();
+        }
+
+        [Fact]
         public void Assign_auditors_gives_the_selected_study_its_auditor()
         {
             QAShell.Start();
@@ -101,7 +130,7 @@ namespace RIS.Tests.QA
         }
 
         [Fact]
-        public void Confirm_and_acknowledge_move_the_audit_on_and_a_study_without_audit_is_reported()
+        public void Confirm_audits_confirms_an_audited_study_and_reports_one_without_audit()
         {
             QAShell.Start();
             RISDataStore.getInstance().assignAuditors(new[] { 9103m }, 11m, null, null);
@@ -110,10 +139,18 @@ namespace RIS.Tests.QA
             QAShell.Run("Action=ConfirmAuditsAction");
             Assert.Equal("CF", GeneralStatus(9103m));
             Assert.Contains(QAShell.Answers.Seen, s => s.Contains("Not all audits could be confirmed"));
+        }
 
-            QAShell.Select(9103);
+        [Fact]
+        public void The_auditee_acknowledges_a_confirmed_audit()
+        {
+            QAShell.Start();
+            RISDataStore.getInstance().assignAuditors(new[] { 9101m }, 11m, null, null);
+            RISDataStore.getInstance().confirmAudit(9101m);
+
+            QAShell.Select(9101);
             QAShell.Run("Action=AuditeeAcknowledgeAuditAction");
-            Assert.Equal("AK", GeneralStatus(9103m));
+            Assert.Equal("AK", GeneralStatus(9101m));
         }
 
         [Fact]
