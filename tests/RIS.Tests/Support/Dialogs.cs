@@ -58,25 +58,10 @@ namespace RIS.Tests.Support
             }
         }
 
-        private static IEnumerable<string> AllTexts(Control c)
+        private static IEnumerable<string> AllTexts(Form f)
         {
             // Mono's message box draws its text itself; it keeps it in a private field.
-            string boxText = Members.Member<string>(c, "msgbox_text");
-            if (boxText != null)
-            {
-                yield return boxText;
-            }
-            foreach (Control child in c.Controls)
-            {
-                if (!string.IsNullOrEmpty(child.Text))
-                {
-                    yield return child.Text;
-                }
-                foreach (string s in AllTexts(child))
-                {
-                    yield return s;
-                }
-            }
+            return new[] { Members.Member<string>(f, "msgbox_text") }.Concat(Members.AllControls(f).Select(c => c.Text)).Where(t => !string.IsNullOrEmpty(t));
         }
 
         public void Dispose()
