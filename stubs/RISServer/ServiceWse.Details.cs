@@ -53,7 +53,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
         public DataSetContainer getPPSDetailsAsDSC(decimal aPPSKey) { return Study("getPPSDetailsAsDSC", "PPS", "PPS_KEY", aPPSKey); }
         public DataSetContainer getDictationAndReportExtended(decimal aPPSKey) { return Study("getDictationAndReportExtended", "PPS", "PPS_KEY", aPPSKey); }
         public DataSetContainer getDictationAndReportAsPDF(decimal aPPSKey) { return WithReportPDF(Study("getDictationAndReportAsPDF", "PPS", "PPS_KEY", aPPSKey)); }
-        public DataSetContainer getReportAsPDF(decimal aPPSKey) { return Study("getReportAsPDF", "PPS", "PPS_KEY", aPPSKey); }
+        public DataSetContainer getReportAsPDF(decimal aPPSKey) { return WithReportPDF(Study("getReportAsPDF", "PPS", "PPS_KEY", aPPSKey)); }
         public DataSetContainer getDetailsWithPDF(decimal aSiteWorklistKey) { return WithReportPDF(Study("getDetailsWithPDF", "SITE_WORKLIST", "SITE_WORKLIST_KEY", aSiteWorklistKey)); }
         public DataSetContainer getReport(decimal aPPSKey) { return Study("getReport", "PPS", "PPS_KEY", aPPSKey); }
         public DataSetContainer getReportExtendedWithoutPriors(decimal aPPSKey) { return Study("getReportExtendedWithoutPriors", "PPS", "PPS_KEY", aPPSKey); }
@@ -285,32 +285,6 @@ namespace Velneto.LandeTor.Datastore.WebReference
                     Db.FillWhere(st, t.TableName, "TABLE_NAME", table);
                 return st;
             });
-        }
-
-        public SPSList getSPSListByPersonAndDateRange(DateTime aFrom, DateTime aTo, decimal aPersonKey) { return SpsListBy("getSPSListByPersonAndDateRange", "PERSON_KEY", aPersonKey, aFrom, aTo); }
-
-        private SPSList SpsListBy(string method, string column, decimal key, DateTime from, DateTime to)
-        {
-            return Call(method, new object[] { from, to, key }, () =>
-            {
-                SPSList list = new SPSList();
-                foreach (DataTable t in list.Tables)
-                {
-                    Db.EnsureTable(t);
-                    foreach (DataRow r in Db.Where(t.TableName, r => ServerDatabase.SameValue(ServerDatabase.Value(r, column), key) && InRange(ServerDatabase.Value(r, "START_DATETIME"), from, to)))
-                        ServerDatabase.CopyRow(r, t);
-                }
-                list.AcceptChanges();
-                return list;
-            });
-        }
-
-        private static bool InRange(object date, DateTime from, DateTime to)
-        {
-            if (!(date is DateTime))
-                return true;
-            DateTime d = (DateTime)date;
-            return d >= from && d <= to;
         }
 
         #endregion

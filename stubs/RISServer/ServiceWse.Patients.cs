@@ -121,20 +121,32 @@ namespace Velneto.LandeTor.Datastore.WebReference
         /// </summary>
         public SPSList getModalitySPSListByDateRange(DateTime aFrom, DateTime aTo, decimal aModalityKey)
         {
-            return Call("getModalitySPSListByDateRange", new object[] { aFrom, aTo, aModalityKey }, () =>
+            return Call("getModalitySPSListByDateRange", new object[] { aFrom, aTo, aModalityKey }, () => SpsListWhere(r => ServerDatabase.SameValue(ServerDatabase.Value(r, "MODALITY_KEY"), aModalityKey), aFrom, aTo));
+        }
+
+        /// <summary>The studies a person attends (SPS_X_RESOURCE) from one time up to another, as getModalitySPSListByDateRange gives them.</summary>
+        public SPSList getSPSListByPersonAndDateRange(DateTime aFrom, DateTime aTo, decimal aPersonKey)
+        {
+            return Call("getSPSListByPersonAndDateRange", new object[] { aFrom, aTo, aPersonKey }, () =>
             {
-                SPSList list = new SPSList();
-                object cancelled = StatusKey("Cancelled");
-                foreach (DataRow sps in Db.Where("SPS", r => ServerDatabase.SameValue(ServerDatabase.Value(r, "MODALITY_KEY"), aModalityKey) && !ServerDatabase.SameValue(ServerDatabase.Value(r, "STATUS_KEY"), cancelled)
-                    && ServerDatabase.Value(r, "START_DATETIME") is DateTime && (DateTime)r["START_DATETIME"] >= aFrom && (DateTime)r["START_DATETIME"] < aTo))
-                {
-                    DataRow row = ServerDatabase.CopyRow(sps, list.VWSPSLIST);
-                    object patient = ServerDatabase.Value(Db.FindByKey("REQUESTED_PROCEDURE", sps["REQUESTED_PROCEDURE_ID"]), "PATIENT_PERSON_KEY");
-                    row["PATIENT_PERSON_KEY"] = ServerDatabase.ConvertTo(patient, typeof(decimal));
-                }
-                list.AcceptChanges();
-                return list;
+                DataRow[] attended = Db.Find("SPS_X_RESOURCE", "PERSON_KEY", aPersonKey);
+                return SpsListWhere(r => attended.Any(a => ServerDatabase.SameValue(a["SPS_ID"], r["SPS_ID"])), aFrom, aTo);
             });
+        }
+
+        private static SPSList SpsListWhere(Func<DataRow, bool> aStudy, DateTime aFrom, DateTime aTo)
+        {
+            SPSList list = new SPSList();
+            object cancelled = StatusKey("Cancelled");
+            foreach (DataRow sps in Db.Where("SPS", r => aStudy(r) && !ServerDatabase.SameValue(ServerDatabase.Value(r, "STATUS_KEY"), cancelled)
+                && ServerDatabase.Value(r, "START_DATETIME") is DateTime && (DateTime)r["START_DATETIME"] >= aFrom && (DateTime)r["START_DATETIME"] < aTo))
+            {
+                DataRow row = ServerDatabase.CopyRow(sps, list.VWSPSLIST);
+                object patient = ServerDatabase.Value(Db.FindByKey("REQUESTED_PROCEDURE", sps["REQUESTED_PROCEDURE_ID"]), "PATIENT_PERSON_KEY");
+                row["PATIENT_PERSON_KEY"] = ServerDatabase.ConvertTo(patient, typeof(decimal));
+            }
+            list.AcceptChanges();
+            return list;
         }
     
         public decimal orderCreated(DataSetContainer dsc) { return Call("orderCreated", new object[] { dsc }, () => StoreOrder(dsc)); }
@@ -151,6 +163,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
             {
                 if (!aForceScheduled)
                     RefuseClosedTimes(dsc);
+                RefuseBrokenRules(dsc);
                 decimal order = StoreOrder(dsc);
                 SetStudyStatus(SpsIdsOf(dsc), aArrive ? "Arrived" : "Scheduled");
                 return order;
@@ -221,8 +234,22 @@ namespace Velneto.LandeTor.Datastore.WebReference
             return orderKey;
         }
     
-        public void studyScheduled2(DataSetContainer dsc) { Call("studyScheduled2", new object[] { dsc }, () => { RefuseClosedTimes(dsc); SaveWithStatus(dsc, "Scheduled"); }); }
-        public void studyUpdated(DataSetContainer dsc) { Call("studyUpdated", new object[] { dsc }, () => { RefuseClosedTimes(dsc); SaveWithStatus(dsc, null); }); }
+        public void studyScheduled2(DataSetContainer dsc) { Call("studyScheduled2", new object[] { dsc }, () => { RefuseClosedTimes(dsc); RefuseBrokenRules(dsc); SaveWithStatus(dsc, "Scheduled"); }); }
+        public void studyUpdated(DataSetContainer dsc) { Call("studyUpdated", new object[] { dsc }, () => { RefuseClosedTimes(dsc); RefuseBrokenRules(dsc); SaveWithStatus(dsc, null); }); }
+
+        /// <summary>The studies of the container that are booked anew or given a new time.</summary>
+        private static IEnumerable<SPSDetail.SPSRow> RebookedStudies(DataSetContainer dsc)
+        {
+            return dsc.spsDetail.SPS.Rows.Cast<SPSDetail.SPSRow>().Where(r => (r.RowState == DataRowState.Added || r.RowState == DataRowState.Modified) && !r.IsSTART_DATETIMENull()
+                && !(r.RowState == DataRowState.Modified && r["START_DATETIME", DataRowVersion.Original].Equals(r.START_DATETIME)));
+        }
+
+        /// <summary>The site's schedule rules (CheckSiteRules) on the studies the container books anew.</summary>
+        private static void RefuseBrokenRules(DataSetContainer dsc)
+        {
+            if (dsc != null && dsc.spsDetail != null)
+                CheckSiteRules(RebookedStudies(dsc).ToArray<DataRow>(), dsc.ValidationRulesOverrideType);
+        }
 
         /// <summary>
         /// A study given a new time may not be booked while its modality is closed: an
@@ -234,10 +261,9 @@ namespace Velneto.LandeTor.Datastore.WebReference
             if (dsc == null || dsc.spsDetail == null)
                 return;
             object closed = ServerDatabase.Value(Db.Find("CONFIGURATION", "CODE", "DefUnAvailIndKey").FirstOrDefault(), "VALUE");
-            foreach (SPSDetail.SPSRow sps in dsc.spsDetail.SPS.Rows.Cast<SPSDetail.SPSRow>().Where(r => r.RowState == DataRowState.Added || r.RowState == DataRowState.Modified))
+            foreach (SPSDetail.SPSRow sps in RebookedStudies(dsc))
             {
-                if (sps.IsSTART_DATETIMENull() || sps.IsMODALITY_KEYNull() || closed == null
-                    || (sps.RowState == DataRowState.Modified && sps["START_DATETIME", DataRowVersion.Original].Equals(sps.START_DATETIME)))
+                if (sps.IsMODALITY_KEYNull() || closed == null)
                     continue;
                 DateTime start = sps.START_DATETIME, end = start.AddMinutes(sps.IsDURATIONNull() ? 0 : (double)sps.DURATION);
                 foreach (DataRow exception in Db.Find("MODALITY_AVAILABLE_EXCEPTION", "MODALITY_KEY", sps.MODALITY_KEY))

@@ -73,5 +73,77 @@ namespace RIS.Tests.Documents
             Assert.Contains(answered.Seen, s => s.Contains("Aspose license"));
             Assert.False(printable);
         }
+
+        /// <summary>Sets the visit classes whose new orders get preparation letters (none for null), as the site administrator does.</summary>
+        private static void PrepLetterClasses(string aClasses)
+        {
+            Setting("PrepLetterForPatientClass", aClasses);
+        }
+
+        /// <summary>Sets a site setting (removes it for null), as the site administrator does.</summary>
+        private static void Setting(string aCode, string aValue)
+        {
+            System.Type type = typeof(RISDataStore).Assembly.GetType("RISServer.ServerDatabase");
+            object db = type.GetProperty("Instance").GetValue(null);
+            type.GetMethod("Delete").Invoke(db, new object[] { "CONFIGURATION", "CODE", new object[] { aCode } });
+            if (aValue != null)
+            {
+                type.GetMethod("Insert").Invoke(db, new object[] { "CONFIGURATION", new Dictionary<string, object> { { "CODE", aCode }, { "VALUE", aValue } } });
+            }
+            RISDataStore.getInstance().updateLookupTable(new DataSet("Configuration"));
+            Velneto.LandeTor.r2Common.Utils.GUIConfiguration.getInstance().Reload();
+        }
+
+        [Fact]
+        public void Signing_a_report_whose_BIRADS_category_asks_for_the_lay_letter_saves_and_the_letter_stops_at_the_Aspose_licence()
+        {
+            // The mammography flow prints lay letters on signing; study 6501's category prints at once.
+            Setting("MammographyFlowInUse", "US_MM");
+            Setting("PrintLayLetterAutoOnStatus", "8");
+            try
+            {
+                ContextAwareDiagnose diagnose;
+                using (new Dialogs())
+                {
+                    RIS.Tests.Reporting.Reporting.Shell(Session.Radiologist);
+                    diagnose = RIS.Tests.Reporting.Reporting.Open<ContextAwareDiagnose>("Diagnose", 6501);
+                }
+                using (Dialogs answered = new Dialogs(DialogResult.Yes))
+                {
+                    Assert.Null(Record.Exception(() => RIS.Tests.Reporting.Reporting.Click(diagnose, "btnSign")));
+                    Session.PumpUntil(() => 8m.Equals(RIS.Tests.Reporting.Reporting.Row(6501)["STATUS_KEY"]), 10000);
+                    // The licence message, then the picker with no letters; no error follows.
+                    Assert.True(answered.Seen.FirstOrDefault()?.Contains("Aspose license") == true, string.Join(" ## ", answered.Seen));
+                    Assert.All(answered.Seen.Skip(1), s => Assert.StartsWith("Documents |", s));
+                }
+                Assert.Equal(8m, RIS.Tests.Reporting.Reporting.Row(6501)["STATUS_KEY"]);
+            }
+            finally
+            {
+                Setting("MammographyFlowInUse", null);
+                Setting("PrintLayLetterAutoOnStatus", null);
+            }
+        }
+
+        [Fact]
+        public void Saving_a_new_order_of_a_preparation_letter_class_opens_its_letters_which_stop_at_the_Aspose_licence()
+        {
+            Session.LoginAs(Session.Scheduler);
+            PrepLetterClasses("1");
+            try
+            {
+                using (Dialogs answered = new Dialogs())
+                {
+                    List<string> seen = RIS.Tests.Patients.OrderScheduleTests.OrderAndBook<ContextAwareNewOrderSchedule>("Order and Schedule", "P7001", new System.DateTime(2026, 12, 29, 9, 0, 0), "Save");
+                    // The save commits in the background; the letters follow it.
+                    Session.PumpUntil(() => seen.Concat(answered.Seen).Any(s => s.Contains("Aspose license")), 10000);
+                    Assert.Contains(seen.Concat(answered.Seen), s => s.Contains("Aspose license"));
+                }
+            }
+            finally
+            {
+                PrepLetterClasses(null);
+            }
+        }
     }
 }

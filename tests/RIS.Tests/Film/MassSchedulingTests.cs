@@ -18,20 +18,24 @@ namespace RIS.Tests.Film
 {
     public class MassSchedulingTests
     {
-        /// <summary>Builds and saves a filter "last name starts with aPrefix" in the filter editor.</summary>
-        private static void SaveNameFilter(string aName, string aPrefix)
+        /// <summary>Answers the filter editor that New opens: a filter "last name starts with aPrefix", saved.</summary>
+        private static DialogResult SaveNameFilter(Form aDialog, string aName, string aPrefix)
         {
-            MammoCreateFilterForm editor = new MammoCreateFilterForm();
-            editor.Show();
-            Member<TextBox>(editor, "nameTextBox").Text = aName;
-            Member<TextBox>(editor, "descriptionTextBox").Text = "Last names starting with " + aPrefix;
-            Member<Button>(editor, "addNewFieldButton").PerformClick();
-            FilmShell.Pump();
-            StringCondition condition = Member<StringCondition>(editor, "StringCondition");
-            Member<ComboBox>(condition, "relationCombobox").SelectedIndex = 0;
-            Member<TextBox>(condition, "Value").Text = aPrefix;
-            Member<Button>(editor, "btnSave").PerformClick();
-            editor.Close();
+            MammoCreateFilterForm editor = aDialog as MammoCreateFilterForm;
+            if (editor != null)
+            {
+                Member<TextBox>(editor, "nameTextBox").Text = aName;
+                Member<TextBox>(editor, "descriptionTextBox").Text = "Last names starting with " + aPrefix;
+                using (new Dialogs(PickLastName))
+                {
+                    Member<Button>(editor, "addNewFieldButton").PerformClick();
+                }
+                StringCondition condition = Member<StringCondition>(editor, "StringCondition");
+                Member<ComboBox>(condition, "relationCombobox").SelectedIndex = 0;
+                Member<TextBox>(condition, "Value").Text = aPrefix;
+                Member<Button>(editor, "btnSave").PerformClick();
+            }
+            return DialogResult.OK;
         }
 
         private static DialogResult PickLastName(Form aDialog)
@@ -50,12 +54,16 @@ namespace RIS.Tests.Film
         public void A_saved_filter_lists_its_patients_for_mass_scheduling_and_their_proposals_are_booked()
         {
             FilmShell.Start();
-            using (Dialogs answers = new Dialogs(PickLastName))
+            MassSchedulingFilteredList form;
+            using (new Dialogs(f => SaveNameFilter(f, "Names with And", "and")))
             {
-                SaveNameFilter("Names with And", "and");
-                MassSchedulingFilteredList form = FilmShell.OpenTab<MassSchedulingFilteredList>("MassSchedulingFilteredList");
-                ComboBox filters = Member<ComboBox>(form, "cboFilters");
-                filters.SelectedItem = filters.Items.Cast<MammoSavedFilters.MAMMO_SAVED_FILTERSRow>().Single(r => r.MAMMO_FILTER_NAME == "Names with And");
+                form = FilmShell.OpenTab<MassSchedulingFilteredList>("MassSchedulingFilteredList");
+                Member<Button>(form, "btnNew").PerformClick();
+            }
+            // The new filter is the one chosen.
+            Assert.Equal("Names with And", ((MammoSavedFilters.MAMMO_SAVED_FILTERSRow)Member<ComboBox>(form, "cboFilters").SelectedItem).MAMMO_FILTER_NAME);
+            using (Dialogs answers = new Dialogs())
+            {
                 Member<Button>(form, "btnApply").PerformClick();
                 DataTable patients = (DataTable)Member<UltraGrid>(form, "ugPatientList").DataSource;
                 Assert.Equal(new object[] { "Andersen" }, patients.Rows.Cast<DataRow>().Select(r => r["LAST_NAME"]).ToArray());
@@ -95,6 +103,40 @@ namespace RIS.Tests.Film
                     form.Close();
                 }
             }
+        }
+
+        [Fact]
+        public void The_distribution_command_of_a_batch_marks_its_studies_printed_and_sends_the_letters_one_study_a_call()
+        {
+            FilmShell.Start();
+            System.Collections.Generic.List<decimal[]> printed = new System.Collections.Generic.List<decimal[]>();
+            System.Collections.Concurrent.ConcurrentQueue<decimal[]> sent = new System.Collections.Concurrent.ConcurrentQueue<decimal[]>();
+            Velneto.LandeTor.Datastore.WebReference.ServiceWse.WSCall watch = (name, args) =>
+            {
+                if (name == "SetBatchPrintedFlagPerSPSs") printed.Add((decimal[])args[0]);
+                if (name == "DistributeMassReports") sent.Enqueue((decimal[])args[1]);
+            };
+            Velneto.LandeTor.Datastore.WebReference.ServiceWse.BeforeWSCall += watch;
+            try
+            {
+                WindowsFormsMassSchedulingApplication<MassSchedulingWorkItem, MassSchedulingShell> application =
+                    new WindowsFormsMassSchedulingApplication<MassSchedulingWorkItem, MassSchedulingShell>("MassSchedulingCatalog.xml", 1);
+                application.Run();
+                DistributeMassCallInLettersEventArgs letters = new DistributeMassCallInLettersEventArgs { SGTypeKey = 1, SPSIDs = new[] { 604m, 605m }, isBatch = true, DeliveryMethod = 1, SendTo = "Front desk", Copies = 1 };
+                application.RootWorkItem.Commands["DistributeMassReportsCommand"].Execute(letters);
+                Assert.True(letters.Distributed);
+                Assert.True(Session.PumpUntil(() => sent.Count == 2, 5000));
+            }
+            finally
+            {
+                Velneto.LandeTor.Datastore.WebReference.ServiceWse.BeforeWSCall -= watch;
+                foreach (Form form in RISShellView.getInstance().MdiChildren.OfType<MassSchedulingShell>())
+                {
+                    form.Close();
+                }
+            }
+            Assert.Equal(new[] { 604m, 605m }, printed.Single());
+            Assert.Equal(new[] { new[] { 604m }, new[] { 605m } }, sent.ToArray());
         }
     }
 }

@@ -39,5 +39,26 @@ namespace RIS.Tests.Patients
             }
             Assert.Empty(seen);
         }
+
+        [Fact]
+        public void The_resource_schedule_lists_the_studies_of_the_picked_person_on_the_day()
+        {
+            Screens.Shell(Session.Scheduler);
+            List<string> seen = new List<string>();
+            using (Screens.Answer(seen))
+            {
+                var view = Screens.Launch<Velneto.LandeTor.UI.Main_Components.ResourceCalendar.ResourceScheduleView>("Resource Schedule");
+                // The user picks Dr Porter and 2026-12-21, then Apply.
+                Member<ComboBox>(view, "cbxPerson").SelectedValue = 11011m;
+                Member<VelnetoDateTimePicker>(view, "dtDate").Value = new DateTime(2026, 12, 21);
+                Member<Button>(view, "btnApply").PerformClick();
+                var grid = Member<Infragistics.Win.UltraWinGrid.UltraGrid>(view, "ugModalityUsage");
+                System.Data.DataRow study = ((System.Data.DataTable)grid.DataSource).Rows.Cast<System.Data.DataRow>().Single();
+                Assert.Equal("CT Chest", study["Study"]);
+                Assert.Equal(new TimeSpan(10, 0, 0), study["Time"]);
+                Assert.Equal(20m, study["Duration"]);
+            }
+            Assert.Empty(seen);
+        }
     }
 }
