@@ -77,29 +77,15 @@ namespace RIS.Tests.Documents
         /// <summary>Sets the visit classes whose new orders get preparation letters (none for null), as the site administrator does.</summary>
         private static void PrepLetterClasses(string aClasses)
         {
-            Setting("PrepLetterForPatientClass", aClasses);
-        }
-
-        /// <summary>Sets a site setting (removes it for null), as the site administrator does.</summary>
-        private static void Setting(string aCode, string aValue)
-        {
-            System.Type type = typeof(RISDataStore).Assembly.GetType("RISServer.ServerDatabase");
-            object db = type.GetProperty("Instance").GetValue(null);
-            type.GetMethod("Delete").Invoke(db, new object[] { "CONFIGURATION", "CODE", new object[] { aCode } });
-            if (aValue != null)
-            {
-                type.GetMethod("Insert").Invoke(db, new object[] { "CONFIGURATION", new Dictionary<string, object> { { "CODE", aCode }, { "VALUE", aValue } } });
-            }
-            RISDataStore.getInstance().updateLookupTable(new DataSet("Configuration"));
-            Velneto.LandeTor.r2Common.Utils.GUIConfiguration.getInstance().Reload();
+            SiteSetting("PrepLetterForPatientClass", aClasses);
         }
 
         [Fact]
         public void Signing_a_report_whose_BIRADS_category_asks_for_the_lay_letter_saves_and_the_letter_stops_at_the_Aspose_licence()
         {
             // The mammography flow prints lay letters on signing; study 6501's category prints at once.
-            Setting("MammographyFlowInUse", "US_MM");
-            Setting("PrintLayLetterAutoOnStatus", "8");
+            SiteSetting("MammographyFlowInUse", "US_MM");
+            SiteSetting("PrintLayLetterAutoOnStatus", "8");
             try
             {
                 ContextAwareDiagnose diagnose;
@@ -120,8 +106,8 @@ namespace RIS.Tests.Documents
             }
             finally
             {
-                Setting("MammographyFlowInUse", null);
-                Setting("PrintLayLetterAutoOnStatus", null);
+                SiteSetting("MammographyFlowInUse", null);
+                SiteSetting("PrintLayLetterAutoOnStatus", null);
             }
         }
 

@@ -146,10 +146,7 @@ namespace RIS.Tests.Film
         /// <summary>Sets how many screening patients one server call handles, as the site administrator does.</summary>
         private static void RecordsPerCall(int aCount)
         {
-            System.Type db = typeof(RISDataStore).Assembly.GetType("RISServer.ServerDatabase");
-            db.GetMethod("Update").Invoke(db.GetProperty("Instance").GetValue(null), new object[] { "CONFIGURATION", "CODE", "BatchMammoNumberOfRecordsToProcess", "VALUE", aCount.ToString() });
-            RISDataStore.getInstance().updateLookupTable(new DataSet("Configuration"));
-            Velneto.LandeTor.r2Common.Utils.GUIConfiguration.getInstance().Reload();
+            SiteSetting("BatchMammoNumberOfRecordsToProcess", aCount.ToString());
         }
 
         [Fact]

@@ -162,7 +162,7 @@ namespace RIS.Tests.Messaging
 
                 // The chat's participant list: the user right-clicks Tom Tecker and picks "Add to my contacts".
                 object participants = Member<object>(list.FindChat("11_12").ChatControl, "currentChatContactsCtl");
-                Velneto.LandeTor.r2Common.Controls.TreeNodeCS techNode = Nodes((Member<TreeView>(participants, "trvForCurrentChat")).Nodes).OfType<Velneto.LandeTor.r2Common.Controls.TreeNodeCS>().First(n => n.NodeKey == "12");
+                Velneto.LandeTor.r2Common.Controls.TreeNodeCS techNode = AllNodes(Member<TreeView>(participants, "trvForCurrentChat").Nodes).OfType<Velneto.LandeTor.r2Common.Controls.TreeNodeCS>().First(n => n.NodeKey == "12");
                 participants.GetType().GetField("m_lastSelectedNode", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(participants, techNode);
                 List<string> said = new List<string>();
                 using (new Dialogs(f =>
@@ -193,11 +193,6 @@ namespace RIS.Tests.Messaging
                 XElement readers = XElement.Parse(prefs.ChatUserGroups).Descendants("GROUP_NODE").Single(g => (string)g.Attribute("val") == "Readers 6050");
                 Assert.Contains(readers.Elements("CONTACT_NODE"), c => (string)c.Attribute("NODE_KEY") == "12");
             }
-        }
-
-        private static IEnumerable<TreeNode> Nodes(TreeNodeCollection aNodes)
-        {
-            return aNodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(Nodes(n.Nodes)));
         }
     }
 }

@@ -50,7 +50,7 @@ namespace RIS.Tests.QA
                 }
                 return DialogResult.Cancel;
             };
-            QAShell.Setting("EnableLabelsAndFormsAutoPrint", "Y");
+            SiteSetting("EnableLabelsAndFormsAutoPrint", "Y");
             try
             {
                 Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Arrive");
@@ -58,7 +58,7 @@ namespace RIS.Tests.QA
             }
             finally
             {
-                QAShell.Setting("EnableLabelsAndFormsAutoPrint", "N");
+                SiteSetting("EnableLabelsAndFormsAutoPrint", "N");
             }
             Assert.Equal(3m, RIS.Tests.Worklists.WorklistTab.Study(sps)["STATUS_KEY"]);
             Assert.True(printed == "Patient label x2", string.Join("\n", QAShell.Answers.Seen));
@@ -107,9 +107,9 @@ namespace RIS.Tests.QA
                 }
                 return DialogResult.OK;
             };
-            ((ToolStripMenuItem)typeof(Velneto.LandeTor.r2Common.Controls.MyViews.MyViewToolStrip).GetField("myViewsNewContextMenuItemAddMyView", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(toolStrip)).PerformClick();
+            Member<ToolStripMenuItem>(toolStrip, "myViewsNewContextMenuItemAddMyView").PerformClick();
             QAShell.Pump(500);
-            var views = (ToolStrip)typeof(Velneto.LandeTor.r2Common.Controls.MyViews.MyViewToolStrip).GetField("tsMyViewToolStrip", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(toolStrip);
+            var views = Member<ToolStrip>(toolStrip, "tsMyViewToolStrip");
             ToolStripItem saved = views.Items.Cast<ToolStripItem>().SingleOrDefault(b => b.Text == name);
             try
             {
@@ -143,7 +143,7 @@ namespace RIS.Tests.QA
                 }
                 return DialogResult.OK;
             };
-            ((ToolStripMenuItem)typeof(Velneto.LandeTor.UI.Views.RISShellView).GetField("viewRISShortcutsToolStripMenuItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(shell)).PerformClick();
+            Member<ToolStripMenuItem>(shell, "viewRISShortcutsToolStripMenuItem").PerformClick();
             Assert.True(listed != null, string.Join("\n", QAShell.Answers.Seen));
             Assert.Contains("ActionButtonsNext|" + new Velneto.LandeTor.r2Common.RISShortcuts.RISAppShortcut(false, true, true, "N"), listed);
             Assert.Contains("ActionButtonsPrevious|", listed);

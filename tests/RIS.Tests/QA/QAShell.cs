@@ -98,29 +98,6 @@ namespace RIS.Tests.QA
                 .Select(Velneto.LandeTor.UI.Main_Components.DataWindowViewers.RISContext.CreateContextFromWLRow).ToList();
         }
 
-        /// <summary>A server row, as the stand-in keeps it.</summary>
-        public static System.Data.DataRow ServerRow(string aTable, string aColumn, object aValue)
-        {
-            return ServerRows(aTable, aColumn, aValue).FirstOrDefault();
-        }
-
-        /// <summary>The stand-in's rows of a table whose column holds the value (its database is internal to the program).</summary>
-        public static System.Data.DataRow[] ServerRows(string aTable, string aColumn, object aValue)
-        {
-            Type db = typeof(RISShellView).Assembly.GetType("RISServer.ServerDatabase");
-            object instance = db.GetProperty("Instance").GetValue(null);
-            return (System.Data.DataRow[])db.GetMethod("Find").Invoke(instance, new object[] { aTable, aColumn, new[] { aValue } });
-        }
-
-        /// <summary>Sets a seeded site setting on the server, as its administrator does, and has the program read the settings again.</summary>
-        public static void Setting(string aCode, string aValue)
-        {
-            Type db = typeof(RISShellView).Assembly.GetType("RISServer.ServerDatabase");
-            db.GetMethod("Update").Invoke(db.GetProperty("Instance").GetValue(null), new object[] { "CONFIGURATION", "CODE", aCode, "VALUE", aValue });
-            Velneto.LandeTor.Datastore.RISDataStore.getInstance().updateLookupTable(new System.Data.DataSet("Configuration"));
-            Velneto.LandeTor.r2Common.Utils.GUIConfiguration.getInstance().Reload();
-        }
-
         /// <summary>Types a text into a box and leaves it, as the user does before pressing a button.</summary>
         public static void Type(Control aBox, string aText)
         {

@@ -22,10 +22,7 @@ namespace RIS.Tests.Reporting
         /// <summary>Makes the site report in the RIS (N) or externally (P), as its administrator sets it.</summary>
         internal static void SiteReporting(string aValue)
         {
-            Type db = typeof(RISShellView).Assembly.GetType("RISServer.ServerDatabase");
-            db.GetMethod("Update").Invoke(db.GetProperty("Instance").GetValue(null), new object[] { "CONFIGURATION", "CODE", "UseExternalReporting", "VALUE", aValue });
-            RISDataStore.getInstance().updateLookupTable(new DataSet("Configuration"));
-            GUIConfiguration.getInstance().Reload();
+            SiteSetting("UseExternalReporting", aValue);
         }
 
         [Fact]

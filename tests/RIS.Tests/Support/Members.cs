@@ -52,6 +52,23 @@ namespace RIS.Tests.Support
             return (DataRow[])db.GetMethod("Find").Invoke(Member<object>(db, "Instance"), new object[] { aTable, aColumn, new[] { aValue } });
         }
 
+        /// <summary>Sets a site setting on the server stand-in (removes it for null), as the site administrator does, and has the program read the settings again.</summary>
+        public static void SiteSetting(string aCode, string aValue)
+        {
+            System.Type type = typeof(Velneto.LandeTor.UI.Views.RISShellView).Assembly.GetType("RISServer.ServerDatabase");
+            object db = Member<object>(type, "Instance");
+            if (aValue == null)
+            {
+                type.GetMethod("Delete").Invoke(db, new object[] { "CONFIGURATION", "CODE", new object[] { aCode } });
+            }
+            else if ((int)type.GetMethod("Update").Invoke(db, new object[] { "CONFIGURATION", "CODE", aCode, "VALUE", aValue }) == 0)
+            {
+                type.GetMethod("Insert").Invoke(db, new object[] { "CONFIGURATION", new Dictionary<string, object> { { "CODE", aCode }, { "VALUE", aValue } } });
+            }
+            Velneto.LandeTor.Datastore.RISDataStore.getInstance().updateLookupTable(new DataSet("Configuration"));
+            Velneto.LandeTor.r2Common.Utils.GUIConfiguration.getInstance().Reload();
+        }
+
         /// <summary>The first of those rows; null when there is none.</summary>
         public static DataRow ServerRow(string aTable, string aColumn, object aValue)
         {
