@@ -86,7 +86,7 @@ namespace RIS.Tests.QA
                 }
                 return DialogResult.Cancel;
             };
-            QAShell.Setting("EnableLabelsAndFormsAutoPrint", "Y");
+            SiteSetting("EnableLabelsAndFormsAutoPrint", "Y");
             try
             {
                 Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Arrive");
@@ -94,7 +94,7 @@ namespace RIS.Tests.QA
             }
             finally
             {
-                QAShell.Setting("EnableLabelsAndFormsAutoPrint", "N");
+                SiteSetting("EnableLabelsAndFormsAutoPrint", "N");
             }
             Assert.Equal(3m, RIS.Tests.Worklists.WorklistTab.Study(sps)["STATUS_KEY"]);
             Assert.True(printed == "Patient label x2", string.Join("\n", QAShell.Answers.Seen));
@@ -143,9 +143,9 @@ namespace RIS.Tests.QA
                 }
                 return DialogResult.OK;
             };
-            ((ToolStripMenuItem)typeof(Velneto.LandeTor.r2Common.Controls.MyViews.MyViewToolStrip).GetField("myViewsNewContextMenuItemAddMyView", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(toolStrip)).PerformClick();
+            Member<ToolStripMenuItem>(toolStrip, "myViewsNewContextMenuItemAddMyView").PerformClick();
             QAShell.Pump(500);
-            var views = (ToolStrip)typeof(Velneto.LandeTor.r2Common.Controls.MyViews.MyViewToolStrip).GetField("tsMyViewToolStrip", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(toolStrip);
+            var views = Member<ToolStrip>(toolStrip, "tsMyViewToolStrip");
             ToolStripItem saved = views.Items.Cast<ToolStripItem>().SingleOrDefault(b => b.Text == name);
             try
             {
@@ -179,7 +179,7 @@ namespace RIS.Tests.QA
                 }
                 return DialogResult.OK;
             };
-            ((ToolStripMenuItem)typeof(Velneto.LandeTor.UI.Views.RISShellView).GetField("viewRISShortcutsToolStripMenuItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(shell)).PerformClick();
+            Member<ToolStripMenuItem>(shell, "viewRISShortcutsToolStripMenuItem").PerformClick();
             Assert.True(listed != null, string.Join("\n", QAShell.Answers.Seen));
             Assert.Contains("ActionButtonsNext|" + new Velneto.LandeTor.r2Common.RISShortcuts.RISAppShortcut(false, true, true, "N"), listed);
             Assert.Contains("ActionButtonsPrevious|", listed);
