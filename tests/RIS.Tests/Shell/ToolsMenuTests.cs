@@ -4,7 +4,6 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using RIS.Tests.Documents;
@@ -41,46 +40,6 @@ namespace RIS.Tests.Shell
             return AllControls(aParent).OfType<Button>().First(b => b.Text == aText);
         }
 
-        [DllImport("libX11")]
-        private static extern IntPtr XOpenDisplay(IntPtr aName);
-
-        [DllImport("libX11")]
-        private static extern IntPtr XDefaultRootWindow(IntPtr aDisplay);
-
-        [DllImport("libX11")]
-        private static extern IntPtr XInternAtom(IntPtr aDisplay, string aName, bool aOnlyIfExists);
-
-        [DllImport("libX11")]
-        private static extern int XChangeProperty(IntPtr aDisplay, IntPtr aWindow, IntPtr aProperty, IntPtr aType, int aFormat, int aMode, ref IntPtr aData, int aCount);
-
-        [DllImport("libX11")]
-        private static extern int XDeleteProperty(IntPtr aDisplay, IntPtr aWindow, IntPtr aProperty);
-
-        [DllImport("libX11")]
-        private static extern int XCloseDisplay(IntPtr aDisplay);
-
-        /// <summary>
-        /// Marks the window as the active one, as a window manager does (Xvfb runs none); a null
-        /// window marks none.
-        /// </summary>
-        private static void SetActiveWindow(Control aWindow)
-        {
-            IntPtr display = XOpenDisplay(IntPtr.Zero);
-            IntPtr root = XDefaultRootWindow(display);
-            IntPtr property = XInternAtom(display, "_NET_ACTIVE_WINDOW", false);
-            if (aWindow == null)
-            {
-                XDeleteProperty(display, root, property);
-            }
-            else
-            {
-                IntPtr window = aWindow.Handle;
-                // XA_WINDOW, 32-bit items, PropModeReplace.
-                XChangeProperty(display, root, property, new IntPtr(33), 32, 0, ref window, 1);
-            }
-            XCloseDisplay(display);
-        }
-
         /// <summary>What a keyboard-wedge scanner sends: each character's key, released.</summary>
         private static void Scan(string aCode)
         {
@@ -101,7 +60,7 @@ namespace RIS.Tests.Shell
             BaseWorkListForm worklist = WorklistTab.Open(null, ShellMenuTests.ShellUser, "Patient WL");
             UltraGrid grid = worklist.WorkListControl.ultraGrid1;
             grid.Selected.Rows.Clear();
-            SetActiveWindow(shell);
+            WindowManager.Activate(shell);
             try
             {
                 Assert.True(Session.PumpUntil(() => Form.ActiveForm == shell, 3000), "the shell is not the active window");
@@ -117,7 +76,7 @@ namespace RIS.Tests.Shell
             }
             finally
             {
-                SetActiveWindow(null);
+                WindowManager.Activate(null);
                 worklist.Close();
             }
         }
