@@ -86,10 +86,15 @@ namespace RIS.Tests.Messaging
                 dashboard.SelectedMasterFilterData.Date = new List<object> { new System.DateTime(2024, 1, 1), System.DateTime.Today };
                 Assert.False(PickKpi(dashboard, "StudiesByModalityWidget"));
                 TileWidget tile = AllControls(dashboard).OfType<TileWidget>().Single();
-                Assert.True(IMServerProcess.Until(() => tile.Widget.WidgetCompoundSQL.DrillDownKeysHolder.Rows.Count > 0), "no data");
+                // The tile shows when it was refreshed once its data is in; only then does it drill down to the new keys.
+                Assert.True(IMServerProcess.Until(() => tile.Widget.WidgetCompoundSQL.DrillDownKeysHolder.Rows.Count > 0
+                    && !string.IsNullOrEmpty(((Control)Member(tile, "lblLastRefreshTimeDate")).Text)), "no data");
 
                 int tabs = shell.MdiChildren.Length;
-                tile.OpenDrilledDownWorklist();
+                using (new Dialogs())
+                {
+                    tile.OpenDrilledDownWorklist();
+                }
                 Assert.True(IMServerProcess.Until(() => shell.MdiChildren.Length > tabs, 10), "no worklist opened");
 
                 // The layout as the container saves it in the preferences, and restored into a new tab.

@@ -1,10 +1,10 @@
 using System;
 using System.Linq;
 using RIS.Tests.Support;
-using RIS.Tests.Worklists;
 using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Velneto.LandeTor.UI.Main_Components.WorkList.Controller;
+using Velneto.LandeTor.UI.Views;
 using Xunit;
 
 namespace RIS.Tests.Messaging
@@ -15,11 +15,13 @@ namespace RIS.Tests.Messaging
         [Fact]
         public void My_messages_list_the_studies_of_the_notifications_sent_to_me_and_not_those_sent_to_others()
         {
-            Session.OpenShell(Session.Radiologist);
+            RISShellView shell = Session.OpenShell(Session.Radiologist);
             NavItemLauncher.Instance.Launch("My Messages WL");
-            BaseWorkListForm worklist = WorklistTab.Open(null, Session.Radiologist, "Message Recipient WL");
-            Assert.IsType<WorklistViewControllerForMessageRecipient>(worklist.WorkListControl.Controller);
-            decimal[] studies = WorklistTab.Rows(worklist).Select(r => Convert.ToDecimal(r["SITE_WORKLIST_KEY"])).ToArray();
+            BaseWorkListForm worklist = null;
+            Assert.True(Session.PumpUntil(() => (worklist = shell.MdiChildren.OfType<BaseWorkListForm>().FirstOrDefault(f => f.WorkListControl.Controller is WorklistViewControllerForMessageRecipient)) != null));
+            // The rows the tab's retrieval thread fetches for its grid.
+            System.Windows.Forms.BindingSource rows = worklist.WorkListControl.Controller.Retrieve();
+            decimal[] studies = rows.Cast<System.Data.DataRowView>().Select(r => Convert.ToDecimal(r["SITE_WORKLIST_KEY"])).ToArray();
             Assert.Contains(6041m, studies);
             Assert.DoesNotContain(6042m, studies);
             worklist.Close();
