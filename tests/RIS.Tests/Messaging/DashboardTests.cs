@@ -89,7 +89,7 @@ namespace RIS.Tests.Messaging
                 TileWidget tile = AllControls(dashboard).OfType<TileWidget>().Single();
                 // The tile shows when it was refreshed once its data is in; only then does it drill down to the new keys.
                 Assert.True(IMServerProcess.Until(() => tile.Widget.WidgetCompoundSQL.DrillDownKeysHolder.Rows.Count > 0
-                    && !string.IsNullOrEmpty(((Control)Member(tile, "lblLastRefreshTimeDate")).Text)), "no data");
+                    && !string.IsNullOrEmpty(Member<Control>(tile, "lblLastRefreshTimeDate").Text)), "no data");
 
                 int tabs = shell.MdiChildren.Length;
                 using (new Dialogs())

@@ -59,11 +59,11 @@ namespace RIS.Tests.QA
             added["EMAIL_ADDRESS"] = "front desk 9001";
             Member<Button>(form, "btnSave").PerformClick();
             Assert.Contains(QAShell.Answers.Seen, s => s.Contains("'front desk 9001' is not an e-mail address"));
-            Assert.Null(QAShell.ServerRow("SCHEDULE_MGMT_RPT", "EMAIL_ADDRESS", "front desk 9001"));
+            Assert.Null(ServerRow("SCHEDULE_MGMT_RPT", "EMAIL_ADDRESS", "front desk 9001"));
 
             added["EMAIL_ADDRESS"] = "frontdesk9001@example.org";
             Member<Button>(form, "btnSave").PerformClick();
-            var saved = QAShell.ServerRow("SCHEDULE_MGMT_RPT", "EMAIL_ADDRESS", "frontdesk9001@example.org");
+            var saved = ServerRow("SCHEDULE_MGMT_RPT", "EMAIL_ADDRESS", "frontdesk9001@example.org");
             Assert.True(saved != null, string.Join("\n", QAShell.Answers.Seen));
             Assert.Equal(2m, Convert.ToDecimal(saved["MANAGEMENT_REPORTS_KEY"]));
             form.Close();

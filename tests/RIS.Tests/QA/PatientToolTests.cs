@@ -41,7 +41,7 @@ namespace RIS.Tests.QA
             ((Infragistics.Win.Misc.UltraButton)typeof(Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ContextAwareEditOrder).GetField("btnPatientLog", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(order)).PerformClick();
             QAShell.Pump();
             Assert.True(refused, string.Join("\n", QAShell.Answers.Seen));
-            Assert.Contains(QAShell.ServerRows("PATIENT_LOG_COMMENT", "PATIENT_PERSON_KEY", 203m),
+            Assert.Contains(ServerRows("PATIENT_LOG_COMMENT", "PATIENT_PERSON_KEY", 203m),
                 r => r.Table.Columns.Cast<System.Data.DataColumn>().Any(c => Equals(r[c], "Called the patient 9001")));
             order.Close();
         }

@@ -90,10 +90,10 @@ namespace RIS.Tests.QA
             };
             Member<Button>(form, "btnEditSchedule").PerformClick();
             QAShell.Pump();
-            var schedule = QAShell.ServerRow("APP_SERV_TASK_SCHEDULE", "PARAMETERS", "QAWorklistConfigKey=9001");
+            var schedule = ServerRow("APP_SERV_TASK_SCHEDULE", "PARAMETERS", "QAWorklistConfigKey=9001");
             Assert.True(schedule != null, string.Join("\n", QAShell.Answers.Seen));
             Assert.Equal(trigger, schedule["TRIGGER_DATA"]);
-            Assert.Equal("Y", QAShell.ServerRow("QA_WORKLIST_CONFIG", "QA_WORKLIST_CONFIG_KEY", 9001m)["SCHEDULED"]);
+            Assert.Equal("Y", ServerRow("QA_WORKLIST_CONFIG", "QA_WORKLIST_CONFIG_KEY", 9001m)["SCHEDULED"]);
             form.Close();
         }
 
