@@ -7,17 +7,14 @@ using Velneto.LandeTor.UI.Main_Components.WorkList.Controller;
 using Velneto.LandeTor.UI.Views;
 using Xunit;
 
-namespace RIS.Tests.Messaging
+namespace RIS.Tests.Worklists
 {
     /// <summary>The message-recipient worklist: the studies of the notifications sent to the signed-in user.</summary>
-    [Collection("IMServer")]
     public class MessageRecipientTests
     {
         [Fact]
         public void My_messages_list_the_studies_of_the_notifications_sent_to_me_and_not_those_sent_to_others()
         {
-            // The shell's chat connects at sign-in: the part's chat tests find it connected only if the server is up first.
-            IMServerProcess.EnsureStarted();
             RISShellView shell = Session.OpenShell(Session.Radiologist);
             NavItemLauncher.Instance.Launch("My Messages WL");
             BaseWorkListForm worklist = null;
