@@ -16,12 +16,15 @@ namespace RIS.Tests.Worklists
         public void My_messages_list_the_studies_of_the_notifications_sent_to_me_and_not_those_sent_to_others()
         {
             RISShellView shell = Session.OpenShell(Session.Radiologist);
+            // The role's first screen (a worklist) opens first, so that it does not come in front of this tab.
+            Assert.True(Session.PumpUntil(() => shell.MdiChildren.OfType<BaseWorkListForm>().Any()));
             NavItemLauncher.Instance.Launch("My Messages WL");
             BaseWorkListForm worklist = null;
             Assert.True(Session.PumpUntil(() => (worklist = shell.MdiChildren.OfType<BaseWorkListForm>().FirstOrDefault(f => f.WorkListControl.Controller is WorklistViewControllerForMessageRecipient)) != null));
-            // The rows the tab's retrieval thread fetches for its grid.
-            System.Windows.Forms.BindingSource rows = worklist.WorkListControl.Controller.Retrieve();
-            decimal[] studies = rows.Cast<System.Data.DataRowView>().Select(r => Convert.ToDecimal(r["SITE_WORKLIST_KEY"])).ToArray();
+            // The rows the tab's retrieval thread puts in its grid.
+            Infragistics.Win.UltraWinGrid.UltraGrid grid = worklist.WorkListControl.ultraGrid1;
+            Assert.True(Session.PumpUntil(() => grid.DataSource is System.Data.DataSet && grid.Rows.Count > 0));
+            decimal[] studies = grid.Rows.Cast<Infragistics.Win.UltraWinGrid.UltraGridRow>().Select(r => Convert.ToDecimal(r.Cells["SITE_WORKLIST_KEY"].Value)).ToArray();
             Assert.Contains(6041m, studies);
             Assert.DoesNotContain(6042m, studies);
             worklist.Close();
