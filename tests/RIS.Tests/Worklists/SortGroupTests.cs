@@ -37,7 +37,8 @@ namespace RIS.Tests.Worklists
         {
             BaseWorkListForm form = WorklistTab.Open("Reading WL", Session.Radiologist);
             UltraGrid grid = form.WorkListControl.ultraGrid1;
-            // The grid's layout is kept in the user's preferences; one left grouped is ungrouped first.
+            // The grid's layout is kept in the user's preferences; one left grouped (seen once its rows are in) is ungrouped first.
+            Assert.True(Session.PumpUntil(() => grid.Rows.Count > 0, 5000));
             if (grid.Rows.OfType<UltraGridGroupByRow>().Any())
             {
                 GroupByMenu(form, "PATIENT_ID");
