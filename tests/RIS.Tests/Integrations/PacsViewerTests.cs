@@ -64,6 +64,24 @@ namespace RIS.Tests.Integrations
             }
         }
 
+        /// <summary>A viewer stand-in linked to the program, shared by the tests of a part (its class fixture).</summary>
+        public abstract class LinkedViewer : IDisposable
+        {
+            internal readonly Viewer Viewer;
+
+            protected LinkedViewer(string aAddress, string aOptions)
+            {
+                Viewer = new Viewer(aAddress, aOptions);
+                RISShellView shell;
+                Link(aAddress, out shell);
+            }
+
+            public void Dispose()
+            {
+                Viewer.Dispose();
+            }
+        }
+
         /// <summary>
         /// Points the link at the viewer at this address, as main.Main starts it before the login; its
         /// setup runs when the login completes, once a process (true then), as the link stays.

@@ -20,19 +20,10 @@ namespace RIS.Tests.PacsMultiSession
         private const string Address = "net.tcp://localhost:8751/PACSViewer";
 
         /// <summary>The viewer stand-in, linked to the program for the tests of this part.</summary>
-        public sealed class LinkedViewer : System.IDisposable
+        public sealed class LinkedViewer : PacsViewerTests.LinkedViewer
         {
-            internal readonly PacsViewerTests.Viewer Viewer = new PacsViewerTests.Viewer(Address, "--sessions=2 --multi-session");
-
-            public LinkedViewer()
+            public LinkedViewer() : base(Address, "--sessions=2 --multi-session")
             {
-                RISShellView shell;
-                PacsViewerTests.Link(Address, out shell);
-            }
-
-            public void Dispose()
-            {
-                Viewer.Dispose();
             }
         }
 
