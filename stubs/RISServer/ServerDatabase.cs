@@ -377,22 +377,18 @@ namespace RISServer
                         return existing;
                 }
             }
-            DataRow row = target.NewRow();
+            // Built from its values, as a row read from the server's answer is, the row takes no number
+            // from an auto-increment column it holds a value for: the client's next new row gets the seed.
+            object[] values = new object[target.Columns.Count];
             foreach (DataColumn col in target.Columns)
             {
-                if (col.ReadOnly && col.AutoIncrement == false && !string.IsNullOrEmpty(col.Expression))
-                    continue;
                 if (!string.IsNullOrEmpty(col.Expression) || !source.Table.Columns.Contains(col.ColumnName))
                     continue;
-                bool wasReadOnly = col.ReadOnly;
-                col.ReadOnly = false;
                 object v = ConvertTo(source[col.ColumnName], col.DataType);
                 if (v != DBNull.Value || col.AllowDBNull)
-                    row[col] = v;
-                col.ReadOnly = wasReadOnly;
+                    values[col.Ordinal] = v;
             }
-            target.Rows.Add(row);
-            return row;
+            return target.Rows.Add(values);
         }
 
         /// <summary>Fills every table of the DataSet with all server rows of the same name.</summary>

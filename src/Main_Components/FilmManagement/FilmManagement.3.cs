@@ -252,6 +252,8 @@ namespace Velneto.LandeTor.UI.Main_Components.FilmManagement
                     newRow[PatientFolderDS.PATIENT_FOLDER.FOLDER_LABEL_PRINTEDColumn.ColumnName] = row[PatientFolderDS.PATIENT_FOLDER.FOLDER_LABEL_PRINTEDColumn.ColumnName];
                     newRow[PatientFolderDS.PATIENT_FOLDER.FOLDER_MOVE_DATETIMEColumn.ColumnName] = row[PatientFolderDS.PATIENT_FOLDER.FOLDER_MOVE_DATETIMEColumn.ColumnName];
                     newRow[PatientFolderDS.PATIENT_FOLDER.FUTURE_LOANColumn.ColumnName] = row[PatientFolderDS.PATIENT_FOLDER.FUTURE_LOANColumn.ColumnName];
+                    newRow[PatientFolderDS.PATIENT_FOLDER.FOLDER_TYPE_KEYColumn.ColumnName] = row[PatientFolderDS.PATIENT_FOLDER.FOLDER_TYPE_KEYColumn.ColumnName];
+                    newRow[PatientFolderDS.PATIENT_FOLDER.FOLDER_CREATE_DATEColumn.ColumnName] = row[PatientFolderDS.PATIENT_FOLDER.FOLDER_CREATE_DATEColumn.ColumnName];
                     newRow[PatientFolderDS.ARCHIVED_FILM.ARCHIVED_FILM_KEYColumn.ColumnName] = row[PatientFolderDS.ARCHIVED_FILM.ARCHIVED_FILM_KEYColumn.ColumnName];
                     newRow[PatientFolderDS.ARCHIVED_FILM.PATIENT_FOLDER_KEYColumn.ColumnName + "_NEW"] = row[PatientFolderDS.ARCHIVED_FILM.PATIENT_FOLDER_KEYColumn.ColumnName];
                     newRow[PatientFolderDS.ARCHIVED_FILM.ARCHIVED_EXAMINATION_NUMBERColumn.ColumnName] = row[PatientFolderDS.ARCHIVED_FILM.ARCHIVED_EXAMINATION_NUMBERColumn.ColumnName];

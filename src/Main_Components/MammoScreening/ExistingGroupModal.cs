@@ -42,6 +42,11 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
             DataTable table = groups.MAMMO_GROUP.Copy();
             table.DefaultView.Sort = groups.MAMMO_GROUP.CREATED_DATEColumn.ColumnName + " DESC";
             dgvGroups.DataSource = table.DefaultView;
+        }
+
+        /// <summary>The columns are made once the grid is bound (when it shows): only three of them are shown.</summary>
+        private void dgvGroups_DataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)
+        {
             foreach (DataGridViewColumn column in dgvGroups.Columns)
             {
                 column.Visible = column.Name == "DESCRIPTION" || column.Name == "CREATED_DATE" || column.Name == "USERID";
@@ -50,12 +55,14 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
 
         private void btnOK_Click(object sender, EventArgs e)
         {
-            if (dgvGroups.CurrentRow == null || dgvGroups.CurrentRow.DataBoundItem == null)
+            // The picked group is the selected row (a row-header click selects it without moving the current row).
+            DataGridViewRow picked = dgvGroups.SelectedRows.Count > 0 ? dgvGroups.SelectedRows[0] : dgvGroups.CurrentRow;
+            if (picked == null || picked.DataBoundItem == null)
             {
                 MessageBoxCS.Show("Please select a group.");
                 return;
             }
-            DataRowView row = (DataRowView)dgvGroups.CurrentRow.DataBoundItem;
+            DataRowView row = (DataRowView)picked.DataBoundItem;
             mSelectedGroupKey = Convert.ToDecimal(row["MAMMO_GROUP_KEY"]);
             this.DialogResult = DialogResult.OK;
             this.Close();
@@ -80,6 +87,7 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
             this.dgvGroups.Size = new Size(484, 250);
             this.dgvGroups.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             this.dgvGroups.CellDoubleClick += delegate { btnOK_Click(this, EventArgs.Empty); };
+            this.dgvGroups.DataBindingComplete += new DataGridViewBindingCompleteEventHandler(dgvGroups_DataBindingComplete);
 
             this.btnOK.Name = "btnOK";
             this.btnOK.Text = GUIIntercept.ApplyTranslation("OK");

@@ -65,7 +65,13 @@ namespace Infragistics.Win.UltraWinDock
         public Control HostControl
         {
             get { return mHost; }
-            set { mHost = value; UpdateLayout(); }
+            set { mHost = value; if (value != null) value.ControlAdded += Host_ControlAdded; UpdateLayout(); }
+        }
+
+        /// <summary>Content that fills the host and comes after the dock areas (a derived form's) goes in front of them, so it fills the room they leave.</summary>
+        private void Host_ControlAdded(object sender, ControlEventArgs e)
+        {
+            if (e.Control.Dock == DockStyle.Fill) e.Control.BringToFront();
         }
 
         /// <summary>Hides or shows all panes of the manager.</summary>
