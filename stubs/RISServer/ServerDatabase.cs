@@ -277,6 +277,8 @@ namespace RISServer
         {
             if (a == null || a == DBNull.Value || b == null || b == DBNull.Value)
                 return (a == null || a == DBNull.Value) && (b == null || b == DBNull.Value);
+            if (a is byte[] && b is byte[])
+                return ((byte[])a).SequenceEqual((byte[])b);
             decimal da, db;
             if (TryDecimal(a, out da) && TryDecimal(b, out db))
                 return da == db;
@@ -717,12 +719,9 @@ namespace RISServer
                         {
                             if (r.RowState == DataRowState.Deleted)
                             {
-                                if (server.PrimaryKey.Length > 0 && server.PrimaryKey.All(c => t.Columns.Contains(c.ColumnName)))
-                                {
-                                    DataRow old = server.Rows.Find(server.PrimaryKey.Select(c => ConvertTo(r[c.ColumnName, DataRowVersion.Original], c.DataType)).ToArray());
-                                    if (old != null)
-                                        server.Rows.Remove(old);
-                                }
+                                DataRow old = FindServerRow(server, r);
+                                if (old != null)
+                                    server.Rows.Remove(old);
                                 continue;
                             }
                             DataRow existing = FindServerRow(server, r);
@@ -744,11 +743,21 @@ namespace RISServer
             return t == typeof(decimal) || t == typeof(int) || t == typeof(long) || t == typeof(double) || t == typeof(short) || t == typeof(float);
         }
 
+        /// <summary>
+        /// The server row a client row stands for: by key, or in a table without one by all the
+        /// values the client read (an added row is new there).
+        /// </summary>
         private static DataRow FindServerRow(DataTable server, DataRow r)
         {
+            DataRowVersion version = r.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Default;
+            if (server.PrimaryKey.Length == 0 && r.HasVersion(DataRowVersion.Original))
+            {
+                DataColumn[] cols = r.Table.Columns.Cast<DataColumn>().Where(c => string.IsNullOrEmpty(c.Expression) && server.Columns.Contains(c.ColumnName)).ToArray();
+                return server.Rows.Cast<DataRow>().FirstOrDefault(s => cols.All(c => SameValue(s[c.ColumnName], r[c, DataRowVersion.Original])));
+            }
             if (server.PrimaryKey.Length == 0 || !server.PrimaryKey.All(c => r.Table.Columns.Contains(c.ColumnName)))
                 return null;
-            object[] key = server.PrimaryKey.Select(c => ConvertTo(r[c.ColumnName], c.DataType)).ToArray();
+            object[] key = server.PrimaryKey.Select(c => ConvertTo(r[c.ColumnName, version], c.DataType)).ToArray();
             if (key.Any(k => k == DBNull.Value))
                 return null;
             return server.Rows.Find(key);

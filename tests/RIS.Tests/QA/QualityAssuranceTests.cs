@@ -5,6 +5,7 @@ using Infragistics.Win.UltraWinGrid;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.UI.Main_Components.QA;
 using Velneto.LandeTor.UI.Main_Components.QualityAssurance;
+using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Xunit;
 using static RIS.Tests.Support.Members;
 
@@ -69,10 +70,12 @@ namespace RIS.Tests.QA
         }
 
         [Fact]
-        public void The_coordinator_schedules_a_saved_search_on_the_application_server()
+        public void The_coordinator_schedules_a_saved_search_changes_and_deletes_the_schedule()
         {
             QAShell.Start();
-            var form = QAShell.OpenTab<QACoordinatorManagementScreen>("QACoordinatorManagementScreen");
+            NavItemLauncher.Instance.Launch("QA Coordinator");
+            QAShell.Pump();
+            var form = Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren.OfType<QACoordinatorManagementScreen>().Single();
             var configs = Member<UltraGrid>(form, "ugQAWorklistConfig");
             configs.Selected.Rows.Clear();
             configs.Selected.Rows.Add(configs.Rows.Cast<UltraGridRow>().Single(r => Equals(r.Cells["DESCRIPTION"].Value, "CT weekly audit 9001")));
@@ -94,6 +97,18 @@ namespace RIS.Tests.QA
             Assert.True(schedule != null, string.Join("\n", QAShell.Answers.Seen));
             Assert.Equal(trigger, schedule["TRIGGER_DATA"]);
             Assert.Equal("Y", ServerRow("QA_WORKLIST_CONFIG", "QA_WORKLIST_CONFIG_KEY", 9001m)["SCHEDULED"]);
+
+            // A second save changes the one schedule; the task stays one row, so it can be deleted.
+            Member<Button>(form, "btnEditSchedule").PerformClick();
+            QAShell.Pump();
+            Assert.Single(ServerRows("APP_SERV_TASK", "NAME", "QAWorklistTask"));
+            Assert.Single(ServerRows("APP_SERV_TASK_SCHEDULE", "PARAMETERS", "QAWorklistConfigKey=9001"));
+            QAShell.Answer = f => DialogResult.Yes;
+            Member<Button>(form, "btnDeleteSchedule").PerformClick();
+            QAShell.Pump();
+            Assert.DoesNotContain(QAShell.Answers.Seen, s => s.Contains("task is missing"));
+            Assert.Empty(ServerRows("APP_SERV_TASK_SCHEDULE", "PARAMETERS", "QAWorklistConfigKey=9001"));
+            Assert.Equal("N", ServerRow("QA_WORKLIST_CONFIG", "QA_WORKLIST_CONFIG_KEY", 9001m)["SCHEDULED"]);
             form.Close();
         }
 
