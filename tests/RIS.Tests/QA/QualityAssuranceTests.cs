@@ -195,25 +195,35 @@ namespace RIS.Tests.QA
         }
 
         [Fact]
-        public void Remove_from_QA_worklist_takes_the_selected_study_off_the_open_list()
+        public void Remove_from_QA_worklist_takes_the_selected_study_off_the_list_opened_from_the_coordinator()
         {
-            QAShell.Start();
-            QAShell.Run("Action=OpenWorkList;QAWorklistKey=9001;NavBar=QA_Coordinator_WL");
+            var shell = QAShell.Start();
+            NavItemLauncher.Instance.Launch("QA Coordinator");
+            QAShell.Pump();
+            var form = shell.MdiChildren.OfType<QACoordinatorManagementScreen>().Single();
+            var lists = Member<UltraGrid>(form, "ugActiveQAList");
+            lists.Selected.Rows.Clear();
+            lists.Selected.Rows.Add(lists.Rows.Cast<UltraGridRow>().Single(r => Equals(r.Cells["NAME"].Value, "Seed QA list")));
+            Member<Button>(form, "btnOpenQAList").PerformClick();
             QAShell.Pump(1500);
-            QAShell.Select(9105);
+            var worklist = shell.MdiChildren.OfType<Velneto.LandeTor.UI.Main_Components.WorkList.BaseWorkListForm>().Last();
+            var grid = worklist.WorkListControl.ultraGrid1;
+            grid.Selected.Rows.Clear();
+            grid.Selected.Rows.Add(grid.Rows.Cast<UltraGridRow>().Single(r => Convert.ToDecimal(r.Cells["SITE_WORKLIST_KEY"].Value) == 9105m));
+            QAShell.Pump();
+
+            // The QA worklist's navigation bar offers the item.
+            var item = shell.NavigationExplorerBar.NavGroups.SelectMany(g => g.Value).Single(i => i.Text == "Remove from QA Worklist");
             QAShell.Answer = f => DialogResult.Yes;
-            try
-            {
-                QAShell.Run("Action=RemoveFromQAWorklist");
-            }
-            finally
-            {
-                QAShell.Answer = f => DialogResult.OK;
-            }
+            NavItemLauncher.Instance.Launch(item);
+            QAShell.Pump();
+            Assert.DoesNotContain(QAShell.Answers.Seen, s => s.Contains("not a Quality Assurance worklist"));
             Assert.DoesNotContain(ServerRows("QA_WORKLIST_ITEM", "QA_WORKLIST_KEY", 9001m), i => Convert.ToDecimal(i["PPS_KEY"]) == 9105m);
             Assert.Contains(ServerRows("QA_WORKLIST_ITEM", "QA_WORKLIST_KEY", 9001m), i => Convert.ToDecimal(i["PPS_KEY"]) == 9104m);
+            worklist.Close();
+            form.Close();
         }
-    
+
         [Fact]
         public void Assign_radiologist_records_the_chosen_radiologist()
         {
