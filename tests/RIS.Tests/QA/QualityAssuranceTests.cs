@@ -5,6 +5,7 @@ using Infragistics.Win.UltraWinGrid;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.UI.Main_Components.QA;
 using Velneto.LandeTor.UI.Main_Components.QualityAssurance;
+using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Xunit;
 using static RIS.Tests.Support.Members;
 
@@ -69,10 +70,12 @@ namespace RIS.Tests.QA
         }
 
         [Fact]
-        public void The_coordinator_schedules_a_saved_search_on_the_application_server()
+        public void The_coordinator_schedules_a_saved_search_changes_and_deletes_the_schedule()
         {
             QAShell.Start();
-            var form = QAShell.OpenTab<QACoordinatorManagementScreen>("QACoordinatorManagementScreen");
+            NavItemLauncher.Instance.Launch("QA Coordinator");
+            QAShell.Pump();
+            var form = Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren.OfType<QACoordinatorManagementScreen>().Single();
             var configs = Member<UltraGrid>(form, "ugQAWorklistConfig");
             configs.Selected.Rows.Clear();
             configs.Selected.Rows.Add(configs.Rows.Cast<UltraGridRow>().Single(r => Equals(r.Cells["DESCRIPTION"].Value, "CT weekly audit 9001")));
@@ -94,6 +97,18 @@ namespace RIS.Tests.QA
             Assert.True(schedule != null, string.Join("\n", QAShell.Answers.Seen));
             Assert.Equal(trigger, schedule["TRIGGER_DATA"]);
             Assert.Equal("Y", ServerRow("QA_WORKLIST_CONFIG", "QA_WORKLIST_CONFIG_KEY", 9001m)["SCHEDULED"]);
+
+            // A second save changes the one schedule; the task stays one row, so it can be deleted.
+            Member<Button>(form, "btnEditSchedule").PerformClick();
+            QAShell.Pump();
+            Assert.Single(ServerRows("APP_SERV_TASK", "NAME", "QAWorklistTask"));
+            Assert.Single(ServerRows("APP_SERV_TASK_SCHEDULE", "PARAMETERS", "QAWorklistConfigKey=9001"));
+            QAShell.Answer = f => DialogResult.Yes;
+            Member<Button>(form, "btnDeleteSchedule").PerformClick();
+            QAShell.Pump();
+            Assert.DoesNotContain(QAShell.Answers.Seen, s => s.Contains("task is missing"));
+            Assert.Empty(ServerRows("APP_SERV_TASK_SCHEDULE", "PARAMETERS", "QAWorklistConfigKey=9001"));
+            Assert.Equal("N", ServerRow("QA_WORKLIST_CONFIG", "QA_WORKLIST_CONFIG_KEY", 9001m)["SCHEDULED"]);
             form.Close();
         }
 
@@ -180,25 +195,35 @@ namespace RIS.Tests.QA
         }
 
         [Fact]
-        public void Remove_from_QA_worklist_takes_the_selected_study_off_the_open_list()
+        public void Remove_from_QA_worklist_takes_the_selected_study_off_the_list_opened_from_the_coordinator()
         {
-            QAShell.Start();
-            QAShell.Run("Action=OpenWorkList;QAWorklistKey=9001;NavBar=QA_Coordinator_WL");
+            var shell = QAShell.Start();
+            NavItemLauncher.Instance.Launch("QA Coordinator");
+            QAShell.Pump();
+            var form = shell.MdiChildren.OfType<QACoordinatorManagementScreen>().Single();
+            var lists = Member<UltraGrid>(form, "ugActiveQAList");
+            lists.Selected.Rows.Clear();
+            lists.Selected.Rows.Add(lists.Rows.Cast<UltraGridRow>().Single(r => Equals(r.Cells["NAME"].Value, "Seed QA list")));
+            Member<Button>(form, "btnOpenQAList").PerformClick();
             QAShell.Pump(1500);
-            QAShell.Select(9105);
+            var worklist = shell.MdiChildren.OfType<Velneto.LandeTor.UI.Main_Components.WorkList.BaseWorkListForm>().Last();
+            var grid = worklist.WorkListControl.ultraGrid1;
+            grid.Selected.Rows.Clear();
+            grid.Selected.Rows.Add(grid.Rows.Cast<UltraGridRow>().Single(r => Convert.ToDecimal(r.Cells["SITE_WORKLIST_KEY"].Value) == 9105m));
+            QAShell.Pump();
+
+            // The QA worklist's navigation bar offers the item.
+            var item = shell.NavigationExplorerBar.NavGroups.SelectMany(g => g.Value).Single(i => i.Text == "Remove from QA Worklist");
             QAShell.Answer = f => DialogResult.Yes;
-            try
-            {
-                QAShell.Run("Action=RemoveFromQAWorklist");
-            }
-            finally
-            {
-                QAShell.Answer = f => DialogResult.OK;
-            }
+            NavItemLauncher.Instance.Launch(item);
+            QAShell.Pump();
+            Assert.DoesNotContain(QAShell.Answers.Seen, s => s.Contains("not a Quality Assurance worklist"));
             Assert.DoesNotContain(ServerRows("QA_WORKLIST_ITEM", "QA_WORKLIST_KEY", 9001m), i => Convert.ToDecimal(i["PPS_KEY"]) == 9105m);
             Assert.Contains(ServerRows("QA_WORKLIST_ITEM", "QA_WORKLIST_KEY", 9001m), i => Convert.ToDecimal(i["PPS_KEY"]) == 9104m);
+            worklist.Close();
+            form.Close();
         }
-    
+
         [Fact]
         public void Assign_radiologist_records_the_chosen_radiologist()
         {
