@@ -90,6 +90,7 @@ namespace Velneto.LandeTor.UI.Main_Components.FilmManagement
                 DataViewRowState.CurrentRows);
             theModalityValueList.DataSource = theModalityDataView;
             theModalityValueList.DisplayMember = "combined";
+            theModalityValueList.ValueMember = theModalityTable.MODALITY.MODALITY_KEYColumn.ColumnName;
 
             // The bindable list binds to its data view through this form's binding context, so it
             // is given one before it is attached to the column.
@@ -113,6 +114,7 @@ namespace Velneto.LandeTor.UI.Main_Components.FilmManagement
                 System.Data.DataViewRowState.CurrentRows);
             theStatusValueList.DataSource = theStatusDataView;
             theStatusValueList.DisplayMember = examStatusDS.STATUS.DESCRIPTIONColumn.ColumnName;
+            theStatusValueList.ValueMember = examStatusDS.STATUS.STATUS_KEYColumn.ColumnName;
             theStatusValueList.BindingContext = BindingContext;
             e.Layout.Bands[0].Columns[GridDriverDS.Columns[PatientFolderDS.PPS.STATUS_KEYColumn.ColumnName].ColumnName].ValueList = theStatusValueList;
             e.Layout.Bands[0].Columns[GridDriverDS.Columns[PatientFolderDS.PPS.STATUS_KEYColumn.ColumnName].ColumnName].Header.Caption = EXAM_STATUS;
@@ -147,6 +149,7 @@ namespace Velneto.LandeTor.UI.Main_Components.FilmManagement
                 System.Data.DataViewRowState.CurrentRows);
             orderingOrganizationValueList.DataSource = orderingOrganizationDataView;
             orderingOrganizationValueList.DisplayMember = orderingOrganizationDS.ORDERING_ORGANIZATION.NAMEColumn.ColumnName;
+            orderingOrganizationValueList.ValueMember = orderingOrganizationDS.ORDERING_ORGANIZATION.ORDERING_ORGANIZATION_KEYColumn.ColumnName;
             orderingOrganizationValueList.BindingContext = BindingContext;
             e.Layout.Bands[0].Columns[GridDriverDS.Columns[PatientFolderDS.ARCHIVED_FILM.ORDER_ORGANIZATION_KEYColumn.ColumnName].ColumnName].ValueList = orderingOrganizationValueList;
             e.Layout.Bands[0].Columns[GridDriverDS.Columns[PatientFolderDS.ARCHIVED_FILM.ORDER_ORGANIZATION_KEYColumn.ColumnName].ColumnName].Header.Caption = ORDERING_ORGANIZATION;
@@ -181,6 +184,7 @@ namespace Velneto.LandeTor.UI.Main_Components.FilmManagement
                 System.Data.DataViewRowState.CurrentRows);
             theRpCodeValueList.DataSource = rpCodesDataView;
             theRpCodeValueList.DisplayMember = theRpCodesDS.RP_CODE.DESCRIPTIONColumn.ColumnName;
+            theRpCodeValueList.ValueMember = theRpCodesDS.RP_CODE.RP_CODE_KEYColumn.ColumnName;
             theRpCodeValueList.BindingContext = BindingContext;
             e.Layout.Bands[0].Columns[GridDriverDS.Columns[PatientFolderDS.ARCHIVED_FILM.RP_CODE_KEYColumn.ColumnName].ColumnName].ValueList = theRpCodeValueList;
             e.Layout.Bands[0].Columns[GridDriverDS.Columns[PatientFolderDS.ARCHIVED_FILM.RP_CODE_KEYColumn.ColumnName].ColumnName].Header.Caption = REQ_PROC;
@@ -212,6 +216,7 @@ namespace Velneto.LandeTor.UI.Main_Components.FilmManagement
                 System.Data.DataViewRowState.CurrentRows);
             thePatientClassValueList.DataSource = thePatientClassDataView;
             thePatientClassValueList.DisplayMember = theobject.PATIENT_CLASS.DESCRIPTIONColumn.ColumnName;
+            thePatientClassValueList.ValueMember = theobject.PATIENT_CLASS.PATIENT_CLASS_KEYColumn.ColumnName;
             thePatientClassValueList.BindingContext = BindingContext;
             e.Layout.Bands[0].Columns[GridDriverDS.Columns[PatientFolderDS.ARCHIVED_FILM.PATIENT_CLASS_KEYColumn.ColumnName].ColumnName].ValueList = thePatientClassValueList;
             e.Layout.Bands[0].Columns[GridDriverDS.Columns[PatientFolderDS.ARCHIVED_FILM.PATIENT_CLASS_KEYColumn.ColumnName].ColumnName].Header.Caption = PATIENT_CLASS;
@@ -246,6 +251,7 @@ namespace Velneto.LandeTor.UI.Main_Components.FilmManagement
                 System.Data.DataViewRowState.CurrentRows);
             thePPScodesValueList.DataSource = thePPScodesDataView;
             thePPScodesValueList.DisplayMember = theSpsCodesDS.SPS_CODE.DESCRIPTIONColumn.ColumnName;
+            thePPScodesValueList.ValueMember = theSpsCodesDS.SPS_CODE.SPS_CODE_KEYColumn.ColumnName;
             thePPScodesValueList.BindingContext = BindingContext;
             e.Layout.Bands[0].Columns[GridDriverDS.Columns[PatientFolderDS.PPS.PPS_CODE_KEYColumn.ColumnName].ColumnName].ValueList = thePPScodesValueList;
             e.Layout.Bands[0].Columns[GridDriverDS.Columns[PatientFolderDS.PPS.PPS_CODE_KEYColumn.ColumnName].ColumnName].Header.Caption = PPS_CODE;
@@ -264,6 +270,7 @@ namespace Velneto.LandeTor.UI.Main_Components.FilmManagement
                 System.Data.DataViewRowState.CurrentRows);
             loanedFilmStatusValueList.DataSource = loanStatusDataView;
             loanedFilmStatusValueList.DisplayMember = loanedFilmStatusDS.LOANED_FILM_STATUS.DESCRIPTIONColumn.ColumnName;
+            loanedFilmStatusValueList.ValueMember = loanedFilmStatusDS.LOANED_FILM_STATUS.LOANED_FILM_STATUS_KEYColumn.ColumnName;
             loanedFilmStatusValueList.BindingContext = BindingContext;
             e.Layout.Bands[0].Columns[GridDriverDS.Columns[PatientFolderDS.LOAN.LOAN_STATUS_KEYColumn.ColumnName].ColumnName].ValueList = loanedFilmStatusValueList;
             e.Layout.Bands[0].Columns[GridDriverDS.Columns[PatientFolderDS.LOAN.LOAN_STATUS_KEYColumn.ColumnName].ColumnName].Header.Caption = LOAN_STATUS_KEY;

@@ -30,7 +30,7 @@ namespace Infragistics.Win.UltraWinGrid
         private UltraGridRow mActiveRow;
         private UltraGridCell mActiveCell;
         private int mUpdateCount, mInitCount;
-        private bool mSyncing, mLoading, mRowsDirty, mViewDirty, mRefreshPosted, mColumnsDirty = true;
+        private bool mSyncing, mLoading, mRowsDirty, mViewDirty, mRefreshPosted, mColumnsDirty = true, mColumnsReadOnly;
         private UIElement mLastEntered;
         private int mUserAction;
 
@@ -780,7 +780,7 @@ namespace Infragistics.Win.UltraWinGrid
             UltraGridBand band = mLayout.Bands[0];
             mShownColumns = band.Columns.InVisibleOrder().FindAll(c => !c.Hidden);
             mView.Columns.Clear();
-            bool readOnlyBand = band.Resolve(o => o.AllowUpdate, DefaultableBoolean.True) == DefaultableBoolean.False;
+            bool readOnlyBand = mColumnsReadOnly = ReadOnlyBand();
             foreach (UltraGridColumn c in mShownColumns)
             {
                 DataGridViewColumn gc;
@@ -864,6 +864,11 @@ namespace Infragistics.Win.UltraWinGrid
             mView.RowTemplate.Height = Math.Max(minHeight, Font.Height + 6);
         }
 
+        private bool ReadOnlyBand()
+        {
+            return mLayout.Bands[0].Resolve(o => o.AllowUpdate, DefaultableBoolean.True) == DefaultableBoolean.False;
+        }
+
         private bool HasExpandableRows()
         {
             return mLayout.Bands.Count > 1 || mLayout.Bands[0].SortedColumns.GroupByCount > 0;
@@ -884,7 +889,8 @@ namespace Infragistics.Win.UltraWinGrid
             {
                 int firstShown = mView.FirstDisplayedScrollingRowIndex;
                 mView.Rows.Clear();
-                if (mColumnsDirty) BuildColumns();
+                // Columns are made read-only with the band: once its AllowUpdate changes they are made again.
+                if (mColumnsDirty || mColumnsReadOnly != ReadOnlyBand()) BuildColumns();
                 ApplyViewSettings();
                 mFlat = Flatten();
                 mFlatIndex.Clear();
@@ -1101,6 +1107,7 @@ namespace Infragistics.Win.UltraWinGrid
             if (BeforeRowActivate != null && row != null) BeforeRowActivate(this, new RowEventArgs(row));
             mActiveRow = row;
             if (mActiveCell != null && mActiveCell.Row != row) mActiveCell = null;
+            if (showInView && row != null) EnsureVisible(row);
             if (showInView) ShowActiveRow();
             if (AfterRowActivate != null && row != null) AfterRowActivate(this, EventArgs.Empty);
         }

@@ -23,6 +23,8 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.Grid
         /// </summary>
         public void Bind(DataView aView)
         {
+            // Unbound first, so the cell being edited shows the new rows' value, not the old one's.
+            DataSource = null;
             TableStyles.Clear();
             if (ColumnNames.Length > 0)
             {
