@@ -50,12 +50,14 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
 
         private void btnOK_Click(object sender, EventArgs e)
         {
-            if (dgvGroups.CurrentRow == null || dgvGroups.CurrentRow.DataBoundItem == null)
+            // The picked row: a click on its row header selects it without moving the current row.
+            DataGridViewRow picked = dgvGroups.SelectedRows.Count > 0 ? dgvGroups.SelectedRows[0] : dgvGroups.CurrentRow;
+            if (picked == null || picked.DataBoundItem == null)
             {
                 MessageBoxCS.Show("Please select a group.");
                 return;
             }
-            DataRowView row = (DataRowView)dgvGroups.CurrentRow.DataBoundItem;
+            DataRowView row = (DataRowView)picked.DataBoundItem;
             mSelectedGroupKey = Convert.ToDecimal(row["MAMMO_GROUP_KEY"]);
             this.DialogResult = DialogResult.OK;
             this.Close();

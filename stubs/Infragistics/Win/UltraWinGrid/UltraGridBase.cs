@@ -844,7 +844,9 @@ namespace Infragistics.Win.UltraWinGrid
             UltraGridBand band = mLayout.Bands[0];
             CellClickAction click = band.Resolve(o => o.CellClickAction, CellClickAction.Edit);
             SelectType rowSelect = band.Resolve(o => o.SelectTypeRow, SelectType.Extended);
-            mView.SelectionMode = click == CellClickAction.RowSelect ? DataGridViewSelectionMode.FullRowSelect : DataGridViewSelectionMode.RowHeaderSelect;
+            // Where cells can't be selected, a click in a cell selects its row.
+            bool cellSelect = band.Resolve(o => o.SelectTypeCell, SelectType.Extended) != SelectType.None;
+            mView.SelectionMode = click == CellClickAction.RowSelect || !cellSelect ? DataGridViewSelectionMode.FullRowSelect : DataGridViewSelectionMode.RowHeaderSelect;
             mView.MultiSelect = rowSelect == SelectType.Extended || rowSelect == SelectType.ExtendedAutoDrag;
             mView.RowHeadersVisible = band.Resolve(o => o.RowSelectors, DefaultableBoolean.True) != DefaultableBoolean.False || HasExpandableRows();
             mView.ColumnHeadersVisible = band.ColHeadersVisible;
@@ -1470,7 +1472,6 @@ namespace Infragistics.Win.UltraWinGrid
             mView.CurrentCellChanged += View_CurrentCellChanged;
             mView.CellClick += View_CellClick;
             mView.CellDoubleClick += View_CellDoubleClick;
-            mView.RowHeaderMouseClick += View_RowHeaderMouseClick;
             mView.CellMouseClick += delegate (object s, DataGridViewCellMouseEventArgs e)
             {
                 if (e.RowIndex == -1 && e.ColumnIndex == -1 && e.Button == MouseButtons.Left
@@ -1511,7 +1512,7 @@ namespace Infragistics.Win.UltraWinGrid
             };
             mView.MouseDown += delegate (object s, MouseEventArgs e) { OnMouseDown(e); };
             mView.MouseUp += delegate (object s, MouseEventArgs e) { OnMouseUp(e); };
-            mView.MouseClick += delegate (object s, MouseEventArgs e) { OnMouseClick(e); };
+            mView.MouseClick += delegate (object s, MouseEventArgs e) { View_RowHeaderMouseClick(e); OnMouseClick(e); };
             mView.MouseDoubleClick += delegate (object s, MouseEventArgs e) { OnMouseDoubleClick(e); };
             mView.MouseMove += View_MouseMove;
             mView.MouseLeave += delegate (object s, EventArgs e) { SetEntered(null); OnMouseLeave(e); };
@@ -1811,11 +1812,16 @@ namespace Infragistics.Win.UltraWinGrid
             if (DoubleClickRow != null) DoubleClickRow(this, new DoubleClickRowEventArgs(row, e.ColumnIndex < 0 ? RowArea.RowSelectorArea : RowArea.Cell));
         }
 
-        private void View_RowHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
+        /// <summary>A click on a row selector (Mono's view raises no row-header click event of its own).</summary>
+        private void View_RowHeaderMouseClick(MouseEventArgs e)
         {
-            UltraGridRow row = RowOfViewIndex(e.RowIndex);
-            if (row == null || row.IsGroupByRow || row.IsFilterRow) return;
-            if (mLayout.Bands.Count > 1 && e.X < 16 && row.HasChild()) row.Expanded = !row.Expanded;
+            DataGridView.HitTestInfo hit = mView.HitTest(e.X, e.Y);
+            if (e.Button != MouseButtons.Left || hit.Type != DataGridViewHitTestType.RowHeader) return;
+            UltraGridRow row = RowOfViewIndex(hit.RowIndex);
+            if (row == null || row.IsFilterRow) return;
+            // A click on the row selector makes its row the active one, as a click in a cell does.
+            SetActiveRow(row, true);
+            if (!row.IsGroupByRow && mLayout.Bands.Count > 1 && e.X < 16 && row.HasChild()) row.Expanded = !row.Expanded;
         }
 
         private void View_ColumnHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
