@@ -55,7 +55,7 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
 
         private void btnOK_Click(object sender, EventArgs e)
         {
-            // The picked group is the selected row (a row-header click selects it without moving the current row).
+            // The picked row: a click on its row header selects it without moving the current row.
             DataGridViewRow picked = dgvGroups.SelectedRows.Count > 0 ? dgvGroups.SelectedRows[0] : dgvGroups.CurrentRow;
             if (picked == null || picked.DataBoundItem == null)
             {
