@@ -44,7 +44,7 @@ namespace RIS.Tests.Film
         {
             using (new Dialogs())
             {
-                ContextAwareBatchFilmMove form = FilmShell.OpenTab<ContextAwareBatchFilmMove>("FolderMove");
+                ContextAwareBatchFilmMove form = FilmShell.OpenTab<ContextAwareBatchFilmMove>("Folder Move");
                 UltraGrid folders = Member<UltraGrid>(form, "ugFolders");
 
                 Scan(folders, "PATIENT_ID", "P0207");
@@ -62,7 +62,7 @@ namespace RIS.Tests.Film
         {
             using (new Dialogs())
             {
-                ContextUnAwareFolderReturn form = FilmShell.OpenTab<ContextUnAwareFolderReturn>("FolderReturn");
+                ContextUnAwareFolderReturn form = FilmShell.OpenTab<ContextUnAwareFolderReturn>("Folder Return");
                 UltraGrid loans = Member<UltraGrid>(form, "ugLoans");
                 Scan(loans, "PATIENT_ID", "P0010");
                 Assert.Contains(loans.Rows.Cast<UltraGridRow>(), r => 7005m.Equals(r.Cells["PATIENT_FOLDER_KEY"].Value));
@@ -80,7 +80,7 @@ namespace RIS.Tests.Film
         {
             using (Dialogs answers = new Dialogs())
             {
-                ContextUnAwareFolderLoan form = FilmShell.OpenTab<ContextUnAwareFolderLoan>("FolderLoan");
+                ContextUnAwareFolderLoan form = FilmShell.OpenTab<ContextUnAwareFolderLoan>("Folder Loan");
                 UltraGrid folders = Member<UltraGrid>(form, "ugFolders");
 
                 Scan(folders, "PATIENT_ID", "P9999");

@@ -59,7 +59,7 @@ namespace RIS.Tests.Film
         {
             using (new Dialogs(Answer))
             {
-                ContextAwareFilmManagement form = FilmShell.OpenTab<ContextAwareFilmManagement>("FilmManagementForm", 208, "P0008");
+                ContextAwareFilmManagement form = FilmShell.OpenTab<ContextAwareFilmManagement>("Film Management", 208, "P0008");
                 FilmManagement manager = form.Controls.OfType<FilmManagement>().Single();
 
                 Press(manager, "ubtnNewFolder", 1);
@@ -80,7 +80,7 @@ namespace RIS.Tests.Film
         {
             using (Dialogs answers = new Dialogs(Answer))
             {
-                ContextAwareFilmManagement form = FilmShell.OpenTab<ContextAwareFilmManagement>("FilmManagementForm", 209, "P0009");
+                ContextAwareFilmManagement form = FilmShell.OpenTab<ContextAwareFilmManagement>("Film Management", 209, "P0009");
                 FilmManagement manager = form.Controls.OfType<FilmManagement>().Single();
 
                 Press(manager, "ubtnLoan", 1);
@@ -111,18 +111,65 @@ namespace RIS.Tests.Film
             grid.Selected.Rows.Add(exam);
         }
 
+        /// <summary>Types the text into the active row's cell of the column, as the user does in the grid.</summary>
+        private static void Type(UltraGrid aGrid, string aColumn, string aText)
+        {
+            FilmShell.Pump();
+            DataGridView view = AllControls(aGrid).OfType<DataGridView>().First();
+            view.CurrentCell = view.Rows.Cast<DataGridViewRow>().Single(r => r.Tag == aGrid.ActiveRow).Cells[aColumn];
+            Assert.True(view.BeginEdit(true));
+            view.EditingControl.Text = aText;
+            view.EndEdit();
+        }
+
+        [Fact]
+        public void An_archived_film_added_to_a_folder_is_typed_in_and_saved_and_the_folder_keeps_its_type()
+        {
+            using (Dialogs answers = new Dialogs(Answer))
+            {
+                ContextAwareFilmManagement form = FilmShell.OpenTab<ContextAwareFilmManagement>("Film Management", 211, "P0011");
+                FilmManagement manager = form.Controls.OfType<FilmManagement>().Single();
+                UltraGrid grid = Member<UltraGrid>(manager, "ultraGrid1");
+                UltraGridRow folder = grid.Rows.Cast<UltraGridRow>().Single(r => r.IsGroupByRow);
+                Assert.Contains("Type: Mammography", folder.Description);
+
+                SelectExam(manager, 7003);
+                Member<Button>(manager, "ubtnNewArchive").PerformClick();
+                Assert.Empty(answers.Seen);
+                Assert.True(grid.ActiveRow.ParentRow.IsExpanded);
+                Type(grid, "ARCHIVED_EXAMINATION_NUMBER", "770099");
+                grid.ActiveRow.Cells["MODALITY_KEY"].Value = 3m;
+                Assert.Equal("MG1 - Radiology", grid.ActiveRow.Cells["MODALITY_KEY"].Text);
+                grid.ActiveRow.Cells["RP_CODE_KEY"].Value = 1m;
+                grid.ActiveRow.Cells["PATIENT_CLASS_KEY"].Value = 1m;
+                Member<Button>(manager, "ubtnEditSave").PerformClick();
+                FilmShell.Pump();
+                PatientFolderDetail saved = Velneto.LandeTor.Datastore.RISDataStore.getInstance().getPatientFolderByPatientKey(211).patientFolderDetail;
+                Assert.Equal(7006m, saved.ARCHIVED_FILM.Single(f => f.ARCHIVED_EXAMINATION_NUMBER.ToString() == "770099").PATIENT_FOLDER_KEY);
+
+                // Another patient's films replace these in the details pane.
+                MaskedTextBox patientID = Member<MaskedTextBox>(manager, "txtPatientID");
+                patientID.Text = "P7001";
+                typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(patientID, new object[] { new KeyEventArgs(Keys.Return) });
+                FilmShell.Pump();
+                Control films = AllControls(manager).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.Grid.DataGridTable>().Single();
+                Assert.DoesNotContain(AllControls(films), c => c.Visible && (c.Text == "770003" || c.Text == "770099"));
+                form.Close();
+            }
+        }
+
         [Fact]
         public void An_exam_is_edited_and_moved_to_another_folder_and_the_column_chooser_hides_a_column()
         {
             using (new Dialogs(Answer))
             {
-                ContextAwareFilmManagement form = FilmShell.OpenTab<ContextAwareFilmManagement>("FilmManagementForm", 7001, "P7001");
+                ContextAwareFilmManagement form = FilmShell.OpenTab<ContextAwareFilmManagement>("Film Management", 7001, "P7001");
                 FilmManagement manager = form.Controls.OfType<FilmManagement>().Single();
                 UltraGrid grid = Member<UltraGrid>(manager, "ultraGrid1");
 
                 SelectExam(manager, 7002);
                 Member<Button>(manager, "ubtnEdit").PerformClick();
-                grid.ActiveRow.Cells["ARCHIVED_EXAMINATION_NUMBER"].Value = "770012";
+                Type(grid, "ARCHIVED_EXAMINATION_NUMBER", "770012");
                 Member<Button>(manager, "ubtnEditSave").PerformClick();
                 FilmShell.Pump();
                 PatientFolderDetail saved = Velneto.LandeTor.Datastore.RISDataStore.getInstance().getPatientFolderByPatientKey(7001).patientFolderDetail;

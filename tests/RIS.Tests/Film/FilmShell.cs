@@ -4,14 +4,14 @@ using System.Windows.Forms;
 using RIS.Tests.Support;
 using Velneto.LandeTor.UI.Main_Components.Base;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
-using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
+using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Velneto.LandeTor.UI.Views;
 
 namespace RIS.Tests.Film
 {
     /// <summary>
     /// Starts the program the way main does (login, then the shell) and opens the film and
-    /// screening screens through the shell actions that their navigation items name.
+    /// screening screens from their navigation items.
     /// </summary>
     internal static class FilmShell
     {
@@ -32,24 +32,16 @@ namespace RIS.Tests.Film
             Session.PumpUntil(() => false, aMilliseconds);
         }
 
-        /// <summary>Runs "Action=...;..." as the navigation bar does and pumps messages.</summary>
-        public static void Run(string aActionString)
-        {
-            ShellActionFactory.getAction(aActionString).DoAction();
-            Pump();
-        }
-
-        /// <summary>Opens a tab through TabFocusOrCreate (with the patient in the shell's context, when given).</summary>
-        public static T OpenTab<T>(string aTab, decimal aPatientKey = 0, string aPatientID = null) where T : RISForm
+        /// <summary>Clicks the navigation item of that text (with the patient in the shell's context, as a selected worklist row puts it); the tab it opens.</summary>
+        public static T OpenTab<T>(string aNavItem, decimal aPatientKey = 0, string aPatientID = null) where T : RISForm
         {
             Start();
-            string args = "Action=TabFocusOrCreate;Tab=" + aTab;
             if (aPatientKey > 0)
             {
                 RISShellView.getInstance().CurrentContext = new RISContext { PatientPK = aPatientKey, PatientID = aPatientID, IssuerOfPidKey = 1 };
-                args += ";PullContextFromShell=true";
             }
-            Run(args);
+            NavItemLauncher.Instance.Launch(aNavItem);
+            Pump();
             return RISShellView.getInstance().MdiChildren.OfType<T>().Last();
         }
     }

@@ -18,7 +18,7 @@ namespace RIS.Tests.Film
         {
             using (new Dialogs())
             {
-                ContextAwareFilmManagement form = FilmShell.OpenTab<ContextAwareFilmManagement>("FilmManagementForm", 201, "P0001");
+                ContextAwareFilmManagement form = FilmShell.OpenTab<ContextAwareFilmManagement>("Film Management", 201, "P0001");
 
                 FilmManagement manager = form.Controls.OfType<FilmManagement>().Single();
                 decimal[] folders = manager.PatientFolderDS.PATIENT_FOLDER.Select(f => f.FOLDER_NUMBER).OrderBy(n => n).ToArray();
@@ -32,7 +32,7 @@ namespace RIS.Tests.Film
         {
             using (Dialogs answers = new Dialogs())
             {
-                ContextUnAwareFolderLoan form = FilmShell.OpenTab<ContextUnAwareFolderLoan>("FolderLoan");
+                ContextUnAwareFolderLoan form = FilmShell.OpenTab<ContextUnAwareFolderLoan>("Folder Loan");
 
                 bool saved = form.Save(null);
                 FilmShell.Pump();

@@ -57,7 +57,7 @@ namespace RIS.Tests.Film
             MassSchedulingFilteredList form;
             using (new Dialogs(f => SaveNameFilter(f, "Names with And", "and")))
             {
-                form = FilmShell.OpenTab<MassSchedulingFilteredList>("MassSchedulingFilteredList");
+                form = FilmShell.OpenTab<MassSchedulingFilteredList>("Mass Scheduling List");
                 Member<Button>(form, "btnNew").PerformClick();
             }
             // The new filter is the one chosen.
@@ -83,12 +83,44 @@ namespace RIS.Tests.Film
         }
     
         [Fact]
+        public void A_saved_filter_edited_and_then_deleted_leaves_no_filter_of_its_name()
+        {
+            FilmShell.Start();
+            MassSchedulingFilteredList form;
+            using (new Dialogs(f => SaveNameFilter(f, "Film edited filter", "Ho")))
+            {
+                form = FilmShell.OpenTab<MassSchedulingFilteredList>("Mass Scheduling List");
+                Member<Button>(form, "btnNew").PerformClick();
+            }
+            using (new Dialogs(f =>
+            {
+                if (f is MammoCreateFilterForm)
+                {
+                    Member<TextBox>(f, "descriptionTextBox").Text = "Holm family";
+                    Member<Button>(f, "btnSave").PerformClick();
+                }
+                return DialogResult.OK;
+            }))
+            {
+                Member<Button>(form, "btnEdit").PerformClick();
+            }
+            Assert.Equal(new object[] { "Holm family" }, ServerRows("MAMMO_SAVED_FILTERS", "MAMMO_FILTER_NAME", "Film edited filter").Select(r => r["DESCRIPTION"]).ToArray());
+            using (new Dialogs(DialogResult.Yes))
+            {
+                Member<Button>(form, "btnDelete").PerformClick();
+            }
+            Assert.Empty(ServerRows("MAMMO_SAVED_FILTERS", "MAMMO_FILTER_NAME", "Film edited filter"));
+            form.Close();
+        }
+
+        [Fact]
         public void The_mass_scheduling_application_opens_for_its_screening_type_and_its_command_opens_the_patient()
         {
             using (new Dialogs())
             {
                 FilmShell.Start();
-                FilmShell.Run("Action=MassSchedulingApplication;ScreeningGroupTypeKey=1");
+                Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Mass Scheduling");
+                FilmShell.Pump();
                 MassSchedulingShell shell = RISShellView.getInstance().MdiChildren.OfType<MassSchedulingShell>().Single();
                 Assert.Equal(1m, shell.ScreeningGroupTypeKey);
 

@@ -1,6 +1,8 @@
 using System.Data;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using Infragistics.Win.UltraWinDock;
 using Infragistics.Win.UltraWinGrid;
 using RIS.Tests.Support;
 using Velneto.LandeTor.Datastore;
@@ -23,12 +25,28 @@ namespace RIS.Tests.Film
             return DialogResult.OK;
         }
 
+        /// <summary>Whether no dock area of the form lies over the control.</summary>
+        private static bool Uncovered(Form aForm, Control aControl)
+        {
+            Rectangle bounds = aForm.RectangleToClient(aControl.RectangleToScreen(aControl.ClientRectangle));
+            return !aForm.Controls.Cast<Control>().Any(c => c.Visible && (c is WindowDockingArea || c is UnpinnedTabArea) && c.Bounds.IntersectsWith(bounds));
+        }
+
+        /// <summary>Clicks the grid's row that the condition picks, as the user does.</summary>
+        private static void Click(UltraGrid aGrid, System.Func<UltraGridRow, bool> aRow)
+        {
+            DataGridView view = AllControls(aGrid).OfType<DataGridView>().First();
+            RIS.Tests.Worklists.RowSelectionTests.Click(view, 1, view.Rows.Cast<DataGridViewRow>().First(r => r.Tag is UltraGridRow && aRow((UltraGridRow)r.Tag)).Index);
+        }
+
         [Fact]
         public void A_patient_found_by_the_screening_search_is_saved_in_a_new_group()
         {
             using (Dialogs answers = new Dialogs(NameTheGroup))
             {
-                ContextAwareNewBatchMammoSched form = FilmShell.OpenTab<ContextAwareNewBatchMammoSched>("BatchMammoScreening");
+                ContextAwareNewBatchMammoSched form = FilmShell.OpenTab<ContextAwareNewBatchMammoSched>("New Screening Group");
+                // The screen's buttons show above the patient history pane.
+                Assert.All(new[] { "btnOK", "btnAddToGroup", "btnCancelSave", "btnClose" }, b => Assert.True(Uncovered(form, Member<Button>(form, b)), b));
                 UltraGrid patients = Member<UltraGrid>(form, "ugPatients");
                 Member<Button>(form, "btnSearch").PerformClick();
                 Assert.True(Session.PumpUntil(() => patients.Rows.Count > 0), string.Join(" // ", answers.Seen));
@@ -57,18 +75,20 @@ namespace RIS.Tests.Film
             row.CREATED_DATE = System.DateTime.Now;
             group.MAMMO_GROUP.AddMAMMO_GROUPRow(row);
             decimal groupKey = store.updateMammoGroup(group);
+            string[] shown = null;
             using (Dialogs answers = new Dialogs(f =>
             {
                 if (f is ExistingGroupModal)
                 {
                     DataGridView groups = Member<DataGridView>(f, "dgvGroups");
+                    shown = groups.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Select(c => c.Name).OrderBy(n => n).ToArray();
                     groups.CurrentCell = groups.Rows.Cast<DataGridViewRow>().Single(r => groupKey.Equals(((DataRowView)r.DataBoundItem)["MAMMO_GROUP_KEY"])).Cells["DESCRIPTION"];
                     Member<Button>(f, "btnOK").PerformClick();
                 }
                 return DialogResult.OK;
             }))
             {
-                ContextAwareNewBatchMammoSched form = FilmShell.OpenTab<ContextAwareNewBatchMammoSched>("BatchMammoScreening");
+                ContextAwareNewBatchMammoSched form = FilmShell.OpenTab<ContextAwareNewBatchMammoSched>("New Screening Group");
                 UltraGrid patients = Member<UltraGrid>(form, "ugPatients");
                 Member<Button>(form, "btnSearch").PerformClick();
                 Assert.True(Session.PumpUntil(() => patients.Rows.Count > 0), string.Join(" // ", answers.Seen));
@@ -82,6 +102,7 @@ namespace RIS.Tests.Film
                 FilmShell.Pump();
                 DataTable members = store.getMammoGroupPatientListSchema(groupKey, -1).Tables[0];
                 Assert.Equal(new[] { 209m }, members.Rows.Cast<DataRow>().Select(r => (decimal)r["PATIENT_PERSON_KEY"]).ToArray());
+                Assert.Equal(new[] { "CREATED_DATE", "DESCRIPTION", "USERID" }, shown);
                 form.Close();
             }
             store.DeleteMammoGroup(groupKey);
@@ -102,12 +123,9 @@ namespace RIS.Tests.Film
                 decimal groupKey = store.updateMammoGroup(group);
                 store.assignImportToGroup(new[] { 907m }, groupKey);
 
-                ContextAwareEditBatchMammoSched form = FilmShell.OpenTab<ContextAwareEditBatchMammoSched>("EditBatchMammoScreening");
-                UltraGrid groups = Member<UltraGrid>(form, "ugGroups");
-                groups.Selected.Rows.Clear();
-                groups.Selected.Rows.Add(groups.Rows.Cast<UltraGridRow>().Single(r => groupKey.Equals(r.Cells["MAMMO_GROUP_KEY"].Value)));
-                UltraGrid available = Member<UltraGrid>(form, "ugPatientsAvailable");
-                available.Selected.Rows.Add(available.Rows[0]);
+                ContextAwareEditBatchMammoSched form = FilmShell.OpenTab<ContextAwareEditBatchMammoSched>("Screening Groups");
+                Click(Member<UltraGrid>(form, "ugGroups"), r => groupKey.Equals(r.Cells["MAMMO_GROUP_KEY"].Value));
+                Click(Member<UltraGrid>(form, "ugPatientsAvailable"), r => !r.IsFilterRow);
                 Member<NumericUpDown>(form, "nudNumOfPatients").Value = 1;
                 Member<Button>(form, "btnSelectFirstX").PerformClick();
                 Member<Button>(form, "btnSchedule").PerformClick();
@@ -131,9 +149,7 @@ namespace RIS.Tests.Film
 
                 // The batch's lay letters stop at the refused Aspose licence: past it the picker holds no letters to
                 // print, and no error follows; the batch is marked printed.
-                UltraGrid batches = Member<UltraGrid>(form, "ugBatches");
-                batches.Selected.Rows.Clear();
-                batches.Selected.Rows.Add(batches.Rows.Cast<UltraGridRow>().Single(r => saved.MAMMO_BATCH[0].MAMMO_BATCH_KEY.Equals(r.Cells["MAMMO_BATCH_KEY"].Value)));
+                Click(Member<UltraGrid>(form, "ugBatches"), r => saved.MAMMO_BATCH[0].MAMMO_BATCH_KEY.Equals(r.Cells["MAMMO_BATCH_KEY"].Value));
                 Assert.Null(Record.Exception(() => Member<Button>(form, "btnPrintLetters").PerformClick()));
                 FilmShell.Pump();
                 Assert.Contains("Aspose license", answers.Seen[0]);
@@ -161,9 +177,9 @@ namespace RIS.Tests.Film
             group.MAMMO_GROUP.AddMAMMO_GROUPRow(row);
             decimal groupKey = store.updateMammoGroup(group);
             store.assignImportToGroup(new[] { 902m, 903m }, groupKey);
-            ContextAwareEditBatchMammoSched form = FilmShell.OpenTab<ContextAwareEditBatchMammoSched>("EditBatchMammoScreening");
+            ContextAwareEditBatchMammoSched form = FilmShell.OpenTab<ContextAwareEditBatchMammoSched>("Screening Groups");
             UltraGrid groups = Member<UltraGrid>(form, "ugGroups");
-            groups.Selected.Rows.Add(groups.Rows.Cast<UltraGridRow>().Single(r => groupKey.Equals(r.Cells["MAMMO_GROUP_KEY"].Value)));
+            Click(groups, r => groupKey.Equals(r.Cells["MAMMO_GROUP_KEY"].Value));
             UltraGrid available = Member<UltraGrid>(form, "ugPatientsAvailable");
             // The first click starts a new batch and rebinds the list; the second takes the rest.
             available.Selected.Rows.Add(available.Rows[0]);
