@@ -63,7 +63,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
         public DataSetContainer getPathologyDetails(decimal aPatientPK) { return WithFindings(Study("getPathologyDetails", "PATIENT", "PATIENT_PERSON_KEY", aPatientPK), "PATIENT_PERSON_KEY", aPatientPK); }
         public DataSetContainer getRequestedProcedureDetails(decimal aRequestedProcedureID) { return Study("getRequestedProcedureDetails", "REQUESTED_PROCEDURE", "REQUESTED_PROCEDURE_ID", aRequestedProcedureID); }
         public DataSetContainer getDSCWithoutLOBs(decimal aSiteWorklistKey) { return Study("getDSCWithoutLOBs", "SITE_WORKLIST", "SITE_WORKLIST_KEY", aSiteWorklistKey); }
-        public DataSetContainer getOrderDetail(decimal aOrderKey) { return Study("getOrderDetail", "ORDERS", "ORDER_KEY", aOrderKey, OrderMembers); }
+        public DataSetContainer getOrderDetail(decimal aOrderKey) { return WithOrderedItems(Study("getOrderDetail", "ORDERS", "ORDER_KEY", aOrderKey, OrderMembers)); }
         public DataSetContainer getImportStudyOrderDetail(decimal aOrderKey) { return Study("getImportStudyOrderDetail", "ORDERS", "ORDER_KEY", aOrderKey, OrderMembers); }
         public DataSetContainer getVisitDetail(decimal aVisitKey) { return Study("getVisitDetail", "VISIT", "VISIT_KEY", aVisitKey, "patientDetail", "visitDetail"); }
         public DataSetContainer getPatientDetails(decimal aPatientPK) { return Study("getPatientDetails", "PATIENT", "PATIENT_PERSON_KEY", aPatientPK, "patientDetail"); }

@@ -50,6 +50,29 @@ namespace Velneto.LandeTor.Datastore.WebReference
             });
         }
 
+        /// <summary>
+        /// The order's ordered procedure items as its studies stand (an order's procedures are kept as its
+        /// studies): one a study, with the codes of its requested procedure and its own, and the procedure of its
+        /// first item, else the procedure whose default study code it has.
+        /// </summary>
+        private static DataSetContainer WithOrderedItems(DataSetContainer dsc)
+        {
+            if (dsc.orderDetail == null || dsc.spsDetail == null || dsc.orderDetail.ORDERED_PROCEDURE_ITEM.Count > 0)
+                return dsc;
+            foreach (DataRow sps in dsc.spsDetail.SPS.Rows)
+            {
+                DataRow rp = dsc.spsDetail.REQUESTED_PROCEDURE.Rows.Cast<DataRow>().FirstOrDefault(r => ServerDatabase.SameValue(r["REQUESTED_PROCEDURE_ID"], sps["REQUESTED_PROCEDURE_ID"]));
+                DataRow item = dsc.spsDetail.SPS_ITEM.Rows.Cast<DataRow>().FirstOrDefault(r => ServerDatabase.SameValue(r["SPS_ID"], sps["SPS_ID"]));
+                OrderDetail.ORDERED_PROCEDURE_ITEMRow ordered = dsc.orderDetail.ORDERED_PROCEDURE_ITEM.NewORDERED_PROCEDURE_ITEMRow();
+                ordered["RP_CODE_KEY"] = ServerDatabase.Value(rp, "RP_CODE_KEY") ?? DBNull.Value;
+                ordered["SPS_CODE_KEY"] = sps["SPS_CODE_KEY"];
+                ordered["PROCEDURE_CODE_KEY"] = ServerDatabase.Value(item, "PROCEDURE_CODE_KEY") ?? Db.Find("PROCEDURE_CODE", "DEFAULT_SPS_CODE_KEY", sps["SPS_CODE_KEY"]).Select(c => c["PROCEDURE_CODE_KEY"]).FirstOrDefault() ?? DBNull.Value;
+                dsc.orderDetail.ORDERED_PROCEDURE_ITEM.AddORDERED_PROCEDURE_ITEMRow(ordered);
+            }
+            dsc.orderDetail.ORDERED_PROCEDURE_ITEM.AcceptChanges();
+            return dsc;
+        }
+
         /// <summary>The findings and final assessments of a study or a patient (the column holds the key), in the container's findingDetail.</summary>
         private static DataSetContainer WithFindings(DataSetContainer dsc, string aColumn, decimal aKey)
         {

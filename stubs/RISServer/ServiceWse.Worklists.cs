@@ -229,44 +229,61 @@ namespace Velneto.LandeTor.Datastore.WebReference
             return Call("getPatientHistoryFromWorklist", new object[] { aPatientPK, aWorklistName, aIncludeCurrent }, () => RowsAsDataSet("Worklist", "SITE_WORKLIST", Db.Find("SITE_WORKLIST", "PATIENT_PERSON_KEY", aPatientPK)));
         }
 
-        /// <summary>Searches patients by the criteria rows (column = value, * as wildcard) of the DataSet.</summary>
+        /// <summary>
+        /// Searches patients by the criteria rows (column = value, * as wildcard) of the DataSet: one
+        /// row a patient with the patient's (primary) ID, name, birth date and keys.
+        /// </summary>
         public PatientListContainer getPatientList(DataSet aCriteria, int aPage)
         {
             return Call("getPatientList", new object[] { aCriteria, aPage }, () =>
             {
-                IEnumerable<DataRow> rows = Db.Rows("PATIENT");
+                DataTable list = new DataTable("SITE_PATIENT_LIST");
+                list.Columns.Add("PATIENT_ID", typeof(string));
+                list.Columns.Add("LAST_NAME", typeof(string));
+                list.Columns.Add("FIRST_NAME", typeof(string));
+                list.Columns.Add("BIRTH_DATE", typeof(DateTime));
+                list.Columns.Add("PATIENT_PERSON_KEY", typeof(decimal));
+                list.Columns.Add("PERSON_KEY", typeof(decimal));
+                foreach (DataRow patient in Db.Rows("PATIENT"))
+                {
+                    object key = patient["PATIENT_PERSON_KEY"];
+                    DataRow id = Db.Find("PATIENT_ID_LIST", "PATIENT_PERSON_KEY", key).OrderByDescending(r => Convert.ToString(ServerDatabase.Value(r, "PRIMARY")) == "Y").FirstOrDefault();
+                    DataRow person = Db.FindByKey("PERSON", key);
+                    list.Rows.Add(ServerDatabase.Value(id, "PATIENT_ID") ?? DBNull.Value, ServerDatabase.Value(person, "LAST_NAME") ?? DBNull.Value,
+                        ServerDatabase.Value(person, "FIRST_NAME") ?? DBNull.Value, ServerDatabase.Value(person, "BIRTH_DATE") ?? DBNull.Value, key, ServerDatabase.Value(person, "PERSON_KEY") ?? key);
+                }
+                IEnumerable<DataRow> rows = list.Rows.Cast<DataRow>();
                 foreach (DataTable t in aCriteria.Tables)
                     foreach (DataRow c in t.Rows)
                         foreach (DataColumn col in t.Columns)
                         {
                             string text = Convert.ToString(c[col]);
-                            if (string.IsNullOrEmpty(text))
+                            if (string.IsNullOrEmpty(text) || !list.Columns.Contains(col.ColumnName))
                                 continue;
                             string name = col.ColumnName;
-                            rows = rows.Where(r => MatchPatient(r, name, text)).ToList();
+                            object value = c[col];
+                            rows = rows.Where(r => MatchPatient(r[name], value)).ToList();
                         }
                 DataRow[] found = rows.ToArray();
                 const int perPage = 50;
                 if (aPage <= 0)
                     aPage = 1;
-                return new PatientListContainer { PatientList = RowsAsDataSet("PatientList", "PATIENT", found.Skip((aPage - 1) * perPage).Take(perPage)), PageNum = aPage, RowsPerPage = perPage, TotalCount = found.Length };
+                DataTable page = list.Clone();
+                foreach (DataRow r in found.Skip((aPage - 1) * perPage).Take(perPage))
+                    page.ImportRow(r);
+                DataSet ds = new DataSet("PatientList");
+                ds.Tables.Add(page);
+                ds.AcceptChanges();
+                return new PatientListContainer { PatientList = ds, PageNum = aPage, RowsPerPage = perPage, TotalCount = found.Length };
             });
         }
 
-        private static bool MatchPatient(DataRow patient, string column, string text)
+        private static bool MatchPatient(object v, object criterion)
         {
-            object v = ServerDatabase.Value(patient, column);
-            if (v == null && !patient.Table.Columns.Contains(column))
-            {
-                DataRow person = Db.FindByKey("PERSON", patient["PATIENT_PERSON_KEY"]);
-                if (person == null || !person.Table.Columns.Contains(column))
-                    return true;
-                v = ServerDatabase.Value(person, column);
-            }
-            string s = Convert.ToString(v) ?? "";
+            string text = Convert.ToString(criterion);
             if (text.EndsWith("*") || text.EndsWith("%"))
-                return s.StartsWith(text.TrimEnd('*', '%'), StringComparison.OrdinalIgnoreCase);
-            return ServerDatabase.SameValue(v, text);
+                return (Convert.ToString(v) ?? "").StartsWith(text.TrimEnd('*', '%'), StringComparison.OrdinalIgnoreCase);
+            return ServerDatabase.SameValue(v, criterion);
         }
 
     }

@@ -180,7 +180,7 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase
             field.Label = Attr(f, "label", field.Column);
             field.Required = Attr(f, "required", "false") == "true";
             field.ReadOnly = Attr(f, "readOnly", "false") == "true";
-            field.Width = int.Parse(Attr(f, "width", field.Type == "grid" || field.Type == "memo" || field.Type == "panel" ? "420" : "220"));
+            field.Width = int.Parse(Attr(f, "width", field.Type == "grid" || field.Type == "memo" || field.Type == "panel" || field.Type == "procedures" ? "420" : field.Type == "calendar" ? "700" : "220"));
             field.Height = int.Parse(Attr(f, "height", field.Type == "grid" ? "120" : field.Type == "memo" ? "80" : "0"));
             field.FilterField = Attr(f, "filterField", "");
             field.FilterValue = Attr(f, "filterValue", "");

@@ -176,7 +176,29 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentC
             };
             mStudies.CurrentCellDirtyStateChanged += delegate { if (mStudies.IsCurrentCellDirty) mStudies.CommitEdit(DataGridViewDataErrorContexts.Commit); };
             mStudies.SelectionChanged += delegate { ShowBookings(); };
-            mStudies.DataError += delegate(object sender, DataGridViewDataErrorEventArgs e) { e.ThrowException = false; };
+            mStudies.DataError += delegate(object sender, DataGridViewDataErrorEventArgs e)
+            {
+                e.ThrowException = false;
+                // A name picked in a lookup column that the grid cannot take back as the code's key: the study takes the key.
+                ComboBox picked = mStudies.EditingControl as ComboBox;
+                if (picked != null && picked.SelectedValue != null && (e.Context & DataGridViewDataErrorContexts.Commit) != 0)
+                {
+                    ((DataRowView)mStudies.Rows[e.RowIndex].DataBoundItem).Row[mStudies.Columns[e.ColumnIndex].DataPropertyName] = picked.SelectedValue;
+                    mStudies.CancelEdit();
+                    StartValidation();
+                }
+            };
+            // A lookup column shows a code's name.
+            mStudies.CellFormatting += delegate(object sender, DataGridViewCellFormattingEventArgs e)
+            {
+                DataGridViewComboBoxColumn column = e.ColumnIndex >= 0 ? mStudies.Columns[e.ColumnIndex] as DataGridViewComboBoxColumn : null;
+                DataRowView code = column == null ? null : Codes(column).FirstOrDefault(c => c[column.ValueMember].Equals(e.Value));
+                if (code != null)
+                {
+                    e.Value = Convert.ToString(code[column.DisplayMember]);
+                    e.FormattingApplied = true;
+                }
+            };
             mBookings.Dock = DockStyle.Right;
             mBookings.Width = 220;
             mMessage.Dock = DockStyle.Bottom;
@@ -280,6 +302,11 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentC
                 ReadOnly = aReadOnly,
                 Width = 160
             };
+        }
+
+        private static IEnumerable<DataRowView> Codes(DataGridViewComboBoxColumn aColumn)
+        {
+            return ((DataView)aColumn.DataSource).Cast<DataRowView>();
         }
 
         private DataRowView CurrentStudy

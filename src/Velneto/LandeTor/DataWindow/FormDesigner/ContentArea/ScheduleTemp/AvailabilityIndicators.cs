@@ -91,7 +91,7 @@ namespace Velneto.LandeTor.DataWindow.FormDesigner.ContentArea.ScheduleTemp
             mSelected = (decimal)rb.Tag;
             if (RadioButtonChanged != null)
             {
-                RadioButtonChanged(this, EventArgs.Empty);
+                RadioButtonChanged(rb, EventArgs.Empty);
             }
         }
 
