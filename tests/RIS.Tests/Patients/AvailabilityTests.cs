@@ -34,7 +34,7 @@ namespace RIS.Tests.Patients
             DateTime from = new DateTime(2026, 12, 21, 8, 0, 0);
             using (Screens.Answer(seen, f => f is AddAvailabilityException ? FillException(f, 2m, from, from.AddHours(4), "Service visit") : DialogResult.OK))
             {
-                ContextAwareModalityAvailabilityException form = Screens.Open<ContextAwareModalityAvailabilityException>("Action=TabFocusOrCreate;Tab=ModalityAvailabilityException");
+                ContextAwareModalityAvailabilityException form = Screens.Launch<ContextAwareModalityAvailabilityException>("Modality Availability Exceptions");
                 AllControls(form).OfType<Button>().First(b => b.Name == "btnAdd").PerformClick();
                 Application.DoEvents();
             }
@@ -52,7 +52,7 @@ namespace RIS.Tests.Patients
             DateTime from = new DateTime(2026, 12, 23, 13, 0, 0);
             using (Screens.Answer(seen, f => f is AddResourceAvailabilityException ? FillException(f, 11011m, from, from.AddHours(3), "Course") : DialogResult.OK))
             {
-                ContextAwareResourceAvailabilityException form = Screens.Open<ContextAwareResourceAvailabilityException>("Action=TabFocusOrCreate;Tab=ResourceAvailabilityException");
+                ContextAwareResourceAvailabilityException form = Screens.Launch<ContextAwareResourceAvailabilityException>("Resource Availability Exceptions");
                 AllControls(form).OfType<Button>().First(b => b.Name == "btnAdd").PerformClick();
                 Application.DoEvents();
             }
@@ -65,7 +65,7 @@ namespace RIS.Tests.Patients
         /// <summary>Opens the modality exceptions screen with the exception selected (as a click on its row does).</summary>
         private static ContextAwareModalityAvailabilityException OpenWithException(decimal aExceptionKey)
         {
-            ContextAwareModalityAvailabilityException form = Screens.Open<ContextAwareModalityAvailabilityException>("Action=TabFocusOrCreate;Tab=ModalityAvailabilityException");
+            ContextAwareModalityAvailabilityException form = Screens.Launch<ContextAwareModalityAvailabilityException>("Modality Availability Exceptions");
             form.dgExceptions.Selected.Rows.Clear();
             typeof(ContextAwareModalityAvailabilityException).GetMethod("SelectDataRow", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(form, new object[] { aExceptionKey });
             Application.DoEvents();
@@ -117,7 +117,7 @@ namespace RIS.Tests.Patients
             List<string> seen = new List<string>();
             using (Screens.Answer(seen))
             {
-                ModalityAvailabilityViewer viewer = Screens.Open<ModalityAvailabilityViewer>("Action=TabFocusOrCreate;Tab=ModalityAvailabilityViewer");
+                ModalityAvailabilityViewer viewer = Screens.Launch<ModalityAvailabilityViewer>("Modality Availability");
                 var shown = CtRoomDay(viewer, new DateTime(2026, 12, 22));
                 Assert.Contains(shown, a => a.Subject == "Maintenance" && a.StartDateTime == new DateTime(2026, 12, 22, 8, 0, 0) && a.Owner.Key == "1");
             }
@@ -131,7 +131,7 @@ namespace RIS.Tests.Patients
             List<string> seen = new List<string>();
             using (Screens.Answer(seen))
             {
-                ModalityScheduleViewer viewer = Screens.Open<ModalityScheduleViewer>("Action=TabFocusOrCreate;Tab=ModalityScheduleViewer");
+                ModalityScheduleViewer viewer = Screens.Launch<ModalityScheduleViewer>("Modality Schedule");
                 var shown = CtRoomDay(viewer, new DateTime(2026, 12, 21));
                 Assert.Contains(shown, a => a.Subject == "CT Chest" && a.StartDateTime == new DateTime(2026, 12, 21, 10, 0, 0) && a.EndDateTime == new DateTime(2026, 12, 21, 10, 20, 0) && a.Owner.Key == "1");
             }
@@ -156,7 +156,7 @@ namespace RIS.Tests.Patients
                 foreach (var step in new[] { Tuple.Create(4001m, "btnEdit"), Tuple.Create(4002m, "btnDelete") })
                 {
                     // The user clicks the exception's row, then the button.
-                    ContextAwareResourceAvailabilityException form = Screens.Open<ContextAwareResourceAvailabilityException>("Action=TabFocusOrCreate;Tab=ResourceAvailabilityException");
+                    ContextAwareResourceAvailabilityException form = Screens.Launch<ContextAwareResourceAvailabilityException>("Resource Availability Exceptions");
                     AllControls(form).OfType<RadioButton>().First(b => b.Name == "rbAll").PerformClick();
                     Application.DoEvents();
                     form.dgExceptions.Selected.Rows.Clear();

@@ -13,11 +13,10 @@ namespace RIS.Tests.Patients
         [Fact]
         public void Pathology_management_saves_the_final_assessment_of_the_patient()
         {
-            Screens.Shell(Session.Scheduler);
             List<string> seen = new List<string>();
             using (Screens.Answer(seen))
             {
-                ContextAwarePathologyManagement form = Screens.Open<ContextAwarePathologyManagement>("Action=TabFocusOrCreate;Tab=PathologyManagement", Screens.Study(4010m));
+                ContextAwarePathologyManagement form = Screens.RowAction<ContextAwarePathologyManagement>("Exam Done WL", Session.Radiologist, 4010m, "Pathology Management");
                 Screens.Fill(form, "FINAL_ASSESMENT", "BIRADS_KEY", 5m);
                 Screens.Click(form, "Save");
             }
@@ -28,11 +27,10 @@ namespace RIS.Tests.Patients
         [Fact]
         public void Manual_resolution_resolves_the_picked_finding_only()
         {
-            Screens.Shell(Session.Scheduler);
             List<string> seen = new List<string>();
             using (Screens.Answer(seen))
             {
-                ContextAwareFindingManualResolution form = Screens.Open<ContextAwareFindingManualResolution>("Action=TabFocusOrCreate;Tab=FindingManualResolution", Screens.Study(4010m));
+                ContextAwareFindingManualResolution form = Screens.RowAction<ContextAwareFindingManualResolution>("Exam Done WL", Session.Radiologist, 4010m, "Finding Manual Resolution");
                 // The user ticks the first finding in the findings grid.
                 form.CurrentContext.DSC.findingDetail.FINDING.Single(f => f.FINDING_KEY == 4011m).SELECTED = "Y";
                 Screens.Click(form, "Resolve");
@@ -46,13 +44,10 @@ namespace RIS.Tests.Patients
         [Fact]
         public void Radiologist_patient_history_shows_the_report_of_the_study()
         {
-            // The radiologist picks the study in the Exam Done worklist and opens its history.
-            var worklist = RIS.Tests.Worklists.WorklistTab.Open("Exam Done WL", Session.Radiologist);
-            RIS.Tests.Worklists.WorklistTab.Select(worklist, 4010m);
             List<string> seen = new List<string>();
             using (Screens.Answer(seen))
             {
-                ContextAwareRadiologistPatientHistory form = Screens.Open<ContextAwareRadiologistPatientHistory>("Action=TabFocusOrCreate;Tab=PatientHistory;PullContextFromShell=true");
+                ContextAwareRadiologistPatientHistory form = Screens.RowAction<ContextAwareRadiologistPatientHistory>("Exam Done WL", Session.Radiologist, 4010m, "Radiologist Patient History");
                 Assert.Equal(4010m, form.CurrentContext.DSC.ppsDetail.PPS.Single().PPS_KEY);
                 // The report shows as a PDF in the viewer below the study.
                 Assert.StartsWith("%PDF", System.Text.Encoding.ASCII.GetString(form.CurrentContext.DSC.reportDetail.REPORT.Single().PDF_DOCUMENT, 0, 4));
@@ -64,11 +59,10 @@ namespace RIS.Tests.Patients
         [Fact]
         public void Create_letter_stream_keeps_a_new_letter_for_the_study()
         {
-            Screens.Shell(Session.Scheduler);
             List<string> seen = new List<string>();
             using (Screens.Answer(seen))
             {
-                ContextAwareCreateLetterStream form = Screens.Open<ContextAwareCreateLetterStream>("Action=TabFocusOrCreate;Tab=ContextAwareCreateLetterStream", Screens.Study(4010m));
+                ContextAwareCreateLetterStream form = Screens.RowAction<ContextAwareCreateLetterStream>("Exam Done WL", Session.Radiologist, 4010m, "Create Letter Stream");
                 Screens.Click(form, "Save");
             }
             Assert.Empty(seen);

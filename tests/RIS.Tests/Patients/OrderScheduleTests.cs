@@ -42,20 +42,32 @@ namespace RIS.Tests.Patients
                 NewOrderTests.AddProcedure(form.dwcStep2);
                 var calendar = AllControls(form.dwcStep2).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.AppointmentCalendarCtr>().First();
                 DataGridView grid = AllControls(calendar).OfType<DataGridView>().First();
-                grid.Rows[0].Cells.Cast<DataGridViewCell>().First(c => c.OwningColumn.DataPropertyName == "MODALITY_KEY").Value = 1m;
+                // The studies' grid has room for its columns beside the modality's bookings.
+                calendar.PerformLayout();
+                Assert.True(grid.Width >= grid.Columns.GetColumnsWidth(DataGridViewElementStates.Visible));
+                // The user picks CT room 1 in the study's modality cell.
+                grid.CurrentCell = grid.Rows[0].Cells.Cast<DataGridViewCell>().First(c => c.OwningColumn.DataPropertyName == "MODALITY_KEY");
+                grid.BeginEdit(true);
+                ComboBox modality = (ComboBox)grid.EditingControl;
+                modality.SelectedIndex = modality.FindStringExact("CT room 1");
+                grid.NotifyCurrentCellDirty(true);
+                grid.EndEdit();
+                Assert.Equal(1m, ((DataRowView)grid.Rows[0].DataBoundItem)["MODALITY_KEY"]);
                 Assert.Equal("", Screens.Book(form.dwcStep2, aStart));
                 Screens.Click(form, aButton);
             }
             return seen;
         }
 
-        /// <summary>The studies of the patient's orders on the server.</summary>
+        /// <summary>The studies of the patient's orders on the server; each one's worklist row (what the Scheduled worklist filters) has its status.</summary>
         private static List<DataRow> StudiesOf(decimal aPatientKey)
         {
             RISDataStore store = RISDataStore.getInstance();
-            return store.getPatientVisitOrderList(aPatientKey).Tables["ORDERS"].Rows.Cast<DataRow>()
-                .SelectMany(o => store.getSiteWorklistByOrder((decimal)o["ORDER_KEY"]).Tables[0].Rows.Cast<DataRow>())
-                .SelectMany(w => store.getSPSDetails(Convert.ToDecimal(w["SPS_ID"])).spsDetail.SPS.Rows.Cast<DataRow>()).ToList();
+            List<DataRow> rows = store.getPatientVisitOrderList(aPatientKey).Tables["ORDERS"].Rows.Cast<DataRow>()
+                .SelectMany(o => store.getSiteWorklistByOrder((decimal)o["ORDER_KEY"]).Tables[0].Rows.Cast<DataRow>()).ToList();
+            List<DataRow> studies = rows.SelectMany(w => store.getSPSDetails(Convert.ToDecimal(w["SPS_ID"])).spsDetail.SPS.Rows.Cast<DataRow>()).ToList();
+            Assert.Equal(studies.Select(s => s["STATUS_KEY"]), rows.Select(w => w["STATUS_KEY"]));
+            return studies;
         }
 
         [Fact]

@@ -15,25 +15,23 @@ namespace RIS.Tests.Patients
         [Fact]
         public void Edit_patient_saves_the_new_name()
         {
-            Screens.Shell(Session.Scheduler);
             List<string> seen = new List<string>();
             using (Screens.Answer(seen))
             {
-                ContextAwareEditPatient form = Screens.Open<ContextAwareEditPatient>("Action=TabFocusOrCreate;Tab=EditPatient", new RISContext { PatientPK = 4002m });
+                ContextAwareEditPatient form = Screens.RowAction<ContextAwareEditPatient>("Ordered WL", Session.Scheduler, 4004m, "Edit Patient");
                 Screens.Fill(form, "PERSON", "LAST_NAME", "Hallberg");
                 Screens.Click(form, "Save");
             }
-            Assert.Equal("Hallberg", RISDataStore.getInstance().getPatientDetails(4002m).patientDetail.PERSON.Single().LAST_NAME);
+            Assert.Equal("Hallberg", RISDataStore.getInstance().getPatientDetails(4004m).patientDetail.PERSON.Single().LAST_NAME);
         }
 
         [Fact]
         public void Edit_order_saves_the_changed_order()
         {
-            Screens.Shell(Session.Scheduler);
             List<string> seen = new List<string>();
             using (Screens.Answer(seen))
             {
-                ContextAwareEditOrder form = Screens.Open<ContextAwareEditOrder>("Action=TabFocusOrCreate;Tab=EditOrder", Screens.Study(4004m));
+                ContextAwareEditOrder form = Screens.RowAction<ContextAwareEditOrder>("Ordered WL", Session.Scheduler, 4004m, "Edit Order");
                 Screens.Fill(form, "ORDERS", "REQUEST_DATETIME", new DateTime(2026, 12, 2, 10, 0, 0));
                 Screens.Click(form, "Save");
             }
@@ -43,11 +41,10 @@ namespace RIS.Tests.Patients
         [Fact]
         public void Financials_arrive_moves_the_study_to_arrived()
         {
-            Screens.Shell(Session.Scheduler);
             List<string> seen = new List<string>();
             using (Screens.Answer(seen))
             {
-                ContextAwareFinancials form = Screens.Open<ContextAwareFinancials>("Action=TabFocusOrCreate;Tab=Financials", Screens.Study(4009m));
+                ContextAwareFinancials form = Screens.RowAction<ContextAwareFinancials>("Scheduled WL", Session.Scheduler, 4009m, "Financials");
                 Screens.Fill(form, "VISIT", "PATIENT_CLASS_KEY", 1m);
                 Screens.Click(form, "Arrive");
             }
@@ -57,11 +54,10 @@ namespace RIS.Tests.Patients
         [Fact]
         public void Post_exam_follow_up_saves_the_study()
         {
-            Screens.Shell(Session.Scheduler);
             List<string> seen = new List<string>();
             using (Screens.Answer(seen))
             {
-                ContextAwarePostExamFollowUp form = Screens.Open<ContextAwarePostExamFollowUp>("Action=TabFocusOrCreate;Tab=PostExam", Screens.Study(4010m));
+                ContextAwarePostExamFollowUp form = Screens.RowAction<ContextAwarePostExamFollowUp>("Exam Done WL", Session.Radiologist, 4010m, "Post Exam Follow-up");
                 Screens.Fill(form, "SPS", "DESCRIPTION", "CT Head, follow-up booked");
                 Screens.Click(form, "Save");
             }
@@ -71,11 +67,10 @@ namespace RIS.Tests.Patients
         [Fact]
         public void Sign_order_signs_the_order_as_the_verified_signer()
         {
-            Screens.Shell(Session.Scheduler);
             List<string> seen = new List<string>();
             using (Screens.Answer(seen, f => f is Velneto.LandeTor.UI.Main_Components.Base.Signature.SignatureVerification ? Screens.Sign(f, Session.Scheduler) : DialogResult.OK))
             {
-                ContextAwareSignOrder form = Screens.Open<ContextAwareSignOrder>("Action=TabFocusOrCreate;Tab=SignOrder", Screens.Study(4005m));
+                ContextAwareSignOrder form = Screens.RowAction<ContextAwareSignOrder>("Ordered WL", Session.Scheduler, 4005m, "Sign Order");
                 AllControls(form).OfType<Velneto.LandeTor.UI.Main_Components.Base.SignatureControl>().Single().launchSignatureVerification();
                 Screens.Click(form, "Sign");
             }
@@ -86,11 +81,10 @@ namespace RIS.Tests.Patients
         [Fact]
         public void Edit_import_study_saves_the_order_and_arrives_the_imported_study()
         {
-            Screens.Shell(Session.Scheduler);
             List<string> seen = new List<string>();
             using (Screens.Answer(seen))
             {
-                ContextAwareEditImportStudy form = Screens.Open<ContextAwareEditImportStudy>("Action=TabFocusOrCreate;Tab=EditImportStudy", Screens.Study(4015m));
+                ContextAwareEditImportStudy form = Screens.RowAction<ContextAwareEditImportStudy>("Ordered WL", Session.Scheduler, 4015m, "Edit Import Study");
                 Assert.Equal(4016m, form.CurrentContext.DSC.orderDetail.REVIEWED_STUDY.Single().SPS_ID);
                 Screens.Fill(form, "ORDERS", "REQUEST_DATETIME", new DateTime(2026, 12, 4, 10, 0, 0));
                 Screens.Click(form, "Save");
@@ -110,7 +104,7 @@ namespace RIS.Tests.Patients
             List<string> seen = new List<string>();
             using (Screens.Answer(seen, f => f is Velneto.LandeTor.UI.Main_Components.Base.Signature.SignatureVerification ? Screens.Sign(f, Session.Scheduler) : DialogResult.OK))
             {
-                ContextAwareSignOrder form = Screens.Open<ContextAwareSignOrder>("Action=TabFocusOrCreate;Tab=SignOrder;PullContextFromShell=true");
+                ContextAwareSignOrder form = Screens.Launch<ContextAwareSignOrder>("Sign Order");
                 Assert.Equal(first, form.CurrentContext.SPSID);
                 Screens.Fill(form, "ORDERS", "REQUESTED_BY_RESOURCE_ID_KEY", 11011m);
                 Screens.Fill(form, "ORDERS", "ORG_STRUCTURE_KEY", 1m);

@@ -13,7 +13,7 @@ namespace RIS.Tests.Patients
 {
     public class PatientTests
     {
-        private static ContextAwareAddPatient AddPatient(List<string> aSeen, params string[] aIDs)
+        internal static ContextAwareAddPatient AddPatient(List<string> aSeen, params string[] aIDs)
         {
             Screens.Shell(Session.Scheduler);
             int asked = 0;
@@ -28,7 +28,7 @@ namespace RIS.Tests.Patients
                 return DialogResult.OK;
             }))
             {
-                return Screens.Open<ContextAwareAddPatient>("Action=TabFocusOrCreate;Tab=AddPatient");
+                return Screens.Launch<ContextAwareAddPatient>("Add Patient");
             }
         }
 

@@ -18,11 +18,10 @@ namespace RIS.Tests.Patients
             List<string> seen = new List<string>();
             using (Screens.Answer(seen))
             {
-                ContextAwareEditSchduleByOrder form = Screens.Open<ContextAwareEditSchduleByOrder>("Action=TabFocusOrCreate;Tab=ScheduleByOrder", Screens.Study(4007m));
-                    Assert.Equal("", Screens.Book(form, new DateTime(2026, 12, 16, 8, 0, 0)));
-                                Screens.Click(form, "Save");
+                ContextAwareEditSchduleByOrder form = Screens.RowAction<ContextAwareEditSchduleByOrder>("Ordered WL", Session.Scheduler, 4007m, "Schedule Order");
+                Assert.Equal("", Screens.Book(form, new DateTime(2026, 12, 16, 8, 0, 0)));
+                Screens.Click(form, "Save");
             }
-            
             var sps = RISDataStore.getInstance().getSPSDetails(4007m).spsDetail.SPS.Single();
             Assert.Equal(new DateTime(2026, 12, 16, 8, 0, 0), sps.START_DATETIME);
             Assert.Equal(2m, sps.STATUS_KEY);
@@ -35,7 +34,7 @@ namespace RIS.Tests.Patients
             List<string> seen = new List<string>();
             using (Screens.Answer(seen))
             {
-                ContextAwareEditSchedule form = Screens.Open<ContextAwareEditSchedule>("Action=TabFocusOrCreate;Tab=UpdateSchedule", Screens.Study(4008m));
+                ContextAwareEditSchedule form = Screens.RowAction<ContextAwareEditSchedule>("Scheduled WL", Session.Scheduler, 4008m, "Update Schedule");
                 Assert.Equal("", Screens.Book(form, new DateTime(2026, 12, 15, 14, 0, 0)));
                 Screens.Click(form, "Save");
             }
@@ -49,7 +48,7 @@ namespace RIS.Tests.Patients
             List<string> seen = new List<string>();
             using (Screens.Answer(seen))
             {
-                ContextAwareEditSchedule form = Screens.Open<ContextAwareEditSchedule>("Action=TabFocusOrCreate;Tab=UpdateSchedule", Screens.Study(4014m));
+                ContextAwareEditSchedule form = Screens.RowAction<ContextAwareEditSchedule>("Scheduled WL", Session.Scheduler, 4014m, "Update Schedule");
                 Assert.Contains("already booked", Screens.Book(form, new DateTime(2026, 12, 10, 9, 10, 0)));
                 Screens.Click(form, "Save");
             }
@@ -63,7 +62,7 @@ namespace RIS.Tests.Patients
             List<string> seen = new List<string>();
             using (Screens.Answer(seen))
             {
-                ContextAwareEditSchedule form = Screens.Open<ContextAwareEditSchedule>("Action=TabFocusOrCreate;Tab=UpdateSchedule", Screens.Study(4013m));
+                ContextAwareEditSchedule form = Screens.RowAction<ContextAwareEditSchedule>("Scheduled WL", Session.Scheduler, 4013m, "Update Schedule");
                 Screens.Book(form, new DateTime(2026, 12, 22, 9, 0, 0));
                 Screens.Click(form, "Save");
             }
@@ -81,7 +80,7 @@ namespace RIS.Tests.Patients
             {
                 foreach (var booking in new[] { Tuple.Create(4031m, new DateTime(2027, 1, 6, 9, 0, 0)), Tuple.Create(4032m, new DateTime(2027, 1, 7, 9, 0, 0)) })
                 {
-                    ContextAwareEditSchedule form = Screens.Open<ContextAwareEditSchedule>("Action=TabFocusOrCreate;Tab=UpdateSchedule", Screens.Study(booking.Item1));
+                    ContextAwareEditSchedule form = Screens.RowAction<ContextAwareEditSchedule>("Scheduled WL", Session.Scheduler, booking.Item1, "Update Schedule");
                     Assert.Equal("", Screens.Book(form, booking.Item2));
                     Screens.Click(form, "Save");
                     // The user gives up on a booking the rules refused.
@@ -92,6 +91,25 @@ namespace RIS.Tests.Patients
             Assert.Contains(seen, s => s.Contains("Inventory day: no studies are booked.") && !s.Contains("Do you wish to continue?"));
             Assert.Equal(new DateTime(2027, 1, 6, 9, 0, 0), RISDataStore.getInstance().getSPSDetails(4031m).spsDetail.SPS.Single().START_DATETIME);
             Assert.Equal(new DateTime(2026, 12, 17, 12, 0, 0), RISDataStore.getInstance().getSPSDetails(4032m).spsDetail.SPS.Single().START_DATETIME);
+        }
+
+        [Fact]
+        public void A_duration_set_with_set_fields_shows_in_the_studys_worklist_row()
+        {
+            var worklist = RIS.Tests.Worklists.WorklistTab.Open("Ordered WL", Session.Scheduler);
+            decimal sps = RIS.Tests.Worklists.WorklistTab.NewStudy(4006m, "CT Head, 45 minutes");
+            RIS.Tests.Worklists.WorklistTab.Select(worklist, sps);
+            using (new Dialogs(f =>
+            {
+                TextBox duration = Members.AllControls(f).OfType<TextBox>().FirstOrDefault();
+                if (duration != null)
+                    duration.Text = "45";
+                return DialogResult.OK;
+            }))
+            {
+                Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Set Fields");
+                RIS.Tests.Worklists.WorklistTab.Until(() => RIS.Tests.Worklists.WorklistTab.Rows(worklist).Any(r => r["SPS_ID"].Equals(sps) && Convert.ToString(r["DURATION"]) == "45"));
+            }
         }
     }
 }

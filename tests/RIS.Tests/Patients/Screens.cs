@@ -56,6 +56,17 @@ namespace RIS.Tests.Patients
             return RISShellView.getInstance().MdiChildren.OfType<T>().LastOrDefault(f => !f.IsDisposed && f.GetType() == typeof(T));
         }
 
+        /// <summary>
+        /// Opens the worklist from its navigation item as the user, selects the study's row and clicks
+        /// the row action's item; returns the screen of the type it opened.
+        /// </summary>
+        public static T RowAction<T>(string aWorklist, string aUser, decimal aSPSID, string aItem) where T : RISForm
+        {
+            var worklist = RIS.Tests.Worklists.WorklistTab.Open(aWorklist, aUser);
+            RIS.Tests.Worklists.WorklistTab.Select(worklist, aSPSID);
+            return Launch<T>(aItem);
+        }
+
         /// <summary>Types a value into the DataWindow field bound to the table's column, as a user does (the field then loses the focus).</summary>
         public static void Fill(Control aForm, string aTable, string aColumn, object aValue)
         {
