@@ -65,6 +65,9 @@ namespace RIS.Tests.Patients
             DataRow[] items = exceptions.Tables["SCHEDULE_EXCEPTION_ITEM"].Select("SCHEDULE_EXCEPTION_KEY = " + exception["SCHEDULE_EXCEPTION_KEY"]);
             Assert.Contains(items, i => ((DateTime)i["FROM_TIME"]).TimeOfDay == new TimeSpan(13, 0, 0) && ((DateTime)i["TO_TIME"]).TimeOfDay == new TimeSpan(15, 0, 0) && 4001m.Equals(i["AVAILABILITY_INDICATOR_KEY"]));
             Assert.Contains(items, i => ((DateTime)i["FROM_TIME"]).TimeOfDay == new TimeSpan(8, 0, 0) && 4001m.Equals(i["AVAILABILITY_INDICATOR_KEY"]));
+            // The afternoon cut the closed rest of the day in two: no two blocks of the day overlap.
+            var spans = items.Select(i => Tuple.Create(((DateTime)i["FROM_TIME"]).TimeOfDay, ((DateTime)i["TO_TIME"]).TimeOfDay)).OrderBy(t => t.Item1).ToList();
+            Assert.All(spans.Zip(spans.Skip(1), (a, b) => a.Item2 <= b.Item1), Assert.True);
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 // Part of the Infragistics stand-in: the calendar data shared by the schedule views: appointments, owners, the active day and selections.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel;
 using System.Windows.Forms;
 
@@ -94,7 +95,7 @@ namespace Infragistics.Win.UltraWinSchedule
             return new Day(date);
         }
 
-        /// <summary>The appointments overlapping the span (ending at its end).</summary>
+        /// <summary>The appointments overlapping the span (ending at its end), in the order they start.</summary>
         public AppointmentsSubsetCollection GetAppointmentsInRange(DateTime start, DateTime end)
         {
             List<Appointment> list = new List<Appointment>();
@@ -102,7 +103,7 @@ namespace Infragistics.Win.UltraWinSchedule
             {
                 if (a.IsInRange(start, end) || (a.StartDateTime >= start && a.StartDateTime <= end)) list.Add(a);
             }
-            return new AppointmentsSubsetCollection(list, true);
+            return new AppointmentsSubsetCollection(list.OrderBy(a => a.StartDateTime).ToList(), true);
         }
 
         public AppointmentsSubsetCollection GetAppointmentsInRange(DateTime start, DateTime end, bool includeAllDayEvents)
