@@ -1246,6 +1246,7 @@ namespace Velneto.LandeTor.UI.Scanning
             DataView docTypeView = new DataView(this.mdsScanTypes.SCAN_DOC_TYPES, "", mdsScanTypes.SCAN_DOC_TYPES.SCAN_DOC_TYPE_NAMEColumn.ColumnName, DataViewRowState.CurrentRows);
             list.DataSource = docTypeView;
             list.DisplayMember = mdsScanTypes.SCAN_DOC_TYPES.SCAN_DOC_TYPE_NAMEColumn.ColumnName;
+            list.ValueMember = mdsScanTypes.SCAN_DOC_TYPES.SCAN_DOC_TYPE_KEYColumn.ColumnName;
             list.BindingContext = this.BindingContext;
             e.Layout.Bands[0].Columns[_ScanDocumentList.SCAN_DOCUMENT.SCAN_DOC_TYPE_KEYColumn.ColumnName].ValueList = list;
             e.Layout.Bands[0].Columns[_ScanDocumentList.SCAN_DOCUMENT.SCAN_DOC_TYPE_KEYColumn.ColumnName].Style = ColumnStyle.DropDownList;

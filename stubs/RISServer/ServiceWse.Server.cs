@@ -186,6 +186,13 @@ namespace Velneto.LandeTor.Datastore.WebReference
             DataSet[] sets = dsc.toDataSetArrayList().Cast<DataSet>().ToArray();
             Action linkGroup = LinkGroupChanges(dsc);
             var newKeys = Db.Save(sets);
+            // A new study saved without a description takes its study code's.
+            foreach (decimal id in newKeys.ContainsKey("SPS") ? newKeys["SPS"] : new List<decimal>())
+            {
+                DataRow sps = Db.FindByKey("SPS", id);
+                if (sps != null && ServerDatabase.Value(sps, "DESCRIPTION") == null)
+                    Db.Update("SPS", "SPS_ID", id, "DESCRIPTION", ServerDatabase.Value(Db.FindByKey("SPS_CODE", ServerDatabase.Value(sps, "SPS_CODE_KEY")), "DESCRIPTION"));
+            }
             linkGroup();
             LinkCriticalResult(dsc);
             // The requested procedures saved with one order belong to it.

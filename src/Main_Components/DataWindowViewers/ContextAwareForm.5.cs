@@ -559,8 +559,8 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
         /// <summary>
         /// A study documented for the first time has no performed procedure step yet: one is added
         /// for the context's scheduled step (or the first one) with a new negative key, made from
-        /// the scheduled step with its items and the SPS_X_PPS link, for the save to store. A study
-        /// that has its PPS already is left as it is.
+        /// the scheduled step with its items and the SPS_X_PPS link, for the save to store; the
+        /// context's PPS key names it. A study that has its PPS already is left as it is.
         /// </summary>
         protected void populatePPS(DataSetContainer aDSC)
         {
@@ -580,7 +580,8 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
             DataRow spsRow = spsRows.FirstOrDefault(r => SameKey(r["SPS_ID"], CurrentContext.SPSID)) ?? spsRows.FirstOrDefault();
             if (spsRow != null)
             {
-                AddPPSForSPS(aDSC, spsRow, NewKey(aDSC.ppsDetail.PPS, "PPS_KEY"));
+                CurrentContext.PPSKEY = NewKey(aDSC.ppsDetail.PPS, "PPS_KEY");
+                AddPPSForSPS(aDSC, spsRow, CurrentContext.PPSKEY);
             }
         }
 

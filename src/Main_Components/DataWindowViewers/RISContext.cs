@@ -36,7 +36,8 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
         #region Properties
 
         /// <summary>
-        /// The loaded data; a context that has no patient yet takes the patient of the data.
+        /// The loaded data; a context that has no patient yet takes the patient of the data (its
+        /// key, and the name and ID that titles show).
         /// </summary>
         public DataSetContainer DSC
         {
@@ -46,7 +47,16 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
                 mDSC = value;
                 if (PatientPK <= 0 && value != null && value.patientDetail != null && value.patientDetail.PERSON.Count > 0)
                 {
-                    PatientPK = value.patientDetail.PERSON[0].PERSON_KEY;
+                    PatientDetail.PERSONRow person = value.patientDetail.PERSON[0];
+                    PatientPK = person.PERSON_KEY;
+                    if (string.IsNullOrEmpty(PatientFullName) && !person.IsLAST_NAMENull())
+                    {
+                        PatientFullName = person.IsFIRST_NAMENull() ? person.LAST_NAME : person.LAST_NAME + ", " + person.FIRST_NAME;
+                    }
+                    if (string.IsNullOrEmpty(PatientID) && value.patientDetail.PATIENT_ID_LIST.Count > 0)
+                    {
+                        PatientID = value.patientDetail.PATIENT_ID_LIST.GetPrimaryOrFirstPatientId().PATIENT_ID;
+                    }
                 }
             }
         }

@@ -1,4 +1,4 @@
-using Velneto.LandeTor.Configuration;
+﻿using Velneto.LandeTor.Configuration;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.DocumentDistribution;
@@ -208,12 +208,14 @@ namespace Velneto.LandeTor.UI.Main_Components.DocumentDistribution.DiagnosticRep
 			finally
 			{
 				// This runs even if the dialog throws, so preview Word or Aspose instances and
-				// temporary files are released. It relies on InitForm having assigned
-				// mDistributionForm. If InitForm itself throws, this block dereferences null.
-				ClearReportingSystem();
-				mDistributionForm.Close();
-				mDistributionForm.Dispose();
-				mDistributionForm = null;
+				// temporary files are released. If InitForm itself throws, there is no form.
+				if (mDistributionForm != null)
+				{
+					ClearReportingSystem();
+					mDistributionForm.Close();
+					mDistributionForm.Dispose();
+					mDistributionForm = null;
+				}
 			}
 		}
 

@@ -16,7 +16,13 @@ namespace Velneto.LandeTor.DocumentDistribution
             {
                 return RISDataStore.getInstance().getPPSDetailsAsDSC(aContext.PPSKEY);
             }
-            return RISDataStore.getInstance().getSPSDetails(aContext.SPSID);
+            // A study not yet performed has no performed step: its letters are archived on the order.
+            DataSetContainer wDSC = RISDataStore.getInstance().getSPSDetails(aContext.SPSID);
+            if (wDSC.ppsDetail != null && wDSC.ppsDetail.PPS.Count == 0)
+            {
+                wDSC.ppsDetail = null;
+            }
+            return wDSC;
         }
     }
 }
