@@ -632,7 +632,7 @@ namespace Velneto.LandeTor.UI.Scanning
                 patientHistory1.baseWorkListControl.ultraGrid1.Location = new Point(0, 85);
 
                 //Panel
-                PanelInsertedIntoPatientHistory.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+                PanelInsertedIntoPatientHistory.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top
             | System.Windows.Forms.AnchorStyles.Left)
             | System.Windows.Forms.AnchorStyles.Right)));
                 PanelInsertedIntoPatientHistory.Size = new Size(patientHistory1.baseWorkListControl.tsMyViewToolStrip.Size.Width, 60);

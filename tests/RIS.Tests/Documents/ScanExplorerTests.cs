@@ -6,6 +6,7 @@ using RIS.Tests.Worklists;
 using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Velneto.LandeTor.UI.Scanning;
+using Velneto.LandeTor.UI.Views;
 using Xunit;
 using static RIS.Tests.Support.Members;
 
@@ -18,8 +19,12 @@ namespace RIS.Tests.Documents
         {
             // Patient 201's scanned referral (8021) belongs to no order.
             ScanDocExplorer explorer = OpenForPatient201();
+            // The patient / order switch sits above the patient history's rows.
+            Control header = Member<RadioButton>(explorer, "radPatient").Parent;
+            Assert.True(header.Height > 0 && header.Bottom <= Member<UltraGrid>(header.Parent, "ultraGrid1").Top);
             UltraGrid scans = Member<UltraGrid>(explorer, "ugrdScanDocs");
-            Assert.Contains(scans.Rows.Cast<UltraGridRow>(), r => "Referral 8021".Equals(r.Cells["DESCRIPTION"].Value));
+            UltraGridRow referral = scans.Rows.Cast<UltraGridRow>().Single(r => "Referral 8021".Equals(r.Cells["DESCRIPTION"].Value));
+            Assert.Equal("Referral letter", referral.Cells["SCAN_DOC_TYPE_KEY"].Text);
             Member<Button>(explorer, "btnClose").PerformClick();
         }
 
@@ -28,6 +33,8 @@ namespace RIS.Tests.Documents
         {
             BaseWorkListForm worklist = WorklistTab.Open("Ordered WL", Session.Scheduler);
             WorklistTab.Select(worklist, 601m);
+            // The shell fills the screen, as the program's users have it.
+            RISShellView.getInstance().Size = new System.Drawing.Size(1595, 995);
             using (new Dialogs())
             {
                 NavItemLauncher.Instance.Launch("Scanned Documents");
