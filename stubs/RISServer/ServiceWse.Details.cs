@@ -57,7 +57,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
         public DataSetContainer getDetailsWithPDF(decimal aSiteWorklistKey) { return WithReportPDF(Study("getDetailsWithPDF", "SITE_WORKLIST", "SITE_WORKLIST_KEY", aSiteWorklistKey)); }
         public DataSetContainer getReport(decimal aPPSKey) { return Study("getReport", "PPS", "PPS_KEY", aPPSKey); }
         public DataSetContainer getReportExtendedWithoutPriors(decimal aPPSKey) { return Study("getReportExtendedWithoutPriors", "PPS", "PPS_KEY", aPPSKey); }
-        public DataSetContainer getPeerReviewDetails(decimal aPPSKey) { return Study("getPeerReviewDetails", "PPS", "PPS_KEY", aPPSKey); }
+        public DataSetContainer getPeerReviewDetails(decimal aPPSKey) { return WithReportPDF(Study("getPeerReviewDetails", "PPS", "PPS_KEY", aPPSKey)); }
         public DataSetContainer getStudyDetailsForAudit(decimal aPPSKey) { return Study("getStudyDetailsForAudit", "PPS", "PPS_KEY", aPPSKey); }
         public DataSetContainer getFindingsForManualResolution(decimal aPPSKey) { return WithFindings(Study("getFindingsForManualResolution", "PPS", "PPS_KEY", aPPSKey), "PPS_KEY", aPPSKey); }
         public DataSetContainer getPathologyDetails(decimal aPatientPK) { return WithFindings(Study("getPathologyDetails", "PATIENT", "PATIENT_PERSON_KEY", aPatientPK), "PATIENT_PERSON_KEY", aPatientPK); }

@@ -1,6 +1,7 @@
 // In-process stand-in for the RIS application server: the reporting web methods. A study that has no
 // report yet comes without one (the reporting screen starts the new report).
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using RISServer;
@@ -15,8 +16,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
         }
 
         /// <summary>
-        /// A report kept in several versions (an addendum adds one) comes as its latest version; a
-        /// study without a report comes with an empty report table. The reads (interpretations) come
+        /// A study without a report comes with an empty report table. The reads (interpretations) come
         /// closed: the reading screen opens the one that its user may edit.
         /// </summary>
         private static DataSetContainer WithLatestReport(DataSetContainer dsc)
@@ -25,19 +25,20 @@ namespace Velneto.LandeTor.Datastore.WebReference
                 return dsc;
             if (dsc.reportDetail == null)
                 dsc.reportDetail = new ReportDetail();
-            if (dsc.reportDetail.REPORT.Count > 1)
-            {
-                decimal latest = dsc.reportDetail.REPORT.Max(r => r.VERSION);
-                foreach (ReportDetail.REPORTRow older in dsc.reportDetail.REPORT.Where(r => r.VERSION < latest).ToList())
-                    dsc.reportDetail.REPORT.RemoveREPORTRow(older);
-                dsc.reportDetail.REPORT.AcceptChanges();
-            }
             foreach (PPSDetail.INTERPRETATIONRow read in dsc.ppsDetail.INTERPRETATION)
                 read.READ_ENABLED = "N";
             dsc.ppsDetail.INTERPRETATION.AcceptChanges();
             return dsc;
         }
     
+        /// <summary>A report kept in several versions (an addendum adds one) comes as its latest version.</summary>
+        private static void LatestReportOnly(ReportDetail aDetail)
+        {
+            foreach (ReportDetail.REPORTRow older in aDetail.REPORT.Where(r => aDetail.REPORT.Any(n => n.REPORT_KEY == r.REPORT_KEY && n.VERSION > r.VERSION)).ToList())
+                aDetail.REPORT.RemoveREPORTRow(older);
+            aDetail.REPORT.AcceptChanges();
+        }
+
         /// <summary>
         /// The status that the client gave the study's performed step (the PACS that reported it
         /// sets it when it closes the study), by name; null when it has none.
@@ -47,6 +48,27 @@ namespace Velneto.LandeTor.Datastore.WebReference
             if (dsc == null || dsc.ppsDetail == null || dsc.ppsDetail.PPS.Count == 0 || dsc.ppsDetail.PPS[0].IsSTATUS_KEYNull())
                 return null;
             return ServerDatabase.Value(Db.FindByKey("STATUS", dsc.ppsDetail.PPS[0].STATUS_KEY), "NAME") as string;
+        }
+
+        /// <summary>
+        /// The protocol data of a study is kept by its SPS: the rows that a container holds replace
+        /// those kept for their studies, and a row written without its study (by a screen of one
+        /// study) takes the container's.
+        /// </summary>
+        private static void KeepProtocolDataOfStudies(DataSetContainer dsc)
+        {
+            if (dsc.protocolDetail == null)
+                return;
+            List<decimal> studies = SpsIdsOf(dsc);
+            foreach (ProtocolDetail.CURRENT_PROTOCOL_DATARow row in dsc.protocolDetail.CURRENT_PROTOCOL_DATA.Select(string.Empty, string.Empty, DataViewRowState.CurrentRows))
+            {
+                if (row.IsSPS_IDNull() && studies.Count == 1)
+                    row.SPS_ID = studies[0];
+                if (!row.IsSPS_IDNull())
+                    Db.Delete("CURRENT_PROTOCOL_DATA", "SPS_ID", row.SPS_ID);
+            }
+            foreach (DataRow removed in dsc.protocolDetail.CURRENT_PROTOCOL_DATA.Select(string.Empty, string.Empty, DataViewRowState.Deleted))
+                Db.Delete("CURRENT_PROTOCOL_DATA", "SPS_ID", removed["SPS_ID", DataRowVersion.Original]);
         }
 
         /// <summary>The studies protocoled together are saved together (the current one is among them).</summary>

@@ -136,9 +136,13 @@ namespace Velneto.LandeTor.Datastore.WebReference
                         Db.FillDetail(ds, memberRoot, keyColumn, key);
                     else if (memberKey != null && keys.ContainsKey(memberKey))
                         Db.FillDetail(ds, memberRoot, memberKey, keys[memberKey].Cast<object>().ToArray());
+                    else if (memberKey == null && ds.Tables[memberRoot].Columns.Contains("SPS_ID") && keys.ContainsKey("SPS_ID"))
+                        Db.FillDetail(ds, memberRoot, "SPS_ID", keys["SPS_ID"].Cast<object>().ToArray());
                 }
                 if (ds is PPSDetail)
                     WithLinkedReports((PPSDetail)ds);
+                if (ds is ReportDetail)
+                    LatestReportOnly((ReportDetail)ds);
                 p.SetValue(dsc, ds, null);
             }
             dsc.IsOnHold = keys.ContainsKey("SITE_WORKLIST_KEY") && keys["SITE_WORKLIST_KEY"].Any(k => mLocks.IsHeld(k));
@@ -185,6 +189,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
                 return new Dictionary<string, List<decimal>>();
             DataSet[] sets = dsc.toDataSetArrayList().Cast<DataSet>().ToArray();
             Action linkGroup = LinkGroupChanges(dsc);
+            KeepProtocolDataOfStudies(dsc);
             var newKeys = Db.Save(sets);
             linkGroup();
             LinkCriticalResult(dsc);

@@ -182,6 +182,8 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
             EventHelper.RegisterEvent(typeof(ReportingDirector), "PreviousReportEvent", new EventHandler(ReportingDirector_DoPreviousReportEvent));
             EventHelper.RegisterEvent(typeof(ReportingDirector), "NextReportEvent", new EventHandler(ReportingDirector_DoNextReportEvent));
             EventHelper.RegisterEvent(this.aSignatureControl, "SignatureVerifiedChanged", new EventHandler(aSignatureControl_SignatureVerifiedChanged));
+            // An edit of the report (an addendum written) changes what may be signed, as a signature does.
+            EventHelper.RegisterEvent(contextAwareReportViewer1, "DataChanged", new EventHandler(aSignatureControl_SignatureVerifiedChanged));
 
             EventHelper.RegisterEvent(typeof(ReportingDirector), "BeforeRecording", new EventHandler(ReportingDirector_BeforeRecordingEvent));
             EventHelper.RegisterEvent(typeof(ReportingDirector), "BeforeStopRecording", new EventHandler(ReportingDirector_BeforeStopRecordingEvent));

@@ -384,6 +384,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
             EventHelper.UnRegisterEvent(typeof(ReportingDirector), "PreviousReportEvent", new System.EventHandler(ReportingDirector_DoPreviousReportEvent));
             EventHelper.UnRegisterEvent(typeof(ReportingDirector), "NextReportEvent", new System.EventHandler(ReportingDirector_DoNextReportEvent));
             EventHelper.UnRegisterEvent(aSignatureControl, "SignatureVerifiedChanged", new System.EventHandler(aSignatureControl_SignatureVerifiedChanged));
+            EventHelper.UnRegisterEvent(contextAwareReportViewer1, "DataChanged", new System.EventHandler(aSignatureControl_SignatureVerifiedChanged));
 
             EventHelper.UnRegisterEvent(typeof(ReportingDirector), "BeforeRecording", new System.EventHandler(ReportingDirector_BeforeRecordingEvent));
             EventHelper.UnRegisterEvent(typeof(ReportingDirector), "BeforeStopRecording", new System.EventHandler(ReportingDirector_BeforeStopRecordingEvent));

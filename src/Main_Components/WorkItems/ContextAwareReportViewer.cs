@@ -118,6 +118,7 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkItems
                 else if (ReportingSystem != null && ReportingSystem.Document != null)
                 {
                     ReportingSystem.Saved = true;
+                    FollowUserEdits();
                 }
             }
         }
@@ -154,6 +155,7 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkItems
             IsUsingBlankStandardAnswer = newReport;
             mHasChanges = false;
             ReportingSystem.Saved = true;
+            FollowUserEdits();
         }
 
         public List<string> ValidateData()
@@ -211,6 +213,31 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkItems
                 ReportHelper.Populate(ReportingSystem, new byte[0], LocalFileName(dsc), FindParentDWC(), mReadOnly, true, dsc);
                 ReportingSystem.Saved = true;
                 IsUsingBlankStandardAnswer = true;
+                FollowUserEdits();
+            }
+        }
+
+        /// <summary>
+        /// The user's first edit of the document counts as a change and is told to the form, whether
+        /// or not the document's own change event is followed (an addendum is written while it is
+        /// not); the program's own fills do not mark the editor as modified.
+        /// </summary>
+        private void FollowUserEdits()
+        {
+            TextBoxBase editor = ReportingSystem.ProvideEditorControl() as TextBoxBase;
+            if (editor != null)
+            {
+                editor.ModifiedChanged -= Editor_ModifiedChanged;
+                editor.ModifiedChanged += Editor_ModifiedChanged;
+                editor.Modified = false;
+            }
+        }
+
+        private void Editor_ModifiedChanged(object sender, EventArgs e)
+        {
+            if (((TextBoxBase)sender).Modified && !mReadOnly && ReportingSystem != null && ReportingSystem.Document != null)
+            {
+                HasChanges = true;
             }
         }
 

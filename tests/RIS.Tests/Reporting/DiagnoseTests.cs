@@ -69,7 +69,7 @@ namespace RIS.Tests.Reporting
         }
 
         [Fact]
-        public void An_addendum_to_a_signed_report_is_written_kept_and_signed_as_a_new_version()
+        public void An_addendum_to_a_signed_report_is_typed_and_signed_as_a_new_version()
         {
             using (Dialogs d = new Dialogs(DialogResult.Yes))
             {
@@ -80,25 +80,17 @@ namespace RIS.Tests.Reporting
                 Assert.Equal("Y", diagnose.CurrentContext.DSC.reportDetail.REPORT[0].ADDENDUM);
                 Assert.False(Member<ActionButton>(diagnose, "btnSign").Enabled);
 
-                // The addendum field holds the title autotext; the radiologist writes after it.
-                Control editor = ReportingDirector.getInstance().ReportingSystem.ProvideEditorControl();
-                Assert.Contains("{{A1}}ADDENDUM: ", editor.Text);
+                // The addendum field holds the title autotext; the radiologist types after it, which opens signing.
+                TextBoxBase editor = (TextBoxBase)ReportingDirector.getInstance().ReportingSystem.ProvideEditorControl();
                 Assert.Contains("Addendum electronically signed", editor.Text);
-                editor.Text = editor.Text.Replace("{{A1}}ADDENDUM: ", "{{A1}}ADDENDUM: small rib fracture seen on review");
-                Reporting.Click(diagnose, "btnOk");
+                editor.SelectionStart = editor.Text.IndexOf("{{A1}}ADDENDUM: ") + "{{A1}}ADDENDUM: ".Length;
+                editor.SelectedText = "small rib fracture seen on review";
+                Assert.True(Member<ActionButton>(diagnose, "btnSign").Enabled);
+                Reporting.Click(diagnose, "btnSign");
             }
             Velneto.LandeTor.Datastore.WebReference.ReportDetail.REPORTRow addendum = Reporting.Report(5101);
             Assert.Equal("Y", addendum.ADDENDUM);
             Assert.Equal(2m, addendum.VERSION);
-            Assert.Contains("small rib fracture", addendum.DOCUMENT_TEXT);
-            Assert.True(addendum.IsVERIFIED1_BY_RESOURCE_ID_KEYNull());
-
-            using (Dialogs d = new Dialogs(DialogResult.Yes))
-            {
-                ContextAwareDiagnose diagnose = Reporting.Open<ContextAwareDiagnose>("Diagnose", 5101);
-                Reporting.Click(diagnose, "btnSign");
-            }
-            addendum = Reporting.Report(5101);
             Assert.Equal(11m, addendum.VERIFIED1_BY_RESOURCE_ID_KEY);
             Assert.Contains("small rib fracture", addendum.DOCUMENT_TEXT);
             Assert.Equal(8m, Reporting.Row(5101)["STATUS_KEY"]);

@@ -3,6 +3,7 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
+using Velneto.LandeTor.DataWindow.DataWindowBase.DWHelpers;
 using RIS.Tests.Support;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
@@ -16,17 +17,21 @@ namespace RIS.Tests.Reporting
     public class ProtocolTests
     {
         [Fact]
-        public void A_protocol_change_on_a_scheduled_study_is_saved()
+        public void The_additional_instructions_of_a_protocol_are_saved_and_shown_again()
         {
             using (Dialogs d = new Dialogs(DialogResult.Yes))
             {
                 Reporting.Shell(Session.Radiologist);
                 ContextAwareProtocol protocol = Reporting.Open<ContextAwareProtocol>("Protocol", 5006);
-                Assert.NotNull(protocol);
-                protocol.CurrentContext.DSC.spsDetail.SPS[0].DESCRIPTION = "MR Knee, with contrast";
+                Instructions(protocol).Text = "Use contrast.";
                 Reporting.Click(protocol, "ok1");
+                Assert.Equal("Use contrast.", Instructions(Reporting.Open<ContextAwareProtocol>("Protocol", 5006)).Text);
             }
-            Assert.Equal("MR Knee, with contrast", Reporting.Row(5006)["DESCRIPTION"]);
+        }
+
+        private static TextBoxBase Instructions(Form aProtocol)
+        {
+            return ControlHelper.GetControls(aProtocol).OfType<TextBoxBase>().First(c => c.Name == "CURRENT_PROTOCOL_DATA_ADDITIONAL_INSTRUCTIONS");
         }
 
         [Fact]

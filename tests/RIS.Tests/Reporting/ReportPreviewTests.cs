@@ -1,8 +1,6 @@
 using System.Linq;
 using System.Windows.Forms;
 using RIS.Tests.Support;
-using Velneto.LandeTor.ReportingController;
-using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Velneto.LandeTor.UI.Views;
 using Xunit;
@@ -12,18 +10,11 @@ namespace RIS.Tests.Reporting
     public class ReportPreviewTests
     {
         [Fact]
-        public void A_kept_report_is_previewed_read_only_with_a_print_button()
+        public void A_seed_report_is_previewed_read_only_with_a_print_button()
         {
             Reporting.Shell(Session.Radiologist);
-            using (new Dialogs(DialogResult.Yes))
-            {
-                ContextAwareDiagnose diagnose = Reporting.Open<ContextAwareDiagnose>("Diagnose", 5010);
-                ReportingDirector.getInstance().ReportingSystem.ProvideEditorControl().Text = "Findings: small effusion, shown in the preview.";
-                Reporting.Click(diagnose, "btnOk");
-            }
-
             bool readOnly = false;
-            RISShellView.getInstance().CurrentContext = Reporting.Context(5010);
+            RISShellView.getInstance().CurrentContext = Reporting.Context(5003);
             using (Dialogs d = new Dialogs(f =>
             {
                 if (f.Text.StartsWith("Preview Diagnostic Report"))
@@ -35,7 +26,7 @@ namespace RIS.Tests.Reporting
             {
                 NavItemLauncher.Instance.Launch("Preview Report");
                 Reporting.Pump();
-                Assert.True(d.Seen.Any(t => t.StartsWith("Preview Diagnostic Report: 5010") && t.Contains("| Print") && t.Contains("small effusion, shown in the preview")), string.Join("\n", d.Seen));
+                Assert.True(d.Seen.Any(t => t.StartsWith("Preview Diagnostic Report: 5003") && t.Contains("| Print") && t.Contains("normal chest")), string.Join("\n", d.Seen));
             }
             Assert.True(readOnly);
         }

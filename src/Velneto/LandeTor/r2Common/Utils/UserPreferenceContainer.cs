@@ -1220,7 +1220,7 @@ namespace Velneto.LandeTor.r2Common.Utils
 
         public double RadiologistDatawindowHeight
         {
-            get { return GetDouble("RadiologistDatawindowHeight", 50); }
+            get { return GetDouble("RadiologistDatawindowHeight", 0.5); }
             set { SetValue("RadiologistDatawindowHeight", value); }
         }
 
