@@ -37,7 +37,8 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
 
         /// <summary>
         /// The loaded data; a context that has no patient yet takes the patient of the data (its
-        /// key, and the name and ID that titles show).
+        /// key, and the name and ID that titles show), and one that names only its study (a study
+        /// just added) takes the study's requested procedure.
         /// </summary>
         public DataSetContainer DSC
         {
@@ -57,6 +58,11 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
                     {
                         PatientID = value.patientDetail.PATIENT_ID_LIST.GetPrimaryOrFirstPatientId().PATIENT_ID;
                     }
+                }
+                SPSDetail.SPSRow study = RequestedProcID > 0 || value == null || value.spsDetail == null ? null : value.spsDetail.SPS.FindBySPS_ID(SPSID);
+                if (study != null && !study.IsREQUESTED_PROCEDURE_IDNull())
+                {
+                    RequestedProcID = study.REQUESTED_PROCEDURE_ID;
                 }
             }
         }

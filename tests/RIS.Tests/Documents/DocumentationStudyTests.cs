@@ -23,8 +23,7 @@ namespace RIS.Tests.Documents
                 if (change != null)
                 {
                     // CT Head is picked in place of the arrived study's CT Chest, then saved.
-                    ProcedureCodePickerCtr picker = Member<ProcedureCodePickerCtr>(change, "procedureCodePickerCtr1");
-                    picker.lstStudies.Items.Cast<ListViewItem>().First(i => (decimal)i.Tag == 1m).Checked = true;
+                    Pick(change, 1m);
                     Member<Button>(change, "btnOK").PerformClick();
                     return DialogResult.OK;
                 }
@@ -42,23 +41,28 @@ namespace RIS.Tests.Documents
             Assert.Equal("CT Head", pps.DESCRIPTION);
         }
 
+        /// <summary>Ticks only the study of this code in the procedure picker of the dialog.</summary>
+        private static void Pick(Form aDialog, decimal aCode)
+        {
+            foreach (ListViewItem i in Member<ProcedureCodePickerCtr>(aDialog, "procedureCodePickerCtr1").lstStudies.Items)
+            {
+                i.Checked = (decimal)i.Tag == aCode;
+            }
+        }
+
         [Fact]
-        public void New_study_adds_a_study_to_the_arrived_patient_and_opens_its_documentation()
+        public void New_study_adds_a_study_to_the_arrived_patient_whose_documentation_opens_and_changes_its_study()
         {
             List<string> seen = new List<string>();
             using (new Dialogs(f =>
             {
-                AddUnscheduled add = f as AddUnscheduled;
-                if (add != null)
+                if (f is AddUnscheduled || f is ChangeStudy)
                 {
-                    // CT Head in place of the study's CT Chest; "document it now" is answered Yes.
-                    foreach (ListViewItem i in Member<ProcedureCodePickerCtr>(add, "procedureCodePickerCtr1").lstStudies.Items)
-                    {
-                        i.Checked = (decimal)i.Tag == 1m;
-                    }
+                    // New Study adds CT Head, documented at once; Change Study makes it MR Knee.
+                    Pick(f, f is AddUnscheduled ? 1m : 11001m);
                     using (Dialogs inner = new Dialogs(DialogResult.Yes))
                     {
-                        Member<Button>(add, "btnOK").PerformClick();
+                        Member<Button>(f, "btnOK").PerformClick();
                         seen.AddRange(inner.Seen);
                     }
                     return DialogResult.OK;
@@ -70,11 +74,13 @@ namespace RIS.Tests.Documents
                 ContextAwareDocumentation documentation = Reporting.Reporting.Open<ContextAwareDocumentation>("Documentation", 5803);
                 Reporting.Reporting.Click(documentation, "btnAddUnscheduled");
                 Reporting.Reporting.Pump(1000);
+                ContextAwareDocumentation added = RISShellView.getInstance().MdiChildren.OfType<ContextAwareDocumentation>().Single(f => f.CurrentContext.SPSID != 5803m);
+                Assert.Equal("Documentation: Holm, Hanne - R5803", added.Text);
+                Assert.Equal("CT Head", Member<TextBox>(added, "PPS_DESCRIPTION").Text);
+                Reporting.Reporting.Click(added, "btnChangeStudy");
+                Assert.Equal("MR Knee", Member<TextBox>(added, "PPS_DESCRIPTION").Text);
             }
             Assert.DoesNotContain(seen, s => s.Contains("appointment id"));
-            ContextAwareDocumentation added = RISShellView.getInstance().MdiChildren.OfType<ContextAwareDocumentation>().Single(f => f.CurrentContext.SPSID != 5803m);
-            Assert.Equal("Documentation: Holm, Hanne - R5803", added.Text);
-            Assert.Equal("CT Head", Member<TextBox>(added, "PPS_DESCRIPTION").Text);
         }
     }
 }

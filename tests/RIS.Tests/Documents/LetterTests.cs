@@ -24,12 +24,11 @@ namespace RIS.Tests.Documents
         }
 
         [Fact]
-        public void Preparation_letters_of_two_studies_are_made_and_sent_to_print_through_the_bulk_letter_queue()
+        public void Preparation_letters_of_two_ordered_studies_are_made_and_sent_to_print_through_the_bulk_letter_queue()
         {
-            RISShellView shell = FaxTests.ShellOnSignedStudy();
-            RISContext other = new RISContext { PPSKEY = 704, StatusKey = 6, SiteWorklistKey = 904, PatientPK = 204, OrderID = 404, SPSID = 604, ReportKey = 804 };
-            shell.CurrentContexts = new List<RISContext> { shell.CurrentContext, other };
-            int before = Letters(405).Count + Letters(404).Count;
+            RIS.Tests.Worklists.WorklistTab.Select(RIS.Tests.Worklists.WorklistTab.Open("Ordered WL", Session.Technologist), 601m, 4004m);
+            decimal[] orders = RISShellView.getInstance().CurrentContexts.Select(c => c.OrderID).ToArray();
+            int before = orders.Sum(o => Letters(o).Count);
             using (new Dialogs(f =>
             {
                 BulkDistributerProperties properties = f as BulkDistributerProperties;
@@ -40,13 +39,15 @@ namespace RIS.Tests.Documents
                 return DialogResult.OK;
             }))
             {
-                Member<ToolStripMenuItem>(shell, "prepLetterToolStripMenuItem").PerformClick();
-                Assert.True(Session.PumpUntil(() => Letters(405).Count + Letters(404).Count == before + 2, 20000));
+                Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Letters");
+                Assert.True(Session.PumpUntil(() => orders.Sum(o => Letters(o).Count) == before + 2, 20000));
             }
-            DataRow letter = Letters(405).Last();
+            DataRow letter = Letters(orders[0]).Last();
+            Assert.Equal("ORDER_KEY", letter["GENERIC_KEY_TYPE"]);
             Assert.StartsWith("Dear ", Encoding.UTF8.GetString((byte[])letter["DOCUMENT"]));
             BulkDistributerDialog queue = Application.OpenForms.OfType<BulkDistributerDialog>().Single();
             Assert.True(Session.PumpUntil(() => Member<StatusStrip>(queue, "ssStatus").Items[0].Text == "Finished."));
+            Assert.Contains("Failed: 0", string.Join(" ", Member<StatusStrip>(queue, "ssStatus").Items.Cast<ToolStripItem>().Select(i => i.Text)));
             Member<Button>(queue, "btnClose").PerformClick();
             Assert.True(queue.IsDisposed);
         }

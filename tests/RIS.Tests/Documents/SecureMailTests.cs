@@ -21,11 +21,19 @@ namespace RIS.Tests.Documents
 {
     public class SecureMailTests
     {
+        /// <summary>The local exchange's mail client, from its navigation item.</summary>
+        private static SecureMail OpenLocal()
+        {
+            NavItemLauncher.Instance.Launch("Local Secure Mail");
+            Assert.True(Session.PumpUntil(() => Application.OpenForms.OfType<SecureMail>().Any(f => f.Visible), 5000));
+            return Application.OpenForms.OfType<SecureMail>().Single();
+        }
+
         [Fact]
         public void A_secure_mail_composed_in_the_mail_client_is_sent_to_its_recipient()
         {
             FaxTests.ShellOnSignedStudy();
-            using (SecureMail mail = new SecureMail())
+            using (SecureMail mail = OpenLocal())
             using (new Dialogs(f =>
             {
                 Compose compose = f as Compose;
@@ -38,7 +46,6 @@ namespace RIS.Tests.Documents
                 return DialogResult.OK;
             }))
             {
-                mail.Show();
                 Member<ToolStripButton>(mail, "tsbCompose").PerformClick();
             }
             EMessages outbox = RISDataStore.getInstance().GetMessages(8001, new[] { "11" }, MailboxType.Outbox, 1, 50, "TIME");
@@ -58,9 +65,8 @@ namespace RIS.Tests.Documents
                 }
                 return DialogResult.OK;
             }))
-            using (SecureMail mail = new SecureMail())
+            using (SecureMail mail = OpenLocal())
             {
-                mail.Show();
                 UltraGrid grid = Member<UltraGrid>(mail, "inboxGrid");
                 UltraGridRow message = grid.Rows.Cast<UltraGridRow>().First(r => 8001m.Equals(r.Cells["MESSAGE_KEY"].Value));
                 grid.ActiveRow = message;
