@@ -13,6 +13,7 @@ namespace Infragistics.Win.UltraWinToolbars
         private UltraToolbarsManager mManager;
         private DockedPosition mDockedPosition;
         private bool mRebuildPosted, mDirty = true;
+        private int mOpenMenus, mBuiltWidth;
 
         public UltraToolbarsDockArea()
         {
@@ -63,11 +64,29 @@ namespace Infragistics.Win.UltraWinToolbars
             if (mDirty) ScheduleRebuild();
         }
 
+        /// <summary>The ribbon's groups are laid out for the width.</summary>
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            base.OnSizeChanged(e);
+            if (Width != mBuiltWidth && mDockedPosition == DockedPosition.Top && mManager != null && mManager.Ribbon.Visible) ScheduleRebuild();
+        }
+
+        /// <summary>While one of its menus is open, the strip that holds it stays; the rebuild waits for the menu to close.</summary>
+        private void TrackOpenMenu(ToolStripDropDownItem item)
+        {
+            item.DropDownOpened += delegate { mOpenMenus++; };
+            item.DropDownClosed += delegate
+            {
+                mOpenMenus = Math.Max(0, mOpenMenus - 1);
+                if (mOpenMenus == 0 && mDirty) ScheduleRebuild();
+            };
+        }
+
         /// <summary>Rebuilds the shown items from the manager's tools, ribbon and toolbars.</summary>
         private void Rebuild()
         {
             mRebuildPosted = false;
-            if (IsDisposed || mManager == null) return;
+            if (IsDisposed || mManager == null || mOpenMenus > 0) return;
             mDirty = false;
             SuspendLayout();
             try
@@ -103,10 +122,13 @@ namespace Infragistics.Win.UltraWinToolbars
             ToolStrip ts = c as ToolStrip;
             if (ts != null)
             {
-                foreach (ToolStripItem item in ts.Items)
+                foreach (ToolStripItem item in new List<ToolStripItem>(EnumerateItems(ts)))
                 {
                     ToolStripControlHost host = item as ToolStripControlHost;
-                    if (host != null && host.Control != null && host.Control.Parent == ts) ts.Controls.Remove(host.Control);
+                    if (host == null || host.Control == null) continue;
+                    // A host disposes its control with it: it leaves the strip first.
+                    ts.Items.Remove(host);
+                    if (host.Control.Parent == ts) ts.Controls.Remove(host.Control);
                 }
             }
             foreach (Control child in new List<Control>(EnumerateChildren(c))) ReleaseAndDispose(child);
@@ -116,6 +138,11 @@ namespace Infragistics.Win.UltraWinToolbars
         private static IEnumerable<Control> EnumerateChildren(Control c)
         {
             foreach (Control child in c.Controls) yield return child;
+        }
+
+        private static IEnumerable<ToolStripItem> EnumerateItems(ToolStrip ts)
+        {
+            foreach (ToolStripItem item in ts.Items) yield return item;
         }
 
         private bool IsVertical { get { return mDockedPosition == DockedPosition.Left || mDockedPosition == DockedPosition.Right; } }
@@ -135,6 +162,7 @@ namespace Infragistics.Win.UltraWinToolbars
                 foreach (ToolBase t in ribbon.ApplicationMenu.ToolAreaRight.Tools) AddItem(appMenu.DropDownItems, t, true);
             };
             appMenu.DropDownItems.Add(new ToolStripMenuItem(string.Empty));
+            TrackOpenMenu(appMenu);
             header.Items.Add(appMenu);
             foreach (RibbonTab tab in ribbon.Tabs)
             {
@@ -170,31 +198,71 @@ namespace Infragistics.Win.UltraWinToolbars
             int height = HeaderHeight;
             if (!ribbon.IsMinimized && selected != null)
             {
-                FlowLayoutPanel body = new FlowLayoutPanel { Dock = DockStyle.Top, Height = BodyHeight, WrapContents = false, AutoScroll = false, BackColor = SystemColors.ControlLightLight };
+                FlowLayoutPanel body = new FlowLayoutPanel { Dock = DockStyle.Top, Height = BodyHeight, WrapContents = false, AutoScroll = true, BackColor = SystemColors.ControlLightLight };
+                List<RibbonGroup> groups = new List<RibbonGroup>();
+                List<Panel> panels = new List<Panel>();
                 foreach (RibbonGroup group in selected.Groups)
                 {
                     if (!group.Visible) continue;
-                    Panel groupPanel = BuildGroup(group);
-                    if (groupPanel != null) body.Controls.Add(groupPanel);
+                    groups.Add(group);
+                    panels.Add(BuildGroup(group, true));
                 }
+                // As a ribbon does, the widest group of large tools shows small ones until the groups fit the width.
+                List<int> large = new List<int>();
+                for (int i = 0; i < panels.Count; i++) if (panels[i] != null) large.Add(i);
+                while (large.Count > 0 && WidthOf(panels) > Width)
+                {
+                    int widest = large[0];
+                    foreach (int i in large) if (panels[i].Width > panels[widest].Width) widest = i;
+                    large.Remove(widest);
+                    panels[widest].Dispose();
+                    panels[widest] = BuildGroup(groups[widest], false);
+                }
+                foreach (Panel panel in panels) if (panel != null) body.Controls.Add(panel);
                 Controls.Add(body);
                 height += BodyHeight;
             }
             Controls.Add(header);
+            mBuiltWidth = Width;
             return height;
         }
 
-        private Panel BuildGroup(RibbonGroup group)
+        private static int WidthOf(List<Panel> panels)
+        {
+            int width = 0;
+            foreach (Panel panel in panels) if (panel != null) width += panel.Width + panel.Margin.Horizontal;
+            return width + 8;
+        }
+
+        /// <summary>A group's tools, in columns of as many as the group's height holds: large tools one a column, small ones three.</summary>
+        private Panel BuildGroup(RibbonGroup group, bool large)
         {
             ToolStrip strip = new ToolStrip
             {
-                GripStyle = ToolStripGripStyle.Hidden, Dock = DockStyle.Fill, ImageScalingSize = new Size(32, 32),
-                RenderMode = ToolStripRenderMode.System, BackColor = SystemColors.ControlLightLight, CanOverflow = false
+                GripStyle = ToolStripGripStyle.Hidden, Dock = DockStyle.Fill, ImageScalingSize = large ? new Size(32, 32) : new Size(16, 16),
+                RenderMode = ToolStripRenderMode.System, BackColor = SystemColors.ControlLightLight, CanOverflow = false, LayoutStyle = ToolStripLayoutStyle.Flow
             };
-            foreach (ToolBase t in group.Tools) AddItem(strip.Items, t, false);
-            bool anyVisible = false;
-            foreach (ToolStripItem item in strip.Items) anyVisible |= item.Available;
-            if (!anyVisible)
+            ((FlowLayoutSettings)strip.LayoutSettings).FlowDirection = FlowDirection.TopDown;
+            foreach (ToolBase t in group.Tools) AddItem(strip.Items, t, false, large);
+            int width = 0, column = 0, rows = 0, height = BodyHeight - 6 - 16 - strip.Padding.Vertical;
+            foreach (ToolStripItem item in strip.Items)
+            {
+                if (!item.Available) continue;
+                item.Margin = new Padding(0, 0, 0, 1);
+                Size size = item.GetPreferredSize(Size.Empty) + item.Margin.Size;
+                // A large tool's image stands above its text: it fills a column; a small tool's image widens it.
+                if (item.Image != null && item.TextImageRelation == TextImageRelation.ImageAboveText) size.Height = height;
+                else if (item.Image != null) size.Width += strip.ImageScalingSize.Width + 4;
+                if (rows > 0 && (rows + 1) * size.Height > height)
+                {
+                    width += column;
+                    column = rows = 0;
+                }
+                column = Math.Max(column, size.Width + 10);
+                rows++;
+            }
+            width += column;
+            if (width == 0)
             {
                 strip.Dispose();
                 return null;
@@ -203,21 +271,16 @@ namespace Infragistics.Win.UltraWinToolbars
             Panel panel = new Panel { Height = BodyHeight - 6, Margin = new Padding(2, 2, 6, 2) };
             panel.Controls.Add(strip);
             panel.Controls.Add(caption);
-            int width = 8;
-            foreach (ToolStripItem item in strip.Items)
-            {
-                if (item.Available) width += item.GetPreferredSize(Size.Empty).Width + 4;
-            }
-            panel.Width = Math.Max(width, TextRenderer.MeasureText(group.Caption ?? string.Empty, Font).Width + 10);
+            panel.Width = Math.Max(width + strip.Padding.Horizontal + 4, TextRenderer.MeasureText(group.Caption ?? string.Empty, Font).Width + 10);
             return panel;
         }
 
         /// <summary>Makes the WinForms item for one tool placement; its click performs the tool.</summary>
-        private ToolStripItem AddItem(ToolStripItemCollection items, ToolBase tool, bool inMenu)
+        private ToolStripItem AddItem(ToolStripItemCollection items, ToolBase tool, bool inMenu, bool allowLarge = true)
         {
             SharedProps sp = tool.SharedProps;
             InstanceProps ip = tool.InstanceProps;
-            bool large = !inMenu && (ip.PreferredSizeOnRibbon == RibbonToolSize.Large || ip.MinimumSizeOnRibbon == RibbonToolSize.Large);
+            bool large = allowLarge && !inMenu && (ip.PreferredSizeOnRibbon == RibbonToolSize.Large || ip.MinimumSizeOnRibbon == RibbonToolSize.Large);
             Image image = (large ? ip.AppearancesLarge.GetImage() ?? sp.AppearancesLarge.GetImage() : null)
                 ?? ip.AppearancesSmall.GetImage() ?? sp.AppearancesSmall.GetImage() ?? ip.AppearancesLarge.GetImage() ?? sp.AppearancesLarge.GetImage();
             string caption = tool.CaptionResolved;
@@ -234,14 +297,22 @@ namespace Infragistics.Win.UltraWinToolbars
                     dd.DropDownItems.Clear();
                     foreach (ToolBase t in popup.Tools) AddItem(dd.DropDownItems, t, true);
                 };
+                TrackOpenMenu(dd);
                 item = dd;
             }
             else if (container != null)
             {
                 Control c = container.Control;
                 if (c == null) return null;
+                // The tool shows the control it hosts, whatever the control's own Visible said.
+                c.VisibleChanged -= KeepHostedControlShown;
+                c.VisibleChanged += KeepHostedControlShown;
+                c.Layout -= FitHostedControl;
+                c.Layout += FitHostedControl;
+                c.Visible = true;
                 ToolStripControlHost host = new ToolStripControlHost(c) { AutoSize = false };
-                host.Size = new Size(ip.Width > 0 ? ip.Width : sp.Width > 0 ? sp.Width : c.Width, Math.Min(c.Height, HeaderHeight - 3));
+                host.Size = new Size(Math.Max(ip.Width > 0 ? ip.Width : sp.Width > 0 ? sp.Width : c.Width, c.GetPreferredSize(Size.Empty).Width), Math.Min(c.Height, HeaderHeight - 3));
+                c.Size = host.Size;
                 item = host;
             }
             else if (tool is LabelTool)
@@ -297,6 +368,35 @@ namespace Infragistics.Win.UltraWinToolbars
             item.Available = tool.VisibleResolved;
             items.Add(item);
             return item;
+        }
+
+        private void KeepHostedControlShown(object sender, EventArgs e)
+        {
+            Control c = (Control)sender;
+            ToolStripControlHost host = HostOf(c);
+            if (!c.Visible && host != null && ((ToolBase)host.Tag).VisibleResolved) c.Visible = true;
+        }
+
+        /// <summary>The tool grows with what its control shows (a tool strip whose texts change).</summary>
+        private void FitHostedControl(object sender, EventArgs e)
+        {
+            Control c = (Control)sender;
+            ToolStripControlHost host = HostOf(c);
+            if (host == null) return;
+            host.Width = Math.Max(host.Width, c.GetPreferredSize(Size.Empty).Width);
+            if (c.Width != host.Width) c.Width = host.Width;
+        }
+
+        private ToolStripControlHost HostOf(Control c)
+        {
+            ToolStrip strip = c.Parent as ToolStrip;
+            if (strip == null || strip.Parent != this) return null;
+            foreach (ToolStripItem item in strip.Items)
+            {
+                ToolStripControlHost host = item as ToolStripControlHost;
+                if (host != null && host.Control == c) return host;
+            }
+            return null;
         }
 
         protected override void Dispose(bool disposing)
