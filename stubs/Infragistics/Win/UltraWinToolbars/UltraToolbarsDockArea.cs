@@ -100,7 +100,7 @@ namespace Infragistics.Win.UltraWinToolbars
                 foreach (UltraToolbar tb in mManager.Toolbars)
                 {
                     if (!tb.Visible || tb.DockedPosition != mDockedPosition) continue;
-                    ToolStrip strip = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden, Dock = IsVertical ? DockStyle.Left : DockStyle.Top };
+                    ToolStrip strip = new AreaStrip { GripStyle = ToolStripGripStyle.Hidden, Dock = IsVertical ? DockStyle.Left : DockStyle.Top };
                     if (IsVertical) strip.LayoutStyle = ToolStripLayoutStyle.VerticalStackWithOverflow;
                     foreach (ToolBase t in tb.Tools) AddItem(strip.Items, t, false);
                     Controls.Add(strip);
@@ -151,7 +151,7 @@ namespace Infragistics.Win.UltraWinToolbars
         {
             Ribbon ribbon = mManager.Ribbon;
             RibbonTab selected = ribbon.SelectedTab;
-            ToolStrip header = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden, Dock = DockStyle.Top, Height = HeaderHeight, RenderMode = ToolStripRenderMode.System };
+            ToolStrip header = new AreaStrip { GripStyle = ToolStripGripStyle.Hidden, Dock = DockStyle.Top, Height = HeaderHeight, RenderMode = ToolStripRenderMode.System };
             ToolStripDropDownButton appMenu = new ToolStripDropDownButton("File") { ShowDropDownArrow = false, Font = new Font(Font, FontStyle.Bold) };
             appMenu.DropDownOpening += delegate
             {
@@ -237,7 +237,7 @@ namespace Infragistics.Win.UltraWinToolbars
         /// <summary>A group's tools, in columns of as many as the group's height holds: large tools one a column, small ones three.</summary>
         private Panel BuildGroup(RibbonGroup group, bool large)
         {
-            ToolStrip strip = new ToolStrip
+            ToolStrip strip = new AreaStrip
             {
                 GripStyle = ToolStripGripStyle.Hidden, Dock = DockStyle.Fill, ImageScalingSize = large ? new Size(32, 32) : new Size(16, 16),
                 RenderMode = ToolStripRenderMode.System, BackColor = SystemColors.ControlLightLight, CanOverflow = false, LayoutStyle = ToolStripLayoutStyle.Flow
@@ -397,6 +397,16 @@ namespace Infragistics.Win.UltraWinToolbars
                 if (host != null && host.Control == c) return host;
             }
             return null;
+        }
+
+        /// <summary>A strip of the dock area: when it goes, it lets go of the keyboard that its menus took.</summary>
+        private class AreaStrip : ToolStrip
+        {
+            protected override void Dispose(bool disposing)
+            {
+                if (disposing) ProcessDialogKey(Keys.Escape);
+                base.Dispose(disposing);
+            }
         }
 
         protected override void Dispose(bool disposing)
