@@ -1,15 +1,22 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Velneto.LandeTor.Datastore.WebReference;
+using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
+using Velneto.LandeTor.UI.Main_Components.RISShell;
+using Velneto.LandeTor.UI.Views;
 
 namespace ExplorerBarWork
 {
     /// <summary>
     /// Fills a worklist's right-click menu with the RIS actions of the navigation bar's items,
     /// a separator between the bar's groups, each time the menu opens; the menu's own entries
-    /// stay in front. Clicks on the menu are passed on as ItemClicked.
+    /// stay in front. An action that status rules tie to statuses is offered only where the
+    /// selected row's status allows it. Clicks on the menu are passed on as ItemClicked. A menu
+    /// taller than the screen shows as much as fits between scroll arrows.
     /// </summary>
     public class ContextMenuNavigator : IDisposable
     {
@@ -20,6 +27,12 @@ namespace ExplorerBarWork
         private readonly ExplorerBar mNavBar;
         private readonly GuiScreenDetail mDataSet;
         private readonly List<ToolStripItem> mAdded = new List<ToolStripItem>();
+        private readonly ToolStripMenuItem mScrollUp = new ToolStripMenuItem("\u25B2");
+        private readonly ToolStripMenuItem mScrollDown = new ToolStripMenuItem("\u25BC");
+        private readonly Timer mScrollTimer = new Timer { Interval = 60 };
+        private int mFirstShown;
+        private int mScrollStep;
+        private bool mScrollClicked;
         private bool mFilled;
         private bool mFilling;
 
@@ -33,9 +46,33 @@ namespace ExplorerBarWork
             mMenu.Opening += (s, e) => Fill();
             mMenu.ItemClicked += (s, e) =>
             {
-                if (ItemClicked != null)
+                if (e.ClickedItem == mScrollUp || e.ClickedItem == mScrollDown)
+                {
+                    mScrollClicked = true;
+                    Scroll(e.ClickedItem == mScrollUp ? -1 : 1);
+                }
+                else if (ItemClicked != null)
                 {
                     ItemClicked(this, e);
+                }
+            };
+            // The arrows scroll while the mouse rests on them, or on a click, and the wheel scrolls; the menu stays open.
+            mMenu.Closing += (s, e) =>
+            {
+                e.Cancel = mScrollClicked && e.CloseReason == ToolStripDropDownCloseReason.ItemClicked;
+                mScrollClicked = false;
+            };
+            mMenu.MouseWheel += (s, e) => Scroll(e.Delta > 0 ? -3 : 3);
+            mScrollUp.MouseEnter += (s, e) => StartScrolling(-1);
+            mScrollDown.MouseEnter += (s, e) => StartScrolling(1);
+            mScrollTimer.Tick += (s, e) => ScrollWhileOnArrow();
+            mMenu.Closed += (s, e) => mScrollTimer.Stop();
+            mMenu.Opened += (s, e) =>
+            {
+                Rectangle wScreen = Screen.FromControl(mMenu).WorkingArea;
+                if (mMenu.Bottom > wScreen.Bottom)
+                {
+                    mMenu.Top = Math.Max(wScreen.Top, wScreen.Bottom - mMenu.Height);
                 }
             };
         }
@@ -75,8 +112,10 @@ namespace ExplorerBarWork
                 wItem.Dispose();
             }
             mAdded.Clear();
+            mFirstShown = 0;
             if (mNavBar == null)
             {
+                ShowPage();
                 return;
             }
             foreach (KeyValuePair<string, List<NavItem>> wGroup in mNavBar.NavGroups)
@@ -89,7 +128,7 @@ namespace ExplorerBarWork
                 {
                     Add(new ToolStripSeparator());
                 }
-                foreach (NavItem wNavItem in wGroup.Value)
+                foreach (NavItem wNavItem in wGroup.Value.Where(AllowedForRow))
                 {
                     ContextMenuItem wItem = new ContextMenuItem
                     {
@@ -119,6 +158,113 @@ namespace ExplorerBarWork
                     Velneto.LandeTor.Logging.Logger.Log(Velneto.LandeTor.Logging.Logger.Level.LEVEL1, "Context menu extender failed: " + ex.Message);
                 }
             }
+            ShowPage();
+        }
+
+        /// <summary>
+        /// Whether the selected row's status (and procedure) allows the item's action; an action
+        /// that no status rule names runs in any status.
+        /// </summary>
+        private static bool AllowedForRow(NavItem aItem)
+        {
+            GUIStatusTransitionManager wRules = GUIStatusTransitionManager.Instance;
+            if (!wRules.IsStatusDependant(aItem.RisActionKey))
+            {
+                return true;
+            }
+            RISContext wContext = RISShellView.getInstance().CurrentContext;
+            if (wContext == null || wContext.WorklistRow == null)
+            {
+                return false;
+            }
+            return wRules.GetAllowedActions(wContext.StatusKey, Code(wContext.WorklistRow, "RP_CODE_KEY"), Code(wContext.WorklistRow, "SPS_CODE_KEY")).Contains(aItem.RisActionKey);
+        }
+
+        private static decimal? Code(DataRow aRow, string aColumn)
+        {
+            return aRow.Table.Columns.Contains(aColumn) && !aRow.IsNull(aColumn) ? Convert.ToDecimal(aRow[aColumn]) : (decimal?)null;
+        }
+
+        /// <summary>
+        /// Shows the entries from the first one shown on, as many as the screen holds, between
+        /// the scroll arrows; a menu that fits shows them all.
+        /// </summary>
+        private void ShowPage()
+        {
+            List<ToolStripItem> wEntries = mMenu.Items.Cast<ToolStripItem>().Where(i => i != mScrollUp && i != mScrollDown).ToList();
+            int[] wHeights = wEntries.Select(i => i.GetPreferredSize(Size.Empty).Height + i.Margin.Vertical).ToArray();
+            int wRoom = Screen.FromPoint(Control.MousePosition).WorkingArea.Height - mMenu.Padding.Vertical - 8;
+            if (wHeights.Sum() <= wRoom)
+            {
+                mMenu.Items.Remove(mScrollUp);
+                mMenu.Items.Remove(mScrollDown);
+                wEntries.ForEach(i => i.Available = true);
+                return;
+            }
+            if (mMenu.Items.IndexOf(mScrollUp) != 0)
+            {
+                mMenu.Items.Insert(0, mScrollUp);
+            }
+            if (mMenu.Items.IndexOf(mScrollDown) != mMenu.Items.Count - 1)
+            {
+                mMenu.Items.Add(mScrollDown);
+            }
+            wRoom -= 2 * (mScrollUp.GetPreferredSize(Size.Empty).Height + mScrollUp.Margin.Vertical);
+            // The last page ends with the last entry.
+            int wLastFirst = wEntries.Count;
+            for (int wUsed = 0; wLastFirst > 0 && wUsed + wHeights[wLastFirst - 1] <= wRoom; wLastFirst--)
+            {
+                wUsed += wHeights[wLastFirst - 1];
+            }
+            mFirstShown = Math.Max(0, Math.Min(mFirstShown, wLastFirst));
+            int wShownUsed = 0;
+            for (int i = 0; i < wEntries.Count; i++)
+            {
+                bool wShown = i >= mFirstShown && wShownUsed + wHeights[i] <= wRoom;
+                if (wShown)
+                {
+                    wShownUsed += wHeights[i];
+                }
+                wEntries[i].Available = wShown;
+            }
+            mScrollUp.Enabled = mFirstShown > 0;
+            mScrollDown.Enabled = mFirstShown < wLastFirst;
+            // An open menu takes its new size only from a new layout.
+            mMenu.PerformLayout();
+        }
+
+        private void Scroll(int aEntries)
+        {
+            if (mScrollUp.Owner == null)
+            {
+                return;
+            }
+            mFirstShown += aEntries;
+            ShowPage();
+        }
+
+        /// <summary>
+        /// Scrolls on while the mouse stays on the arrow's end of the menu (the menu may shrink
+        /// a little under it as entries of other heights come in).
+        /// </summary>
+        private void ScrollWhileOnArrow()
+        {
+            Point wMouse = Control.MousePosition;
+            bool wOn = mScrollStep > 0
+                ? wMouse.Y >= mMenu.PointToScreen(mScrollDown.Bounds.Location).Y
+                : wMouse.Y <= mMenu.PointToScreen(new Point(0, mScrollUp.Bounds.Bottom)).Y;
+            if (!mMenu.Visible || !wOn || wMouse.X < mMenu.Left || wMouse.X > mMenu.Right)
+            {
+                mScrollTimer.Stop();
+                return;
+            }
+            Scroll(mScrollStep);
+        }
+
+        private void StartScrolling(int aStep)
+        {
+            mScrollStep = aStep;
+            mScrollTimer.Start();
         }
 
         /// <summary>
@@ -154,6 +300,7 @@ namespace ExplorerBarWork
                 wItem.Dispose();
             }
             mAdded.Clear();
+            mScrollTimer.Dispose();
             ItemClicked = null;
         }
 

@@ -170,7 +170,7 @@ namespace Infragistics.Win.UltraWinExplorerBar
                     Control content = g.Container;
                     if (content == null && g.Items.Count > 0)
                     {
-                        FlowLayoutPanel links = new FlowLayoutPanel { FlowDirection = FlowDirection.TopDown, WrapContents = false, AutoSize = true, Dock = DockStyle.Top, Padding = new Padding(8, 2, 2, 4) };
+                        FlowLayoutPanel links = new LinksPanel { FlowDirection = FlowDirection.TopDown, WrapContents = false, Dock = DockStyle.Top, Padding = new Padding(8, 2, 2, 4) };
                         foreach (UltraExplorerBarItem item in g.Items)
                         {
                             if (!item.Visible) continue;
@@ -205,6 +205,18 @@ namespace Infragistics.Win.UltraWinExplorerBar
             finally
             {
                 ResumeLayout(true);
+            }
+        }
+
+        /// <summary>A group's links, one under the other; as tall as they reach (a long text wraps to the width, taking more lines).</summary>
+        private class LinksPanel : FlowLayoutPanel
+        {
+            protected override void OnLayout(LayoutEventArgs e)
+            {
+                base.OnLayout(e);
+                int bottom = 0;
+                foreach (Control c in Controls) bottom = Math.Max(bottom, c.Bottom + c.Margin.Bottom);
+                if (Dock == DockStyle.Top && Height != bottom + Padding.Bottom) Height = bottom + Padding.Bottom;
             }
         }
 
