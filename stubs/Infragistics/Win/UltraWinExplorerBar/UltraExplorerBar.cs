@@ -216,7 +216,11 @@ namespace Infragistics.Win.UltraWinExplorerBar
                 base.OnLayout(e);
                 int bottom = 0;
                 foreach (Control c in Controls) bottom = Math.Max(bottom, c.Bottom + c.Margin.Bottom);
-                if (Dock == DockStyle.Top && Height != bottom + Padding.Bottom) Height = bottom + Padding.Bottom;
+                if (Dock != DockStyle.Top || Height == bottom + Padding.Bottom) return;
+                Height = bottom + Padding.Bottom;
+                // The groups below move down once the bar lays them out again.
+                Control bar = Parent;
+                if (bar != null && bar.IsHandleCreated) bar.BeginInvoke(new Action(() => bar.PerformLayout()));
             }
         }
 
