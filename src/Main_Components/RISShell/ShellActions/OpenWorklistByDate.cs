@@ -55,6 +55,8 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
             }
 
             mControllerName = dr.CONTROLLER_TYPE.ToString();
+            // A paged worklist opens with the site worklist controller (OpenWorkList), so it is navigated as one.
+            if (mControllerName.ToLower().Equals("worklistviewcontrollerforpagedworklist")) mControllerName = "WorklistViewControllerForSiteWorklist";
         }
 
         /// <summary>

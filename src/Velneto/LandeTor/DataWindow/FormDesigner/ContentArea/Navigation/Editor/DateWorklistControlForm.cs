@@ -31,8 +31,32 @@ namespace Velneto.LandeTor.DataWindow.FormDesigner.ContentArea.Navigation.Editor
                     OnDateSelected(this, e);
                 }
             };
+            mCalendar.Font = DayFont(Font);
             Controls.Add(mCalendar);
             ClientSize = mCalendar.Size;
+        }
+
+        /// <summary>
+        /// The font, a little smaller where needed, whose line of digits fits its own height: Mono
+        /// draws a calendar's days in cells as tall as the font's height, and leaves out a day
+        /// whose text is taller.
+        /// </summary>
+        private static Font DayFont(Font aFont)
+        {
+            using (Bitmap wBitmap = new Bitmap(1, 1))
+            using (Graphics wGraphics = Graphics.FromImage(wBitmap))
+            {
+                for (float wSize = aFont.Size; wSize > aFont.Size - 2; wSize -= 0.25f)
+                {
+                    Font wFont = new Font(aFont.FontFamily, wSize, aFont.Style);
+                    if (wGraphics.MeasureString("30", wFont, 100, StringFormat.GenericTypographic).Height <= wFont.Height)
+                    {
+                        return wFont;
+                    }
+                    wFont.Dispose();
+                }
+            }
+            return aFont;
         }
 
         public bool ShowWeekNumbers
