@@ -310,9 +310,12 @@ namespace ExplorerBarWork
             mAdded.Add(aItem);
         }
 
+        /// <summary>
+        /// The action's ShortCutKey parameter; empty when it has none (the shell splits it on each key).
+        /// </summary>
         private static string ShortCut(string aParams)
         {
-            return Param(aParams, "ShortCutKey");
+            return Param(aParams, "ShortCutKey") ?? string.Empty;
         }
 
         private static string Param(string aParams, string aName)

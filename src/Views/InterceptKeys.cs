@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 
 namespace Velneto.LandeTor.UI.Views
@@ -59,8 +60,14 @@ namespace Velneto.LandeTor.UI.Views
             return args.Handled || args.SuppressKeyPress;
         }
 
+        /// <summary>
+        /// A key whose press a handler took (a shortcut such as F5) is taken whole: its release is
+        /// not passed on either (where it would count as typed, as scanner input).
+        /// </summary>
         private class KeyMessageFilter : IMessageFilter
         {
+            private readonly HashSet<Keys> mTaken = new HashSet<Keys>();
+
             public bool PreFilterMessage(ref Message m)
             {
                 bool keyDown = m.Msg == WM_KEYDOWN || m.Msg == WM_SYSKEYDOWN;
@@ -70,7 +77,16 @@ namespace Velneto.LandeTor.UI.Views
                     return false;
                 }
                 Keys keyCode = (Keys)((int)(long)m.WParam & (int)Keys.KeyCode);
-                return RaiseKey(keyUp, keyCode | Control.ModifierKeys);
+                if (keyUp && mTaken.Remove(keyCode))
+                {
+                    return true;
+                }
+                bool handled = RaiseKey(keyUp, keyCode | Control.ModifierKeys);
+                if (keyDown && handled)
+                {
+                    mTaken.Add(keyCode);
+                }
+                return handled;
             }
         }
     }

@@ -25,7 +25,16 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
 
         public void DoAction()
         {
-            if (keyStroke != null && keyStroke != String.Empty)
+            Keys key;
+            // Mono's SendKeys sends a function key ({F5}) as a letter: the shell's key hook gets it as pressed.
+            if (InterceptKeys.IsHooked && keyStroke != null && keyStroke.StartsWith("{F") && Enum.TryParse(keyStroke.Trim('{', '}'), out key))
+            {
+                if (!InterceptKeys.RaiseKey(false, key))
+                {
+                    InterceptKeys.RaiseKey(true, key);
+                }
+            }
+            else if (keyStroke != null && keyStroke != String.Empty)
             {
                 // SendWait waits until the target application has processed the keys.
                 SendKeys.SendWait(keyStroke);
