@@ -632,7 +632,7 @@ namespace Velneto.LandeTor.UI.Scanning
                 patientHistory1.baseWorkListControl.ultraGrid1.Location = new Point(0, 85);
 
                 //Panel
-                PanelInsertedIntoPatientHistory.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+                PanelInsertedIntoPatientHistory.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top
             | System.Windows.Forms.AnchorStyles.Left)
             | System.Windows.Forms.AnchorStyles.Right)));
                 PanelInsertedIntoPatientHistory.Size = new Size(patientHistory1.baseWorkListControl.tsMyViewToolStrip.Size.Width, 60);
@@ -1246,6 +1246,7 @@ namespace Velneto.LandeTor.UI.Scanning
             DataView docTypeView = new DataView(this.mdsScanTypes.SCAN_DOC_TYPES, "", mdsScanTypes.SCAN_DOC_TYPES.SCAN_DOC_TYPE_NAMEColumn.ColumnName, DataViewRowState.CurrentRows);
             list.DataSource = docTypeView;
             list.DisplayMember = mdsScanTypes.SCAN_DOC_TYPES.SCAN_DOC_TYPE_NAMEColumn.ColumnName;
+            list.ValueMember = mdsScanTypes.SCAN_DOC_TYPES.SCAN_DOC_TYPE_KEYColumn.ColumnName;
             list.BindingContext = this.BindingContext;
             e.Layout.Bands[0].Columns[_ScanDocumentList.SCAN_DOCUMENT.SCAN_DOC_TYPE_KEYColumn.ColumnName].ValueList = list;
             e.Layout.Bands[0].Columns[_ScanDocumentList.SCAN_DOCUMENT.SCAN_DOC_TYPE_KEYColumn.ColumnName].Style = ColumnStyle.DropDownList;
