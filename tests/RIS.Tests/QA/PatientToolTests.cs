@@ -143,8 +143,10 @@ namespace RIS.Tests.QA
         [Fact]
         public void Text_search_refuses_a_search_without_criteria_then_finds_a_report_by_its_text_and_opens_the_results()
         {
-            QAShell.Start();
-            var form = QAShell.OpenTab<TextSearch>("TextSearch");
+            var shell = QAShell.Start();
+            Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Report Text Search");
+            QAShell.Pump();
+            var form = shell.MdiChildren.OfType<TextSearch>().Single();
             QAShell.Answer = f =>
             {
                 var name = f as TextBoxInput;
@@ -161,7 +163,9 @@ namespace RIS.Tests.QA
                 Member<Button>(form, "btnSaveCriteria").PerformClick();
                 Assert.Contains(QAShell.Answers.Seen, s => s.Contains("Please fill in at least one search criteria"));
 
+                // Saved first, then run: the save's check of the fields leaves the panels as they were.
                 Member<Control>(form, "txtReportText").Text = "pneumothorax";
+                Member<Button>(form, "btnSaveCriteria").PerformClick();
                 Member<Button>(form, "btnSearch").PerformClick();
                 QAShell.Pump(1500);
             }
@@ -173,6 +177,8 @@ namespace RIS.Tests.QA
             Assert.True(results != null, string.Join("\n", QAShell.Answers.Seen));
             // The seed reports with the word (5009, and the conferences' 5606), none of the others.
             Assert.Equal(new[] { 5009m, 5606m }, results.WorkListControl.ultraGrid1.Rows.Cast<UltraGridRow>().Select(r => Convert.ToDecimal(r.Cells["REPORT_KEY"].Value)).OrderBy(k => k).ToArray());
+            // The results' navigation bar (and so their right-click menu) offers the actions.
+            Assert.Contains(shell.NavigationExplorerBar.NavGroups.SelectMany(g => g.Value), i => i.Text == "Preview Report");
             results.Close();
             form.Close();
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
 using Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar;
@@ -16,6 +17,7 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase
     {
         private readonly DataWindow mDataWindow;
         private readonly ErrorProvider mErrorProvider = new ErrorProvider();
+        private readonly HashSet<Control> mMarked = new HashSet<Control>();
 
         public ValidationProvider(DataWindow aDataWindow)
         {
@@ -29,7 +31,13 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase
         public bool DoValidation(Control aControl)
         {
             string error = GetError(aControl);
-            mErrorProvider.SetError(aControl, error == null ? "" : GUIIntercept.ApplyTranslation(error));
+            // Only a control that is or was marked is given to the error provider: under Mono the
+            // provider adds its mark as a control beside each one, which the panels' readers count.
+            if (error != null || mMarked.Contains(aControl))
+            {
+                mErrorProvider.SetError(aControl, error == null ? "" : GUIIntercept.ApplyTranslation(error));
+                mMarked.Add(aControl);
+            }
             return error == null;
         }
 
