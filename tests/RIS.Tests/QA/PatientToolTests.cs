@@ -69,13 +69,15 @@ namespace RIS.Tests.QA
             Assert.False(Velneto.LandeTor.UI.Views.RISShellView.getInstance().IsDisposed);
         }
 
-        [Fact]
-        public void A_report_is_sent_by_EDI_to_the_chosen_recipient_once_one_is_chosen()
+        [Theory]
+        [InlineData("Send Report by EDI")]
+        [InlineData("Send Report by EDI to Organization")]
+        public void A_report_is_sent_by_EDI_to_the_chosen_recipient_once_one_is_chosen(string aItem)
         {
             QAShell.Start();
             // The signed seed study with its report.
             QAShell.Select(905);
-            Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Send Report by EDI");
+            Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch(aItem);
             QAShell.Pump();
             var form = Application.OpenForms.OfType<Velneto.LandeTor.UI.Main_Components.Edi.SendEdi>().Single();
             Button send = form.Controls.OfType<Button>().Single(b => b.Text == "Send");
