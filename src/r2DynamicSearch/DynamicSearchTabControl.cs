@@ -126,6 +126,8 @@ namespace r2DynamicSearch
         public void LoadFilterFieldsValuesFromXML(string aXml, bool aIsPersonalSearch)
         {
             Clear();
+            // A loaded definition shows its criteria.
+            Expanded(true);
             if (string.IsNullOrEmpty(aXml))
             {
                 return;

@@ -44,8 +44,8 @@ namespace Velneto.LandeTor.UI.Main_Components.DynamicWorklistSearch
             disableSearchDefGroupBox();
             txtBoxTabDisplayName.Text = string.Empty;
             txtBoxDescription.Text = string.Empty;
-            comboBoxSelectWLForResults.Text = string.Empty;
-            comboBoxSelectNavigationBar.Text = string.Empty;
+            comboBoxSelectWLForResults.SelectedIndex = -1;
+            comboBoxSelectNavigationBar.SelectedIndex = -1;
             tabbedControlSearchQuery.Clear();
             btnEditGroup.Text = EDIT_BTN_TEXT;
             btnEditPersonal.Text = EDIT_BTN_TEXT;
@@ -535,8 +535,8 @@ namespace Velneto.LandeTor.UI.Main_Components.DynamicWorklistSearch
                 disableAllWLSearchBtns();
                 chkAutomaticWorklistRefresh.Checked = false;
                 chkShared.Checked = false;
-                comboBoxSelectWLForResults.Text = string.Empty;
-                comboBoxSelectNavigationBar.Text = string.Empty;
+                comboBoxSelectWLForResults.SelectedIndex = -1;
+                comboBoxSelectNavigationBar.SelectedIndex = -1;
 
                 mIsNewWL = true;
                 // Group definitions need authorisation to create a category. Personal definitions

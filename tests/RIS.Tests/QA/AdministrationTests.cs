@@ -447,14 +447,22 @@ namespace RIS.Tests.QA
         [Fact]
         public void A_saved_dynamic_search_opens_the_worklist_of_its_studies_and_shows_its_query_plan()
         {
-            QAShell.Start();
-            var form = QAShell.OpenTab<DynamicWLSearchEditorForm>("DynamicWLSearchEditorForm");
+            var shell = QAShell.Start();
+            Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Dynamic WL Search");
+            QAShell.Pump();
+            var form = shell.MdiChildren.OfType<DynamicWLSearchEditorForm>().Single();
             SelectSearch(form, "Open9005");
+            // Its criteria show as soon as it is selected.
+            var criteria = Member<DataGridView>(Member<Control>(form, "tabbedControlSearchQuery"), "dgvCriteria");
+            Assert.True(criteria.Visible);
+            Assert.Contains(criteria.Rows.Cast<DataGridViewRow>(), r => Equals(r.Cells[0].Value, "SITE_WORKLIST_KEY") && Equals(r.Cells[2].Value, "9102"));
             Member<Button>(form, "btnOpenPersonal").PerformClick();
             QAShell.Pump(1500);
-            var results = Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren.OfType<Velneto.LandeTor.UI.Main_Components.WorkList.BaseWorkListForm>().LastOrDefault(f => f.Text.Contains("Open9005"));
+            var results = shell.MdiChildren.OfType<Velneto.LandeTor.UI.Main_Components.WorkList.BaseWorkListForm>().LastOrDefault(f => f.Text.Contains("Open9005"));
             Assert.True(results != null, string.Join("\n", QAShell.Answers.Seen));
             Assert.Equal(new[] { 9102m }, results.WorkListControl.ultraGrid1.Rows.Cast<UltraGridRow>().Select(r => Convert.ToDecimal(r.Cells["SITE_WORKLIST_KEY"].Value)).ToArray());
+            // The results come with the navigation bar chosen for them, which offers the actions on them.
+            Assert.Contains(shell.NavigationExplorerBar.NavGroups, g => g.Key == "Dynamic Searches" && g.Value.Any(i => i.Text == "Preview Report"));
             results.Close();
 
             Member<Button>(form, "btExplainPlan").PerformClick();
@@ -471,10 +479,9 @@ namespace RIS.Tests.QA
             return string.Join(",", view.Rows.Cast<DataGridViewRow>().SelectMany(r => r.Cells.Cast<DataGridViewCell>().Select(c => c.Value)));
         }
 
-        /// <summary>Picks a value from a list whose text New cleared (its selection may still be on that value).</summary>
+        /// <summary>Picks a value from a list, as a click on it does (New cleared the list's choice).</summary>
         private static void Pick(ComboBox aBox, decimal aValue)
         {
-            aBox.SelectedIndex = -1;
             aBox.SelectedValue = aValue;
         }
 
