@@ -136,7 +136,17 @@ namespace Velneto.LandeTor.Datastore.WebReference
             return Call("getQAeWorklist", new object[] { aQAWorklistKey, aFilter, aPage }, () =>
             {
                 var keys = Db.Find("QA_WORKLIST_ITEM", "QA_WORKLIST_KEY", aQAWorklistKey).Select(r => r["PPS_KEY"]).ToArray();
-                return Page<WorklistContainer>(Db.Find("SITE_WORKLIST", "PPS_KEY", keys), aPage, 100);
+                WorklistContainer wc = Page<WorklistContainer>(Db.Find("SITE_WORKLIST", "PPS_KEY", keys), aPage, 100);
+                // A QA worklist's row shows the supervisor set on its study's audit.
+                DataTable t = wc.Worklist.Tables[0];
+                t.Columns.Add("SUPERVISOR", typeof(string));
+                foreach (DataRow r in t.Rows)
+                {
+                    object supervisor = ServerDatabase.Value(QAGeneralAudit(Convert.ToDecimal(r["PPS_KEY"])), "SUPERVISOR_PERSON_KEY");
+                    r["SUPERVISOR"] = supervisor == null ? (object)DBNull.Value : PersonName(supervisor);
+                }
+                t.AcceptChanges();
+                return wc;
             });
         }
 

@@ -19,6 +19,34 @@ namespace RIS.Tests.QA
             return audit == null ? null : ServerRow("QA_GENERAL_AUDIT_STATUS", "QA_GENERAL_AUDIT_STATUS_KEY", audit["QA_AUDIT_STATUS_KEY"])["CODE"];
         }
 
+        /// <summary>Opens the seeded QA list from the coordinator (its nav item, then Open) and selects the study's row in it.</summary>
+        private static Velneto.LandeTor.UI.Main_Components.WorkList.BaseWorkListForm OpenSeedQAList(decimal aSiteWorklistKey)
+        {
+            var shell = Velneto.LandeTor.UI.Views.RISShellView.getInstance();
+            NavItemLauncher.Instance.Launch("QA Coordinator");
+            QAShell.Pump();
+            var form = shell.MdiChildren.OfType<QACoordinatorManagementScreen>().Single();
+            var lists = Member<UltraGrid>(form, "ugActiveQAList");
+            lists.Selected.Rows.Clear();
+            lists.Selected.Rows.Add(lists.Rows.Cast<UltraGridRow>().Single(r => Equals(r.Cells["NAME"].Value, "Seed QA list")));
+            Member<Button>(form, "btnOpenQAList").PerformClick();
+            QAShell.Pump(1500);
+            form.Close();
+            var worklist = shell.MdiChildren.OfType<Velneto.LandeTor.UI.Main_Components.WorkList.BaseWorkListForm>().Last();
+            var grid = worklist.WorkListControl.ultraGrid1;
+            grid.Selected.Rows.Clear();
+            grid.Selected.Rows.Add(grid.Rows.Cast<UltraGridRow>().Single(r => Convert.ToDecimal(r.Cells["SITE_WORKLIST_KEY"].Value) == aSiteWorklistKey));
+            QAShell.Pump();
+            return worklist;
+        }
+
+        /// <summary>Runs an item of the navigation bar the shell shows (that of the tab in front).</summary>
+        private static void Click(string aItem)
+        {
+            NavItemLauncher.Instance.Launch(Velneto.LandeTor.UI.Views.RISShellView.getInstance().NavigationExplorerBar.NavGroups.SelectMany(g => g.Value).Single(i => i.Text == aItem));
+            QAShell.Pump();
+        }
+
         [Fact]
         public void The_coordinator_saves_a_search_runs_it_into_a_list_and_deletes_the_list()
         {
@@ -169,11 +197,11 @@ namespace RIS.Tests.QA
         }
 
         [Fact]
-        public void Set_supervisor_registers_the_chosen_user_on_the_audit()
+        public void Set_supervisor_registers_the_chosen_user_on_the_audit_and_the_QA_worklist_shows_it()
         {
             QAShell.Start();
             RISDataStore.getInstance().assignAuditors(new[] { 9101m }, 11m, null, null);
-            QAShell.Select(9101);
+            var worklist = OpenSeedQAList(9101);
             QAShell.Answer = f =>
             {
                 var list = f.Controls.Find("lstUsers", true).OfType<ListBox>().FirstOrDefault();
@@ -183,45 +211,27 @@ namespace RIS.Tests.QA
                 }
                 return DialogResult.OK;
             };
-            try
-            {
-                QAShell.Run("Action=SetSupervisorAction");
-            }
-            finally
-            {
-                QAShell.Answer = f => DialogResult.OK;
-            }
+            Click("Set Supervisor");
+            QAShell.Pump(1000);
             Assert.Equal(13m, Convert.ToDecimal(ServerRow("QA_STUDY_GENERAL_AUDIT", "PPS_KEY", 9101m)["SUPERVISOR_PERSON_KEY"]));
+            // The refreshed QA worklist shows who supervises the study.
+            var row = worklist.WorkListControl.ultraGrid1.Rows.Cast<UltraGridRow>().Single(r => Convert.ToDecimal(r.Cells["SITE_WORKLIST_KEY"].Value) == 9101m);
+            Assert.Equal(ServerRow("PERSON", "PERSON_KEY", 13m)["LAST_NAME"] + ", " + ServerRow("PERSON", "PERSON_KEY", 13m)["FIRST_NAME"], row.Cells["SUPERVISOR"].Value);
+            worklist.Close();
         }
 
         [Fact]
         public void Remove_from_QA_worklist_takes_the_selected_study_off_the_list_opened_from_the_coordinator()
         {
-            var shell = QAShell.Start();
-            NavItemLauncher.Instance.Launch("QA Coordinator");
-            QAShell.Pump();
-            var form = shell.MdiChildren.OfType<QACoordinatorManagementScreen>().Single();
-            var lists = Member<UltraGrid>(form, "ugActiveQAList");
-            lists.Selected.Rows.Clear();
-            lists.Selected.Rows.Add(lists.Rows.Cast<UltraGridRow>().Single(r => Equals(r.Cells["NAME"].Value, "Seed QA list")));
-            Member<Button>(form, "btnOpenQAList").PerformClick();
-            QAShell.Pump(1500);
-            var worklist = shell.MdiChildren.OfType<Velneto.LandeTor.UI.Main_Components.WorkList.BaseWorkListForm>().Last();
-            var grid = worklist.WorkListControl.ultraGrid1;
-            grid.Selected.Rows.Clear();
-            grid.Selected.Rows.Add(grid.Rows.Cast<UltraGridRow>().Single(r => Convert.ToDecimal(r.Cells["SITE_WORKLIST_KEY"].Value) == 9105m));
-            QAShell.Pump();
-
+            QAShell.Start();
+            var worklist = OpenSeedQAList(9105);
             // The QA worklist's navigation bar offers the item.
-            var item = shell.NavigationExplorerBar.NavGroups.SelectMany(g => g.Value).Single(i => i.Text == "Remove from QA Worklist");
             QAShell.Answer = f => DialogResult.Yes;
-            NavItemLauncher.Instance.Launch(item);
-            QAShell.Pump();
+            Click("Remove from QA Worklist");
             Assert.DoesNotContain(QAShell.Answers.Seen, s => s.Contains("not a Quality Assurance worklist"));
             Assert.DoesNotContain(ServerRows("QA_WORKLIST_ITEM", "QA_WORKLIST_KEY", 9001m), i => Convert.ToDecimal(i["PPS_KEY"]) == 9105m);
             Assert.Contains(ServerRows("QA_WORKLIST_ITEM", "QA_WORKLIST_KEY", 9001m), i => Convert.ToDecimal(i["PPS_KEY"]) == 9104m);
             worklist.Close();
-            form.Close();
         }
 
         [Fact]
