@@ -122,19 +122,20 @@ namespace RIS.Tests.Shell
         {
             RISShellView shell = ShellMenuTests.Shell();
             List<string> said = new List<string>();
+            // The seed's share; without one the measures are refused.
+            DataRow setting = RISDataStore.getInstance().getLookupTable("Configuration").Tables["CONFIGURATION"].Select("CODE = 'FilesShareServer'").Single();
+            string share = setting["VALUE"].ToString();
+            setting["VALUE"] = "";
+            GUIConfiguration.getInstance().Reload();
             using (new Dialogs(f => { said.Add(MessageText(f)); return DialogResult.OK; }))
             {
                 ShellMenuTests.Click(shell, "cqmToolStripMenuItem");
                 Assert.Contains(said, s => s.StartsWith("FilesShareServer configuration key should be pre-configured"));
                 Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f is CQMForm);
             }
-
-            string share = Path.Combine(Path.GetTempPath(), "ris-share-" + Guid.NewGuid().ToString("N"));
-            DataTable settings = RISDataStore.getInstance().getLookupTable("Configuration").Tables["CONFIGURATION"];
-            DataRow setting = settings.Rows.Add(new object[0]);
-            setting["CODE"] = "FilesShareServer";
             setting["VALUE"] = share;
             GUIConfiguration.getInstance().Reload();
+            string csv = null;
             try
             {
                 ShellMenuTests.Click(shell, "cqmToolStripMenuItem");
@@ -146,18 +147,16 @@ namespace RIS.Tests.Shell
                 {
                     ButtonOf(cqm, "Export").PerformClick();
                 }
-                string csv = Directory.GetFiles(Path.Combine(share, "CQM"), "CQM_20240101_*.csv").Single();
+                csv = Directory.GetFiles(Path.Combine(share, "CQM"), "CQM_20240101_*.csv").Single();
                 Assert.StartsWith("\"MODALITY\",\"DENOMINATOR\",\"NUMERATOR\",\"RATE\"", File.ReadAllText(csv));
                 Assert.Contains(said, s => s.Contains("The measures were saved in " + csv));
                 cqm.Close();
             }
             finally
             {
-                settings.Rows.Remove(setting);
-                GUIConfiguration.getInstance().Reload();
-                if (Directory.Exists(share))
+                if (csv != null)
                 {
-                    Directory.Delete(share, true);
+                    File.Delete(csv);
                 }
             }
         }
