@@ -19,7 +19,8 @@ namespace RIS.Tests.QA
         public void The_patient_log_of_an_edited_order_refuses_an_empty_comment_then_adds_one()
         {
             QAShell.Start();
-            var order = RIS.Tests.Patients.Screens.Open<Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ContextAwareEditOrder>("Action=TabFocusOrCreate;Tab=EditOrder", RIS.Tests.Patients.Screens.Study(403m));
+            // The order of the exam done study 603 (Cruz, Carla), from its worklist row's Edit Order item.
+            var order = RIS.Tests.Patients.Screens.RowAction<Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ContextAwareEditOrder>("Exam Done WL", RIS.Tests.Support.Session.Administrator, 603m, "Edit Order");
             QAShell.Pump();
             bool refused = false;
             QAShell.Answer = f =>
