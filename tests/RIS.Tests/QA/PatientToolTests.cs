@@ -53,8 +53,8 @@ namespace RIS.Tests.QA
             QAShell.Start();
             // The study is selected in a worklist, as the user does: saving refreshes the worklists, and a refreshed
             // worklist's selection becomes the shell's context again (another one closes the manager as a context switch).
-            SelectInQAWorklist(9101);
-            QAShell.Run("Action=OpenLinkForm;LoadPatientHistory=N");
+            QAShell.OpenSeedQAList(9101);
+            Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Link Studies");
             QAShell.Pump(1000);
             LinkForm form = Application.OpenForms.OfType<LinkForm>().LastOrDefault();
             Assert.True(form != null, string.Join("\n", QAShell.Answers.Seen));
@@ -100,8 +100,8 @@ namespace RIS.Tests.QA
             QAShell.Start();
             foreach (bool link in new[] { true, false })
             {
-                SelectInQAWorklist(9101);
-                QAShell.Run("Action=OpenLinkForm;LoadPatientHistory=N");
+                QAShell.OpenSeedQAList(9101);
+                Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Link Studies");
                 QAShell.Pump(1000);
                 LinkForm form = Application.OpenForms.OfType<LinkForm>().Last();
                 form.CheckUncheckLink(link, "9103");
@@ -113,34 +113,33 @@ namespace RIS.Tests.QA
             }
         }
 
-        /// <summary>Opens the seeded QA worklist and selects the study's row in it, as the user does.</summary>
-        private static void SelectInQAWorklist(decimal aSiteWorklistKey)
-        {
-            QAShell.Run("Action=OpenWorkList;QAWorklistKey=9001;NavBar=QA_Coordinator_WL");
-            QAShell.Pump(1500);
-            var grid = ((BaseWorkListForm)Velneto.LandeTor.UI.Views.RISShellView.getInstance().ActiveMdiChild).WorkListControl.ultraGrid1;
-            grid.Selected.Rows.Clear();
-            grid.Selected.Rows.Add(grid.Rows.Cast<UltraGridRow>().Single(r => Convert.ToDecimal(r.Cells["SITE_WORKLIST_KEY"].Value) == aSiteWorklistKey));
-            QAShell.Pump();
-        }
-
         [Fact]
-        public void Transaction_history_lists_the_audit_trail_of_the_study_selected_in_the_worklist()
+        public void Transaction_history_lists_the_audit_trail_of_the_study_selected_in_the_worklist_and_copies_the_selected_rows()
         {
             QAShell.Start();
-            SelectInQAWorklist(9101);
+            QAShell.OpenSeedQAList(9101);
             int rows = -1;
+            string copied = null;
             QAShell.Answer = f =>
             {
                 if (f is TransactionHistory)
                 {
-                    rows = Member<UltraGrid>(f, "ugridTransHistory").Rows.Count;
+                    var grid = Member<UltraGrid>(f, "ugridTransHistory");
+                    rows = grid.Rows.Count;
+                    grid.Selected.Rows.Clear();
+                    grid.Selected.Rows.AddRange(grid.Rows.Cast<UltraGridRow>().ToArray());
+                    Member<ToolStripButton>(f, "btnCopy").PerformClick();
+                    copied = Clipboard.GetText();
+                    // The workbook is written and handed to Excel (none here: the export cleans up after itself).
+                    Member<ToolStripButton>(f, "btnExportToExcel").PerformClick();
                 }
                 return DialogResult.OK;
             };
             Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Transaction History");
             QAShell.Pump();
             Assert.True(rows >= 2, "rows: " + rows + "\n" + string.Join("\n", QAShell.Answers.Seen));
+            Assert.Contains("Study dictated", copied);
+            Assert.Contains("Study performed", copied);
         }
 
         [Fact]

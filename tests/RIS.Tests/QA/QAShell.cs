@@ -1,8 +1,12 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
+using Infragistics.Win.UltraWinGrid;
 using RIS.Tests.Support;
 using Velneto.LandeTor.UI.Main_Components.Base;
+using Velneto.LandeTor.UI.Main_Components.QualityAssurance;
+using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
+using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
 using Velneto.LandeTor.UI.Views;
 using static RIS.Tests.Support.Members;
@@ -96,6 +100,27 @@ namespace RIS.Tests.QA
             }
             RISShellView.getInstance().CurrentContexts = table.Rows.Cast<System.Data.DataRow>()
                 .Select(Velneto.LandeTor.UI.Main_Components.DataWindowViewers.RISContext.CreateContextFromWLRow).ToList();
+        }
+
+        /// <summary>Opens the seeded QA list from the coordinator (its nav item, then Open) and selects the study's row in it.</summary>
+        public static BaseWorkListForm OpenSeedQAList(decimal aSiteWorklistKey)
+        {
+            var shell = RISShellView.getInstance();
+            NavItemLauncher.Instance.Launch("QA Coordinator");
+            QAShell.Pump();
+            var form = shell.MdiChildren.OfType<QACoordinatorManagementScreen>().Single();
+            var lists = Member<UltraGrid>(form, "ugActiveQAList");
+            lists.Selected.Rows.Clear();
+            lists.Selected.Rows.Add(lists.Rows.Cast<UltraGridRow>().Single(r => Equals(r.Cells["NAME"].Value, "Seed QA list")));
+            Member<Button>(form, "btnOpenQAList").PerformClick();
+            QAShell.Pump(1500);
+            form.Close();
+            var worklist = shell.MdiChildren.OfType<BaseWorkListForm>().Last(f => f.Text.Contains("Seed QA list"));
+            var grid = worklist.WorkListControl.ultraGrid1;
+            grid.Selected.Rows.Clear();
+            grid.Selected.Rows.Add(grid.Rows.Cast<UltraGridRow>().Single(r => Convert.ToDecimal(r.Cells["SITE_WORKLIST_KEY"].Value) == aSiteWorklistKey));
+            QAShell.Pump();
+            return worklist;
         }
 
         /// <summary>Types a text into a box and leaves it, as the user does before pressing a button.</summary>

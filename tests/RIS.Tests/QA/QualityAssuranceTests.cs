@@ -19,27 +19,6 @@ namespace RIS.Tests.QA
             return audit == null ? null : ServerRow("QA_GENERAL_AUDIT_STATUS", "QA_GENERAL_AUDIT_STATUS_KEY", audit["QA_AUDIT_STATUS_KEY"])["CODE"];
         }
 
-        /// <summary>Opens the seeded QA list from the coordinator (its nav item, then Open) and selects the study's row in it.</summary>
-        private static Velneto.LandeTor.UI.Main_Components.WorkList.BaseWorkListForm OpenSeedQAList(decimal aSiteWorklistKey)
-        {
-            var shell = Velneto.LandeTor.UI.Views.RISShellView.getInstance();
-            NavItemLauncher.Instance.Launch("QA Coordinator");
-            QAShell.Pump();
-            var form = shell.MdiChildren.OfType<QACoordinatorManagementScreen>().Single();
-            var lists = Member<UltraGrid>(form, "ugActiveQAList");
-            lists.Selected.Rows.Clear();
-            lists.Selected.Rows.Add(lists.Rows.Cast<UltraGridRow>().Single(r => Equals(r.Cells["NAME"].Value, "Seed QA list")));
-            Member<Button>(form, "btnOpenQAList").PerformClick();
-            QAShell.Pump(1500);
-            form.Close();
-            var worklist = shell.MdiChildren.OfType<Velneto.LandeTor.UI.Main_Components.WorkList.BaseWorkListForm>().Last();
-            var grid = worklist.WorkListControl.ultraGrid1;
-            grid.Selected.Rows.Clear();
-            grid.Selected.Rows.Add(grid.Rows.Cast<UltraGridRow>().Single(r => Convert.ToDecimal(r.Cells["SITE_WORKLIST_KEY"].Value) == aSiteWorklistKey));
-            QAShell.Pump();
-            return worklist;
-        }
-
         /// <summary>Runs an item of the navigation bar the shell shows (that of the tab in front).</summary>
         private static void Click(string aItem)
         {
@@ -201,7 +180,7 @@ namespace RIS.Tests.QA
         {
             QAShell.Start();
             RISDataStore.getInstance().assignAuditors(new[] { 9101m }, 11m, null, null);
-            var worklist = OpenSeedQAList(9101);
+            var worklist = QAShell.OpenSeedQAList(9101);
             QAShell.Answer = f =>
             {
                 var list = f.Controls.Find("lstUsers", true).OfType<ListBox>().FirstOrDefault();
@@ -224,7 +203,7 @@ namespace RIS.Tests.QA
         public void Remove_from_QA_worklist_takes_the_selected_study_off_the_list_opened_from_the_coordinator()
         {
             QAShell.Start();
-            var worklist = OpenSeedQAList(9105);
+            var worklist = QAShell.OpenSeedQAList(9105);
             // The QA worklist's navigation bar offers the item.
             QAShell.Answer = f => DialogResult.Yes;
             Click("Remove from QA Worklist");

@@ -1104,7 +1104,7 @@ namespace Velneto.LandeTor.r2Common.Utils
 
         public int LinkFormHeight
         {
-            get { return GetInt("LinkFormHeight", 400); }
+            get { return GetInt("LinkFormHeight", 676); }
             set { SetValue("LinkFormHeight", value); }
         }
 
@@ -1122,7 +1122,7 @@ namespace Velneto.LandeTor.r2Common.Utils
 
         public int LinkFormWidth
         {
-            get { return GetInt("LinkFormWidth", 600); }
+            get { return GetInt("LinkFormWidth", 1229); }
             set { SetValue("LinkFormWidth", value); }
         }
 
