@@ -351,6 +351,11 @@ namespace RIS.Tests.QA
             var saved = ServerRow("DYNAMIC_WORKLIST_CONFIG", "WL_DISPLAY_NAME", "MRSearch9001");
             Assert.True(saved != null, string.Join("\n", QAShell.Answers.Seen));
             Assert.Equal(9003m, Convert.ToDecimal(saved["REFERENCE_WL_SPEC_KEY"]));
+            // The new search opens at once.
+            Member<Button>(form, "btnOpenPersonal").PerformClick();
+            QAShell.Pump(1500);
+            Assert.DoesNotContain(QAShell.Answers.Seen, s => s.Contains("Could not find worklist specification"));
+            Assert.Contains(Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren, f => f.Text.Contains("MRSearch9001"));
 
             QAShell.Answers.Seen.Clear();
             Member<Button>(form, "btnSQL").PerformClick();

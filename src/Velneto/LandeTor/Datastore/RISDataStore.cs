@@ -273,6 +273,12 @@ namespace Velneto.LandeTor.Datastore
             lock (mLookupCache)
             {
                 mLookupCache.Remove(aDataSet.DataSetName);
+                // Other lookups read from the same tables (WorklistSpec and DynamicWLSpec) hold old rows now.
+                foreach (string name in mLookupCache.Where(c => c.Value.Tables.Cast<DataTable>().Any(t => aDataSet.Tables.Contains(t.TableName))).Select(c => c.Key).ToList())
+                {
+                    mLookupCache.Remove(name);
+                    mLookupControl.Remove(name);
+                }
             }
             FireLookupTableChangedOnMainGUIThread(LookupNames(aDataSet, aDataSet.DataSetName).ToList());
         }
