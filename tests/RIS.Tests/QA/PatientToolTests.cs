@@ -19,7 +19,8 @@ namespace RIS.Tests.QA
         public void The_patient_log_of_an_edited_order_refuses_an_empty_comment_then_adds_one()
         {
             QAShell.Start();
-            var order = RIS.Tests.Patients.Screens.Open<Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ContextAwareEditOrder>("Action=TabFocusOrCreate;Tab=EditOrder", RIS.Tests.Patients.Screens.Study(403m));
+            // The order of the exam done study 603 (Cruz, Carla), from its worklist row's Edit Order item.
+            var order = RIS.Tests.Patients.Screens.RowAction<Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ContextAwareEditOrder>("Exam Done WL", RIS.Tests.Support.Session.Administrator, 603m, "Edit Order");
             QAShell.Pump();
             bool refused = false;
             QAShell.Answer = f =>
@@ -52,8 +53,8 @@ namespace RIS.Tests.QA
             QAShell.Start();
             // The study is selected in a worklist, as the user does: saving refreshes the worklists, and a refreshed
             // worklist's selection becomes the shell's context again (another one closes the manager as a context switch).
-            SelectInQAWorklist(9101);
-            QAShell.Run("Action=OpenLinkForm;LoadPatientHistory=N");
+            QAShell.OpenSeedQAList(9101);
+            Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Link Studies");
             QAShell.Pump(1000);
             LinkForm form = Application.OpenForms.OfType<LinkForm>().LastOrDefault();
             Assert.True(form != null, string.Join("\n", QAShell.Answers.Seen));
@@ -69,13 +70,15 @@ namespace RIS.Tests.QA
             Assert.False(Velneto.LandeTor.UI.Views.RISShellView.getInstance().IsDisposed);
         }
 
-        [Fact]
-        public void A_report_is_sent_by_EDI_to_the_chosen_recipient_once_one_is_chosen()
+        [Theory]
+        [InlineData("Send Report by EDI")]
+        [InlineData("Send Report by EDI to Organization")]
+        public void A_report_is_sent_by_EDI_to_the_chosen_recipient_once_one_is_chosen(string aItem)
         {
             QAShell.Start();
             // The signed seed study with its report.
             QAShell.Select(905);
-            Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Send Report by EDI");
+            Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch(aItem);
             QAShell.Pump();
             var form = Application.OpenForms.OfType<Velneto.LandeTor.UI.Main_Components.Edi.SendEdi>().Single();
             Button send = form.Controls.OfType<Button>().Single(b => b.Text == "Send");
@@ -97,8 +100,8 @@ namespace RIS.Tests.QA
             QAShell.Start();
             foreach (bool link in new[] { true, false })
             {
-                SelectInQAWorklist(9101);
-                QAShell.Run("Action=OpenLinkForm;LoadPatientHistory=N");
+                QAShell.OpenSeedQAList(9101);
+                Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Link Studies");
                 QAShell.Pump(1000);
                 LinkForm form = Application.OpenForms.OfType<LinkForm>().Last();
                 form.CheckUncheckLink(link, "9103");
@@ -110,41 +113,42 @@ namespace RIS.Tests.QA
             }
         }
 
-        /// <summary>Opens the seeded QA worklist and selects the study's row in it, as the user does.</summary>
-        private static void SelectInQAWorklist(decimal aSiteWorklistKey)
-        {
-            QAShell.Run("Action=OpenWorkList;QAWorklistKey=9001;NavBar=QA_Coordinator_WL");
-            QAShell.Pump(1500);
-            var grid = ((BaseWorkListForm)Velneto.LandeTor.UI.Views.RISShellView.getInstance().ActiveMdiChild).WorkListControl.ultraGrid1;
-            grid.Selected.Rows.Clear();
-            grid.Selected.Rows.Add(grid.Rows.Cast<UltraGridRow>().Single(r => Convert.ToDecimal(r.Cells["SITE_WORKLIST_KEY"].Value) == aSiteWorklistKey));
-            QAShell.Pump();
-        }
-
         [Fact]
-        public void Transaction_history_lists_the_audit_trail_of_the_study_selected_in_the_worklist()
+        public void Transaction_history_lists_the_audit_trail_of_the_study_selected_in_the_worklist_and_copies_the_selected_rows()
         {
             QAShell.Start();
-            SelectInQAWorklist(9101);
+            QAShell.OpenSeedQAList(9101);
             int rows = -1;
+            string copied = null;
             QAShell.Answer = f =>
             {
                 if (f is TransactionHistory)
                 {
-                    rows = Member<UltraGrid>(f, "ugridTransHistory").Rows.Count;
+                    var grid = Member<UltraGrid>(f, "ugridTransHistory");
+                    rows = grid.Rows.Count;
+                    grid.Selected.Rows.Clear();
+                    grid.Selected.Rows.AddRange(grid.Rows.Cast<UltraGridRow>().ToArray());
+                    Member<ToolStripButton>(f, "btnCopy").PerformClick();
+                    copied = Clipboard.GetText();
+                    // The workbook is written and handed to Excel (none here: the export cleans up after itself).
+                    Member<ToolStripButton>(f, "btnExportToExcel").PerformClick();
                 }
                 return DialogResult.OK;
             };
             Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Transaction History");
             QAShell.Pump();
             Assert.True(rows >= 2, "rows: " + rows + "\n" + string.Join("\n", QAShell.Answers.Seen));
+            Assert.Contains("Study dictated", copied);
+            Assert.Contains("Study performed", copied);
         }
 
         [Fact]
         public void Text_search_refuses_a_search_without_criteria_then_finds_a_report_by_its_text_and_opens_the_results()
         {
-            QAShell.Start();
-            var form = QAShell.OpenTab<TextSearch>("TextSearch");
+            var shell = QAShell.Start();
+            Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Report Text Search");
+            QAShell.Pump();
+            var form = shell.MdiChildren.OfType<TextSearch>().Single();
             QAShell.Answer = f =>
             {
                 var name = f as TextBoxInput;
@@ -161,7 +165,9 @@ namespace RIS.Tests.QA
                 Member<Button>(form, "btnSaveCriteria").PerformClick();
                 Assert.Contains(QAShell.Answers.Seen, s => s.Contains("Please fill in at least one search criteria"));
 
+                // Saved first, then run: the save's check of the fields leaves the panels as they were.
                 Member<Control>(form, "txtReportText").Text = "pneumothorax";
+                Member<Button>(form, "btnSaveCriteria").PerformClick();
                 Member<Button>(form, "btnSearch").PerformClick();
                 QAShell.Pump(1500);
             }
@@ -173,6 +179,8 @@ namespace RIS.Tests.QA
             Assert.True(results != null, string.Join("\n", QAShell.Answers.Seen));
             // The seed reports with the word (5009, and the conferences' 5606), none of the others.
             Assert.Equal(new[] { 5009m, 5606m }, results.WorkListControl.ultraGrid1.Rows.Cast<UltraGridRow>().Select(r => Convert.ToDecimal(r.Cells["REPORT_KEY"].Value)).OrderBy(k => k).ToArray());
+            // The results' navigation bar (and so their right-click menu) offers the actions.
+            Assert.Contains(shell.NavigationExplorerBar.NavGroups.SelectMany(g => g.Value), i => i.Text == "Preview Report");
             results.Close();
             form.Close();
         }
