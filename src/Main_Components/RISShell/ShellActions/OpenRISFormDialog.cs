@@ -72,6 +72,16 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
 				{
 					RISForm lForm;
 					lForm = RISFormFactory.getForm(mFormName);
+					// The dialog gets its data as a tab does: it is initialized, then given its context.
+					lForm.Initialize();
+					if (lForm is ContextAwareForm)
+					{
+						((ContextAwareForm)lForm).CurrentContext = mPullContextFromShell ? RISShellView.getInstance().CurrentContext : new RISContext();
+					}
+					if (lForm.IsDisposed)
+					{
+						return;
+					}
 
 					try
 					{
