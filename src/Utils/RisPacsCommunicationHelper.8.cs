@@ -589,15 +589,21 @@ namespace Velneto.LandeTor.UI.Utils
 
             SetExitingState();
 
-            try
+            // The client in ctx is the Vue window for this session. It is closed beside this
+            // call: the viewer's request that asked for the quit is answered first, as the
+            // channel's close waits for the requests it is running.
+            ICommunicationObject wChannel = pacs as ICommunicationObject;
+            System.Threading.ThreadPool.QueueUserWorkItem(delegate
             {
-                // The client in ctx is the Vue window for this session
-                (pacs as ICommunicationObject).Close();
-            }
-            catch
-            {
-                // hide vue, or deletes it's otherwise when external communication channel is none (offline db)
-            }
+                try
+                {
+                    wChannel.Close();
+                }
+                catch
+                {
+                    // hide vue, or deletes it's otherwise when external communication channel is none (offline db)
+                }
+            });
             CloseRIS();
         }
 
