@@ -27,12 +27,11 @@ namespace ExplorerBarWork
         private readonly ExplorerBar mNavBar;
         private readonly GuiScreenDetail mDataSet;
         private readonly List<ToolStripItem> mAdded = new List<ToolStripItem>();
-        private readonly ToolStripMenuItem mScrollUp = new ToolStripMenuItem("\u25B2");
-        private readonly ToolStripMenuItem mScrollDown = new ToolStripMenuItem("\u25BC");
+        private readonly ToolStripControlHost mScrollUp = Arrow("\u25B2");
+        private readonly ToolStripControlHost mScrollDown = Arrow("\u25BC");
         private readonly Timer mScrollTimer = new Timer { Interval = 60 };
         private int mFirstShown;
         private int mScrollStep;
-        private bool mScrollClicked;
         private bool mFilled;
         private bool mFilling;
 
@@ -46,25 +45,17 @@ namespace ExplorerBarWork
             mMenu.Opening += (s, e) => Fill();
             mMenu.ItemClicked += (s, e) =>
             {
-                if (e.ClickedItem == mScrollUp || e.ClickedItem == mScrollDown)
-                {
-                    mScrollClicked = true;
-                    Scroll(e.ClickedItem == mScrollUp ? -1 : 1);
-                }
-                else if (ItemClicked != null)
+                if (ItemClicked != null)
                 {
                     ItemClicked(this, e);
                 }
             };
-            // The arrows scroll while the mouse rests on them, or on a click, and the wheel scrolls; the menu stays open.
-            mMenu.Closing += (s, e) =>
-            {
-                e.Cancel = mScrollClicked && e.CloseReason == ToolStripDropDownCloseReason.ItemClicked;
-                mScrollClicked = false;
-            };
+            // The arrows scroll on a click and while the mouse rests on them, the wheel scrolls; the menu stays open.
+            mScrollUp.Control.Click += (s, e) => Scroll(-1);
+            mScrollDown.Control.Click += (s, e) => Scroll(1);
             mMenu.MouseWheel += (s, e) => Scroll(e.Delta > 0 ? -3 : 3);
-            mScrollUp.MouseEnter += (s, e) => StartScrolling(-1);
-            mScrollDown.MouseEnter += (s, e) => StartScrolling(1);
+            mScrollUp.Control.MouseEnter += (s, e) => StartScrolling(-1);
+            mScrollDown.Control.MouseEnter += (s, e) => StartScrolling(1);
             mScrollTimer.Tick += (s, e) => ScrollWhileOnArrow();
             mMenu.Closed += (s, e) => mScrollTimer.Stop();
             mMenu.Opened += (s, e) =>
@@ -112,6 +103,8 @@ namespace ExplorerBarWork
                 wItem.Dispose();
             }
             mAdded.Clear();
+            mMenu.Items.Remove(mScrollUp);
+            mMenu.Items.Remove(mScrollDown);
             mFirstShown = 0;
             if (mNavBar == null)
             {
@@ -201,12 +194,9 @@ namespace ExplorerBarWork
                 wEntries.ForEach(i => i.Available = true);
                 return;
             }
-            if (mMenu.Items.IndexOf(mScrollUp) != 0)
+            if (mScrollUp.Owner == null)
             {
                 mMenu.Items.Insert(0, mScrollUp);
-            }
-            if (mMenu.Items.IndexOf(mScrollDown) != mMenu.Items.Count - 1)
-            {
                 mMenu.Items.Add(mScrollDown);
             }
             wRoom -= 2 * (mScrollUp.GetPreferredSize(Size.Empty).Height + mScrollUp.Margin.Vertical);
@@ -227,8 +217,8 @@ namespace ExplorerBarWork
                 }
                 wEntries[i].Available = wShown;
             }
-            mScrollUp.Enabled = mFirstShown > 0;
-            mScrollDown.Enabled = mFirstShown < wLastFirst;
+            mScrollUp.Control.Enabled = mFirstShown > 0;
+            mScrollDown.Control.Enabled = mFirstShown < wLastFirst;
             // An open menu takes its new size only from a new layout.
             mMenu.PerformLayout();
         }
@@ -259,6 +249,12 @@ namespace ExplorerBarWork
                 return;
             }
             Scroll(mScrollStep);
+        }
+
+        /// <summary>A scroll arrow: a label in the menu (a click on a menu item would close the menu).</summary>
+        private static ToolStripControlHost Arrow(string aText)
+        {
+            return new ToolStripControlHost(new Label { Text = aText, TextAlign = ContentAlignment.MiddleCenter, Size = new Size(60, 18), BackColor = Color.Transparent });
         }
 
         private void StartScrolling(int aStep)

@@ -35,7 +35,7 @@ namespace RIS.Tests.Shell
                 return login.DialogResult;
             }))
             {
-                ShellMenuTests.Click(shell, "lockWorkstationToolStripMenuItem");
+                Ribbon.Click(shell, "Lock Workstation");
             }
 
             Assert.Equal(1, logins);
@@ -68,7 +68,7 @@ namespace RIS.Tests.Shell
                 return f.DialogResult == DialogResult.None ? DialogResult.OK : f.DialogResult;
             }))
             {
-                ShellMenuTests.Click(shell, "changePasswordToolStripMenuItem");
+                Ribbon.Click(shell, "Change Password");
             }
 
             RISLogin dialog;

@@ -96,7 +96,7 @@ namespace RIS.Tests.Shell
 
             using (new Dialogs())
             {
-                ShellMenuTests.Click(shell, "MenuFileExitItem");
+                Ribbon.FileMenu(shell, "Exit");
             }
 
             Assert.True(other.IsDisposed);
@@ -140,7 +140,7 @@ namespace RIS.Tests.Shell
 
             using (new Dialogs(DialogResult.Cancel))
             {
-                ShellMenuTests.Click(shell, "logoutToolStripMenuItem");
+                Ribbon.FileMenu(shell, "Logout");
                 Session.PumpUntil(() => false, 500);
             }
             Assert.Equal(0, unsaved.AskedToClose);
@@ -151,7 +151,7 @@ namespace RIS.Tests.Shell
             WindowsFormsSynchronizationContext.AutoInstall = false;
             using (Dialogs dialogs = new Dialogs())
             {
-                ShellMenuTests.Click(shell, "logoutToolStripMenuItem");
+                Ribbon.FileMenu(shell, "Logout");
                 // The screen is asked to close by the logout (it closes the screens), then by the restart.
                 Assert.True(Session.PumpUntil(() => unsaved.AskedToClose == 2, 10000));
                 Assert.Contains(dialogs.Seen, s => s.Contains("will be logged out"));

@@ -39,7 +39,7 @@ namespace RIS.Tests.Shell
             RISShellView shell = Shell();
             using (Dialogs dialogs = new Dialogs())
             {
-                Click(shell, "MenuHelpAboutItem");
+                Ribbon.Click(shell, "About");
                 Assert.Contains(dialogs.Seen, s => s.StartsWith("About") && s.Contains("Version") && s.Contains("Shellman"));
             }
         }
@@ -50,7 +50,7 @@ namespace RIS.Tests.Shell
             RISShellView shell = Shell();
             using (Dialogs dialogs = new Dialogs())
             {
-                Click(shell, "helpTopicsToolStripMenuItem");
+                Ribbon.Click(shell, "Help Topics");
                 Assert.Contains(dialogs.Seen, s => s.StartsWith("Help |"));
             }
         }
@@ -70,9 +70,9 @@ namespace RIS.Tests.Shell
         public void Emergency_privileges_are_shown_in_the_title_until_deactivated()
         {
             RISShellView shell = Shell();
-            Click(shell, "activateEmergencysToolStripMenuItem");
+            Ribbon.Click(shell, "Emergency Privileges/Activate");
             Assert.Contains("Emergency Mode", shell.Text);
-            Click(shell, "deactivateEmergencysToolStripMenuItem");
+            Ribbon.Click(shell, "Emergency Privileges/Deactivate");
             Assert.DoesNotContain("Emergency Mode", shell.Text);
         }
 
@@ -132,7 +132,7 @@ namespace RIS.Tests.Shell
                 return DialogResult.OK;
             }))
             {
-                Click(shell, "defaultPrintersToolStripMenuItem");
+                Ribbon.Click(shell, "Default Printers");
             }
             Assert.Equal("Reception printer", UserPreferenceContainer.getInstance().ServerPrinterName);
         }
@@ -147,7 +147,7 @@ namespace RIS.Tests.Shell
 
             using (new Dialogs())
             {
-                Click(shell, "exportMissingLanguageTagsToolStripMenuItem");
+                Ribbon.Click(shell, "Export Missing Language Tags");
             }
 
             string file = Directory.GetFiles(folder, "MissingLanguageTags*.xlsx").Except(before).Single();

@@ -108,7 +108,7 @@ namespace RIS.Tests.Shell
                 return DialogResult.Cancel;
             }))
             {
-                ShellMenuTests.Click(shell, "labelsAndFormsToolStripMenuItem");
+                Ribbon.Click(shell, "Labels and Forms");
             }
             Assert.Contains("Please tick the labels and forms to output.", said);
             string[] pages = File.ReadAllText(file).Split('\f');
@@ -118,47 +118,39 @@ namespace RIS.Tests.Shell
         }
 
         [Fact]
-        public void Quality_measures_need_the_file_share_and_are_saved_there_as_a_csv_file()
+        public void Quality_measures_are_saved_in_the_seeded_file_share_as_a_csv_file_and_need_the_share()
         {
             RISShellView shell = ShellMenuTests.Shell();
             List<string> said = new List<string>();
+            string share = ((Velneto.LandeTor.Configuration.SystemConfiguration)GUIConfiguration.getInstance()).FilesShareServer;
+            Ribbon.Click(shell, "Clinical Quality Measures");
+            CQMForm cqm = Application.OpenForms.OfType<CQMForm>().Single();
+            (Member<DateTimePicker>(cqm, "dtpFrom")).Value = new DateTime(2024, 1, 1);
+            ButtonOf(cqm, "Calculate").PerformClick();
+            Assert.NotEmpty(((DataTable)(Member<DataGridView>(cqm, "grdMeasures")).DataSource).Rows);
             using (new Dialogs(f => { said.Add(MessageText(f)); return DialogResult.OK; }))
             {
-                ShellMenuTests.Click(shell, "cqmToolStripMenuItem");
+                ButtonOf(cqm, "Export").PerformClick();
+            }
+            cqm.Close();
+            string csv = Directory.GetFiles(Path.Combine(share, "CQM"), "CQM_20240101_*.csv").Single();
+            Assert.StartsWith("\"MODALITY\",\"DENOMINATOR\",\"NUMERATOR\",\"RATE\"", File.ReadAllText(csv));
+            Assert.Contains(said, s => s.Contains("The measures were saved in " + csv));
+            File.Delete(csv);
+
+            SiteSetting("FilesShareServer", null);
+            try
+            {
+                using (new Dialogs(f => { said.Add(MessageText(f)); return DialogResult.OK; }))
+                {
+                    Ribbon.Click(shell, "Clinical Quality Measures");
+                }
                 Assert.Contains(said, s => s.StartsWith("FilesShareServer configuration key should be pre-configured"));
                 Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f is CQMForm);
             }
-
-            string share = Path.Combine(Path.GetTempPath(), "ris-share-" + Guid.NewGuid().ToString("N"));
-            DataTable settings = RISDataStore.getInstance().getLookupTable("Configuration").Tables["CONFIGURATION"];
-            DataRow setting = settings.Rows.Add(new object[0]);
-            setting["CODE"] = "FilesShareServer";
-            setting["VALUE"] = share;
-            GUIConfiguration.getInstance().Reload();
-            try
-            {
-                ShellMenuTests.Click(shell, "cqmToolStripMenuItem");
-                CQMForm cqm = Application.OpenForms.OfType<CQMForm>().Single();
-                (Member<DateTimePicker>(cqm, "dtpFrom")).Value = new DateTime(2024, 1, 1);
-                ButtonOf(cqm, "Calculate").PerformClick();
-                Assert.NotEmpty(((DataTable)(Member<DataGridView>(cqm, "grdMeasures")).DataSource).Rows);
-                using (new Dialogs(f => { said.Add(MessageText(f)); return DialogResult.OK; }))
-                {
-                    ButtonOf(cqm, "Export").PerformClick();
-                }
-                string csv = Directory.GetFiles(Path.Combine(share, "CQM"), "CQM_20240101_*.csv").Single();
-                Assert.StartsWith("\"MODALITY\",\"DENOMINATOR\",\"NUMERATOR\",\"RATE\"", File.ReadAllText(csv));
-                Assert.Contains(said, s => s.Contains("The measures were saved in " + csv));
-                cqm.Close();
-            }
             finally
             {
-                settings.Rows.Remove(setting);
-                GUIConfiguration.getInstance().Reload();
-                if (Directory.Exists(share))
-                {
-                    Directory.Delete(share, true);
-                }
+                SiteSetting("FilesShareServer", "FileShare");
             }
         }
 
@@ -168,14 +160,14 @@ namespace RIS.Tests.Shell
             RISShellView shell = ShellMenuTests.Shell();
             using (new Dialogs(DialogResult.No))
             {
-                ShellMenuTests.Click(shell, "customizationStudioStripMenuItem");
+                Ribbon.Click(shell, "Customization Studio");
             }
             Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f is MainShell);
 
             using (Dialogs asked = new Dialogs(DialogResult.Yes))
             {
-                ShellMenuTests.Click(shell, "customizationStudioStripMenuItem");
-                ShellMenuTests.Click(shell, "customizationStudioStripMenuItem");
+                Ribbon.Click(shell, "Customization Studio");
+                Ribbon.Click(shell, "Customization Studio");
                 Assert.Single(asked.Seen, s => s.Contains("Are you connected to a test system?"));
             }
             MainShell studio = Application.OpenForms.OfType<MainShell>().Single();
@@ -191,7 +183,10 @@ namespace RIS.Tests.Shell
             RISShellView shell = ShellMenuTests.Shell();
             using (Dialogs dialogs = new Dialogs())
             {
-                foreach (string item in new[] { "initialTrainingToolStripMenuItem", "audioWizardToolStripMenuItem", "syncAdaptationDataToolStripMenuItem", "syncAdaptationDataToolStripMenuItem1" })
+                Ribbon.Click(shell, "Initial Training");
+                Ribbon.Click(shell, "Audio Wizard");
+                // The sync items are in the designer's hidden speech tools menu only.
+                foreach (string item in new[] { "syncAdaptationDataToolStripMenuItem", "syncAdaptationDataToolStripMenuItem1" })
                 {
                     ShellMenuTests.Click(shell, item);
                 }

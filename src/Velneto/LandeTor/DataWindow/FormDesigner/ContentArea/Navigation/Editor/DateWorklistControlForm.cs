@@ -48,7 +48,7 @@ namespace Velneto.LandeTor.DataWindow.FormDesigner.ContentArea.Navigation.Editor
             {
                 for (float wSize = aFont.Size; wSize > aFont.Size - 2; wSize -= 0.25f)
                 {
-                    Font wFont = new Font(aFont.FontFamily, wSize, aFont.Style);
+                    Font wFont = new Font(aFont.FontFamily.Name, wSize, aFont.Style);
                     if (wGraphics.MeasureString("30", wFont, 100, StringFormat.GenericTypographic).Height <= wFont.Height)
                     {
                         return wFont;
