@@ -69,6 +69,10 @@ namespace RIS.Tests.Shell
                 typeof(RISShellView).GetMethod("ToolBarSearchBox_KeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                     .Invoke(shell, new object[] { search.Control, new KeyEventArgs(Keys.Enter) });
                 Assert.True(Session.PumpUntil(() => shell.ActiveMdiChild != null && AllControls(shell.ActiveMdiChild).Any(c => c.Text != null && c.Text.StartsWith("1 patients found"))));
+                Form found = shell.ActiveMdiChild;
+                AllControls(found).OfType<Button>().First(b => b.Text.Replace("&", "") == "Select").PerformClick();
+                Assert.True(Session.PumpUntil(() => shell.ActiveMdiChild != found && shell.ActiveMdiChild.Text.Contains("Andersen")));
+                found.Close();
             }
             shell.ActiveMdiChild.Close();
         }
