@@ -80,5 +80,38 @@ namespace RIS.Tests.Forms
             }
             Assert.Contains("a new report", Reporting.Reporting.Report(2006).DOCUMENT_TEXT);
         }
+
+        [Fact]
+        public void A_recovery_copy_older_than_a_later_save_of_the_report_is_called_outdated_and_the_saved_report_loads()
+        {
+            ContextAwareDiagnose diagnose;
+            using (new Dialogs(DialogResult.No))
+            {
+                Reporting.Reporting.Shell(Session.Radiologist);
+                diagnose = Reporting.Reporting.Open<ContextAwareDiagnose>("Diagnose", 2005);
+                ReportingDirector.getInstance().ReportingSystem.ProvideEditorControl().Text = "Findings: overtaken by a later save.";
+                diagnose.MdiParent.MdiChildren.First(f => f != diagnose).Activate();
+                Reporting.Reporting.Pump();
+                diagnose.Close();
+            }
+            // The report is saved elsewhere ten minutes after the copy's report was read: past the five
+            // minutes that recovery allows for clocks that differ.
+            foreach (System.Data.DataRow report in Support.Members.ServerRows("REPORT", "REPORT_KEY", 2005m))
+            {
+                report["LAST_MODIFIED_DATE"] = System.DateTime.Now.AddMinutes(10);
+            }
+
+            using (Dialogs answers = new Dialogs(DialogResult.Yes))
+            {
+                diagnose = Reporting.Reporting.Open<ContextAwareDiagnose>("Diagnose", 2005);
+                Assert.Contains(answers.Seen, s => s.Contains("the recovery file for this study is outdated"));
+                Control editor = ReportingDirector.getInstance().ReportingSystem.ProvideEditorControl();
+                Assert.DoesNotContain("overtaken", editor.Text);
+                // Saved again, the study has no copy left.
+                editor.Text += " Read again.";
+                Reporting.Reporting.Click(diagnose, "btnOk");
+            }
+            Assert.Contains("Read again", Reporting.Reporting.Report(2005).DOCUMENT_TEXT);
+        }
     }
 }

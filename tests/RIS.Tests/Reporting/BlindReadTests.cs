@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Windows.Forms;
 using RIS.Tests.Support;
+using Velneto.LandeTor.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
@@ -11,7 +12,7 @@ namespace RIS.Tests.Reporting
     public class BlindReadTests
     {
         [Fact]
-        public void Two_radiologists_read_an_unreported_study_blind_each_on_his_own_read_and_a_reported_one_is_refused()
+        public void Two_radiologists_read_an_unreported_study_blind_each_on_his_own_read_kept_for_the_next_opening_and_a_reported_one_is_refused()
         {
             using (Dialogs d = new Dialogs(DialogResult.Yes))
             {
@@ -24,7 +25,7 @@ namespace RIS.Tests.Reporting
                 PPSDetail.INTERPRETATIONRow first = read.CurrentContext.DSC.ppsDetail.INTERPRETATION.Single();
                 Assert.Equal(1m, first.SEQUENCE_ID);
                 Assert.Equal("Y", first.READ_ENABLED);
-                Reporting.Click(read, "btnRead");
+                Reporting.Click(read, "btnNegativeRead");
             }
             PPSDetail.INTERPRETATIONRow saved = RISDataStore.getInstance().getDictationAndReport(5004).ppsDetail.INTERPRETATION.Single();
             Assert.Equal(11m, saved.INTERPRETED_BY_RES_ID_KEY);
@@ -40,6 +41,15 @@ namespace RIS.Tests.Reporting
                 Reporting.Click(read, "btnRead");
             }
             Assert.Equal(new[] { 11m, 14m }, RISDataStore.getInstance().getDictationAndReport(5004).ppsDetail.INTERPRETATION.OrderBy(r => r.SEQUENCE_ID).Select(r => r.INTERPRETED_BY_RES_ID_KEY));
+
+            // Opened again, the screen shows both reads.
+            using (Dialogs d = new Dialogs(DialogResult.Yes))
+            {
+                ContextAwareBlindRead read = Reporting.Open<ContextAwareBlindRead>("Blind Read", 5004);
+                System.Collections.Generic.List<Control> fields = ControlHelper.GetControls(read).Cast<Control>().ToList();
+                Assert.Equal(new[] { "Radley, Ruth", "Admin, Adam" }, fields.Where(c => c.Name == "INTERPRETATION_INTERPRETED_BY_RES_ID_KEY").Take(2).Select(c => c.Text));
+                Assert.Equal("Negative", fields.First(c => c.Name == "FINAL_1").Text);
+            }
         }
     }
 }

@@ -69,7 +69,7 @@ namespace RIS.Tests.Reporting
         }
 
         [Fact]
-        public void An_addendum_to_a_signed_report_is_typed_and_signed_as_a_new_version()
+        public void An_addendum_to_a_signed_report_is_typed_saved_reopened_and_signed_as_a_new_version()
         {
             using (Dialogs d = new Dialogs(DialogResult.Yes))
             {
@@ -85,6 +85,12 @@ namespace RIS.Tests.Reporting
                 Assert.Contains("Addendum electronically signed", editor.Text);
                 editor.SelectionStart = editor.Text.IndexOf("{{A1}}ADDENDUM: ") + "{{A1}}ADDENDUM: ".Length;
                 editor.SelectedText = "small rib fracture seen on review";
+                Assert.True(Member<ActionButton>(diagnose, "btnSign").Enabled);
+
+                // Saved unsigned, the addendum is there when the study is opened again, still to be signed.
+                Reporting.Click(diagnose, "btnOk");
+                diagnose = Reporting.Open<ContextAwareDiagnose>("Diagnose", 5101);
+                Assert.Contains("ADDENDUM: small rib fracture", ReportingDirector.getInstance().ReportingSystem.ProvideEditorControl().Text);
                 Assert.True(Member<ActionButton>(diagnose, "btnSign").Enabled);
                 Reporting.Click(diagnose, "btnSign");
             }

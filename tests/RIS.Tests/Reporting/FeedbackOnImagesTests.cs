@@ -25,6 +25,10 @@ namespace RIS.Tests.Reporting
 
                 ControlHelper.GetControls(audit).Cast<Control>().First(c => c.Name == "QA_STUDY_INDIVIDUAL_AUDIT_GRADE_KEY").Text = "3";
                 Reporting.Click(audit, "btnOKConfirm");
+
+                // Opened again, the feedback shows the submitted grade.
+                audit = Reporting.Open<ContextAwareCreateEditAudit>("Feedback on Images", 5008);
+                Assert.Equal("3", ControlHelper.GetControls(audit).Cast<Control>().First(c => c.Name == "QA_STUDY_INDIVIDUAL_AUDIT_GRADE_KEY").Text);
             }
             Velneto.LandeTor.Datastore.WebReference.PPSDetail saved = RISDataStore.getInstance().getStudyDetailsForAudit(5008).ppsDetail;
             Velneto.LandeTor.Datastore.WebReference.PPSDetail.QA_STUDY_INDIVIDUAL_AUDITRow feedback = saved.QA_STUDY_INDIVIDUAL_AUDIT.Cast<Velneto.LandeTor.Datastore.WebReference.PPSDetail.QA_STUDY_INDIVIDUAL_AUDITRow>().Single();

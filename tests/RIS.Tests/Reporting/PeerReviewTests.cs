@@ -11,7 +11,7 @@ namespace RIS.Tests.Reporting
     public class PeerReviewTests
     {
         [Fact]
-        public void A_report_signed_by_another_radiologist_is_peer_reviewed_and_an_own_report_is_refused()
+        public void A_report_signed_by_another_radiologist_is_peer_reviewed_once_its_result_is_picked_and_an_own_report_is_refused()
         {
             using (Dialogs d = new Dialogs(DialogResult.OK))
             {
@@ -22,8 +22,16 @@ namespace RIS.Tests.Reporting
                 ContextAwarePeerReview review = Reporting.Open<ContextAwarePeerReview>("Peer Review", 5103);
                 Assert.True(review != null, string.Join("\n", d.Seen));
                 Assert.Equal(5001m, review.CurrentContext.DSC.reportDetail.PEER_REVIEW[0].STATUS_KEY);
-                // The reviewer picks the review status in the screen's DataWindow.
+                // Its tabs show the study and its signed report.
+                Assert.Equal("Prem", ControlHelper.GetControls(review).Cast<Control>().First(c => c.Name == "PERSON_LAST_NAME").Text);
+                Assert.Equal("Admin, Adam", ControlHelper.GetControls(review).Cast<Control>().First(c => c.Name == "REPORT_VERIFIED1_BY_RESOURCE_ID_KEY").Text);
+
+                // The review is not saved before the reviewer has picked its result.
                 ComboBox status = ControlHelper.GetControls(review).OfType<ComboBox>().First(c => c.Name == "PEER_REVIEW_STATUS_KEY");
+                Assert.Equal("", status.Text);
+                Reporting.Click(review, "btnOk");
+                Assert.Contains(d.Seen, t => t.Contains("Please fill in all required fields"));
+                Assert.False(review.IsDisposed);
                 status.SelectedValue = 5002m;
                 Reporting.Click(review, "btnOk");
             }

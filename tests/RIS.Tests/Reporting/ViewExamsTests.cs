@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Windows.Forms;
 using RIS.Tests.Support;
+using Velneto.LandeTor.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.WorkItems;
 using Xunit;
@@ -28,6 +29,8 @@ namespace RIS.Tests.Reporting
                 Assert.NotNull(view);
                 Assert.Contains("C5604", view.Text);
                 Assert.Contains("(1 pages)", ShownReport(view));
+                // Its Study tab shows the study above the report.
+                Assert.Equal("Dyb", ControlHelper.GetControls(view).Cast<Control>().First(c => c.Name == "PERSON_LAST_NAME").Text);
             }
         }
 

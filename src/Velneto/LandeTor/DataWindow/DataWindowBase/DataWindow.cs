@@ -234,7 +234,10 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase
                 return null;
             }
             DataTable table = aField.LookupTable != "" && lookup.Tables.Contains(aField.LookupTable) ? lookup.Tables[aField.LookupTable] : lookup.Tables[0];
-            return new DataView(table);
+            // The layout's lookup filter narrows the offered rows (a status field offers its own kind).
+            DataView view = new DataView(table);
+            view.RowFilter = aField.LookupFilter;
+            return view;
         }
 
         private void BindLookup(Combobox aCombo, DataWindowLayout.FieldLayout aField)

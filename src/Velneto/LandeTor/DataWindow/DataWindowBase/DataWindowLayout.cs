@@ -45,6 +45,7 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase
             public string FilterValueLookupTable = "";
             public string Lookup = "";
             public string LookupTable = "";
+            public string LookupFilter = "";
             public string ValueMember = "";
             public string DisplayMember = "";
             public string DynamicFilter = "";
@@ -187,6 +188,7 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase
             field.FilterValueLookupTable = Attr(f, "filterValueLookupTable", "");
             field.Lookup = Attr(f, "lookup", "");
             field.LookupTable = Attr(f, "lookupTable", "");
+            field.LookupFilter = Attr(f, "lookupFilter", "");
             field.ValueMember = Attr(f, "valueMember", field.Column);
             field.DisplayMember = Attr(f, "displayMember", field.ValueMember);
             field.DynamicFilter = Attr(f, "dynamicFilter", "");
