@@ -25,7 +25,8 @@ namespace RIS.Tests.Reporting
                 PPSDetail.INTERPRETATIONRow first = read.CurrentContext.DSC.ppsDetail.INTERPRETATION.Single();
                 Assert.Equal(1m, first.SEQUENCE_ID);
                 Assert.Equal("Y", first.READ_ENABLED);
-                Reporting.Click(read, "btnNegativeRead");
+                ControlHelper.GetControls(read).Cast<Control>().First(c => c.Name == "FINAL_R").Text = "No abnormality.";
+                Reporting.Click(read, "btnRead");
             }
             PPSDetail.INTERPRETATIONRow saved = RISDataStore.getInstance().getDictationAndReport(5004).ppsDetail.INTERPRETATION.Single();
             Assert.Equal(11m, saved.INTERPRETED_BY_RES_ID_KEY);
@@ -38,7 +39,7 @@ namespace RIS.Tests.Reporting
                 Assert.True(read != null, string.Join("\n", d.Seen));
                 PPSDetail.INTERPRETATIONRow second = read.CurrentContext.DSC.ppsDetail.INTERPRETATION.Single(r => r.READ_ENABLED == "Y");
                 Assert.Equal(2m, second.SEQUENCE_ID);
-                Reporting.Click(read, "btnRead");
+                Reporting.Click(read, "btnNegativeRead");
             }
             Assert.Equal(new[] { 11m, 14m }, RISDataStore.getInstance().getDictationAndReport(5004).ppsDetail.INTERPRETATION.OrderBy(r => r.SEQUENCE_ID).Select(r => r.INTERPRETED_BY_RES_ID_KEY));
 
@@ -47,8 +48,8 @@ namespace RIS.Tests.Reporting
             {
                 ContextAwareBlindRead read = Reporting.Open<ContextAwareBlindRead>("Blind Read", 5004);
                 System.Collections.Generic.List<Control> fields = ControlHelper.GetControls(read).Cast<Control>().ToList();
-                Assert.Equal(new[] { "Radley, Ruth", "Admin, Adam" }, fields.Where(c => c.Name == "INTERPRETATION_INTERPRETED_BY_RES_ID_KEY").Take(2).Select(c => c.Text));
-                Assert.Equal("Negative", fields.First(c => c.Name == "FINAL_1").Text);
+                Assert.Equal(new[] { "Radley, Ruth", "Admin, Adam" }, fields.Where(c => c.Name == "INTERPRETATION_INTERPRETED_BY_RES_ID_KEY").Skip(1).Take(2).Select(c => c.Text));
+                Assert.Equal(new[] { "No abnormality.", "Negative" }, new[] { "FINAL_1", "FINAL_2" }.Select(n => fields.First(c => c.Name == n).Text));
             }
         }
     }
