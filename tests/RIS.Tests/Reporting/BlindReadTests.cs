@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Windows.Forms;
 using RIS.Tests.Support;
+using Velneto.LandeTor.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
@@ -11,7 +12,7 @@ namespace RIS.Tests.Reporting
     public class BlindReadTests
     {
         [Fact]
-        public void Two_radiologists_read_an_unreported_study_blind_each_on_his_own_read_and_a_reported_one_is_refused()
+        public void Two_radiologists_read_an_unreported_study_blind_each_on_his_own_read_kept_for_the_next_opening_and_a_reported_one_is_refused()
         {
             using (Dialogs d = new Dialogs(DialogResult.Yes))
             {
@@ -24,6 +25,7 @@ namespace RIS.Tests.Reporting
                 PPSDetail.INTERPRETATIONRow first = read.CurrentContext.DSC.ppsDetail.INTERPRETATION.Single();
                 Assert.Equal(1m, first.SEQUENCE_ID);
                 Assert.Equal("Y", first.READ_ENABLED);
+                ControlHelper.GetControls(read).Cast<Control>().First(c => c.Name == "FINAL_R").Text = "No abnormality.";
                 Reporting.Click(read, "btnRead");
             }
             PPSDetail.INTERPRETATIONRow saved = RISDataStore.getInstance().getDictationAndReport(5004).ppsDetail.INTERPRETATION.Single();
@@ -37,9 +39,18 @@ namespace RIS.Tests.Reporting
                 Assert.True(read != null, string.Join("\n", d.Seen));
                 PPSDetail.INTERPRETATIONRow second = read.CurrentContext.DSC.ppsDetail.INTERPRETATION.Single(r => r.READ_ENABLED == "Y");
                 Assert.Equal(2m, second.SEQUENCE_ID);
-                Reporting.Click(read, "btnRead");
+                Reporting.Click(read, "btnNegativeRead");
             }
             Assert.Equal(new[] { 11m, 14m }, RISDataStore.getInstance().getDictationAndReport(5004).ppsDetail.INTERPRETATION.OrderBy(r => r.SEQUENCE_ID).Select(r => r.INTERPRETED_BY_RES_ID_KEY));
+
+            // Opened again, the screen shows both reads.
+            using (Dialogs d = new Dialogs(DialogResult.Yes))
+            {
+                ContextAwareBlindRead read = Reporting.Open<ContextAwareBlindRead>("Blind Read", 5004);
+                System.Collections.Generic.List<Control> fields = ControlHelper.GetControls(read).Cast<Control>().ToList();
+                Assert.Equal(new[] { "Radley, Ruth", "Admin, Adam" }, fields.Where(c => c.Name == "INTERPRETATION_INTERPRETED_BY_RES_ID_KEY").Skip(1).Take(2).Select(c => c.Text));
+                Assert.Equal(new[] { "No abnormality.", "Negative" }, new[] { "FINAL_1", "FINAL_2" }.Select(n => fields.First(c => c.Name == n).Text));
+            }
         }
     }
 }
