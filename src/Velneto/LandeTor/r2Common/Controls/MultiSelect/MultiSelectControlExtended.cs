@@ -33,11 +33,22 @@ namespace Velneto.LandeTor.r2Common.Controls.MultiSelect
             Controls.Add(mFilter);
             Controls.Add(mHelp);
             mFilter.TextChanged += (s, e) => ApplyFilter();
-            mGrid.CurrentCellDirtyStateChanged += (s, e) =>
+            // The check box shows the row's "Selected" value and a click flips that value: the
+            // grid's own check box editing stores a Boolean, which the char column refuses.
+            mGrid.DataBindingComplete += (s, e) => ShowTicks();
+            mGrid.CellClick += (s, e) =>
             {
-                if (mGrid.IsCurrentCellDirty)
+                if (e.ColumnIndex == 0)
                 {
-                    mGrid.CommitEdit(DataGridViewDataErrorContexts.Commit);
+                    ToggleTick(e.RowIndex);
+                }
+            };
+            mGrid.KeyDown += (s, e) =>
+            {
+                if (e.KeyCode == Keys.Space && mGrid.CurrentCell != null)
+                {
+                    ToggleTick(mGrid.CurrentCell.RowIndex);
+                    e.Handled = true;
                 }
             };
         }
@@ -47,8 +58,16 @@ namespace Velneto.LandeTor.r2Common.Controls.MultiSelect
             get { return mDataSource; }
             set
             {
+                if (mDataSource != null)
+                {
+                    mDataSource.RowChanged -= DataSource_RowChanged;
+                }
                 mDataSource = value;
                 mGrid.DataSource = value == null ? null : value.DefaultView;
+                if (value != null)
+                {
+                    value.RowChanged += DataSource_RowChanged;
+                }
             }
         }
 
@@ -72,7 +91,7 @@ namespace Velneto.LandeTor.r2Common.Controls.MultiSelect
         public void ManageColumns(List<KeyValuePair<string, string>> aColumns)
         {
             mGrid.Columns.Clear();
-            mGrid.Columns.Add(new DataGridViewCheckBoxColumn { DataPropertyName = SelectedColumn, HeaderText = string.Empty, TrueValue = 'Y', FalseValue = 'N', Width = 30, AutoSizeMode = DataGridViewAutoSizeColumnMode.None });
+            mGrid.Columns.Add(new DataGridViewCheckBoxColumn { HeaderText = string.Empty, ReadOnly = true, Width = 30, AutoSizeMode = DataGridViewAutoSizeColumnMode.None });
             foreach (KeyValuePair<string, string> column in aColumns)
             {
                 mGrid.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = column.Key, HeaderText = column.Value, ReadOnly = true });
@@ -119,6 +138,37 @@ namespace Velneto.LandeTor.r2Common.Controls.MultiSelect
             string text = mFilter.Text.Trim().Replace("'", "''").Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]");
             mDataSource.DefaultView.RowFilter = text.Length == 0 ? string.Empty
                 : string.Format("[{0}] LIKE '{1}{2}*'", DisplayMember, mFilterByContains ? "*" : string.Empty, text);
+            ShowTicks();
+        }
+
+        private void DataSource_RowChanged(object sender, DataRowChangeEventArgs e)
+        {
+            ShowTicks();
+        }
+
+        /// <summary>Ticks the check box of each row shown whose "Selected" value is 'Y'.</summary>
+        private void ShowTicks()
+        {
+            if (mDataSource == null || mGrid.Columns.Count == 0)
+            {
+                return;
+            }
+            DataView view = mDataSource.DefaultView;
+            for (int i = 0; i < mGrid.Rows.Count && i < view.Count; i++)
+            {
+                mGrid.Rows[i].Cells[0].Value = Convert.ToString(view[i][SelectedColumn]) == "Y";
+            }
+        }
+
+        /// <summary>Flips the "Selected" value of the row shown at that index.</summary>
+        private void ToggleTick(int aRowIndex)
+        {
+            if (mDataSource == null || aRowIndex < 0 || aRowIndex >= mDataSource.DefaultView.Count)
+            {
+                return;
+            }
+            DataRowView row = mDataSource.DefaultView[aRowIndex];
+            row.Row[SelectedColumn] = Convert.ToString(row[SelectedColumn]) == "Y" ? 'N' : 'Y';
         }
     }
 }
