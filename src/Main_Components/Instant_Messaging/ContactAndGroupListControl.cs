@@ -1026,10 +1026,17 @@ namespace Velneto.LandeTor.UI.Main_Components.Instant_Messaging
             // In AfterLabelEdit the node's Text still holds the old label, and the new one is only
             // in e.Label. Posting the work with BeginInvoke lets it run after the edit is
             // committed, so node.Text already holds the new name when afterAfterEdit reads it.
-            this.BeginInvoke(new Action(() => afterAfterEdit(e.Node)));
+            // An empty name or one in use is refused here, so the group keeps its old name;
+            // afterAfterEdit then warns about the name typed (e.Label is null after Escape).
+            string label = e.Label;
+            if (label != null && (string.IsNullOrWhiteSpace(label) || (m_dicOfGroups != null && m_dicOfGroups.ContainsKey(label))))
+            {
+                e.CancelEdit = true;
+            }
+            this.BeginInvoke(new Action(() => afterAfterEdit(e.Node, label)));
         }
 
-        private void afterAfterEdit(TreeNode node)
+        private void afterAfterEdit(TreeNode node, string label)
         {
             try
             {
@@ -1040,7 +1047,7 @@ namespace Velneto.LandeTor.UI.Main_Components.Instant_Messaging
                     return;
                 }
                 TreeNode nd = node;
-                string newText = node.Text;
+                string newText = label ?? node.Text;
                 LogManager.GetCachedLogger(((IMLoggers)IMLoggers.CHAT_LOG_NAME).DisplayName()).Debug("After rename group to : " + newText);
                 if (string.IsNullOrWhiteSpace(newText))
                 {
