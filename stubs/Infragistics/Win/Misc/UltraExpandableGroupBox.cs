@@ -47,7 +47,14 @@ namespace Infragistics.Win.Misc
         public override string Text
         {
             get { return base.Text; }
-            set { base.Text = value; Invalidate(); }
+            set
+            {
+                base.Text = value;
+                // A header of several lines is as tall as its lines.
+                Padding = new Padding(2, HeaderHeight, 2, 2);
+                if (!mExpanded) Height = HeaderHeight + 2;
+                Invalidate();
+            }
         }
 
         /// <summary>The size to return to when expanded (the current size while expanded).</summary>
@@ -71,7 +78,9 @@ namespace Infragistics.Win.Misc
                 foreach (Control c in Controls) c.Visible = value;
                 if (value)
                 {
-                    if (!mExpandedSize.IsEmpty) Size = mExpandedSize;
+                    // Anchored on both sides, the box keeps the width it was given while collapsed.
+                    bool stretched = (Anchor & (AnchorStyles.Left | AnchorStyles.Right)) == (AnchorStyles.Left | AnchorStyles.Right);
+                    if (!mExpandedSize.IsEmpty) Size = new Size(stretched ? Width : mExpandedSize.Width, mExpandedSize.Height);
                 }
                 else
                 {
@@ -82,7 +91,7 @@ namespace Infragistics.Win.Misc
             }
         }
 
-        private int HeaderHeight { get { return Font.Height + 6; } }
+        private int HeaderHeight { get { return Font.Height * (string.IsNullOrEmpty(Text) ? 1 : Text.Split('\n').Length) + 6; } }
 
         public void BeginInit()
         {
