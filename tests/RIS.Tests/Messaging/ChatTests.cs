@@ -23,7 +23,7 @@ namespace RIS.Tests.Messaging
             return typeof(ChatUser).Assembly.GetTypes().First(t => t.Name == aName);
         }
 
-        /// <summary>Logs in, opens the chat window the way the shell's chat button does, waits for the connection.</summary>
+        /// <summary>Logs in (the chat connects as the shell shows), opens the chat window with the ribbon's RIS Chat tool.</summary>
         internal static object OpenChat(string aUser)
         {
             IMServerProcess.EnsureStarted();
@@ -39,10 +39,23 @@ namespace RIS.Tests.Messaging
                     shell.Show();
                 }
             }
+            Assert.True(IMServerProcess.Until(() => Member<bool>(RisType("InstantMessagingController"), "m_IMIsConnected")), "not connected at sign-in");
+            Ribbon.Click(shell, "RIS Chat");
             object chat = Member<object>(RisType("RISChatController"), "Instance");
-            chat.GetType().GetMethod("LoadChatWindow").Invoke(chat, null);
-            Assert.True(IMServerProcess.Until(() => Member<bool>(RisType("InstantMessagingController"), "m_IMIsConnected")), "not connected");
+            Assert.True(IMServerProcess.Until(() => Member<Form>(chat, "m_RISChatForm").Visible), "no chat window");
             return chat;
+        }
+
+        /// <summary>In a user picker: types the filter, ticks the one row it leaves (as a click on its check box does), clears the filter.</summary>
+        internal static void Tick(Control aPicker, string aFilter, string aName)
+        {
+            TextBox filter = AllControls(aPicker).OfType<TextBox>().First(t => t.Parent is Velneto.LandeTor.r2Common.Controls.MultiSelect.MultiSelectControlExtended);
+            DataGridView grid = AllControls(aPicker).OfType<DataGridView>().First();
+            filter.Text = aFilter;
+            Assert.Equal(aName, grid.Rows.Cast<DataGridViewRow>().Single().Cells[1].Value);
+            typeof(DataGridView).GetMethod("OnCellClick", ANY).Invoke(grid, new object[] { new DataGridViewCellEventArgs(0, 0) });
+            filter.Text = string.Empty;
+            Assert.True((bool)grid.Rows.Cast<DataGridViewRow>().Single(r => aName.Equals(r.Cells[1].Value)).Cells[0].Value, aName + " not ticked");
         }
 
         internal static void Send(object aChat, string aText)

@@ -60,13 +60,13 @@ namespace RIS.Tests.Messaging
         }
 
         [Fact]
-        public void The_dashboard_menu_says_the_licence_is_missing_and_opens_no_dashboard()
+        public void The_Dashboard_tool_says_the_licence_is_missing_and_opens_no_dashboard()
         {
             RISShellView shell = ShowShell();
             List<string> said = new List<string>();
             using (new Dialogs(f => { said.Add(MessageText(f)); return DialogResult.OK; }))
             {
-                RIS.Tests.Shell.ShellMenuTests.Click(shell, "DashboardToolStripMenuItem");
+                Ribbon.Click(shell, "Dashboard");
                 IMServerProcess.Until(() => said.Count > 0, 5);
             }
             Assert.Contains("You must have a license to use RIS Dashboard.", said);

@@ -7,6 +7,7 @@ using Velneto.LandeTor.r2Common.Utils;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.Instant_Messaging;
 using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
+using WPFBubblesChatControl;
 using Xunit;
 using static RIS.Tests.Messaging.ChatTests;
 using static RIS.Tests.Support.Members;
@@ -17,7 +18,7 @@ namespace RIS.Tests.Messaging
     public class GroupAndStudyChatTests
     {
         [Fact]
-        public void A_group_chat_needs_a_subject_and_reaches_every_participant()
+        public void A_group_chat_of_the_users_ticked_in_New_Chat_needs_a_subject_and_reaches_every_participant()
         {
             object chat = OpenChat(Session.Radiologist);
             using (OtherChatUser tech = new OtherChatUser(12))
@@ -26,6 +27,11 @@ namespace RIS.Tests.Messaging
                 bool emptyRefused = false;
                 using (new Dialogs(f =>
                 {
+                    if (f is Velneto.LandeTor.r2Common.Controls.MultiSelect.MultiSelectFormExtended)
+                    {
+                        Tick(f, "Teck", "Tecker, Tom");
+                        Tick(f, "Schedl", "Schedler, Sara");
+                    }
                     NameGroupChatForm named = f as NameGroupChatForm;
                     if (named == null)
                     {
@@ -39,8 +45,7 @@ namespace RIS.Tests.Messaging
                     return DialogResult.OK;
                 }))
                 {
-                    chat.GetType().GetMethod("startChatWithContacts", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                        .Invoke(chat, new object[] { new List<ChatUser> { new ChatUser("Tom Tecker", 12), new ChatUser("Sara Schedler", 13) } });
+                    Member<ToolStripButton>(Member<Form>(chat, "m_RISChatForm"), "toolStripButtonNewChat").PerformClick();
                 }
                 Assert.True(emptyRefused);
                 ChatsContainerController list = Member<ChatsContainerController>(chat, "m_ChatContainerController");
@@ -54,12 +59,21 @@ namespace RIS.Tests.Messaging
         }
 
         [Fact]
-        public void A_chat_about_a_study_starts_from_the_worklist_with_its_participants()
+        public void A_chat_about_a_study_starts_from_the_worklist_with_its_participants_and_Add_participants_adds_the_user_ticked()
         {
             object chat = OpenChat(Session.Radiologist);
             List<string> said = new List<string>();
             using (OtherChatUser tech = new OtherChatUser(12))
-            using (new Dialogs(f => { said.Add(MessageText(f)); return DialogResult.OK; }))
+            using (OtherChatUser sched = new OtherChatUser(13))
+            using (new Dialogs(f =>
+            {
+                if (f is Velneto.LandeTor.r2Common.Controls.MultiSelect.MultiSelectFormExtended)
+                {
+                    Tick(f, "Schedl", "Schedler, Sara");
+                }
+                said.Add(MessageText(f));
+                return DialogResult.OK;
+            }))
             {
                 IShellAction action = ShellActionFactory.getAction("Action=CreateNewChat");
                 System.Reflection.MethodInfo start = action.GetType().GetMethod("DoAction", new[] { typeof(RISContext), typeof(List<ChatUser>) });
@@ -72,6 +86,11 @@ namespace RIS.Tests.Messaging
                 Assert.True(IMServerProcess.Until(() => list.ChatsList.Any(c => c.m_Context != null && c.m_SiteWLKey == 902)), "no study chat");
                 SingleChatController study = list.ChatsList.First(c => c.m_Context != null && c.m_SiteWLKey == 902);
                 Assert.True(IMServerProcess.Until(() => tech.Received.Any(r => (string)r.Item2["ChatInstanceId"] == study.m_ChatInstanceId)), "tech1 not added");
+
+                Assert.True(IMServerProcess.Until(() => Member<object>(chat, "m_FocusedChatController") == study), "study chat not shown");
+                ChatWindow_WinformsHost box = Member<ChatWindow_WinformsHost>(chat, "m_BubblesConversationControl");
+                AllControls(box).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).First(b => b.Text == "Add participants").PerformClick();
+                Assert.True(IMServerProcess.Until(() => sched.Received.Any(r => (string)r.Item2["ChatInstanceId"] == study.m_ChatInstanceId)), "sched1 not added");
             }
         }
 
@@ -146,6 +165,67 @@ namespace RIS.Tests.Messaging
                 Session.PumpUntil(() => said.Any(s => s.Contains("already exists")), 3000);
             }
             Assert.Contains("Group name: Readers 6030 already exists", said);
+
+            // The user right-clicks the group, picks "Add contact to Group..." and ticks Tom Tecker.
+            RightClick(contacts, "Readers 6030");
+            using (new Dialogs(f =>
+            {
+                Tick(f, "Teck", "Tecker, Tom");
+                return DialogResult.OK;
+            }))
+            {
+                Member<ToolStripMenuItem>(contacts, "addContactToGroupToolStripMenuItem").PerformClick();
+            }
+            XElement readers = XElement.Parse(prefs.ChatUserGroups).Descendants("GROUP_NODE").Single(g => (string)g.Attribute("val") == "Readers 6030");
+            Assert.Contains(readers.Elements("CONTACT_NODE"), c => (string)c.Attribute("NODE_KEY") == "12");
+        }
+
+        [Fact]
+        public void A_contact_group_renamed_to_a_name_in_use_keeps_its_old_name_and_Escape_ends_the_edit()
+        {
+            object chat = OpenChat(Session.Radiologist);
+            ContactAndGroupListControl contacts = Member<ContactAndGroupListControl>(chat, "m_ContactAndGroupsListSection");
+            contacts.PopulateUserGroupsTrv("<root><GROUP_NODE val=\"Team 6060\"/><GROUP_NODE val=\"Night 6060\"/></root>");
+            TreeView tree = Member<TreeView>(contacts, "trvContacts");
+            TreeNode night = RightClick(contacts, "Night 6060");
+            List<string> said = new List<string>();
+            using (new Dialogs(f => { said.Add(MessageText(f)); return DialogResult.OK; }))
+            {
+                Member<ToolStripMenuItem>(contacts, "renameToolStripMenuItem1").PerformClick();
+                TextBox edit = AllControls(tree).OfType<TextBox>().First(t => t.Visible);
+                System.Reflection.MethodInfo key = typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                edit.Text = "Team 6060";
+                // Enter: the name is in use, the warning shows and the edit starts again on the old name.
+                key.Invoke(edit, new object[] { new KeyEventArgs(Keys.Enter) });
+                Assert.True(Session.PumpUntil(() => said.Count > 0 && night.IsEditing, 5000), "no warning");
+                Assert.Equal("Night 6060", night.Text);
+                // Escape ends the edit.
+                key.Invoke(edit, new object[] { new KeyEventArgs(Keys.Escape) });
+                Session.PumpUntil(() => false, 1000);
+            }
+            Assert.Equal(new[] { "Group name: Team 6060 already exists" }, said);
+            Assert.False(night.IsEditing);
+            UserPreferenceContainer prefs = Member<UserPreferenceContainer>(Member<object>(RisType("InstantMessagingController"), "Instance"), "m_Prefs");
+            List<string> groups = XElement.Parse(prefs.ChatUserGroups).Descendants("GROUP_NODE").Select(g => (string)g.Attribute("val")).ToList();
+            Assert.Equal(1, groups.Count(g => g == "Team 6060"));
+            Assert.Equal(1, groups.Count(g => g == "Night 6060"));
+        }
+
+        /// <summary>Shows the Groups tab and right-clicks the group of that name, as the user does before its menu opens.</summary>
+        private static TreeNode RightClick(ContactAndGroupListControl aContacts, string aGroup)
+        {
+            Control page = aContacts;
+            while (!(page is TabPage))
+            {
+                page = page.Parent;
+            }
+            ((TabControl)page.Parent).SelectedTab = (TabPage)page;
+            TreeView tree = Member<TreeView>(aContacts, "trvContacts");
+            TreeNode node = AllNodes(tree.Nodes).First(n => n.Text == aGroup);
+            Session.PumpUntil(() => !node.Bounds.IsEmpty, 2000);
+            typeof(Control).GetMethod("OnMouseDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(tree, new object[] { new MouseEventArgs(MouseButtons.Right, 1, node.Bounds.X + 2, node.Bounds.Y + 2, 0) });
+            return node;
         }
 
         [Fact]
