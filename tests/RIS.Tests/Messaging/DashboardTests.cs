@@ -92,11 +92,15 @@ namespace RIS.Tests.Messaging
                     && !string.IsNullOrEmpty(Member<Control>(tile, "lblLastRefreshTimeDate").Text)), "no data");
 
                 int tabs = shell.MdiChildren.Length;
-                using (new Dialogs())
+                List<string> said = new List<string>();
+                using (new Dialogs(f => { said.Add(MessageText(f)); return DialogResult.OK; }))
                 {
                     tile.OpenDrilledDownWorklist();
+                    Assert.True(IMServerProcess.Until(() => shell.MdiChildren.Length > tabs, 10), "no worklist opened");
+                    // Its retrieval runs after the tab shows; an error there is said in a message box.
+                    IMServerProcess.Until(() => said.Count > 0, 3);
                 }
-                Assert.True(IMServerProcess.Until(() => shell.MdiChildren.Length > tabs, 10), "no worklist opened");
+                Assert.Empty(said);
 
                 // The layout as the container saves it in the preferences, and restored into a new tab.
                 XElement layout = dashboard.BuildXML();
