@@ -47,14 +47,7 @@ namespace Infragistics.Win.Misc
         public override string Text
         {
             get { return base.Text; }
-            set
-            {
-                base.Text = value;
-                // A header of several lines is as tall as its lines.
-                Padding = new Padding(2, HeaderHeight, 2, 2);
-                if (!mExpanded) Height = HeaderHeight + 2;
-                Invalidate();
-            }
+            set { base.Text = value; Invalidate(); }
         }
 
         /// <summary>The size to return to when expanded (the current size while expanded).</summary>
@@ -91,7 +84,7 @@ namespace Infragistics.Win.Misc
             }
         }
 
-        private int HeaderHeight { get { return Font.Height * (string.IsNullOrEmpty(Text) ? 1 : Text.Split('\n').Length) + 6; } }
+        private int HeaderHeight { get { return Font.Height + 6; } }
 
         public void BeginInit()
         {
@@ -118,7 +111,9 @@ namespace Infragistics.Win.Misc
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            Rectangle header = new Rectangle(0, 0, Width - 1, HeaderHeight - 1);
+            // Collapsed, the header fills the height the box was given (a header of several lines).
+            int headerHeight = mExpanded ? HeaderHeight : Math.Max(Height, HeaderHeight);
+            Rectangle header = new Rectangle(0, 0, Width - 1, headerHeight - 1);
             Appearance h = mHeaderAppearance.ValueOrNull;
             using (Brush b = new SolidBrush(h != null && !h.BackColor.IsEmpty ? h.BackColor : SystemColors.ControlLight)) e.Graphics.FillRectangle(b, header);
             using (Pen p = new Pen(SystemColors.ControlDark))
@@ -143,7 +138,7 @@ namespace Infragistics.Win.Misc
             }
             Font font = h != null ? h.FontData.CreateFont(Font) : Font;
             Color fore = h != null && !h.ForeColor.IsEmpty ? h.ForeColor : ForeColor;
-            TextRenderer.DrawText(e.Graphics, Text, font, new Rectangle(x, 0, Width - x - 20, HeaderHeight), fore, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
+            TextRenderer.DrawText(e.Graphics, Text, font, new Rectangle(x, 0, Width - x - 20, headerHeight), fore, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
         }
     }
 
