@@ -69,6 +69,12 @@ namespace RIS.Tests.Messaging
     {
         public sealed class Fixture : IDisposable
         {
+            /// <summary>The radiologist starts with no contact groups or chats kept by an earlier run, as on a new workstation.</summary>
+            public Fixture()
+            {
+                File.Delete(Path.Combine(Velneto.LandeTor.Lib.util.FolderHelper.getRISDirectoryPath(Velneto.LandeTor.Lib.util.FolderHelper.RISFolders.localappdata), "UserPreferences", Support.Session.Radiologist + ".xml"));
+            }
+
             public void Dispose()
             {
                 IMServerProcess.Stop();
