@@ -71,7 +71,9 @@ namespace Infragistics.Win.Misc
                 foreach (Control c in Controls) c.Visible = value;
                 if (value)
                 {
-                    if (!mExpandedSize.IsEmpty) Size = mExpandedSize;
+                    // Anchored on both sides, the box keeps the width it was given while collapsed.
+                    bool stretched = (Anchor & (AnchorStyles.Left | AnchorStyles.Right)) == (AnchorStyles.Left | AnchorStyles.Right);
+                    if (!mExpandedSize.IsEmpty) Size = new Size(stretched ? Width : mExpandedSize.Width, mExpandedSize.Height);
                 }
                 else
                 {
@@ -109,7 +111,9 @@ namespace Infragistics.Win.Misc
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            Rectangle header = new Rectangle(0, 0, Width - 1, HeaderHeight - 1);
+            // Collapsed, the header fills the height the box was given (a header of several lines).
+            int headerHeight = mExpanded ? HeaderHeight : Math.Max(Height, HeaderHeight);
+            Rectangle header = new Rectangle(0, 0, Width - 1, headerHeight - 1);
             Appearance h = mHeaderAppearance.ValueOrNull;
             using (Brush b = new SolidBrush(h != null && !h.BackColor.IsEmpty ? h.BackColor : SystemColors.ControlLight)) e.Graphics.FillRectangle(b, header);
             using (Pen p = new Pen(SystemColors.ControlDark))
@@ -134,7 +138,7 @@ namespace Infragistics.Win.Misc
             }
             Font font = h != null ? h.FontData.CreateFont(Font) : Font;
             Color fore = h != null && !h.ForeColor.IsEmpty ? h.ForeColor : ForeColor;
-            TextRenderer.DrawText(e.Graphics, Text, font, new Rectangle(x, 0, Width - x - 20, HeaderHeight), fore, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
+            TextRenderer.DrawText(e.Graphics, Text, font, new Rectangle(x, 0, Width - x - 20, headerHeight), fore, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
         }
     }
 
