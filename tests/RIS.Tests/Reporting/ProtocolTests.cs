@@ -5,9 +5,11 @@ using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using Velneto.LandeTor.DataWindow.DataWindowBase.DWHelpers;
 using RIS.Tests.Support;
+using RIS.Tests.Worklists;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
+using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Velneto.LandeTor.UI.Views;
 using Xunit;
 using static RIS.Tests.Support.Members;
@@ -35,35 +37,35 @@ namespace RIS.Tests.Reporting
         }
 
         [Fact]
-        public void Two_studies_of_a_patient_are_protocoled_together_with_one_protocol_and_completed()
+        public void Two_studies_ticked_on_protocol_together_get_one_protocol_and_are_completed()
         {
             using (Dialogs d = new Dialogs(DialogResult.Yes))
             {
-                RISShellView shell = Reporting.Shell(Session.Radiologist);
-                // Both worklist rows are selected, then the action runs on them.
-                shell.CurrentContexts = new List<RISContext> { Reporting.Context(5201), Reporting.Context(5202) };
+                // The technologist selects both studies of the patient on the scheduled worklist.
+                Reporting.Shell(Session.Technologist);
+                BaseWorkListForm worklist = WorklistTab.Open("Scheduled WL", Session.Technologist);
+                WorklistTab.Select(worklist, 5201, 5202);
                 NavItemLauncher.Instance.Launch("Protocol Together");
+                RISShellView shell = RISShellView.getInstance();
                 UltraGrid protocols = null;
                 Session.PumpUntil(() =>
                 {
                     ContextAwareProtocolTogether opened = shell.MdiChildren.OfType<ContextAwareProtocolTogether>().FirstOrDefault();
                     protocols = opened == null ? null : Member<UltraGrid>(opened, "ugProtocols");
-                    return protocols != null && protocols.Rows.Count > 0;
+                    return protocols != null && protocols.Rows.Count > 0 && Member<bool>(opened, "mbAllDSCsRetrieved");
                 }, 10000);
                 ContextAwareProtocolTogether form = shell.MdiChildren.OfType<ContextAwareProtocolTogether>().SingleOrDefault();
                 Assert.True(protocols != null && protocols.Rows.Count > 0, string.Join("\n", d.Seen));
                 UltraGrid studies = Member<UltraGrid>(form, "ugProtocolList");
                 Assert.Equal(2, studies.Rows.Count);
 
-                // The radiologist checks both studies, picks "MR with contrast" and assigns it to all.
-                foreach (UltraGridRow study in studies.Rows)
-                {
-                    study.Cells["SELECTED"].Value = true;
-                }
+                // The current study is ticked; the other is ticked too and "MR with contrast" is picked by a click.
+                studies.Rows.Cast<UltraGridRow>().Single(r => (decimal)r.Cells["SPS_ID"].Value == 5202m).Cells["SELECTED"].Value = true;
                 UltraGridRow contrast = protocols.Rows.Cast<UltraGridRow>().Single(r => (decimal)r.Cells["PROTOCOL_KEY"].Value == 5002m);
                 typeof(ContextAwareProtocolTogether).GetMethod("ugProtocols_ClickCell", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                     .Invoke(form, new object[] { protocols, new ClickCellEventArgs(contrast.Cells["LOCAL_DESCRIPTION"]) });
-                Reporting.Click(form, "btnAssignAll");
+                Assert.True(Member<Control>(form, "btnAssignSelected").Enabled);
+                Reporting.Click(form, "btnAssignSelected");
                 Reporting.Click(form, "btnComplete");
             }
             DataTable list = RISDataStore.getInstance().getProtocolList(new[] { 5201m, 5202m });

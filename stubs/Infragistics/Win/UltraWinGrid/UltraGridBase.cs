@@ -1300,7 +1300,8 @@ namespace Infragistics.Win.UltraWinGrid
                     return mView.CurrentCell != null && mView.BeginEdit(true);
                 case UltraGridAction.ExitEditMode:
                 case UltraGridAction.CommitRow:
-                    bool ended = mView.EndEdit();
+                    // A check box's change being committed (its CellChange raised) is not committed again.
+                    bool ended = ChangingCell != null || mView.EndEdit();
                     if (action == UltraGridAction.CommitRow && mActiveRow != null) mActiveRow.Update();
                     return ended;
                 case UltraGridAction.UndoCell:
