@@ -76,6 +76,15 @@ namespace RIS.Tests.Reporting
             return context;
         }
 
+        /// <summary>Clicks the item of that text in the navigation pane that the conference's worklist shows.</summary>
+        private static void ClickItem(string aItem)
+        {
+            var bar = RISShellView.getInstance().NavigationExplorerBar;
+            Func<ExplorerBarWork.NavItem> item = () => bar.NavGroups.SelectMany(g => g.Value).FirstOrDefault(i => i.Text == aItem);
+            Assert.True(Session.PumpUntil(() => bar.NavBarName == "Conference_WL" && item() != null, 5000), "no item " + aItem);
+            NavItemLauncher.Instance.Launch(item());
+        }
+
         private static IEnumerable<DataRow> WorklistRows(BaseWorkListForm aWorklist)
         {
             BindingSource bs = aWorklist.WorkListControl.WorklistBindingSource;
@@ -120,7 +129,7 @@ namespace RIS.Tests.Reporting
             Select(worklist, 5602);
             using (new Dialogs(Pick("Chest Rounds", "btnAdd", true)))
             {
-                NavItemLauncher.Instance.Launch("Move To Conference");
+                ClickItem("Move To Conference");
             }
             Assert.Equal(new[] { ChestRounds }, ConferencesOf(5602));
             DataRow moved = ServerRows("CONFERENCE_STUDY", "SITE_WORKLIST_KEY", 5602m).Single();
@@ -133,7 +142,7 @@ namespace RIS.Tests.Reporting
             Reporting.Shell(Session.Radiologist);
             BaseWorkListForm worklist = ViewConference("Tumour Board");
             Select(worklist, 5604);
-            NavItemLauncher.Instance.Launch("Remove From Conference");
+            ClickItem("Remove From Conference");
             Assert.Empty(ConferencesOf(5604));
             Assert.True(Session.PumpUntil(() => !WorklistRows(worklist).Any(r => Convert.ToDecimal(r["SITE_WORKLIST_KEY"]) == 5604m), 5000), "still listed");
         }
@@ -161,7 +170,7 @@ namespace RIS.Tests.Reporting
                 return DialogResult.OK;
             }))
             {
-                NavItemLauncher.Instance.Launch("Conference Sequence");
+                ClickItem("Conference Sequence");
             }
             Assert.Equal(7m, Convert.ToDecimal(ServerRows("CONFERENCE_STUDY", "SITE_WORKLIST_KEY", 5603m).Single()["SEQUENCE_ID"]));
         }
