@@ -43,9 +43,18 @@ namespace RIS.Tests.Reporting
                 MessagingDetail.MESSAGE_RECIPIENTSRow recipient = md.MESSAGE_RECIPIENTS.NewMESSAGE_RECIPIENTSRow();
                 recipient.RECIPIENT_PERSON_KEY = aRecipient;
                 recipient.DELIVERY_METHOD_KEY = 11002;
-                recipient.DELIVERY_METHOD_DETAIL = "rad1@hospital";
                 recipient.ALLOWED_TO_ACCEPT = aAllowedToAccept;
                 md.MESSAGE_RECIPIENTS.AddMESSAGE_RECIPIENTSRow(recipient);
+                // The address is typed into the recipient's row of the dialog's grid.
+                Reporting.Pump();
+                DataGrid grid = AllControls(dialog).OfType<DataGrid>().Single(g => g.DataSource is DataView && ((DataView)g.DataSource).Table == md.MESSAGE_RECIPIENTS);
+                int row = ((DataView)grid.DataSource).Cast<DataRowView>().ToList().FindIndex(v => v.Row == recipient);
+                int column = grid.TableStyles[0].GridColumnStyles.IndexOf(grid.TableStyles[0].GridColumnStyles["DELIVERY_METHOD_DETAIL"]);
+                Assert.True(row >= 0 && column >= 0, "no address to type");
+                grid.CurrentCell = new DataGridCell(row, column);
+                grid[row, column] = "rad1@hospital";
+                // The row's edit ends as the focus leaves the grid for OK.
+                grid.BindingContext[grid.DataSource].EndCurrentEdit();
                 dialog.BtnOK.PerformClick();
                 return dialog.DialogResult;
             };
@@ -61,11 +70,15 @@ namespace RIS.Tests.Reporting
             DataRow created = ServerRows("MESSAGE", "MESSAGE_KEY", message).Single();
             Assert.Equal(5601m, Convert.ToDecimal(created["MESSAGE_PRIORITY_KEY"]));
             Assert.NotEqual(DBNull.Value, created["DISTRIBUTION_DATE"]);
+            DateTime distributed = (DateTime)created["DISTRIBUTION_DATE"];
             Assert.Equal(5601m, Convert.ToDecimal(ServerRows("MESSAGE_RECIPIENTS", "MESSAGE_KEY", message).Single()["MESSAGE_STATUS_KEY"]));
 
-            // Edited: a second recipient is added to the notification.
+            // Edited: a second recipient is added to the notification, which is distributed again.
             Run("Edit Critical Result", 5606, Notify(14, "N"));
             Assert.Equal(new[] { 11m, 14m }, ServerRows("MESSAGE_RECIPIENTS", "MESSAGE_KEY", message).Select(r => Convert.ToDecimal(r["RECIPIENT_PERSON_KEY"])).OrderBy(k => k));
+            Dialogs again = Run("Distribute Critical Result", 5606, f => { (f as DataWindowDialogCRN)?.BtnOK.PerformClick(); return DialogResult.OK; });
+            Assert.DoesNotContain(again.Seen, t => t.Contains("failed"));
+            Assert.True((DateTime)ServerRows("MESSAGE", "MESSAGE_KEY", message).Single()["DISTRIBUTION_DATE"] > distributed);
 
             Run("Accept Critical Result", 5606, f => DialogResult.OK);
             Assert.Equal(11m, Convert.ToDecimal(ServerRows("MESSAGE", "MESSAGE_KEY", message).Single()["ACCEPTED_BY_PERSON_KEY"]));
