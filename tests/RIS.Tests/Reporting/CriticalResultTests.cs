@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using RIS.Tests.Support;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.UI.Main_Components.CRN;
+using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Velneto.LandeTor.UI.Views;
 using Xunit;
@@ -100,6 +101,23 @@ namespace RIS.Tests.Reporting
             // Not accepted: the notification is sent again.
             Run("Retry Critical Result", 5607, f => DialogResult.OK);
             Assert.Equal(1m, Convert.ToDecimal(ServerRows("MESSAGE", "MESSAGE_KEY", message).Single()["RETRY"]));
+        }
+
+        [Fact]
+        public void A_critical_result_made_with_the_reporting_screens_ribbon_tool_is_kept_with_the_study()
+        {
+            RISShellView shell = Reporting.Shell(Session.Radiologist);
+            using (Dialogs d = new Dialogs(Notify(11, "Y")))
+            {
+                ContextAwareDiagnose diagnose = Reporting.Open<ContextAwareDiagnose>("Diagnose", 5902);
+                Assert.NotNull(diagnose);
+                Ribbon.Click(shell, "Critical Result");
+                Reporting.Pump();
+                Reporting.Click(diagnose, "btnOk");
+                Assert.DoesNotContain(d.Seen, t => t.Contains("failed"));
+            }
+            decimal message = Convert.ToDecimal(Reporting.Row(5902)["MESSAGE_CR_KEY"]);
+            Assert.Equal(11m, Convert.ToDecimal(ServerRows("MESSAGE_RECIPIENTS", "MESSAGE_KEY", message).Single()["RECIPIENT_PERSON_KEY"]));
         }
     }
 }
