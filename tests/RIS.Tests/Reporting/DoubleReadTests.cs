@@ -2,10 +2,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using RIS.Tests.Support;
+using RIS.Tests.Worklists;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
+using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Velneto.LandeTor.UI.Views;
 using Xunit;
 using static RIS.Tests.Support.Members;
@@ -27,11 +29,12 @@ namespace RIS.Tests.Reporting
             ServiceWse.WSCall record = (name, args) => { if (args.Length > 0 && args[0] is decimal && (decimal)args[0] == 5903m) calls.Add(name); };
             using (Dialogs d = new Dialogs(DialogResult.OK))
             {
-                RISShellView shell = Reporting.Shell(Session.Radiologist);
-                RISContext study = Reporting.Context(5903);
-                shell.CurrentContexts = new List<RISContext> { study };
+                // The reader finds the study on the double read worklist and selects it.
+                Reporting.Shell(Session.Radiologist);
+                BaseWorkListForm worklist = WorklistTab.Open("Double Read WL");
+                WorklistTab.Select(worklist, 5903);
                 ServiceWse.BeforeWSCall += record;
-                NavItemLauncher.Instance.Launch("Resolve Double Read", shell.CurrentContext);
+                NavItemLauncher.Instance.Launch("Resolve Double Read");
                 Reporting.Pump();
             }
             ServiceWse.BeforeWSCall -= record;
