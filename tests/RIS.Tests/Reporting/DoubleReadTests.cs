@@ -36,6 +36,7 @@ namespace RIS.Tests.Reporting
                 ServiceWse.BeforeWSCall += record;
                 NavItemLauncher.Instance.Launch("Resolve Double Read");
                 Reporting.Pump();
+                Assert.Contains(d.Seen, t => t.Contains("Resolve double read action failed for the selected rows"));
             }
             ServiceWse.BeforeWSCall -= record;
             Assert.Equal(new[] { "LockWLData", "getDictationAndReport", "UnlockWLData" }, calls);
