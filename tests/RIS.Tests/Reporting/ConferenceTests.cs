@@ -179,10 +179,21 @@ namespace RIS.Tests.Reporting
         public void A_study_presented_from_the_conference_worklist_is_marked_presented()
         {
             Reporting.Shell(Session.Radiologist);
-            RISContext row = Select(ViewConference("Tumour Board"), 5603);
+            BaseWorkListForm worklist = ViewConference("Tumour Board");
+            Select(worklist, 5603);
             using (new Dialogs(DialogResult.OK))
             {
-                NavItemLauncher.Instance.Launch("Presentation", row);
+                // The row's menu sets Presentation as the conference worklist's double-click; the row is double-clicked.
+                Infragistics.Win.UltraWinGrid.UltraGrid grid = worklist.WorkListControl.ultraGrid1;
+                grid.ContextMenuStrip.Show(grid, new System.Drawing.Point(10, 10));
+                Reporting.Pump();
+                ToolStripMenuItem set = grid.ContextMenuStrip.Items.OfType<ToolStripMenuItem>().First(i => i.Text == "Set Double Click Action");
+                set.DropDownItems.Cast<ToolStripItem>().First(i => i.Text == "Presentation").PerformClick();
+                grid.ContextMenuStrip.Close();
+                DataGridView view = AllControls(grid).OfType<DataGridView>().First();
+                int index = view.Rows.Cast<DataGridViewRow>().First(r => r.Tag is Infragistics.Win.UltraWinGrid.UltraGridRow && Convert.ToDecimal(((Infragistics.Win.UltraWinGrid.UltraGridRow)r.Tag).Cells["SITE_WORKLIST_KEY"].Value) == 5603m).Index;
+                typeof(DataGridView).GetMethod("OnCellDoubleClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(view, new object[] { new DataGridViewCellEventArgs(1, index) });
                 ContextAwarePresentation presentation = null;
                 Session.PumpUntil(() => (presentation = RISShellView.getInstance().MdiChildren.OfType<ContextAwarePresentation>().LastOrDefault()) != null, 10000);
                 Reporting.Pump();
