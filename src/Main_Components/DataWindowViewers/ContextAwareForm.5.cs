@@ -158,15 +158,17 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
                         return false;
                     }
 
-                    if (BeforeDataSaved != null)
-                    {
-                        BeforeDataSaved(this, EventArgs.Empty);
-                    }
-
+                    // The saveables gather their data first, so the handlers (a report's
+                    // finalization, a critical result's distribution) work on what is sent.
                     bool changed = HasChanges;
                     if (mSaveables != null)
                     {
                         changed |= mSaveables.Save(aDSC);
+                    }
+
+                    if (BeforeDataSaved != null)
+                    {
+                        BeforeDataSaved(this, EventArgs.Empty);
                     }
                     changed |= aDSC.toDataSetArrayList().Cast<DataSet>().Any(ds => ds.HasChanges());
 

@@ -104,7 +104,7 @@ namespace RIS.Tests.Reporting
         }
 
         [Fact]
-        public void A_critical_result_made_with_the_reporting_screens_ribbon_tool_is_kept_with_the_study()
+        public void A_critical_result_made_with_the_reporting_screens_ribbon_tool_is_distributed_when_the_report_is_saved()
         {
             RISShellView shell = Reporting.Shell(Session.Radiologist);
             using (Dialogs d = new Dialogs(Notify(11, "Y")))
@@ -117,6 +117,7 @@ namespace RIS.Tests.Reporting
                 Assert.DoesNotContain(d.Seen, t => t.Contains("failed"));
             }
             decimal message = Convert.ToDecimal(Reporting.Row(5902)["MESSAGE_CR_KEY"]);
+            Assert.NotEqual(DBNull.Value, ServerRows("MESSAGE", "MESSAGE_KEY", message).Single()["DISTRIBUTION_DATE"]);
             Assert.Equal(11m, Convert.ToDecimal(ServerRows("MESSAGE_RECIPIENTS", "MESSAGE_KEY", message).Single()["RECIPIENT_PERSON_KEY"]));
         }
     }
