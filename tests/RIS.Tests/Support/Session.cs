@@ -33,6 +33,11 @@ namespace RIS.Tests.Support
         /// <summary>Shows the login dialog, fills it and presses its Login button; the dialog's result.</summary>
         public static DialogResult Login(string aUser, string aPassword, out RISLogin aDialog)
         {
+            if (FirstTimeLoginInfo.ConfigurationURL == null)
+            {
+                // The program reads its server's address from its ini file at its start, before the login.
+                typeof(Velneto.LandeTor.UI.main).GetMethod("ReadR2WorkstationConfigFile", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Invoke(null, null);
+            }
             aDialog = new RISLogin(true, new string[0]);
             aDialog.Show();
             aDialog.txtUserID.Text = aUser;
