@@ -756,7 +756,9 @@ namespace Velneto.LandeTor.UI.Views
             {
                 // Only the active tab refreshes. The fetch is deferred via a 50 ms timer,
                 // replacing any pending one, so that repeated requests collapse into one retrieve.
-                if (RISShellView.getInstance().getActiveTabPage() == this.ParentForm)
+                // A retrieve that the tab's own form asks for (a reused tab given a new controller)
+                // runs too: Mono raises no Activated for a tab brought forward that way.
+                if (RISShellView.getInstance().getActiveTabPage() == this.ParentForm || (sender != null && sender == this.ParentForm))
                 {
                     ShowRetrieveStatus(false, null, null);
 

@@ -47,12 +47,15 @@ namespace RIS.Tests.Worklists
             decimal sps = WorklistTab.NewStudy(203, "XR Toe 3022");
             WorklistTab.Select(form, sps);
             string newId = "P3" + DateTime.Now.ToString("HHmmss");
+            string issuerShown = null;
 
             using (Dialogs dialogs = new Dialogs(f =>
             {
                 TextBox id = AllControls(f).OfType<TextBox>().FirstOrDefault(t => t.Name == "txtDestinationID");
                 if (id != null)
                 {
+                    ComboBox issuer = AllControls(f).OfType<ComboBox>().Single(c => c.Name == "cboSourceAuthority");
+                    issuerShown = issuer.GetItemText(issuer.SelectedItem);
                     id.Text = newId;
                     AllControls(f).OfType<Button>().First(b => b.Text == "OK").PerformClick();
                 }
@@ -64,6 +67,8 @@ namespace RIS.Tests.Worklists
                 Assert.Single(dialogs.Seen);
             }
             WorklistTab.Until(() => (string)WorklistTab.Study(sps)["PATIENT_ID"] == newId);
+            // The issuer combos show the issuer's name.
+            Assert.Equal("Hospital", issuerShown);
         }
 
         [Fact]

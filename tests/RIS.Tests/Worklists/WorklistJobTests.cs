@@ -53,6 +53,15 @@ namespace RIS.Tests.Worklists
 
             Assert.All(WorklistTab.Rows(history), r => Assert.Equal(205m, r["PATIENT_PERSON_KEY"]));
             Assert.Contains(WorklistTab.Rows(history), r => (decimal)r["SPS_ID"] == second);
+
+            // A second patient's history reuses the tab and shows that patient's studies.
+            decimal other = WorklistTab.NewStudy(206, "CT Head 3011");
+            RISShellView shell = WorklistTab.Shell(Session.Scheduler);
+            shell.ultraMdiManager.TabFromForm(form).Activate();
+            WorklistTab.Select(form, other);
+            Assert.Same(history, WorklistTab.Open("Patient History", Session.Scheduler, "Patient WL"));
+            WorklistTab.Until(() => WorklistTab.Rows(history).Any(r => (decimal)r["SPS_ID"] == other));
+            Assert.All(WorklistTab.Rows(history), r => Assert.Equal(206m, r["PATIENT_PERSON_KEY"]));
         }
 
         [Fact]

@@ -104,11 +104,11 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
 
         private static void FormatAuthority(object sender, ListControlConvertEventArgs e)
         {
-            System.Data.DataRow row = e.ListItem as System.Data.DataRow;
+            // An issuer shows by its display name, else by its namespace.
+            AssigningAuthority.ASSIGNING_AUTHORITYRow row = e.ListItem as AssigningAuthority.ASSIGNING_AUTHORITYRow;
             if (row != null)
             {
-                e.Value = row.Table.Columns.Contains("DESCRIPTION") && !row.IsNull("DESCRIPTION") ? row["DESCRIPTION"].ToString()
-                    : row.Table.Columns.Contains("NAME") && !row.IsNull("NAME") ? row["NAME"].ToString() : row[0].ToString();
+                e.Value = !row.IsDISPLAY_NAMENull() ? row.DISPLAY_NAME : !row.IsNAMESPACENull() ? row.NAMESPACE : row.ASSIGNING_AUTHORITY_KEY.ToString();
             }
         }
 
@@ -116,11 +116,11 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
         {
             lblPatient = new Label { Location = new Point(12, 12), AutoSize = true, Name = "lblPatient" };
             Label lblSource = new Label { Text = GUIIntercept.ApplyTranslation("Current ID issuer"), Location = new Point(12, 42), AutoSize = true };
-            cboSourceAuthority = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(150, 39), Width = 220, Name = "cboSourceAuthority" };
+            cboSourceAuthority = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, FormattingEnabled = true, Location = new Point(150, 39), Width = 220, Name = "cboSourceAuthority" };
             Label lblNewId = new Label { Text = GUIIntercept.ApplyTranslation("New patient ID"), Location = new Point(12, 74), AutoSize = true };
             txtDestinationID = new TextBox { Location = new Point(150, 71), Width = 220, Name = "txtDestinationID" };
             Label lblDestination = new Label { Text = GUIIntercept.ApplyTranslation("New ID issuer"), Location = new Point(12, 106), AutoSize = true };
-            cboDestinationAuthority = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(150, 103), Width = 220, Name = "cboDestinationAuthority" };
+            cboDestinationAuthority = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, FormattingEnabled = true, Location = new Point(150, 103), Width = 220, Name = "cboDestinationAuthority" };
             cboSourceAuthority.Format += FormatAuthority;
             cboDestinationAuthority.Format += FormatAuthority;
             btnOK = new Button { Text = GUIIntercept.ApplyTranslation("OK"), Location = new Point(214, 140) };
