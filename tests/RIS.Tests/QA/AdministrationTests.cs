@@ -335,8 +335,10 @@ namespace RIS.Tests.QA
         [Fact]
         public void A_dynamic_worklist_search_is_refused_without_a_name_then_saved_and_its_SQL_shown()
         {
-            QAShell.Start();
-            var form = QAShell.OpenTab<DynamicWLSearchEditorForm>("DynamicWLSearchEditorForm");
+            var shell = QAShell.Start();
+            RIS.Tests.Support.Ribbon.Click(shell, "Dynamic WL Search");
+            QAShell.Pump();
+            var form = shell.MdiChildren.OfType<DynamicWLSearchEditorForm>().Single();
             // New is offered once a search of the (not empty) personal tree is selected.
             SelectSearch(form, "Share9003");
             Member<Button>(form, "btnNewPersonal").PerformClick();
