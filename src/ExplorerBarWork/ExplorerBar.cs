@@ -14,9 +14,10 @@ namespace ExplorerBarWork
     /// <summary>
     /// The navigation bar: for a screen (GUI_SCREEN.SCREEN_NAME, or a single GUI_NAV_BAR by its
     /// NAV_BAR_NAME) it shows a group per navigation bar of the screen, holding the GUI_ITEMs of
-    /// that bar (GUI_ITEM.GUI_NAV_BAR_KEY; without that column every item goes to the first
-    /// group), each running its GUI_ACTION. Items the user may not see are left out; inactive
-    /// or read-only ones are disabled. Selecting an item raises ItemSelected.
+    /// that bar (GUI_ITEM.GUI_NAV_BAR_KEY; an item that names no bar goes to the first group of
+    /// a bar that has no items of its own), each running its GUI_ACTION. Items the user may not
+    /// see are left out; inactive or read-only ones are disabled. Selecting an item raises
+    /// ItemSelected.
     /// </summary>
     public class ExplorerBar : UltraExplorerBar
     {
@@ -145,8 +146,10 @@ namespace ExplorerBarWork
         {
             DataTable wTable = mDataSet.GUI_ITEM;
             bool wLinked = wTable.Columns.Contains("GUI_NAV_BAR_KEY");
-            IEnumerable<DataRow> wRows = wTable.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted
-                && (wLinked ? r["GUI_NAV_BAR_KEY"] != DBNull.Value && Convert.ToDecimal(r["GUI_NAV_BAR_KEY"]) == aBar.GUI_NAV_BAR_KEY : aFirstGroup));
+            Func<DataRow, bool> wOwn = r => wLinked && r["GUI_NAV_BAR_KEY"] != DBNull.Value && Convert.ToDecimal(r["GUI_NAV_BAR_KEY"]) == aBar.GUI_NAV_BAR_KEY;
+            IEnumerable<DataRow> wLive = wTable.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted);
+            IEnumerable<DataRow> wRows = wLive.Any(wOwn) ? wLive.Where(wOwn)
+                : wLive.Where(r => aFirstGroup && (!wLinked || r["GUI_NAV_BAR_KEY"] == DBNull.Value));
             if (wTable.Columns.Contains("SEQUENCE_ID"))
             {
                 wRows = wRows.OrderBy(r => r["SEQUENCE_ID"] == DBNull.Value ? decimal.MaxValue : Convert.ToDecimal(r["SEQUENCE_ID"]));

@@ -384,7 +384,9 @@ namespace Velneto.LandeTor.Datastore.WebReference
             var unlinked = detail.LINKED_REPORT.Rows.Cast<DataRow>().Where(r => r.RowState == DataRowState.Deleted).Select(r => r["PPS_KEY", DataRowVersion.Original]).ToList();
             return () =>
             {
-                object group = linked.Count == 0 ? DBNull.Value : ServerDatabase.Value(QARow("PPS", owner), "LINKED_ID") ?? Db.NextKey("SITE_WORKLIST", "LINKED_ID");
+                // A LINKED_ID of 0 is no group (an unlinked study).
+                object current = ServerDatabase.Value(QARow("PPS", owner), "LINKED_ID");
+                object group = linked.Count == 0 ? DBNull.Value : current != null && Convert.ToDecimal(current) != 0 ? current : Db.NextKey("SITE_WORKLIST", "LINKED_ID");
                 foreach (object pps in unlinked.Concat(new[] { owner }).Concat(linked))
                 {
                     object value = unlinked.Contains(pps) ? DBNull.Value : group;

@@ -16,37 +16,64 @@ namespace RIS.Tests.Worklists
         [Fact]
         public void A_history_study_linked_from_the_pane_joins_the_open_study_and_unlinking_takes_it_out_again()
         {
-            BaseWorkListForm worklist = WorklistTab.Open("Reading WL", Session.Radiologist);
-            WorklistTab.Select(worklist, 3002m);
-            NavItemLauncher.Instance.Launch("Study Details");
-            ContextAwareForm details = null;
-            WorklistTab.Until(() => (details = WorklistTab.Shell(Session.Radiologist).ActiveMdiChild as ContextAwareForm) != null && details.CurrentContext != null && details.CurrentContext.SPSID == 3002m && details.CurrentContext.DSC != null);
-            BaseWorkListControl history = AllControls(details).OfType<BaseWorkListControl>().Single();
-            WorklistTab.Until(() => HistoryRow(history, 3003m) != null);
-
+            ContextAwareForm details = OpenDetails(3002m, out BaseWorkListControl history);
             using (Dialogs dialogs = new Dialogs())
             {
                 SelectInHistory(history, 3003m);
-                NavItemLauncher.Instance.Launch("Link Study");
-                WorklistTab.Pump(300);
+                ClickInMenu(history, "Link Study");
                 Assert.Empty(dialogs.Seen);
             }
             Assert.Contains(details.CurrentContext.DSC.ppsDetail.LINKED_REPORT, r => r.RowState != System.Data.DataRowState.Deleted && r.PPS_KEY == 3003m);
             Assert.True(details.HasChanges);
+            Member<System.Windows.Forms.IButtonControl>(details, "ok1").PerformClick();
+            WorklistTab.Pump(500);
+            // Saved, the two studies share a link group.
+            object group = WorklistTab.Study(3003m)["LINKED_ID"];
+            Assert.False(group is System.DBNull || System.Convert.ToDecimal(group) == 0m);
+            Assert.Equal(group, WorklistTab.Study(3002m)["LINKED_ID"]);
 
+            details = OpenDetails(3002m, out history);
             using (Dialogs dialogs = new Dialogs())
             {
                 SelectInHistory(history, 3003m);
-                NavItemLauncher.Instance.Launch("Unlink Study");
-                WorklistTab.Pump(300);
+                ClickInMenu(history, "Unlink Study");
                 Assert.Empty(dialogs.Seen);
             }
             Assert.DoesNotContain(details.CurrentContext.DSC.ppsDetail.LINKED_REPORT, r => r.RowState != System.Data.DataRowState.Deleted && r.PPS_KEY == 3003m);
+            Member<System.Windows.Forms.IButtonControl>(details, "ok1").PerformClick();
+            WorklistTab.Pump(500);
+            Assert.NotEqual(group, WorklistTab.Study(3003m)["LINKED_ID"]);
+        }
+
+        /// <summary>Opens Study Details of the Reading WL row and waits for its patient history pane.</summary>
+        private static ContextAwareForm OpenDetails(decimal aSPSID, out BaseWorkListControl aHistory)
+        {
+            BaseWorkListForm worklist = WorklistTab.Open("Reading WL", Session.Radiologist);
+            WorklistTab.Select(worklist, aSPSID);
+            NavItemLauncher.Instance.Launch("Study Details");
+            ContextAwareForm details = null;
+            WorklistTab.Until(() => (details = WorklistTab.Shell(Session.Radiologist).ActiveMdiChild as ContextAwareForm) != null && details.CurrentContext != null && details.CurrentContext.SPSID == aSPSID && details.CurrentContext.DSC != null);
+            BaseWorkListControl history = aHistory = AllControls(details).OfType<BaseWorkListControl>().Single();
+            WorklistTab.Until(() => HistoryRow(history, 3003m) != null);
+            return details;
         }
 
         private static UltraGridRow HistoryRow(BaseWorkListControl aHistory, decimal aSPSID)
         {
             return aHistory.ultraGrid1.Rows.Cast<UltraGridRow>().FirstOrDefault(r => r.Cells.Exists("SPS_ID") && r.Cells["SPS_ID"].Value is decimal && (decimal)r.Cells["SPS_ID"].Value == aSPSID);
+        }
+
+        /// <summary>Right-clicks the pane and clicks the item of that text in its menu.</summary>
+        private static void ClickInMenu(BaseWorkListControl aHistory, string aItem)
+        {
+            System.Windows.Forms.ContextMenuStrip menu = aHistory.ultraGrid1.ContextMenuStrip;
+            menu.Show(aHistory.ultraGrid1, new System.Drawing.Point(10, 10));
+            WorklistTab.Pump(200);
+            System.Windows.Forms.ToolStripItem item = menu.Items.Cast<System.Windows.Forms.ToolStripItem>().Single(i => i.Text == aItem);
+            // As a mouse click does: the menu raises ItemClicked (Mono's PerformClick does not).
+            typeof(System.Windows.Forms.ToolStrip).GetMethod("OnItemClicked", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(menu, new object[] { new System.Windows.Forms.ToolStripItemClickedEventArgs(item) });
+            menu.Close();
+            WorklistTab.Pump(300);
         }
 
         /// <summary>Selects the study's row in the pane, as a click does (the shell takes its context).</summary>
