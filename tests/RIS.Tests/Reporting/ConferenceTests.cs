@@ -96,6 +96,8 @@ namespace RIS.Tests.Reporting
         {
             Reporting.Shell(Session.Radiologist);
             ExamDoneWorklist();
+            // Moving and removing act on a conference's rows: an ordinary worklist does not offer them.
+            Assert.DoesNotContain(RISShellView.getInstance().NavigationExplorerBar.NavGroups.SelectMany(g => g.Value), i => i.Text.EndsWith("From Conference"));
             RISShellView.getInstance().CurrentContext = Reporting.Context(5601);
             using (new Dialogs(Pick("Tumour Board", "btnAdd")))
             {
