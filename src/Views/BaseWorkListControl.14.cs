@@ -252,11 +252,11 @@ namespace Velneto.LandeTor.UI.Views
         }
 
         /// <summary>
-        /// Enter on a data row does what a double click does.
+        /// Enter on a data row does what a double click does; in a filter cell it ends the typing.
         /// </summary>
         private void ultraGrid1_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyCode == Keys.Enter && !e.Control && !e.Alt && ultraGrid1.ActiveRow != null && ultraGrid1.ActiveRow.IsDataRow)
+            if (e.KeyCode == Keys.Enter && !e.Control && !e.Alt && ultraGrid1.ActiveRow != null && ultraGrid1.ActiveRow.IsDataRow && !(ultraGrid1.ActiveCell is UltraGridFilterCell))
             {
                 e.Handled = true;
                 DoubleClickGridRow(new DoubleClickRowEventArgs(ultraGrid1.ActiveRow, RowArea.Cell));
@@ -268,7 +268,7 @@ namespace Velneto.LandeTor.UI.Views
         /// </summary>
         private void ultraGrid1_KeyPress(object sender, KeyPressEventArgs e)
         {
-            if (e.KeyChar == (char)Keys.Enter && ultraGrid1.ActiveRow != null && ultraGrid1.ActiveRow.IsDataRow)
+            if (e.KeyChar == (char)Keys.Enter && ultraGrid1.ActiveRow != null && ultraGrid1.ActiveRow.IsDataRow && !(ultraGrid1.ActiveCell is UltraGridFilterCell))
             {
                 e.Handled = true;
             }
@@ -350,7 +350,11 @@ namespace Velneto.LandeTor.UI.Views
                     && column.FilterOperandStyle != FilterOperandStyle.None;
                 customFilterToolStripMenuItem.Visible = dateColumn;
                 remmoveCustomFilterToolStripMenuItem.Visible = dateColumn && ultraGrid1.DisplayLayout.Bands[0].ColumnFilters[column].FilterConditions.Count > 0;
-                contextMenuFilterRow.Show(ultraGrid1, e.Location);
+                // A menu with none of its items offered is not shown.
+                if (contextMenuFilterRow.Items.Cast<ToolStripItem>().Any(i => i.Available))
+                {
+                    contextMenuFilterRow.Show(ultraGrid1, e.Location);
+                }
             }
         }
 

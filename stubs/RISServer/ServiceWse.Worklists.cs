@@ -33,6 +33,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
         /// </summary>
         protected static DataRow[] Sorted(DataRow[] rows, WorklistFilter filter)
         {
+            rows = Filtered(rows, filter);
             DataTable sort = filter == null ? null : filter.Tables["SORT"];
             if (sort == null || rows.Length == 0)
                 return rows;
@@ -50,6 +51,59 @@ namespace Velneto.LandeTor.Datastore.WebReference
                     ordered = descending ? ordered.ThenByDescending(key, Comparer<object>.Default) : ordered.ThenBy(key, Comparer<object>.Default);
             }
             return ordered == null ? rows : ordered.ToArray();
+        }
+
+        /// <summary>
+        /// The rows that meet every condition of the filter's FILTER table (COLUMN_NAME, OPERATOR, VALUE:
+        /// the filter row of a paged worklist). Text is compared without case; a date without a time
+        /// stands for its day.
+        /// </summary>
+        private static DataRow[] Filtered(DataRow[] rows, WorklistFilter filter)
+        {
+            DataTable conditions = filter == null ? null : filter.Tables["FILTER"];
+            if (conditions == null || rows.Length == 0)
+                return rows;
+            foreach (DataRow c in conditions.Rows)
+            {
+                string column = Convert.ToString(c["COLUMN_NAME"]), op = Convert.ToString(c["OPERATOR"]), value = Convert.ToString(c["VALUE"]);
+                if (!rows[0].Table.Columns.Contains(column) || value.Length == 0)
+                    continue;
+                rows = rows.Where(r => Meets(r[column], op, value)).ToArray();
+            }
+            return rows;
+        }
+
+        private static bool Meets(object cell, string op, string value)
+        {
+            DateTime day;
+            int order;
+            if (cell is DateTime && DateTime.TryParse(value, out day))
+                order = day.TimeOfDay == TimeSpan.Zero ? ((DateTime)cell).Date.CompareTo(day) : ((DateTime)cell).CompareTo(day);
+            else if (cell is decimal || cell is int || cell is long || cell is double)
+            {
+                decimal number;
+                order = decimal.TryParse(value, out number) ? Convert.ToDecimal(cell).CompareTo(number) : 1;
+            }
+            else
+                order = string.Compare(Convert.ToString(cell), value, StringComparison.CurrentCultureIgnoreCase);
+            string text = Convert.ToString(cell, System.Globalization.CultureInfo.CurrentCulture).ToLower();
+            string operand = value.ToLower();
+            switch (op)
+            {
+                case "NotEquals": return order != 0;
+                case "LessThan": return order < 0;
+                case "LessThanOrEqualTo": return order <= 0;
+                case "GreaterThan": return order > 0;
+                case "GreaterThanOrEqualTo": return order >= 0;
+                case "StartsWith": return text.StartsWith(operand);
+                case "DoesNotStartWith": return !text.StartsWith(operand);
+                case "EndsWith": return text.EndsWith(operand);
+                case "DoesNotEndWith": return !text.EndsWith(operand);
+                case "Contains": return text.Contains(operand);
+                case "DoesNotContain": return !text.Contains(operand);
+                case "Like": return System.Text.RegularExpressions.Regex.IsMatch(text, "^" + System.Text.RegularExpressions.Regex.Escape(operand).Replace("\\*", ".*").Replace("\\?", ".") + "$");
+                default: return order == 0;
+            }
         }
 
         /// <summary>A page of rows, as the SITE_WORKLIST table of the container's DataSet.</summary>

@@ -818,7 +818,8 @@ namespace Infragistics.Win.UltraWinGrid
                 gc.Width = Math.Max(c.Width, 5);
                 if (c.MinWidth > 0) gc.MinimumWidth = Math.Min(c.MinWidth, gc.Width);
                 gc.SortMode = DataGridViewColumnSortMode.Programmatic;
-                gc.ReadOnly = readOnlyBand || c.CellActivation != Activation.AllowEdit || c.Style == ColumnStyle.Image;
+                // Text columns stay open for the filter row's cells; their data cells are refused in View_CellBeginEdit.
+                gc.ReadOnly = !(gc is DataGridViewTextBoxColumn) && (readOnlyBand || c.CellActivation != Activation.AllowEdit || c.Style == ColumnStyle.Image);
                 Appearance ha = c.Header.AppearanceOrNull;
                 if (ha != null) ha.ApplyTo(gc.HeaderCell.Style, Font);
                 mView.Columns.Add(gc);
@@ -958,7 +959,8 @@ namespace Infragistics.Win.UltraWinGrid
                 if (r.IsFilterRow)
                 {
                     value = gr.Cells[i] is DataGridViewTextBoxCell || gr.Cells[i] is DataGridViewComboBoxCell ? cell.Text : EmptyValue(gr.Cells[i]);
-                    if (!(gr.Cells[i] is DataGridViewTextBoxCell)) gr.Cells[i].ReadOnly = true;
+                    // Filter cells take typing where the band's data cells are read-only.
+                    gr.Cells[i].ReadOnly = !(gr.Cells[i] is DataGridViewTextBoxCell);
                 }
                 else if (r.Band != mLayout.Bands[0] && !(gr.Cells[i] is DataGridViewTextBoxCell))
                 {
@@ -1923,10 +1925,15 @@ namespace Infragistics.Win.UltraWinGrid
             {
                 UltraGridFilterCell fc = (UltraGridFilterCell)row.Cells[column];
                 fc.Value = shown == null ? null : shown.ToString();
-                fc.ApplyFilters();
-                FilterCellValueChangedEventArgs fe = new FilterCellValueChangedEventArgs(fc);
-                if (FilterCellValueChanged != null) FilterCellValueChanged(this, fe);
-                if (AfterRowFilterChanged != null) AfterRowFilterChanged(this, new AfterRowFilterChangedEventArgs(column, column.Band.ColumnFilters[column]));
+                // The filter remakes the view's rows: that waits until the view has ended the edit.
+                Action apply = delegate
+                {
+                    fc.ApplyFilters();
+                    FilterCellValueChangedEventArgs fe = new FilterCellValueChangedEventArgs(fc);
+                    if (FilterCellValueChanged != null) FilterCellValueChanged(this, fe);
+                    if (AfterRowFilterChanged != null) AfterRowFilterChanged(this, new AfterRowFilterChangedEventArgs(column, column.Band.ColumnFilters[column]));
+                };
+                if (!BeginInvokeSafe(apply)) apply();
                 return;
             }
             UltraGridCell cell = row.Cells[column];
@@ -2177,6 +2184,12 @@ namespace Infragistics.Win.UltraWinGrid
 
             protected override bool ProcessDataGridViewKey(KeyEventArgs e)
             {
+                // Enter in a filter cell ends the typing there; the filter applies and the cell stays current.
+                if (e.KeyCode == Keys.Enter && IsCurrentCellInEditMode && CurrentCell != null && mOwner.RowOfViewIndex(CurrentCell.RowIndex) is UltraGridFilterRow)
+                {
+                    EndEdit();
+                    return true;
+                }
                 if (e.KeyCode == Keys.Delete && !IsCurrentCellInEditMode && mOwner.mSelected.Rows.Count > 0
                     && mOwner.mLayout.Bands[0].Resolve(o => o.AllowDelete, DefaultableBoolean.True) == DefaultableBoolean.True
                     && mOwner.mLayout.Bands[0].Resolve(o => o.AllowUpdate, DefaultableBoolean.True) != DefaultableBoolean.False)

@@ -75,7 +75,10 @@ namespace Infragistics.Win.UltraWinGrid
             {
                 UltraGridBase grid = Row.Grid;
                 if (grid != null && grid.IsEditing(this)) return grid.EditText;
-                return mValue == null ? string.Empty : mValue.ToString();
+                if (mValue != null) return mValue.ToString();
+                // A filter row made afresh (rows bound again) shows the operand its column is filtered by.
+                ColumnFilter filter = Column.Band.ColumnFilters[Column];
+                return filter.FilterConditions.Count == 1 ? System.Convert.ToString(filter.FilterConditions[0].CompareValue) : string.Empty;
             }
         }
 

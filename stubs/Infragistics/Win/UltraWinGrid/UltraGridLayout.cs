@@ -97,6 +97,12 @@ namespace Infragistics.Win.UltraWinGrid
         {
             LayoutData data = (LayoutData)new BinaryFormatter().Deserialize(stream);
             UltraGridLayout read = data.ToLayout();
+            // Only bands, columns, sorts and filters were saved: the layout's other settings stay.
+            read.mOverride.CopyFrom(mOverride);
+            read.mAutoFitStyle = mAutoFitStyle;
+            read.ViewStyle = ViewStyle;
+            read.ViewStyleBand = ViewStyleBand;
+            read.Scrollbars = Scrollbars;
             CopyFrom(read, categories);
         }
 
