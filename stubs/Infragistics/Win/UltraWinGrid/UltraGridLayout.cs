@@ -16,6 +16,8 @@ namespace Infragistics.Win.UltraWinGrid
         private readonly ValueListsCollection mValueLists = new ValueListsCollection();
         private Appearance mAppearance, mCaptionAppearance;
         internal UltraGridBase mGrid;
+        // A layout read from a stream holds its bands only (what Save writes): loading it leaves the rest.
+        private bool mBandsOnly;
 
         public UltraGridLayout()
         {
@@ -74,6 +76,7 @@ namespace Infragistics.Win.UltraWinGrid
         {
             UltraGridLayout copy = new UltraGridLayout();
             copy.CopyFrom(this, categories);
+            copy.mBandsOnly = mBandsOnly;
             return copy;
         }
 
@@ -97,13 +100,9 @@ namespace Infragistics.Win.UltraWinGrid
         {
             LayoutData data = (LayoutData)new BinaryFormatter().Deserialize(stream);
             UltraGridLayout read = data.ToLayout();
-            // Only bands, columns, sorts and filters were saved: the layout's other settings stay.
-            read.mOverride.CopyFrom(mOverride);
-            read.mAutoFitStyle = mAutoFitStyle;
-            read.ViewStyle = ViewStyle;
-            read.ViewStyleBand = ViewStyleBand;
-            read.Scrollbars = Scrollbars;
+            read.mBandsOnly = true;
             CopyFrom(read, categories);
+            mBandsOnly = mGrid == null;
         }
 
         public void Save(Stream stream)
@@ -122,12 +121,15 @@ namespace Infragistics.Win.UltraWinGrid
             if (mGrid != null) mGrid.BeginUpdate();
             try
             {
-                mOverride.CopyFrom(source.mOverride);
-                mAutoFitStyle = source.mAutoFitStyle;
-                ViewStyle = source.ViewStyle;
-                ViewStyleBand = source.ViewStyleBand;
-                Scrollbars = source.Scrollbars;
-                if (source.mAppearance != null) Appearance = (Appearance)source.mAppearance.Clone();
+                if (!source.mBandsOnly)
+                {
+                    mOverride.CopyFrom(source.mOverride);
+                    mAutoFitStyle = source.mAutoFitStyle;
+                    ViewStyle = source.ViewStyle;
+                    ViewStyleBand = source.ViewStyleBand;
+                    Scrollbars = source.Scrollbars;
+                    if (source.mAppearance != null) Appearance = (Appearance)source.mAppearance.Clone();
+                }
                 for (int i = 0; i < source.Bands.Count; i++)
                 {
                     UltraGridBand sb = source.Bands[i];
