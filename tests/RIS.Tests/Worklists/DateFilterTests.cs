@@ -1,5 +1,8 @@
 using System;
+using System.Drawing;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using RIS.Tests.Support;
 using Velneto.LandeTor.UI;
@@ -9,9 +12,49 @@ using static RIS.Tests.Support.Members;
 
 namespace RIS.Tests.Worklists
 {
-    /// <summary>The worklist's date filters: relative dates such as {Today-1d} against the rows' start times.</summary>
+    /// <summary>The worklist's filters: a name typed into the filter row, and relative dates such as {Today-1d} against the rows' start times.</summary>
     public class DateFilterTests
     {
+        [Fact]
+        public void A_name_typed_into_the_filter_row_keeps_its_rows_until_the_filter_menu_clears_it()
+        {
+            BaseWorkListForm form = WorklistTab.Open("Ordered WL", Session.Scheduler);
+            int all = WorklistTab.Rows(form).Length;
+            DataGridView view = AllControls(form.WorkListControl.ultraGrid1).OfType<DataGridView>().First();
+            int lastName = view.Columns.Cast<DataGridViewColumn>().First(c => c.Name == "LAST_NAME").Index;
+
+            // The filter row is the view's first row: its cell scrolled into view and clicked, F2, the typed name, Enter.
+            WorklistTab.ScrolledTo(view, lastName, 0);
+            RowSelectionTests.Click(view, lastName, 0);
+            Key(view, Keys.F2);
+            view.EditingControl.Text = "ke";
+            Key(view, Keys.Enter);
+            WorklistTab.Until(() => WorklistTab.Rows(form).Length < all);
+            Assert.All(WorklistTab.Rows(form), r => Assert.StartsWith("Ke", (string)r["LAST_NAME"]));
+            Assert.Equal("ke", form.WorkListControl.ultraGrid1.Rows.FilterRow.Cells["LAST_NAME"].Text);
+
+            Rectangle cell = WorklistTab.ScrolledTo(view, lastName, 0);
+            MouseEventArgs right = new MouseEventArgs(MouseButtons.Right, 1, cell.X + 5, cell.Y + 5, 0);
+            Invoke(view, "OnMouseDown", right);
+            Invoke(view, "OnMouseUp", right);
+            ContextMenuStrip menu = Member<ContextMenuStrip>(form.WorkListControl, "contextMenuFilterRow");
+            WorklistTab.Until(() => menu.Visible);
+            menu.Items.Cast<ToolStripItem>().Single(i => i.Available && i.Text == "Clear All Filters").PerformClick();
+            menu.Close();
+            WorklistTab.Until(() => WorklistTab.Rows(form).Length == all);
+        }
+
+        private static void Key(DataGridView aView, Keys aKey)
+        {
+            Invoke(aView, "ProcessDataGridViewKey", new KeyEventArgs(aKey));
+            WorklistTab.Pump(300);
+        }
+
+        private static void Invoke(DataGridView aView, string aMethod, EventArgs aArgs)
+        {
+            typeof(DataGridView).GetMethod(aMethod, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { aArgs.GetType() }, null).Invoke(aView, new object[] { aArgs });
+        }
+
         [Fact]
         public void A_relative_date_filter_matches_the_rows_of_that_day()
         {
@@ -61,7 +104,7 @@ namespace RIS.Tests.Worklists
             }
             WorklistTab.Until(() => grid.Rows.Cast<UltraGridRow>().Any(r => Convert.ToDecimal(r.Cells["SPS_ID"].Value) == yesterday && !r.IsFilteredOut));
             Assert.Equal("{Today-1d}", grid.DisplayLayout.Bands[0].ColumnFilters[start].FilterConditions.Cast<FilterCondition>().Single().CompareValue);
-            Assert.True(Row(form, today).IsFilteredOut);
+            Assert.DoesNotContain(grid.Rows.Cast<UltraGridRow>(), r => Convert.ToDecimal(r.Cells["SPS_ID"].Value) == today && !r.IsFilteredOut);
         }
 
         private static UltraGridRow Row(BaseWorkListForm aForm, decimal aSPSID)

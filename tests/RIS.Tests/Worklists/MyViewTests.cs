@@ -14,7 +14,7 @@ namespace RIS.Tests.Worklists
     public class MyViewTests
     {
         [Fact]
-        public void A_saved_my_view_brings_back_its_layout_when_applied()
+        public void A_saved_my_view_brings_back_its_layout_when_applied_and_rows_are_still_picked_by_a_click()
         {
             BaseWorkListForm form = WorklistTab.Open("Ordered WL", Session.Scheduler);
             UltraGridColumn accession = form.WorkListControl.ultraGrid1.DisplayLayout.Bands[0].Columns["ACCESSION_NUMBER"];
@@ -44,7 +44,21 @@ namespace RIS.Tests.Worklists
 
                 form.WorkListControl.tsMyViewToolStrip.Items.Cast<ToolStripItem>().Single(b => b.Text == name).PerformClick();
                 WorklistTab.Pump(500);
-                Assert.True(form.WorkListControl.ultraGrid1.DisplayLayout.Bands[0].Columns["ACCESSION_NUMBER"].Hidden);
+                UltraGrid grid = form.WorkListControl.ultraGrid1;
+                Assert.True(grid.DisplayLayout.Bands[0].Columns["ACCESSION_NUMBER"].Hidden);
+
+                // The view keeps the worklist's own ways: the filter row, and a click in a cell selects its row.
+                DataGridView view = AllControls(grid).OfType<DataGridView>().First();
+                Assert.NotNull(grid.Rows.FilterRow);
+                grid.Selected.Rows.Clear();
+                RowSelectionTests.Click(view, view.Columns.Cast<DataGridViewColumn>().First(c => c.Name == "LAST_NAME").Index, 1);
+                Assert.Single(grid.Selected.Rows);
+                using (Dialogs answers = new Dialogs(DialogResult.Cancel))
+                {
+                    Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Set Technologist");
+                    WorklistTab.Pump(500);
+                    Assert.StartsWith("Set technologist", Assert.Single(answers.Seen));
+                }
             }
             finally
             {

@@ -81,15 +81,7 @@ namespace RIS.Tests.Worklists
         {
             DataGridView view = AllControls(aForm.WorkListControl.ultraGrid1).OfType<DataGridView>().First();
             int index = view.Columns.Cast<DataGridViewColumn>().Single(c => c.Tag is UltraGridColumn && ((UltraGridColumn)c.Tag).Key == aColumnKey).Index;
-            Rectangle header = view.GetCellDisplayRectangle(index, -1, false);
-            // A header past the grid's width is scrolled in first, as the user drags the grid's scroll bar to reach it.
-            if (header.Right > view.ClientSize.Width)
-            {
-                ScrollBar bar = (ScrollBar)typeof(DataGridView).GetProperty("HorizontalScrollBar", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view, null);
-                bar.Value = Math.Min(header.X - view.RowHeadersWidth, bar.Maximum);
-                typeof(ScrollBar).GetMethod("OnScroll", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(bar, new object[] { new ScrollEventArgs(ScrollEventType.ThumbPosition, bar.Value) });
-                header = view.GetCellDisplayRectangle(index, -1, false);
-            }
+            Rectangle header = WorklistTab.ScrolledTo(view, index, -1);
             MouseEventArgs mouse = new MouseEventArgs(aButton, 1, header.X + 5, header.Y + 5, 0);
             object args = aEvent == "OnColumnHeaderMouseClick" ? (object)new DataGridViewCellMouseEventArgs(index, -1, 5, 5, mouse) : mouse;
             typeof(DataGridView).GetMethod(aEvent, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { args.GetType() }, null).Invoke(view, new[] { args });

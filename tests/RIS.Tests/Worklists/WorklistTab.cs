@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Diagnostics;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using RIS.Tests.Support;
 using Infragistics.Win.UltraWinGrid;
@@ -142,6 +143,20 @@ namespace RIS.Tests.Worklists
                 return DialogResult.OK;
             }
             return aDialog.AcceptButton == null && AllControls(aDialog).OfType<Button>().Any(b => b.Text == "&Yes" || b.Text == "Yes") ? DialogResult.Yes : DialogResult.OK;
+        }
+
+        /// <summary>The cell's rectangle in the grid's view; a cell past the view's width is scrolled in first, as the user drags the scroll bar to reach it.</summary>
+        public static System.Drawing.Rectangle ScrolledTo(DataGridView aView, int aColumn, int aRow)
+        {
+            System.Drawing.Rectangle cell = aView.GetCellDisplayRectangle(aColumn, aRow, false);
+            if (cell.Right > aView.ClientSize.Width)
+            {
+                ScrollBar bar = (ScrollBar)typeof(DataGridView).GetProperty("HorizontalScrollBar", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(aView, null);
+                bar.Value = Math.Min(cell.X - aView.RowHeadersWidth, bar.Maximum);
+                typeof(ScrollBar).GetMethod("OnScroll", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(bar, new object[] { new ScrollEventArgs(ScrollEventType.ThumbPosition, bar.Value) });
+                cell = aView.GetCellDisplayRectangle(aColumn, aRow, false);
+            }
+            return cell;
         }
 
         public static void Pump(int aMilliseconds)
