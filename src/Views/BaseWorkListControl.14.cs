@@ -133,8 +133,9 @@ namespace Velneto.LandeTor.UI.Views
         }
 
         /// <summary>
-        /// The shell follows this grid's selection when the grid's form is the active tab, or when
-        /// it is the patient history of the active form and that history is applied to the shell.
+        /// The shell follows this grid's selection when the grid's form is the active tab or the
+        /// worklist of the active study screen, or when it is the patient history of the active
+        /// form and that history is applied to the shell.
         /// </summary>
         private bool IsFeedingShellContext()
         {
@@ -148,7 +149,9 @@ namespace Velneto.LandeTor.UI.Views
             {
                 return history.ApplyPHContextOnMain && history.ParentRISForm != null && history.ParentRISForm == activeTab;
             }
-            return this.ParentForm is BaseWorkListForm && (activeTab == null || activeTab == this.ParentForm);
+            // A study screen that steps through this worklist (Next, Previous) follows its selected row.
+            ContextAwareForm screen = activeTab as ContextAwareForm;
+            return this.ParentForm is BaseWorkListForm && (activeTab == null || activeTab == this.ParentForm || (screen != null && screen.WorklistForm == this.ParentForm));
         }
 
         /// <summary>
