@@ -51,7 +51,9 @@ namespace RIS.Tests.Worklists
                 DataGridView view = AllControls(grid).OfType<DataGridView>().First();
                 Assert.NotNull(grid.Rows.FilterRow);
                 grid.Selected.Rows.Clear();
-                RowSelectionTests.Click(view, view.Columns.Cast<DataGridViewColumn>().First(c => c.Name == "LAST_NAME").Index, 1);
+                int lastName = view.Columns.Cast<DataGridViewColumn>().First(c => c.Name == "LAST_NAME").Index;
+                WorklistTab.ScrolledTo(view, lastName, 1);
+                RowSelectionTests.Click(view, lastName, 1);
                 Assert.Single(grid.Selected.Rows);
                 using (Dialogs answers = new Dialogs(DialogResult.Cancel))
                 {
