@@ -105,6 +105,9 @@ namespace RIS.Tests.Worklists
             WorklistTab.Until(() => grid.Rows.Cast<UltraGridRow>().Any(r => Convert.ToDecimal(r.Cells["SPS_ID"].Value) == yesterday && !r.IsFilteredOut));
             Assert.Equal("{Today-1d}", grid.DisplayLayout.Bands[0].ColumnFilters[start].FilterConditions.Cast<FilterCondition>().Single().CompareValue);
             Assert.DoesNotContain(grid.Rows.Cast<UltraGridRow>(), r => Convert.ToDecimal(r.Cells["SPS_ID"].Value) == today && !r.IsFilteredOut);
+            // The filter is cleared again, so later uses of the worklist list all its rows.
+            Member<System.Windows.Forms.ToolStripMenuItem>(form.WorkListControl, "clearAllFiltersToolStripMenuItem").PerformClick();
+            WorklistTab.Until(() => grid.Rows.Cast<UltraGridRow>().Any(r => Convert.ToDecimal(r.Cells["SPS_ID"].Value) == today));
         }
 
         private static UltraGridRow Row(BaseWorkListForm aForm, decimal aSPSID)
