@@ -121,7 +121,7 @@ namespace RIS.Tests.Worklists
         [Fact]
         public void A_folder_picked_by_its_row_selector_shows_its_notes()
         {
-            BaseWorkListForm worklist = WorklistTab.Open(null, Session.Administrator, "Exam Done WL");
+            BaseWorkListForm worklist = WorklistTab.Open("Exam Done WL", Session.Administrator);
             WorklistTab.Select(worklist, 603);
             NavItemLauncher.Instance.Launch("Film Management");
             ContextAwareFilmManagement form = null;
