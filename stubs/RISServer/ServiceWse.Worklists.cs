@@ -29,14 +29,17 @@ namespace Velneto.LandeTor.Datastore.WebReference
 
         /// <summary>
         /// The rows in the order the filter's SORT table asks (COLUMN_NAME, DESCENDING; the first
-        /// entry sorts first), as a paged worklist sorts on the server; unsorted without one.
+        /// entry sorts first), as a paged worklist sorts on the server.
         /// </summary>
         protected static DataRow[] Sorted(DataRow[] rows, WorklistFilter filter)
         {
             rows = Filtered(rows, filter);
             DataTable sort = filter == null ? null : filter.Tables["SORT"];
-            if (sort == null || rows.Length == 0)
+            if (rows.Length == 0)
                 return rows;
+            // Unsorted, the rows come in their original order: by SITE_WORKLIST_KEY, the order the client's grid keeps by default.
+            if (sort == null || sort.Rows.Count == 0)
+                return rows[0].Table.Columns.Contains("SITE_WORKLIST_KEY") ? rows.OrderBy(r => r["SITE_WORKLIST_KEY"] as decimal?).ToArray() : rows;
             IOrderedEnumerable<DataRow> ordered = null;
             foreach (DataRow entry in sort.Rows)
             {

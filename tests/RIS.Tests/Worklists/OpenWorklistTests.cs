@@ -41,5 +41,26 @@ namespace RIS.Tests.Worklists
             WorklistTab.Until(() => !WorklistTab.Rows(form).Any(r => first.Contains((decimal)r["SITE_WORKLIST_KEY"])));
             Assert.InRange(WorklistTab.Rows(form).Length, 1, 5);
         }
+
+        [Fact]
+        public void The_previous_page_button_comes_back_to_the_first_page_as_first_shown()
+        {
+            BaseWorkListForm form = WorklistTab.Open("MR WL", Session.Scheduler);
+            decimal[] first = Keys(form);
+            ToolStripItem[] buttons = AllControls(form).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).ToArray();
+
+            buttons.Single(b => b.Name == "tsbNextPage").PerformClick();
+            WorklistTab.Until(() => form.Text.Contains("Page: 2") && !Keys(form).SequenceEqual(first));
+            decimal[] second = Keys(form);
+            buttons.Single(b => b.Name == "tsbPreviousPage").PerformClick();
+            WorklistTab.Until(() => form.Text.Contains("Page: 1") && !Keys(form).SequenceEqual(second));
+
+            Assert.Equal(first, Keys(form));
+        }
+
+        private static decimal[] Keys(BaseWorkListForm aForm)
+        {
+            return WorklistTab.Rows(aForm).Select(r => (decimal)r["SITE_WORKLIST_KEY"]).ToArray();
+        }
     }
 }
