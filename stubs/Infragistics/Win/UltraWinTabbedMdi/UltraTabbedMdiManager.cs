@@ -211,8 +211,9 @@ namespace Infragistics.Win.UltraWinTabbedMdi
                 if (e.Cancel) return;
             }
             if (!tab.Form.Visible) tab.Form.Visible = true;
-            tab.Form.BringToFront();
+            // Activated first: Mono takes a child brought to the front as active already and then raises no Activated.
             tab.Form.Activate();
+            tab.Form.BringToFront();
             tab.Form.Focus();
             UpdateStrip();
         }
