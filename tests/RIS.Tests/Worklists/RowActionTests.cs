@@ -23,6 +23,27 @@ namespace RIS.Tests.Worklists
         }
 
         [Fact]
+        public void Auto_refresh_wl_drops_a_study_arrived_on_the_ordered_tab_once_its_tab_is_picked_again()
+        {
+            decimal sps = WorklistTab.NewStudy(205, "XR Hip 3090");
+            BaseWorkListForm auto = WorklistTab.Open("Auto Refresh WL", Session.Scheduler);
+            Assert.Contains(WorklistTab.Rows(auto), r => Equals(r["SPS_ID"], sps));
+            BaseWorkListForm ordered = WorklistTab.Open("Ordered WL", Session.Scheduler);
+            WorklistTab.Select(ordered, sps);
+            using (new Dialogs())
+            {
+                NavItemLauncher.Instance.Launch("Arrive");
+                WorklistTab.Pump(500);
+            }
+
+            // The user picks the Auto refresh tab on the tab strip and waits.
+            ToolStripItem tab = AllControls(WorklistTab.Shell(Session.Scheduler)).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>())
+                .Single(b => b.Tag is Infragistics.Win.UltraWinTabbedMdi.MdiTab && ((Infragistics.Win.UltraWinTabbedMdi.MdiTab)b.Tag).Form == auto);
+            tab.PerformClick();
+            WorklistTab.Until(() => !WorklistTab.Rows(auto).Any(r => Equals(r["SPS_ID"], sps)));
+        }
+
+        [Fact]
         public void Change_status_moves_the_selected_study_to_the_actions_status()
         {
             BaseWorkListForm form = WorklistTab.Open("Ordered WL", Session.Scheduler);
