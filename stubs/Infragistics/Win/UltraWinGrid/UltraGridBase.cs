@@ -1804,6 +1804,8 @@ namespace Infragistics.Win.UltraWinGrid
                 return;
             }
             UltraGridColumn column = ColumnOfViewCell(row, e.ColumnIndex);
+            // A click in a filter cell starts its editing at once, as the grid's filter row does.
+            if (row.IsFilterRow && column != null && !mView.IsCurrentCellInEditMode && mView.CurrentCell != null && mView.CurrentCell.RowIndex == e.RowIndex) mView.BeginEdit(false);
             if (column != null && ClickCell != null) ClickCell(this, new ClickCellEventArgs(row.Cells[column]));
         }
 
