@@ -52,8 +52,9 @@ namespace RIS.Tests.Worklists
                 Assert.NotNull(grid.Rows.FilterRow);
                 grid.Selected.Rows.Clear();
                 int lastName = view.Columns.Cast<DataGridViewColumn>().First(c => c.Name == "LAST_NAME").Index;
-                WorklistTab.ScrolledTo(view, lastName, 1);
-                RowSelectionTests.Click(view, lastName, 1);
+                int row = view.Rows.Cast<DataGridViewRow>().First(r => r.Index > 0 && r.Displayed).Index;
+                WorklistTab.ScrolledTo(view, lastName, row);
+                RowSelectionTests.Click(view, lastName, row);
                 Assert.Single(grid.Selected.Rows);
                 using (Dialogs answers = new Dialogs(DialogResult.Cancel))
                 {

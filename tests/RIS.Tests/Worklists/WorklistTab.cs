@@ -145,14 +145,15 @@ namespace RIS.Tests.Worklists
             return aDialog.AcceptButton == null && AllControls(aDialog).OfType<Button>().Any(b => b.Text == "&Yes" || b.Text == "Yes") ? DialogResult.Yes : DialogResult.OK;
         }
 
-        /// <summary>The cell's rectangle in the grid's view; a cell past the view's width is scrolled in first, as the user drags the scroll bar to reach it.</summary>
+        /// <summary>The cell's rectangle in the grid's view; a cell out of the view's width is scrolled in first, as the user drags the scroll bar to reach it.</summary>
         public static System.Drawing.Rectangle ScrolledTo(DataGridView aView, int aColumn, int aRow)
         {
             System.Drawing.Rectangle cell = aView.GetCellDisplayRectangle(aColumn, aRow, false);
-            if (cell.Right > aView.ClientSize.Width)
+            if (cell.IsEmpty || cell.Right > aView.ClientSize.Width)
             {
                 ScrollBar bar = (ScrollBar)typeof(DataGridView).GetProperty("HorizontalScrollBar", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(aView, null);
-                bar.Value = Math.Min(cell.X - aView.RowHeadersWidth, bar.Maximum);
+                int offset = aView.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible && c.DisplayIndex < aView.Columns[aColumn].DisplayIndex).Sum(c => c.Width);
+                bar.Value = Math.Min(offset, bar.Maximum);
                 typeof(ScrollBar).GetMethod("OnScroll", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(bar, new object[] { new ScrollEventArgs(ScrollEventType.ThumbPosition, bar.Value) });
                 cell = aView.GetCellDisplayRectangle(aColumn, aRow, false);
             }
