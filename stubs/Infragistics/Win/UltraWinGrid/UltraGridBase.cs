@@ -818,8 +818,8 @@ namespace Infragistics.Win.UltraWinGrid
                 gc.Width = Math.Max(c.Width, 5);
                 if (c.MinWidth > 0) gc.MinimumWidth = Math.Min(c.MinWidth, gc.Width);
                 gc.SortMode = DataGridViewColumnSortMode.Programmatic;
-                // Text columns stay open for the filter row's cells; their data cells are refused in View_CellBeginEdit.
-                gc.ReadOnly = !(gc is DataGridViewTextBoxColumn) && (readOnlyBand || c.CellActivation != Activation.AllowEdit || c.Style == ColumnStyle.Image);
+                // Under a filter row, text columns stay open for its cells; their data cells are refused in View_CellBeginEdit.
+                gc.ReadOnly = !(gc is DataGridViewTextBoxColumn && mRows.FilterRow != null) && (readOnlyBand || c.CellActivation != Activation.AllowEdit || c.Style == ColumnStyle.Image);
                 Appearance ha = c.Header.AppearanceOrNull;
                 if (ha != null) ha.ApplyTo(gc.HeaderCell.Style, Font);
                 mView.Columns.Add(gc);
