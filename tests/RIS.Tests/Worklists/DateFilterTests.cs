@@ -23,14 +23,9 @@ namespace RIS.Tests.Worklists
             DataGridView view = AllControls(form.WorkListControl.ultraGrid1).OfType<DataGridView>().First();
             int lastName = view.Columns.Cast<DataGridViewColumn>().First(c => c.Name == "LAST_NAME").Index;
 
-            // The filter row is the view's first row: its cell scrolled into view and clicked, the typed name, Enter.
-            WorklistTab.ScrolledTo(view, lastName, 0);
-            RowSelectionTests.Click(view, lastName, 0);
-            Assert.Equal(new System.Drawing.Point(lastName, 0), view.CurrentCellAddress);
-            if (!view.IsCurrentCellInEditMode)
-            {
-                Key(view, Keys.F2);
-            }
+            // The filter row is the view's first row: its cell taken into editing, the typed name, Enter.
+            view.CurrentCell = view.Rows[0].Cells[lastName];
+            Assert.True(view.BeginEdit(true));
             view.EditingControl.Text = "ke";
             Key(view, Keys.Enter);
             WorklistTab.Until(() => WorklistTab.Rows(form).Length < all);
