@@ -133,8 +133,9 @@ namespace Velneto.LandeTor.UI.Views
         }
 
         /// <summary>
-        /// The shell follows this grid's selection when the grid's form is the active tab, or when
-        /// it is the patient history of the active form and that history is applied to the shell.
+        /// The shell follows this grid's selection when the grid's form is the active tab or the
+        /// worklist of the active study screen, or when it is the patient history of the active
+        /// form and that history is applied to the shell.
         /// </summary>
         private bool IsFeedingShellContext()
         {
@@ -148,7 +149,9 @@ namespace Velneto.LandeTor.UI.Views
             {
                 return history.ApplyPHContextOnMain && history.ParentRISForm != null && history.ParentRISForm == activeTab;
             }
-            return this.ParentForm is BaseWorkListForm && (activeTab == null || activeTab == this.ParentForm);
+            // A study screen that steps through this worklist (Next, Previous) follows its selected row.
+            ContextAwareForm screen = activeTab as ContextAwareForm;
+            return this.ParentForm is BaseWorkListForm && (activeTab == null || activeTab == this.ParentForm || (screen != null && screen.WorklistForm == this.ParentForm));
         }
 
         /// <summary>
@@ -252,11 +255,11 @@ namespace Velneto.LandeTor.UI.Views
         }
 
         /// <summary>
-        /// Enter on a data row does what a double click does.
+        /// Enter on a data row does what a double click does; in a filter cell it ends the typing.
         /// </summary>
         private void ultraGrid1_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyCode == Keys.Enter && !e.Control && !e.Alt && ultraGrid1.ActiveRow != null && ultraGrid1.ActiveRow.IsDataRow)
+            if (e.KeyCode == Keys.Enter && !e.Control && !e.Alt && ultraGrid1.ActiveRow != null && ultraGrid1.ActiveRow.IsDataRow && !(ultraGrid1.ActiveCell is UltraGridFilterCell))
             {
                 e.Handled = true;
                 DoubleClickGridRow(new DoubleClickRowEventArgs(ultraGrid1.ActiveRow, RowArea.Cell));
@@ -268,7 +271,7 @@ namespace Velneto.LandeTor.UI.Views
         /// </summary>
         private void ultraGrid1_KeyPress(object sender, KeyPressEventArgs e)
         {
-            if (e.KeyChar == (char)Keys.Enter && ultraGrid1.ActiveRow != null && ultraGrid1.ActiveRow.IsDataRow)
+            if (e.KeyChar == (char)Keys.Enter && ultraGrid1.ActiveRow != null && ultraGrid1.ActiveRow.IsDataRow && !(ultraGrid1.ActiveCell is UltraGridFilterCell))
             {
                 e.Handled = true;
             }
@@ -350,7 +353,11 @@ namespace Velneto.LandeTor.UI.Views
                     && column.FilterOperandStyle != FilterOperandStyle.None;
                 customFilterToolStripMenuItem.Visible = dateColumn;
                 remmoveCustomFilterToolStripMenuItem.Visible = dateColumn && ultraGrid1.DisplayLayout.Bands[0].ColumnFilters[column].FilterConditions.Count > 0;
-                contextMenuFilterRow.Show(ultraGrid1, e.Location);
+                // A menu with none of its items offered is not shown.
+                if (contextMenuFilterRow.Items.Cast<ToolStripItem>().Any(i => i.Available))
+                {
+                    contextMenuFilterRow.Show(ultraGrid1, e.Location);
+                }
             }
         }
 
