@@ -14,6 +14,20 @@ namespace RIS.Tests.Forms
     /// </summary>
     public class RecoveryTests
     {
+        /// <summary>Types the text into the study's report, goes to another tab (which writes the recovery files) and closes the screen unsaved.</summary>
+        private static void LeaveUnsaved(decimal aStudy, string aText)
+        {
+            using (new Dialogs(DialogResult.No))
+            {
+                Reporting.Reporting.Shell(Session.Radiologist);
+                ContextAwareDiagnose diagnose = Reporting.Reporting.Open<ContextAwareDiagnose>("Diagnose", aStudy);
+                ReportingDirector.getInstance().ReportingSystem.ProvideEditorControl().Text = aText;
+                diagnose.MdiParent.MdiChildren.First(f => f != diagnose).Activate();
+                Reporting.Reporting.Pump();
+                diagnose.Close();
+            }
+        }
+
         [Fact]
         public void A_report_left_unsaved_is_offered_from_the_recovery_files_when_the_study_is_opened_again()
         {
@@ -59,18 +73,10 @@ namespace RIS.Tests.Forms
         [Fact]
         public void A_new_report_left_unsaved_is_offered_from_the_recovery_files_too()
         {
-            ContextAwareDiagnose diagnose;
-            using (new Dialogs(DialogResult.No))
-            {
-                Reporting.Reporting.Shell(Session.Radiologist);
-                // Study 2006 has no report yet: the screen starts a new one.
-                diagnose = Reporting.Reporting.Open<ContextAwareDiagnose>("Diagnose", 2006);
-                ReportingDirector.getInstance().ReportingSystem.ProvideEditorControl().Text = "Findings: a new report.";
-                diagnose.MdiParent.MdiChildren.First(f => f != diagnose).Activate();
-                Reporting.Reporting.Pump();
-                diagnose.Close();
-            }
+            // Study 2006 has no report yet: the screen starts a new one.
+            LeaveUnsaved(2006, "Findings: a new report.");
 
+            ContextAwareDiagnose diagnose;
             using (Dialogs answers = new Dialogs(DialogResult.Yes))
             {
                 diagnose = Reporting.Reporting.Open<ContextAwareDiagnose>("Diagnose", 2006);
@@ -84,16 +90,7 @@ namespace RIS.Tests.Forms
         [Fact]
         public void A_recovery_copy_older_than_a_later_save_of_the_report_is_called_outdated_and_the_saved_report_loads()
         {
-            ContextAwareDiagnose diagnose;
-            using (new Dialogs(DialogResult.No))
-            {
-                Reporting.Reporting.Shell(Session.Radiologist);
-                diagnose = Reporting.Reporting.Open<ContextAwareDiagnose>("Diagnose", 2005);
-                ReportingDirector.getInstance().ReportingSystem.ProvideEditorControl().Text = "Findings: overtaken by a later save.";
-                diagnose.MdiParent.MdiChildren.First(f => f != diagnose).Activate();
-                Reporting.Reporting.Pump();
-                diagnose.Close();
-            }
+            LeaveUnsaved(2005, "Findings: overtaken by a later save.");
             // The report is saved elsewhere ten minutes after the copy's report was read: past the five
             // minutes that recovery allows for clocks that differ.
             foreach (System.Data.DataRow report in Support.Members.ServerRows("REPORT", "REPORT_KEY", 2005m))
@@ -103,7 +100,7 @@ namespace RIS.Tests.Forms
 
             using (Dialogs answers = new Dialogs(DialogResult.Yes))
             {
-                diagnose = Reporting.Reporting.Open<ContextAwareDiagnose>("Diagnose", 2005);
+                ContextAwareDiagnose diagnose = Reporting.Reporting.Open<ContextAwareDiagnose>("Diagnose", 2005);
                 Assert.Contains(answers.Seen, s => s.Contains("the recovery file for this study is outdated"));
                 Control editor = ReportingDirector.getInstance().ReportingSystem.ProvideEditorControl();
                 Assert.DoesNotContain("overtaken", editor.Text);

@@ -26,15 +26,12 @@ namespace RIS.Tests.Worklists
             BaseWorkListForm worklist = WorklistTab.Open("Reading WL", Session.Radiologist);
             WorklistTab.Select(worklist, current);
 
-            NavItemLauncher.Instance.Launch("Study Details");
-            ContextAwareForm details = null;
-            WorklistTab.Until(() => (details = WorklistTab.Shell(Session.Radiologist).ActiveMdiChild as ContextAwareForm) != null && details.CurrentContext != null && details.CurrentContext.SPSID == current);
-            WebServiceActionButton next = AllControls(details).OfType<WebServiceActionButton>().Single(b => b.Name == "btnNext");
-            WorklistTab.Until(() => next.Enabled && details.StatNextWorklistHelper._dataSet != null);
+            ContextAwareForm details = OpenFromWorklist("Study Details", current);
+            WorklistTab.Until(() => details.StatNextWorklistHelper._dataSet != null);
 
             using (Dialogs dialogs = new Dialogs())
             {
-                next.DoClick(next, EventArgs.Empty);
+                Next(details);
                 WorklistTab.Until(() => details.CurrentContext.SPSID != current);
                 Assert.Contains(dialogs.Seen, s => s.Contains("There is a STAT case available in Reading"));
             }
