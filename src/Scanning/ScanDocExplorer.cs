@@ -720,7 +720,11 @@ namespace Velneto.LandeTor.UI.Scanning
 
                 lblPatientDateOfBirth.Name = "lblPatientDateOfBirth";
                 // Retrieve Patient DOB information from parent form if it is possible (without data retrieving).
-
+                // A worklist row that shows no birth date: the patient data the scan list is loaded with anyway.
+                if (ct.DSC == null && ct.DisplayedBirthDate == null)
+                {
+                    ct.DSC = RISDataStore.getInstance().getPatientDetails(ct.PatientPK);
+                }
                 if (ct.DSC != null)
                 {
                     lblPatientDateOfBirth.Text = ct.DSC.patientDetail.PERSON.Count > 0 &&

@@ -8,6 +8,7 @@ using RIS.Tests.Support;
 using RIS.Tests.Worklists;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
+using Velneto.LandeTor.r2Common.Scanning;
 using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Velneto.LandeTor.UI.Scanning;
@@ -35,6 +36,34 @@ namespace RIS.Tests.Documents
             return true;
         }
 
+        /// <summary>Acquire Scan on the selected worklist row: Source "File System", the document type (the first when null), Browse the file.</summary>
+        internal static void Import(string aFile, string aDescription, string aType)
+        {
+            using (new Dialogs(f =>
+            {
+                ScanningForm scan = f as ScanningForm;
+                if (scan != null)
+                {
+                    Member<TextBox>(scan, "txtDescription").Text = aDescription;
+                    ComboBox source = Member<ComboBox>(scan, "cmbSource");
+                    source.SelectedItem = source.Items.Cast<object>().First(i => i.ToString() == "File System");
+                    ComboBox type = Member<ComboBox>(scan, "cmbScanDocType");
+                    type.SelectedItem = type.Items.Cast<object>().First(i => aType == null || i.ToString().Trim() == aType);
+                    // The file dialog that Browse opens is answered by a timer of its own.
+                    using (new Dialogs(d => PickFile(d, aFile) ? DialogResult.OK : DialogResult.OK))
+                    {
+                        Member<Button>(scan, "btnBrowse").PerformClick();
+                    }
+                }
+                return DialogResult.OK;
+            }))
+            {
+                NavItemLauncher.Instance.Launch("Acquire Scan");
+                Session.PumpUntil(() => Application.OpenForms.OfType<ScanningForm>().Any(), 5000);
+                Session.PumpUntil(() => !Application.OpenForms.OfType<ScanningForm>().Any(), 10000);
+            }
+        }
+
         [Fact]
         public void An_image_file_is_imported_as_a_scanned_document_of_the_selected_patient()
         {
@@ -52,30 +81,28 @@ namespace RIS.Tests.Documents
             }
             int before = RISDataStore.getInstance().getScanDocumentListByPersonKey(patient).Tables["SCAN_DOCUMENT"].Rows.Count;
 
-            using (new Dialogs(f =>
-            {
-                ScanningForm scan = f as ScanningForm;
-                if (scan != null)
-                {
-                    Member<TextBox>(scan, "txtDescription").Text = "Referral 8011";
-                    ComboBox source = Member<ComboBox>(scan, "cmbSource");
-                    source.SelectedItem = source.Items.Cast<object>().First(i => i.ToString() == "File System");
-                    // The file dialog that Browse opens is answered by a timer of its own.
-                    using (new Dialogs(d => PickFile(d, file) ? DialogResult.OK : DialogResult.OK))
-                    {
-                        Member<Button>(scan, "btnBrowse").PerformClick();
-                    }
-                }
-                return DialogResult.OK;
-            }))
-            {
-                NavItemLauncher.Instance.Launch("Acquire Scan");
-                Session.PumpUntil(() => Application.OpenForms.OfType<ScanningForm>().Any(), 5000);
-                Session.PumpUntil(() => !Application.OpenForms.OfType<ScanningForm>().Any(), 10000);
-            }
+            Import(file, "Referral 8011", null);
             ScanDocumentList list = RISDataStore.getInstance().getScanDocumentListByPersonKey(patient);
             Assert.Equal(before + 1, list.Tables["SCAN_DOCUMENT"].Rows.Count);
             Assert.Contains(list.Tables["SCAN_DOCUMENT"].Rows.Cast<System.Data.DataRow>(), r => r["DESCRIPTION"].ToString() == "Referral 8011");
+        }
+
+        [Fact]
+        public void A_PDF_file_imported_as_a_scanned_document_opens_in_the_viewer_with_the_note_to_open_it()
+        {
+            BaseWorkListForm worklist = WorklistTab.Open("Ordered WL", Session.Scheduler);
+            WorklistTab.Select(worklist, WorklistTab.Rows(worklist).Where(r => Convert.ToDecimal(r["PATIENT_PERSON_KEY"]) != 201m).Select(r => (decimal)r["SPS_ID"]).First());
+            string file = Path.Combine(Path.GetTempPath(), "card8013.pdf");
+            File.WriteAllText(file, "%PDF-1.4\n%%EOF\n");
+            Directory.CreateDirectory(System.Environment.GetFolderPath(System.Environment.SpecialFolder.DesktopDirectory));
+            Import(file, "Card 8013", "Insurance card");
+
+            ScanDocExplorer explorer = ScanExplorerTests.OpenExplorer();
+            ScanDocViewer viewer = ScanExplorerTests.View(explorer, "Card 8013");
+            Assert.True(Member<Label>(viewer, "mPdfNote").Visible);
+            Assert.False(Member<PictureBox>(viewer, "mPicture").Visible);
+            viewer.Close();
+            Member<Button>(explorer, "btnClose").PerformClick();
         }
     }
 }

@@ -136,8 +136,10 @@ namespace Velneto.LandeTor.r2Common.Scanning
             }
             mPicture.Image = page == null ? null : page.Image;
             mPicture.Invalidate();
-            mPdfNote.Visible = page != null && page.Image == null;
-            mPicture.Visible = !mPdfNote.Visible;
+            // Not read back from mPdfNote.Visible: before the form shows, that reads false.
+            bool pdf = page != null && page.Image == null;
+            mPdfNote.Visible = pdf;
+            mPicture.Visible = !pdf;
             mPageLabel.Text = string.Format("{0} / {1}", mPages.Count == 0 ? 0 : mCurrent + 1, mPages.Count);
             mPrevious.Enabled = mCurrent > 0;
             mNext.Enabled = mCurrent < mPages.Count - 1;
