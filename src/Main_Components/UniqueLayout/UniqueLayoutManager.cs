@@ -172,7 +172,12 @@ namespace Velneto.LandeTor.UI.Main_Components.UniqueLayout
             List<SplitContainer> splits = SplitContainers(aForm, string.Empty, paths).ToList();
             for (int i = 0; i < splits.Count; i++)
             {
-                layout[paths[i]] = splits[i].SplitterDistance;
+                // A pane folded to its minimum is the screen's own doing (a report tab folds the data
+                // pane away), not a layout of the user's: the screen sizes it again when it opens.
+                if (splits[i].SplitterDistance > splits[i].Panel1MinSize)
+                {
+                    layout[paths[i]] = splits[i].SplitterDistance;
+                }
             }
             return layout;
         }

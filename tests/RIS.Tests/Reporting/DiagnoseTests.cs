@@ -51,7 +51,30 @@ namespace RIS.Tests.Reporting
             Assert.Equal(5m, Reporting.Row(5002)["STATUS_KEY"]);
             Assert.Contains("meniscal tear", Reporting.Report(5002).DOCUMENT_TEXT);
         }
-    
+
+        [Fact]
+        public void A_data_pane_folded_by_the_report_tab_opens_again_with_its_fields_on_the_study_tab()
+        {
+            using (new Dialogs(DialogResult.No))
+            {
+                Reporting.Shell(Session.Radiologist);
+                ContextAwareDiagnose diagnose = Reporting.Open<ContextAwareDiagnose>("Diagnose", 5001);
+                TabPage report = AllControls(diagnose).OfType<TabPage>().First(p => p.Text == "Report");
+                ((TabControl)report.Parent).SelectedTab = report;
+                Reporting.Pump();
+                SplitContainer pane = Member<SplitContainer>(diagnose, "splitContainer2");
+                Assert.Equal(pane.Panel1MinSize, pane.SplitterDistance);
+                diagnose.Close();
+
+                // The next Diagnose and Peer Review open on their first tab at half height, as on a first start.
+                diagnose = Reporting.Open<ContextAwareDiagnose>("Diagnose", 5001);
+                pane = Member<SplitContainer>(diagnose, "splitContainer2");
+                Assert.Equal(pane.Height / 2, pane.SplitterDistance);
+                pane = Member<SplitContainer>(Reporting.Open<ContextAwarePeerReview>("Peer Review", 5103), "splitContainer2");
+                Assert.Equal(pane.Height / 2, pane.SplitterDistance);
+            }
+        }
+
         [Fact]
         public void An_addendum_is_refused_when_the_report_template_has_no_addendum_field()
         {
