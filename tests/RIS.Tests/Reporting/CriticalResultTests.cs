@@ -29,7 +29,7 @@ namespace RIS.Tests.Reporting
             return d;
         }
 
-        /// <summary>Fills the notification dialog: one recipient, by e-mail, who may accept; then OK.</summary>
+        /// <summary>Fills the notification dialog: one recipient, by e-mail, who may accept, typed into the grid's new row; then OK.</summary>
         internal static Func<Form, DialogResult> Notify(decimal aRecipient, string aAllowedToAccept)
         {
             return f =>
@@ -41,24 +41,36 @@ namespace RIS.Tests.Reporting
                 }
                 // The dialog's recipient grid shows the notification it was given last.
                 MessagingDetail md = dialog.mData.OfType<MessagingDetail>().Last();
-                MessagingDetail.MESSAGE_RECIPIENTSRow recipient = md.MESSAGE_RECIPIENTS.NewMESSAGE_RECIPIENTSRow();
-                recipient.RECIPIENT_PERSON_KEY = aRecipient;
-                recipient.DELIVERY_METHOD_KEY = 11002;
-                recipient.ALLOWED_TO_ACCEPT = aAllowedToAccept;
-                md.MESSAGE_RECIPIENTS.AddMESSAGE_RECIPIENTSRow(recipient);
-                // The address is typed into the recipient's row of the dialog's grid.
                 Reporting.Pump();
                 DataGrid grid = AllControls(dialog).OfType<DataGrid>().Single(g => g.DataSource is DataView && ((DataView)g.DataSource).Table == md.MESSAGE_RECIPIENTS);
-                int row = ((DataView)grid.DataSource).Cast<DataRowView>().ToList().FindIndex(v => v.Row == recipient);
-                int column = grid.TableStyles[0].GridColumnStyles.IndexOf(grid.TableStyles[0].GridColumnStyles["DELIVERY_METHOD_DETAIL"]);
-                Assert.True(row >= 0 && column >= 0, "no address to type");
-                grid.CurrentCell = new DataGridCell(row, column);
-                grid[row, column] = "rad1@hospital";
-                // The row's edit ends as the focus leaves the grid for OK.
+                int row = ((DataView)grid.DataSource).Count;
+                // The user's click on the grid gives it the focus first, which starts the edit of its new row.
+                grid.Focus();
+                Reporting.Pump();
+                Type(grid, row, "RECIPIENT_PERSON_KEY", aRecipient.ToString());
+                Type(grid, row, "DELIVERY_METHOD_KEY", "11002");
+                Type(grid, row, "DELIVERY_METHOD_DETAIL", "rad1@hospital");
+                Type(grid, row, "ALLOWED_TO_ACCEPT", aAllowedToAccept);
+                // The last value is taken as the focus leaves its cell, and the row as it leaves the grid for OK.
+                grid.CurrentCell = new DataGridCell(row, 0);
                 grid.BindingContext[grid.DataSource].EndCurrentEdit();
+                Assert.Equal(aRecipient, md.MESSAGE_RECIPIENTS.Last().RECIPIENT_PERSON_KEY);
                 dialog.BtnOK.PerformClick();
                 return dialog.DialogResult;
             };
+        }
+
+        /// <summary>Types the value into the row's cell of the grid, as the user does: a click enters the cell, a key starts its edit.</summary>
+        private static void Type(DataGrid aGrid, int aRow, string aColumn, string aValue)
+        {
+            DataGridTextBoxColumn column = (DataGridTextBoxColumn)aGrid.TableStyles[0].GridColumnStyles[aColumn];
+            System.Drawing.Rectangle cell = aGrid.GetCellBounds(aRow, aGrid.TableStyles[0].GridColumnStyles.IndexOf(column));
+            MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, cell.X + 5, cell.Y + 5, 0);
+            System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            typeof(DataGrid).GetMethod("OnMouseDown", hidden).Invoke(aGrid, new object[] { click });
+            typeof(DataGrid).GetMethod("OnMouseUp", hidden).Invoke(aGrid, new object[] { click });
+            typeof(Control).GetMethod("OnKeyPress", hidden).Invoke(column.TextBox, new object[] { new KeyPressEventArgs(aValue[0]) });
+            column.TextBox.Text = aValue;
         }
 
         [Fact]

@@ -44,6 +44,30 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.Grid
             DataSource = aView;
         }
 
+        /// <summary>
+        /// Typing starts in a cell. Mono's grid shows an empty list's new row without adding it to the list,
+        /// so the value typed there first had no row to go to: the row is added before the value is taken.
+        /// </summary>
+        protected override void ColumnStartedEditing(System.Drawing.Rectangle bounds)
+        {
+            CurrencyManager rows = (CurrencyManager)BindingContext[DataSource, DataMember];
+            if (CurrentCell.RowNumber >= rows.Count)
+            {
+                rows.AddNew();
+            }
+            base.ColumnStartedEditing(bounds);
+        }
+
+        /// <summary>
+        /// Mono moves the columns by copying the shown pixels, which leaves stale pieces where the grid runs
+        /// past its parent's edge: the grid is drawn again whole.
+        /// </summary>
+        protected override void GridHScrolled(object sender, ScrollEventArgs se)
+        {
+            base.GridHScrolled(sender, se);
+            Invalidate();
+        }
+
         /// <summary>The number of rows shown.</summary>
         public int RowCount
         {
