@@ -1,11 +1,12 @@
 // Stand-in for the instant messaging server: what it knows of the RIS data, read from the RIS server stand-in's
-// seed files: the studies (SITE_WORKLIST rows, for chats about a study) and the people (PERSON rows, for the names
-// of the senders of broadcast messages).
+// seed files (every part's, merged by table as that stand-in does): the studies (SITE_WORKLIST rows, for chats about
+// a study) and the people (PERSON rows, for the names of the senders of broadcast messages).
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using InstantMessageServices.Models;
 
 namespace IMServer
@@ -27,40 +28,51 @@ namespace IMServer
             }
         }
 
+        /// <summary>
+        /// Every seed file of the folder, in name order as the RIS server stand-in reads them: their SITE_WORKLIST
+        /// and PERSON rows, whatever part's file holds them (a later row of a key stands for an earlier one).
+        /// </summary>
         public static WorklistData Load(string folder)
         {
             WorklistData data = new WorklistData();
-            DataSet worklist = read(Path.Combine(folder, "WorklistTable.xml"));
-            if (worklist.Tables.Contains("SITE_WORKLIST"))
+            if (!Directory.Exists(folder))
             {
-                foreach (DataRow row in worklist.Tables["SITE_WORKLIST"].Rows)
-                {
-                    data.AddStudy(new SiteWorklist
-                    {
-                        SiteWorklistKey = number(row, "SITE_WORKLIST_KEY") ?? 0,
-                        StatusKey = number(row, "STATUS_KEY") ?? 0,
-                        PatientPersonKey = number(row, "PATIENT_PERSON_KEY") ?? 0,
-                        OrderKey = number(row, "ORDER_KEY"),
-                        RequestedProcedureId = number(row, "REQUESTED_PROCEDURE_ID"),
-                        SpsId = number(row, "SPS_ID"),
-                        PpsKey = number(row, "PPS_KEY"),
-                        PpsCodeKey = number(row, "PPS_CODE_KEY"),
-                        SpsCodeKey = number(row, "SPS_CODE_KEY"),
-                        DictationKey = number(row, "DICTATION_KEY"),
-                        ReportKey = number(row, "REPORT_KEY"),
-                        LinkedId = number(row, "LINKED_ID"),
-                        MessageCrKey = number(row, "MESSAGE_CR_KEY"),
-                        Person = new Person { PersonKey = number(row, "PATIENT_PERSON_KEY") ?? 0, FirstName = text(row, "FIRST_NAME"), LastName = text(row, "LAST_NAME") },
-                        Patient = new Patient { PersonKey = number(row, "PATIENT_PERSON_KEY") ?? 0, PermissionLevel = number(row, "PERMISSION_LEVEL") }
-                    });
-                }
+                Console.Error.WriteLine("No seed data folder " + folder);
+                return data;
             }
-            DataSet users = read(Path.Combine(folder, "ApplicationUser.xml"));
-            if (users.Tables.Contains("PERSON"))
+            foreach (string file in Directory.GetFiles(folder, "*.xml").OrderBy(f => f, StringComparer.Ordinal))
             {
-                foreach (DataRow row in users.Tables["PERSON"].Rows)
+                DataSet seed = read(file);
+                if (seed.Tables.Contains("SITE_WORKLIST"))
                 {
-                    data.AddPerson(new Person { PersonKey = number(row, "PERSON_KEY") ?? 0, FirstName = text(row, "FIRST_NAME"), LastName = text(row, "LAST_NAME") });
+                    foreach (DataRow row in seed.Tables["SITE_WORKLIST"].Rows)
+                    {
+                        data.AddStudy(new SiteWorklist
+                        {
+                            SiteWorklistKey = number(row, "SITE_WORKLIST_KEY") ?? 0,
+                            StatusKey = number(row, "STATUS_KEY") ?? 0,
+                            PatientPersonKey = number(row, "PATIENT_PERSON_KEY") ?? 0,
+                            OrderKey = number(row, "ORDER_KEY"),
+                            RequestedProcedureId = number(row, "REQUESTED_PROCEDURE_ID"),
+                            SpsId = number(row, "SPS_ID"),
+                            PpsKey = number(row, "PPS_KEY"),
+                            PpsCodeKey = number(row, "PPS_CODE_KEY"),
+                            SpsCodeKey = number(row, "SPS_CODE_KEY"),
+                            DictationKey = number(row, "DICTATION_KEY"),
+                            ReportKey = number(row, "REPORT_KEY"),
+                            LinkedId = number(row, "LINKED_ID"),
+                            MessageCrKey = number(row, "MESSAGE_CR_KEY"),
+                            Person = new Person { PersonKey = number(row, "PATIENT_PERSON_KEY") ?? 0, FirstName = text(row, "FIRST_NAME"), LastName = text(row, "LAST_NAME") },
+                            Patient = new Patient { PersonKey = number(row, "PATIENT_PERSON_KEY") ?? 0, PermissionLevel = number(row, "PERMISSION_LEVEL") }
+                        });
+                    }
+                }
+                if (seed.Tables.Contains("PERSON"))
+                {
+                    foreach (DataRow row in seed.Tables["PERSON"].Rows)
+                    {
+                        data.AddPerson(new Person { PersonKey = number(row, "PERSON_KEY") ?? 0, FirstName = text(row, "FIRST_NAME"), LastName = text(row, "LAST_NAME") });
+                    }
                 }
             }
             return data;
@@ -69,13 +81,17 @@ namespace IMServer
         private static DataSet read(string file)
         {
             DataSet dataSet = new DataSet();
-            if (File.Exists(file))
+            string xml = File.ReadAllText(file);
+            if (xml.Contains("<SITE_WORKLIST>") || xml.Contains("<PERSON>"))
             {
-                dataSet.ReadXml(file);
-            }
-            else
-            {
-                Console.Error.WriteLine("No seed data file " + file);
+                try
+                {
+                    dataSet.ReadXml(file);
+                }
+                catch (Exception ex)
+                {
+                    Console.Error.WriteLine("Seed data file " + file + " not read: " + ex.Message);
+                }
             }
             return dataSet;
         }

@@ -95,6 +95,21 @@ namespace RIS.Tests.Messaging
         }
 
         [Fact]
+        public void Start_Chat_on_Current_Context_starts_a_chat_about_a_study_of_a_parts_seed()
+        {
+            object chat = OpenChat(Session.Radiologist);
+            Velneto.LandeTor.UI.Views.RISShellView shell = Velneto.LandeTor.UI.Views.RISShellView.getInstance();
+            // The Dictated WL's row 5001, a study of the reporting part's seed, is selected.
+            shell.CurrentContext = RIS.Tests.Reporting.Reporting.Context(5001);
+            using (new Dialogs())
+            {
+                Ribbon.Click(shell, "Start Chat on Current Context");
+            }
+            ChatsContainerController list = Member<ChatsContainerController>(chat, "m_ChatContainerController");
+            Assert.True(IMServerProcess.Until(() => list.ChatsList.Any(c => c.m_Context != null && c.m_SiteWLKey == 5001)), "no study chat");
+        }
+
+        [Fact]
         public void Chat_history_is_found_by_date_and_a_reversed_period_is_refused()
         {
             object chat = OpenChat(Session.Radiologist);

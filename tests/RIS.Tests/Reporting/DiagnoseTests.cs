@@ -59,6 +59,7 @@ namespace RIS.Tests.Reporting
             {
                 Reporting.Shell(Session.Radiologist);
                 ContextAwareDiagnose diagnose = Reporting.Open<ContextAwareDiagnose>("Diagnose", 5001);
+                double height = Velneto.LandeTor.r2Common.Utils.UserPreferenceContainer.getInstance().RadiologistDatawindowHeight;
                 TabPage report = AllControls(diagnose).OfType<TabPage>().First(p => p.Text == "Report");
                 ((TabControl)report.Parent).SelectedTab = report;
                 Reporting.Pump();
@@ -66,12 +67,12 @@ namespace RIS.Tests.Reporting
                 Assert.Equal(pane.Panel1MinSize, pane.SplitterDistance);
                 diagnose.Close();
 
-                // The next Diagnose and Peer Review open on their first tab at half height, as on a first start.
+                // The next Diagnose and Peer Review open on their first tab at the user's data pane height.
                 diagnose = Reporting.Open<ContextAwareDiagnose>("Diagnose", 5001);
                 pane = Member<SplitContainer>(diagnose, "splitContainer2");
-                Assert.Equal(pane.Height / 2, pane.SplitterDistance);
+                Assert.InRange(pane.SplitterDistance, height * pane.Height - 10, height * pane.Height + 10);
                 pane = Member<SplitContainer>(Reporting.Open<ContextAwarePeerReview>("Peer Review", 5103), "splitContainer2");
-                Assert.Equal(pane.Height / 2, pane.SplitterDistance);
+                Assert.InRange(pane.SplitterDistance, height * pane.Height - 10, height * pane.Height + 10);
             }
         }
 
