@@ -428,16 +428,31 @@ namespace Velneto.LandeTor.Datastore.WebReference
                     if (!t.Columns.Contains(column))
                         t.Columns.Add(column, typeof(decimal));
                 }
-                foreach (string column in new[] { "ADDENDUM", "PATIENT_ID", "LAST_NAME", "FIRST_NAME", "DECEASED" })
+                foreach (string column in new[] { "ADDENDUM", "PATIENT_ID", "LAST_NAME", "FIRST_NAME", "DECEASED", "VISIT_NUMBER",
+                    "MODALITY_LOCATION", "STATUS", "PROCEDURE_DESCRIPTION", "MODALITY_TYPE", "PERFORMING_TECH", "PACS_ACCESSION_NUMBER" })
                 {
                     if (!t.Columns.Contains(column))
                         t.Columns.Add(column, typeof(string));
                 }
+                if (!t.Columns.Contains("PERFORMED_DATE"))
+                    t.Columns.Add("PERFORMED_DATE", typeof(DateTime));
                 foreach (DataRow r in t.Rows)
                 {
                     DataRow pps = ServerDatabase.Value(r, "PPS_KEY") == null ? null : QARow("PPS", r["PPS_KEY"]);
                     if (pps != null && ServerDatabase.Value(r, "REPORT_KEY") == null && ServerDatabase.Value(pps, "REPORT_KEY") != null)
                         r["REPORT_KEY"] = pps["REPORT_KEY"];
+                    // The columns the link manager shows, so that the candidates can be told apart.
+                    DataRow modality = QARow("MODALITY", ServerDatabase.Value(r, "MODALITY_KEY"));
+                    r["PERFORMED_DATE"] = ServerDatabase.Value(pps, "START_DATETIME") ?? ServerDatabase.Value(r, "START_DATETIME") ?? DBNull.Value;
+                    r["MODALITY_LOCATION"] = ServerDatabase.Value(modality, "DESCRIPTION") ?? DBNull.Value;
+                    r["MODALITY_TYPE"] = ServerDatabase.Value(modality, "MODALITY_TYPE_CODE") ?? DBNull.Value;
+                    r["STATUS"] = ServerDatabase.Value(QARow("STATUS", ServerDatabase.Value(r, "STATUS_KEY")), "NAME") ?? DBNull.Value;
+                    r["PROCEDURE_DESCRIPTION"] = ServerDatabase.Value(r, "DESCRIPTION") ?? DBNull.Value;
+                    r["PACS_ACCESSION_NUMBER"] = ServerDatabase.Value(r, "ACCESSION_NUMBER") ?? DBNull.Value;
+                    object tech = ServerDatabase.Value(pps, "PRIMARY_TECH_PERSON_KEY");
+                    r["PERFORMING_TECH"] = tech == null ? (object)DBNull.Value : PersonName(tech);
+                    if (ServerDatabase.Value(r, "VISIT_NUMBER") == null)
+                        r["VISIT_NUMBER"] = ServerDatabase.Value(QARow("VISIT", ServerDatabase.Value(r, "VISIT_KEY")), "VISIT_NUMBER") ?? DBNull.Value;
                 }
                 ds.AcceptChanges();
                 return (GridDataContainer)new PagedDataContainer { DataSet = ds, EntireRowsCount = rows.Length, PageNumber = 1, RowsPerPage = Math.Max(rows.Length, 1) };

@@ -59,6 +59,10 @@ namespace RIS.Tests.QA
             LinkForm form = Application.OpenForms.OfType<LinkForm>().LastOrDefault();
             Assert.True(form != null, string.Join("\n", QAShell.Answers.Seen));
             Assert.DoesNotContain(QAShell.Answers.Seen, s => s.Contains("error while retrieving"));
+            // Each candidate shows the columns the manager lists, so that the studies can be told apart.
+            var candidates = Member<UltraGrid>(Member<Velneto.LandeTor.UI.Main_Components.Base.PagedUltraGrid>(form, "ugLinkCandidates"), "ugGrid");
+            Assert.All(new[] { "PERFORMED_DATE", "STATUS", "PROCEDURE_DESCRIPTION", "PACS_ACCESSION_NUMBER" }, c => Assert.False(candidates.DisplayLayout.Bands[0].Columns[c].Hidden));
+            Assert.Equal(candidates.Rows.Count, candidates.Rows.Cast<UltraGridRow>().Select(r => r.Cells["PERFORMED_DATE"].Text + r.Cells["PACS_ACCESSION_NUMBER"].Text).Where(t => t.Length > 0).Distinct().Count());
 
             form.CheckUncheckLink(true, "9102");
             Member<Button>(form, "btnSave").PerformClick();

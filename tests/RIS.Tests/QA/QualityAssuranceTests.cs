@@ -196,6 +196,7 @@ namespace RIS.Tests.QA
             // The refreshed QA worklist shows who supervises the study.
             var row = worklist.WorkListControl.ultraGrid1.Rows.Cast<UltraGridRow>().Single(r => Convert.ToDecimal(r.Cells["SITE_WORKLIST_KEY"].Value) == 9101m);
             Assert.Equal(ServerRow("PERSON", "PERSON_KEY", 13m)["LAST_NAME"] + ", " + ServerRow("PERSON", "PERSON_KEY", 13m)["FIRST_NAME"], row.Cells["SUPERVISOR"].Value);
+            Assert.False(row.Cells["SUPERVISOR"].Column.Hidden);
             worklist.Close();
         }
 

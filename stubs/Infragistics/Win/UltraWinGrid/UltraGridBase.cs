@@ -313,7 +313,10 @@ namespace Infragistics.Win.UltraWinGrid
                 {
                     column = new UltraGridColumn(p.Name);
                     column.mBand = band;
-                    band.Columns.InternalAdd(column);
+                    // Bound columns come before the unbound ones, so a bound column's index is its data column's.
+                    UltraGridColumn unbound = Array.Find(band.Columns.All, c => c.mDescriptor == null && props.Find(c.Key, true) == null);
+                    if (unbound == null) band.Columns.InternalAdd(column);
+                    else band.Columns.InternalInsert(band.Columns.IndexOf(unbound), column);
                     if (hideNewColumns) column.Hidden = true;
                     DataColumn dc = DataColumnOf(p);
                     if (dc != null && !string.IsNullOrEmpty(dc.Caption) && dc.Caption != dc.ColumnName) column.Header.Caption = dc.Caption;
