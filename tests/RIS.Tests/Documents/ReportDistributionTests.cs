@@ -118,6 +118,21 @@ namespace RIS.Tests.Documents
         }
 
         [Fact]
+        public void Ticking_preview_shows_the_report_in_the_distribution_dialog()
+        {
+            DefaultPrinter("Reception");
+            Signed(605m);
+            string shown = null;
+            List<string> seen = Distribute<SingleDiagnosticReportDistributionForm>(form =>
+            {
+                Member<CheckBox>(form, "cbxPreview").Checked = true;
+                shown = form.PreviewReportingSystem == null ? null : form.PreviewReportingSystem.Document as string;
+            });
+            Assert.Empty(seen.Where(s => !s.StartsWith("Single Diagnostic Report Distribution")));
+            Assert.Contains("Findings:", shown);
+        }
+
+        [Fact]
         public void A_report_is_e_mailed_from_the_distribution_dialog_after_a_try_without_a_recipient()
         {
             DefaultPrinter("Reception");

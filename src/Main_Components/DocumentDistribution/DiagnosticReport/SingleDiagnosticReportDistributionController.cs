@@ -872,6 +872,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DocumentDistribution.DiagnosticRep
 			}
 			else
 			{//Must create files on hard disk for document and map description
+				previewedFiles = new DiagnosticReportFiles();
 				// The UTC file time makes each file name unique per write. Previewing the same
 				// report twice therefore does not collide.
 				string strFileTime = DateTime.Now.ToFileTimeUtc().ToString();
