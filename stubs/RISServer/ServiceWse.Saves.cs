@@ -41,7 +41,21 @@ namespace Velneto.LandeTor.Datastore.WebReference
         public void orderJustificationRejected(DataSetContainer dsc) { Save("orderJustificationRejected", dsc, "Rejected"); }
         public void studyUpdatedArrived(DataSetContainer dsc) { Save("studyUpdatedArrived", dsc, "Arrived"); }
         public void externalReportingStudyUpdated(DataSetContainer dsc) { Save("externalReportingStudyUpdated", dsc, PerformedStatusName(dsc)); }
-        public void CreateImportedStudy(DataSetContainer dsc) { Save("CreateImportedStudy", dsc, "Arrived"); }
+
+        /// <summary>
+        /// An imported-study order is saved with its associations (REVIEWED_STUDY); only its imported
+        /// studies are created, as arrived: the exams associated to them keep their status.
+        /// </summary>
+        public void CreateImportedStudy(DataSetContainer dsc)
+        {
+            Call("CreateImportedStudy", new object[] { dsc }, () =>
+            {
+                DataTable imported = dsc.orderDetail != null ? dsc.orderDetail.Tables["IMPORTED_STUDY"] : null;
+                List<decimal> ids = imported == null ? new List<decimal>() : imported.Rows.Cast<DataRow>().Where(r => r["SPS_ID"] != DBNull.Value).Select(r => Convert.ToDecimal(r["SPS_ID"])).ToList();
+                SaveContainer(dsc);
+                SetStudyStatus(ids, "Arrived");
+            });
+        }
 
         /// <summary>The patient has arrived for the study: it is stored as arrived; returns its requested procedure.</summary>
         public decimal studyArrived(DataSetContainer dsc)

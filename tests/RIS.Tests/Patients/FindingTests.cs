@@ -52,6 +52,11 @@ namespace RIS.Tests.Patients
                 // The report shows as a PDF in the viewer below the study.
                 Assert.StartsWith("%PDF", System.Text.Encoding.ASCII.GetString(form.CurrentContext.DSC.reportDetail.REPORT.Single().PDF_DOCUMENT, 0, 4));
                 Assert.True(AllControls(form).OfType<Velneto.LandeTor.UI.Main_Components.WorkItems.ContextAwarePDFViewer>().Single().Controls[0].Visible);
+                // The study tab shows who signed the report, and when.
+                Velneto.LandeTor.DataWindow.DataWindowBase.DataWindow dw = AllControls(form).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.DataWindow>().First(d => d.Visible);
+                System.Windows.Forms.Control signer = dw.mControlsCachedExcludingLables.Single(c => dw.fieldInfoProvider.GetField(c) == "VERIFIED1_BY_RESOURCE_ID_KEY");
+                Assert.True(signer.Visible);
+                Assert.Equal("Radley, Ruth", signer.Text);
             }
             Assert.Empty(seen);
         }

@@ -79,19 +79,39 @@ namespace RIS.Tests.Patients
         }
 
         [Fact]
-        public void Edit_import_study_saves_the_order_and_arrives_the_imported_study()
+        public void Edit_import_study_associates_an_exam_of_the_history_and_arrives_the_imported_study()
         {
             List<string> seen = new List<string>();
-            using (Screens.Answer(seen))
+            using (Screens.Answer(seen, f => f is AssociateToCurrentStudyPopup ? PressOK(f) : DialogResult.OK))
             {
                 ContextAwareEditImportStudy form = Screens.RowAction<ContextAwareEditImportStudy>("Ordered WL", Session.Scheduler, 4015m, "Edit Import Study");
-                Assert.Equal(4016m, form.CurrentContext.DSC.orderDetail.REVIEWED_STUDY.Single().SPS_ID);
-                Screens.Fill(form, "ORDERS", "REQUEST_DATETIME", new DateTime(2026, 12, 4, 10, 0, 0));
+                // The user right-clicks the examined study 4016 in the patient history pane.
+                var history = AllControls(form).OfType<Velneto.LandeTor.UI.Views.BaseWorkListControl>().Single();
+                Session.PumpUntil(() => history.ultraGrid1.Rows.Count > 1, 3000);
+                var row = history.ultraGrid1.Rows.Cast<Infragistics.Win.UltraWinGrid.UltraGridRow>().First(r => 4016m.Equals(r.Cells["SPS_ID"].Value));
+                history.ultraGrid1.Selected.Rows.Clear();
+                row.Selected = true;
+                history.ultraGrid1.ActiveRow = row;
+                ContextMenuStrip menu = history.ultraGrid1.ContextMenuStrip;
+                menu.Show(history.ultraGrid1, new System.Drawing.Point(10, 10));
+                Application.DoEvents();
+                ToolStripItem associate = menu.Items.Cast<ToolStripItem>().Single(i => i.Text == "Associate to Current Study");
+                Assert.True(associate.Enabled);
+                associate.PerformClick();
+                menu.Close();
+                Session.PumpUntil(() => seen.Count > 0, 3000);
                 Screens.Click(form, "Save");
             }
-            Assert.Empty(seen);
-            Assert.Equal(new DateTime(2026, 12, 4, 10, 0, 0), RISDataStore.getInstance().getOrderDetail(4015m).orderDetail.ORDERS.Single().REQUEST_DATETIME);
+            Assert.Single(seen);
+            Assert.Equal(4016m, RISDataStore.getInstance().getImportStudyOrderDetail(4015m).orderDetail.REVIEWED_STUDY.Single().SPS_ID);
             Assert.Equal(3m, RISDataStore.getInstance().getSPSDetails(4015m).spsDetail.SPS.Single().STATUS_KEY);
+            Assert.Equal(5m, RISDataStore.getInstance().getSPSDetails(4016m).spsDetail.SPS.Single().STATUS_KEY);
+        }
+
+        private static DialogResult PressOK(Form aPopup)
+        {
+            Member<Button>(aPopup, "btnOK").PerformClick();
+            return DialogResult.None;
         }
 
         [Fact]
