@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinSchedule;
@@ -33,14 +34,45 @@ namespace RIS.Tests.Patients
             return DialogResult.None;
         }
 
-        /// <summary>The user opens the study's afternoon from 13:00 to 15:00, then OK.</summary>
+        /// <summary>
+        /// The user right-clicks the day, picks Available in the popup, drags from 13:00 to 15:00 down
+        /// the free strip beside the study's blocks, then OK.
+        /// </summary>
         private static DialogResult OpenAfternoon(ScheduleExceptionEditor aEditor)
         {
-            AllControls(Member<AvailabilityIndicators>(aEditor, "availabilityIndicators1")).OfType<RadioButton>().Single(r => 4001m.Equals(r.Tag)).Checked = true;
-            UltraCalendarInfo info = Member<UltraCalendarInfo>(aEditor, "ultraCalendarInfo1");
-            info.Appointments.Add(new Appointment(DateTime.Today.AddHours(13), DateTime.Today.AddHours(15)) { Owner = info.Owners["11002"] });
+            UltraDayView day = Member<UltraDayView>(aEditor, "ultraDayView1");
+            day.EnsureTimeSlotVisible(DateTime.Today.AddHours(12), true);
+            // A free point of the time slot that starts (or, for the end of the drag, ends) at the time.
+            Func<TimeSpan, bool, Point> at = (time, end) =>
+            {
+                for (int y = 48; y < day.Height; y++)
+                    for (int x = day.Width - 20; x > 60; x--)
+                    {
+                        TimeSlot slot = day.GetTimeSlotFromPoint(new Point(x, y));
+                        if (slot != null && (end ? slot.EndTime : slot.StartTime).TimeOfDay == time && day.GetAppointmentFromPoint(new Point(x, y)) == null)
+                            return new Point(x, y + 2);
+                    }
+                throw new InvalidOperationException("no free point at " + time);
+            };
+            Point from = at(new TimeSpan(13, 0, 0), false), to = at(new TimeSpan(15, 0, 0), true);
+            Raise(day, "OnMouseClick", new MouseEventArgs(MouseButtons.Right, 1, from.X, from.Y, 0));
+            AvailabilityIndicators popup = Member<AvailabilityIndicators>(aEditor, "popupAvailabilityIndicators");
+            Session.PumpUntil(() => AllControls(popup).OfType<RadioButton>().Any(r => r.Visible), 2000);
+            AllControls(popup).OfType<RadioButton>().Single(r => 4001m.Equals(r.Tag)).Checked = true;
+            Assert.Equal(4001m, Member<AvailabilityIndicators>(aEditor, "availabilityIndicators1").SelectedRB);
+            Raise(day, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
+            Raise(day, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, to.X, to.Y, 0));
+            Raise(day, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0));
+            // The mouse is let go over the day: the view gives up the capture.
+            Cursor.Position = day.PointToScreen(to);
+            Raise(day, "OnMouseCaptureChanged", EventArgs.Empty);
             Member<Button>(aEditor, "okButton").PerformClick();
             return DialogResult.None;
+        }
+
+        private static void Raise(Control aControl, string aMethod, EventArgs aArgs)
+        {
+            typeof(Control).GetMethod(aMethod, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(aControl, new object[] { aArgs });
         }
 
         [Fact]

@@ -12,7 +12,7 @@ namespace Infragistics.Win.UltraWinSchedule
     public class UltraDayView : UltraScheduleControlBase
     {
         private const int TimeAxisWidth = 52;
-        /// <summary>A strip at the right of each column that appointments leave free, to select time slots they cover.</summary>
+        /// <summary>A strip at the right of each column (a fifth of a wide one) that appointments leave free, to select time slots they cover.</summary>
         private const int SelectionMargin = 14;
         private readonly VScrollBar mScroll = new VScrollBar { Dock = DockStyle.Right };
         private readonly ToolTip mToolTip = new ToolTip();
@@ -225,7 +225,7 @@ namespace Infragistics.Win.UltraWinSchedule
                     DateTime s = a.StartDateTime < c.Date ? c.Date : a.StartDateTime;
                     DateTime e = a.EndDateTime > c.Date.AddDays(1) ? c.Date.AddDays(1) : a.EndDateTime;
                     int top = YOf(s - c.Date), bottom = Math.Max(top + 4, YOf(e - c.Date));
-                    int w = (c.Bounds.Width - 8 - SelectionMargin) / laneCount;
+                    int w = (c.Bounds.Width - 8 - Math.Max(SelectionMargin, c.Bounds.Width / 5)) / laneCount;
                     result.Add(new KeyValuePair<Appointment, Rectangle>(a, new Rectangle(c.Bounds.Left + 6 + lanes[i] * w, top, Math.Max(4, w - 2), bottom - top)));
                 }
             }
