@@ -47,7 +47,7 @@ namespace RIS.Tests.Reporting
         }
 
         /// <summary>Opens the conference's worklist through the View Conference dialog; the worklist tab.</summary>
-        private static BaseWorkListForm ViewConference(string aConference)
+        internal static BaseWorkListForm ViewConference(string aConference)
         {
             RISShellView shell = RISShellView.getInstance();
             using (new Dialogs(Pick(aConference, "btnView")))
@@ -67,7 +67,7 @@ namespace RIS.Tests.Reporting
         }
 
         /// <summary>Selects the conference worklist's row of the study, as a click on it does.</summary>
-        private static RISContext Select(BaseWorkListForm aWorklist, decimal aSiteWorklistKey)
+        internal static RISContext Select(BaseWorkListForm aWorklist, decimal aSiteWorklistKey)
         {
             DataRow row = null;
             Session.PumpUntil(() => (row = WorklistRows(aWorklist).FirstOrDefault(r => Convert.ToDecimal(r["SITE_WORKLIST_KEY"]) == aSiteWorklistKey)) != null, 5000);

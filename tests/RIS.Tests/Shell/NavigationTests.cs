@@ -8,6 +8,7 @@ using RIS.Tests.Support;
 using RIS.Tests.Worklists;
 using Velneto.LandeTor.DataWindow.FormDesigner.ContentArea.Navigation.Editor;
 using Velneto.LandeTor.r2Common.Utils;
+using Velneto.LandeTor.UI.Main_Components.WorkItems;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions;
@@ -161,6 +162,11 @@ namespace RIS.Tests.Shell
             {
                 NavItemLauncher.Instance.Launch("Dynamic Screen");
                 WorklistTab.Until(() => shell.ActiveMdiChild is ContextAwareDynamic && AllControls(shell.ActiveMdiChild).Any(c => c.Text == "Cruz"));
+                // Its Next opens the worklist's next row, as on the other study screens.
+                WebServiceActionButton next = AllControls(shell.ActiveMdiChild).OfType<WebServiceActionButton>().Single(b => b.Name == "btnNext");
+                next.DoClick(next, EventArgs.Empty);
+                WorklistTab.Until(() => shell.ActiveMdiChild is ContextAwareDynamic && ((ContextAwareDynamic)shell.ActiveMdiChild).CurrentContext.SPSID != 603m);
+                Assert.Equal(worklist.WorkListControl.CurrentContext.SPSID, ((ContextAwareDynamic)shell.ActiveMdiChild).CurrentContext.SPSID);
             }
             shell.ActiveMdiChild.Close();
             worklist.Close();

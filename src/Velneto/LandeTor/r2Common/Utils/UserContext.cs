@@ -207,12 +207,13 @@ namespace Velneto.LandeTor.r2Common.Utils
         }
 
         /// <summary>
-        /// Fills a row with columns RESOURCE_ID, DESCRIPTION, ORG_STRUCTURE, RESOURCE_ID_KEY and
-        /// RESOURCE_ROLE_KEY for the user's resource at aIndex.
+        /// Fills a row with columns ConcatedValue (the name shown), RESOURCE_ID, DESCRIPTION,
+        /// ORG_STRUCTURE, RESOURCE_ID_KEY and RESOURCE_ROLE_KEY for the user's resource at aIndex.
         /// </summary>
         public static void GetResourceNiceNameAsDataRow(int aIndex, ApplicationUser aUser, DataRow aRow)
         {
             ApplicationUser.RESOURCE_IDRow row = aUser.RESOURCE_ID[aIndex];
+            aRow["ConcatedValue"] = GetResourceNiceName(aIndex, aUser);
             aRow["RESOURCE_ID"] = ColumnText(row, "RESOURCE_ID", row.RESOURCE_ID_KEY.ToString());
             aRow["DESCRIPTION"] = GetResourceNiceName(aIndex, aUser);
             aRow["ORG_STRUCTURE"] = ColumnText(row, "ORG_STRUCTURE_KEY", string.Empty);
