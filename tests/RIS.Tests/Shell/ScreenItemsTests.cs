@@ -102,6 +102,7 @@ namespace RIS.Tests.Shell
             ConferenceTests.Select(conference, 5604);
             NavItemLauncher.Instance.Launch(BarItems("Conference_WL").Single(i => i.Text == "Remove from Conference"));
             Assert.Empty(ServerRows("CONFERENCE_STUDY", "SITE_WORKLIST_KEY", 5604m));
+            conference.Close();
         }
     }
 }
