@@ -45,6 +45,11 @@ namespace ExplorerBarWork
             mMenu.Opening += (s, e) => Fill();
             mMenu.ItemClicked += (s, e) =>
             {
+                // The menu closes before the action runs: a dialog the action shows would otherwise leave it open.
+                if (e.ClickedItem is ToolStripMenuItem && !((ToolStripMenuItem)e.ClickedItem).HasDropDownItems)
+                {
+                    mMenu.Close(ToolStripDropDownCloseReason.ItemClicked);
+                }
                 if (ItemClicked != null)
                 {
                     ItemClicked(this, e);

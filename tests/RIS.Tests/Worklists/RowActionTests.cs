@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using RIS.Tests.Support;
 using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
@@ -72,6 +74,35 @@ namespace RIS.Tests.Worklists
                 WorklistTab.Pump(500);
             }
             Assert.Equal(9m, WorklistTab.Study(sps)["STATUS_KEY"]);
+        }
+
+        [Fact]
+        public void The_row_menu_closes_before_its_item_shows_a_dialog()
+        {
+            BaseWorkListForm form = WorklistTab.Open("Ordered WL", Session.Scheduler);
+            WorklistTab.Select(form, WorklistTab.NewStudy(204, "XR Elbow 3091"));
+            ContextMenuStrip menu = form.WorkListControl.ultraGrid1.ContextMenuStrip;
+            menu.Show(form.WorkListControl.ultraGrid1, new System.Drawing.Point(20, 40));
+            WorklistTab.Pump(200);
+            ToolStripItem item = menu.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Set Technologist");
+            Control down = ((ToolStripControlHost)menu.Items[menu.Items.Count - 1]).Control;
+            for (int i = 0; i < 200 && !item.Available; i++)
+            {
+                typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(down, new object[] { EventArgs.Empty });
+            }
+            List<bool> menuShown = new List<bool>();
+            using (new Dialogs(f => { menuShown.Add(menu.Visible); return DialogResult.Cancel; }))
+            {
+                // The user's click on the item: the mouse moves onto it, is pressed and let go.
+                MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, item.Bounds.X + 5, item.Bounds.Y + 5, 0);
+                foreach (string handler in new[] { "OnMouseMove", "OnMouseDown", "OnMouseUp" })
+                {
+                    typeof(ToolStrip).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(menu, new object[] { click });
+                }
+                WorklistTab.Pump(500);
+            }
+            Assert.Equal(new[] { false }, menuShown);
+            Assert.False(menu.Visible);
         }
 
         [Fact]
