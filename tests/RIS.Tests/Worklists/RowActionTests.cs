@@ -39,10 +39,34 @@ namespace RIS.Tests.Worklists
             }
 
             // The user picks the Auto refresh tab on the tab strip and waits.
-            ToolStripItem tab = AllControls(WorklistTab.Shell(Session.Scheduler)).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>())
-                .Single(b => b.Tag is Infragistics.Win.UltraWinTabbedMdi.MdiTab && ((Infragistics.Win.UltraWinTabbedMdi.MdiTab)b.Tag).Form == auto);
-            tab.PerformClick();
+            PickTab(auto);
             WorklistTab.Until(() => !WorklistTab.Rows(auto).Any(r => Equals(r["SPS_ID"], sps)));
+        }
+
+        [Fact]
+        public void A_study_arrived_on_the_auto_refresh_tab_picked_again_leaves_it()
+        {
+            decimal sps = WorklistTab.NewStudy(206, "XR Hip 3092");
+            BaseWorkListForm auto = WorklistTab.Open("Auto Refresh WL", Session.Scheduler);
+            BaseWorkListForm ordered = WorklistTab.Open("Ordered WL", Session.Scheduler);
+            WorklistTab.Select(ordered, sps);
+
+            // The tab's first load, ended after the user switched tabs, selects its grid behind the Ordered tab.
+            auto.WorkListControl.ultraGrid1.Focus();
+            PickTab(auto);
+            WorklistTab.Select(auto, sps);
+            using (new Dialogs())
+            {
+                NavItemLauncher.Instance.Launch("Arrive");
+                WorklistTab.Until(() => !WorklistTab.Rows(auto).Any(r => Equals(r["SPS_ID"], sps)));
+            }
+        }
+
+        /// <summary>The user's click on the form's tab in the tab strip.</summary>
+        private static void PickTab(BaseWorkListForm aForm)
+        {
+            AllControls(WorklistTab.Shell(Session.Scheduler)).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>())
+                .Single(b => b.Tag is Infragistics.Win.UltraWinTabbedMdi.MdiTab && ((Infragistics.Win.UltraWinTabbedMdi.MdiTab)b.Tag).Form == aForm).PerformClick();
         }
 
         [Fact]

@@ -16,6 +16,7 @@ namespace Infragistics.Win.UltraWinTabbedMdi
         private ToolStrip mStrip;
         private int mInit;
         private bool mSelectingByStrip;
+        private Form mActivated;
 
         public UltraTabbedMdiManager()
         {
@@ -164,6 +165,7 @@ namespace Infragistics.Win.UltraWinTabbedMdi
             form.TextChanged += Form_Changed;
             form.VisibleChanged += Form_Changed;
             form.FormClosed += Form_FormClosed;
+            form.Activated += Form_Activated;
             if (InitializeTab != null) InitializeTab(this, new MdiTabEventArgs(tab));
             UpdateStrip();
             return tab;
@@ -183,9 +185,15 @@ namespace Infragistics.Win.UltraWinTabbedMdi
             form.TextChanged -= Form_Changed;
             form.VisibleChanged -= Form_Changed;
             form.FormClosed -= Form_FormClosed;
+            form.Activated -= Form_Activated;
             foreach (MdiTabGroup g in mTabGroups) g.Tabs.Remove(tab);
             UpdateStrip();
             if (TabClosed != null) TabClosed(this, new MdiTabEventArgs(tab));
+        }
+
+        private void Form_Activated(object sender, EventArgs e)
+        {
+            mActivated = (Form)sender;
         }
 
         private void Parent_MdiChildActivate(object sender, EventArgs e)
@@ -194,6 +202,9 @@ namespace Infragistics.Win.UltraWinTabbedMdi
             if (active == null) return;
             MdiTab tab = TabFromForm(active);
             if (tab == null) return;
+            // Mono raises no Activated for a child that holds the shell's focus already (a first load that ended after the
+            // user had switched tabs selects its grid): the form the user brought forward hears it here.
+            if (active != mActivated) typeof(Form).GetMethod("OnActivated", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(active, new object[] { EventArgs.Empty });
             active.BringToFront();
             UpdateStrip();
             if (TabActivated != null) TabActivated(this, new MdiTabEventArgs(tab));
