@@ -197,7 +197,8 @@ namespace Velneto.LandeTor.Datastore.WebReference
         /// Stores an order. A new order belongs to its patient and visit (both new ones are made
         /// first), gets an accession number, and each of its ordered procedures that no study of
         /// the container stands for becomes a requested procedure with one scheduled step, ordered
-        /// and on the worklist. Returns the order's key.
+        /// and on the worklist; a procedure added to a stored order becomes a new study of it so.
+        /// Returns the order's key.
         /// </summary>
         private decimal StoreOrder(DataSetContainer dsc)
         {
@@ -223,11 +224,18 @@ namespace Velneto.LandeTor.Datastore.WebReference
                     visitKey = visit.VISIT_KEY;
                 }
             }
+            DataRow[] addedItems = dsc.orderDetail.ORDERED_PROCEDURE_ITEM.Select("", "", DataViewRowState.Added);
             var keys = SaveWithStatus(dsc, null);
             decimal[] containerStudies = SpsIdsOf(dsc).ToArray();
             decimal orderKey = keys.ContainsKey("ORDERS") && keys["ORDERS"].Count > 0 ? keys["ORDERS"][0] : (order == null ? -1m : order.ORDER_KEY);
             if (!isNew)
+            {
+                List<decimal> added = order == null ? new List<decimal>() : NewStudies(addedItems, orderKey, order["PATIENT_PERSON_KEY"]);
+                SetStudyStatus(added, "Ordered");
+                foreach (decimal sps in added)
+                    RefreshWorklistRow(sps);
                 return orderKey;
+            }
             Db.Update("ORDERS", "ORDER_KEY", orderKey, "STATUS_KEY", StatusKey("Ordered"));
             if (visitKey != null)
                 Db.Update("ORDERS", "ORDER_KEY", orderKey, "VISIT_KEY", visitKey);
@@ -236,19 +244,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
             bool hasStudies = dsc.spsDetail != null && dsc.spsDetail.SPS.Count > 0;
             var spsIds = new List<decimal>();
             if (!hasStudies)
-            {
-                foreach (DataRow item in dsc.orderDetail.ORDERED_PROCEDURE_ITEM.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted))
-                {
-                    DataRow code = Db.FindByKey("PROCEDURE_CODE", item["PROCEDURE_CODE_KEY"]);
-                    DataRow rp = Db.Insert("REQUESTED_PROCEDURE", new Dictionary<string, object> { { "ORDER_KEY", orderKey }, { "PATIENT_PERSON_KEY", order.PATIENT_PERSON_KEY },
-                        { "RP_CODE_KEY", item["RP_CODE_KEY"] != DBNull.Value ? item["RP_CODE_KEY"] : ServerDatabase.Value(code, "DEFAULT_RP_CODE_KEY") } });
-                    object spsCode = item["SPS_CODE_KEY"] != DBNull.Value ? item["SPS_CODE_KEY"] : ServerDatabase.Value(code, "DEFAULT_SPS_CODE_KEY");
-                    DataRow spsCodeRow = Db.FindByKey("SPS_CODE", spsCode);
-                    DataRow sps = Db.Insert("SPS", new Dictionary<string, object> { { "REQUESTED_PROCEDURE_ID", rp["REQUESTED_PROCEDURE_ID"] }, { "SPS_CODE_KEY", spsCode },
-                        { "DESCRIPTION", ServerDatabase.Value(code, "DESCRIPTION") }, { "DURATION", ServerDatabase.Value(spsCodeRow, "DURATION") }, { "MODALITY_KEY", ServerDatabase.Value(spsCodeRow, "MODALITY_KEY") } });
-                    spsIds.Add(Convert.ToDecimal(sps["SPS_ID"]));
-                }
-            }
+                spsIds.AddRange(NewStudies(dsc.orderDetail.ORDERED_PROCEDURE_ITEM.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted), orderKey, order.PATIENT_PERSON_KEY));
             spsIds.AddRange(SpsIdsOfOrder(orderKey));
             spsIds.AddRange(containerStudies);
             SetStudyStatus(spsIds.Distinct(), "Ordered");
@@ -256,7 +252,37 @@ namespace Velneto.LandeTor.Datastore.WebReference
                 RefreshWorklistRow(sps);
             return orderKey;
         }
-    
+
+        /// <summary>Makes each ordered procedure item a requested procedure of the order with one scheduled step; returns the steps' ids.</summary>
+        private static List<decimal> NewStudies(IEnumerable<DataRow> items, decimal orderKey, object patient)
+        {
+            var spsIds = new List<decimal>();
+            foreach (DataRow item in items)
+            {
+                // The picked procedure's codes first (an item added beside others copies their codes), else the item's own.
+                DataRow code = Db.FindByKey("PROCEDURE_CODE", item["PROCEDURE_CODE_KEY"]);
+                DataRow rp = Db.Insert("REQUESTED_PROCEDURE", new Dictionary<string, object> { { "ORDER_KEY", orderKey }, { "PATIENT_PERSON_KEY", patient },
+                    { "RP_CODE_KEY", ServerDatabase.Value(code, "DEFAULT_RP_CODE_KEY") ?? item["RP_CODE_KEY"] } });
+                object spsCode = ServerDatabase.Value(code, "DEFAULT_SPS_CODE_KEY") ?? item["SPS_CODE_KEY"];
+                DataRow spsCodeRow = Db.FindByKey("SPS_CODE", spsCode);
+                DataRow sps = Db.Insert("SPS", new Dictionary<string, object> { { "REQUESTED_PROCEDURE_ID", rp["REQUESTED_PROCEDURE_ID"] }, { "SPS_CODE_KEY", spsCode },
+                    { "DESCRIPTION", ServerDatabase.Value(code, "DESCRIPTION") }, { "DURATION", ServerDatabase.Value(spsCodeRow, "DURATION") }, { "MODALITY_KEY", ServerDatabase.Value(spsCodeRow, "MODALITY_KEY") } });
+                spsIds.Add(Convert.ToDecimal(sps["SPS_ID"]));
+            }
+            return spsIds;
+        }
+
+        public void orderUpdated(DataSetContainer dsc)
+        {
+            Call("orderUpdated", new object[] { dsc }, () =>
+            {
+                if (dsc != null && dsc.orderDetail != null)
+                    StoreOrder(dsc);
+                else
+                    SaveWithStatus(dsc, null);
+            });
+        }
+
         public void studyScheduled2(DataSetContainer dsc) { Call("studyScheduled2", new object[] { dsc }, () => { RefuseClosedTimes(dsc); RefuseBrokenRules(dsc); SaveWithStatus(dsc, "Scheduled"); }); }
         public void studyUpdated(DataSetContainer dsc) { Call("studyUpdated", new object[] { dsc }, () => { RefuseClosedTimes(dsc); RefuseBrokenRules(dsc); SaveWithStatus(dsc, null); }); }
 

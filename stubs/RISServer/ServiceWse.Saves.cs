@@ -34,7 +34,6 @@ namespace Velneto.LandeTor.Datastore.WebReference
 
         public void updatePatient(DataSetContainer dsc) { Save("updatePatient", dsc, null); }
         public decimal labOrderCreated(DataSetContainer dsc) { return SaveOrder("labOrderCreated", dsc, "Ordered"); }
-        public void orderUpdated(DataSetContainer dsc) { Save("orderUpdated", dsc, null); }
         public void orderCancelled(DataSetContainer dsc) { Save("orderCancelled", dsc, "Cancelled"); }
         public void orderJustificationCompleted(DataSetContainer dsc) { Save("orderJustificationCompleted", dsc, "Justified"); }
         public void orderJustificationOnHold(DataSetContainer dsc) { Save("orderJustificationOnHold", dsc, "Justification On Hold"); }

@@ -125,6 +125,33 @@ namespace RIS.Tests.Patients
         }
 
         [Fact]
+        public void A_booking_double_clicked_in_the_modality_availability_calendar_opens_update_schedule_on_its_study()
+        {
+            Screens.Shell(Session.Scheduler);
+            List<string> seen = new List<string>();
+            using (Screens.Answer(seen))
+            {
+                ModalityAvailabilityViewer viewer = Screens.Launch<ModalityAvailabilityViewer>("Modality Availability");
+                var booking = CtRoomDay(viewer, new DateTime(2026, 12, 21)).Single(a => a.StartDateTime == new DateTime(2026, 12, 21, 10, 0, 0));
+                var day = AllControls(viewer).OfType<Infragistics.Win.UltraWinSchedule.UltraDayView>().Single(d => d.Visible);
+                var shell = Velneto.LandeTor.UI.Views.RISShellView.getInstance();
+                var before = shell.MdiChildren.ToList();
+                // The user clicks the booking, then double-clicks it.
+                day.EnsureTimeSlotVisible(booking.StartDateTime, true);
+                System.Drawing.Point at = Enumerable.Range(0, day.Width / 4).SelectMany(x => Enumerable.Range(0, day.Height / 4).Select(y => new System.Drawing.Point(x * 4, y * 4)))
+                    .First(p => day.GetAppointmentFromPoint(p) == booking);
+                System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+                day.GetType().GetMethod("OnMouseDown", flags).Invoke(day, new object[] { new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0) });
+                typeof(Control).GetMethod("OnDoubleClick", flags).Invoke(day, new object[] { EventArgs.Empty });
+                Application.DoEvents();
+                var schedule = shell.MdiChildren.OfType<Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ContextAwareEditSchedule>().Single(f => !f.IsDisposed && !before.Contains(f));
+                Assert.Equal(4030m, schedule.CurrentContext.SPSID);
+                schedule.Close();
+            }
+            Assert.Empty(seen);
+        }
+
+        [Fact]
         public void The_modality_schedule_shows_the_studies_booked_that_day()
         {
             Screens.Shell(Session.Scheduler);

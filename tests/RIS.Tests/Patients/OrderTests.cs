@@ -33,9 +33,19 @@ namespace RIS.Tests.Patients
             {
                 ContextAwareEditOrder form = Screens.RowAction<ContextAwareEditOrder>("Ordered WL", Session.Scheduler, 4004m, "Edit Order");
                 Screens.Fill(form, "ORDERS", "REQUEST_DATETIME", new DateTime(2026, 12, 2, 10, 0, 0));
+                // The user picks MR Knee among the procedures and adds it.
+                ComboBox procedures = AllControls(form).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.ProcedureCodeEdit>().Single().Controls.OfType<ComboBox>().Single();
+                procedures.SelectedIndex = procedures.Items.Cast<object>().ToList().FindIndex(i => procedures.GetItemText(i) == "MR Knee");
+                AllControls(form).OfType<Button>().Single(b => b.Text == "Add").PerformClick();
                 Screens.Click(form, "Save");
             }
-            Assert.Equal(new DateTime(2026, 12, 2, 10, 0, 0), RISDataStore.getInstance().getOrderDetail(4004m).orderDetail.ORDERS.Single().REQUEST_DATETIME);
+            Assert.Empty(seen);
+            var order = RISDataStore.getInstance().getOrderDetail(4004m);
+            Assert.Equal(new DateTime(2026, 12, 2, 10, 0, 0), order.orderDetail.ORDERS.Single().REQUEST_DATETIME);
+            // The added procedure is a new study of the order, ordered and on the worklist.
+            var knee = order.spsDetail.SPS.Single(r => r.DESCRIPTION == "MR Knee");
+            Assert.Equal(11001m, knee.SPS_CODE_KEY);
+            Assert.Equal(1m, ServerRow("SITE_WORKLIST", "SPS_ID", knee.SPS_ID)["STATUS_KEY"]);
         }
 
         [Fact]
@@ -71,6 +81,11 @@ namespace RIS.Tests.Patients
             using (Screens.Answer(seen, f => f is Velneto.LandeTor.UI.Main_Components.Base.Signature.SignatureVerification ? Screens.Sign(f, Session.Scheduler) : DialogResult.OK))
             {
                 ContextAwareSignOrder form = Screens.RowAction<ContextAwareSignOrder>("Ordered WL", Session.Scheduler, 4005m, "Sign Order");
+                // The screen fills its tab, and its buttons lie inside their bar, where the user sees them.
+                Control sign = AllControls(form).OfType<Velneto.LandeTor.UI.Main_Components.WorkItems.ActionButton>().First(b => b.DisplayText == "Sign");
+                Assert.Equal(form.Parent.ClientSize, form.Size);
+                System.Drawing.Point middle = sign.PointToScreen(new System.Drawing.Point(sign.Width / 2, sign.Height / 2));
+                Assert.True(sign.Parent.RectangleToScreen(sign.Parent.ClientRectangle).Contains(middle) && form.RectangleToScreen(form.ClientRectangle).Contains(middle));
                 AllControls(form).OfType<Velneto.LandeTor.UI.Main_Components.Base.SignatureControl>().Single().launchSignatureVerification();
                 Screens.Click(form, "Sign");
             }

@@ -54,6 +54,8 @@ namespace RIS.Tests.Patients
             List<string> seen = new List<string>();
             using (Screens.Answer(seen))
             {
+                // Another patient's row is selected in a worklist.
+                RIS.Tests.Worklists.WorklistTab.Select(RIS.Tests.Worklists.WorklistTab.Open("Ordered WL", Session.Scheduler), 4004m);
                 ResourceCalendar calendar;
                 UltraDayView day = PorterNextWeek(out calendar);
                 // The user scrolls to the booking, right-clicks it and picks Reschedule.
@@ -67,6 +69,7 @@ namespace RIS.Tests.Patients
                 Application.DoEvents();
                 var schedule = Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren.OfType<Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ContextAwareEditSchedule>().Last(f => !f.IsDisposed);
                 Assert.Equal(4030m, schedule.CurrentContext.SPSID);
+                Assert.Contains("Shaw, Tom", schedule.Text);
                 schedule.Close();
             }
             Assert.Empty(seen);

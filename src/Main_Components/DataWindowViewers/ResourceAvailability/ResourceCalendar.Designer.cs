@@ -17,6 +17,8 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ResourceAvailabi
 
         private void EditAptItemClick(decimal spsID)
         {
+            // This screen holds no context: the booking's study must not take the worklist row's patient.
+            Velneto.LandeTor.UI.Views.RISShellView.getInstance().CurrentContext = null;
             Velneto.LandeTor.UI.Views.RISShellView.getInstance().AppointmentCalendarCtr_EditAppointmentClick(spsID);
         }
         /// <summary> 

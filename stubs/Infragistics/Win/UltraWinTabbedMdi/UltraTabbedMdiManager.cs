@@ -160,6 +160,8 @@ namespace Infragistics.Win.UltraWinTabbedMdi
             form.FormBorderStyle = FormBorderStyle.None;
             // A maximized MDI child is also sized by the MDI area, which fights the fill dock.
             if (form.WindowState == FormWindowState.Maximized) form.WindowState = FormWindowState.Normal;
+            // The tab's form fills the MDI area whatever size it asks for (Mono sizes an AutoSize fill-docked form to its preferred size).
+            form.AutoSize = false;
             form.Dock = DockStyle.Fill;
             form.TextChanged += Form_Changed;
             form.VisibleChanged += Form_Changed;
