@@ -197,6 +197,9 @@ namespace RIS.Tests.QA
             var row = worklist.WorkListControl.ultraGrid1.Rows.Cast<UltraGridRow>().Single(r => Convert.ToDecimal(r.Cells["SITE_WORKLIST_KEY"].Value) == 9101m);
             Assert.Equal(ServerRow("PERSON", "PERSON_KEY", 13m)["LAST_NAME"] + ", " + ServerRow("PERSON", "PERSON_KEY", 13m)["FIRST_NAME"], row.Cells["SUPERVISOR"].Value);
             Assert.False(row.Cells["SUPERVISOR"].Column.Hidden);
+            // The grid fits its tab, so its scroll bar reaches the column.
+            var grid = worklist.WorkListControl.ultraGrid1;
+            Assert.True(worklist.RectangleToScreen(worklist.ClientRectangle).Contains(grid.RectangleToScreen(grid.ClientRectangle)));
             worklist.Close();
         }
 

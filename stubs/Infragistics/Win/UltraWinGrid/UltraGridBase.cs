@@ -33,6 +33,9 @@ namespace Infragistics.Win.UltraWinGrid
         private bool mSyncing, mLoading, mRowsDirty, mViewDirty, mRefreshPosted, mColumnsDirty = true, mColumnsReadOnly;
         private UIElement mLastEntered;
         private int mUserAction;
+        private bool mShown = true;
+        private Control mParent;
+        private Size mParentSize;
 
         public UltraGridBase()
         {
@@ -1571,6 +1574,37 @@ namespace Infragistics.Win.UltraWinGrid
         {
             base.OnVisibleChanged(e);
             if (Visible && (mViewDirty || mColumnsDirty)) RefreshView();
+        }
+
+        // Mono lays out no hidden child: a hidden grid follows its parent's resizing here, as its anchors say
+        // (a worklist keeps its grid hidden while it loads).
+        protected override void SetVisibleCore(bool value)
+        {
+            mShown = value;
+            base.SetVisibleCore(value);
+        }
+
+        protected override void OnParentChanged(EventArgs e)
+        {
+            if (mParent != null) mParent.Resize -= Parent_Resize;
+            mParent = Parent;
+            if (mParent != null)
+            {
+                mParentSize = mParent.ClientSize;
+                mParent.Resize += Parent_Resize;
+            }
+            base.OnParentChanged(e);
+        }
+
+        private void Parent_Resize(object sender, EventArgs e)
+        {
+            int dw = mParent.ClientSize.Width - mParentSize.Width, dh = mParent.ClientSize.Height - mParentSize.Height;
+            mParentSize = mParent.ClientSize;
+            if (mShown || Dock != DockStyle.None) return;
+            Rectangle b = Bounds;
+            if ((Anchor & AnchorStyles.Right) != 0) { if ((Anchor & AnchorStyles.Left) != 0) b.Width = Math.Max(0, b.Width + dw); else b.X += dw; }
+            if ((Anchor & AnchorStyles.Bottom) != 0) { if ((Anchor & AnchorStyles.Top) != 0) b.Height = Math.Max(0, b.Height + dh); else b.Y += dh; }
+            Bounds = b;
         }
 
         private void EditBox_TextChanged(object sender, EventArgs e)
