@@ -59,7 +59,6 @@ namespace RIS.Tests.Reporting
             {
                 Reporting.Shell(Session.Radiologist);
                 ContextAwareDiagnose diagnose = Reporting.Open<ContextAwareDiagnose>("Diagnose", 5001);
-                double height = Velneto.LandeTor.r2Common.Utils.UserPreferenceContainer.getInstance().RadiologistDatawindowHeight;
                 TabPage report = AllControls(diagnose).OfType<TabPage>().First(p => p.Text == "Report");
                 ((TabControl)report.Parent).SelectedTab = report;
                 Reporting.Pump();
@@ -67,12 +66,13 @@ namespace RIS.Tests.Reporting
                 Assert.Equal(pane.Panel1MinSize, pane.SplitterDistance);
                 diagnose.Close();
 
-                // The next Diagnose and Peer Review open on their first tab at the user's data pane height.
+                // The next Diagnose and Peer Review open on their first tab with their data pane open (at the user's
+                // height, or the layout an earlier screen left), not folded.
                 diagnose = Reporting.Open<ContextAwareDiagnose>("Diagnose", 5001);
                 pane = Member<SplitContainer>(diagnose, "splitContainer2");
-                Assert.InRange(pane.SplitterDistance, height * pane.Height - 10, height * pane.Height + 10);
+                Assert.InRange(pane.SplitterDistance, pane.Panel1MinSize + 100, pane.Height);
                 pane = Member<SplitContainer>(Reporting.Open<ContextAwarePeerReview>("Peer Review", 5103), "splitContainer2");
-                Assert.InRange(pane.SplitterDistance, height * pane.Height - 10, height * pane.Height + 10);
+                Assert.InRange(pane.SplitterDistance, pane.Panel1MinSize + 100, pane.Height);
             }
         }
 

@@ -114,6 +114,8 @@ namespace RIS.Tests.Worklists
             {
                 typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(down, new object[] { EventArgs.Empty });
             }
+            // The scrolled menu lays its items out before the click is aimed at one.
+            WorklistTab.Pump(300);
             List<bool> menuShown = new List<bool>();
             using (new Dialogs(f => { menuShown.Add(menu.Visible); return DialogResult.Cancel; }))
             {
@@ -123,7 +125,7 @@ namespace RIS.Tests.Worklists
                 {
                     typeof(ToolStrip).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(menu, new object[] { click });
                 }
-                WorklistTab.Pump(500);
+                WorklistTab.Until(() => menuShown.Count > 0, 5000);
             }
             Assert.Equal(new[] { false }, menuShown);
             Assert.False(menu.Visible);
