@@ -197,7 +197,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
         /// Stores an order. A new order belongs to its patient and visit (both new ones are made
         /// first), gets an accession number, and each of its ordered procedures that no study of
         /// the container stands for becomes a requested procedure with one scheduled step, ordered
-        /// and on the worklist; a procedure added to a stored order becomes a new study of it so.
+        /// and on the worklist; a procedure added to a stored order becomes a new study of it.
         /// Returns the order's key.
         /// </summary>
         private decimal StoreOrder(DataSetContainer dsc)
