@@ -115,7 +115,7 @@ namespace RIS.Tests.Worklists
                 typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(down, new object[] { EventArgs.Empty });
             }
             // The scrolled menu lays its items out before the click is aimed at one.
-            WorklistTab.Pump(300);
+            WorklistTab.Until(() => item.Available && menu.GetItemAt(item.Bounds.X + 5, item.Bounds.Y + 5) == item);
             List<bool> menuShown = new List<bool>();
             using (new Dialogs(f => { menuShown.Add(menu.Visible); return DialogResult.Cancel; }))
             {
@@ -125,7 +125,7 @@ namespace RIS.Tests.Worklists
                 {
                     typeof(ToolStrip).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(menu, new object[] { click });
                 }
-                WorklistTab.Until(() => menuShown.Count > 0, 5000);
+                WorklistTab.Until(() => menuShown.Count > 0);
             }
             Assert.Equal(new[] { false }, menuShown);
             Assert.False(menu.Visible);
