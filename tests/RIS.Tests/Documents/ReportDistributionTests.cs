@@ -121,7 +121,7 @@ namespace RIS.Tests.Documents
         public void Ticking_preview_shows_the_report_in_the_distribution_dialog()
         {
             DefaultPrinter("Reception");
-            Signed(605m);
+            Signed(5009m);
             string shown = null;
             List<string> seen = Distribute<SingleDiagnosticReportDistributionForm>(form =>
             {

@@ -57,6 +57,8 @@ namespace RIS.Tests.Patients
                 System.Windows.Forms.Control signer = dw.mControlsCachedExcludingLables.Single(c => dw.fieldInfoProvider.GetField(c) == "VERIFIED1_BY_RESOURCE_ID_KEY");
                 Assert.True(signer.Visible);
                 Assert.Equal("Radley, Ruth", signer.Text);
+                // The imported order's reviewed study opens with its performed step too.
+                Assert.Equal(4016m, Screens.RowAction<ContextAwareRadiologistPatientHistory>("Exam Done WL", Session.Radiologist, 4016m, "Radiologist Patient History").CurrentContext.DSC.ppsDetail.PPS.Single().PPS_KEY);
             }
             Assert.Empty(seen);
         }

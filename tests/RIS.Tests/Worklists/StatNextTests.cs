@@ -83,6 +83,26 @@ namespace RIS.Tests.Worklists
             }
         }
 
+        [Fact]
+        public void Review_stat_from_diagnose_opens_the_stat_study_in_diagnose()
+        {
+            BaseWorkListForm worklist = WorklistTab.Open("Reading WL", Session.Radiologist);
+            WorklistTab.Select(worklist, 2003m);
+            ContextAwareForm diagnose = OpenFromWorklist("Diagnose", 2003m);
+            using (Dialogs dialogs = new Dialogs())
+            {
+                Next(diagnose);
+                WorklistTab.Until(() => diagnose.IsDisposed || diagnose.CurrentContext.SPSID != 2003m);
+                Assert.Contains(dialogs.Seen, s => s.Contains("There is a STAT case available in Reading"));
+                Assert.DoesNotContain(dialogs.Seen, s => s.Contains("error loading the data"));
+            }
+            Assert.Equal(StatStudy, diagnose.CurrentContext.SPSID);
+            using (new Dialogs(System.Windows.Forms.DialogResult.No))
+            {
+                diagnose.Close();
+            }
+        }
+
         /// <summary>The study of the row shown below the study's row.</summary>
         private static decimal RowAfter(BaseWorkListForm aWorklist, decimal aSPSID)
         {
