@@ -101,6 +101,26 @@ namespace RIS.Tests.Film
             }
         }
 
+        [Fact]
+        public void A_folder_right_clicked_on_its_heading_is_lent_from_the_row_menu()
+        {
+            using (Dialogs answers = new Dialogs(Answer))
+            {
+                ContextAwareFilmManagement form = FilmShell.OpenTab<ContextAwareFilmManagement>("Film Management", 203, "P0003");
+                FilmManagement manager = form.Controls.OfType<FilmManagement>().Single();
+                DataGridView view = AllControls(Member<UltraGrid>(manager, "ultraGrid1")).OfType<DataGridView>().First();
+                DataGridViewRow heading = view.Rows.Cast<DataGridViewRow>().Single(r => r.Tag is UltraGridGroupByRow && ((UltraGridRow)r.Tag).Description.StartsWith("Folder 1 "));
+
+                RIS.Tests.Worklists.RowSelectionTests.Click(view, view.Columns.Cast<DataGridViewColumn>().First(c => c.Visible).Index, heading.Index, MouseButtons.Right);
+                ContextMenuStrip menu = Member<ContextMenuStrip>(manager, "cmstripGB");
+                menu.Items.Cast<ToolStripItem>().Single(i => i.Text == "Loan").PerformClick();
+                menu.Close();
+                FilmShell.Pump();
+                Assert.True(manager.PatientFolderDS.LOAN.Any(l => l.PATIENT_FOLDER_KEY == 1004m && l.LOAN_STATUS_KEY == 1004m), string.Join(" // ", answers.Seen));
+                form.Close();
+            }
+        }
+
         /// <summary>Selects the archived exam's row in the grid.</summary>
         private static void SelectExam(FilmManagement aManager, decimal aArchivedFilmKey)
         {

@@ -159,6 +159,32 @@ namespace RIS.Tests.Film
             }
         }
 
+        [Fact]
+        public void Once_the_screen_is_in_front_again_one_click_on_another_group_shows_that_group_alone()
+        {
+            using (new Dialogs())
+            {
+                FilmShell.Start();
+                decimal first = RIS.Tests.Worklists.RowSelectionTests.NewGroup("Film group seen first", 902m);
+                decimal second = RIS.Tests.Worklists.RowSelectionTests.NewGroup("Film group clicked next");
+                ContextAwareEditBatchMammoSched form = FilmShell.OpenTab<ContextAwareEditBatchMammoSched>("Screening Groups");
+                UltraGrid groups = Member<UltraGrid>(form, "ugGroups");
+                Click(groups, r => first.Equals(r.Cells["MAMMO_GROUP_KEY"].Value));
+                Assert.Equal(1, Member<UltraGrid>(form, "ugPatientsAvailable").Rows.Count);
+
+                // Another tab in front, then this one again: it reselects the first group in code.
+                FilmShell.OpenTab<ContextAwareNewBatchMammoSched>("New Screening Group").Close();
+                Assert.Same(form, FilmShell.OpenTab<ContextAwareEditBatchMammoSched>("Screening Groups"));
+                Click(groups, r => second.Equals(r.Cells["MAMMO_GROUP_KEY"].Value));
+
+                Assert.Equal(second, groups.Selected.Rows.Cast<UltraGridRow>().Single().Cells["MAMMO_GROUP_KEY"].Value);
+                Assert.Equal(0, Member<UltraGrid>(form, "ugPatientsAvailable").Rows.Count);
+                form.Close();
+                RISDataStore.getInstance().DeleteMammoGroup(first);
+                RISDataStore.getInstance().DeleteMammoGroup(second);
+            }
+        }
+
         /// <summary>Sets how many screening patients one server call handles, as the site administrator does.</summary>
         private static void RecordsPerCall(int aCount)
         {

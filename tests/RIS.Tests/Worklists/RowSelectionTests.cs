@@ -21,11 +21,11 @@ namespace RIS.Tests.Worklists
     /// <summary>Rows picked with the mouse: a click in a cell of a grid whose cells can't be selected, and a click on a row selector.</summary>
     public class RowSelectionTests
     {
-        /// <summary>A left click on a cell of the grid's view (column -1: the row selector), as the user's mouse gives it.</summary>
-        public static void Click(DataGridView aView, int aColumn, int aRow)
+        /// <summary>A click (left unless told) on a cell of the grid's view (column -1: the row selector), as the user's mouse gives it.</summary>
+        public static void Click(DataGridView aView, int aColumn, int aRow, MouseButtons aButton = MouseButtons.Left)
         {
             Rectangle cell = aColumn < 0 ? aView.GetRowDisplayRectangle(aRow, false) : aView.GetCellDisplayRectangle(aColumn, aRow, false);
-            MouseEventArgs mouse = new MouseEventArgs(MouseButtons.Left, 1, cell.X + (aColumn < 0 ? aView.RowHeadersWidth - 4 : 5), cell.Y + 5, 0);
+            MouseEventArgs mouse = new MouseEventArgs(aButton, 1, cell.X + (aColumn < 0 ? aView.RowHeadersWidth - 4 : 5), cell.Y + 5, 0);
             foreach (string handler in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
             {
                 typeof(DataGridView).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(MouseEventArgs) }, null).Invoke(aView, new object[] { mouse });
@@ -43,7 +43,7 @@ namespace RIS.Tests.Worklists
             return aView.Rows.Cast<DataGridViewRow>().First(r => r.Tag is UltraGridRow && aRow((UltraGridRow)r.Tag)).Index;
         }
 
-        private static decimal NewGroup(string aDescription, params decimal[] aImportKeys)
+        internal static decimal NewGroup(string aDescription, params decimal[] aImportKeys)
         {
             RISDataStore store = RISDataStore.getInstance();
             MammoScreeningGroup group = store.getMammoScreeningGroup(-1);

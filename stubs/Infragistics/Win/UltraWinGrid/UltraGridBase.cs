@@ -1777,6 +1777,10 @@ namespace Infragistics.Win.UltraWinGrid
                 if (r != null && !r.IsFilterRow) rows.Add(r);
             }
             rows.Sort((a, b) => mFlatIndex[a].CompareTo(mFlatIndex[b]));
+            // A single-select grid keeps only the row the user moved to, also where code had selected another.
+            UltraGridRow current = mView.CurrentCell == null ? null : RowOfViewIndex(mView.CurrentCell.RowIndex);
+            bool single = !mView.MultiSelect && rows.Count > 1 && rows.Contains(current);
+            if (single) rows = new List<UltraGridRow> { current };
             List<UltraGridCell> cells = new List<UltraGridCell>();
             if (mView.SelectionMode != DataGridViewSelectionMode.FullRowSelect)
             {
@@ -1789,7 +1793,11 @@ namespace Infragistics.Win.UltraWinGrid
             }
             bool rowsChanged = !SameItems(rows, mSelected.Rows);
             bool cellsChanged = cells.Count > 0 || mSelected.Cells.Count > 0;
-            if (!rowsChanged && !cellsChanged) return;
+            if (!rowsChanged && !cellsChanged)
+            {
+                if (single) ShowSelection();
+                return;
+            }
             Type type = rowsChanged ? typeof(UltraGridRow) : typeof(UltraGridCell);
             if (BeforeSelectChange != null)
             {
@@ -1803,6 +1811,7 @@ namespace Infragistics.Win.UltraWinGrid
             }
             mSelected.Rows.Set(rows);
             mSelected.Cells.Set(cells);
+            if (single) ShowSelection();
             if (AfterSelectChange != null) AfterSelectChange(this, new AfterSelectChangeEventArgs(type));
         }
 
@@ -2189,11 +2198,30 @@ namespace Infragistics.Win.UltraWinGrid
                 ShowCellToolTips = true;
             }
 
+            // The right button moves neither the current cell nor the selection: what the grid's handlers select stays.
+            private bool mRightPress;
+
             protected override void OnMouseDown(MouseEventArgs e)
             {
+                mRightPress = e.Button == MouseButtons.Right;
                 mOwner.mUserAction++;
                 try { base.OnMouseDown(e); }
-                finally { mOwner.mUserAction--; }
+                finally { mOwner.mUserAction--; mRightPress = false; }
+            }
+
+            protected override bool SetCurrentCellAddressCore(int columnIndex, int rowIndex, bool setAnchorCellAddress, bool validateCurrentCell, bool throughMouseClick)
+            {
+                return (!mRightPress || mOwner.mSyncing) && base.SetCurrentCellAddressCore(columnIndex, rowIndex, setAnchorCellAddress, validateCurrentCell, throughMouseClick);
+            }
+
+            protected override void SetSelectedCellCore(int columnIndex, int rowIndex, bool selected)
+            {
+                if (!mRightPress || mOwner.mSyncing) base.SetSelectedCellCore(columnIndex, rowIndex, selected);
+            }
+
+            protected override void SetSelectedRowCore(int rowIndex, bool selected)
+            {
+                if (!mRightPress || mOwner.mSyncing) base.SetSelectedRowCore(rowIndex, selected);
             }
 
             protected override void OnMouseMove(MouseEventArgs e)
