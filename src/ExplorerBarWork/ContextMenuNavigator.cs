@@ -31,6 +31,7 @@ namespace ExplorerBarWork
         private readonly ToolStripControlHost mScrollDown = Arrow("\u25BC");
         private readonly Timer mScrollTimer = new Timer { Interval = 60 };
         private int mFirstShown;
+        private int[] mHeights;
         private int mScrollStep;
         private bool mFilled;
         private bool mFilling;
@@ -111,6 +112,7 @@ namespace ExplorerBarWork
             mMenu.Items.Remove(mScrollUp);
             mMenu.Items.Remove(mScrollDown);
             mFirstShown = 0;
+            mHeights = null;
             if (mNavBar == null)
             {
                 ShowPage();
@@ -185,12 +187,25 @@ namespace ExplorerBarWork
 
         /// <summary>
         /// Shows the entries from the first one shown on, as many as the screen holds, between
-        /// the scroll arrows; a menu that fits shows them all.
+        /// the scroll arrows; a menu that fits shows them all. Every page is as tall as the room,
+        /// so the arrows stay under the pointer while the pages change.
         /// </summary>
         private void ShowPage()
         {
             List<ToolStripItem> wEntries = mMenu.Items.Cast<ToolStripItem>().Where(i => i != mScrollUp && i != mScrollDown).ToList();
-            int[] wHeights = wEntries.Select(i => i.GetPreferredSize(Size.Empty).Height + i.Margin.Vertical).ToArray();
+            if (mHeights == null)
+            {
+                // The heights the menu lays its entries out in (Mono's exceed the preferred ones), measured with all shown.
+                if (mScrollUp.Owner == null)
+                {
+                    mMenu.Items.Insert(0, mScrollUp);
+                    mMenu.Items.Add(mScrollDown);
+                }
+                wEntries.ForEach(i => i.Available = true);
+                mMenu.PerformLayout();
+                mHeights = wEntries.Concat(new[] { mScrollUp }).Select(i => Math.Max(i.Bounds.Height, i.GetPreferredSize(Size.Empty).Height) + i.Margin.Vertical).ToArray();
+            }
+            int[] wHeights = mHeights.Take(wEntries.Count).ToArray();
             int wRoom = Screen.FromPoint(Control.MousePosition).WorkingArea.Height - mMenu.Padding.Vertical - 8;
             if (wHeights.Sum() <= wRoom)
             {
@@ -204,7 +219,7 @@ namespace ExplorerBarWork
                 mMenu.Items.Insert(0, mScrollUp);
                 mMenu.Items.Add(mScrollDown);
             }
-            wRoom -= 2 * (mScrollUp.GetPreferredSize(Size.Empty).Height + mScrollUp.Margin.Vertical);
+            wRoom -= 2 * mHeights[wEntries.Count];
             // The last page ends with the last entry.
             int wLastFirst = wEntries.Count;
             for (int wUsed = 0; wLastFirst > 0 && wUsed + wHeights[wLastFirst - 1] <= wRoom; wLastFirst--)
@@ -224,6 +239,7 @@ namespace ExplorerBarWork
             }
             mScrollUp.Control.Enabled = mFirstShown > 0;
             mScrollDown.Control.Enabled = mFirstShown < wLastFirst;
+            mScrollDown.Margin = new Padding(mScrollUp.Margin.Left, mScrollUp.Margin.Top + wRoom - wShownUsed, mScrollUp.Margin.Right, mScrollUp.Margin.Bottom);
             // An open menu takes its new size only from a new layout.
             mMenu.PerformLayout();
         }
@@ -239,8 +255,7 @@ namespace ExplorerBarWork
         }
 
         /// <summary>
-        /// Scrolls on while the mouse stays on the arrow's end of the menu (the menu may shrink
-        /// a little under it as entries of other heights come in).
+        /// Scrolls on while the mouse stays on the arrow's end of the menu.
         /// </summary>
         private void ScrollWhileOnArrow()
         {

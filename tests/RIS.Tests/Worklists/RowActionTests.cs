@@ -132,6 +132,28 @@ namespace RIS.Tests.Worklists
         }
 
         [Fact]
+        public void A_click_on_the_row_menus_bottom_arrow_only_scrolls()
+        {
+            BaseWorkListForm form = WorklistTab.Open("Ordered WL", Session.Scheduler);
+            ContextMenuStrip menu = form.WorkListControl.ultraGrid1.ContextMenuStrip;
+            menu.Show(form.WorkListControl.ultraGrid1, new System.Drawing.Point(20, 40));
+            // The user aims at the arrow once the menu stands on the screen.
+            System.Drawing.Rectangle screen = Screen.FromControl(menu).WorkingArea;
+            WorklistTab.Until(() => menu.Bottom <= screen.Bottom || menu.Top == screen.Top);
+            ToolStripControlHost down = (ToolStripControlHost)menu.Items[menu.Items.Count - 1];
+            int top = menu.PointToScreen(down.Bounds.Location).Y;
+            // The user's click on the arrow, then the mouse resting on it: each page comes in while the arrow stays under the pointer.
+            for (int i = 0; i < 200 && down.Control.Enabled; i++)
+            {
+                typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(down.Control, new object[] { EventArgs.Empty });
+                WorklistTab.Pump(20);
+                Assert.Equal(top, menu.PointToScreen(down.Bounds.Location).Y);
+            }
+            Assert.False(down.Control.Enabled);
+            menu.Close();
+        }
+
+        [Fact]
         public void An_action_with_no_row_selected_says_so()
         {
             WorklistTab.Shell(Session.Scheduler);
