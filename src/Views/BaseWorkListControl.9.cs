@@ -537,6 +537,15 @@ namespace Velneto.LandeTor.UI.Views
 
             // call the method if any filters are applied or not
             ultraGrid1_AfterRowFilterChanged(null, null);
+
+            // A pageable worklist filters on the server, so it is fetched again from its first page.
+            WorklistViewControllerForSiteWorklist siteController = Controller as WorklistViewControllerForSiteWorklist;
+            if (siteController != null && siteController.Pageable)
+            {
+                siteController.PageNumber = 1;
+                siteController.WorklistLastUpdate = DateTime.MinValue;
+                GlobalEventHandler.getInstance().FireEvent("DoRefreshWorklist");
+            }
         }
         #endregion
 

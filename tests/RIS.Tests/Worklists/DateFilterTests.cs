@@ -32,15 +32,43 @@ namespace RIS.Tests.Worklists
             Assert.All(WorklistTab.Rows(form), r => Assert.StartsWith("Ke", (string)r["LAST_NAME"]));
             Assert.Equal("ke", form.WorkListControl.ultraGrid1.Rows.FilterRow.Cells["LAST_NAME"].Text);
 
-            Rectangle cell = WorklistTab.ScrolledTo(view, lastName, 0);
-            MouseEventArgs right = new MouseEventArgs(MouseButtons.Right, 1, cell.X + 5, cell.Y + 5, 0);
-            Invoke(view, "OnMouseDown", right);
-            Invoke(view, "OnMouseUp", right);
-            ContextMenuStrip menu = Member<ContextMenuStrip>(form.WorkListControl, "contextMenuFilterRow");
-            WorklistTab.Until(() => menu.Visible);
-            menu.Items.Cast<ToolStripItem>().Single(i => i.Available && i.Text == "Clear All Filters").PerformClick();
-            menu.Close();
+            FilterMenu(form, view, lastName, "Clear All Filters");
             WorklistTab.Until(() => WorklistTab.Rows(form).Length == all);
+        }
+
+        [Fact]
+        public void Remove_custom_filter_lists_again_the_rows_the_date_filter_left_out()
+        {
+            BaseWorkListForm form = WorklistTab.Open("Scheduled WL", Session.Scheduler);
+            int all = WorklistTab.Rows(form).Length;
+            DataGridView view = AllControls(form.WorkListControl.ultraGrid1).OfType<DataGridView>().First();
+            int start = view.Columns.Cast<DataGridViewColumn>().First(c => c.Name == "START_DATETIME").Index;
+            using (new Dialogs(f =>
+            {
+                AllControls(f).OfType<CheckBox>().First().Checked = true;
+                AllControls(f).OfType<DateTimePicker>().First().Value = new DateTime(2026, 12, 20);
+                AllControls(f).OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+                return f.DialogResult;
+            }))
+            {
+                FilterMenu(form, view, start, "Edit Custom Filter");
+                WorklistTab.Until(() => WorklistTab.Rows(form).Length < all);
+            }
+            FilterMenu(form, view, start, "Remove Custom Filter");
+            WorklistTab.Until(() => WorklistTab.Rows(form).Length == all);
+        }
+
+        /// <summary>The user's right-click on the column's filter cell and click on the menu's item.</summary>
+        private static void FilterMenu(BaseWorkListForm aForm, DataGridView aView, int aColumn, string aItem)
+        {
+            Rectangle cell = WorklistTab.ScrolledTo(aView, aColumn, 0);
+            MouseEventArgs right = new MouseEventArgs(MouseButtons.Right, 1, cell.X + 5, cell.Y + 5, 0);
+            Invoke(aView, "OnMouseDown", right);
+            Invoke(aView, "OnMouseUp", right);
+            ContextMenuStrip menu = Member<ContextMenuStrip>(aForm.WorkListControl, "contextMenuFilterRow");
+            WorklistTab.Until(() => menu.Visible);
+            menu.Items.Cast<ToolStripItem>().Single(i => i.Available && i.Text == aItem).PerformClick();
+            menu.Close();
         }
 
         private static void Key(DataGridView aView, Keys aKey)
