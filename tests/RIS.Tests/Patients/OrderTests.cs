@@ -123,6 +123,23 @@ namespace RIS.Tests.Patients
             Assert.Equal(5m, RISDataStore.getInstance().getSPSDetails(4016m).spsDetail.SPS.Single().STATUS_KEY);
         }
 
+        [Fact]
+        public void The_patient_history_pane_of_edit_import_study_fills_its_pane_and_shows_the_reviewed_study()
+        {
+            List<string> seen = new List<string>();
+            using (Screens.Answer(seen))
+            {
+                ContextAwareEditImportStudy form = Screens.RowAction<ContextAwareEditImportStudy>("Ordered WL", Session.Scheduler, 4015m, "Edit Import Study");
+                var history = AllControls(form).OfType<Velneto.LandeTor.UI.Views.BaseWorkListControl>().Single();
+                Session.PumpUntil(() => history.ultraGrid1.Rows.Count > 1, 3000);
+                Panel pane = Member<Panel>(form, "pnlForPatientHistory");
+                Assert.Equal(pane.Parent.DisplayRectangle, pane.Bounds);
+                // Both studies of the patient (the imported and the reviewed one) are seen whole.
+                Assert.True(AllControls(history.ultraGrid1).OfType<DataGridView>().Single().DisplayedRowCount(false) >= 2);
+                form.Close();
+            }
+        }
+
         private static DialogResult PressOK(Form aPopup)
         {
             Member<Button>(aPopup, "btnOK").PerformClick();

@@ -133,7 +133,7 @@ namespace Infragistics.Win.UltraWinDock
             }
         }
 
-        /// <summary>Ties each pane to its window and area (making them when the form did not), then shows open, pinned panes in their areas and unpinned ones as side tabs.</summary>
+        /// <summary>Ties each pane to its window (its control filling it) and area (making them when the form did not), then shows open, pinned panes in their areas and unpinned ones as side tabs.</summary>
         private void ApplyLayout()
         {
             if (mHost == null || mHost.IsDisposed) return;
@@ -187,9 +187,9 @@ namespace Infragistics.Win.UltraWinDock
             if (window == null)
             {
                 window = new DockableWindow { Owner = this, Font = mHost.Font };
-                pane.Control.Dock = DockStyle.Fill;
                 window.Controls.Add(pane.Control);
             }
+            pane.Control.Dock = DockStyle.Fill;
             if (!pane.Control.Visible && !pane.Closed) pane.Control.Visible = true;
             window.Pane = pane;
             window.Owner = this;
