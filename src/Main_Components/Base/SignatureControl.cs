@@ -298,6 +298,9 @@ namespace Velneto.LandeTor.UI.Main_Components.Base
 
             // Modal. The dialog is disposed only after it closes.
             signatureVerification.ShowDialog(this.Parent);
+            // Mono disables the forms behind a modal dialog, so the box dropped the check that
+            // SignatureVerificationPassed gave it while the dialog was open.
+            chkSign.Checked = SignatureVerfied;
 
             if (signatureVerification != null) signatureVerification.Dispose();
         }
@@ -428,6 +431,16 @@ namespace Velneto.LandeTor.UI.Main_Components.Base
         public System.ComponentModel.IContainer Components
         {
             get { return components; }
+        }
+
+        /// <summary>
+        /// Auto sized, the control only grows (its AutoSizeMode): Mono's layout, which counts no
+        /// child anchored right, would otherwise shrink it to nothing.
+        /// </summary>
+        public override Size GetPreferredSize(Size proposedSize)
+        {
+            Size size = base.GetPreferredSize(proposedSize);
+            return new Size(Math.Max(size.Width, Width), Math.Max(size.Height, Height));
         }
 
         #region Dispose

@@ -140,6 +140,23 @@ namespace RIS.Tests.Patients
             }
         }
 
+        [Fact]
+        public void Sign_orders_signature_check_box_is_seen_in_its_button_bar()
+        {
+            List<string> seen = new List<string>();
+            using (Screens.Answer(seen))
+            {
+                ContextAwareSignOrder form = Screens.RowAction<ContextAwareSignOrder>("Ordered WL", Session.Scheduler, 4004m, "Sign Order");
+                // The shell as on the user's screen (1600x1000).
+                Velneto.LandeTor.UI.Views.RISShellView.getInstance().Size = new System.Drawing.Size(1595, 995);
+                Control box = Member<Control>(AllControls(form).OfType<Velneto.LandeTor.UI.Main_Components.Base.SignatureControl>().Single(), "chkSign");
+                // Its middle lies in the signature control and in the screen, once the screen is laid out.
+                Func<System.Drawing.Point> middle = () => box.PointToScreen(new System.Drawing.Point(box.Width / 2, box.Height / 2));
+                Assert.True(Session.PumpUntil(() => box.Parent.RectangleToScreen(box.Parent.ClientRectangle).Contains(middle()) && form.RectangleToScreen(form.ClientRectangle).Contains(middle()), 3000));
+                form.Close();
+            }
+        }
+
         private static DialogResult PressOK(Form aPopup)
         {
             Member<Button>(aPopup, "btnOK").PerformClick();
