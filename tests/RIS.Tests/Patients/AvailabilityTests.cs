@@ -125,15 +125,19 @@ namespace RIS.Tests.Patients
         }
 
         [Fact]
-        public void A_booking_double_clicked_in_the_modality_availability_calendar_opens_update_schedule_on_its_study()
+        public void A_booking_double_clicked_in_the_modality_availability_calendar_opens_update_schedule_whose_move_the_calendar_then_shows()
         {
             Screens.Shell(Session.Scheduler);
             List<string> seen = new List<string>();
             using (Screens.Answer(seen))
             {
                 ModalityAvailabilityViewer viewer = Screens.Launch<ModalityAvailabilityViewer>("Modality Availability");
-                var booking = CtRoomDay(viewer, new DateTime(2026, 12, 21)).Single(a => a.StartDateTime == new DateTime(2026, 12, 21, 10, 0, 0));
-                var day = AllControls(viewer).OfType<Infragistics.Win.UltraWinSchedule.UltraDayView>().Single(d => d.Visible);
+                CtRoomDay(viewer, new DateTime(2026, 12, 15));
+                var view = AllControls(viewer).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.ModalityAvailabilityViewer.CalendarViewBase>().Single(v => v.Visible);
+                // The booking of study 4008, as the calendar shows it now.
+                Func<Infragistics.Win.UltraWinSchedule.Appointment> shown = () => Member<Dictionary<Infragistics.Win.UltraWinSchedule.Appointment, decimal>>(view, "mStudies").Single(b => b.Value == 4008m).Key;
+                var booking = shown();
+                var day = view.DayView;
                 var shell = Velneto.LandeTor.UI.Views.RISShellView.getInstance();
                 var before = shell.MdiChildren.ToList();
                 // The user clicks the booking, then double-clicks it.
@@ -145,8 +149,12 @@ namespace RIS.Tests.Patients
                 typeof(Control).GetMethod("OnDoubleClick", flags).Invoke(day, new object[] { EventArgs.Empty });
                 Application.DoEvents();
                 var schedule = shell.MdiChildren.OfType<Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ContextAwareEditSchedule>().Single(f => !f.IsDisposed && !before.Contains(f));
-                Assert.Equal(4030m, schedule.CurrentContext.SPSID);
-                schedule.Close();
+                Assert.Equal(4008m, schedule.CurrentContext.SPSID);
+                // The user moves the study to 15:00 and saves; the calendar comes back to the front.
+                Assert.Equal("", Screens.Book(schedule, new DateTime(2026, 12, 15, 15, 0, 0)));
+                Screens.Click(schedule, "Save");
+                Session.PumpUntil(() => schedule.IsDisposed, 3000);
+                Assert.Equal(new DateTime(2026, 12, 15, 15, 0, 0), shown().StartDateTime);
             }
             Assert.Empty(seen);
         }

@@ -274,8 +274,13 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ModalityAvailabi
             this.tmrTimer.Interval = 1000 * GUIConfiguration.getInstance().RefreshModalityScheduleViewerInterval;
             this.tmrTimer.Enabled = true;
             this.tmrTimer.Start();
+            this.Activated += new EventHandler(tmrTimer_Tick);
         }
 
+        /// <summary>
+        /// Also runs when the viewer comes back to the front, so it shows what was saved meanwhile
+        /// (a booking moved by Update Schedule, opened from a double-click).
+        /// </summary>
         private void tmrTimer_Tick(object sender, EventArgs e)
         {
             Refresh();
