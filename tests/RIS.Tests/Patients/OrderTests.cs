@@ -123,6 +123,40 @@ namespace RIS.Tests.Patients
             Assert.Equal(5m, RISDataStore.getInstance().getSPSDetails(4016m).spsDetail.SPS.Single().STATUS_KEY);
         }
 
+        [Fact]
+        public void The_patient_history_pane_of_edit_import_study_fills_its_pane_and_shows_the_reviewed_study()
+        {
+            List<string> seen = new List<string>();
+            using (Screens.Answer(seen))
+            {
+                ContextAwareEditImportStudy form = Screens.RowAction<ContextAwareEditImportStudy>("Ordered WL", Session.Scheduler, 4015m, "Edit Import Study");
+                var history = AllControls(form).OfType<Velneto.LandeTor.UI.Views.BaseWorkListControl>().Single();
+                Session.PumpUntil(() => history.ultraGrid1.Rows.Count > 1, 3000);
+                Panel pane = Member<Panel>(form, "pnlForPatientHistory");
+                Assert.Equal(pane.Parent.DisplayRectangle, pane.Bounds);
+                // Both studies of the patient (the imported and the reviewed one) are seen whole.
+                Assert.True(AllControls(history.ultraGrid1).OfType<DataGridView>().Single().DisplayedRowCount(false) >= 2);
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void Sign_orders_signature_check_box_is_seen_in_its_button_bar()
+        {
+            List<string> seen = new List<string>();
+            using (Screens.Answer(seen))
+            {
+                ContextAwareSignOrder form = Screens.RowAction<ContextAwareSignOrder>("Ordered WL", Session.Scheduler, 4004m, "Sign Order");
+                // The shell as on the user's screen (1600x1000).
+                Velneto.LandeTor.UI.Views.RISShellView.getInstance().Size = new System.Drawing.Size(1595, 995);
+                Control box = Member<Control>(AllControls(form).OfType<Velneto.LandeTor.UI.Main_Components.Base.SignatureControl>().Single(), "chkSign");
+                // Its middle lies in the signature control and in the screen, once the screen is laid out.
+                Func<System.Drawing.Point> middle = () => box.PointToScreen(new System.Drawing.Point(box.Width / 2, box.Height / 2));
+                Assert.True(Session.PumpUntil(() => box.Parent.RectangleToScreen(box.Parent.ClientRectangle).Contains(middle()) && form.RectangleToScreen(form.ClientRectangle).Contains(middle()), 3000));
+                form.Close();
+            }
+        }
+
         private static DialogResult PressOK(Form aPopup)
         {
             Member<Button>(aPopup, "btnOK").PerformClick();
