@@ -110,6 +110,33 @@ namespace RIS.Tests.Messaging
         }
 
         [Fact]
+        public void A_second_chat_about_the_same_study_asks_and_the_existing_chat_chosen_is_used()
+        {
+            object chat = OpenChat(Session.Radiologist);
+            Velneto.LandeTor.UI.Views.RISShellView shell = Velneto.LandeTor.UI.Views.RISShellView.getInstance();
+            shell.CurrentContext = RIS.Tests.Reporting.Reporting.Context(5011);
+            ChatsContainerController list = Member<ChatsContainerController>(chat, "m_ChatContainerController");
+            System.Func<int> chats = () => list.ChatsList.Count(c => c.m_Context != null && c.m_SiteWLKey == 5011);
+            int before = chats();
+            using (new Dialogs())
+            {
+                Ribbon.Click(shell, "Start Chat on Current Context");
+                Assert.True(IMServerProcess.Until(() => chats() == before + 1), "no study chat");
+            }
+            // Again: the user is asked, and OK on "Existing chat for this study" uses the chat of the row selected.
+            using (Dialogs d = new Dialogs(f =>
+            {
+                AllControls(f).OfType<Button>().First(b => b.Text == "OK").PerformClick();
+                return DialogResult.OK;
+            }))
+            {
+                Ribbon.Click(shell, "Start Chat on Current Context");
+                Assert.True(IMServerProcess.Until(() => d.Seen.Any(t => t.Contains("You already have a chat open for this study"))), "not asked");
+                Assert.Equal(before + 1, chats());
+            }
+        }
+
+        [Fact]
         public void Chat_history_is_found_by_date_and_a_reversed_period_is_refused()
         {
             object chat = OpenChat(Session.Radiologist);

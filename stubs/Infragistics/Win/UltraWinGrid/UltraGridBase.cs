@@ -226,7 +226,13 @@ namespace Infragistics.Win.UltraWinGrid
             if (table != null && string.IsNullOrEmpty(dataMember)) return table.DefaultView;
             try
             {
-                return ListBindingHelper.GetList(dataSource, dataMember) as IList;
+                object list = ListBindingHelper.GetList(dataSource, dataMember);
+                // Any other sequence (such as a dictionary, whose rows show Key and Value) is shown as a list of its items.
+                Type sequence = list == null || list is IList || list is string ? null : Array.Find(list.GetType().GetInterfaces(), i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IEnumerable<>));
+                if (sequence == null) return list as IList;
+                IList items = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(sequence.GetGenericArguments()));
+                foreach (object item in (IEnumerable)list) items.Add(item);
+                return items;
             }
             catch (ArgumentException)
             {
