@@ -24,6 +24,8 @@ namespace RISServer
         private readonly Dictionary<string, decimal> mSequences = new Dictionary<string, decimal>();
         /// <summary>The tables that each seed DataSet file brought, by DataSet name.</summary>
         private readonly Dictionary<string, List<string>> mDataSetTables = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
+        /// <summary>The columns' defaults, as the database gives them: a row added without a value there gets the default.</summary>
+        private static readonly Dictionary<string, object> mDefaults = new Dictionary<string, object> { { "MESSAGE_RECIPIENTS.ALLOWED_TO_ACCEPT", "N" } };
 
         public static ServerDatabase Instance
         {
@@ -197,7 +199,8 @@ namespace RISServer
                 {
                     if (!string.IsNullOrEmpty(col.Expression) || table.Columns.Contains(col.ColumnName))
                         continue;
-                    table.Columns.Add(col.ColumnName, col.DataType);
+                    object value;
+                    table.Columns.Add(col.ColumnName, col.DataType).DefaultValue = mDefaults.TryGetValue(table.TableName + "." + col.ColumnName, out value) ? value : DBNull.Value;
                 }
                 if (table.PrimaryKey.Length == 0)
                 {
@@ -767,7 +770,9 @@ namespace RISServer
             {
                 if (!string.IsNullOrEmpty(col.Expression) || !server.Columns.Contains(col.ColumnName))
                     continue;
-                target[col.ColumnName] = ConvertTo(r[col], server.Columns[col.ColumnName].DataType);
+                object value = ConvertTo(r[col], server.Columns[col.ColumnName].DataType);
+                if (existing != null || value != DBNull.Value)
+                    target[col.ColumnName] = value;
             }
             if (existing == null)
                 server.Rows.Add(target);

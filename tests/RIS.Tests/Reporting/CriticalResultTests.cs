@@ -29,7 +29,7 @@ namespace RIS.Tests.Reporting
             return d;
         }
 
-        /// <summary>Fills the notification dialog: one recipient, by e-mail, who may accept, typed into the grid's new row; then OK.</summary>
+        /// <summary>Fills the notification dialog: one recipient, by e-mail, who may accept (left empty when null), typed into the grid's new row; then OK.</summary>
         internal static Func<Form, DialogResult> Notify(decimal aRecipient, string aAllowedToAccept)
         {
             return f =>
@@ -50,7 +50,10 @@ namespace RIS.Tests.Reporting
                 Type(grid, row, "RECIPIENT_PERSON_KEY", aRecipient.ToString());
                 Type(grid, row, "DELIVERY_METHOD_KEY", "11002");
                 Type(grid, row, "DELIVERY_METHOD_DETAIL", "rad1@hospital");
-                Type(grid, row, "ALLOWED_TO_ACCEPT", aAllowedToAccept);
+                if (aAllowedToAccept != null)
+                {
+                    Type(grid, row, "ALLOWED_TO_ACCEPT", aAllowedToAccept);
+                }
                 // The last value is taken as the focus leaves its cell, and the row as it leaves the grid for OK.
                 grid.CurrentCell = new DataGridCell(row, 0);
                 grid.BindingContext[grid.DataSource].EndCurrentEdit();
@@ -104,7 +107,8 @@ namespace RIS.Tests.Reporting
             Dialogs none = Run("Distribute Critical Result", 5607, f => DialogResult.OK);
             Assert.Contains(none.Seen, t => t.Contains("Critical result notification does not exist."));
 
-            Run("Create External Critical Result", 5607, Notify(11, "N"));
+            // The flag left empty: the recipient is saved with the column's default.
+            Run("Create External Critical Result", 5607, Notify(11, null));
             Dialogs refused = Run("Accept Critical Result", 5607, f => DialogResult.OK);
             Assert.Contains(refused.Seen, t => t.Contains("Current user is not allowed to accept this CRN."));
             decimal message = Convert.ToDecimal(Reporting.Row(5607)["MESSAGE_CR_KEY"]);
