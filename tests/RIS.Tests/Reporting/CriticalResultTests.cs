@@ -67,12 +67,8 @@ namespace RIS.Tests.Reporting
         private static void Type(DataGrid aGrid, int aRow, string aColumn, string aValue)
         {
             DataGridTextBoxColumn column = (DataGridTextBoxColumn)aGrid.TableStyles[0].GridColumnStyles[aColumn];
-            System.Drawing.Rectangle cell = aGrid.GetCellBounds(aRow, aGrid.TableStyles[0].GridColumnStyles.IndexOf(column));
-            MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, cell.X + 5, cell.Y + 5, 0);
-            System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
-            typeof(DataGrid).GetMethod("OnMouseDown", hidden).Invoke(aGrid, new object[] { click });
-            typeof(DataGrid).GetMethod("OnMouseUp", hidden).Invoke(aGrid, new object[] { click });
-            typeof(Control).GetMethod("OnKeyPress", hidden).Invoke(column.TextBox, new object[] { new KeyPressEventArgs(aValue[0]) });
+            Click(aGrid, aRow, aGrid.TableStyles[0].GridColumnStyles.IndexOf(column));
+            typeof(Control).GetMethod("OnKeyPress", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(column.TextBox, new object[] { new KeyPressEventArgs(aValue[0]) });
             column.TextBox.Text = aValue;
         }
 
@@ -117,6 +113,63 @@ namespace RIS.Tests.Reporting
             // Not accepted: the notification is sent again.
             Run("Retry Critical Result", 5607, f => DialogResult.OK);
             Assert.Equal(1m, Convert.ToDecimal(ServerRows("MESSAGE", "MESSAGE_KEY", message).Single()["RETRY"]));
+        }
+
+        [Fact]
+        public void An_edit_in_the_second_recipient_row_stays_there_when_the_first_row_is_clicked()
+        {
+            Reporting.Shell(Session.Radiologist);
+            Run("Create External Critical Result", 5009, Notify(14, "N"));
+            Run("Edit Critical Result", 5009, Notify(11, "N"));
+            Run("Edit Critical Result", 5009, f =>
+            {
+                DataWindowDialogCRN dialog = f as DataWindowDialogCRN;
+                if (dialog == null)
+                {
+                    return DialogResult.OK;
+                }
+                Reporting.Pump();
+                MessagingDetail md = dialog.mData.OfType<MessagingDetail>().Last();
+                DataGrid grid = AllControls(dialog).OfType<DataGrid>().Single(g => g.DataSource is DataView && ((DataView)g.DataSource).Table == md.MESSAGE_RECIPIENTS);
+                GridColumnStylesCollection columns = grid.TableStyles[0].GridColumnStyles;
+                // The second row's first cell, Tab (its key, then its character) to "allowed to accept", Y, then a click on the first row.
+                Click(grid, 1, 0);
+                for (int tab = 0; tab < 4; tab++)
+                {
+                    TextBox editor = ((DataGridTextBoxColumn)columns[grid.CurrentCell.ColumnNumber]).TextBox;
+                    Key(editor, 0x100, (int)Keys.Tab);
+                    Key(editor, 0x102, '\t');
+                }
+                TextBox allowed = ((DataGridTextBoxColumn)columns[grid.CurrentCell.ColumnNumber]).TextBox;
+                Assert.Equal("ALLOWED_TO_ACCEPT", columns[grid.CurrentCell.ColumnNumber].MappingName);
+                Key(allowed, 0x102, 'Y');
+                allowed.Text = "Y";
+                Click(grid, 0, 0);
+                grid.BindingContext[grid.DataSource].EndCurrentEdit();
+                dialog.BtnOK.PerformClick();
+                return dialog.DialogResult;
+            });
+            decimal message = Convert.ToDecimal(Reporting.Row(5009)["MESSAGE_CR_KEY"]);
+            DataRow[] recipients = ServerRows("MESSAGE_RECIPIENTS", "MESSAGE_KEY", message);
+            Assert.Equal(new[] { 11m, 14m }, recipients.Select(r => Convert.ToDecimal(r["RECIPIENT_PERSON_KEY"])).OrderBy(k => k));
+            Assert.Equal("Y", recipients.Single(r => Convert.ToDecimal(r["RECIPIENT_PERSON_KEY"]) == 11m)["ALLOWED_TO_ACCEPT"]);
+        }
+
+        /// <summary>A click on the grid's cell.</summary>
+        private static void Click(DataGrid aGrid, int aRow, int aColumn)
+        {
+            System.Drawing.Rectangle cell = aGrid.GetCellBounds(aRow, aColumn);
+            MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, cell.X + 5, cell.Y + 5, 0);
+            System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            typeof(DataGrid).GetMethod("OnMouseDown", hidden).Invoke(aGrid, new object[] { click });
+            typeof(DataGrid).GetMethod("OnMouseUp", hidden).Invoke(aGrid, new object[] { click });
+        }
+
+        /// <summary>A key message (the key going down, or its character) to the control, as the window system sends it.</summary>
+        private static void Key(Control aControl, int aMessage, int aKey)
+        {
+            Message m = Message.Create(aControl.Handle, aMessage, (IntPtr)aKey, IntPtr.Zero);
+            typeof(Control).GetMethod("ProcessKeyMessage", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(aControl, new object[] { m });
         }
 
         [Fact]

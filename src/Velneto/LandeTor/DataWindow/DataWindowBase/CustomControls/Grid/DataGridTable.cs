@@ -59,6 +59,21 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.Grid
         }
 
         /// <summary>
+        /// Tab moves the edit to the next cell as its key goes down; its character comes after, to the editor of the
+        /// cell left, hidden by then. Taken as typing there, it left that editor's text (the row it showed) to be written
+        /// into the row that its column shows next. The grid takes the character, as it took the key.
+        /// </summary>
+        protected override bool ProcessKeyPreview(ref Message m)
+        {
+            const int WM_CHAR = 0x102;
+            if (m.Msg == WM_CHAR && (int)m.WParam == '\t')
+            {
+                return true;
+            }
+            return base.ProcessKeyPreview(ref m);
+        }
+
+        /// <summary>
         /// Mono moves the columns by copying the shown pixels, which leaves stale pieces where the grid runs
         /// past its parent's edge: the grid is drawn again whole.
         /// </summary>
