@@ -31,15 +31,81 @@ namespace RIS.Tests.Shell
             Control bar = shell.NavigationExplorerBar;
             Assert.True(Session.PumpUntil(() => AllControls(bar).OfType<LinkLabel>().Count() > 40));
             Session.PumpUntil(() => false, 500);
-            Assert.True(bar.DisplayRectangle.Height > bar.ClientSize.Height, "the pane has nothing to scroll");
+            VScrollBar thumb = bar.Controls.OfType<VScrollBar>().Single();
+            Assert.True(thumb.Visible, "the pane has nothing to scroll");
 
-            ((ScrollableControl)bar).AutoScrollPosition = new Point(0, bar.DisplayRectangle.Height);
+            // The thumb dragged to the end.
+            thumb.Value = thumb.Maximum - thumb.LargeChange + 1;
             Session.PumpUntil(() => false, 300);
-            List<Rectangle> links = AllControls(bar).OfType<LinkLabel>().Select(l => bar.RectangleToClient(l.RectangleToScreen(l.ClientRectangle))).ToList();
+            List<Rectangle> links = AllControls(bar).OfType<LinkLabel>().Select(l => bar.RectangleToClient(l.RectangleToScreen(l.ClientRectangle))).OrderBy(l => l.Top).ToList();
             Assert.True(bar.ClientRectangle.Contains(links.Last()), "the last item is out of reach");
             foreach (Button header in bar.Controls.OfType<Button>())
             {
                 Assert.DoesNotContain(links, l => l.IntersectsWith(header.Bounds));
+                Assert.Contains(links, l => l.Top >= header.Bottom);
+            }
+        }
+
+        [Fact]
+        public void After_a_thumb_drag_a_press_keeps_the_item_under_the_pointer_and_the_wheel_scrolls_the_pane()
+        {
+            RISShellView shell = Session.OpenShell(Session.Administrator);
+            Control bar = shell.NavigationExplorerBar;
+            Assert.True(Session.PumpUntil(() => AllControls(bar).OfType<LinkLabel>().Count() > 40));
+            VScrollBar thumb = bar.Controls.OfType<VScrollBar>().Single();
+            thumb.Value = thumb.Maximum / 3;
+            Session.PumpUntil(() => false, 300);
+            Point at = bar.PointToScreen(new Point(30, bar.ClientSize.Height / 2));
+            Func<LinkLabel> under = () => AllControls(bar).OfType<LinkLabel>().SingleOrDefault(l => l.RectangleToScreen(l.ClientRectangle).Contains(at));
+            LinkLabel aimed = under();
+            // A press gives the link the focus.
+            aimed.Focus();
+            Session.PumpUntil(() => false, 300);
+            Assert.Same(aimed, under());
+
+            // The wheel turned over the pane goes, as every wheel message, to the focused control: the worklist.
+            Control grid = ((BaseWorkListForm)shell.ActiveMdiChild).WorkListControl.ultraGrid1;
+            grid.Focus();
+            Cursor.Position = at;
+            int top = thumb.Value;
+            Message wheel = Message.Create(grid.Handle, 0x20A, (IntPtr)(-120 << 16), IntPtr.Zero);
+            Assert.True(Application.FilterMessage(ref wheel));
+            Assert.True(thumb.Value > top, "the wheel did not scroll the pane");
+        }
+
+        [Fact]
+        public void Focus_navigation_gives_the_pane_the_arrow_keys_and_enter_runs_the_focused_item()
+        {
+            RISShellView shell = Session.OpenShell(Session.Administrator);
+            WorklistTab.Until(() => shell.ActiveMdiChild is BaseWorkListForm);
+            Control bar = shell.NavigationExplorerBar;
+            Func<LinkLabel> focused = () => AllControls(bar).OfType<LinkLabel>().SingleOrDefault(l => l.Focused);
+            Func<Keys, bool> press = key =>
+            {
+                Message down = Message.Create(focused().Handle, 0x100, (IntPtr)(int)key, IntPtr.Zero);
+                return focused().PreProcessMessage(ref down);
+            };
+            int refreshed = 0;
+            EventHandler count = (s, e) => refreshed++;
+            GlobalEventHandler.getInstance().Subscribe("DoRefreshWorklist", count);
+            WindowManager.Activate(shell);
+            try
+            {
+                NavItemLauncher.Instance.Launch("Focus Navigation");
+                Assert.True(Session.PumpUntil(() => focused() != null, 3000), "no item of the pane has the focus");
+                LinkLabel target = AllControls(bar).OfType<LinkLabel>().Single(l => l.Text == "Refresh Key");
+                for (int i = 0; i < 300 && focused() != target; i++)
+                {
+                    Assert.True(press(focused().Parent.Top + focused().Top < target.Parent.Top + target.Top ? Keys.Down : Keys.Up));
+                }
+                Assert.Same(target, focused());
+                Assert.True(press(Keys.Enter));
+                Assert.Equal(1, refreshed);
+            }
+            finally
+            {
+                WindowManager.Activate(null);
+                GlobalEventHandler.getInstance().UnSubscribe("DoRefreshWorklist", count);
             }
         }
 

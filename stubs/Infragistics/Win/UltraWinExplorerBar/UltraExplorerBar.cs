@@ -21,12 +21,19 @@ namespace Infragistics.Win.UltraWinExplorerBar
         private UltraExplorerBarItem mActiveItem;
         private int mInit;
         private bool mLayoutPosted;
+        // The bar scrolls its groups itself: they lie one under the other from the scroll bar's value.
+        private readonly VScrollBar mScrollBar = new VScrollBar { Visible = false };
+        private List<Control> mOrder = new List<Control>();
+        private WheelFilter mWheel;
 
         public UltraExplorerBar()
         {
             mGroups = new UltraExplorerBarGroupsCollection(this);
-            AutoScroll = true;
             BackColor = SystemColors.Window;
+            SetStyle(ControlStyles.Selectable, true);
+            TabStop = true;
+            mScrollBar.ValueChanged += delegate { PerformLayout(); };
+            Controls.Add(mScrollBar);
         }
 
         public event ItemEventHandler ItemClick;
@@ -118,7 +125,19 @@ namespace Infragistics.Win.UltraWinExplorerBar
         protected override void OnHandleCreated(EventArgs e)
         {
             base.OnHandleCreated(e);
+            if (mWheel == null)
+            {
+                mWheel = new WheelFilter(this);
+                Application.AddMessageFilter(mWheel);
+            }
             Build();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && mWheel != null) Application.RemoveMessageFilter(mWheel);
+            mWheel = null;
+            base.Dispose(disposing);
         }
 
         /// <summary>Lays the groups out: a header per group, then its content when it is open.</summary>
@@ -127,7 +146,7 @@ namespace Infragistics.Win.UltraWinExplorerBar
             SuspendLayout();
             try
             {
-                List<Control> keep = new List<Control>();
+                List<Control> keep = new List<Control> { mScrollBar };
                 foreach (UltraExplorerBarGroup g in mGroups)
                 {
                     if (g.Container != null) keep.Add(g.Container);
@@ -152,7 +171,7 @@ namespace Infragistics.Win.UltraWinExplorerBar
                     UltraExplorerBarGroup captured = g;
                     Button header = new Button
                     {
-                        Text = g.Text, TextAlign = ContentAlignment.MiddleLeft, Height = Font.Height + 10, Dock = DockStyle.Top, FlatStyle = FlatStyle.Flat,
+                        Text = g.Text, TextAlign = ContentAlignment.MiddleLeft, Height = Font.Height + 10, Dock = IsListbar ? DockStyle.Top : DockStyle.None, FlatStyle = FlatStyle.Flat,
                         BackColor = g == selected ? SystemColors.GradientActiveCaption : SystemColors.Control, Tag = g
                     };
                     header.Click += delegate
@@ -170,7 +189,7 @@ namespace Infragistics.Win.UltraWinExplorerBar
                     Control content = g.Container;
                     if (content == null && g.Items.Count > 0)
                     {
-                        FlowLayoutPanel links = new LinksPanel { FlowDirection = FlowDirection.TopDown, WrapContents = false, Dock = DockStyle.Top, Padding = new Padding(8, 2, 2, 4) };
+                        FlowLayoutPanel links = new LinksPanel { FlowDirection = FlowDirection.TopDown, WrapContents = false, Padding = new Padding(8, 2, 2, 4) };
                         foreach (UltraExplorerBarItem item in g.Items)
                         {
                             if (!item.Visible) continue;
@@ -184,7 +203,7 @@ namespace Infragistics.Win.UltraWinExplorerBar
                     if (content != null)
                     {
                         content.Visible = open;
-                        content.Dock = IsListbar ? DockStyle.Fill : DockStyle.Top;
+                        content.Dock = IsListbar ? DockStyle.Fill : DockStyle.None;
                         if (open) order.Add(content);
                     }
                 }
@@ -201,10 +220,125 @@ namespace Infragistics.Win.UltraWinExplorerBar
                         if (c.Dock == DockStyle.Fill) c.BringToFront();
                     }
                 }
+                mOrder = order;
             }
             finally
             {
                 ResumeLayout(true);
+            }
+        }
+
+        /// <summary>Lays the groups one under the other, from the scroll position; the scroll bar shows when they are taller than the bar.</summary>
+        protected override void OnLayout(LayoutEventArgs e)
+        {
+            base.OnLayout(e);
+            SuspendLayout();
+            try
+            {
+                int height = 0;
+                foreach (Control c in mOrder) height += c.Height;
+                int page = ClientSize.Height;
+                mScrollBar.Visible = !IsListbar && height > page;
+                if (!mScrollBar.Visible) height = page;
+                mScrollBar.SetBounds(ClientSize.Width - mScrollBar.Width, 0, mScrollBar.Width, page);
+                mScrollBar.Maximum = Math.Max(0, height - 1);
+                mScrollBar.LargeChange = Math.Max(1, page);
+                mScrollBar.SmallChange = Font.Height;
+                int top = Math.Max(0, Math.Min(mScrollBar.Value, height - page));
+                if (mScrollBar.Value != top) mScrollBar.Value = top;
+                if (IsListbar) return;
+                int width = ClientSize.Width - (mScrollBar.Visible ? mScrollBar.Width : 0);
+                foreach (Control c in mOrder)
+                {
+                    c.SetBounds(0, -top, width, c.Height);
+                    top -= c.Height;
+                }
+            }
+            finally
+            {
+                ResumeLayout(false);
+            }
+        }
+
+        /// <summary>Scrolls by so many pixels (down when positive), within the groups' height.</summary>
+        internal void ScrollBy(int pixels)
+        {
+            if (!mScrollBar.Visible) return;
+            mScrollBar.Value = Math.Max(0, Math.Min(mScrollBar.Value + pixels, mScrollBar.Maximum - mScrollBar.LargeChange + 1));
+        }
+
+        /// <summary>The links of the open groups, top to bottom.</summary>
+        private List<LinkLabel> Links()
+        {
+            List<LinkLabel> links = new List<LinkLabel>();
+            foreach (Control c in mOrder)
+            {
+                if (!(c is LinksPanel)) continue;
+                foreach (Control l in c.Controls)
+                {
+                    if (l is LinkLabel && l.Enabled) links.Add((LinkLabel)l);
+                }
+            }
+            return links;
+        }
+
+        private void FocusLink(LinkLabel link)
+        {
+            int top = link.Parent.Top + link.Top;
+            if (top < 0) ScrollBy(top);
+            else if (top + link.Height > ClientSize.Height) ScrollBy(top + link.Height - ClientSize.Height);
+            link.Focus();
+        }
+
+        /// <summary>The focus given to the bar goes to the active item's link, or else the first link in view.</summary>
+        protected override void OnGotFocus(EventArgs e)
+        {
+            base.OnGotFocus(e);
+            LinkLabel first = null;
+            foreach (LinkLabel l in Links())
+            {
+                if (l.Tag == mActiveItem) first = l;
+                if (first == null && l.Parent.Top + l.Bottom > 0) first = l;
+            }
+            if (first != null) FocusLink(first);
+        }
+
+        /// <summary>On a focused link the arrow keys move to the link above or below it, Enter runs its item.</summary>
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            List<LinkLabel> links = Links();
+            int i = links.FindIndex(l => l.Focused);
+            if (i >= 0 && (keyData == Keys.Up || keyData == Keys.Down))
+            {
+                i += keyData == Keys.Down ? 1 : -1;
+                if (i >= 0 && i < links.Count) FocusLink(links[i]);
+                return true;
+            }
+            if (i >= 0 && keyData == Keys.Enter)
+            {
+                OnItemClicked((UltraExplorerBarItem)links[i].Tag);
+                return true;
+            }
+            return base.ProcessCmdKey(ref msg, keyData);
+        }
+
+        /// <summary>The wheel turns the bar under the pointer (the message goes to the focused control), unless another window has the focus.</summary>
+        private class WheelFilter : IMessageFilter
+        {
+            private readonly UltraExplorerBar mBar;
+
+            public WheelFilter(UltraExplorerBar bar)
+            {
+                mBar = bar;
+            }
+
+            public bool PreFilterMessage(ref Message m)
+            {
+                if (m.Msg != 0x20A || !mBar.Visible || !mBar.ClientRectangle.Contains(mBar.PointToClient(MousePosition))) return false;
+                Control focused = FromChildHandle(m.HWnd);
+                if (focused != null && focused.TopLevelControl != mBar.TopLevelControl) return false;
+                mBar.ScrollBy(-(short)((long)m.WParam >> 16) * SystemInformation.MouseWheelScrollLines * mBar.Font.Height / 120);
+                return true;
             }
         }
 
@@ -216,7 +350,7 @@ namespace Infragistics.Win.UltraWinExplorerBar
                 base.OnLayout(e);
                 int bottom = 0;
                 foreach (Control c in Controls) bottom = Math.Max(bottom, c.Bottom + c.Margin.Bottom);
-                if (Dock != DockStyle.Top || Height == bottom + Padding.Bottom) return;
+                if (Dock == DockStyle.Fill || Height == bottom + Padding.Bottom) return;
                 Height = bottom + Padding.Bottom;
                 // The groups below move down once the bar lays them out again.
                 Control bar = Parent;

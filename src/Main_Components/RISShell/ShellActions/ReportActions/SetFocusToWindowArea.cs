@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinDock;
@@ -60,7 +61,13 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions.ReportAction
                 {
                     foreach (DockableControlPane pane in RISShellView.getInstance().ultraDockManager1.ControlPanes.All)
                     {
-                        foreach (Control control2 in ControlHelper.GetControls(pane.Control))
+                        // The pane's own control is searched too (the navigation bar is one).
+                        ArrayList paneControls = ControlHelper.GetControls(pane.Control);
+                        if (pane.Control != null)
+                        {
+                            paneControls.Insert(0, pane.Control);
+                        }
+                        foreach (Control control2 in paneControls)
                         {
                             if (control2.Name.ToUpper().Equals(mClientArea.ToUpper()))
                             {
