@@ -106,16 +106,21 @@ namespace RIS.Tests.Worklists
             BaseWorkListForm form = WorklistTab.Open("Ordered WL", Session.Scheduler);
             WorklistTab.Select(form, WorklistTab.NewStudy(204, "XR Elbow 3091"));
             ContextMenuStrip menu = form.WorkListControl.ultraGrid1.ContextMenuStrip;
-            menu.Show(form.WorkListControl.ultraGrid1, new System.Drawing.Point(20, 40));
-            WorklistTab.Pump(200);
-            ToolStripItem item = menu.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Set Technologist");
-            Control down = ((ToolStripControlHost)menu.Items[menu.Items.Count - 1]).Control;
-            for (int i = 0; i < 200 && !item.Available; i++)
+            ToolStripItem item = null;
+            // The user opens the menu again should it have closed (a window of the test machine shown over it) before the item was in reach.
+            for (int tries = 0; tries < 3 && (item == null || !Session.PumpUntil(() => item.Available && menu.GetItemAt(item.Bounds.X + 5, item.Bounds.Y + 5) == item)); tries++)
             {
-                typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(down, new object[] { EventArgs.Empty });
+                menu.Show(form.WorkListControl.ultraGrid1, new System.Drawing.Point(20, 40));
+                WorklistTab.Pump(200);
+                item = menu.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Set Technologist");
+                Control down = ((ToolStripControlHost)menu.Items[menu.Items.Count - 1]).Control;
+                for (int i = 0; i < 200 && !item.Available; i++)
+                {
+                    typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(down, new object[] { EventArgs.Empty });
+                }
             }
             // The scrolled menu lays its items out before the click is aimed at one.
-            WorklistTab.Until(() => item.Available && menu.GetItemAt(item.Bounds.X + 5, item.Bounds.Y + 5) == item);
+            Assert.True(item.Available && menu.GetItemAt(item.Bounds.X + 5, item.Bounds.Y + 5) == item, "the item is out of reach; menu shown: " + menu.Visible);
             List<bool> menuShown = new List<bool>();
             using (new Dialogs(f => { menuShown.Add(menu.Visible); return DialogResult.Cancel; }))
             {
