@@ -105,22 +105,16 @@ namespace RIS.Tests.Worklists
         {
             BaseWorkListForm form = WorklistTab.Open("Ordered WL", Session.Scheduler);
             WorklistTab.Select(form, WorklistTab.NewStudy(204, "XR Elbow 3091"));
-            ContextMenuStrip menu = form.WorkListControl.ultraGrid1.ContextMenuStrip;
-            ToolStripItem item = null;
-            // The user opens the menu again should it have closed (a window of the test machine shown over it) before the item was in reach.
-            for (int tries = 0; tries < 3 && (item == null || !Session.PumpUntil(() => item.Available && menu.GetItemAt(item.Bounds.X + 5, item.Bounds.Y + 5) == item)); tries++)
+            ContextMenuStrip menu = RowMenu(form);
+            WorklistTab.Pump(200);
+            ToolStripItem item = menu.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Set Technologist");
+            Control down = ((ToolStripControlHost)menu.Items[menu.Items.Count - 1]).Control;
+            for (int i = 0; i < 200 && !item.Available; i++)
             {
-                menu.Show(form.WorkListControl.ultraGrid1, new System.Drawing.Point(20, 40));
-                WorklistTab.Pump(200);
-                item = menu.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Set Technologist");
-                Control down = ((ToolStripControlHost)menu.Items[menu.Items.Count - 1]).Control;
-                for (int i = 0; i < 200 && !item.Available; i++)
-                {
-                    typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(down, new object[] { EventArgs.Empty });
-                }
+                typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(down, new object[] { EventArgs.Empty });
             }
             // The scrolled menu lays its items out before the click is aimed at one.
-            Assert.True(item.Available && menu.GetItemAt(item.Bounds.X + 5, item.Bounds.Y + 5) == item, "the item is out of reach; menu shown: " + menu.Visible);
+            WorklistTab.Until(() => item.Available && menu.GetItemAt(item.Bounds.X + 5, item.Bounds.Y + 5) == item);
             List<bool> menuShown = new List<bool>();
             using (new Dialogs(f => { menuShown.Add(menu.Visible); return DialogResult.Cancel; }))
             {
@@ -140,8 +134,8 @@ namespace RIS.Tests.Worklists
         public void A_click_on_the_row_menus_bottom_arrow_only_scrolls()
         {
             BaseWorkListForm form = WorklistTab.Open("Ordered WL", Session.Scheduler);
-            ContextMenuStrip menu = form.WorkListControl.ultraGrid1.ContextMenuStrip;
-            menu.Show(form.WorkListControl.ultraGrid1, new System.Drawing.Point(20, 40));
+            WorklistTab.Select(form, WorklistTab.NewStudy(204, "XR Elbow 3093"));
+            ContextMenuStrip menu = RowMenu(form);
             // The user aims at the arrow once the menu stands on the screen.
             System.Drawing.Rectangle screen = Screen.FromControl(menu).WorkingArea;
             WorklistTab.Until(() => menu.Bottom <= screen.Bottom || menu.Top == screen.Top);
@@ -156,6 +150,16 @@ namespace RIS.Tests.Worklists
             }
             Assert.False(down.Control.Enabled);
             menu.Close();
+        }
+
+        /// <summary>The user's right-click on the selected row: the press tells the grid that a row was hit (not a header or filter cell), then its menu opens.</summary>
+        private static ContextMenuStrip RowMenu(BaseWorkListForm aForm)
+        {
+            DataGridView view = AllControls(aForm.WorkListControl.ultraGrid1).OfType<DataGridView>().First();
+            RowSelectionTests.Click(view, view.CurrentCell.ColumnIndex, view.CurrentCell.RowIndex, MouseButtons.Right);
+            ContextMenuStrip menu = aForm.WorkListControl.ultraGrid1.ContextMenuStrip;
+            menu.Show(aForm.WorkListControl.ultraGrid1, new System.Drawing.Point(20, 40));
+            return menu;
         }
 
         [Fact]
