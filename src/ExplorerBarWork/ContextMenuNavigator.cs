@@ -18,7 +18,7 @@ namespace ExplorerBarWork
     /// selected row's status allows it. Clicks on the menu are passed on as ItemClicked. A menu
     /// taller than the screen shows as much as fits between scroll arrows.
     /// </summary>
-    public class ContextMenuNavigator : IDisposable
+    public class ContextMenuNavigator : IDisposable, IMessageFilter
     {
         private const string ExtenderAction = "ShowContextMenuExtender";
 
@@ -59,13 +59,17 @@ namespace ExplorerBarWork
             // The arrows scroll on a click and while the mouse rests on them, the wheel scrolls; the menu stays open.
             mScrollUp.Control.Click += (s, e) => Scroll(-1);
             mScrollDown.Control.Click += (s, e) => Scroll(1);
-            mMenu.MouseWheel += (s, e) => Scroll(e.Delta > 0 ? -3 : 3);
             mScrollUp.Control.MouseEnter += (s, e) => StartScrolling(-1);
             mScrollDown.Control.MouseEnter += (s, e) => StartScrolling(1);
             mScrollTimer.Tick += (s, e) => ScrollWhileOnArrow();
-            mMenu.Closed += (s, e) => mScrollTimer.Stop();
+            mMenu.Closed += (s, e) =>
+            {
+                mScrollTimer.Stop();
+                Application.RemoveMessageFilter(this);
+            };
             mMenu.Opened += (s, e) =>
             {
+                Application.AddMessageFilter(this);
                 Rectangle wScreen = Screen.FromControl(mMenu).WorkingArea;
                 if (mMenu.Bottom > wScreen.Bottom)
                 {
@@ -277,6 +281,19 @@ namespace ExplorerBarWork
             return new ToolStripControlHost(new Label { Text = aText, TextAlign = ContentAlignment.MiddleCenter, Size = new Size(60, 18), BackColor = Color.Transparent });
         }
 
+        /// <summary>
+        /// The wheel over the open menu scrolls it (the message goes to the focused window, not to the menu).
+        /// </summary>
+        public bool PreFilterMessage(ref Message m)
+        {
+            if (m.Msg != 0x20A || !mMenu.Visible || !mMenu.Bounds.Contains(Control.MousePosition))
+            {
+                return false;
+            }
+            Scroll((short)((long)m.WParam >> 16) > 0 ? -3 : 3);
+            return true;
+        }
+
         private void StartScrolling(int aStep)
         {
             mScrollStep = aStep;
@@ -317,6 +334,7 @@ namespace ExplorerBarWork
             }
             mAdded.Clear();
             mScrollTimer.Dispose();
+            Application.RemoveMessageFilter(this);
             ItemClicked = null;
         }
 

@@ -152,6 +152,26 @@ namespace RIS.Tests.Worklists
             menu.Close();
         }
 
+        [Fact]
+        public void The_wheel_over_the_open_row_menu_scrolls_it()
+        {
+            BaseWorkListForm form = WorklistTab.Open("Ordered WL", Session.Scheduler);
+            WorklistTab.Select(form, WorklistTab.NewStudy(204, "XR Elbow 3094"));
+            ContextMenuStrip menu = RowMenu(form);
+            System.Drawing.Rectangle screen = Screen.FromControl(menu).WorkingArea;
+            WorklistTab.Until(() => menu.Bottom <= screen.Bottom || menu.Top == screen.Top);
+            Func<ToolStripItem> first = () => menu.Items.Cast<ToolStripItem>().First(i => i.Available && i is ToolStripMenuItem);
+            ToolStripItem top = first();
+
+            // The wheel turned down over the menu goes, as every wheel message, to the focused control: the worklist.
+            Control grid = form.WorkListControl.ultraGrid1;
+            Cursor.Position = new System.Drawing.Point(menu.Left + menu.Width / 2, menu.Top + menu.Height / 2);
+            Message wheel = Message.Create(grid.Handle, 0x20A, (IntPtr)(-120 << 16), IntPtr.Zero);
+            Assert.True(Application.FilterMessage(ref wheel));
+            Assert.NotSame(top, first());
+            menu.Close();
+        }
+
         /// <summary>The user's right-click on the selected row: the press tells the grid that a row was hit (not a header or filter cell), then its menu opens.</summary>
         private static ContextMenuStrip RowMenu(BaseWorkListForm aForm)
         {
