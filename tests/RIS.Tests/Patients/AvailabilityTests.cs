@@ -97,15 +97,15 @@ namespace RIS.Tests.Patients
             Assert.DoesNotContain(modality.MODALITY_AVAILABLE_EXCEPTION, r => r.MODALITY_AVAIL_EXCEPTION_KEY == 4003m);
         }
 
-        /// <summary>The user picks the scheduling group and the day, and checks CT room 1 only; what the calendar shows.</summary>
-        private static List<Infragistics.Win.UltraWinSchedule.Appointment> CtRoomDay(Control aViewer, DateTime aDay)
+        /// <summary>The user picks the scheduling group and the day, and checks CT room 1 only (or the modality given); what the calendar shows.</summary>
+        private static List<Infragistics.Win.UltraWinSchedule.Appointment> CtRoomDay(Control aViewer, DateTime aDay, string aModality = "1")
         {
             var calendar = AllControls(aViewer).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.ModalityAvailabilityViewer.CalendarViewContainer>().Single();
             ComboBox groups = AllControls(calendar).OfType<ComboBox>().First();
             groups.SelectedValue = 1m;
             typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(groups, new object[] { EventArgs.Empty });
             AllControls(calendar).OfType<DateTimePicker>().First().Value = aDay;
-            calendar.ModalityTree.CheckMultipleModalities(new[] { "1" });
+            calendar.ModalityTree.CheckMultipleModalities(new[] { aModality });
             Application.DoEvents();
             return calendar.CurrentCalendarView.DayView.CalendarInfo.Appointments.Cast<Infragistics.Win.UltraWinSchedule.Appointment>().ToList();
         }
@@ -120,6 +120,21 @@ namespace RIS.Tests.Patients
                 ModalityAvailabilityViewer viewer = Screens.Launch<ModalityAvailabilityViewer>("Modality Availability");
                 var shown = CtRoomDay(viewer, new DateTime(2026, 12, 22));
                 Assert.Contains(shown, a => a.Subject == "Maintenance" && a.StartDateTime == new DateTime(2026, 12, 22, 8, 0, 0) && a.Owner.Key == "1");
+            }
+            Assert.Empty(seen);
+        }
+
+        [Fact]
+        public void The_modality_availability_calendar_draws_an_exception_of_the_afternoon_for_its_hours()
+        {
+            Screens.Shell(Session.Scheduler);
+            List<string> seen = new List<string>();
+            using (Screens.Answer(seen))
+            {
+                ModalityAvailabilityViewer viewer = Screens.Launch<ModalityAvailabilityViewer>("Modality Availability");
+                // The seeded exception of MR room 1, 13:00 to 17:00, does not cover noon.
+                var shown = CtRoomDay(viewer, new DateTime(2026, 12, 28), "2");
+                Assert.Contains(shown, a => a.Owner.Key == "2" && a.StartDateTime == new DateTime(2026, 12, 28, 13, 0, 0) && a.EndDateTime == new DateTime(2026, 12, 28, 17, 0, 0));
             }
             Assert.Empty(seen);
         }

@@ -112,7 +112,7 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentC
                 }
                 for (DateTime day = from; day < to; day = day.AddDays(1))
                 {
-                    foreach (DataRow exception in mExceptions.GetExceptions(modalityKey, day.AddHours(12)))
+                    foreach (DataRow exception in mExceptions.GetExceptions(modalityKey, day.AddTicks(1), day.AddDays(1).AddTicks(-1)))
                     {
                         DateTime start = Convert.ToDateTime(exception["FROM_DATE"]);
                         DateTime end = Convert.ToDateTime(exception["TO_DATE"]);

@@ -21,8 +21,8 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentC
             mExceptions = null;
         }
 
-        /// <summary>The exceptions of the modality that cover the time.</summary>
-        public DataRow[] GetExceptions(decimal aModalityKey, DateTime aTime)
+        /// <summary>The exceptions of the modality that cover the time, or any of the time up to aTo.</summary>
+        public DataRow[] GetExceptions(decimal aModalityKey, DateTime aTime, DateTime? aTo = null)
         {
             if (mExceptions == null)
             {
@@ -31,7 +31,7 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentC
                     : modality.Tables["MODALITY_AVAILABLE_EXCEPTION"].Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted).ToList();
             }
             return mExceptions.Where(r => Convert.ToDecimal(r["MODALITY_KEY"]) == aModalityKey
-                && Convert.ToDateTime(r["FROM_DATE"]) <= aTime && Convert.ToDateTime(r["TO_DATE"]) >= aTime).ToArray();
+                && Convert.ToDateTime(r["FROM_DATE"]) <= (aTo ?? aTime) && Convert.ToDateTime(r["TO_DATE"]) >= aTime).ToArray();
         }
 
         /// <summary>
