@@ -91,17 +91,17 @@ namespace WPFBubblesChatControl
         /// </summary>
         public void EnableTyping(bool enable, string hint)
         {
-            mTypingHint = hint ?? string.Empty;
             mTypingBox.ReadOnly = !enable;
             mSend.Enabled = enable;
             if (!enable)
             {
-                mTypingBox.Text = mTypingHint;
+                mTypingBox.Text = hint ?? string.Empty;
             }
             else if (mTypingBox.Text == mTypingHint)
             {
                 mTypingBox.Text = string.Empty;
             }
+            mTypingHint = hint ?? string.Empty;
         }
 
         public void EnableCommands(bool chatFocused, bool addParticipants, bool leaveChat, bool renameChat)

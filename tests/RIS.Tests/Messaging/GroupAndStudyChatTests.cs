@@ -110,6 +110,36 @@ namespace RIS.Tests.Messaging
         }
 
         [Fact]
+        public void A_chat_picked_after_one_without_participants_starts_with_an_empty_typing_box()
+        {
+            object chat = OpenChat(Session.Radiologist);
+            Velneto.LandeTor.UI.Views.RISShellView shell = Velneto.LandeTor.UI.Views.RISShellView.getInstance();
+            shell.CurrentContext = RIS.Tests.Reporting.Reporting.Context(5900);
+            ChatsContainerController list = Member<ChatsContainerController>(chat, "m_ChatContainerController");
+            ChatWindow_WinformsHost box = Member<ChatWindow_WinformsHost>(chat, "m_BubblesConversationControl");
+            using (new Dialogs())
+            {
+                Ribbon.Click(shell, "Start Chat on Current Context");
+            }
+            Assert.True(IMServerProcess.Until(() => box.TypingText == "Add participants to the conversation"), "no hint");
+            // Then New Chat with tech1.
+            using (new Dialogs(f =>
+            {
+                if (f is Velneto.LandeTor.r2Common.Controls.MultiSelect.MultiSelectFormExtended)
+                {
+                    Tick(f, "Teck", "Tecker, Tom");
+                }
+                return DialogResult.OK;
+            }))
+            {
+                Member<ToolStripButton>(Member<Form>(chat, "m_RISChatForm"), "toolStripButtonNewChat").PerformClick();
+            }
+            Assert.True(IMServerProcess.Until(() => list.FindChat("11_12") != null && Member<object>(chat, "m_FocusedChatController") == list.FindChat("11_12")), "chat with tech1 not shown");
+            Assert.True(IMServerProcess.Until(() => AllControls(box).OfType<Button>().First(b => b.Text == "Send").Enabled), "typing not allowed");
+            Assert.Equal("", box.TypingText);
+        }
+
+        [Fact]
         public void A_second_chat_about_the_same_study_asks_and_the_existing_chat_chosen_is_used()
         {
             object chat = OpenChat(Session.Radiologist);
