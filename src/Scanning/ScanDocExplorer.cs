@@ -1335,6 +1335,13 @@ namespace Velneto.LandeTor.UI.Scanning
             DialogResult result = form.ShowDialog(this);
             if (result == System.Windows.Forms.DialogResult.OK)
             {
+                // A screen's own context (a new order) keeps its scans not yet saved until that
+                // screen saves; a worklist row's context has nothing that saves them later, so they
+                // are saved now, as Acquire Scan on the worklist saves them.
+                if (RISShellView.getInstance().MdiChildren.OfType<BaseWorkListForm>().Any(w => w.CurrentContext == ct))
+                {
+                    new ScanningHelper().SaveScanToDataBaseViaWorklist(ct);
+                }
                 ugrdScanDocs.DataSource = null;
                 LoadScanDocumentList();
                 // The grid is rebound for the selected order after LoadScanDocumentList, so a

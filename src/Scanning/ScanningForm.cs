@@ -658,6 +658,11 @@ namespace Velneto.LandeTor.UI.Scanning
                 {
 
                     levels = ScanDocTypeHelper.GetAvailableScanDocLevelsByDSC(_dsc);
+                    // The order picked in the scanned-document explorer may take the scan.
+                    if (_selectedOrderKey > 0)
+                    {
+                        levels.Add(ScanDocTypeHelper.orderDocLevel);
+                    }
 
                 }
             }

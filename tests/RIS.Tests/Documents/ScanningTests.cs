@@ -36,8 +36,8 @@ namespace RIS.Tests.Documents
             return true;
         }
 
-        /// <summary>Acquire Scan on the selected worklist row: Source "File System", the document type (the first when null), Browse the file.</summary>
-        internal static void Import(string aFile, string aDescription, string aType)
+        /// <summary>Acquire Scan on the selected worklist row (or the capture button given): Source "File System", the document type (the first when null), the level (as it comes when null), Browse the file.</summary>
+        internal static void Import(string aFile, string aDescription, string aType, string aLevel = null, Button aCapture = null)
         {
             using (new Dialogs(f =>
             {
@@ -49,6 +49,11 @@ namespace RIS.Tests.Documents
                     source.SelectedItem = source.Items.Cast<object>().First(i => i.ToString() == "File System");
                     ComboBox type = Member<ComboBox>(scan, "cmbScanDocType");
                     type.SelectedItem = type.Items.Cast<object>().First(i => aType == null || i.ToString().Trim() == aType);
+                    if (aLevel != null)
+                    {
+                        ComboBox level = Member<ComboBox>(scan, "cmbLevel");
+                        level.SelectedItem = level.Items.Cast<object>().First(i => i.ToString() == aLevel);
+                    }
                     // The file dialog that Browse opens is answered by a timer of its own.
                     using (new Dialogs(d => PickFile(d, aFile) ? DialogResult.OK : DialogResult.OK))
                     {
@@ -58,7 +63,14 @@ namespace RIS.Tests.Documents
                 return DialogResult.OK;
             }))
             {
-                NavItemLauncher.Instance.Launch("Acquire Scan");
+                if (aCapture == null)
+                {
+                    NavItemLauncher.Instance.Launch("Acquire Scan");
+                }
+                else
+                {
+                    aCapture.PerformClick();
+                }
                 Session.PumpUntil(() => Application.OpenForms.OfType<ScanningForm>().Any(), 5000);
                 Session.PumpUntil(() => !Application.OpenForms.OfType<ScanningForm>().Any(), 10000);
             }
