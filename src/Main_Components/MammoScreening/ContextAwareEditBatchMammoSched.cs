@@ -895,7 +895,7 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
         private void btnNewGroup_Click(object sender, EventArgs e)
         {
             var action = RISShell.ShellActions.ShellActionFactory.getAction("Action=TabFocusOrCreate;Tab=BatchMammoScreening;PullContextFromShell=true");
-            action.DoAction();
+            action.DoAction(CurrentContext);
         }
 
         private void btnDeleteGroup_Click(object sender, EventArgs e)

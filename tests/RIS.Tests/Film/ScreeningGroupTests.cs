@@ -1,6 +1,7 @@
 using System.Data;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinDock;
 using Infragistics.Win.UltraWinGrid;
@@ -8,6 +9,7 @@ using RIS.Tests.Support;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
 using Velneto.LandeTor.UI.Main_Components.MammoScreening;
+using Velneto.LandeTor.UI.Views;
 using Xunit;
 using static RIS.Tests.Support.Members;
 
@@ -182,6 +184,72 @@ namespace RIS.Tests.Film
                 form.Close();
                 RISDataStore.getInstance().DeleteMammoGroup(first);
                 RISDataStore.getInstance().DeleteMammoGroup(second);
+            }
+        }
+
+        /// <summary>Clicks the row with the ctrl key held, as Mono's X11 keyboard records it.</summary>
+        private static void CtrlClick(UltraGrid aGrid, System.Func<UltraGridRow, bool> aRow)
+        {
+            BindingFlags flags = BindingFlags.Static | BindingFlags.Instance | BindingFlags.NonPublic;
+            object keyboard = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11").GetField("Keyboard", flags).GetValue(null);
+            byte[] keys = (byte[])keyboard.GetType().GetField("key_state_table", flags).GetValue(keyboard);
+            keys[(int)Keys.ControlKey] = 0x80;
+            try
+            {
+                Click(aGrid, aRow);
+            }
+            finally
+            {
+                keys[(int)Keys.ControlKey] = 0;
+            }
+        }
+
+        [Fact]
+        public void A_ctrl_click_on_the_selected_group_leaves_that_group_alone_selected_and_delete_takes_it()
+        {
+            using (new Dialogs())
+            {
+                FilmShell.Start();
+                decimal first = RIS.Tests.Worklists.RowSelectionTests.NewGroup("Film group left before", 902m);
+                decimal second = RIS.Tests.Worklists.RowSelectionTests.NewGroup("Film group ctrl-clicked");
+                ContextAwareEditBatchMammoSched form = FilmShell.OpenTab<ContextAwareEditBatchMammoSched>("Screening Groups");
+                UltraGrid groups = Member<UltraGrid>(form, "ugGroups");
+                Click(groups, r => first.Equals(r.Cells["MAMMO_GROUP_KEY"].Value));
+                // Another tab in front, then this one again: the screen remembers the first group.
+                FilmShell.OpenTab<ContextAwareNewBatchMammoSched>("New Screening Group").Close();
+                Assert.Same(form, FilmShell.OpenTab<ContextAwareEditBatchMammoSched>("Screening Groups"));
+                Click(groups, r => second.Equals(r.Cells["MAMMO_GROUP_KEY"].Value));
+                CtrlClick(groups, r => second.Equals(r.Cells["MAMMO_GROUP_KEY"].Value));
+
+                Assert.Equal(second, groups.Selected.Rows.Cast<UltraGridRow>().Single().Cells["MAMMO_GROUP_KEY"].Value);
+                Assert.Equal(0, Member<UltraGrid>(form, "ugPatientsAvailable").Rows.Count);
+                Member<Button>(form, "btnDeleteGroup").PerformClick();
+                MammoScreeningGroup.MAMMO_GROUPDataTable left = RISDataStore.getInstance().getDataByMammoGroup().MAMMO_GROUP;
+                Assert.DoesNotContain(left, g => g.MAMMO_GROUP_KEY == second);
+                Assert.Contains(left, g => g.MAMMO_GROUP_KEY == first);
+                form.Close();
+                RISDataStore.getInstance().DeleteMammoGroup(first);
+            }
+        }
+
+        [Fact]
+        public void New_on_the_screening_groups_screen_opens_the_create_screen_as_its_navigation_item_does()
+        {
+            using (Dialogs answers = new Dialogs())
+            {
+                FilmShell.Start();
+                foreach (ContextAwareNewBatchMammoSched open in RISShellView.getInstance().MdiChildren.OfType<ContextAwareNewBatchMammoSched>().ToArray())
+                {
+                    open.Close();
+                }
+                ContextAwareEditBatchMammoSched form = FilmShell.OpenTab<ContextAwareEditBatchMammoSched>("Screening Groups");
+                Member<Button>(form, "btnNewGroup").PerformClick();
+                FilmShell.Pump();
+
+                Assert.Empty(answers.Seen);
+                ContextAwareNewBatchMammoSched created = Assert.IsType<ContextAwareNewBatchMammoSched>(RISShellView.getInstance().ActiveMdiChild);
+                created.Close();
+                form.Close();
             }
         }
 

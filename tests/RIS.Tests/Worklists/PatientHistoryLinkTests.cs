@@ -45,6 +45,22 @@ namespace RIS.Tests.Worklists
             Assert.NotEqual(group, WorklistTab.Study(3003m)["LINKED_ID"]);
         }
 
+        [Fact]
+        public void The_history_pane_dragged_taller_shows_the_studies_above_the_open_one()
+        {
+            ContextAwareForm details = OpenDetails(2005m, out BaseWorkListControl history);
+            System.Windows.Forms.DataGridView view = AllControls(history.ultraGrid1).OfType<System.Windows.Forms.DataGridView>().First();
+            WorklistTab.Pump(300);
+            Assert.True(view.DisplayedRowCount(false) < view.Rows.Count);
+            // The splitter drag sets the height of the pane's dock area.
+            System.Windows.Forms.Control area = history.Parent;
+            while (!(area is Infragistics.Win.UltraWinDock.WindowDockingArea)) area = area.Parent;
+            area.Height += 300;
+            WorklistTab.Pump(300);
+            Assert.Equal(view.Rows.Count, view.DisplayedRowCount(false));
+            details.Close();
+        }
+
         /// <summary>Opens Study Details of the Reading WL row and waits for its patient history pane.</summary>
         private static ContextAwareForm OpenDetails(decimal aSPSID, out BaseWorkListControl aHistory)
         {
@@ -54,7 +70,7 @@ namespace RIS.Tests.Worklists
             ContextAwareForm details = null;
             WorklistTab.Until(() => (details = WorklistTab.Shell(Session.Radiologist).ActiveMdiChild as ContextAwareForm) != null && details.CurrentContext != null && details.CurrentContext.SPSID == aSPSID && details.CurrentContext.DSC != null);
             BaseWorkListControl history = aHistory = AllControls(details).OfType<BaseWorkListControl>().Single();
-            WorklistTab.Until(() => HistoryRow(history, 3003m) != null);
+            WorklistTab.Until(() => HistoryRow(history, aSPSID) != null);
             return details;
         }
 

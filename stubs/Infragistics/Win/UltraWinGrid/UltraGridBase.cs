@@ -1783,9 +1783,11 @@ namespace Infragistics.Win.UltraWinGrid
                 if (r != null && !r.IsFilterRow) rows.Add(r);
             }
             rows.Sort((a, b) => mFlatIndex[a].CompareTo(mFlatIndex[b]));
-            // A single-select grid keeps only the row the user moved to, also where code had selected another.
+            // A single-select grid keeps only the row the user moved to, also where code had selected another;
+            // a ctrl+click on that row leaves it selected, as a plain click does.
             UltraGridRow current = mView.CurrentCell == null ? null : RowOfViewIndex(mView.CurrentCell.RowIndex);
-            bool single = !mView.MultiSelect && rows.Count > 1 && rows.Contains(current);
+            bool single = !mView.MultiSelect && (rows.Count > 1 && rows.Contains(current)
+                || rows.Count == 0 && (ModifierKeys & Keys.Control) != 0 && mSelected.Rows.Contains(current));
             if (single) rows = new List<UltraGridRow> { current };
             List<UltraGridCell> cells = new List<UltraGridCell>();
             if (mView.SelectionMode != DataGridViewSelectionMode.FullRowSelect)
@@ -2228,6 +2230,15 @@ namespace Infragistics.Win.UltraWinGrid
             protected override void SetSelectedRowCore(int rowIndex, bool selected)
             {
                 if (!mRightPress || mOwner.mSyncing) base.SetSelectedRowCore(rowIndex, selected);
+            }
+
+            // Mono's view keeps its first shown row when it grows: it scrolls back so the rows above that now fit come into view.
+            protected override void OnResize(EventArgs e)
+            {
+                int room = ClientSize.Height - (ColumnHeadersVisible ? ColumnHeadersHeight : 0) - (HorizontalScrollBar.Visible ? HorizontalScrollBar.Height : 0);
+                int offset = Math.Max(VerticalScrollBar.Minimum, Rows.GetRowsHeight(DataGridViewElementStates.Visible) - room);
+                if (VerticalScrollBar.Value > offset) VerticalScrollBar.Value = offset;
+                base.OnResize(e);
             }
 
             protected override void OnMouseMove(MouseEventArgs e)
