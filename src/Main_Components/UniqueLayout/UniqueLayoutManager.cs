@@ -165,6 +165,11 @@ namespace Velneto.LandeTor.UI.Main_Components.UniqueLayout
             }
         }
 
+        private static int Extent(SplitContainer aSplit)
+        {
+            return aSplit.Orientation == Orientation.Vertical ? aSplit.Width : aSplit.Height;
+        }
+
         private static Dictionary<string, object> Capture(Form aForm)
         {
             Dictionary<string, object> layout = new Dictionary<string, object>();
@@ -176,7 +181,9 @@ namespace Velneto.LandeTor.UI.Main_Components.UniqueLayout
                 // pane away), not a layout of the user's: the screen sizes it again when it opens.
                 if (splits[i].SplitterDistance > splits[i].Panel1MinSize)
                 {
-                    layout[paths[i]] = splits[i].SplitterDistance;
+                    // A split that keeps its second panel's size is kept by that size (saved as a distance from its far
+                    // end, below zero), so a form shown narrower than it ends up opens with the same panel.
+                    layout[paths[i]] = splits[i].FixedPanel == FixedPanel.Panel2 ? splits[i].SplitterDistance - Extent(splits[i]) : splits[i].SplitterDistance;
                 }
             }
             return layout;
@@ -193,7 +200,8 @@ namespace Velneto.LandeTor.UI.Main_Components.UniqueLayout
                 {
                     try
                     {
-                        splits[i].SplitterDistance = Convert.ToInt32(value);
+                        int distance = Convert.ToInt32(value);
+                        splits[i].SplitterDistance = distance < 0 ? distance + Extent(splits[i]) : distance;
                     }
                     catch (Exception ex)
                     {

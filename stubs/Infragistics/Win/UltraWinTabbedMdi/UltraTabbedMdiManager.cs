@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace Infragistics.Win.UltraWinTabbedMdi
@@ -255,6 +256,8 @@ namespace Infragistics.Win.UltraWinTabbedMdi
         {
             if (mStrip == null || mStrip.IsDisposed) return;
             mStrip.SuspendLayout();
+            // A list left open would outlive the items it shows (a tab picked from it rebuilds the strip).
+            foreach (ToolStripDropDownItem open in mStrip.Items.OfType<ToolStripDropDownItem>().Concat(new[] { mStrip.OverflowButton }).Where(i => i.DropDown.Visible).ToList()) open.DropDown.Close();
             mStrip.Items.Clear();
             MdiTab active = ActiveTab;
             bool any = false;
@@ -265,7 +268,9 @@ namespace Infragistics.Win.UltraWinTabbedMdi
                     if (!tab.Form.Visible) continue;
                     any = true;
                     MdiTab captured = tab;
-                    ToolStripButton b = new ToolStripButton(tab.Text, tab.Image) { Tag = tab, Checked = tab == active, ToolTipText = tab.ToolTip ?? tab.Text };
+                    // The active tab stays on the strip; the others give way to it when they don't all fit.
+                    ToolStripItemOverflow overflow = tab == active ? ToolStripItemOverflow.Never : ToolStripItemOverflow.AsNeeded;
+                    ToolStripButton b = new ToolStripButton(tab.Text, tab.Image) { Tag = tab, Checked = tab == active, ToolTipText = tab.ToolTip ?? tab.Text, Overflow = overflow };
                     if (tab == active) b.Font = new Font(mStrip.Font, FontStyle.Bold);
                     b.Click += delegate
                     {
@@ -276,7 +281,7 @@ namespace Infragistics.Win.UltraWinTabbedMdi
                     mStrip.Items.Add(b);
                     if (tab == active && AllowsClose(tab))
                     {
-                        ToolStripButton close = new ToolStripButton("\u00D7") { Tag = tab, ToolTipText = "Close" };
+                        ToolStripButton close = new ToolStripButton("\u00D7") { Tag = tab, ToolTipText = "Close", Overflow = overflow };
                         close.Click += delegate { CloseTab(captured); };
                         mStrip.Items.Add(close);
                     }
