@@ -1245,7 +1245,9 @@ namespace Infragistics.Win.UltraWinGrid
         internal int MeasureColumn(UltraGridColumn column, PerformAutoSizeType type, bool includeHeader)
         {
             int width = 20;
-            using (Graphics g = CreateGraphics())
+            // Measured off screen: a window made here, before its parent has one, would stay parked outside it under Mono.
+            using (Bitmap b = new Bitmap(1, 1))
+            using (Graphics g = Graphics.FromImage(b))
             {
                 if (includeHeader) width = Math.Max(width, (int)g.MeasureString(column.Header.Caption ?? string.Empty, Font).Width + 24);
                 if (type != PerformAutoSizeType.None && column.Band != null)

@@ -191,6 +191,8 @@ namespace Infragistics.Win.UltraWinTabbedMdi
             foreach (MdiTabGroup g in mTabGroups) g.Tabs.Remove(tab);
             UpdateStrip();
             if (TabClosed != null) TabClosed(this, new MdiTabEventArgs(tab));
+            // Mono brings the next child forward only after the close and raises no MdiChildActivate for it: its tab is activated then, as a picked one is.
+            if (mParent.ActiveMdiChild == form) mParent.BeginInvoke(new Action(() => { if (!mParent.IsDisposed) Parent_MdiChildActivate(mParent, EventArgs.Empty); }));
         }
 
         private void Form_Activated(object sender, EventArgs e)
