@@ -135,7 +135,20 @@ namespace Velneto.LandeTor.Datastore.WebReference
         public ScanDocumentList getScanDocumentListByPersonKey(decimal aPersonKey) { return Call("getScanDocumentListByPersonKey", new object[] { aPersonKey }, () => LoadDetail<ScanDocumentList>("SCAN_DOCUMENT", "PERSON_KEY", aPersonKey)); }
         public ScanDocumentDetail getScanDocumentDetail(decimal aScanDocumentKey) { return Call("getScanDocumentDetail", new object[] { aScanDocumentKey }, () => LoadDetail<ScanDocumentDetail>("SCAN_DOCUMENT", "SCAN_DOCUMENT_KEY", aScanDocumentKey)); }
         public MessagingDetail getPriorsByMessageKey(decimal aMessageKey) { return Call("getPriorsByMessageKey", new object[] { aMessageKey }, () => LoadDetail<MessagingDetail>("MESSAGE", "MESSAGE_KEY", aMessageKey)); }
-        public PatientHistory getPatientHistory(decimal aPatientPK) { return Call("getPatientHistory", new object[] { aPatientPK }, () => { PatientHistory ph = new PatientHistory(); foreach (DataTable t in ph.Tables) Db.FillWhere(ph, t.TableName, "PATIENT_PERSON_KEY", aPatientPK); return ph; }); }
+        /// <summary>The patient's studies; each row's STATUS is the name of its status, as the history grids show it.</summary>
+        public PatientHistory getPatientHistory(decimal aPatientPK)
+        {
+            return Call("getPatientHistory", new object[] { aPatientPK }, () =>
+            {
+                PatientHistory ph = new PatientHistory();
+                foreach (DataTable t in ph.Tables)
+                    Db.FillWhere(ph, t.TableName, "PATIENT_PERSON_KEY", aPatientPK);
+                foreach (DataRow r in ph.SITE_WORKLIST.Rows)
+                    r["STATUS"] = ServerDatabase.Value(Db.Find("STATUS", "STATUS_KEY", r["STATUS_KEY"]).FirstOrDefault(), "NAME") ?? DBNull.Value;
+                ph.AcceptChanges();
+                return ph;
+            });
+        }
         public OrderDetail getOrderDetailsByReportKey(decimal aReportKey)
         {
             return Call("getOrderDetailsByReportKey", new object[] { aReportKey }, () =>

@@ -66,10 +66,11 @@ namespace Velneto.LandeTor.Datastore.WebReference
             DataTable conditions = filter == null ? null : filter.Tables["FILTER"];
             if (conditions == null || rows.Length == 0)
                 return rows;
+            DataTable table = rows[0].Table;
             foreach (DataRow c in conditions.Rows)
             {
                 string column = Convert.ToString(c["COLUMN_NAME"]), op = Convert.ToString(c["OPERATOR"]), value = Convert.ToString(c["VALUE"]);
-                if (!rows[0].Table.Columns.Contains(column) || value.Length == 0)
+                if (!table.Columns.Contains(column) || value.Length == 0)
                     continue;
                 rows = rows.Where(r => Meets(r[column], op, value)).ToArray();
             }

@@ -141,6 +141,20 @@ namespace RIS.Tests.Patients
         }
 
         [Fact]
+        public void The_patient_history_pane_of_edit_order_shows_the_status_of_each_study()
+        {
+            List<string> seen = new List<string>();
+            using (Screens.Answer(seen))
+            {
+                ContextAwareEditOrder form = Screens.RowAction<ContextAwareEditOrder>("Ordered WL", Session.Scheduler, 4004m, "Edit Order");
+                var grid = AllControls(form).OfType<Velneto.LandeTor.UI.Views.BaseWorkListControl>().Single().ultraGrid1;
+                Session.PumpUntil(() => grid.Rows.Count > 0, 3000);
+                Assert.Equal("Ordered", grid.Rows.Cast<Infragistics.Win.UltraWinGrid.UltraGridRow>().Single(r => Convert.ToDecimal(r.Cells["SPS_ID"].Value) == 4004m).Cells["STATUS"].Text);
+                form.Close();
+            }
+        }
+
+        [Fact]
         public void Sign_orders_signature_check_box_is_seen_in_its_button_bar()
         {
             List<string> seen = new List<string>();

@@ -54,23 +54,21 @@ namespace RIS.Tests.Shell
         [Fact]
         public void A_scanned_accession_number_selects_its_row_in_the_worklist_in_front_and_an_unknown_one_is_reported()
         {
-            RISShellView shell = ShellMenuTests.Shell();
-            UserPreferenceContainer.getInstance().BarcodeScanColumn = "ACCESSION_NUMBER";
-            shell.CurrentContext = null;
-            ShellActionFactory.getAction("Action=OpenWorkList;WorklistName=Patient WL;NavBar=Navigation;FilterColumnName=PATIENT_PERSON_KEY;FilterColumnValue=201").DoAction();
-            BaseWorkListForm worklist = WorklistTab.Open(null, ShellMenuTests.ShellUser, "Patient WL");
+            // The seed's user preferences name the column a scan is looked up in.
+            BaseWorkListForm worklist = WorklistTab.Open("Ordered WL", Session.Scheduler);
+            RISShellView shell = RISShellView.getInstance();
             UltraGrid grid = worklist.WorkListControl.ultraGrid1;
             grid.Selected.Rows.Clear();
             WindowManager.Activate(shell);
             try
             {
                 Assert.True(Session.PumpUntil(() => Form.ActiveForm == shell, 3000), "the shell is not the active window");
-                Scan("5001");
-                Assert.True(Session.PumpUntil(() => grid.Selected.Rows.Count == 1, 3000), "no row selected");
-                Assert.Equal(901m, Convert.ToDecimal(grid.Selected.Rows[0].Cells["SITE_WORKLIST_KEY"].Value));
-
                 using (Dialogs dialogs = new Dialogs())
                 {
+                    Scan("5001");
+                    Assert.True(Session.PumpUntil(() => grid.Selected.Rows.Count == 1, 3000), "no row selected: " + string.Join("; ", dialogs.Seen));
+                    Assert.Equal(901m, Convert.ToDecimal(grid.Selected.Rows[0].Cells["SITE_WORKLIST_KEY"].Value));
+
                     Scan("59X");
                     Assert.True(Session.PumpUntil(() => dialogs.Seen.Any(s => s.Contains("ACCESSION_NUMBER '59X' not found in")), 3000));
                 }

@@ -58,6 +58,43 @@ namespace RIS.Tests.Worklists
             WorklistTab.Until(() => WorklistTab.Rows(form).Length == all);
         }
 
+        [Fact]
+        public void A_date_range_that_leaves_no_rows_after_a_name_filter_lists_none_without_an_error()
+        {
+            BaseWorkListForm form = WorklistTab.Open("Scheduled WL", Session.Scheduler);
+            int all = WorklistTab.Rows(form).Length;
+            DataGridView view = AllControls(form.WorkListControl.ultraGrid1).OfType<DataGridView>().First();
+            int lastName = view.Columns.Cast<DataGridViewColumn>().First(c => c.Name == "LAST_NAME").Index;
+            int start = view.Columns.Cast<DataGridViewColumn>().First(c => c.Name == "START_DATETIME").Index;
+            view.CurrentCell = view.Rows[0].Cells[lastName];
+            Assert.True(view.BeginEdit(true));
+            view.EditingControl.Text = "sh";
+            Key(view, Keys.Enter);
+            WorklistTab.Until(() => WorklistTab.Rows(form).Length < all);
+            // From 12/20/2026 To 12/10/2026: the first date condition leaves one row, the second none.
+            Dialogs dialogs = new Dialogs(f =>
+            {
+                DateTimePicker[] days = AllControls(f).OfType<DateTimePicker>().ToArray();
+                if (days.Length != 2)
+                {
+                    return DialogResult.OK;
+                }
+                AllControls(f).OfType<CheckBox>().ToList().ForEach(c => c.Checked = true);
+                days[0].Value = new DateTime(2026, 12, 20);
+                days[1].Value = new DateTime(2026, 12, 10);
+                AllControls(f).OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+                return f.DialogResult;
+            });
+            using (dialogs)
+            {
+                FilterMenu(form, view, start, "Edit Custom Filter");
+                WorklistTab.Until(() => WorklistTab.Rows(form).Length == 0);
+            }
+            Assert.Single(dialogs.Seen);
+            FilterMenu(form, view, start, "Clear All Filters");
+            WorklistTab.Until(() => WorklistTab.Rows(form).Length == all);
+        }
+
         /// <summary>The user's right-click on the column's filter cell and click on the menu's item.</summary>
         private static void FilterMenu(BaseWorkListForm aForm, DataGridView aView, int aColumn, string aItem)
         {

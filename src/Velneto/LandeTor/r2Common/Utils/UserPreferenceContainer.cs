@@ -168,6 +168,12 @@ namespace Velneto.LandeTor.r2Common.Utils
             lock (mLock)
             {
                 LoadGroupViews();
+                // The preferences the program ships with (UserPreferences.xml beside it) hold until the user's own file sets them.
+                string seed = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "UserPreferences.xml");
+                foreach (XElement value in File.Exists(seed) ? XDocument.Load(seed).Root.Elements("Value") : Enumerable.Empty<XElement>())
+                {
+                    mValues[(string)value.Attribute("name")] = value.Value;
+                }
                 if (!File.Exists(FileName))
                 {
                     return;
