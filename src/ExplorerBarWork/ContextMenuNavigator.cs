@@ -284,13 +284,13 @@ namespace ExplorerBarWork
         /// <summary>
         /// The wheel over the open menu scrolls it (the message goes to the focused window, not to the menu).
         /// </summary>
-        public bool PreFilterMessage(ref Message m)
+        public bool PreFilterMessage(ref Message aMessage)
         {
-            if (m.Msg != 0x20A || !mMenu.Visible || !mMenu.Bounds.Contains(Control.MousePosition))
+            if (aMessage.Msg != 0x20A || !mMenu.Visible || !mMenu.Bounds.Contains(Control.MousePosition))
             {
                 return false;
             }
-            Scroll((short)((long)m.WParam >> 16) > 0 ? -3 : 3);
+            Scroll((short)((long)aMessage.WParam >> 16) > 0 ? -3 : 3);
             return true;
         }
 

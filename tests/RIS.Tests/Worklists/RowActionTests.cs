@@ -136,9 +136,6 @@ namespace RIS.Tests.Worklists
             BaseWorkListForm form = WorklistTab.Open("Ordered WL", Session.Scheduler);
             WorklistTab.Select(form, WorklistTab.NewStudy(204, "XR Elbow 3093"));
             ContextMenuStrip menu = RowMenu(form);
-            // The user aims at the arrow once the menu stands on the screen.
-            System.Drawing.Rectangle screen = Screen.FromControl(menu).WorkingArea;
-            WorklistTab.Until(() => menu.Bottom <= screen.Bottom || menu.Top == screen.Top);
             ToolStripControlHost down = (ToolStripControlHost)menu.Items[menu.Items.Count - 1];
             int top = menu.PointToScreen(down.Bounds.Location).Y;
             // The user's click on the arrow, then the mouse resting on it: each page comes in while the arrow stays under the pointer.
@@ -158,8 +155,6 @@ namespace RIS.Tests.Worklists
             BaseWorkListForm form = WorklistTab.Open("Ordered WL", Session.Scheduler);
             WorklistTab.Select(form, WorklistTab.NewStudy(204, "XR Elbow 3094"));
             ContextMenuStrip menu = RowMenu(form);
-            System.Drawing.Rectangle screen = Screen.FromControl(menu).WorkingArea;
-            WorklistTab.Until(() => menu.Bottom <= screen.Bottom || menu.Top == screen.Top);
             Func<ToolStripItem> first = () => menu.Items.Cast<ToolStripItem>().First(i => i.Available && i is ToolStripMenuItem);
             ToolStripItem top = first();
 
@@ -179,6 +174,9 @@ namespace RIS.Tests.Worklists
             RowSelectionTests.Click(view, view.CurrentCell.ColumnIndex, view.CurrentCell.RowIndex, MouseButtons.Right);
             ContextMenuStrip menu = aForm.WorkListControl.ultraGrid1.ContextMenuStrip;
             menu.Show(aForm.WorkListControl.ultraGrid1, new System.Drawing.Point(20, 40));
+            // The user aims at the menu once it stands on the screen.
+            System.Drawing.Rectangle screen = Screen.FromControl(menu).WorkingArea;
+            WorklistTab.Until(() => menu.Bottom <= screen.Bottom || menu.Top == screen.Top);
             return menu;
         }
 
