@@ -256,6 +256,8 @@ namespace ExplorerBarWork
             }
             mFirstShown += aEntries;
             ShowPage();
+            // The menu clicks the entry it last saw under the mouse: a mouse move where it rests shows it the new one.
+            Cursor.Position = Cursor.Position;
         }
 
         /// <summary>

@@ -167,6 +167,45 @@ namespace RIS.Tests.Worklists
             menu.Close();
         }
 
+        [Fact]
+        public void A_click_after_the_wheel_runs_the_row_menus_entry_then_under_the_pointer()
+        {
+            BaseWorkListForm form = WorklistTab.Open("Ordered WL", Session.Scheduler);
+            WorklistTab.Select(form, WorklistTab.NewStudy(204, "XR Elbow 3095"));
+            ContextMenuStrip menu = RowMenu(form);
+            ToolStripItem item = menu.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Set Technologist");
+            Action<int> turn = notch =>
+            {
+                Message wheel = Message.Create(form.WorkListControl.ultraGrid1.Handle, 0x20A, (IntPtr)(notch << 16), IntPtr.Zero);
+                Application.FilterMessage(ref wheel);
+                WorklistTab.Pump(200);
+            };
+            Cursor.Position = new System.Drawing.Point(menu.Left + menu.Width / 2, menu.Top + menu.Height / 2);
+            for (int i = 0; i < 100 && !item.Available; i++)
+            {
+                turn(-120);
+            }
+            System.Drawing.Point at = new System.Drawing.Point(item.Bounds.X + 5, item.Bounds.Y + 5);
+
+            // The user turns the wheel back a notch, rests the pointer on the entry shown there, and turns the wheel
+            // forward again: the wanted entry comes under the pointer, and is clicked without a mouse move.
+            turn(120);
+            Cursor.Position = menu.PointToScreen(at);
+            WorklistTab.Pump(200);
+            turn(-120);
+            Assert.Same(item, menu.GetItemAt(at));
+            using (Dialogs answers = new Dialogs(DialogResult.Cancel))
+            {
+                MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0);
+                foreach (string handler in new[] { "OnMouseDown", "OnMouseUp" })
+                {
+                    typeof(ToolStrip).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(menu, new object[] { click });
+                }
+                WorklistTab.Pump(1000);
+                Assert.StartsWith("Set technologist", Assert.Single(answers.Seen));
+            }
+        }
+
         /// <summary>The user's right-click on the selected row: the press tells the grid that a row was hit (not a header or filter cell), then its menu opens.</summary>
         private static ContextMenuStrip RowMenu(BaseWorkListForm aForm)
         {
