@@ -73,5 +73,51 @@ namespace RIS.Tests.Worklists
                 }
             }
         }
+
+        [Fact]
+        public void A_saved_my_views_button_is_seen_on_the_strip_above_the_grid()
+        {
+            BaseWorkListForm form = WorklistTab.Open("Ordered WL", Session.Scheduler);
+            string name = "Seen " + DateTime.Now.ToString("HHmmss");
+            using (new Dialogs(f =>
+            {
+                AllControls(f).OfType<TextBox>().First(t => t.Name == "txtMyViewName").Text = name;
+                AllControls(f).OfType<Button>().First(b => b.Name == "btnSave").PerformClick();
+                return DialogResult.OK;
+            }))
+            {
+                Member<ToolStripMenuItem>(form.WorkListControl, "myViewsNewContextMenuItemAddMyView").PerformClick();
+                WorklistTab.Pump(500);
+            }
+            string[] keys = UserPreferenceContainer.getInstance().getWorkListViewByLayoutName(UserContext.getInstance().userPersonKey, "Ordered WL", name);
+            try
+            {
+                ToolStrip strip = form.WorkListControl.tsMyViewToolStrip;
+                ToolStripItem button = strip.Items.Cast<ToolStripItem>().Single(b => b.Text == name);
+                strip.Refresh();
+                WorklistTab.Pump(300);
+                // What the screen shows of the button: its text stands out from the strip.
+                System.Drawing.Rectangle bounds = strip.RectangleToScreen(button.Bounds);
+                using (System.Drawing.Bitmap shot = new System.Drawing.Bitmap(bounds.Width, bounds.Height))
+                {
+                    using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(shot))
+                    {
+                        g.CopyFromScreen(bounds.Location, System.Drawing.Point.Empty, bounds.Size);
+                    }
+                    System.Drawing.Color text = button.ForeColor;
+                    int background = Enumerable.Range(0, bounds.Width * bounds.Height).Select(i => shot.GetPixel(i % bounds.Width, i / bounds.Width))
+                        .Count(c => Math.Abs(c.R - text.R) + Math.Abs(c.G - text.G) + Math.Abs(c.B - text.B) > 200);
+                    Assert.True(background > bounds.Width * bounds.Height / 2, "the button's text is drawn on its own colour");
+                }
+            }
+            finally
+            {
+                Member<ToolStripMenuItem>(form.WorkListControl, "systemDefaultToolStripMenuItem").PerformClick();
+                foreach (string key in keys)
+                {
+                    UserPreferenceContainer.getInstance().deleteWorkListView(key);
+                }
+            }
+        }
     }
 }
