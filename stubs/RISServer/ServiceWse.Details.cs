@@ -135,7 +135,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
         public ScanDocumentList getScanDocumentListByPersonKey(decimal aPersonKey) { return Call("getScanDocumentListByPersonKey", new object[] { aPersonKey }, () => LoadDetail<ScanDocumentList>("SCAN_DOCUMENT", "PERSON_KEY", aPersonKey)); }
         public ScanDocumentDetail getScanDocumentDetail(decimal aScanDocumentKey) { return Call("getScanDocumentDetail", new object[] { aScanDocumentKey }, () => LoadDetail<ScanDocumentDetail>("SCAN_DOCUMENT", "SCAN_DOCUMENT_KEY", aScanDocumentKey)); }
         public MessagingDetail getPriorsByMessageKey(decimal aMessageKey) { return Call("getPriorsByMessageKey", new object[] { aMessageKey }, () => LoadDetail<MessagingDetail>("MESSAGE", "MESSAGE_KEY", aMessageKey)); }
-        /// <summary>The patient's studies; each row's STATUS is the name of its status, as the history grids show it.</summary>
+        /// <summary>The patient's studies; each row's STATUS is the name of its status and MODALITY_TYPE its modality's type, as the history grids show them.</summary>
         public PatientHistory getPatientHistory(decimal aPatientPK)
         {
             return Call("getPatientHistory", new object[] { aPatientPK }, () =>
@@ -144,7 +144,11 @@ namespace Velneto.LandeTor.Datastore.WebReference
                 foreach (DataTable t in ph.Tables)
                     Db.FillWhere(ph, t.TableName, "PATIENT_PERSON_KEY", aPatientPK);
                 foreach (DataRow r in ph.SITE_WORKLIST.Rows)
+                {
                     r["STATUS"] = ServerDatabase.Value(Db.Find("STATUS", "STATUS_KEY", r["STATUS_KEY"]).FirstOrDefault(), "NAME") ?? DBNull.Value;
+                    object modality = ServerDatabase.Value(Db.Find("SITE_WORKLIST", "SITE_WORKLIST_KEY", r["SITE_WORKLIST_KEY"]).FirstOrDefault(), "MODALITY_KEY");
+                    r["MODALITY_TYPE"] = ServerDatabase.Value(Db.Find("MODALITY", "MODALITY_KEY", modality).FirstOrDefault(), "MODALITY_TYPE_CODE") ?? DBNull.Value;
+                }
                 ph.AcceptChanges();
                 return ph;
             });

@@ -17,6 +17,12 @@ namespace Velneto.LandeTor.Datastore.WebReference
             DataTable wl = Db.Table("SITE_WORKLIST");
             if (wl == null)
                 return new DataRow[0];
+            // A row's STATUS is the name of its status, as the worklists show, filter and sort it.
+            if (!wl.Columns.Contains("STATUS"))
+                wl.Columns.Add("STATUS", typeof(string));
+            foreach (DataRow r in wl.Rows)
+                r["STATUS"] = ServerDatabase.Value(Db.Find("STATUS", "STATUS_KEY", r["STATUS_KEY"]).FirstOrDefault(), "NAME") ?? DBNull.Value;
+            wl.AcceptChanges();
             string expression = WorklistFilterExpression(Db.Find("WORKLIST_SPEC", "WORKLIST_NAME", worklistName).FirstOrDefault());
             IEnumerable<DataRow> rows = string.IsNullOrEmpty(expression) ? wl.Rows.Cast<DataRow>() : wl.Select(expression);
             // A date without a time chooses the rows of that day.

@@ -26,6 +26,27 @@ namespace RIS.Tests.Worklists
     
 
         [Fact]
+        public void The_scheduled_worklist_shows_the_status_name_of_each_row()
+        {
+            BaseWorkListForm form = WorklistTab.Open("Scheduled WL", Session.Scheduler);
+            var rows = form.WorkListControl.ultraGrid1.Rows.Cast<Infragistics.Win.UltraWinGrid.UltraGridRow>().ToArray();
+
+            Assert.NotEmpty(rows);
+            Assert.All(rows, r => Assert.Equal((decimal)r.Cells["STATUS_KEY"].Value == 2m ? "Scheduled" : "Arrived", r.Cells["STATUS"].Text));
+        }
+
+        [Fact]
+        public void A_seeded_study_of_the_reading_worklist_shows_its_patients_name_and_visit()
+        {
+            BaseWorkListForm form = WorklistTab.Open("Reading WL", Session.Radiologist);
+            var row = form.WorkListControl.ultraGrid1.Rows.Cast<Infragistics.Win.UltraWinGrid.UltraGridRow>().Single(r => 4016m.Equals(r.Cells["SPS_ID"].Value));
+
+            Assert.Equal("Irwin", row.Cells["LAST_NAME"].Text);
+            Assert.Equal("Ivy", row.Cells["FIRST_NAME"].Text);
+            Assert.Equal("V004003", row.Cells["VISIT_NUMBER"].Text);
+        }
+
+        [Fact]
         public void The_next_page_button_shows_the_following_rows()
         {
             for (int i = 0; i < 6; i++)

@@ -61,6 +61,15 @@ namespace RIS.Tests.Worklists
             details.Close();
         }
 
+        [Fact]
+        public void The_history_pane_shows_the_modality_type_of_each_study()
+        {
+            ContextAwareForm details = OpenDetails(2005m, out BaseWorkListControl history);
+            Assert.Equal("MR", HistoryRow(history, 2005m).Cells["MODALITY_TYPE"].Text);
+            Assert.Equal("CT", HistoryRow(history, 2001m).Cells["MODALITY_TYPE"].Text);
+            details.Close();
+        }
+
         /// <summary>Opens Study Details of the Reading WL row and waits for its patient history pane.</summary>
         private static ContextAwareForm OpenDetails(decimal aSPSID, out BaseWorkListControl aHistory)
         {
