@@ -83,6 +83,7 @@ namespace Velneto.LandeTor.UI.Scanning
 
         private FlowLayoutPanel PanelInsertedIntoPatientHistory = new FlowLayoutPanel();
         private bool SingleScanDisplayed = false;
+        private bool mContextFromWorklist = false;
 
         #endregion
 
@@ -603,6 +604,7 @@ namespace Velneto.LandeTor.UI.Scanning
             }
 
             RISContext ct = this.CurrentContext;
+            mContextFromWorklist = RISShellView.getInstance().MdiChildren.OfType<BaseWorkListForm>().Any(w => w.CurrentContext == ct);
 
             // The patient history panel appears only in the full explorer mode: no fixed type, not
             // current-order-only, no preview.
@@ -1337,8 +1339,9 @@ namespace Velneto.LandeTor.UI.Scanning
             {
                 // A screen's own context (a new order) keeps its scans not yet saved until that
                 // screen saves; a worklist row's context has nothing that saves them later, so they
-                // are saved now, as Acquire Scan on the worklist saves them.
-                if (RISShellView.getInstance().MdiChildren.OfType<BaseWorkListForm>().Any(w => w.CurrentContext == ct))
+                // are saved now, as Acquire Scan on the worklist saves them, whatever row the worklist
+                // shows by then.
+                if (mContextFromWorklist)
                 {
                     new ScanningHelper().SaveScanToDataBaseViaWorklist(ct);
                 }

@@ -36,5 +36,24 @@ namespace RIS.Tests.Documents
             Assert.Contains(Member<UltraGrid>(explorer, "ugrdScanDocs").Rows.Cast<UltraGridRow>(), r => "Referral 4031".Equals(r.Cells["DESCRIPTION"].Value));
             Member<Button>(explorer, "btnClose").PerformClick();
         }
+
+        [Fact]
+        public void A_document_captured_in_the_explorer_after_another_worklist_row_is_picked_is_saved()
+        {
+            // The explorer shows patient P4013 (row 4013); then row 4014 (patient P4014) is picked on the worklist tab.
+            BaseWorkListForm worklist = WorklistTab.Open("Scheduled WL", Session.Technologist);
+            WorklistTab.Select(worklist, 4013m);
+            decimal patient = worklist.CurrentContext.PatientPK;
+            ScanDocExplorer explorer = ScanExplorerTests.OpenExplorer();
+            worklist.Activate();
+            WorklistTab.Select(worklist, 4014m);
+            explorer.Activate();
+            string file = Path.Combine(Path.GetTempPath(), "card4013.png");
+            new System.Drawing.Bitmap(8, 8).Save(file, System.Drawing.Imaging.ImageFormat.Png);
+
+            ScanningTests.Import(file, "Card after 4014", "Insurance card", "Patient", Member<Button>(explorer, "btnScan"));
+            Assert.Contains(RISDataStore.getInstance().getScanDocumentListByPersonKey(patient).SCAN_DOCUMENT, r => r.DESCRIPTION == "Card after 4014");
+            Member<Button>(explorer, "btnClose").PerformClick();
+        }
     }
 }
