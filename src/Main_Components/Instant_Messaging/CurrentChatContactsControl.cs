@@ -384,6 +384,10 @@ namespace Velneto.LandeTor.UI.Main_Components.Instant_Messaging
                     }
                 }
             }
+            if (m_CurrentChatRoot == null)
+            {
+                return;
+            }
             updateCurrentChatRootText(chatType.Equals("G") || hasContext, createdByPersonKey, m_CurrentChatRoot.Nodes.Count);
 
             // The root text was just rebuilt with the admin suffix if the current user is the

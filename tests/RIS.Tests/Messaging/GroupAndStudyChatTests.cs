@@ -59,6 +59,40 @@ namespace RIS.Tests.Messaging
         }
 
         [Fact]
+        public void A_participant_leaving_a_chat_not_opened_yet_is_shown_when_the_chat_is_opened()
+        {
+            object chat = OpenChat(Session.Radiologist);
+            using (OtherChatUser sched = new OtherChatUser(13))
+            {
+                // sched1 makes a group chat with rad1, then leaves it before rad1 opens it.
+                string id = "G_6070_" + System.Guid.NewGuid().ToString("N");
+                Newtonsoft.Json.Linq.JObject message = new Newtonsoft.Json.Linq.JObject
+                {
+                    ["ChatInstanceId"] = id,
+                    ["SenderPersonKey"] = 13,
+                    ["ChatType"] = "G",
+                    ["ImType"] = "I",
+                    ["SentDate"] = System.DateTime.Now,
+                    ["InstantMessageHeader"] = new Newtonsoft.Json.Linq.JObject { ["ChatInstanceId"] = id, ["Title"] = "Leave 6070" }
+                };
+                sched.Hub.Invoke("AddParticipants", message, new[] { 11L }).Wait(10000);
+                ChatsContainerController list = Member<ChatsContainerController>(chat, "m_ChatContainerController");
+                Assert.True(IMServerProcess.Until(() => list.FindChat(id) != null), "no group chat");
+                sched.Hub.Invoke("LeaveChat", id, false).Wait(10000);
+                Assert.True(IMServerProcess.Until(() => !list.FindChat(id).m_DicOfColorsAndContacts.Keys.Any(u => u.UserKey == 13)), "sched1 still in the chat");
+
+                // rad1 clicks the chat's header.
+                Control header = Member<Control>(list.FindChat(id).ChatControl, "ultraExpandableGroupBoxForChat");
+                typeof(Control).GetMethod("OnMouseClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(header, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 10, 5, 0) });
+                Assert.True(IMServerProcess.Until(() => Member<object>(chat, "m_FocusedChatController") == list.FindChat(id)), "chat not shown");
+                ChatWindow_WinformsHost box = Member<ChatWindow_WinformsHost>(chat, "m_BubblesConversationControl");
+                Assert.Contains("Sara Schedler left the conversation", Member<RichTextBox>(box, "mMessages").Text);
+                Assert.False(AllControls(box).OfType<Button>().First(b => b.Text == "Send").Enabled);
+            }
+        }
+
+        [Fact]
         public void A_chat_about_a_study_starts_from_the_worklist_with_its_participants_and_Add_participants_adds_the_user_ticked()
         {
             object chat = OpenChat(Session.Radiologist);
