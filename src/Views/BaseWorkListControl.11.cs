@@ -224,6 +224,7 @@ namespace Velneto.LandeTor.UI.Views
                 tmrDelayedFilterRefresh.Tag = tmrDelayedFilterRefresh;
                 WorklistViewControllerForSiteWorklist l_controller = (WorklistViewControllerForSiteWorklist)Controller;
                 l_controller.WorklistLastUpdate = DateTime.MinValue;
+                l_controller.PageNumber = 1;
                 tmrDelayWorkListRetrieve_Tick(sender, null);
             }
             finally

@@ -455,6 +455,7 @@ namespace Velneto.LandeTor.UI.Views
                         {
                             // A pageable worklist is reloaded so that every page reflects the
                             // changed filter, not only the rows now on screen.
+                            ((WorklistViewControllerForSiteWorklist)Controller).PageNumber = 1;
                             GlobalEventHandler.getInstance().FireEvent("DoRefreshWorklist");
                         }
 
@@ -516,6 +517,7 @@ namespace Velneto.LandeTor.UI.Views
                         // if this worklist is pageable, refresh the worklist
                         if (Controller is WorklistViewControllerForSiteWorklist && ((WorklistViewControllerForSiteWorklist)Controller).Pageable)
                         {
+                            ((WorklistViewControllerForSiteWorklist)Controller).PageNumber = 1;
                             GlobalEventHandler.getInstance().FireEvent("DoRefreshWorklist");
                         }
 

@@ -156,7 +156,7 @@ namespace RIS.Tests.Reporting
         }
 
         /// <summary>A click on the grid's cell.</summary>
-        private static void Click(DataGrid aGrid, int aRow, int aColumn)
+        internal static void Click(DataGrid aGrid, int aRow, int aColumn)
         {
             System.Drawing.Rectangle cell = aGrid.GetCellBounds(aRow, aColumn);
             MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, cell.X + 5, cell.Y + 5, 0);

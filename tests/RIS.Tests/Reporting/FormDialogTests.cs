@@ -49,5 +49,44 @@ namespace RIS.Tests.Reporting
             Assert.Contains(said, s => s.Contains("required"));
             Assert.Equal("Dialogue", RISDataStore.getInstance().getPatientDetailByPatientID("Z4902", 1m).patientDetail.PERSON.Single().LAST_NAME);
         }
+
+        [Fact]
+        public void The_add_patient_dialog_opened_again_shows_the_id_typed_not_the_one_added_before()
+        {
+            Reporting.Shell(Session.Administrator);
+            List<string> shown = new List<string>();
+            foreach (string id in new[] { "Z4911", "Z4912" })
+            {
+                using (new Dialogs(f =>
+                {
+                    if (f is SimpleInput)
+                    {
+                        ((SimpleInput)f).Value = id;
+                    }
+                    else if (f is ContextAwareAddPatient)
+                    {
+                        Reporting.Pump();
+                        DataGrid grid = AllControls(f).OfType<DataGrid>().Single();
+                        // The cell's text where its editor is shown over it, else the cell's value.
+                        shown.Add(AllControls(grid).Where(c => c.Visible).Select(c => c.Text).FirstOrDefault() ?? Convert.ToString(grid[0, 0]));
+                        // The ID's cell clicked (its editor shown), then the Visit tab, the fields, Add.
+                        CriticalResultTests.Click(grid, 0, 0);
+                        AllControls(f).OfType<TabControl>().First().SelectedIndex = 1;
+                        Reporting.Pump();
+                        Patients.Screens.Fill(f, "PERSON", "LAST_NAME", "Again");
+                        Patients.Screens.Fill(f, "PERSON", "FIRST_NAME", "Ada");
+                        Patients.Screens.Fill(f, "PERSON", "BIRTH_DATE", new DateTime(1975, 3, 4));
+                        Patients.Screens.Fill(f, "VISIT", "PATIENT_CLASS_KEY", 1m);
+                        Patients.Screens.Click(f, "Add");
+                    }
+                    return DialogResult.OK;
+                }))
+                {
+                    NavItemLauncher.Instance.Launch("Add Patient Dialog");
+                    Reporting.Pump();
+                }
+            }
+            Assert.Equal(new[] { "Z4911", "Z4912" }, shown);
+        }
     }
 }

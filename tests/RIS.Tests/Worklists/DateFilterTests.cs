@@ -37,6 +37,29 @@ namespace RIS.Tests.Worklists
         }
 
         [Fact]
+        public void A_name_typed_into_the_filter_row_on_a_later_page_of_a_paged_worklist_lists_its_rows_from_the_first_page()
+        {
+            BaseWorkListForm form = WorklistTab.Open("MR WL", Session.Radiologist);
+            ToolStripItem next = AllControls(form).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).Single(b => b.Name == "tsbNextPage");
+            next.PerformClick();
+            WorklistTab.Until(() => form.Text.Contains("Page: 2"));
+            next.PerformClick();
+            WorklistTab.Until(() => form.Text.Contains("Page: 3"));
+            DataGridView view = AllControls(form.WorkListControl.ultraGrid1).OfType<DataGridView>().First();
+            int lastName = view.Columns.Cast<DataGridViewColumn>().First(c => c.Name == "LAST_NAME").Index;
+            view.CurrentCell = view.Rows[0].Cells[lastName];
+            Assert.True(view.BeginEdit(true));
+            view.EditingControl.Text = "pr";
+            Key(view, Keys.Enter);
+
+            // Two rows a page: the Prytz studies fill the first pages of the filtered list, none its third.
+            WorklistTab.Until(() => WorklistTab.Rows(form).Length > 0 && WorklistTab.Rows(form).All(r => ((string)r["LAST_NAME"]).StartsWith("Pr")));
+            Assert.Contains("Page: 1", form.Text);
+            FilterMenu(form, view, lastName, "Clear All Filters");
+            WorklistTab.Until(() => WorklistTab.Rows(form).Any(r => !((string)r["LAST_NAME"]).StartsWith("Pr")));
+        }
+
+        [Fact]
         public void Remove_custom_filter_lists_again_the_rows_the_date_filter_left_out()
         {
             BaseWorkListForm form = WorklistTab.Open("Scheduled WL", Session.Scheduler);

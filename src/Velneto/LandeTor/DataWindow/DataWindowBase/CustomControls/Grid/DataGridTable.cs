@@ -25,6 +25,12 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.Grid
         {
             // Unbound first, so the cell being edited shows the new rows' value, not the old one's.
             DataSource = null;
+            // Mono hides no editor while the grid is hidden (its tab not picked): the editors of the
+            // columns dropped are hidden here, or one would show the old row's value over the new rows.
+            foreach (Control editor in Controls)
+            {
+                editor.Visible = false;
+            }
             TableStyles.Clear();
             if (ColumnNames.Length > 0)
             {
