@@ -97,6 +97,48 @@ namespace RIS.Tests.Patients
             Assert.DoesNotContain(modality.MODALITY_AVAILABLE_EXCEPTION, r => r.MODALITY_AVAIL_EXCEPTION_KEY == 4003m);
         }
 
+        [Fact]
+        public void The_exception_dialog_of_the_modality_availability_calendar_shows_its_dates_and_its_calendar_shows_the_days()
+        {
+            Screens.Shell(Session.Scheduler);
+            List<string> seen = new List<string>();
+            string from = null, to = null;
+            int drawn = -1;
+            using (Screens.Answer(seen, f =>
+            {
+                if (!(f is AddAvailabilityException))
+                    return DialogResult.OK;
+                DateTimePicker dtpTo = Member<DateTimePicker>(f, "dtpTo");
+                from = Member<DateTimePicker>(f, "dtpFrom").Text;
+                to = dtpTo.Text;
+                // The user clicks the To picker's arrow; what its calendar draws in the rows of the days.
+                System.Drawing.Rectangle arrow = Member<System.Drawing.Rectangle>(dtpTo, "drop_down_arrow_rect");
+                typeof(Control).GetMethod("OnMouseDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(dtpTo, new object[] { new MouseEventArgs(MouseButtons.Left, 1, arrow.X + arrow.Width / 2, arrow.Y + arrow.Height / 2, 0) });
+                MonthCalendar calendar = Member<MonthCalendar>(dtpTo, "month_calendar");
+                Application.DoEvents();
+                using (System.Drawing.Bitmap shot = new System.Drawing.Bitmap(calendar.Width, calendar.Height))
+                {
+                    calendar.DrawToBitmap(shot, new System.Drawing.Rectangle(System.Drawing.Point.Empty, calendar.Size));
+                    drawn = Enumerable.Range(0, calendar.Width).SelectMany(x => Enumerable.Range(calendar.Height / 3, calendar.Height * 2 / 3 - 20).Select(y => shot.GetPixel(x, y)))
+                        .Count(c => c.R + c.G + c.B < 200);
+                }
+                return DialogResult.Cancel;
+            }))
+            {
+                ModalityAvailabilityViewer viewer = Screens.Launch<ModalityAvailabilityViewer>("Modality Availability");
+                var calendar = AllControls(viewer).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.ModalityAvailabilityViewer.CalendarViewContainer>().Single();
+                // The user right-clicks MR room 1 on 2026-12-30 at 14:00 and picks the menu item.
+                calendar.CurrentCalendarView.CalandarClickedTime = new DateTime(2026, 12, 30, 14, 0, 0);
+                calendar.CurrentCalendarView.ClickedModalityKey = 2m;
+                calendar.CurrentCalendarView.DayView.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "Add modality availability exception").PerformClick();
+                Session.PumpUntil(() => drawn >= 0, 5000);
+            }
+            Assert.Equal("12/30/2026 14:00", from);
+            Assert.Equal("12/30/2026 15:00", to);
+            // Day numbers in black, not only the blank rows and the circle around today.
+            Assert.True(drawn > 100, "dark pixels in the calendar's days: " + drawn);
+        }
+
         /// <summary>The user picks the scheduling group and the day, and checks CT room 1 only (or the modality given); what the calendar shows.</summary>
         private static List<Infragistics.Win.UltraWinSchedule.Appointment> CtRoomDay(Control aViewer, DateTime aDay, string aModality = "1")
         {
