@@ -139,6 +139,30 @@ namespace RIS.Tests.Patients
             Assert.True(drawn > 100, "dark pixels in the calendar's days: " + drawn);
         }
 
+        [Fact]
+        public void An_exception_removed_in_the_modality_availability_calendar_is_removed_on_the_server()
+        {
+            Screens.Shell(Session.Scheduler);
+            // An exception of MR room 1 from 10:00 to 12:00 on 2027-01-05, as another workstation saved it.
+            System.Type type = typeof(RISDataStore).Assembly.GetType("RISServer.ServerDatabase");
+            decimal key = (decimal)((System.Data.DataRow)type.GetMethod("Insert").Invoke(Member<object>(type, "Instance"), new object[] { "MODALITY_AVAILABLE_EXCEPTION", new Dictionary<string, object> {
+                { "MODALITY_KEY", 2m }, { "FROM_DATE", new DateTime(2027, 1, 5, 10, 0, 0) }, { "TO_DATE", new DateTime(2027, 1, 5, 12, 0, 0) }, { "AVAILABILITY_INDICATOR_KEY", 4002m }, { "REASON", "Visit" } } }))["MODALITY_AVAIL_EXCEPTION_KEY"];
+            RISDataStore.getInstance().updateLookupTable(new Modality());
+            List<string> seen = new List<string>();
+            using (Screens.Answer(seen, f => DialogResult.Yes))
+            {
+                ModalityAvailabilityViewer viewer = Screens.Launch<ModalityAvailabilityViewer>("Modality Availability");
+                var calendar = AllControls(viewer).OfType<Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.ModalityAvailabilityViewer.CalendarViewContainer>().Single();
+                // The user right-clicks MR room 1 at 11:00 that day, picks the menu item and answers Yes.
+                calendar.CurrentCalendarView.CalandarClickedTime = new DateTime(2027, 1, 5, 11, 0, 0);
+                calendar.CurrentCalendarView.ClickedModalityKey = 2m;
+                calendar.CurrentCalendarView.DayView.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "Remove modality availability exception").PerformClick();
+                Application.DoEvents();
+            }
+            Assert.Single(seen, s => s.Contains("Are you sure you want to delete the selected Modality Availability Exception?"));
+            Assert.Null(ServerRow("MODALITY_AVAILABLE_EXCEPTION", "MODALITY_AVAIL_EXCEPTION_KEY", key));
+        }
+
         /// <summary>The user picks the scheduling group and the day, and checks CT room 1 only (or the modality given); what the calendar shows.</summary>
         private static List<Infragistics.Win.UltraWinSchedule.Appointment> CtRoomDay(Control aViewer, DateTime aDay, string aModality = "1")
         {

@@ -251,7 +251,7 @@ namespace Velneto.LandeTor.Datastore
             catch (ConstraintException) { }
         }
 
-        /// <summary>Fills the given (typed) DataSet with its lookup table's rows.</summary>
+        /// <summary>Fills the given (typed) DataSet with its lookup table's rows as cached, their unsaved changes kept.</summary>
         public void loadLookupTable(DataSet aDataSet)
         {
             DataSet cached = getLookupTable(aDataSet.DataSetName);
@@ -261,7 +261,6 @@ namespace Velneto.LandeTor.Datastore
             aDataSet.EnforceConstraints = false;
             aDataSet.Clear();
             aDataSet.Merge(cached);
-            aDataSet.AcceptChanges();
             try { aDataSet.EnforceConstraints = enforce; }
             catch (ConstraintException) { }
         }
