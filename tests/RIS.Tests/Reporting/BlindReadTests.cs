@@ -25,12 +25,17 @@ namespace RIS.Tests.Reporting
                 PPSDetail.INTERPRETATIONRow first = read.CurrentContext.DSC.ppsDetail.INTERPRETATION.Single();
                 Assert.Equal(1m, first.SEQUENCE_ID);
                 Assert.Equal("Y", first.READ_ENABLED);
-                ControlHelper.GetControls(read).Cast<Control>().First(c => c.Name == "FINAL_R").Text = "No abnormality.";
+                // The new read starts empty; the reader picks a result among the seeded options.
+                ComboBox result = ControlHelper.GetControls(read).OfType<ComboBox>().First(c => c.Name == "ITEM1_R");
+                Assert.Equal(-1, result.SelectedIndex);
+                result.SelectedIndex = result.FindStringExact("Benign");
                 Reporting.Click(read, "btnRead");
             }
             PPSDetail.INTERPRETATIONRow saved = RISDataStore.getInstance().getDictationAndReport(5004).ppsDetail.INTERPRETATION.Single();
             Assert.Equal(11m, saved.INTERPRETED_BY_RES_ID_KEY);
             Assert.Equal("N", saved.DRAFT);
+            Assert.Equal(2m, saved.INTERPRETATION_ITEM1);
+            Assert.Equal("N", saved.FINAL_INTERPRETATION);
 
             using (Dialogs d = new Dialogs(DialogResult.Yes))
             {
@@ -49,7 +54,7 @@ namespace RIS.Tests.Reporting
                 ContextAwareBlindRead read = Reporting.Open<ContextAwareBlindRead>("Blind Read", 5004);
                 System.Collections.Generic.List<Control> fields = ControlHelper.GetControls(read).Cast<Control>().ToList();
                 Assert.Equal(new[] { "Radley, Ruth", "Admin, Adam" }, fields.Where(c => c.Name == "INTERPRETATION_INTERPRETED_BY_RES_ID_KEY").Skip(1).Take(2).Select(c => c.Text));
-                Assert.Equal(new[] { "No abnormality.", "Negative" }, new[] { "FINAL_1", "FINAL_2" }.Select(n => fields.First(c => c.Name == n).Text));
+                Assert.Equal(new[] { "Benign", "Negative" }, new[] { "ITEM1_1", "ITEM1_2" }.Select(n => fields.First(c => c.Name == n).Text));
             }
         }
     }
