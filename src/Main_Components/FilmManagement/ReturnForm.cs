@@ -106,7 +106,9 @@ namespace Velneto.LandeTor.UI.Main_Components.FilmManagement
             this.lblReturnDate.AutoSize = true;
             this.dtpReturnDate.Name = "dtpReturnDate";
             this.dtpReturnDate.Format = DateTimePickerFormat.Custom;
-            this.dtpReturnDate.CustomFormat = "g";
+            this.dtpReturnDate.CustomFormat = "MM/dd/yyyy HH:mm";
+            // Mono draws the drop-down calendar's days only where a line of its font fits a day's cell, as 8 pt does.
+            this.dtpReturnDate.CalendarFont = new Font(this.Font.FontFamily, 8f);
             this.dtpReturnDate.Location = new Point(100, 35);
             this.dtpReturnDate.Size = new Size(220, 21);
 

@@ -90,11 +90,14 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ResourceAvailabi
             this.cmbLocation.Name = "cmbLocation";
             AddRow(this.lblFrom, "From:", this.dtpFrom, ref y);
             this.dtpFrom.Format = DateTimePickerFormat.Custom;
-            this.dtpFrom.CustomFormat = "g";
+            this.dtpFrom.CustomFormat = "MM/dd/yyyy HH:mm";
+            // Mono draws the drop-down calendar's days only where a line of its font fits a day's cell, as 8 pt does.
+            this.dtpFrom.CalendarFont = new Font(this.Font.FontFamily, 8f);
             this.dtpFrom.Name = "dtpFrom";
             AddRow(this.lblTo, "To:", this.dtpTo, ref y);
             this.dtpTo.Format = DateTimePickerFormat.Custom;
-            this.dtpTo.CustomFormat = "g";
+            this.dtpTo.CustomFormat = "MM/dd/yyyy HH:mm";
+            this.dtpTo.CalendarFont = new Font(this.Font.FontFamily, 8f);
             this.dtpTo.Name = "dtpTo";
             AddRow(this.lblAvailability, "Availability:", this.cmbAvailability, ref y);
             this.cmbAvailability.DropDownStyle = ComboBoxStyle.DropDownList;
