@@ -182,8 +182,10 @@ namespace Velneto.LandeTor.UI.Main_Components.UniqueLayout
                 if (splits[i].SplitterDistance > splits[i].Panel1MinSize)
                 {
                     // A split that keeps its second panel's size is kept by that size (saved as a distance from its far
-                    // end, below zero), so a form shown narrower than it ends up opens with the same panel.
-                    layout[paths[i]] = splits[i].FixedPanel == FixedPanel.Panel2 ? splits[i].SplitterDistance - Extent(splits[i]) : splits[i].SplitterDistance;
+                    // end, below zero), one with no fixed panel by its first panel's share (it keeps that share as it
+                    // grows), so a form shown narrower than it ends up opens with the same panels.
+                    layout[paths[i]] = splits[i].FixedPanel == FixedPanel.Panel2 ? splits[i].SplitterDistance - Extent(splits[i])
+                        : splits[i].FixedPanel == FixedPanel.None ? (double)splits[i].SplitterDistance / Extent(splits[i]) : (object)splits[i].SplitterDistance;
                 }
             }
             return layout;
@@ -200,7 +202,7 @@ namespace Velneto.LandeTor.UI.Main_Components.UniqueLayout
                 {
                     try
                     {
-                        int distance = Convert.ToInt32(value);
+                        int distance = value is double ? (int)Math.Round((double)value * Extent(splits[i])) : Convert.ToInt32(value);
                         splits[i].SplitterDistance = distance < 0 ? distance + Extent(splits[i]) : distance;
                     }
                     catch (Exception ex)
@@ -224,7 +226,7 @@ namespace Velneto.LandeTor.UI.Main_Components.UniqueLayout
             {
                 foreach (XElement item in XDocument.Load(file).Root.Elements("Control"))
                 {
-                    layout[(string)item.Attribute("path")] = (int)item.Attribute("distance");
+                    layout[(string)item.Attribute("path")] = item.Attribute("share") != null ? (object)(double)item.Attribute("share") : (int)item.Attribute("distance");
                 }
             }
             return layout;
@@ -235,7 +237,7 @@ namespace Velneto.LandeTor.UI.Main_Components.UniqueLayout
             string file = UtilsLib.UserFile("Layouts", aName);
             Directory.CreateDirectory(Path.GetDirectoryName(file));
             new XDocument(new XElement("Layout",
-                aLayout.Select(p => new XElement("Control", new XAttribute("path", p.Key), new XAttribute("distance", p.Value))))).Save(file);
+                aLayout.Select(p => new XElement("Control", new XAttribute("path", p.Key), new XAttribute(p.Value is double ? "share" : "distance", p.Value))))).Save(file);
         }
 
         #endregion

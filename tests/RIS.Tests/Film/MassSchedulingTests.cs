@@ -114,6 +114,24 @@ namespace RIS.Tests.Film
         }
 
         [Fact]
+        public void The_mass_scheduling_list_opened_again_keeps_the_width_of_its_filter_panel()
+        {
+            FilmShell.Start();
+            // The first opening shows the designer's layout (no layout of an earlier run).
+            System.IO.File.Delete(Velneto.LandeTor.UI.Utils.UtilsLib.UserFile("Layouts", "MassSchedulingFilteredList"));
+            System.Collections.Generic.List<int> widths = new System.Collections.Generic.List<int>();
+            for (int i = 0; i < 4; i++)
+            {
+                MassSchedulingFilteredList form = FilmShell.OpenTab<MassSchedulingFilteredList>("Mass Scheduling List");
+                FilmShell.Pump(500);
+                widths.Add(Member<SplitContainer>(form, "splitContainer1").Panel1.Width);
+                form.Close();
+                FilmShell.Pump();
+            }
+            Assert.True(widths.All(w => w == widths[0]), string.Join(", ", widths));
+        }
+
+        [Fact]
         public void The_mass_scheduling_application_opens_for_its_screening_type_and_its_command_opens_the_patient()
         {
             using (new Dialogs())
