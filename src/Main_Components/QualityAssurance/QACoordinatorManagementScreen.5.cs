@@ -309,6 +309,8 @@ namespace Velneto.LandeTor.UI.Main_Components.QualityAssurance
                     if (ugActiveQAList.DisplayLayout.Bands[0].Columns.Exists("ORG_STRUCTURE"))
                     {
                         ugActiveQAList.DisplayLayout.Bands[0].Columns["ORG_STRUCTURE"].Header.VisiblePosition = 2;
+                        // Shown only when the lists are filtered by org structure; Load may run before this binding.
+                        ugActiveQAList.DisplayLayout.Bands[0].Columns["ORG_STRUCTURE"].Hidden = !m_bFilterByOrgStructure;
                     }
                     if (ugActiveQAList.DisplayLayout.Bands[0].Columns.Exists("DATE_RUN"))
                     {

@@ -29,5 +29,23 @@ namespace RIS.Tests.QA
             }
             Assert.True(widths.All(w => w == widths[0]), string.Join(", ", widths));
         }
+
+        [Fact]
+        public void The_coordinator_opened_again_shows_the_active_lists_with_the_columns_it_sets()
+        {
+            var shell = QAShell.Start();
+            var shown = new System.Collections.Generic.List<string>();
+            for (int i = 0; i < 5; i++)
+            {
+                NavItemLauncher.Instance.Launch("QA Coordinator");
+                QAShell.Pump(500);
+                var form = shell.MdiChildren.OfType<QACoordinatorManagementScreen>().Single();
+                var view = Member<DataGridView>(Member<Infragistics.Win.UltraWinGrid.UltraGrid>(form, "ugActiveQAList"), "View");
+                shown.Add(string.Join(", ", view.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).Select(c => c.HeaderText)));
+                form.Close();
+                QAShell.Pump();
+            }
+            Assert.True(shown.All(s => s == shown[0]) && shown[0].StartsWith("Name, Date Run, # Studies"), string.Join("\n", shown));
+        }
     }
 }

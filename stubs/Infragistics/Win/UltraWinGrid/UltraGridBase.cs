@@ -208,7 +208,9 @@ namespace Infragistics.Win.UltraWinGrid
             mDataSource = dataSource;
             mDataMember = dataMember ?? string.Empty;
             if (mInitCount > 0) return;
-            Rebind(hideNewColumns);
+            // A binding made on another thread is made on the grid's own, so its view is never built on two at once.
+            if (InvokeRequired) Invoke(new Action(() => Rebind(hideNewColumns)));
+            else Rebind(hideNewColumns);
         }
 
         /// <summary>Re-reads the structure and rows of the data source.</summary>
@@ -2039,11 +2041,12 @@ namespace Infragistics.Win.UltraWinGrid
             if (mSyncing) return;
             UltraGridColumn c = e.Column.Tag as UltraGridColumn;
             if (c == null) return;
-            bool old = mSyncing;
+            // The width is the view's own; a column change not shown yet (a caption, a hidden column) stays to be shown.
+            bool old = mSyncing, dirty = mColumnsDirty;
             mSyncing = true;
             try { c.Width = e.Column.Width; }
             finally { mSyncing = old; }
-            mColumnsDirty = false;
+            mColumnsDirty = dirty;
             if (AfterColPosChanged != null) AfterColPosChanged(this, new AfterColPosChangedEventArgs(PosChanged.Sized, new[] { c.Header }));
         }
 
