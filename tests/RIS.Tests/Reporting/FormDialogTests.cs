@@ -32,11 +32,7 @@ namespace RIS.Tests.Reporting
                     using (new Dialogs(d => { said.Add(MessageText(d)); return DialogResult.OK; }))
                     {
                         Patients.Screens.Click(f, "Add");
-                        Patients.Screens.Fill(f, "PERSON", "LAST_NAME", "Dialogue");
-                        Patients.Screens.Fill(f, "PERSON", "FIRST_NAME", "Dana");
-                        Patients.Screens.Fill(f, "PERSON", "BIRTH_DATE", new DateTime(1975, 3, 4));
-                        Patients.Screens.Fill(f, "VISIT", "PATIENT_CLASS_KEY", 1m);
-                        Patients.Screens.Click(f, "Add");
+                        FillAndAdd(f, "Dialogue", "Dana");
                     }
                 }
                 return DialogResult.OK;
@@ -73,11 +69,7 @@ namespace RIS.Tests.Reporting
                         CriticalResultTests.Click(grid, 0, 0);
                         AllControls(f).OfType<TabControl>().First().SelectedIndex = 1;
                         Reporting.Pump();
-                        Patients.Screens.Fill(f, "PERSON", "LAST_NAME", "Again");
-                        Patients.Screens.Fill(f, "PERSON", "FIRST_NAME", "Ada");
-                        Patients.Screens.Fill(f, "PERSON", "BIRTH_DATE", new DateTime(1975, 3, 4));
-                        Patients.Screens.Fill(f, "VISIT", "PATIENT_CLASS_KEY", 1m);
-                        Patients.Screens.Click(f, "Add");
+                        FillAndAdd(f, "Again", "Ada");
                     }
                     return DialogResult.OK;
                 }))
@@ -87,6 +79,16 @@ namespace RIS.Tests.Reporting
                 }
             }
             Assert.Equal(new[] { "Z4911", "Z4912" }, shown);
+        }
+
+        /// <summary>The dialog's required fields filled, then its Add.</summary>
+        private static void FillAndAdd(Form aDialog, string aLastName, string aFirstName)
+        {
+            Patients.Screens.Fill(aDialog, "PERSON", "LAST_NAME", aLastName);
+            Patients.Screens.Fill(aDialog, "PERSON", "FIRST_NAME", aFirstName);
+            Patients.Screens.Fill(aDialog, "PERSON", "BIRTH_DATE", new DateTime(1975, 3, 4));
+            Patients.Screens.Fill(aDialog, "VISIT", "PATIENT_CLASS_KEY", 1m);
+            Patients.Screens.Click(aDialog, "Add");
         }
     }
 }

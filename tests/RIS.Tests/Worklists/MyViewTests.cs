@@ -22,21 +22,7 @@ namespace RIS.Tests.Worklists
             // Views are kept in the user's preference file across runs: each run saves its own name.
             string name = "No Accession " + DateTime.Now.ToString("HHmmss");
 
-            using (new Dialogs(f =>
-            {
-                TextBox text = AllControls(f).OfType<TextBox>().FirstOrDefault(t => t.Name == "txtMyViewName");
-                if (text != null)
-                {
-                    text.Text = name;
-                    AllControls(f).OfType<Button>().First(b => b.Name == "btnSave").PerformClick();
-                }
-                return DialogResult.OK;
-            }))
-            {
-                Member<ToolStripMenuItem>(form.WorkListControl, "myViewsNewContextMenuItemAddMyView").PerformClick();
-                WorklistTab.Pump(500);
-            }
-            string[] keys = UserPreferenceContainer.getInstance().getWorkListViewByLayoutName(UserContext.getInstance().userPersonKey, "Ordered WL", name);
+            string[] keys = AddMyView(form, name);
             try
             {
                 Assert.Single(keys);
@@ -79,17 +65,7 @@ namespace RIS.Tests.Worklists
         {
             BaseWorkListForm form = WorklistTab.Open("Ordered WL", Session.Scheduler);
             string name = "Seen " + DateTime.Now.ToString("HHmmss");
-            using (new Dialogs(f =>
-            {
-                AllControls(f).OfType<TextBox>().First(t => t.Name == "txtMyViewName").Text = name;
-                AllControls(f).OfType<Button>().First(b => b.Name == "btnSave").PerformClick();
-                return DialogResult.OK;
-            }))
-            {
-                Member<ToolStripMenuItem>(form.WorkListControl, "myViewsNewContextMenuItemAddMyView").PerformClick();
-                WorklistTab.Pump(500);
-            }
-            string[] keys = UserPreferenceContainer.getInstance().getWorkListViewByLayoutName(UserContext.getInstance().userPersonKey, "Ordered WL", name);
+            string[] keys = AddMyView(form, name);
             try
             {
                 ToolStrip strip = form.WorkListControl.tsMyViewToolStrip;
@@ -118,6 +94,26 @@ namespace RIS.Tests.Worklists
                     UserPreferenceContainer.getInstance().deleteWorkListView(key);
                 }
             }
+        }
+
+        /// <summary>The strip's Add MyView... saves the Ordered WL's layout under the name given; the keys it is saved under.</summary>
+        private static string[] AddMyView(BaseWorkListForm aForm, string aName)
+        {
+            using (new Dialogs(f =>
+            {
+                TextBox text = AllControls(f).OfType<TextBox>().FirstOrDefault(t => t.Name == "txtMyViewName");
+                if (text != null)
+                {
+                    text.Text = aName;
+                    AllControls(f).OfType<Button>().First(b => b.Name == "btnSave").PerformClick();
+                }
+                return DialogResult.OK;
+            }))
+            {
+                Member<ToolStripMenuItem>(aForm.WorkListControl, "myViewsNewContextMenuItemAddMyView").PerformClick();
+                WorklistTab.Pump(500);
+            }
+            return UserPreferenceContainer.getInstance().getWorkListViewByLayoutName(UserContext.getInstance().userPersonKey, "Ordered WL", aName);
         }
     }
 }
