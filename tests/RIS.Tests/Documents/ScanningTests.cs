@@ -27,6 +27,9 @@ namespace RIS.Tests.Documents
             {
                 return false;
             }
+            // A dialog remembers the folder it was closed in; Mono's desktop folder is missing in a new home, and
+            // while the dialog is on a folder that is gone it takes no file.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
             Member<ComboBox>(dialog, "fileNameComboBox").Text = aFile;
             // Whatever the dialog says over itself (a remembered folder that is gone) is answered too.
             using (new Dialogs())
