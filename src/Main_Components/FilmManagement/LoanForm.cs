@@ -164,6 +164,8 @@ namespace Velneto.LandeTor.UI.Main_Components.FilmManagement
             this.lblExpectedReturn.AutoSize = true;
             this.dtpExpectedReturn.Name = "dtpExpectedReturn";
             this.dtpExpectedReturn.Format = DateTimePickerFormat.Short;
+            // Mono draws the drop-down calendar's days only where a line of its font fits a day's cell, as 8 pt does.
+            this.dtpExpectedReturn.CalendarFont = new Font(this.Font.FontFamily, 8f);
             this.dtpExpectedReturn.Location = new Point(120, 65);
             this.dtpExpectedReturn.Size = new Size(120, 21);
 

@@ -15,6 +15,7 @@ namespace Velneto.LandeTor.r2Common.Controls
         public DateTimeSlicker()
         {
             BackDisabledColor = SystemColors.Control;
+            CalendarFont = new Font(Font.FontFamily, 8f);
         }
 
         public Color BackDisabledColor { get; set; }
@@ -35,6 +36,16 @@ namespace Velneto.LandeTor.r2Common.Controls
         {
             get { return ShowCheckBox && !Checked ? string.Empty : base.Text; }
             set { base.Text = value; }
+        }
+
+        /// <summary>
+        /// Mono draws the drop-down calendar's days only where a line of its font fits a day's cell, as 8 pt
+        /// does, and gives the calendar the picker's font at each font change (a screen's font reaches it so).
+        /// </summary>
+        protected override void OnFontChanged(EventArgs e)
+        {
+            base.OnFontChanged(e);
+            CalendarFont = new Font(Font.FontFamily, 8f);
         }
 
         protected override void OnEnabledChanged(EventArgs e)

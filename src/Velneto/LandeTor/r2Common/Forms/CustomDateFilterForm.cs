@@ -45,6 +45,8 @@ namespace Velneto.LandeTor.r2Common.Forms
             mUseFrom.CheckedChanged += (s, e) => mFrom.Enabled = mUseFrom.Checked;
             mUseTo.CheckedChanged += (s, e) => mTo.Enabled = mUseTo.Checked;
             mFrom.Enabled = mTo.Enabled = false;
+            // Mono draws the drop-down calendar's days only where a line of its font fits a day's cell, as 8 pt does.
+            mFrom.CalendarFont = mTo.CalendarFont = new System.Drawing.Font(Font.FontFamily, 8f);
             Fill(aConditions);
 
             Button ok = new Button { Text = GUIIntercept.ApplyTranslation("OK"), DialogResult = DialogResult.OK, AutoSize = true };

@@ -77,6 +77,10 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentC
             mGroups.DropDownStyle = ComboBoxStyle.DropDownList;
             mDate.Dock = DockStyle.Top;
             mDate.Format = DateTimePickerFormat.Short;
+            // Mono draws the drop-down calendar's days only where a line of its font fits a day's cell, as 8 pt does,
+            // and gives the calendar the picker's font at each font change (the shell's font reaches it so).
+            mDate.CalendarFont = new Font(Font.FontFamily, 8f);
+            mDate.FontChanged += delegate { mDate.CalendarFont = new Font(mDate.Font.FontFamily, 8f); };
             ModalityTree.Dock = DockStyle.Fill;
             treePanel.Controls.Add(ModalityTree);
             treePanel.Controls.Add(mDate);
