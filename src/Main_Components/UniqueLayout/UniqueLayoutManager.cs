@@ -204,6 +204,18 @@ namespace Velneto.LandeTor.UI.Main_Components.UniqueLayout
                     {
                         int distance = value is double ? (int)Math.Round((double)value * Extent(splits[i])) : Convert.ToInt32(value);
                         splits[i].SplitterDistance = distance < 0 ? distance + Extent(splits[i]) : distance;
+                        if (value is double)
+                        {
+                            // The split scales its distance from the last one set, rounded down, so one shown narrower
+                            // than it ends up would open a pixel short: it takes the share again at each new size until
+                            // its splitter is moved by the user or the screen.
+                            SplitContainer split = splits[i];
+                            double share = (double)value;
+                            int kept = split.SplitterDistance;
+                            EventHandler keepShare = (s, e) => split.SplitterDistance = kept = (int)Math.Round(share * Extent(split));
+                            split.SizeChanged += keepShare;
+                            split.SplitterMoved += (s, e) => { if (split.SplitterDistance != kept) split.SizeChanged -= keepShare; };
+                        }
                     }
                     catch (Exception ex)
                     {

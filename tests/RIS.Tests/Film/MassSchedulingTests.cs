@@ -125,6 +125,11 @@ namespace RIS.Tests.Film
                 MassSchedulingFilteredList form = FilmShell.OpenTab<MassSchedulingFilteredList>("Mass Scheduling List");
                 FilmShell.Pump(500);
                 widths.Add(Member<SplitContainer>(form, "splitContainer1").Panel1.Width);
+                if (i == 0)
+                {
+                    // The user drags the splitter: the later openings show the Filter panel as it was left.
+                    Member<SplitContainer>(form, "splitContainer1").SplitterDistance = widths[0] = 420;
+                }
                 form.Close();
                 FilmShell.Pump();
             }
