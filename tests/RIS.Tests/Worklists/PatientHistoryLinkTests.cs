@@ -70,6 +70,15 @@ namespace RIS.Tests.Worklists
             details.Close();
         }
 
+        [Fact]
+        public void Study_details_of_a_quality_assurance_study_show_its_scheduled_step()
+        {
+            ContextAwareForm details = OpenDetails(9101m, out BaseWorkListControl history);
+            Assert.Contains(AllControls(details), c => c.Text == "Exam Done");
+            Assert.Contains(AllControls(details), c => c.Text == "CT room 1");
+            details.Close();
+        }
+
         /// <summary>Opens Study Details of the Reading WL row and waits for its patient history pane.</summary>
         private static ContextAwareForm OpenDetails(decimal aSPSID, out BaseWorkListControl aHistory)
         {
