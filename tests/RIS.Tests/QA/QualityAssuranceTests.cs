@@ -120,6 +120,35 @@ namespace RIS.Tests.QA
         }
 
         [Fact]
+        public void The_coordinator_filter_lists_the_searches_of_the_organization_picked()
+        {
+            QAShell.Start();
+            // The site's setting that shows the filter (no seed file sets it).
+            SiteSetting("QACoordinatorFilterByOrgStructure", "Y");
+            try
+            {
+                NavItemLauncher.Instance.Launch("QA Coordinator");
+                QAShell.Pump();
+                var form = Velneto.LandeTor.UI.Views.RISShellView.getInstance().MdiChildren.OfType<QACoordinatorManagementScreen>().Single();
+                RIS.Tests.Support.Session.PumpUntil(() => Member<object>(form, "m_dsQAWorklistView") != null);
+                var pick = Member<ComboBox>(Member<object>(form, "cmbFilterOrganization"), "mCombo");
+                var configs = Member<UltraGrid>(form, "ugQAWorklistConfig");
+                Func<bool> hospitalSearchListed = () => configs.Rows.Cast<UltraGridRow>().Any(r => Equals(r.Cells["DESCRIPTION"].Value, "CT weekly audit 9001"));
+                pick.SelectedValue = 1002m;
+                QAShell.Pump();
+                Assert.False(hospitalSearchListed(), "Imaging picked");
+                pick.SelectedValue = 1001m;
+                QAShell.Pump();
+                Assert.True(hospitalSearchListed(), "Hospital picked");
+                form.Close();
+            }
+            finally
+            {
+                SiteSetting("QACoordinatorFilterByOrgStructure", null);
+            }
+        }
+
+        [Fact]
         public void Assign_auditors_gives_the_selected_study_its_auditor()
         {
             QAShell.Start();

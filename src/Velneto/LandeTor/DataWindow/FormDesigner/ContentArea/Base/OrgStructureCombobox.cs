@@ -89,6 +89,7 @@ namespace Velneto.LandeTor.DataWindow.FormDesigner.ContentArea.Base
                 return;
             }
             SelectedOrgChangedEventArgs args = new SelectedOrgChangedEventArgs(mSelectedOrgKey, newKey);
+            mSelectedOrgKey = newKey;
             if (SelectedOrgChanged != null)
             {
                 SelectedOrgChanged(this, args);
@@ -96,10 +97,6 @@ namespace Velneto.LandeTor.DataWindow.FormDesigner.ContentArea.Base
             if (args.Cancel)
             {
                 SelectedOrgKey = args.OldOrgKey;
-            }
-            else
-            {
-                mSelectedOrgKey = newKey;
             }
         }
     }
