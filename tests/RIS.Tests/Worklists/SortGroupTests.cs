@@ -6,6 +6,9 @@ using System.Reflection;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using RIS.Tests.Support;
+using Velneto.LandeTor.Datastore;
+using Velneto.LandeTor.Datastore.WebReference;
+using Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control;
 using Velneto.LandeTor.UI.Main_Components.WorkList;
 using Xunit;
 using static RIS.Tests.Support.Members;
@@ -54,6 +57,33 @@ namespace RIS.Tests.Worklists
             // The same menu item ungroups the worklist again.
             GroupByMenu(form, "PATIENT_ID");
             Assert.Empty(grid.Rows.OfType<UltraGridGroupByRow>());
+        }
+
+        [Fact]
+        public void Arrive_on_a_study_of_a_grouped_worklist_leaves_only_that_study_selected()
+        {
+            BaseWorkListForm form = WorklistTab.Open("Scheduled WL", Session.Scheduler);
+            UltraGrid grid = form.WorkListControl.ultraGrid1;
+            decimal sps = WorklistTab.NewStudy(201, "US Liver 3094");
+            RISDataStore.getInstance().spsStatusUpdatedByID(sps, 2m, RulesValidationOverride.DoNotAllowOverride);
+            WorklistTab.Refresh(form);
+            GroupByMenu(form, "STATUS");
+            // The user opens the study's group and clicks the study.
+            UltraGridRow row = grid.Rows.GetAllNonGroupByRows().Single(r => Equals(r.Cells["SPS_ID"].Value, sps));
+            row.ParentRow.Expanded = true;
+            grid.Selected.Rows.Clear();
+            row.Selected = true;
+            grid.ActiveRow = row;
+
+            using (new Dialogs())
+            {
+                NavItemLauncher.Instance.Launch("Arrive");
+                WorklistTab.Until(() => grid.Selected.Rows.Cast<UltraGridRow>().Any(r => Equals(r.Cells["SPS_ID"].Value, sps) && Equals(r.Cells["STATUS_KEY"].Value, 3m)));
+            }
+            object[] selected = grid.Selected.Rows.Cast<UltraGridRow>().Select(r => r.Cells["SPS_ID"].Value).ToArray();
+            GroupByMenu(form, "STATUS");
+            form.Close();
+            Assert.Equal(new object[] { sps }, selected);
         }
 
         /// <summary>Right-clicks the column's header and picks Group by in its menu.</summary>

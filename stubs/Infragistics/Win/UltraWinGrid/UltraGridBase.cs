@@ -762,6 +762,13 @@ namespace Infragistics.Win.UltraWinGrid
             return flat;
         }
 
+        internal int VisibleRowCountOf(RowsCollection rows)
+        {
+            List<UltraGridRow> flat = new List<UltraGridRow>();
+            AddRows(flat, rows);
+            return flat.Count;
+        }
+
         private void AddRows(List<UltraGridRow> flat, RowsCollection rows)
         {
             foreach (UltraGridRow r in rows)
