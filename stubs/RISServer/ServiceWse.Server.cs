@@ -221,7 +221,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
             return newKeys;
         }
 
-        /// <summary>The SPS ids that the container's DataSets hold.</summary>
+        /// <summary>The SPS ids that the container's DataSets hold (not the earlier studies an order reviews).</summary>
         protected static List<decimal> SpsIdsOf(DataSetContainer dsc)
         {
             var ids = new List<decimal>();
@@ -229,7 +229,7 @@ namespace Velneto.LandeTor.Datastore.WebReference
             {
                 foreach (DataTable t in ds.Tables)
                 {
-                    if (!t.Columns.Contains("SPS_ID"))
+                    if (!t.Columns.Contains("SPS_ID") || t.TableName == "REVIEWED_STUDY")
                         continue;
                     foreach (DataRow r in t.Rows)
                     {

@@ -28,6 +28,26 @@ namespace RIS.Tests.Patients
         }
 
         [Fact]
+        public void Scheduling_an_order_that_reviews_an_earlier_study_leaves_that_study_as_it_was()
+        {
+            Screens.Shell(Session.Scheduler);
+            // A new order of Irwin, Ivy (P4003) that reviews her exam-done study 4016, as order 4015 does.
+            decimal study = RIS.Tests.Worklists.WorklistTab.NewStudy(4003m, "CT Head");
+            decimal orderKey = Convert.ToDecimal(RIS.Tests.Worklists.WorklistTab.Study(study)["ORDER_KEY"]);
+            var order = RISDataStore.getInstance().getOrderDetail(orderKey);
+            order.orderDetail.REVIEWED_STUDY.AddREVIEWED_STUDYRow(orderKey, 4016m, 1m, 5m);
+            RISDataStore.getInstance().orderUpdated(order);
+            using (Screens.Answer(new List<string>()))
+            {
+                ContextAwareEditSchduleByOrder form = Screens.RowAction<ContextAwareEditSchduleByOrder>("Ordered WL", Session.Scheduler, study, "Schedule Order");
+                Assert.Equal("", Screens.Book(form, new DateTime(2026, 12, 30, 10, 0, 0)));
+                Screens.Click(form, "Save");
+            }
+            Assert.Equal(2m, RISDataStore.getInstance().getSPSDetails(study).spsDetail.SPS.Single().STATUS_KEY);
+            Assert.Equal(5m, RISDataStore.getInstance().getSPSDetails(4016m).spsDetail.SPS.Single().STATUS_KEY);
+        }
+
+        [Fact]
         public void Update_schedule_moves_the_appointment()
         {
             Screens.Shell(Session.Scheduler);
