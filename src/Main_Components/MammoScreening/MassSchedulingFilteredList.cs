@@ -71,10 +71,10 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
 		private System.Windows.Forms.Label lblStartDate;
 		private System.Windows.Forms.Label lblEndDate;
 		private System.Windows.Forms.Label lblStudy;
-		private System.Windows.Forms.DateTimePicker dtSchedEndDate;
+		private Velneto.LandeTor.r2Common.Controls.DateTimeSlicker dtSchedEndDate;
 		private System.Windows.Forms.DateTimePicker dtSchedEndTime;
 		private System.Windows.Forms.ComboBox cboSPS;
-		private System.Windows.Forms.DateTimePicker dtSchedStartDate;
+		private Velneto.LandeTor.r2Common.Controls.DateTimeSlicker dtSchedStartDate;
 		private System.Windows.Forms.DateTimePicker dtSchedStartTime;
 		private Infragistics.Win.Misc.UltraGroupBox ugbPatientList;
 		private Infragistics.Win.UltraWinGrid.UltraGrid ugPatientList;
@@ -577,16 +577,6 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
 		}
 
 		/// <summary>
-		/// Mono gives a picker's drop-down calendar the picker's font at each font change (the shell's
-		/// font reaches the pickers so); the calendar keeps an 8 pt font, whose days Mono draws.
-		/// </summary>
-		private void dtSchedDate_FontChanged(object sender, EventArgs e)
-		{
-			DateTimePicker picker = (DateTimePicker)sender;
-			picker.CalendarFont = new Font(picker.Font.FontFamily, 8f);
-		}
-
-		/// <summary>
 		/// Writes each proposed booking's start time and modality description into the matching
 		/// patient row, matched by person key. Patients without a booking keep blank cells.
 		/// </summary>
@@ -677,10 +667,10 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
 			txtRoundNumber = new System.Windows.Forms.TextBox();
 			lblRoundNumber = new System.Windows.Forms.Label();
 			ckbPrint = new System.Windows.Forms.CheckBox();
-			dtSchedStartDate = new System.Windows.Forms.DateTimePicker();
+			dtSchedStartDate = new Velneto.LandeTor.r2Common.Controls.DateTimeSlicker();
 			dtSchedStartTime = new System.Windows.Forms.DateTimePicker();
 			lblStartDate = new System.Windows.Forms.Label();
-			dtSchedEndDate = new System.Windows.Forms.DateTimePicker();
+			dtSchedEndDate = new Velneto.LandeTor.r2Common.Controls.DateTimeSlicker();
 			dtSchedEndTime = new System.Windows.Forms.DateTimePicker();
 			lblEndDate = new System.Windows.Forms.Label();
 			splitContainer5 = new System.Windows.Forms.SplitContainer();
@@ -832,9 +822,6 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
 			// dtSchedStartDate
 			// 
 			dtSchedStartDate.Format = System.Windows.Forms.DateTimePickerFormat.Short;
-			// Mono draws the drop-down calendar's days only where a line of its font fits a day's cell, as 8 pt does.
-			dtSchedStartDate.CalendarFont = new System.Drawing.Font(Font.FontFamily, 8f);
-			dtSchedStartDate.FontChanged += new System.EventHandler(dtSchedDate_FontChanged);
 			dtSchedStartDate.Location = new System.Drawing.Point(82, 13);
 			dtSchedStartDate.Name = "dtSchedStartDate";
 			dtSchedStartDate.Size = new System.Drawing.Size(167, 20);
@@ -865,8 +852,6 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
 			// dtSchedEndDate
 			// 
 			dtSchedEndDate.Format = System.Windows.Forms.DateTimePickerFormat.Short;
-			dtSchedEndDate.CalendarFont = new System.Drawing.Font(Font.FontFamily, 8f);
-			dtSchedEndDate.FontChanged += new System.EventHandler(dtSchedDate_FontChanged);
 			dtSchedEndDate.Location = new System.Drawing.Point(82, 48);
 			dtSchedEndDate.Name = "dtSchedEndDate";
 			dtSchedEndDate.Size = new System.Drawing.Size(167, 20);

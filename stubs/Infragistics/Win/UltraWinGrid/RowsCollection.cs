@@ -69,7 +69,11 @@ namespace Infragistics.Win.UltraWinGrid
         /// <summary>The rows shown of this collection, with the shown rows of its expanded group and child rows (as counted by visible index).</summary>
         public int VisibleRowCount
         {
-            get { UltraGridBase grid = mBand.Layout == null ? null : mBand.Layout.Grid; return grid == null ? mRows.FindAll(r => !r.HiddenResolved).Count : grid.VisibleRowCountOf(this); }
+            get
+            {
+                UltraGridBase grid = mBand.Layout == null ? null : mBand.Layout.Grid;
+                return grid == null ? mRows.FindAll(r => !r.HiddenResolved).Count : grid.VisibleRowCountOf(this);
+            }
         }
 
         public int FilteredInRowCount

@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Velneto.LandeTor.Datastore;
+using Velneto.LandeTor.r2Common.Controls;
 using Velneto.LandeTor.r2Common.Utils;
 
 namespace Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.ModalityAvailabilityViewer
@@ -46,7 +47,7 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentC
         public ModalityTree ModalityTree = new ModalityTree();
 
         private readonly ComboBox mGroups = new ComboBox();
-        private readonly DateTimePicker mDate = new DateTimePicker();
+        private readonly DateTimeSlicker mDate = new DateTimeSlicker();
         private readonly Panel mViewPanel = new Panel();
         private readonly AvailabilityViewControl mAvailabilityView;
         private readonly DayViewControl mDayView = new DayViewControl();
@@ -77,10 +78,6 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls.AppointmentC
             mGroups.DropDownStyle = ComboBoxStyle.DropDownList;
             mDate.Dock = DockStyle.Top;
             mDate.Format = DateTimePickerFormat.Short;
-            // Mono draws the drop-down calendar's days only where a line of its font fits a day's cell, as 8 pt does,
-            // and gives the calendar the picker's font at each font change (the shell's font reaches it so).
-            mDate.CalendarFont = new Font(Font.FontFamily, 8f);
-            mDate.FontChanged += delegate { mDate.CalendarFont = new Font(mDate.Font.FontFamily, 8f); };
             ModalityTree.Dock = DockStyle.Fill;
             treePanel.Controls.Add(ModalityTree);
             treePanel.Controls.Add(mDate);
