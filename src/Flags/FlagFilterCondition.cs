@@ -39,7 +39,8 @@ namespace Velneto.LandeTor.UI.Flags
 
             if (mFlagSignature.Equals(ulong.MaxValue))
             {
-                ulong.TryParse(CompareValue.ToString(), out mFlagSignature);
+                if (!ulong.TryParse(CompareValue.ToString(), out mFlagSignature))
+                    mFlagSignature = ulong.MaxValue;
             }
         }
 
@@ -57,12 +58,14 @@ namespace Velneto.LandeTor.UI.Flags
         public FlagFilterCondition(UltraGridColumn column, FilterComparisionOperator comparisionOperator, object compareValue): base(column, comparisionOperator, compareValue)
         {
             mFlagSignature = ulong.MaxValue;
-            // A failed TryParse sets mFlagSignature to 0, not MaxValue, so a non-numeric compare
-            // value yields a zero signature.
-            ulong.TryParse(compareValue.ToString(), out mFlagSignature);
-            // CompareValue is swapped for the display name so the filter UI shows the flag's name
-            // rather than the number.
-            CompareValue = ToString();
+            // A failed TryParse sets mFlagSignature to 0, so it is put back to MaxValue and a
+            // non-numeric compare value leaves the signature unknown.
+            if (!ulong.TryParse(compareValue.ToString(), out mFlagSignature))
+                mFlagSignature = ulong.MaxValue;
+            // With a known signature, CompareValue is swapped for the display name so the filter
+            // UI shows the flag's name rather than the number.
+            if (mFlagSignature != ulong.MaxValue)
+                CompareValue = ToString();
         }
 
         [SecurityPermission(SecurityAction.Demand, Flags = SecurityPermissionFlag.SerializationFormatter)]
