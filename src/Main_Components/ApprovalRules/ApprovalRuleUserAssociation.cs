@@ -451,6 +451,7 @@ namespace Velneto.LandeTor.UI.Main_Components.ApprovalRules
                     if (result == DialogResult.Yes)
                     {
                         btnSave.PerformClick();
+                        e.Cancel = m_dsApprovalRule.HasChanges();
                         Logger.Log(125870, "ApprovalRuleUserAssociation - Closing.. form has changes - user selected TO SAVE changes");
                     }
                     else if (result == DialogResult.No)
