@@ -26,6 +26,16 @@ namespace Velneto.LandeTor.UI.Main_Components.Base.ButtonHelpers
         private void aControl_Disposed(object sender, System.EventArgs e)
         {
             ActionButton lButton = (ActionButton)sender;
+            if (mSubscribedToWorkListRetrieved && mForm != null && mForm.WorklistForm != null)
+            {
+                if (mForm.WorklistForm.WorkListControl != null)
+                {
+                    EventHelper.UnRegisterEvent(mForm.WorklistForm.WorkListControl, "OnRetrieveFinished", new EventHandler(WorkListControl_OnRetrieveFinished));
+                    EventHelper.UnRegisterEvent(mForm.WorklistForm.WorkListControl, "OnRetrieveStarted", new EventHandler(WorkListControl_OnRetrieveStarted));
+                }
+                EventHelper.UnRegisterEvent(mForm.WorklistForm, "FormClosing", new FormClosingEventHandler(WorklistForm_FormClosing));
+                mSubscribedToWorkListRetrieved = false;
+            }
         }
 
 
