@@ -324,6 +324,16 @@ namespace Velneto.LandeTor.UI.Main_Components.Base.ButtonHelpers
     private void aControl_Disposed(object sender, EventArgs e)
     {
       ActionButton actionButton = (ActionButton) sender;
+      if (this.mSubscribedToWorkListRetrieved && this.mForm != null && this.mForm.WorklistForm != null)
+      {
+        if (this.mForm.WorklistForm.WorkListControl != null)
+        {
+          EventHelper.UnRegisterEvent((object) this.mForm.WorklistForm.WorkListControl, "OnRetrieveFinished", (Delegate) new EventHandler(this.WorkListControl_OnRetrieveFinished));
+          EventHelper.UnRegisterEvent((object) this.mForm.WorklistForm.WorkListControl, "OnRetrieveStarted", (Delegate) new EventHandler(this.WorkListControl_OnRetrieveStarted));
+        }
+        EventHelper.UnRegisterEvent((object) this.mForm.WorklistForm, "FormClosing", (Delegate) new FormClosingEventHandler(this.WorklistForm_FormClosing));
+        this.mSubscribedToWorkListRetrieved = false;
+      }
     }
 
     private delegate void EventHandlerDelegate(object sender, EventArgs e);
