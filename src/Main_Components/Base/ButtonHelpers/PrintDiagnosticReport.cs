@@ -70,6 +70,7 @@ namespace Velneto.LandeTor.UI.Main_Components.Base.ButtonHelpers
       bool blDataChanged = this.mForm.HasChanges;
 
       if (UserPreferenceContainer.getInstance().ServerPrinterName != "" ||
+         !(this.mForm is ContextAwareDiagnose) ||
          !((this.mForm as ContextAwareDiagnose).PrintRules) ||
          (System.Array.IndexOf(UserPreferenceContainer.getInstance().PrintOnWebMethod, ((WebServiceActionButton) this.mControl).WebServiceMethod) <= -1))
         return;
