@@ -22,7 +22,7 @@ namespace Velneto.LandeTor.UI.Main_Components.Base
             ugGrid = ugUltraGrid;
             strViewWorklistName = strWorklistName;
             // Record the layout upon which the grid was loaded...
-            uglDefaultLayout = ugGrid.DisplayLayout;
+            uglDefaultLayout.CopyFrom(ugGrid.DisplayLayout, PropertyCategories.All);
         }
 
         /// <summary>
