@@ -735,6 +735,7 @@ namespace Velneto.LandeTor.UI.Main_Components.Base
         private void tsbClearFilters_Click(object sender, EventArgs e)
         {
             Logger.Log(LOG_LEVEL_L5, "Clear all filters clicked");
+            this.ugGrid.DisplayLayout.Bands[0].ColumnFilters.ClearAllFilters();
             strFilter = string.Empty;
             tsMyViews.ClearFiltersButton.Visible = false;
             tsMyViews.RevealFiltersButton.Visible = false;
@@ -1845,10 +1846,16 @@ namespace Velneto.LandeTor.UI.Main_Components.Base
 
                     // perform refresh on thread
                     Logger.Log(LOG_LEVEL_L5, "Starting refresh thread");
-                    // This is set here and cleared only in ReLoadGridLayout's finally block, or
-                    // below if the thread fails to start. It therefore spans both the delegate
-                    // call and the UI reload. Auto refresh and the refresh button test it so
-                    // requests do not stack.
+                    // This is set here and cleared in ReLoadGridLayout's finally block, after a
+                    // failed delegate call in DoRefresh, or below if the thread fails to start. It
+                    // therefore spans both the delegate call and the UI reload. Auto refresh and
+                    // the refresh button test it so requests do not stack.
+                    // The worker posts the reload back through this control, so its handle must exist first.
+                    if (!this.IsHandleCreated && !this.IsDisposed)
+                    {
+                        this.CreateHandle();
+                    }
+
                     bGridCurrentlyRefreshing = true;
                     Thread pRefreshThead = new Thread(new ThreadStart(DoRefresh));
                     pRefreshThead.Start();
@@ -1989,6 +1996,11 @@ namespace Velneto.LandeTor.UI.Main_Components.Base
 
                         //Get the filtering data
                         List<PagedFilter> lstFilters = new List<PagedFilter>();
+                        List<PagedSort> lstSorts = new List<PagedSort>();
+
+                        // The grid's filters and sorts are read on the UI thread, which owns them.
+                        Action actReadGrid = () =>
+                        {
 
                         // Only band 0 filters and sorts go to the delegate. Band 1 filters and
                         // sorts stay on the client and are reapplied in ReLoadGridLayout. Each
@@ -2004,14 +2016,13 @@ namespace Velneto.LandeTor.UI.Main_Components.Base
                                 // GetOperatorFromString maps back. Filters read here can therefore
                                 // be restored through SetGridFilters.
                                 strFilter.Comparison = fcFilter.ComparisionOperator.ToString();
-                                strFilter.Value = fcFilter.CompareValue.ToString();
+                                strFilter.Value = Convert.ToString(fcFilter.CompareValue);
                                 strFilter.DataType = fcFilter.Column.DataType.ToString();
                                 lstFilters.Add(strFilter);
                             }
                         }
 
                         //Get the Sorting data
-                        List<PagedSort> lstSorts = new List<PagedSort>();
                         foreach (UltraGridColumn ugColumn in ugGrid.DisplayLayout.Bands[0].SortedColumns)
                         {
                             PagedSort sorts = new PagedSort();
@@ -2026,6 +2037,16 @@ namespace Velneto.LandeTor.UI.Main_Components.Base
 
                             sorts.OrderType = strOrderType;
                             lstSorts.Add(sorts);
+                        }
+                        };
+
+                        if (this.InvokeRequired)
+                        {
+                            this.Invoke(actReadGrid);
+                        }
+                        else
+                        {
+                            actReadGrid();
                         }
 
                         Logger.Log(LOG_LEVEL_L5, "calling user's refresh method");
@@ -2045,6 +2066,18 @@ namespace Velneto.LandeTor.UI.Main_Components.Base
                             this.BeginInvoke((Action)(() =>
                                 {
                                     ReLoadGridLayout();
+                                }));
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        Logger.Log(LOG_LEVEL_L6, ex);
+                        if (this.InvokeRequired)
+                        {
+                            this.BeginInvoke((Action)(() =>
+                                {
+                                    this.prgLoading.Stop();
+                                    bGridCurrentlyRefreshing = false;
                                 }));
                         }
                     }
