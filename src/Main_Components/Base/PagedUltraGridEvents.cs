@@ -72,7 +72,11 @@ namespace Velneto.LandeTor.UI.Main_Components.Base
         /// <summary>
         /// Row to be returned
         /// </summary>
-        public Selected MyProperty { get; set; }
+        public Selected MyProperty
+        {
+            get { return ugSelected; }
+            set { ugSelected = value; }
+        }
 
         #endregion Properties
 
@@ -86,8 +90,7 @@ namespace Velneto.LandeTor.UI.Main_Components.Base
         public PagedUltraGridAfterSelectChangeEventArgs(Type tType, Selected ugSelectedItems)
             : base(tType)
         {
-            // The selection passed by the grid is held privately and only this constructor sets
-            // it.
+            // The selection passed by the grid is held in the field behind MyProperty.
             this.ugSelected = ugSelectedItems;
         }
 
