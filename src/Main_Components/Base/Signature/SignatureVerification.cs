@@ -147,6 +147,7 @@ namespace Velneto.LandeTor.UI.Main_Components.Base.Signature
                 // authenticates and closes here.
                 if (mIsPreFormLoad && mSignatureControl == null)
                 {
+                    this.DialogResult = DialogResult.OK;
                     Close();
                     return;
                 }
