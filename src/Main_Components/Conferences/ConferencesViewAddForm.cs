@@ -2187,10 +2187,9 @@ namespace Velneto.LandeTor.UI.Main_Components.Conferences
                         // prep hours gives 12:00, so studies go in without a prompt until Tuesday
                         // 12:00.
                         dtTemp = lstConferenceDaysAndTimes[(decimal)ConferenceHelper.getRISDayNum(dtCurr.DayOfWeek)];
-                        dtTemp = dtTemp.AddHours((double)(-lstConferenceDaysAndPrepTimes[(decimal)ConferenceHelper.getRISDayNum(dtCurr.DayOfWeek)]));
-                        // dtCurr is the selected date at midnight, so only the time of day of the
-                        // computed cut-off is added to it.
-                        dtCurrEffective = dtCurr.Add(dtTemp.TimeOfDay);
+                        // dtCurr is the selected date at midnight, so the slot's time of day is
+                        // added to it and the preparation hours are then taken off.
+                        dtCurrEffective = dtCurr.Add(dtTemp.TimeOfDay).AddHours((double)(-lstConferenceDaysAndPrepTimes[(decimal)ConferenceHelper.getRISDayNum(dtCurr.DayOfWeek)]));
 
                         // Before the cut-off the conference's holiday rule decides. After it the
                         // user may override the lock, and the holiday rule is not consulted on
