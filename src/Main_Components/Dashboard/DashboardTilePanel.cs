@@ -483,8 +483,11 @@ namespace Velneto.LandeTor.UI.Main_Components.Dashboard
                 // second leaves 0.
                 XElement xWigdet = (tileWraper as DashboardUltraTile).kpiHistory.Pop();
                 var tileToModify = LoadWidgetXML(xWigdet);
-                this.SetUltraTile(tileToModify.Widget.WidgetName, tileToModify, tileWraper);
-                tileToModify.RefreshWidget();
+                if (tileToModify != null)
+                {
+                    this.SetUltraTile(tileToModify.Widget.WidgetName, tileToModify, tileWraper);
+                    tileToModify.RefreshWidget();
+                }
             }
         }
 
@@ -955,8 +958,11 @@ namespace Velneto.LandeTor.UI.Main_Components.Dashboard
                     string caption = widgetClipboard.Attribute("Caption").Value;
                     // Rebuilding from XML applies the permission check again.
                     TileWidget tileWidget = LoadWidgetXML(widgetClipboard);
-                    tileWidget.RefreshWidget();
-                    this.SetUltraTile(caption, tileWidget, containingUltraTile);
+                    if (tileWidget != null)
+                    {
+                        tileWidget.RefreshWidget();
+                        this.SetUltraTile(caption, tileWidget, containingUltraTile);
+                    }
                 }
             }
 
