@@ -171,7 +171,7 @@ namespace Velneto.LandeTor.UI.Main_Components.Dashboard
                             // Set object in Node
                             newNode.Tag = kvp.Value;
 
-                            newNode.Parent.Expanded = false;
+                            if (newNode.Parent != null) newNode.Parent.Expanded = false;
                         }
 
                         // Expand nodes
