@@ -169,7 +169,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataLocking
                 }
                 else
                 {
-                    if( mForm.CurrentContext.DSC != null )
+                    if( mForm.CurrentContext != null && mForm.CurrentContext.DSC != null )
                     {
                         //If study is held, not to release the lock.
                         if( mForm.CurrentContext.DSC.IsOnHold )
@@ -377,7 +377,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataLocking
 
             // Read-only is taken from each new context and later decides whether ReleaseLock talks
             // to the server.
-            mIsReadOnly = mForm.CurrentContext.DSC.ReadOnly;
+            mIsReadOnly = mForm.CurrentContext.DSC != null && mForm.CurrentContext.DSC.ReadOnly;
             mForm.OwnsDataLock = true;
             Logger.Log( 101103, "GUILockManager mForm_OnContextChanged - exit." );
         }
