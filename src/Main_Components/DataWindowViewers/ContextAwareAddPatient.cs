@@ -157,6 +157,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
             // Repeats until no patient with the typed ID exists under the configured new-patient
             // assigning authority. Cancelling the re-prompt disposes both the input dialog and
             // this form, so no record is built.
+            checkDuplicateID:
             while (RISDataStore.getInstance().getPatientDetailByPatientID(siInput.txtInput.Text.ToString(), GUIConfiguration.getInstance().NewPatientIDAssigningAuthorityKey).patientDetail.PATIENT_ID_LIST.Count > 0)
             {
                 MessageBoxCS.Show("Patient ID already exists, please enter a different ID.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -195,6 +196,9 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
                     sorceOfEvent = "lostfocus";
                 }
             }
+
+            if (RISDataStore.getInstance().getPatientDetailByPatientID(siInput.txtInput.Text.ToString(), GUIConfiguration.getInstance().NewPatientIDAssigningAuthorityKey).patientDetail.PATIENT_ID_LIST.Count > 0)
+                goto checkDuplicateID;
 
             mDSC = RISDataStore.getInstance().getPatientDetails(-1);
             // The current context's patient detail is reused only when it has person rows but no
