@@ -260,6 +260,11 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
             }
 
             DataSetContainer dscOriginal = base.InvokeWSMethod(methodInfo, obj);
+            if (dscOriginal == null)
+            {
+                mReportDetailBackup = null;
+                return null;
+            }
             mReportDetailBackup = dscOriginal.reportDetail;
             // The report detail is kept in mReportDetailBackup and removed from the container.
             // OnDataRetrieved uses the backup to refuse a study that already has a report, and the
@@ -721,7 +726,8 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
 
             if (UserPreferenceContainer.getInstance().RightToLeftSetting)
             {
-                btnRead.BackgroundImage.RotateFlip(RotateFlipType.RotateNoneFlipX);
+                if (btnRead.BackgroundImage != null)
+                    btnRead.BackgroundImage.RotateFlip(RotateFlipType.RotateNoneFlipX);
                 btnReadNext.BackgroundImage.RotateFlip(RotateFlipType.RotateNoneFlipX);
                 btnNext.BackgroundImage.RotateFlip(RotateFlipType.RotateNoneFlipX);
                 btnPrevious.BackgroundImage.RotateFlip(RotateFlipType.RotateNoneFlipX);
@@ -960,6 +966,10 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
             mResolvedInterpretationData = null;
             CloseStudyOnSaveAutomatically = true;
 
+            mReportBodyGenerationRequested = false;
+            mReportBodyRTF = string.Empty;
+            mOutputMessageFromReportBodyGenerationThread = string.Empty;
+
             WebServiceActionButton webServiceActionButton = (WebServiceActionButton)sender;
             // Reset on every click, because SetFinalSignWebMethod may have replaced it with a sign
             // or approve method on an earlier click.
@@ -1115,6 +1125,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
               // an earlier read.
               mOutputMessageFromReportBodyGenerationThread = string.Empty;
                         mReportBodyRTF = string.Empty;
+                        mReportBodyGenerationRequested = true;
                         mReportBodyGenerationThreadSignal.Set();
                     }
                 }
@@ -1445,9 +1456,10 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
                             PerformanceLogger.Log("CD - PerformanceLog", "Thread ID: " + Thread.CurrentThread.ManagedThreadId + " ContextAwareBlindRead DoReadingOnAction.Wait started");
                             Stopwatch getResolutionStopWatch = new Stopwatch();
                             getResolutionStopWatch.Start();
-                            // When no worker is alive there is nothing to wait for. mReportBodyRTF
+                            // When no worker is alive or no generation was requested for this
+                            // click, there is nothing to wait for. mReportBodyRTF
                             // is then usually empty, and the failure branch runs.
-                            if (mReportBodyGenerationThread != null && mReportBodyGenerationThread.IsAlive)
+                            if (mReportBodyGenerationRequested && mReportBodyGenerationThread != null && mReportBodyGenerationThread.IsAlive)
                             {
                                 // Blocks the UI thread until the worker finishes one generation.
                                 // The worker's finally also sets this event, so a worker that ends
@@ -2037,6 +2049,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
 
         private Thread mReportBodyGenerationThread = null;
         private string mOutputMessageFromReportBodyGenerationThread = string.Empty;
+        private bool mReportBodyGenerationRequested = false;
         /// <summary>
         /// Written by the worker thread and read by the UI thread after mMainThreadSignal. An empty
         /// value means no usable report body.
