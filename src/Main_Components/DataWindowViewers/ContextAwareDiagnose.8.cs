@@ -502,6 +502,10 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
                         AuthorizationManager.Register(this, aSignatureControl.SignaturePersonKey);
                         mHasCredentialsChanged = true;
                     }
+                    else
+                    {
+                        aSignatureControl.changeNetworkCredentials(aSignatureControl.OriginalUser, aSignatureControl.OriginalPassword);
+                    }
                 }
                 else
                 {
