@@ -122,8 +122,8 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
                     this.reportingHelperDataWindowProxy1.DataWindowName = ((SystemConfiguration)GUIConfiguration.getInstance()).DataWindowsForReportingHelper;
                 }
 
-                // The PrintOnWebMethod null check here does not guard the loop below, which
-                // indexes into the same array unconditionally.
+                // The loop below repeats the PrintOnWebMethod null check before it indexes into
+                // the same array.
                 if (UserPreferenceContainer.getInstance().PrintRules
                     && UserPreferenceContainer.getInstance().PrintOnWebMethod != null)
                 {
@@ -139,11 +139,12 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
                     // PrintOnWebMethod list. The button that fires the sign-level web method also
                     // takes part when "reportApproved" is in that list, which makes approval
                     // printing follow whichever sign level completes the report.
-                    if (Array.IndexOf(UserPreferenceContainer.getInstance().PrintOnWebMethod,
+                    if (UserPreferenceContainer.getInstance().PrintOnWebMethod != null
+                        && (Array.IndexOf(UserPreferenceContainer.getInstance().PrintOnWebMethod,
                             btn.WebServiceMethod) > -1
                         || ((btn.WebServiceMethod == signLevelWebMethod) &&
                             (Array.IndexOf(UserPreferenceContainer.getInstance().PrintOnWebMethod,
-                                "reportApproved") > -1)))
+                                "reportApproved") > -1))))
                     {
                         // The Contains check keeps each print rule description once in the
                         // tooltip, even when several buttons map to the same description. The
