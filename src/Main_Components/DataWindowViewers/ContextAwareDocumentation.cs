@@ -354,9 +354,9 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
                     {
                         decimal requestedProcId = (decimal)spsD.REQUESTED_PROCEDURE[0].REQUESTED_PROCEDURE_ID;
                         decimal spsId = sps.SPS_ID;
-                        // The PPS key is read from the first SPS_X_PPS row of the dataset, not
-                        // from the SPS being unlinked.
-                        decimal ppsKey = (spsD.SPS_X_PPS[0]).PPS_KEY;
+                        // The PPS key is read from the SPS_X_PPS rows of the SPS being unlinked,
+                        // preferring a saved link over an unsaved one.
+                        decimal ppsKey = spsXppsRows.Max(r => (decimal)r["PPS_KEY"]);
                         ((RISDataStore)RISDataStore.getInstance()).LockWLData((decimal)curDr["SITE_WORKLIST_KEY"], -1);
                         ((Velneto.LandeTor.Datastore.WebReference.ServiceWse)RISDataStore.getInstance()).unlinkSPSFromPPS(requestedProcId, spsId, ppsKey);
                         // Child rows are removed before their parent SPS row. This keeps the typed
@@ -457,7 +457,8 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
                     else
                     {
                         // An existing link is marked Modified so that the save sends it again.
-                        keeper.SetModified();
+                        if (keeper.RowState == DataRowState.Unchanged)
+                            keeper.SetModified();
                     }
                 }
 
@@ -1061,6 +1062,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
                             if (ex.Message.Contains("CannotUnlinkSPSFromPPSCreatedByMPPS"))
                             {
                                 LandeTor.r2Common.Controls.MessageBoxCS.Show("Documentation data for this item was created on the modality can can not be deleted");
+                                RISDataStore.getInstance().UnlockWLData(intSiteWorkListKey);
                                 return;
                             }
                             else
