@@ -187,10 +187,11 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
                                                  (spsRow.RowState != DataRowState.Detached))        // also exclude Detached rows
                                 .Select(spsRow => spsRow.SPS_CODE_KEY).ToList();        // make sure it's not IQueryable
 
-                    // Unlike the selection above, this loop has no state filter, so every row in
-                    // the table gets the group key.
+                    // Every row in the table that is not deleted gets the group key.
                     foreach (SPSDetail.SPSRow spsRow in dsc.spsDetail.SPS.Rows)
                     {
+                        if (spsRow.RowState == DataRowState.Deleted)
+                            continue;
                         spsRow.MODALITY_SCHEDULE_GROUP_KEY = SchedulingSettingsState.ModalityScheduleGroupKey;
                     }
                 }
