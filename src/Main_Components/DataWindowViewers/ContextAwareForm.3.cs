@@ -372,11 +372,10 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
             if (CurrentContext.SiteWorklistKey >= long.MinValue && CurrentContext.SiteWorklistKey <= long.MaxValue)
             {
                 int index = overrideStudyLocksDetails.SiteWorklistKeys.IndexOf((long)CurrentContext.SiteWorklistKey);
-                // OwnsDataLock is cleared for any unsuppressed notification once the key is in
-                // range, even when this form's key is not among the overridden ones.
-                OwnsDataLock = false;
+                // OwnsDataLock is cleared only when this form's key is among the overridden ones.
                 if (index >= 0)
                 {
+                    OwnsDataLock = false;
                     // Users without override rights are told who overrode the lock. Users with
                     // those rights get the message without that name.
                     if (AuthorizationManager.GetAuthLevelCurrentUser("UI.Misc.Locks.Override") == AuthLevelEnum.None)
@@ -632,6 +631,8 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
                 {
                     foreach (ScanDocumentList.SCAN_DOCUMENTRow scanDocRow in CurrentContext.DSC.scanDocumentList.SCAN_DOCUMENT.Rows)
                     {
+                        if (scanDocRow.RowState == DataRowState.Deleted)
+                            continue;
                         if (scanDocRow.SCAN_DOC_TYPE_KEY == (decimal)((SystemConfiguration)GUIConfiguration.getInstance()).ScannedOrderDocumentTypeKey
                             && !scanDocRow.IsORDER_KEYNull() && scanDocRow.ORDER_KEY == CurrentContext.OrderID)
                         {
