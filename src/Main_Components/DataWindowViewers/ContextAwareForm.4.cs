@@ -134,6 +134,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers {
                     }
                     catch (Exception exc)
                     {
+                        showDialog = false;
                         message = "We could not override one of the loaded studies";
                         if (cafLogger.IsErrorEnabled)
                             cafLogger.ErrorFormat("There was an error trying to override one of the studies, exception: {0}", Environment.NewLine + exc.ToString());
