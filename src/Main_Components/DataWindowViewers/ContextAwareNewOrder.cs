@@ -1396,12 +1396,13 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
             txtPID.Text =
                 mDSC.patientDetail.PATIENT_ID_LIST.GetPrimaryOrFirstPatientId().PATIENT_ID.Trim();
 
-            // A "New Visit" row is added only if the grid is empty, so a previously chosen visit
-            // stays.
-            if (!(VisitDataGrid2.Rows.Count > 0))
-            {
-                PopulateNewVisitOrder();
-            }
+            // The grid is reset to a single "New Visit" row, so the order starts a new visit
+            // for the temporary patient.
+            VisitDataGrid2.DataSource = RISDataStore.getInstance().getPatientVisitOrderList(-1);
+            PopulateNewVisitOrder();
+            VisitDataGrid2.Rows[0].Selected = true;
+            VisitDataGrid2.Rows[0].Activate();
+            SelectedVisit = -1;
             ubtnCreate_Click(this, null);
 
             if (splitContainer2.Panel2Collapsed && mDSC != null)
@@ -1630,6 +1631,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
 				// The same ID as the loaded patient changes nothing.
 				if (mDSC.patientDetail.PATIENT_ID_LIST.GetPrimaryOrFirstPatientId().PATIENT_ID.Trim() == txtPID.Text.Trim())
 				{
+					txtPID.LostFocus -= txtPID_LostFocus;
 					txtPID.LostFocus += txtPID_LostFocus;
 					return;
 				}
@@ -1638,6 +1640,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
 				if (txtPID.Text.ToUpper() == "")
 				{
 					txtPID.Text = mDSC.patientDetail.PATIENT_ID_LIST.GetPrimaryOrFirstPatientId().PATIENT_ID;
+					txtPID.LostFocus -= txtPID_LostFocus;
 					txtPID.LostFocus += txtPID_LostFocus;
 					return;
 				}
@@ -1646,6 +1649,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
 
 			if (txtPID.Text.ToUpper() == "")
 			{
+				txtPID.LostFocus -= txtPID_LostFocus;
 				txtPID.LostFocus += txtPID_LostFocus;
             }
             else if (GUIConfiguration.getInstance().OpenPatientSearchWindowWhenPatientIDPresent)
@@ -1712,9 +1716,8 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
 							return;
 						}
 
-                        if (mDSC != null && mDSC.patientDetail != null && mDSC.patientDetail.PATIENT_ID_LIST.Count > 0)
+                        if (backupDSC != null && backupDSC.patientDetail != null && backupDSC.patientDetail.PATIENT_ID_LIST.Count > 0)
 						{
-							backupDSC = mDSC;
 							string n;
                             if (backupDSC.patientDetail.PERSON.Count == 0)
                                 n = GUIIntercept.ApplyTranslation("New Patient");
