@@ -272,6 +272,12 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
                 //if this is a peerReview study then we only bring back the peer Review row information. If not then we remove the
                 //peerReview information from the peer review table.
                 handleAddHocStudies(invokeData);
+                if (invokeData.reportDetail.PEER_REVIEW.Count == 0)
+                {
+                    MessageBoxCS.Show("This study is not assigned for Peer Review.");
+                    AbortLoadData();
+                    return invokeData;
+                }
                 // This must run before the loop below trims PEER_REVIEW to the current study,
                 // because it needs every linked row to build the list.
                 createListOfStudiesForReport(invokeData);
@@ -291,7 +297,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
         private void createListOfStudiesForReport(DataSetContainer dsc)
         {
             // Indexing row 0 assumes PEER_REVIEW still has rows after the ad hoc filter.
-            // InvokeWSMethod checked the count only before that filter ran.
+            // InvokeWSMethod checks the count again after that filter runs.
             if (dsc.reportDetail.PEER_REVIEW[0].IsPPS_KEYNull())
             {
                 mCurrentLinkedID = -1;
