@@ -38,6 +38,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
 
 			Logger.Log(100609, "Loading Finished:" + DateTime.Now.TimeOfDay);
             Activated += ContextAwarePostExamFollowUp_Activated;
+            OnReady += ContextAwarePostExamFollowUp_OnReady;
 		}
 
         void ContextAwarePostExamFollowUp_Activated(object sender, EventArgs e)
