@@ -427,7 +427,10 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
             // The bitmap is created while the stream is still open, which Image.FromStream needs.
             using (System.IO.MemoryStream mStream = new System.IO.MemoryStream(currentFlagRows[0].IMAGE))
             {
-                mCurrRowImage = (Bitmap)Image.FromStream(mStream);
+                using (Image streamImage = Image.FromStream(mStream))
+                {
+                    mCurrRowImage = new Bitmap(streamImage);
+                }
             }
         }
 
@@ -514,7 +517,10 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
 
                 if (CurrentContext.DSC != null)
                 {
-                    dictDataSetContainer.Add(CurrentContext.SPSID, CurrentContext.DSC);
+                    lock (lockObj)
+                    {
+                        dictDataSetContainer.Add(CurrentContext.SPSID, CurrentContext.DSC);
+                    }
                     // Registering the current study here can satisfy the all-retrieved count when
                     // it is the only study.
                     OnDSCRetrieve(CurrentContext, null);
@@ -593,10 +599,9 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
                 }
                 catch (Exception ex)
                 {
-                    if (cafLogger.IsErrorEnabled) cafLogger.Error(@"Exception on doThreadedGetDataAsync for context with SPS_ID:" + context.SPSID);
-                    // The exception is rethrown on a background thread, where nothing in this
-                    // method catches it.
-                    throw ex;
+                    if (cafLogger.IsErrorEnabled) cafLogger.Error(@"Exception on doThreadedGetDataAsync for context with SPS_ID:" + context.SPSID, ex);
+                    // The exception is logged and not rethrown, because nothing on this
+                    // background thread would catch it.
                 }
             }
             finally
