@@ -396,7 +396,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
             {
                 if (cafLogger.IsDebugEnabled)
                     cafLogger.Debug($"BreakProtocolLinks started. selectedStudies = {string.Join(",", selectedStudies)}");
-                List<decimal> distinctProtocolIDs = CurrentContexts.Cast<RISContext>().Where(context => (context.DSC.protocolDetail.CURRENT_PROTOCOL_DATA.Rows.Count > 0) && selectedStudies.Contains(context.SPSID) && !context.DSC.protocolDetail.CURRENT_PROTOCOL_DATA[0].IsPROTOCOL_IDNull()).Select(context => context.DSC.protocolDetail.CURRENT_PROTOCOL_DATA[0].PROTOCOL_ID).Distinct().ToList();
+                List<decimal> distinctProtocolIDs = CurrentContexts.Cast<RISContext>().Where(context => context.DSC.protocolDetail != null && (context.DSC.protocolDetail.CURRENT_PROTOCOL_DATA.Rows.Count > 0) && selectedStudies.Contains(context.SPSID) && !context.DSC.protocolDetail.CURRENT_PROTOCOL_DATA[0].IsPROTOCOL_IDNull()).Select(context => context.DSC.protocolDetail.CURRENT_PROTOCOL_DATA[0].PROTOCOL_ID).Distinct().ToList();
 
                 if (cafLogger.IsDebugEnabled)
                     cafLogger.Debug($" distinctProtocolIDs = {string.Join(",", distinctProtocolIDs)}");
@@ -428,7 +428,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
                 // This is done when there are other non-selected studies with the same protocol_id.
                 foreach(decimal protocolID in distinctProtocolIDs)
                 {
-                    IEnumerable<RISContext> nonSelectedRowsContexts = CurrentContexts.Cast<RISContext>().Where(context => (context.DSC.protocolDetail.CURRENT_PROTOCOL_DATA.Rows.Count > 0) && !selectedStudies.Contains(context.SPSID) && !context.DSC.protocolDetail.CURRENT_PROTOCOL_DATA[0].IsPROTOCOL_IDNull() && context.DSC.protocolDetail.CURRENT_PROTOCOL_DATA[0].PROTOCOL_ID == protocolID);
+                    IEnumerable<RISContext> nonSelectedRowsContexts = CurrentContexts.Cast<RISContext>().Where(context => context.DSC.protocolDetail != null && (context.DSC.protocolDetail.CURRENT_PROTOCOL_DATA.Rows.Count > 0) && !selectedStudies.Contains(context.SPSID) && !context.DSC.protocolDetail.CURRENT_PROTOCOL_DATA[0].IsPROTOCOL_IDNull() && context.DSC.protocolDetail.CURRENT_PROTOCOL_DATA[0].PROTOCOL_ID == protocolID);
                     if (cafLogger.IsDebugEnabled)
                         cafLogger.Debug($"nonSelectedRowsContexts.Count = {nonSelectedRowsContexts.Count()}");
                     // If after all the changes we've just made, there is only one study that has this protocol_id, we need to do the "protocol relationships breaking for this case too.
