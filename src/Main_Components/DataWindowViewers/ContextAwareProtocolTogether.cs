@@ -594,9 +594,9 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
 
             foreach (UltraGridRow row in ugProtocolList.Rows)
             {
-                // Convert.ToBoolean turns DBNull into false, so a missing hold value shows as not
+                // A DBNull hold value is treated as false, so a missing hold value shows as not
                 // on hold.
-                row.Cells[ProtocolHoldColumn].SetValue(Convert.ToBoolean(row.Cells["IS_ON_HOLD"].Value), false);
+                row.Cells[ProtocolHoldColumn].SetValue(row.Cells["IS_ON_HOLD"].Value != DBNull.Value && Convert.ToBoolean(row.Cells["IS_ON_HOLD"].Value), false);
             }
 
             ugProtocolList.AfterCellUpdate += UgProtocolList_AfterCellUpdate;
