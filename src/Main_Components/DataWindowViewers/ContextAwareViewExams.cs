@@ -289,8 +289,12 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
             int width = RISShellView.getInstance().ultraDockManager1.DockAreas[0].Size.Width;
 
 
-            // These registrations run on every activation and are undone in Deactivate. Each
-            // activate should be paired with a deactivate so handlers are not doubled.
+            // These registrations run on every activation and are undone in Deactivate. Any
+            // earlier registrations are removed first so handlers are not doubled.
+            EventHelper.UnRegisterEvent(dataWindowContainer1.mDWCC, "TabChanged", new EventHandler(mDWCC_TabChanged));
+            EventHelper.UnRegisterEvent(typeof(ReportingDirector), "CancelReportEvent", new EventHandler(reportingControl_DoCancelReportEvent));
+            EventHelper.UnRegisterEvent(typeof(ReportingDirector), "PreviousReportEvent", new EventHandler(ReportingDirector_DoPreviousReportEvent));
+            EventHelper.UnRegisterEvent(typeof(ReportingDirector), "NextReportEvent", new EventHandler(ReportingDirector_DoNextReportEvent));
             EventHelper.RegisterEvent(dataWindowContainer1.mDWCC, "TabChanged", new EventHandler(mDWCC_TabChanged));
             EventHelper.RegisterEvent(typeof(ReportingDirector), "CancelReportEvent", new EventHandler(reportingControl_DoCancelReportEvent));
             EventHelper.RegisterEvent(typeof(ReportingDirector), "PreviousReportEvent", new EventHandler(ReportingDirector_DoPreviousReportEvent));
