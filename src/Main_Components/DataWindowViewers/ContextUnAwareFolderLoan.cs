@@ -1022,9 +1022,9 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
                 SetErrorMessage("");
                 UltraGrid ugTemp = sender as UltraGrid;
                 UltraGridRow urRow = ugTemp.ActiveRow;
-                if (ugTemp.ActiveCell == null)
+                if (ugTemp.ActiveCell == null && urRow != null)
                 {
-                    ugTemp.ActiveCell = urRow.Cells[msPatientIDColumnName];
+                    ugTemp.ActiveCell = urRow.Cells[DSDetails.PatientFolderDetail.PPS.PACS_SPS_IDColumn.ColumnName];
                 }
                 UltraGridCell ugc = ugTemp.ActiveCell;
 
@@ -1057,6 +1057,8 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
                                     ));
                                 return;
                             }
+                            SetErrorMessage(eTemp.Message);
+                            return;
                         }
                         if (mdsRetrieved.PERSON.Rows.Count < 1)
                         {
@@ -2056,7 +2058,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
                         // the PPS table.
                         foreach (PatientFolderDetail.LOANRow loanRow in adsSourceRows.LOAN.Rows)
                         {
-                            if (loanRow.PPS_KEY > 0)
+                            if (!loanRow.IsPPS_KEYNull() && loanRow.PPS_KEY > 0)
                             {
                                 PatientFolderDetail.PPSRow[] foundRows = (PatientFolderDetail.PPSRow[])adsSourceRows.PPS.Select(DSDetails.PatientFolderDetail.PPS.PPS_KEYColumn.ColumnName + " = " + loanRow.PPS_KEY);
                                 string sPPSID = "";
@@ -2073,7 +2075,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
                         // not flag them.
                         foreach (PatientFolderDetail.LOANRow foundRow in adsSourceRows.LOAN.Rows)
                         {
-                            if (foundRow.PPS_KEY > 0)
+                            if (!foundRow.IsPPS_KEYNull() && foundRow.PPS_KEY > 0)
                             {
                                 PatientFolderDetail.PPSRow[] foundRows = (PatientFolderDetail.PPSRow[])adsSourceRows.PPS.Select(DSDetails.PatientFolderDetail.PPS.PPS_KEYColumn.ColumnName + " = " + foundRow.PPS_KEY);
                                 string sPPSID = "";
