@@ -190,7 +190,9 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
             comboBox1.SelectedIndexChanged += new EventHandler(comboBox1_SelectedIndexChanged);
             
             //Set the currently selected location.
-            LocationRow = mLocations.PATIENT_FOLDER_LOCATION[0];
+            LocationRow = comboBox1.SelectedValue != null
+                ? mLocations.PATIENT_FOLDER_LOCATION.FindByPATIENT_FOLDER_LOCATION_KEY(Decimal.Parse(comboBox1.SelectedValue.ToString()))
+                : mLocations.PATIENT_FOLDER_LOCATION[0];
         }
 
         /// <summary>
@@ -1405,7 +1407,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
                 string lsPPSKEY = dr.PPS_KEY.ToString();
 
                 //Scope
-                foreach (UltraGridRow gRow in ugLoans.Rows)
+                foreach (UltraGridRow gRow in ugExams.Rows)
                 {
                     if (gRow != augrRow
                         && gRow.Cells[msPatientPersonKeyColumnName].Value.ToString() == liPersonKey.ToString()
@@ -1446,7 +1448,8 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
                 //Test to see if we need to insert a new row.
                 if (liRow < wdsLoans.LOAN.Rows.Count)
                 {
-                    augrRow = ugLoans.DisplayLayout.Bands[0].AddNew();
+                    augrRow = ugExams.DisplayLayout.Bands[0].AddNew();
+                    drGridRow = ((DataRowView)augrRow.ListObject).Row;
                 }
                 liRow++;
             }
