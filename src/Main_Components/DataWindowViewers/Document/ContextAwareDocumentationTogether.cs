@@ -244,18 +244,18 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers.Document {
         }
 
         /// <summary>
-        /// Height grows by 26 for each of Start and Discontinue the user is denied, so both denied
-        /// give 52. When neither is denied the height stays 0 and the drop-down button is removed
+        /// Height grows by 26 for each of Start and Discontinue the user is allowed, so both allowed
+        /// give 52. When both are denied the height stays 0 and the drop-down button is removed
         /// from the Complete panel.
         /// </summary>
         private void SetStartContinueAppearence() {
             StartDiscontinueFlowPanel.Size = new Size(76, 0);
 
-            if (Velneto.LandeTor.r2Common.Login.AuthorizationManager.GetAuthLevelCurrentUser("UI.SPS.Documentation.Buttons.Start") == Velneto.LandeTor.r2Common.Login.AuthLevelEnum.AccessDenied) {
+            if (Velneto.LandeTor.r2Common.Login.AuthorizationManager.GetAuthLevelCurrentUser("UI.SPS.Documentation.Buttons.Start") != Velneto.LandeTor.r2Common.Login.AuthLevelEnum.AccessDenied) {
                 StartDiscontinueFlowPanel.Size = new Size(76, 26);
             }
 
-            if (Velneto.LandeTor.r2Common.Login.AuthorizationManager.GetAuthLevelCurrentUser("UI.SPS.Documentation.Buttons.Discontinue") == Velneto.LandeTor.r2Common.Login.AuthLevelEnum.AccessDenied) {
+            if (Velneto.LandeTor.r2Common.Login.AuthorizationManager.GetAuthLevelCurrentUser("UI.SPS.Documentation.Buttons.Discontinue") != Velneto.LandeTor.r2Common.Login.AuthLevelEnum.AccessDenied) {
                 StartDiscontinueFlowPanel.Size = new Size(76, StartDiscontinueFlowPanel.Size.Height + 26);
             }
 
@@ -902,7 +902,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers.Document {
                 }
                 List<decimal> rpListExclude;
                 if (rToFindClone[0].Table.Columns.Contains("SITE_WORKLIST_KEY")) {
-                    rpListExclude = rToFindClone.Select(exdr => exdr["SITE_WORKLIST_KEY"]) as List<decimal>;
+                    rpListExclude = rToFindClone.Select(exdr => (decimal)exdr["SITE_WORKLIST_KEY"]).ToList();
                 }
                 else {
                     rpListExclude = new List<decimal>();
@@ -1876,7 +1876,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers.Document {
                         }
                         for (int i = 0; i < dt.Rows.Count; i++) {
                             if (cafLogger.IsDebugEnabled) cafLogger.Debug(string.Format("Removing rows (non primary that are not to keep"));
-                            if ((decimal)dt.Rows[i]["PPS_KEY"] != primaryPPSKey) {
+                            if (dt.Rows[i].RowState != DataRowState.Deleted && (decimal)dt.Rows[i]["PPS_KEY"] != primaryPPSKey) {
                                 if (!rowsToKeep.Contains(dt.Rows[i]) && dt.Rows[i].RowState != DataRowState.Deleted && !isPPSTable) {
                                     if (cafLogger.IsDebugEnabled) cafLogger.Debug(string.Format("Removing a row for pps_key {0}", dt.Rows[i]["PPS_KEY"].ToString()));
                                     dt.Rows[i].Delete();
