@@ -198,7 +198,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ModalityAvailabi
             // This runs after the group selection above, so the filter matches the group that is
             // finally shown.
             ModalityScheduleGroup modSchedGrp = (ModalityScheduleGroup)RISDataStore.getInstance().getLookupTable("ModalityScheduleGroup");
-            var foundScheds = modSchedGrp.MODALITY_SCHEDULE.Select(
+            var foundScheds = cmbSchedulingGroup.SelectedValue == null ? new DataRow[0] : modSchedGrp.MODALITY_SCHEDULE.Select(
                 $"modality_key = {SelectedModalityKey} and modality_schedule_group_key = {cmbSchedulingGroup.SelectedValue}");
             foreach (var foundSched in foundScheds)
             {
@@ -243,7 +243,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ModalityAvailabi
                 this.DialogResult = editor.DialogResult;
             }
 
-            this.DialogResult = DialogResult.OK;
+            if (FromScheduleExceptionEditor) this.DialogResult = DialogResult.OK;
             Close();
         }
 
