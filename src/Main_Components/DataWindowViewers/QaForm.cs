@@ -105,8 +105,15 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
             // LoadPrevSelections reads them back in the same order.
             string userConfig = this.cbxContainer.Text + "," + this.cboWebMethod.Text + "," + this.cboContextMember.Text;
             // Also runs for selection changes made by LoadPrevSelections, so loading rewrites the
-            // file. It fails if the r2-dw-data folder does not exist.
-            System.IO.File.WriteAllText(FolderHelper.getRISDirectoryPath(FolderHelper.RISFolders.RIS_CremoteFolder) + @"\r2-dw-data\qa_prevSelection.txt", userConfig);
+            // file. If the r2-dw-data folder does not exist, the write fails and is only logged.
+            try
+            {
+                System.IO.File.WriteAllText(FolderHelper.getRISDirectoryPath(FolderHelper.RISFolders.RIS_CremoteFolder) + @"\r2-dw-data\qa_prevSelection.txt", userConfig);
+            }
+            catch (System.Exception ex)
+            {
+                Logger.Log(100528, "R2UI - QaForm: SaveSelection - Message:" + ex.Message);
+            }
         }
 
         private void LoadPrevSelections()
