@@ -560,7 +560,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ResourceAvailabi
                 //populate a generic list with all of the selected rows.
                 if (dgExceptions.Selected.Rows.Count == 1)
                 {
-                    selectedRows.Add(((DataRowView)dgExceptions.ActiveRow.ListObject).Row);
+                    selectedRows.Add(((DataRowView)dgExceptions.Selected.Rows[0].ListObject).Row);
                 }
                 else
                 {
@@ -1073,6 +1073,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ResourceAvailabi
             // The handler is removed whether or not disposing is true, because the datastore
             // singleton would otherwise keep a reference to this form.
             RISDataStore.getInstance().LookupTableChanged -= new RISDataStore.LookupTableChangedHandler(ContextAwareModalityAvailabilityException_LookupTableChanged);
+            EventHelper.UnRegisterEvent(typeof(StatusPublisher), "orderStatusChanged", new Velneto.LandeTor.UI.Main_Components.StatusPublisher.OrderStatusChanged(StatusPublisher_orderStatusChanged));
             if (disposing && (components != null))
             {
                 components.Dispose();
