@@ -2130,7 +2130,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ResourceAvailabi
                             DateTime timeOfDay = DateTime.MinValue;
                             // Both a time slot and an owner must be under the cursor before a
                             // conflict tooltip is built.
-                            if (timeSlot != null)
+                            if (timeSlot != null && o != null)
                             {
                                 if (logger.IsDebugEnabled) logger.Debug(string.Format("ResourceAvailabilityViewControl.udvAvailability_MouseEnterElement(), o.Key = {0}", o.Key));
                                 // Owner keys built in LoadCurrentAvailabilityOwners contain "~";
@@ -2214,7 +2214,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers.ResourceAvailabi
             // A tooltip is shown only when more than one entry covers the minute.
             if (conflictingLocations != null && conflictingLocations.Count > 1)
             {
-                string locs = string.Join(", ", conflictingLocations);
+                string locs = string.Join(", ", conflictingLocations.Where(x => x.HasValue));
                 ResourceLocations.RESOURCE_LOCATIONDataTable resLocations = mdsResLocations.RESOURCE_LOCATION;
                 
                 ResourceLocations.RESOURCE_LOCATIONRow[] resourceLocationRows = (ResourceLocations.RESOURCE_LOCATIONRow[])resLocations.Select(
