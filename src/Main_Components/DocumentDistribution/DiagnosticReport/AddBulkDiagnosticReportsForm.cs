@@ -134,7 +134,13 @@ namespace Velneto.LandeTor.UI.Main_Components.DocumentDistribution.DiagnosticRep
                     this.rdbFax.Checked = true;
                     break;
                 default:
-                    this.rdbPrint.Checked = true;
+                    bool printHidden = availableDeliveryMethodsCodes != null && availableDeliveryMethodsCodes.Length > 0 && !availableDeliveryMethodsCodes.Contains("P");
+                    if (printHidden && availableDeliveryMethodsCodes.Contains("E"))
+                        this.rdbEmail.Checked = true;
+                    else if (printHidden && availableDeliveryMethodsCodes.Contains("F"))
+                        this.rdbFax.Checked = true;
+                    else
+                        this.rdbPrint.Checked = true;
                     break;
             }
 

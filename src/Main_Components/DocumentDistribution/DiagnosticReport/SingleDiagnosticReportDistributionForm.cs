@@ -171,9 +171,15 @@ namespace Velneto.LandeTor.UI.Main_Components.DocumentDistribution.DiagnosticRep
                     rdbFax.Checked = true;
                     break;
                 // Any unknown code falls back to print, matching the defaults in ShowControl and
-                // DistributionMethodChanged.
+                // DistributionMethodChanged, or to email or fax when print is not offered.
                 default:
-                    rdbPrint.Checked = true;
+                    bool printHidden = availableDeliveryMethodsCodes != null && availableDeliveryMethodsCodes.Length > 0 && !availableDeliveryMethodsCodes.Contains("P");
+                    if (printHidden && availableDeliveryMethodsCodes.Contains("E"))
+                        rdbEmail.Checked = true;
+                    else if (printHidden && availableDeliveryMethodsCodes.Contains("F"))
+                        rdbFax.Checked = true;
+                    else
+                        rdbPrint.Checked = true;
                     break;
             }
             #endregion
