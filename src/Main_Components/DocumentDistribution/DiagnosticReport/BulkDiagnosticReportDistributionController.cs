@@ -75,6 +75,9 @@ namespace Velneto.LandeTor.UI.Main_Components.DocumentDistribution.DiagnosticRep
         private Task mLoadingTask = null;
         private Thread mDistributionThread = null;
         private Object mLockEnqueueExit = new Object();
+        // Taken by the loader and the distribution thread while they touch the row map or the
+        // grid table.
+        private Object mLockRows = new Object();
         private Task mCleanupTask = null;
 
         /// <summary>
@@ -124,16 +127,15 @@ namespace Velneto.LandeTor.UI.Main_Components.DocumentDistribution.DiagnosticRep
 
         public void Init()
         {
-            // A set exit flag means a Close cleanup is still running. Wait up to 5 seconds for it;
-            // if it times out or throws, the flag is cleared and everything is rebuilt here rather
+            // A set exit flag means a Close cleanup is still running. Wait for it to finish;
+            // if it throws, the flag is cleared and everything is rebuilt here rather
             // than reusing queues that are being disposed.
             if (mExit)
             {
                 Boolean blForceInit = false;
                 try
                 {
-                    if (!mCleanupTask.Wait(5000))
-                        blForceInit = true;
+                    mCleanupTask.Wait();
                 }
                 catch (Exception)
                 {
@@ -263,7 +265,8 @@ namespace Velneto.LandeTor.UI.Main_Components.DocumentDistribution.DiagnosticRep
             // rights.
             if (autoDistribute)
             {
-                if (String.IsNullOrEmpty(details.SendTo))
+                if (String.IsNullOrEmpty(details.SendTo) ||
+                    (details.Distributer == DistributionType.Server && !lServerPrinters.ContainsKey(details.SendTo)))
                 {
                     if (details.Distributer == DistributionType.Local)
                         MessageBoxCS.Show("Can't get local printer name", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -409,6 +412,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DocumentDistribution.DiagnosticRep
                         }
 
                         //update grid with pending distribution
+                        lock (mLockRows)
                         foreach (DataSetContainer dsc in lDSCList.List)
                         {
                             //non empty dsc
@@ -464,9 +468,12 @@ namespace Velneto.LandeTor.UI.Main_Components.DocumentDistribution.DiagnosticRep
 
                     if (!mExit)
                     {
+                        lock (mLockRows)
                         foreach (DataSetContainer dsc in pairDistributerDSCs.Value.List)
                         {
-                            mDicDSCtoDataRow[dsc][strDistributionStatus] = strProcessing;
+                            DataRow row = GetRow(dsc);
+                            if (row != null)
+                                row[strDistributionStatus] = strProcessing;
                         }
                         // This is the index into distributionSteps of the step being run, so a
                         // failure message names that step. The order of the calls below must match
@@ -496,9 +503,12 @@ namespace Velneto.LandeTor.UI.Main_Components.DocumentDistribution.DiagnosticRep
                                 pairDistributerDSCs.Key.Audit();
                                 CheckFailures(pairDistributerDSCs, lastCompletedStepIndex);
 
+                                lock (mLockRows)
                                 foreach (DataSetContainer dsc in pairDistributerDSCs.Value.List)
                                 {
-                                    DataRow row = mDicDSCtoDataRow[dsc];
+                                    DataRow row = GetRow(dsc);
+                                    if (row == null)
+                                        continue;
                                     // A row already marked Failed by CheckFailures keeps its
                                     // status and message and is counted as a failure here.
                                     if (!row[strDistributionStatus].Equals(strFailed))
@@ -516,10 +526,11 @@ namespace Velneto.LandeTor.UI.Main_Components.DocumentDistribution.DiagnosticRep
                             // failed, and stops the window from closing on its own so the errors
                             // stay visible.
                             mCloseAfterDistribute = false;
+                            lock (mLockRows)
                             foreach (DataSetContainer dsc in pairDistributerDSCs.Value.List)
                             {
-                                DataRow row = mDicDSCtoDataRow[dsc];
-                                if (!row[strDistributionStatus].Equals(strFailed))
+                                DataRow row = GetRow(dsc);
+                                if (row != null && !row[strDistributionStatus].Equals(strFailed))
                                 {
                                     row[strDistributionStatus] = strFailed;
                                     row[strOutput] = String.Format("{0}: {1}{2}{3}", strFailed, distributionSteps[lastCompletedStepIndex], Environment.NewLine, ex.ToString());
@@ -533,9 +544,11 @@ namespace Velneto.LandeTor.UI.Main_Components.DocumentDistribution.DiagnosticRep
                         // queues itself.
                         if (!mExit)
                         {
+                            lock (mLockRows)
                             foreach (DataSetContainer dsc in pairDistributerDSCs.Value.List)
                             {
-                                mDicDSCtoDataRow.Remove(dsc);
+                                if (dsc != null)
+                                    mDicDSCtoDataRow.Remove(dsc);
                             }
 
                             Interlocked.Decrement(ref mEnqeuedCounter);
@@ -569,12 +582,13 @@ namespace Velneto.LandeTor.UI.Main_Components.DocumentDistribution.DiagnosticRep
             DiagnosticReportDistributer distributer = pairDistributerDSCs.Key;
             DataSetContainerList lDSCList = pairDistributerDSCs.Value;
 
+            lock (mLockRows)
             for (int i = 0; i < distributer.Errors.Length; i++)
             {
                 if (!String.IsNullOrEmpty(distributer.Errors[i]))
                 {
-                    DataRow row = mDicDSCtoDataRow[lDSCList.List[i]];
-                    if (!row[strDistributionStatus].Equals(strFailed))
+                    DataRow row = GetRow(lDSCList.List[i]);
+                    if (row != null && !row[strDistributionStatus].Equals(strFailed))
                     {
                         row[strDistributionStatus] = strFailed;
                         row[strOutput] = String.Format("{0}: {1}{2}{3}", strFailed, distributionSteps[lastStep], Environment.NewLine, distributer.Errors[i]);
@@ -582,6 +596,14 @@ namespace Velneto.LandeTor.UI.Main_Components.DocumentDistribution.DiagnosticRep
                     }
                 }
             }
+        }
+
+        private DataRow GetRow(DataSetContainer dsc)
+        {
+            DataRow row = null;
+            if (dsc != null)
+                mDicDSCtoDataRow.TryGetValue(dsc, out row);
+            return row;
         }
 
         private void TryAutoClose()
