@@ -537,8 +537,11 @@ namespace Velneto.LandeTor.UI.Main_Components.DocumentDistribution.DiagnosticRep
         {
             decimal row;
             // Reads the Version column of the first selected row, not a row index, and returns -1
-            // when that value does not parse as a decimal. It throws if no row is selected, so
-            // SetData must have selected a row first.
+            // when no row is selected or that value does not parse as a decimal.
+            if (ugDistributionList.Selected.Rows.Count == 0)
+            {
+                return -1;
+            }
             if (decimal.TryParse(((DataRowView)ugDistributionList.Selected.Rows[0].ListObject).Row[strVersion].ToString(), out row))
             {
                 return row;
