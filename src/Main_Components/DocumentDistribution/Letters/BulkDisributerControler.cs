@@ -503,7 +503,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DocumentDistribution.Letters
                             continue;
                         }
 
-                        Logger.Log(124625, "Starting document creation for patient: " + ((DataSetContainer)(mDistributionTable.Rows[i][DSC])).patientDetail.PATIENT[0].PATIENT_PERSON_KEY);
+                        Logger.Log(124625, "Starting document creation for patient: " + (((DataSetContainer)(mDistributionTable.Rows[i][DSC])).patientDetail != null && ((DataSetContainer)(mDistributionTable.Rows[i][DSC])).patientDetail.PATIENT.Count > 0 ? ((DataSetContainer)(mDistributionTable.Rows[i][DSC])).patientDetail.PATIENT[0].PATIENT_PERSON_KEY.ToString() : "not defined"));
 
                         ResultType retVal = new ResultType();
 
@@ -910,7 +910,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DocumentDistribution.Letters
         private void SetFinishedStatusToProcessingRows(int processRows)
         {
             Logger.Log(124705, "SetFinishedStatusToProcessingRows entered.");
-            for (int i = mDistributionTable.Rows.Count - processRows; i < mDistributionTable.Rows.Count; ++i)
+            for (int i = Math.Max(0, mDistributionTable.Rows.Count - processRows); i < mDistributionTable.Rows.Count; ++i)
             {
                 if (mDistributionTable.Rows[i][Status].ToString() == EnumExtensions.GetTranslatedName(DistributionStatus.Processing))
                 {
@@ -924,7 +924,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DocumentDistribution.Letters
         private void SetFailedToSentToServerStatusToProcessingRows(int processRows, string message)
         {
             Logger.Log(124705, "SetFailedToSentToServerStatusToProcessingRows entered.");
-            for (int i = mDistributionTable.Rows.Count - processRows; i < mDistributionTable.Rows.Count; ++i)
+            for (int i = Math.Max(0, mDistributionTable.Rows.Count - processRows); i < mDistributionTable.Rows.Count; ++i)
             {
                 if (mDistributionTable.Rows[i][Status].ToString() == EnumExtensions.GetTranslatedName(DistributionStatus.Processing))
                 {
@@ -1397,6 +1397,8 @@ namespace Velneto.LandeTor.UI.Main_Components.DocumentDistribution.Letters
                         if (docToGenerateDetails != null)
                         {
                             byte[] document = null;
+                            try
+                            {
                             // Word is used only when it is installed, not replaced by the Adobe
                             // setting, and a reporting system was created; every other case falls
                             // back to the Aspose helper.
@@ -1421,6 +1423,14 @@ namespace Velneto.LandeTor.UI.Main_Components.DocumentDistribution.Letters
                                                                   false,
                                                                   ref exceptionResult,
                                                                   ref retType);
+                            }
+                            }
+                            catch (Exception ex)
+                            {
+                                Logger.Log(124445, "Document generation exception: " + ex.ToString());
+                                document = null;
+                                exceptionResult = ex.ToString();
+                                retType = ResultType.ErrorWithResult;
                             }
                             // Publishing the result is what releases the distribute thread waiting
                             // in CreateDistributionData; a result is added even when document is
