@@ -261,6 +261,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DocumentDistribution
             EventHelper.UnRegisterEvent(rdbDiagnosticReports, "CheckedChanged", new EventHandler(rdbDistributionType_CheckedChanged));
             EventHelper.UnRegisterEvent(rdbOrderRequisitions, "CheckedChanged", new EventHandler(rdbDistributionType_CheckedChanged));
             EventHelper.UnRegisterEvent(rdbPatientLetters, "CheckedChanged", new EventHandler(rdbDistributionType_CheckedChanged));
+            if (FormIsClosed != null) FormIsClosed(this, e);
         }
 
         private void SetDistributionTypeRadioButton(string historyDistributionType)
