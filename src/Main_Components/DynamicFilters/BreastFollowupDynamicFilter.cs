@@ -73,6 +73,10 @@ namespace Velneto.LandeTor.UI.Main_Components.DynamicFilters
                     var tabPage = tabControl.TabPages[index].Controls[0] as DataWindow.DataWindowBase.DataWindow;
 
                     DataWindow.DataWindowBase.CustomControls.Combobox combobox = GetControlByName(tabPage, "cbxBiradsKey1") as DataWindow.DataWindowBase.CustomControls.Combobox;
+                    if (combobox == null || combobox.SelectedValue == null || string.IsNullOrEmpty(combobox.SelectedValue.ToString()))
+                    {
+                        return new string[] { };
+                    }
 
                     Datastore.WebReference.BreastImagingFollowup dataSet = new Datastore.WebReference.BreastImagingFollowup();
                     dataSet = (Datastore.WebReference.BreastImagingFollowup)Datastore.RISDataStore.getInstance().getLookupTable(dataSet.DataSetName);
