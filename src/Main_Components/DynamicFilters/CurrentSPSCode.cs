@@ -45,9 +45,9 @@ namespace Velneto.LandeTor.UI.Main_Components.DynamicFilters
 
             if (activeForm is Main_Components.DataWindowViewers.ContextAwareForm)
             {
-                // CurrentContext is dereferenced before the DSC null check, so a form without a
-                // context throws here.
-                DataSetContainer dsc = ((activeForm as Main_Components.DataWindowViewers.ContextAwareForm).CurrentContext.DSC);
+                // A form without a current context yields no DSC and so an empty list.
+                var currentContext = (activeForm as Main_Components.DataWindowViewers.ContextAwareForm).CurrentContext;
+                DataSetContainer dsc = currentContext != null ? currentContext.DSC : null;
 
                 if (dsc != null)
                 {
