@@ -564,8 +564,8 @@ namespace Velneto.LandeTor.UI.Main_Components.FilmManagement
                                         System.Drawing.Point CenterRightPoint = new System.Drawing.Point(RectCurrentCell.X + RectCurrentCell.Width - 220,
                                             RectCurrentCell.Y + 202);
 
-                                        //translate it to screen coordinates and store it
-                                        System.Drawing.Point ScreenPointOne = this.PointToScreen(CenterRightPoint);
+                                        //the markers are children of the form, so keep it in client coordinates
+                                        System.Drawing.Point ScreenPointOne = CenterRightPoint;
 
                                         // The second point sits 15 pixels further right than the
                                         // first, at (195, 242) for the same cell. Only the exam
@@ -574,7 +574,7 @@ namespace Velneto.LandeTor.UI.Main_Components.FilmManagement
                                         System.Drawing.Point OneXLeftPoint = new System.Drawing.Point(RectCurrentCell.X + RectCurrentCell.Width - 205,
                                             RectCurrentCell.Y + 202);
 
-                                        System.Drawing.Point ScreenPointTwo = this.PointToScreen(OneXLeftPoint);
+                                        System.Drawing.Point ScreenPointTwo = OneXLeftPoint;
 
                                         //Find which cell has invalid data, activate the X right there
                                         if (currCell.Column.Header.Caption == MODALITY)
