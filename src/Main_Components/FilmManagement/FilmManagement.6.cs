@@ -448,7 +448,7 @@ namespace Velneto.LandeTor.UI.Main_Components.FilmManagement
             Boolean isGroupOnLoan = false;
             if (groupRow != null)
             {
-                isGroupOnLoan = !groupRow.Tag.ToString().ToUpper().Contains("ON LOAN") || !groupRow.Tag.ToString().ToUpper().Contains(" NOT ");
+                isGroupOnLoan = groupRow.Tag.ToString().ToUpper().Contains("ON LOAN") && !groupRow.Tag.ToString().ToUpper().Contains(" NOT ");
             }
             return isGroupOnLoan;
 
