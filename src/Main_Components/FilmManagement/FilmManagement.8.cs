@@ -257,9 +257,9 @@ namespace Velneto.LandeTor.UI.Main_Components.FilmManagement
             e.Layout.Bands[0].Columns[GridDriverDS.Columns[PatientFolderDS.PPS.PPS_CODE_KEYColumn.ColumnName].ColumnName].Header.Caption = PPS_CODE;
             e.Layout.Bands[0].Columns[GridDriverDS.Columns[PatientFolderDS.PPS.PPS_CODE_KEYColumn.ColumnName].ColumnName].Style = ColumnStyle.DropDownList;
 
-            // Column visibility follows the user preference flag exactly as it is stored.
+            // Column visibility follows the user preference flag: the column is hidden when showing is not wanted.
             e.Layout.Bands[0].Columns[GridDriverDS.Columns[PatientFolderDS.PPS.PPS_CODE_KEYColumn.ColumnName].ColumnName].Hidden =
-                UserPreferenceContainer.getInstance().FilmManagementShowProcedures;
+                !UserPreferenceContainer.getInstance().FilmManagementShowProcedures;
 
             // Loan status
             LoanedFilmStatus loanedFilmStatusDS = new LoanedFilmStatus();
