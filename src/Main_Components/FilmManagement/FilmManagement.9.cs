@@ -349,7 +349,7 @@ namespace Velneto.LandeTor.UI.Main_Components.FilmManagement
                         {
                             e.SuppressKeyPress = true;
                             //If the current row is a group by row, reset the active row; fixes bug with pressing enter twice after deleting the grid
-                            if (ultraGrid1.ActiveRow.IsGroupByRow)
+                            if ((ultraGrid1.ActiveRow == null || ultraGrid1.ActiveRow.IsGroupByRow) && editModeRow != null)
                             {
                                 // A group-by row can be active after a delete. Restoring
                                 // editModeRow makes the commit below act on the row that was being
