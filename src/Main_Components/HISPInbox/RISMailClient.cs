@@ -60,6 +60,7 @@ namespace Velneto.LandeTor.UI.Main_Components.HISPInbox
         private EAttachment mCurrentAttachment = null;
         private string[] credentials = null;
         private Dictionary<Label, EAttachment> attachmentLabels = new Dictionary<Label, EAttachment>();
+        private Label attachmentsHeaderLabel = null;
         private RISForm mSearchForm = null;
         private MailboxType mMailboxType = MailboxType.Inbox;
 
@@ -239,6 +240,12 @@ namespace Velneto.LandeTor.UI.Main_Components.HISPInbox
                 l.Parent.Controls.Remove(l);
             }
             attachmentLabels = new Dictionary<Label, EAttachment>();
+            if (attachmentsHeaderLabel != null)
+            {
+                attachmentsPanel.Controls.Remove(attachmentsHeaderLabel);
+                attachmentsHeaderLabel.Dispose();
+                attachmentsHeaderLabel = null;
+            }
             Point pnt = new Point(INITIAL_ATTACHMENT_LABEL_X, 0);
             if (eAttachment == null)
             {
@@ -257,6 +264,7 @@ namespace Velneto.LandeTor.UI.Main_Components.HISPInbox
             label.AutoSize = true;
             label.Location = pnt;
             label.Text = "Attachments:";
+            attachmentsHeaderLabel = label;
             attachmentsPanel.Controls.Add(label);
             if (label.Location.X + label.Width + ATTACHMENT_LABEL_SPACING > attachmentsPanel.Width - SCROLLBAR_WIDTH)
             {
