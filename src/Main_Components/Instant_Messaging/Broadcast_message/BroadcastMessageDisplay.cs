@@ -131,7 +131,7 @@ namespace Velneto.LandeTor.UI.Main_Components.Instant_Messaging.Broadcast_messag
                 BroadcastMessageStatusKey = (bStatus != null) ? bStatus.BroadcastMessageStatusKey : 0;
                 Recipients = result.Recipients;
                 SenderPersonKey = result.SenderPersonKey;
-                SenderName = result.Person.FirstName + ' '+ result.Person.LastName;
+                SenderName = (result.Person != null) ? result.Person.FirstName + ' ' + result.Person.LastName : string.Empty;
                 Title = result.Title;
                 Content = result.Content;
                 Priority = (MessagePriority)result.Priority;
