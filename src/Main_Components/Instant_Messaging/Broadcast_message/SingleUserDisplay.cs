@@ -98,7 +98,17 @@ namespace Velneto.LandeTor.UI.Main_Components.Instant_Messaging.Broadcast_messag
         {
             // Identity is the person key alone, so two entries for the same person compare equal
             // even if their name or role fields differ.
-            return this.UserPersonKey == other.UserPersonKey;
+            return other != null && this.UserPersonKey == other.UserPersonKey;
+        }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as SingleUserDisplay);
+        }
+
+        public override int GetHashCode()
+        {
+            return UserPersonKey.GetHashCode();
         }
     }
 }
