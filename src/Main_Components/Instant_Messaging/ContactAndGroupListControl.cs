@@ -567,6 +567,17 @@ namespace Velneto.LandeTor.UI.Main_Components.Instant_Messaging
                 m_dicOfGroups.Remove(groupName);
             }
         }
+        private void removeGroupAndSubGroupsFromDicOfGroups(TreeNodeCS groupNode)
+        {
+            removeFromDicOfGroups(groupNode.Text);
+            foreach (TreeNodeCS child in groupNode.Nodes)
+            {
+                if (child.Tag.Equals(TAG_GROUP))
+                {
+                    removeGroupAndSubGroupsFromDicOfGroups(child);
+                }
+            }
+        }
         #endregion //Dictionary of groups
 
         #region ContextMenuStrip
@@ -1235,11 +1246,11 @@ namespace Velneto.LandeTor.UI.Main_Components.Instant_Messaging
                         if (((TreeView)node.TreeView) != null)
                         {
                             node.Remove();
-                            // Only the removed group's own name leaves the dictionary, after the
-                            // node is already detached.
+                            // The removed group's name and the names of all its subgroups leave
+                            // the dictionary, after the node is already detached.
                             if (node.Tag.Equals(TAG_GROUP))
                             {
-                                this.removeFromDicOfGroups(node.Text);
+                                this.removeGroupAndSubGroupsFromDicOfGroups(node);
                             }
                         }
                     }
