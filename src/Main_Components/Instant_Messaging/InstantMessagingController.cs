@@ -307,9 +307,12 @@ namespace Velneto.LandeTor.UI.Main_Components.Instant_Messaging
             if (sDistance != string.Empty)
             {
                 string[] substrings = sDistance.Split(',');
-                if (!substrings[0].IsNullEmptyOrSpaces())
+                foreach (string substring in substrings)
                 {
-                    list.Add(Int32.Parse(substrings[0]));
+                    if (!substring.IsNullEmptyOrSpaces())
+                    {
+                        list.Add(Int32.Parse(substring));
+                    }
                 }
             }
             return list;
