@@ -244,7 +244,7 @@ namespace Velneto.LandeTor.UI.Main_Components.Instant_Messaging
             }
             if (splittersList != null)
             {
-                if (splittersList != null && splittersList.Count < 0)
+                if (splittersList != null && splittersList.Count > 0)
                 {
                     splitContainerMainSplit.SplitterDistance = splittersList[0];
                 }
