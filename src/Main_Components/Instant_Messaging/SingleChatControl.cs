@@ -695,6 +695,7 @@ namespace Velneto.LandeTor.UI.Main_Components.Instant_Messaging
             currentChatContactsCtl.StartChatWithContact -= startNewChatWithContact;
             ultraExpandableGroupBoxForChat.ExpandedStateChanging -= ultraExpandableGroupBox_ExpandedStateChanging;
             currentChatContactsCtl.PresentDetailsOfUser -= presentDetailsOfUser;
+            base.Dispose();
         }
 
         protected override void Dispose(bool disposing)
