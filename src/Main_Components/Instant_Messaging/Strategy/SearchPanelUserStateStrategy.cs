@@ -133,7 +133,7 @@ namespace Velneto.LandeTor.UI.Main_Components.Instant_Messaging.Strategy
             else // the textSearchPanel is of type by resourcekey(not SpecialHanfling)
             {
                 // A resource key is turned into a person key through the cached lookup table. If
-                // no resource row matches, m_ParticipantKeySearch keeps its previous value.
+                // no resource row matches, the selection is cleared as if nothing were selected.
                 ApplicationUser AUDS = new ApplicationUser();
                 AUDS = (ApplicationUser)RISDataStore.getInstance().getLookupTable(AUDS.DataSetName);
                 ApplicationUser.RESOURCE_IDRow resourceRow = (AUDS.RESOURCE_ID.FindByRESOURCE_ID_KEY(decimal.Parse(senderAsSearchPanel.SelectedKeyResolved.ToString())));
@@ -141,6 +141,13 @@ namespace Velneto.LandeTor.UI.Main_Components.Instant_Messaging.Strategy
                 {
                     ApplicationUser.PERSONRow personRow = (AUDS.PERSON.FindByPERSON_KEY(resourceRow.PERSON_KEY));
                     m_ParticipantKeySearch = (long)personRow.PERSON_KEY;
+                }
+                else
+                {
+                    m_ParticipantKeySearch = 0;
+                    m_ParticipantStateStr = string.Empty;
+                    updateStrategyTextAndImage(m_ParticipantStateStr, null);
+                    return;
                 }
             }
 
