@@ -1062,7 +1062,7 @@ namespace Velneto.LandeTor.UI.Main_Components.LinkStudies
         {
             bool bIsOpened = false;
 
-            if (frmLinkForm != null && rcContext != null && (frmLinkForm.CurrentContext.PPSKEY == rcContext.PPSKEY || frmLinkForm.CurrentContext.LinkedID == rcContext.LinkedID))
+            if (frmLinkForm != null && rcContext != null && (frmLinkForm.CurrentContext.PPSKEY == rcContext.PPSKEY || (frmLinkForm.CurrentContext.LinkedID == rcContext.LinkedID && rcContext.LinkedID != 0 && rcContext.LinkedID != -1)))
             {
                 bIsOpened = true;
             }
