@@ -478,7 +478,7 @@ namespace Velneto.LandeTor.UI.Main_Components.LinkStudies
                 if (row.Cells.Exists(strDisabledColumnName) && row.Cells[strDisabledColumnName].Column.DataType == typeof(bool))
                 {
                     // True in the given column makes the row NoEdit, which the click and space
-                    // handlers both ignore. False makes it Disabled. Rows lacking the column, or
+                    // handlers both ignore. False makes it editable. Rows lacking the column, or
                     // where it is not boolean, keep their activation.
                     if ((bool)row.Cells[strDisabledColumnName].Value)
                     {
@@ -486,7 +486,7 @@ namespace Velneto.LandeTor.UI.Main_Components.LinkStudies
                     }
                     else
                     {
-                        row.Activation = Activation.Disabled;
+                        row.Activation = Activation.AllowEdit;
                     }
                 }
             }
