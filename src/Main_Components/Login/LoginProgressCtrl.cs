@@ -50,8 +50,9 @@ namespace Velneto.LandeTor.UI.Main_Components.Login
             if (tmr != null && tmr.Enabled) return;
 
             
-            // Elapsed is raised on a thread-pool thread, because no SynchronizingObject is set.
+            // Elapsed is marshalled to the control's thread through SynchronizingObject.
             tmr = new System.Timers.Timer();
+            tmr.SynchronizingObject = this;
             cpb.Value = 0;
             tmr.Enabled = true;
             tmr.Interval = 20d;
