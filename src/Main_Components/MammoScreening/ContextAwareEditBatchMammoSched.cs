@@ -45,6 +45,7 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
         private bool _isWorkingOnNewBatch;
         private bool _mbKillProgress;
         private int _miCounter;
+        private bool _mbPrintCancelled;
         private ProgressBarWindow pBarWindow;
 
         // Holders for populated data
@@ -405,6 +406,7 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
                     if (batchKey > 0)
                     {
                         PrintLayLettersForBatch(batchKey);
+                        if (_mbPrintCancelled) return;
                     }
                 }
                 
@@ -429,6 +431,7 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
         {
             string docType = GUIConfiguration.getInstance().DocumentTypeLetter;
             _mbKillProgress = false;
+            _mbPrintCancelled = false;
             _miCounter = 0;
 
             // Start a new thread to do the print progress bar
@@ -560,6 +563,7 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
                                 // The marker is stored so that a later picker that has already
                                 // been disposed also stops the run.
                                 DocumentPickerDialog.sSelectedPrinter = "Cancel_Click";
+                                _mbPrintCancelled = true;
                                 if (!dpd.IsDisposed) dpd.Dispose();
                                 break; //user clicked Cancel, don't print anything else
                             }
@@ -573,6 +577,7 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
                         }
                         else
                         {
+                            _mbPrintCancelled = true;
                             break; //user clicked close, don't print anything else
                         }
                     }
@@ -721,10 +726,10 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
         /// <param name="e"></param>
         private void AddAllPatientsToBatchClick(object sender, EventArgs e)
         {
-            // The grid row's Index is used as the row position in _currAvailablePatientList, so
-            // the grid rows and the table rows must stay in the same order. The rows are gathered
-            // into a list first because each removal shifts the positions of the rows after it.
-            List<DataRow> selectedRows = (from UltraGridRow curr in ugPatientsAvailable.Rows.GetFilteredInNonGroupByRows() select _currAvailablePatientList.Rows[curr.Index]).ToList();
+            // Each grid row's bound DataRowView gives its row in _currAvailablePatientList. The
+            // rows are gathered into a list first because each removal shifts the positions of
+            // the rows after it.
+            List<DataRow> selectedRows = (from UltraGridRow curr in ugPatientsAvailable.Rows.GetFilteredInNonGroupByRows() select ((DataRowView)curr.ListObject).Row).ToList();
             foreach (DataRow dr in selectedRows)
             {
                 // A DataRow can belong to only one table, so a new row is built from its values
@@ -744,7 +749,7 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
         /// <param name="e"></param>
         private void RemoveAllPatientsFromBatchClick(object sender, EventArgs e)
         {
-            List<DataRow> selectedRows = (from UltraGridRow curr in ugPatientsInBatch.Rows.GetFilteredInNonGroupByRows() select _currInBatchPatientList.Rows[curr.Index]).ToList();
+            List<DataRow> selectedRows = (from UltraGridRow curr in ugPatientsInBatch.Rows.GetFilteredInNonGroupByRows() select ((DataRowView)curr.ListObject).Row).ToList();
             foreach (DataRow dr in selectedRows)
             {
                 _currAvailablePatientList.Rows.Add(dr.ItemArray);
@@ -764,9 +769,8 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
         /// <param name="e"></param>
         private void AddOnePatientToBatchClick(object sender, EventArgs e)
         {
-            // Unlike the index-based handlers, this looks each row up by MAMMO_PATIENT_KEY, so
-            // sorting or filtering the grid does not matter. The key must still be present in the
-            // table.
+            // This looks each row up by MAMMO_PATIENT_KEY, so sorting or filtering the grid does
+            // not matter. The key must still be present in the table.
             List<DataRow> selectedRows = (from UltraGridRow currRow in ugPatientsAvailable.Selected.Rows select _currAvailablePatientList.Select("MAMMO_PATIENT_KEY = '" + currRow.Cells["MAMMO_PATIENT_KEY"].Value + "'")[0]).ToList();
             foreach (DataRow dr in selectedRows)
             {
@@ -783,7 +787,7 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
         /// <param name="e"></param>
         private void RemoveOnePatientFromBatchClick(object sender, EventArgs e)
         {
-            List<DataRow> selectedRows = (from UltraGridRow currRow in ugPatientsInBatch.Selected.Rows select _currInBatchPatientList.Rows[currRow.Index]).ToList();
+            List<DataRow> selectedRows = (from UltraGridRow currRow in ugPatientsInBatch.Selected.Rows select ((DataRowView)currRow.ListObject).Row).ToList();
             foreach (DataRow dr in selectedRows)
             {
                 _currAvailablePatientList.Rows.Add(dr.ItemArray);
@@ -1005,8 +1009,10 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
             {
                 pBarWindow = new ProgressBarWindow();
                 pBarWindow.StartPosition = FormStartPosition.CenterParent;
+                _workerError = null;
                 backgroundWorker.RunWorkerAsync(patientKeys);
                 pBarWindow.ShowDialog();     //setting as a modal dialog disables interaction with this parent window (this calling class) but the backgroundWorker continues to work	
+                if (_workerError != null) throw new InvalidOperationException(_workerError.Message, _workerError);
             }
             // On the background path this runs only after ShowDialog returns, which happens once
             // RunWorkerCompleted has closed pBarWindow, so by then the worker has finished every
@@ -1026,6 +1032,7 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
         int recordsProcessed = 0;
         int processInterval = 0;
         int recordsTotal = 0;
+        private Exception _workerError;
 
 
         /// <summary>
@@ -1090,6 +1097,7 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
         /// <param name="e"></param>
         private void backgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            _workerError = e.Error;
             pBarWindow.Close();
         }
         #endregion background worker
