@@ -392,7 +392,8 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
                         // found. The value goes into row 0 of the first table.
                         if (strModifier != "" && searchMod != "")
                         {
-                            aDS.Tables[0].Columns.Add(strModifier);
+                            if (!aDS.Tables[0].Columns.Contains(strModifier))
+                                aDS.Tables[0].Columns.Add(strModifier);
                             aDS.Tables[0].Rows[0][strModifier] = searchMod;
                         }
                     }
@@ -1089,6 +1090,9 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
                         meSavingType = GroupSaveType.AddToGroup;
                         pBar.Visible = true;
                         btnCancelSave.Enabled = true;
+                        btnAddToGroup.Enabled = false;
+                        btnOK.Enabled = false;
+                        btnClose.Enabled = false;
                         // The existing group's key is passed as the worker argument, and
                         // mdAddToGroupKey also holds it for the rollback.
                         backgroundWorkerAddToGroup.RunWorkerAsync(group);
@@ -1252,6 +1256,7 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
                     RISDataStore.getInstance().RemoveImportFromGroup(getSelectedPatientsIDs().ToArray(), mdAddToGroupKey);
                 }
             }
+            btnAddToGroup.Enabled = true;
             btnOK.Enabled = true;
             btnClose.Enabled = true;
             btnCancelSave.Enabled = false;
