@@ -388,6 +388,7 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
                 mdsSlots.RejectChanges();
                 mBatchKey = batchKey;
                 mPrint = cbxPrintLetters.Checked;
+                this.DialogResult = System.Windows.Forms.DialogResult.OK;
                 Close();
             }
         }
@@ -411,9 +412,9 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
 
             ugTimeSlots.DisplayLayout.Bands[0].Columns[this.mdsSlots.MAMMO_DEFAULT_TIMESLOT.MAMMO_DEFAULT_TIMESLOT_KEYColumn.ColumnName].Hidden = true;
             ugTimeSlots.DisplayLayout.Bands[0].Columns[this.mdsSlots.MAMMO_DEFAULT_TIMESLOT.SEQUENCE_IDColumn.ColumnName].Hidden = true;
-            // "hh" is the 12-hour hour, so 14:30 shows as 02:30.
-            ugTimeSlots.DisplayLayout.Bands[0].Columns[this.mdsSlots.MAMMO_DEFAULT_TIMESLOT.FROM_TIMEColumn.ColumnName].Format = "hh:mm";
-            ugTimeSlots.DisplayLayout.Bands[0].Columns[this.mdsSlots.MAMMO_DEFAULT_TIMESLOT.TO_TIMEColumn.ColumnName].Format = "hh:mm";
+            // "HH" is the 24-hour hour, so 14:30 shows as 14:30.
+            ugTimeSlots.DisplayLayout.Bands[0].Columns[this.mdsSlots.MAMMO_DEFAULT_TIMESLOT.FROM_TIMEColumn.ColumnName].Format = "HH:mm";
+            ugTimeSlots.DisplayLayout.Bands[0].Columns[this.mdsSlots.MAMMO_DEFAULT_TIMESLOT.TO_TIMEColumn.ColumnName].Format = "HH:mm";
             ugTimeSlots.DisplayLayout.Bands[0].Columns[this.mdsSlots.MAMMO_DEFAULT_TIMESLOT.LAST_UPDATEDColumn.ColumnName].Hidden = true;
             ugTimeSlots.DisplayLayout.Bands[0].Columns[this.mdsSlots.MAMMO_DEFAULT_TIMESLOT.ACTIVEColumn.ColumnName].Hidden = true;
 
@@ -702,7 +703,7 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
             // 
             this.btnRemove.AccessibleName = "JustTranslate";
             this.btnRemove.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnRemove.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.btnRemove.DialogResult = System.Windows.Forms.DialogResult.None;
             this.btnRemove.Location = new System.Drawing.Point(195, 365);
             this.btnRemove.Name = "btnRemove";
             this.btnRemove.Size = new System.Drawing.Size(75, 23);
@@ -715,7 +716,7 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
             // 
             this.btnAdd.AccessibleName = "JustTranslate";
             this.btnAdd.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnAdd.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.btnAdd.DialogResult = System.Windows.Forms.DialogResult.None;
             this.btnAdd.Location = new System.Drawing.Point(114, 365);
             this.btnAdd.Name = "btnAdd";
             this.btnAdd.Size = new System.Drawing.Size(75, 23);
@@ -993,7 +994,7 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
             // 
             this.btnOK.AccessibleName = "JustTranslate";
             this.btnOK.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnOK.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.btnOK.DialogResult = System.Windows.Forms.DialogResult.None;
             this.btnOK.Location = new System.Drawing.Point(233, 3);
             this.btnOK.Name = "btnOK";
             this.btnOK.Size = new System.Drawing.Size(75, 23);

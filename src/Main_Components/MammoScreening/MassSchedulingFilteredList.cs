@@ -255,8 +255,8 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
 
 			ugTimeSlots.DisplayLayout.Bands[0].Columns[resultDs.MAMMO_DEFAULT_TIMESLOT.MAMMO_DEFAULT_TIMESLOT_KEYColumn.ColumnName].Hidden = true;
 			ugTimeSlots.DisplayLayout.Bands[0].Columns[resultDs.MAMMO_DEFAULT_TIMESLOT.SEQUENCE_IDColumn.ColumnName].Hidden = true;
-			ugTimeSlots.DisplayLayout.Bands[0].Columns[resultDs.MAMMO_DEFAULT_TIMESLOT.FROM_TIMEColumn.ColumnName].Format = "hh:mm";
-			ugTimeSlots.DisplayLayout.Bands[0].Columns[resultDs.MAMMO_DEFAULT_TIMESLOT.TO_TIMEColumn.ColumnName].Format = "hh:mm";
+			ugTimeSlots.DisplayLayout.Bands[0].Columns[resultDs.MAMMO_DEFAULT_TIMESLOT.FROM_TIMEColumn.ColumnName].Format = "HH:mm";
+			ugTimeSlots.DisplayLayout.Bands[0].Columns[resultDs.MAMMO_DEFAULT_TIMESLOT.TO_TIMEColumn.ColumnName].Format = "HH:mm";
 			ugTimeSlots.DisplayLayout.Bands[0].Columns[resultDs.MAMMO_DEFAULT_TIMESLOT.LAST_UPDATEDColumn.ColumnName].Hidden = true;
 			ugTimeSlots.DisplayLayout.Bands[0].Columns[resultDs.MAMMO_DEFAULT_TIMESLOT.ACTIVEColumn.ColumnName].Hidden = true;
 
