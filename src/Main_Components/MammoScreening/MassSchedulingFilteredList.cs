@@ -422,7 +422,7 @@ namespace Velneto.LandeTor.UI.Main_Components.MammoScreening
 
 				DataTable tbl = (DataTable)this.ugModalities.DataSource;
                 // Only ticked rows count. The literal column name must match ENABLED_COLUMN_NAME.
-                DataRow[] ModalityRows = tbl.Select("Enabled = true");
+                DataRow[] ModalityRows = tbl == null ? new DataRow[0] : tbl.Select("Enabled = true");
 				List<Decimal> Modalities = new List<decimal>();
 				if (ModalityRows.Length<1)
 				{
