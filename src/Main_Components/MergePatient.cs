@@ -575,14 +575,16 @@ namespace Velneto.LandeTor.UI.Main_Components
             try
             {
                 // Lookup by ID alone; decimal.MinusOne is passed as the issuer key. If the call
-                // faults, mDSC keeps the previous patient, and the checks below run against that
-                // data.
+                // faults, the ID is marked invalid and the checks below are skipped.
                 mDSC = RISDataStore.getInstance().getPatientDetailByPatientID(txtb.Text.ToString(), decimal.MinusOne);
             }
             catch (SoapException soapEx)
             {
                 Logger.Log(100528, "R2UI - MergePatient: patIdCheckOnTextBoxLeave - Message: " + soapEx.ToString());
                 VSDebug.WriteLine("Invalid Patient ID");
+                errorProviderFixed1.SetErrorLongDuration(txtb, "Invalid Patient ID");
+                this.manageMergeButtonState();
+                return;
             }
 
             invalidDoSearchPossible = false;
