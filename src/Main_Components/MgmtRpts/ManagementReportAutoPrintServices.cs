@@ -60,8 +60,7 @@ namespace Velneto.LandeTor.UI.Main_Components.MgmtRpts {
                     // multiple SPS rows is one of several selected.
                     if (_Context.SiteWorklistKey<0 || (_Context.DSC!=null && (
                         !(_Context.DSC.spsDetail==null || 
-                        _Context.DSC.spsDetail.SPS.Rows.Count<=1 ||
-                        multiContext) 
+                        _Context.DSC.spsDetail.SPS.Rows.Count<=1) 
                         ||
                         (_Context.DSC.ppsDetail!=null && _Context.DSC.ppsDetail.PPS.Rows.Count>1 && !multiContext)))) 
                     //if its an order implies either more than one procedure step selected for an order or more than one procedure steps available in an order(withoutmaking any selection in inbox)
