@@ -133,6 +133,9 @@ namespace Velneto.LandeTor.UI.Main_Components.MgmtRpts
             // this form's handler on every later load.
             RISDataStore.getInstance().GetScheduledManagementReportsCompleted -= new GetScheduledManagementReportsCompletedEventHandler(ManagementReportsForm_GetScheduledManagementReportsCompleted);
 
+            if (e.Error != null || e.Cancelled)
+                return;
+
             m_dsScheduleMgmtRpt = e.Result;
             m_ctlScheduleMgmt_ScheduleManagementReportUpdateEvent(m_dsScheduleMgmtRpt);
 
@@ -182,9 +185,11 @@ namespace Velneto.LandeTor.UI.Main_Components.MgmtRpts
             }
             else
             {
-                // Repeated requests before data arrives add another placeholder with the same key;
-                // only one is removed on completion.
-                UltraTab tabManageExports = this.utcManageAndSchedule.Tabs.Add("RetrievingData[ManageScheduleReports]", 
+                // Repeated requests before data arrives reuse the existing placeholder, which the
+                // completion handler removes.
+                UltraTab tabManageExports = this.utcManageAndSchedule.Tabs.Exists("RetrievingData[ManageScheduleReports]")
+                    ? this.utcManageAndSchedule.Tabs["RetrievingData[ManageScheduleReports]"]
+                    : this.utcManageAndSchedule.Tabs.Add("RetrievingData[ManageScheduleReports]", 
                     GUIIntercept.ApplyTranslation("Retrieving Data... (Manage Schedule Reports)"));
                 utcManageAndSchedule.SelectedTab = tabManageExports;
             }
@@ -222,7 +227,9 @@ namespace Velneto.LandeTor.UI.Main_Components.MgmtRpts
             }
             else
             {
-                UltraTab tabManageExports = this.utcManageAndSchedule.Tabs.Add("RetrievingData[ScheduleReportsLog]", 
+                UltraTab tabManageExports = this.utcManageAndSchedule.Tabs.Exists("RetrievingData[ScheduleReportsLog]")
+                    ? this.utcManageAndSchedule.Tabs["RetrievingData[ScheduleReportsLog]"]
+                    : this.utcManageAndSchedule.Tabs.Add("RetrievingData[ScheduleReportsLog]", 
                     GUIIntercept.ApplyTranslation("Retrieving Data... (Schedule Reports Log/Audit)"));
                 utcManageAndSchedule.SelectedTab = tabManageExports;
             }
