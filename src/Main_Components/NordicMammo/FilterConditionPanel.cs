@@ -29,6 +29,7 @@ namespace Velneto.LandeTor.UI.Main_Components.NordicMammo
         public FilterConditionPanel(bool displaySetupOptions, MammoFilterField field)
         {
             InitializeComponent();
+            DisplayPanel = visibleCheckbox.Checked;
 
             if (field != null)
             {
