@@ -301,8 +301,8 @@ namespace Velneto.LandeTor.UI.Main_Components.NordicMammo
                 if (filters.Count() > 0)
                 {//update
                     // A new filter asks before overwriting one of the same name. A filter being
-                    // edited overwrites without asking.
-                    if (mEditedRow == null)
+                    // edited overwrites its own row without asking.
+                    if (mEditedRow == null || filters[0] != mEditedRow)
                     {
                         DialogResult dr = MessageBoxCS.Show("Filter with this name already exists. Do you want to overwrite it?", GUIIntercept.ApplyTranslation("Filter exists"), MessageBoxButtons.YesNo, true);
                         if (dr == System.Windows.Forms.DialogResult.No)
@@ -320,18 +320,18 @@ namespace Velneto.LandeTor.UI.Main_Components.NordicMammo
                 }
                 mEditedRow = row;
 
-                row.MAMMO_FILTER_NAME = nameTextBox.Text;
-                if (row.MAMMO_FILTER_NAME.Length > lookupTable.MAMMO_SAVED_FILTERS.MAMMO_FILTER_NAMEColumn.MaxLength)
+                if (nameTextBox.Text.Length > lookupTable.MAMMO_SAVED_FILTERS.MAMMO_FILTER_NAMEColumn.MaxLength)
                 {
                     MessageBoxCS.Show(String.Format(GUIIntercept.ApplyTranslation("Filter name is too long! Maximum length is {0} characters."), lookupTable.MAMMO_SAVED_FILTERS.MAMMO_FILTER_NAMEColumn.MaxLength), GUIIntercept.ApplyTranslation("Error"), false);
                     return;
                 }
-                row.DESCRIPTION = descriptionTextBox.Text;
-                if (row.DESCRIPTION.Length > lookupTable.MAMMO_SAVED_FILTERS.DESCRIPTIONColumn.MaxLength)
+                if (descriptionTextBox.Text.Length > lookupTable.MAMMO_SAVED_FILTERS.DESCRIPTIONColumn.MaxLength)
                 {
                     MessageBoxCS.Show(String.Format(GUIIntercept.ApplyTranslation("Filter description is too long! Maximum length is {0} characters."), lookupTable.MAMMO_SAVED_FILTERS.DESCRIPTIONColumn.MaxLength), GUIIntercept.ApplyTranslation("Error"), false);
                     return;
                 }
+                row.MAMMO_FILTER_NAME = nameTextBox.Text;
+                row.DESCRIPTION = descriptionTextBox.Text;
 
                 // Each panel serializes to its own Panel element under a single Filters root.
                 // Loading reads them back with Descendants("Panel").
@@ -358,6 +358,7 @@ namespace Velneto.LandeTor.UI.Main_Components.NordicMammo
                     // If the store rejects the update, the row is taken back out of the local
                     // lookup table.
                     lookupMammoSavedFiltersTable.RemoveMAMMO_SAVED_FILTERSRow(row);
+                    return;
                 }
             }
 
