@@ -137,15 +137,26 @@ namespace Velneto.LandeTor.UI.Main_Components.PatientHistory
             if (PatientHistoryWorklistRowClickedEvent != null)
             {
                 //If the active row is Filter Row, we will not invoke the functionality.
-                if (!(baseWorkListControl1.ultraGrid1.ActiveRow is UltraGridFilterRow))
+                UltraGridRow wActiveRow = baseWorkListControl1.ultraGrid1.ActiveRow;
+                decimal wOrderKey;
+                if (!(wActiveRow is UltraGridFilterRow) && !wActiveRow.IsGroupByRow
+                    && decimal.TryParse(Convert.ToString(wActiveRow.Cells["ORDER_KEY"].Value), out wOrderKey))
                 {
                     //Casting the value to EventArg object so that the delegate and functionality cast the value back. 
 
-                    OrderKeyEventArgs oe = new OrderKeyEventArgs(decimal.Parse(baseWorkListControl1.ultraGrid1.ActiveRow.Cells["ORDER_KEY"].Value.ToString()));
+                    OrderKeyEventArgs oe = new OrderKeyEventArgs(wOrderKey);
                     //Invoke the Delegate for this type.
                     PatientHistoryWorklistRowClickedEvent(oe);
                 }
             }
+        }
+
+        private void RegisterRowAndParentHandlers()
+        {
+            EventHelper.UnRegisterEvent(this, "ParentChanged", new EventHandler(PatientHistory_ParentChanged));
+            EventHelper.RegisterEvent(this, "ParentChanged", new EventHandler(PatientHistory_ParentChanged));
+            baseWorkListControl1.ultraGrid1.AfterRowActivate -= new System.EventHandler(ultraGrid1_AfterRowActivate);
+            baseWorkListControl1.ultraGrid1.AfterRowActivate += new System.EventHandler(ultraGrid1_AfterRowActivate);
         }
 
         private void wForm_FormClosed(object sender, FormClosedEventArgs e)
@@ -214,18 +225,20 @@ namespace Velneto.LandeTor.UI.Main_Components.PatientHistory
             // the next line.
             if (hasParentFormDeactivatedDuringLoadingDWC && !isLoadingDWCData) FinishLoadDWCData(DSCforDWCData); // If data is already loaded before deactivation, can finish it now.
             hasParentFormDeactivatedDuringLoadingDWC = false;
-            // Reopen the data window only if it was open before deactivation. DSCforDWCData must
-            // have been loaded by then, because its first order and patient rows are read
-            // directly.
+            // Reopen the data window only if it was open before deactivation. Its first order and
+            // patient rows are read only when DSCforDWCData has been loaded.
             if (mDesiredVisible)
             {
                 PatientHistoryDataWindowContainer.getInstance().Deactivated = false;
-                // Visible may already be false when parent form is fast-forwarding between studies in context
-                PatientHistoryDataWindowContainer.getInstance().ShowPatientHistoryDataWindowContainer(mPatientHistoryDWCViewer, this, DSCforDWCData.orderDetail.ORDERS[0].ORDER_KEY, DSCforDWCData.patientDetail.PATIENT[0].PATIENT_PERSON_KEY);
+                if (DSCforDWCData != null)
+                {
+                    // Visible may already be false when parent form is fast-forwarding between studies in context
+                    PatientHistoryDataWindowContainer.getInstance().ShowPatientHistoryDataWindowContainer(mPatientHistoryDWCViewer, this, DSCforDWCData.orderDetail.ORDERS[0].ORDER_KEY, DSCforDWCData.patientDetail.PATIENT[0].PATIENT_PERSON_KEY);
 
-                // This part is done after the fact because mDesiredVisible was not true when the data was loaded,
-                // so some updating was not done at the DWC
-                PatientHistoryDataWindowContainer.getInstance().LoadAndRegisterPatientIdentificationToChanges(DSCforDWCData.toDataSetArrayList());
+                    // This part is done after the fact because mDesiredVisible was not true when the data was loaded,
+                    // so some updating was not done at the DWC
+                    PatientHistoryDataWindowContainer.getInstance().LoadAndRegisterPatientIdentificationToChanges(DSCforDWCData.toDataSetArrayList());
+                }
             }
         }
 
@@ -460,7 +473,7 @@ namespace Velneto.LandeTor.UI.Main_Components.PatientHistory
         {            
             // because getReportAsPDFCompleted does not unregister if the patient history belongs to a contextawareform that has been disposed 
             // we need to check if this is for us and only unregister if it is for us.
-            if ((decimal)e.UserState == this.mParentContextForm.CurrentContext.PPSKEY )
+            if (this.mParentContextForm != null && (decimal)e.UserState == this.mParentContextForm.CurrentContext.PPSKEY )
             {
                 EventHelper.UnRegisterEvent(RISDataStore.getInstance(), "getReportAsPDFCompleted", new getReportAsPDFCompletedEventHandler(PatientHistory_getReportAsPDFCompleted));
                 RISShellView.getInstance().StatusBarUpdate(GUIIntercept.ApplyTranslation("Retrieving historical data..."));
@@ -551,6 +564,7 @@ namespace Velneto.LandeTor.UI.Main_Components.PatientHistory
         {
             if (mParentContextForm != null)
             {
+                RegisterRowAndParentHandlers();
                 // Without a patient key, the grid is still retrieved, but styling, the finish
                 // handler and the row indicator are skipped.
                 if (mParentContextForm.CurrentContext.PatientPK != 0)
@@ -1101,6 +1115,7 @@ namespace Velneto.LandeTor.UI.Main_Components.PatientHistory
 
             try
             {
+                RegisterRowAndParentHandlers();
                 bool parentVisible = false;
                 if (this.Parent != null)
                 {
