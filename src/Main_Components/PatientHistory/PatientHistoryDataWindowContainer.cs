@@ -218,10 +218,10 @@ namespace Velneto.LandeTor.UI.Main_Components.PatientHistory {
                 RISShellView.getInstance().GetPaneFromControl(this).Closed = false;
                 RISShellView.getInstance().GetPaneFromControl(this).Float(true);
 
-                // View Scans is enabled only if the shell context's patient has a scan document
+                // View Scans is enabled only if the patient of personKeyOnInit has a scan document
                 // whose order key equals orderKeyOnInit; rows with a null order key never count.
                 bool isVisible = false;
-                ScanDocumentList scanDocList = RISDataStore.getInstance().getScanDocumentListByPersonKey(RISShellView.getInstance().CurrentContext.PatientPK);
+                ScanDocumentList scanDocList = RISDataStore.getInstance().getScanDocumentListByPersonKey(personKeyOnInit);
                 foreach (ScanDocumentList.SCAN_DOCUMENTRow row in scanDocList.SCAN_DOCUMENT) {
                     if (!row.IsORDER_KEYNull() && row.ORDER_KEY == orderKeyOnInit) {
                         isVisible = true;
