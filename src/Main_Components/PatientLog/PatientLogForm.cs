@@ -234,11 +234,12 @@ namespace Velneto.LandeTor.UI.Main_Components.PatientLog
 
 			//set up type column
 			Infragistics.Win.BindableValueList commentTypeList		= new BindableValueList();
-            // Comment types are sorted by name and shown by NAME only. No ValueMember is set,
-            // which affects how the type key cells are mapped to text.
+            // Comment types are sorted by name and shown by NAME. The type key cells are mapped
+            // to that text through the key ValueMember.
             DataView commentTypeDataView = new DataView(mdsPatLogCommType.PATIENT_LOG_COMMENT_TYPE, "", mdsPatLogCommType.PATIENT_LOG_COMMENT_TYPE.NAMEColumn.ColumnName, DataViewRowState.CurrentRows);
 			commentTypeList.DataSource			= commentTypeDataView;
 			commentTypeList.DisplayMember		= mdsPatLogCommType.PATIENT_LOG_COMMENT_TYPE.NAMEColumn.ColumnName;
+			commentTypeList.ValueMember			= mdsPatLogCommType.PATIENT_LOG_COMMENT_TYPE.PATIENT_LOG_COMMENT_TYPE_KEYColumn.ColumnName;
 			commentTypeList.BindingContext		= this.BindingContext;
 
             ugPatientLog.DisplayLayout.Bands[0].Columns[mdsOrderDetail.PATIENT_LOG_COMMENT.PATIENT_LOG_COMMENT_TYPE_KEYColumn.ColumnName].Hidden = false;
@@ -262,6 +263,7 @@ namespace Velneto.LandeTor.UI.Main_Components.PatientLog
 			DataView authorOrgStrDataView = new DataView(mdsOrgStruct.ORG_STRUCTURE, "", mdsOrgStruct.ORG_STRUCTURE.ORG_STRUCTURE_KEYColumn.ColumnName, DataViewRowState.CurrentRows);
 			authorOrgStrList.DataSource			= authorOrgStrDataView;
 			authorOrgStrList.DisplayMember		= mdsOrgStruct.ORG_STRUCTURE.DESCRIPTIONColumn.ColumnName;
+			authorOrgStrList.ValueMember		= mdsOrgStruct.ORG_STRUCTURE.ORG_STRUCTURE_KEYColumn.ColumnName;
 			authorOrgStrList.BindingContext		= this.BindingContext;
 
             ugPatientLog.DisplayLayout.Bands[0].Columns[mdsOrderDetail.PATIENT_LOG_COMMENT.AUTHOR_ORG_STRUCTURE_KEYColumn.ColumnName].Hidden = false;
