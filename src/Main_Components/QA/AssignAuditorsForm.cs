@@ -138,7 +138,11 @@ namespace Velneto.LandeTor.UI.Main_Components.QA
                     this.cbAuditor1Enabled.Checked = true;
                     this.cbAuditor2Enabled.Checked = true;
                     break;
-                //By default no auditors are assigned.
+                //Any other count ticks both slots.
+                default:
+                    this.cbAuditor1Enabled.Checked = true;
+                    this.cbAuditor2Enabled.Checked = true;
+                    break;
             }
 
 
@@ -193,8 +197,8 @@ namespace Velneto.LandeTor.UI.Main_Components.QA
                 this.cbAuditor2Enabled.Enabled = false;
                 this.txtAuditor2Search.Enabled = false;
             }
-            // Slot 3 has no checkbox, so this Enabled flag is what btnAssign_Click treats as slot
-            // 3 being in use. It is set both ways here, while slots 1 and 2 are only ever
+            // Slot 3 has no checkbox; btnAssign_Click treats it as in use when its search box
+            // holds a key or text. It is set both ways here, while slots 1 and 2 are only ever
             // disabled.
             this.txtAuditor3Search.Enabled = !bLockAuditor3;
         }
@@ -226,17 +230,17 @@ namespace Velneto.LandeTor.UI.Main_Components.QA
         {
             // Each pair of slots is compared only when both slots are in use and both hold a key.
             // Slots 1 and 2 count as in use when their checkbox is ticked. Slot 3 has no checkbox,
-            // so it counts when its search box is enabled. Casting both sides to decimal? compares
+            // so it counts when its search box holds a key or text. Casting both sides to decimal? compares
             // the key values.
             if (cbAuditor1Enabled.Checked && cbAuditor2Enabled.Checked
                 && this.txtAuditor1Search.SelectedKeyResolved != null && this.txtAuditor2Search.SelectedKeyResolved != null
                 && (decimal?)this.txtAuditor1Search.SelectedKeyResolved == (decimal?)this.txtAuditor2Search.SelectedKeyResolved
                 ||
-                cbAuditor2Enabled.Checked && txtAuditor3Search.Enabled
+                cbAuditor2Enabled.Checked && this.IsAuditor3InUse()
                 && this.txtAuditor2Search.SelectedKeyResolved != null && this.txtAuditor3Search.SelectedKeyResolved != null
                 && (decimal?)this.txtAuditor2Search.SelectedKeyResolved == (decimal?)this.txtAuditor3Search.SelectedKeyResolved
                 ||
-                this.txtAuditor3Search.Enabled && cbAuditor1Enabled.Checked
+                this.IsAuditor3InUse() && cbAuditor1Enabled.Checked
                 && this.txtAuditor3Search.SelectedKeyResolved != null && this.txtAuditor1Search.SelectedKeyResolved != null
                 && (decimal?)this.txtAuditor3Search.SelectedKeyResolved == (decimal?)this.txtAuditor1Search.SelectedKeyResolved)
             {
@@ -265,7 +269,7 @@ namespace Velneto.LandeTor.UI.Main_Components.QA
             }
 
             // Auditor 3
-            if (this.txtAuditor3Search.Enabled && this.txtAuditor3Search.SelectedKeyResolved == null)
+            if (this.IsAuditor3InUse() && this.txtAuditor3Search.SelectedKeyResolved == null)
             {
                 MessageBoxCS.Show(
                     String.Format(GUIIntercept.ApplyTranslation("Auditor {0} not set."), 3),
@@ -288,7 +292,7 @@ namespace Velneto.LandeTor.UI.Main_Components.QA
             {
                 this.AuditorAssignment.Auditor1PersonKey = (decimal)this.txtAuditor1Search.SelectedKeyResolved;
                 this.AuditorAssignment.Auditor2PersonKey = cbAuditor2Enabled.Checked ? (decimal?)this.txtAuditor2Search.SelectedKeyResolved : null;
-                this.AuditorAssignment.Auditor3PersonKey = txtAuditor3Search.Enabled ? (decimal?)this.txtAuditor3Search.SelectedKeyResolved : null;
+                this.AuditorAssignment.Auditor3PersonKey = this.IsAuditor3InUse() ? (decimal?)this.txtAuditor3Search.SelectedKeyResolved : null;
             }
 
             #endregion
@@ -317,7 +321,7 @@ namespace Velneto.LandeTor.UI.Main_Components.QA
             {
                 tagStatusNameOfAssignmentDenial = this.lblAuditor2Status.Text;
             }
-            else if (this.txtAuditor3Search.Enabled && this.mlstStatusCodesNotAllowedInAssignment.Contains(this.lblAuditor3Status.Tag))
+            else if (this.IsAuditor3InUse() && this.mlstStatusCodesNotAllowedInAssignment.Contains(this.lblAuditor3Status.Tag))
             {
                 tagStatusNameOfAssignmentDenial = this.lblAuditor3Status.Text;
             }
@@ -371,6 +375,11 @@ namespace Velneto.LandeTor.UI.Main_Components.QA
             // btnAssign has no DialogResult in the designer, so every early return above leaves
             // the dialog open. Setting it here closes a modal dialog with OK.
             this.DialogResult = System.Windows.Forms.DialogResult.OK;
+        }
+
+        private bool IsAuditor3InUse()
+        {
+            return this.txtAuditor3Search.SelectedKeyResolved != null || !String.IsNullOrEmpty(this.txtAuditor3Search.Text);
         }
 
         private static void Swap<T>(ref T first, ref T second)
