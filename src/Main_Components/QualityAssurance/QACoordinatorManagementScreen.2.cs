@@ -246,6 +246,7 @@ namespace Velneto.LandeTor.UI.Main_Components.QualityAssurance
                                                                             dr[0].TASK_KEY,
                                                                             m_dsAppServer.APP_SERV_TASK_SCHEDULE.PARAMETERSColumn.ColumnName,
                                                                             "QAWorklistConfigKey=", m_drCurrWLRow.QA_WORKLIST_CONFIG_KEY));
+                    drSchedule = Array.FindAll(drSchedule, s => HasExactConfigKey(s.PARAMETERS, "QAWorklistConfigKey=" + m_drCurrWLRow.QA_WORKLIST_CONFIG_KEY));
                     if (drSchedule.Length > 0)
                     {
                         // When no schedule matches, the form opens without a TaskScheduleRow, so
@@ -433,6 +434,7 @@ namespace Velneto.LandeTor.UI.Main_Components.QualityAssurance
                                                                             dr[0].TASK_KEY,
                                                                             m_dsAppServer.APP_SERV_TASK_SCHEDULE.PARAMETERSColumn.ColumnName,
                                                                             "QAWorklistConfigKey=", m_drCurrWLRow.QA_WORKLIST_CONFIG_KEY));
+                    drSchedule = Array.FindAll(drSchedule, s => HasExactConfigKey(s.PARAMETERS, "QAWorklistConfigKey=" + m_drCurrWLRow.QA_WORKLIST_CONFIG_KEY));
                     // When no schedule matches, nothing is deleted and SCHEDULED is left as it is.
                     if (drSchedule.Length > 0)
                     {

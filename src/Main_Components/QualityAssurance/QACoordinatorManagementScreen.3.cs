@@ -325,8 +325,8 @@ namespace Velneto.LandeTor.UI.Main_Components.QualityAssurance
                     }
                     // The schedule is matched by text inside PARAMETERS, using a LIKE on
                     // "QAWorklistConfigKey=<key>". The key comes from m_drCurrWLRow, not from the
-                    // selected grid row, so the two have to agree. Key 5 would also match
-                    // parameters that contain key 50.
+                    // selected grid row, so the two have to agree. Matches where the key is
+                    // followed by further digits, such as key 50 for key 5, are then dropped.
                     curSchedules = (Velneto.LandeTor.Datastore.WebReference.ApplicationServer.APP_SERV_TASK_SCHEDULERow[])this.m_dsAppServer.APP_SERV_TASK_SCHEDULE.Select(
                         string.Format("{0} = {1} and {2} like '%{3}{4}%'",
                         this.m_dsAppServer.APP_SERV_TASK_SCHEDULE.TASK_KEYColumn.ColumnName,
@@ -334,6 +334,8 @@ namespace Velneto.LandeTor.UI.Main_Components.QualityAssurance
                         this.m_dsAppServer.APP_SERV_TASK_SCHEDULE.PARAMETERSColumn.ColumnName,
                         "QAWorklistConfigKey=",
                         this.m_drCurrWLRow.QA_WORKLIST_CONFIG_KEY.ToString()));
+                    string strKeyToken = "QAWorklistConfigKey=" + this.m_drCurrWLRow.QA_WORKLIST_CONFIG_KEY.ToString();
+                    curSchedules = Array.FindAll(curSchedules, delegate(Velneto.LandeTor.Datastore.WebReference.ApplicationServer.APP_SERV_TASK_SCHEDULERow s) { return HasExactConfigKey(s.PARAMETERS, strKeyToken); });
                     
                     if (curSchedules.Length > 0)
                     {
@@ -466,6 +468,21 @@ namespace Velneto.LandeTor.UI.Main_Components.QualityAssurance
         private void btnRefesh_Click(object sender, System.EventArgs e)
         {
             UpdateActiveQAList();
+        }
+
+        private static bool HasExactConfigKey(string parameters, string token)
+        {
+            int idx = parameters.IndexOf(token, StringComparison.OrdinalIgnoreCase);
+            while (idx >= 0)
+            {
+                int end = idx + token.Length;
+                if (end >= parameters.Length || !char.IsDigit(parameters[end]))
+                {
+                    return true;
+                }
+                idx = parameters.IndexOf(token, idx + 1, StringComparison.OrdinalIgnoreCase);
+            }
+            return false;
         }
 	}
 }
