@@ -344,9 +344,10 @@ namespace Velneto.LandeTor.UI.Main_Components.QualityAssurance
             ScrollActiveListSelectionToView();
 
             string sGroupBoxCounter = rgxReplaceCount.Match(gbActiveQALists.Text).Groups[1].Value;
-            // Here the counter is replaced without checking for an empty match, unlike the
-            // filter-change handler.
-            gbActiveQALists.Text = gbActiveQALists.Text.Replace(sGroupBoxCounter, m_dsQAWorklistView.Tables[QA_WL_VIEW_NAME].DefaultView.Count.ToString());
+            // As in the filter-change handler, the counter is replaced only when the caption
+            // holds a match.
+            if (!sGroupBoxCounter.IsNullEmptyOrSpaces())
+                gbActiveQALists.Text = gbActiveQALists.Text.Replace(sGroupBoxCounter, m_dsQAWorklistView.Tables[QA_WL_VIEW_NAME].DefaultView.Count.ToString());
             if (Logger.IsDebugEnabled) Logger.Debug("UpdateActiveQAList Update the grid's data source with the fresh data");
 
             int iTick2 = Environment.TickCount;
@@ -501,7 +502,7 @@ namespace Velneto.LandeTor.UI.Main_Components.QualityAssurance
                 string sCritValues = ctlQASerachCriteria.SerializeValues();
 
                 //Compare to the current worklist config values
-                if (!sCritValues.Equals(m_drCurrWLRow.SEARCH_CRITERIA_VALUES))
+                if (!sCritValues.Equals(m_drCurrWLRow.IsNull("SEARCH_CRITERIA_VALUES") ? string.Empty : m_drCurrWLRow.SEARCH_CRITERIA_VALUES))
                 {
                     bHasChanges = true;
                 }   //end if criteria has changed

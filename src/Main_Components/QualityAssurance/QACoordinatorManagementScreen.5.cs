@@ -123,7 +123,7 @@ namespace Velneto.LandeTor.UI.Main_Components.QualityAssurance
                 errDescriptionValidation.SetError(txtListDescription, string.Empty);
 
                 //if criteria values were changed, save them now to dataset in the current row
-                if (!xmlValues.Equals(m_drCurrWLRow.SEARCH_CRITERIA_VALUES))
+                if (!xmlValues.Equals(m_drCurrWLRow.IsNull("SEARCH_CRITERIA_VALUES") ? string.Empty : m_drCurrWLRow.SEARCH_CRITERIA_VALUES))
                 {
                     if (Logger.IsDebugEnabled) Logger.Debug("SaveData Criteria values were changed, saving them to the dataset. XML: " + xmlValues);
                     m_drCurrWLRow.SEARCH_CRITERIA_VALUES = xmlValues;
