@@ -274,8 +274,10 @@ namespace Velneto.LandeTor.UI.Main_Components.QualityAssurance
             {
                 m_trdGetView = new Thread(delegate()
                 {
-                    // This body runs on the worker thread. Only ShowActiveListsMethod is marshaled
-                    // to the UI thread.
+                    // The fetch and filter run on the worker thread. The sort, grid binding, layout
+                    // and ShowActiveListsMethod are marshaled to the UI thread.
+                    try
+                    {
                     m_dsQAWorklistView = RISDataStore.getInstance().getQAWorklistView();
                     //need to filter here because dataset is cached, cannot filter by agency / readingphysician
                     if ((m_bFilterByOrgStructure) && (m_decDefaultOrgKey > 0))
@@ -286,6 +288,10 @@ namespace Velneto.LandeTor.UI.Main_Components.QualityAssurance
                         // default organization key of zero or less leaves the view unfiltered.
                         m_dsQAWorklistView.Tables[QA_WL_VIEW_NAME].DefaultView.RowFilter = string.Format("{0} in ({1})", QA_WL_ORG_STRUCT_COL_NAME, OrganizationStructureHelper.GetOrgHeirarchyFromParent(m_decDefaultOrgKey));
                     }
+                    // Invoke blocks the worker until the grid, caption and selection updates finish
+                    // on the UI thread.
+                    this.Invoke(new Action(() =>
+                    {
                     // Newest runs first.
                     m_dsQAWorklistView.Tables[QA_WL_VIEW_NAME].DefaultView.Sort = "DATE_RUN DESC";
                     //bind to the active qa lists grid
@@ -336,12 +342,13 @@ namespace Velneto.LandeTor.UI.Main_Components.QualityAssurance
                     {
                         ugActiveQAList.DisplayLayout.Bands[0].Columns["Created By"].Header.VisiblePosition = 9;
                     }
-                    // Invoke blocks the worker until the caption and selection updates finish on
-                    // the UI thread.
-                    this.Invoke(new Action(() =>
-                    {
                         ShowActiveListsMethod();
                     }));
+                    }
+                    catch (Exception err)
+                    {
+                        if (Logger.IsErrorEnabled) Logger.Error("GetActiveListsView An error occured while loading the active QA lists: " + err.ToString());
+                    }
                 });
                 m_trdGetView.Start();
             }
