@@ -221,9 +221,8 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.NavigationBar
 
             if (string.IsNullOrEmpty(NavTag))
             {
-                // Reached for a non-RISForm too, where sender as RISForm is null and reading .Name
-                // throws.
-                VSDebug.DisplayErrorToVSDeveloper("NavBarTag property not set for screen: " + (sender as RISForm).Name, null);
+                // Reached for a non-RISForm too, so the name is read from the Form itself.
+                VSDebug.DisplayErrorToVSDeveloper("NavBarTag property not set for screen: " + ((Form)sender).Name, null);
             }else
                 RISShellView.getInstance().NavigationExplorerBar.LoadFromDS(NavTag);
 
@@ -239,7 +238,7 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.NavigationBar
                     RISShellView.getInstance().ultraDockManager1.ControlPanes[
                                 RISShellView.getInstance().NavigationExplorerBar].Unpin();
                     RISShellView.getInstance().ultraDockManager1.FlyIn(false);
-
+                    navBarPinnedState = true;
                 }
 
             }
