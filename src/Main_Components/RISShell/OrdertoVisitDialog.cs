@@ -284,6 +284,7 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell
 
         private void addOrdertoVisit()
         {
+            if (ugAvaibleVisits.Selected.Rows.Count == 0) return;
 			// Remembered for btnOK_Click, which returns this visit's key.
 			SavedIndex = this.SelectedIndex;
             this.btnAddOrder.Enabled = false;
