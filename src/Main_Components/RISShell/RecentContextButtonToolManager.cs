@@ -96,14 +96,14 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell
         public void cacheCurrentUserMenuItemState(decimal aUserKey)
         {
             MenuState menuState;
-            // save a reference to the list of clickable items
-            menuState.mPatientMenuItems = mPatientMenuItems;
+            // save a copy of the list of clickable items
+            menuState.mPatientMenuItems = new Dictionary<string, ButtonTool>(mPatientMenuItems);
             
             // save an ordered list of all items
             List<ButtonTool> saveItems = new List<ButtonTool>();
-            // Saves every tool placed before the last bound item. This needs setMenuItemHome and
-            // at least one added patient first, since mLastBoundItem starts out null.
-            for (int i = 0; i < mApplicationMenuArea.Tools.IndexOf(mLastBoundItem.Key); i++)
+            // Saves every patient tool, from cnFirstItemIndex to the end. This needs setMenuItemHome
+            // first.
+            for (int i = cnFirstItemIndex; i < mApplicationMenuArea.Tools.Count; i++)
             {
                 saveItems.Add((ButtonTool)mApplicationMenuArea.Tools[i]);
             }
@@ -125,7 +125,7 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell
             
             // remove the items in the list and clear mPatientMenuItems as we will be saving this
             // in the cache
-            for (int i = 0; i < mApplicationMenuArea.Tools.IndexOf(mLastBoundItem.Key); i++)
+            for (int i = mApplicationMenuArea.Tools.Count - 1; i >= cnFirstItemIndex; i--)
             {
                 Remove(i);
             }
@@ -135,9 +135,8 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell
             {
                 stateExists = true;
                 MenuState saveList = mCachedUserMenuStates[aUserKey];
-                // Saved tools go back in their saved order, starting where the last bound item now
-                // sits.
-                int itemIndex = mApplicationMenuArea.Tools.IndexOf(mLastBoundItem.Key);
+                // Saved tools go back in their saved order, starting at cnFirstItemIndex.
+                int itemIndex = cnFirstItemIndex;
                 foreach (ButtonTool tempItem in saveList.mMenuItemOrder)
                 {
                     mApplicationMenuArea.Tools.Insert(itemIndex, tempItem);
@@ -297,7 +296,7 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell
                 IWorkListViewController controller = baseControl.Controller;
                 // Only the site worklist whose controller reports "Patient WL" adds the shell's
                 // current context as a recent patient.
-                if (controller != null && controller is WorklistViewControllerForSiteWorklist && controller.ToString()=="Patient WL")
+                if (controller != null && controller is WorklistViewControllerForSiteWorklist && controller.ToString()=="Patient WL" && RISShellView.getInstance().CurrentContext != null)
                 {
                     addContextHistoryItem(RISShellView.getInstance().CurrentContext);
                 }
@@ -314,6 +313,10 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell
 
 		private void handlePatientLogForm(PatientLogForm aForm)
 		{
+			if (RISShellView.getInstance().CurrentContext == null)
+			{
+				return;
+			}
 			addContextHistoryItem(RISShellView.getInstance().CurrentContext);		
 		}
  
@@ -473,11 +476,11 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell
 
 					// OVCF-66 Crash
 					PatientModeLauncher launcher = btn.Tag as PatientModeLauncher;
-					// The map entry is keyed by the launcher context's PatientID, so that ID must
-					// still match the key used when the entry was added.
-					if (mPatientMenuItems.ContainsKey(launcher.mContext.PatientID.ToString()))
+					// The map entry is keyed by the tool key, which is the patient ID used when the
+					// entry was added.
+					if (mPatientMenuItems.ContainsKey(btn.Key))
 					{
-						mPatientMenuItems.Remove(launcher.mContext.PatientID.ToString());
+						mPatientMenuItems.Remove(btn.Key);
 					}
 
 					// Which also means we need to clean up our handler as well.
@@ -490,7 +493,7 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell
 
                     // OVCF-66 - should also remove from main menu (so that returned key for context menu item
                     // doesn't correspond to previous contstituent)
-                    int mmi = mutbManager.Tools.IndexOf(launcher.mContext.PatientID.ToString());
+                    int mmi = mutbManager.Tools.IndexOf(btn.Key);
                     // Removing the tool from the manager as well frees its key, so a later entry
                     // for the same patient ID can be registered again.
                     mutbManager.Tools.RemoveAt(mmi);
@@ -543,8 +546,8 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell
                 PatientModeLauncher mode = replaced.Tag as PatientModeLauncher;
                 if (mode != null)
                 {
-                    // The launcher is updated before Remove, so its new PatientID is the key
-                    // Remove uses on the map and the manager tools.
+                    // The launcher is updated before Remove; Remove keys the map and the manager
+                    // tools by the tool key.
                     mode.mContext.PatientID = newId;
                     mode.mContext.DSC = aContext.DSC;
                 }
