@@ -83,6 +83,11 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
             else if (RISShellView.getInstance().ActiveMdiChild is BaseWorkListForm)
             {
                 myContext = ((BaseWorkListForm)RISShellView.getInstance().ActiveMdiChild).CurrentContext;
+                if (myContext == null)
+                {
+                    MessageBoxCS.Show(GUIIntercept.ApplyTranslation("Please select an item"));
+                    return;
+                }
                 orderContextCreated = (myContext.OrderID > 0);
                 orderKey = (myContext.OrderID > 0) ? myContext.OrderID : 0;
                 spsKey = (myContext.SPSID > 0) ? myContext.SPSID : (decimal)0;
@@ -169,6 +174,8 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
                 }
                 catch
                 {
+                    ScanningController.getInstance().ScanAccepted -= new EventHandler(AcquireScanAction_ScanAccepted);
+                    ScanningController.getInstance().ScanFailed -= new EventHandler(AcquireScanAction_ScanFailed);
                     MessageBoxCS.Show("There is no scanning devices attached");
                     return;
                 }
