@@ -141,6 +141,7 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
                 {
                     try
                     {
+                        lockResult = null;
                         // Lock the worklist row so it can be processed.
                         if (mbIsDebugEnabled)
                             mLoggerAssignAuditors.Debug(string.Format("Locking site worklist key {0}.", curContext.SiteWorklistKey));
