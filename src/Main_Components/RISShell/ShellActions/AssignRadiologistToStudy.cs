@@ -53,14 +53,14 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
             }
             else
             {
-                 // Filtering works on a copy, but the form below receives the unfiltered contexts
+                 // Filtering works on a copy, and the form below receives the filtered
                  // list.
                  List<RISContext> lstUnLockedContext = new List<RISContext>(contexts); 
                  // Remove contexts without a PPS
                  // Remove contexts that arn't locked
                  lstUnLockedContext=IsStudyUnlockedAndPPSExists(lstUnLockedContext); 
                                                     
-            RadiologistAssignmentForm radAssignForm = new RadiologistAssignmentForm(contexts);                     
+            RadiologistAssignmentForm radAssignForm = new RadiologistAssignmentForm(lstUnLockedContext);                     
                     radAssignForm.StartPosition = FormStartPosition.CenterScreen;
                     radAssignForm.ShowDialog(RISShellView.getInstance());
             }   
