@@ -334,6 +334,16 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
                         strbMessage.Append(Environment.NewLine);
                     }
 
+                    if (aspFailures.Count > 0)
+                    {
+                        strbMessage.Append(GUIIntercept.ApplyTranslation("The status could not be changed for the following patients:"));
+                        foreach (string failedPatient in aspFailures)
+                        {
+                            strbMessage.Append(Environment.NewLine + failedPatient);
+                        }
+                        strbMessage.Append(Environment.NewLine);
+                    }
+
                     if (unLockedLContexts.Count > 0)
                     {
                         strbMessage.Append(GUIIntercept.ApplyTranslation("One or more studies are locked.  Status changes for all unlocked studies have been processed.  \nYou may only change the status of locked studies by individually selecting the study."));
