@@ -315,6 +315,11 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
                                     MessageBoxCS.Show("User is not allowed to create critical result notification.");
                                     return;
                                 }
+                                else if (RISShellView.getInstance().CurrentContext.CRMessageKey != 0 && AuthorizationManager.GetAuthLevel("UI.CriticalResults.CriticalResultsDistribute", UserContext.getInstance().userPersonKey) != AuthLevelEnum.FullAccess)
+                                {
+                                    MessageBoxCS.Show("User is not allowed to distribute critical result notification.");
+                                    return;
+                                }
                             }
                             if (mFormName == "Distribute")
                             {
