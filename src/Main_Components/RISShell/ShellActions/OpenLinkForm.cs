@@ -88,7 +88,10 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
 
                     Velneto.LandeTor.UI.Main_Components.DataWindowViewers.RISContext sendingContext = null;
                     //this is formatted context for studies in the worklist.
-                    sendingContext = RISContext.CreateContextFromWLRow(siteWLQueryds.Tables[0].Rows[0]);
+                    if (siteWLQueryds.Tables.Count > 0 && siteWLQueryds.Tables[0].Rows.Count > 0)
+                    {
+                        sendingContext = RISContext.CreateContextFromWLRow(siteWLQueryds.Tables[0].Rows[0]);
+                    }
                     // A context with a zero procedure key is dropped without any message; only a
                     // null context reports an error.
                     if (sendingContext != null && sendingContext.PPSKEY != 0)
