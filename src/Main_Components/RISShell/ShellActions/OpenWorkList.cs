@@ -145,9 +145,9 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
 
             // Check for date filter string
             DateTime dt;
-            // Any value that parses as an invariant-culture date becomes a DateTime, including a
-            // placeholder already turned into DateTime.Now, which goes through a string and back.
-            if (mFilterColumnValue != null && DateTime.TryParse(Convert.ToString(mFilterColumnValue), CultureInfo.InvariantCulture, DateTimeStyles.None, out dt))
+            // Any value that parses as an invariant-culture date becomes a DateTime; a placeholder
+            // already turned into DateTime.Now is kept as it is.
+            if (mFilterColumnValue != null && !(mFilterColumnValue is DateTime) && DateTime.TryParse(Convert.ToString(mFilterColumnValue), CultureInfo.InvariantCulture, DateTimeStyles.None, out dt))
             {
                 mFilterColumnValue = DateTime.Parse(Convert.ToString(mFilterColumnValue), CultureInfo.InvariantCulture);
             }
