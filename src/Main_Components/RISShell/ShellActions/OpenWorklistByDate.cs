@@ -145,9 +145,9 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
                                 MessageBoxButtons.OK,
                                 MessageBoxIcon.Error,
                                 false);
-                            // This unguarded cast can throw the same error that was caught above
-                            // when the filter value is not a DateTime.
-                            newDate = (DateTime)swController.FilterColumnValue;
+                            // The date read above, or today when the filter value is not a
+                            // DateTime.
+                            newDate = date;
                             break;
                     }
 
@@ -157,7 +157,7 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
                                                  : swController.FilterColumnName;
 
                     // if the date has changed, force update the worklist display 
-                    if (newDate != ((DateTime)swController.FilterColumnValue) && newDate != DateTime.MinValue)
+                    if (!newDate.Equals(swController.FilterColumnValue) && newDate != DateTime.MinValue)
                     {
                         swController.FilterColumnValue = newDate;
                         RISShellView.getInstance().showWorklistTab(swController, string.Empty);
