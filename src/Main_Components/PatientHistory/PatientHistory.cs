@@ -846,8 +846,8 @@ namespace Velneto.LandeTor.UI.Main_Components.PatientHistory
                     DataRow wRow = ((DataRowView)wGroupRow.ListObject).Row;
                     // A row is marked when its SPS id appears in the marked-studies string, or
                     // when no studies are marked and its requested procedure id equals wRPID. The
-                    // SPS test is a substring match on the text.
-                    if (((wGroupRow.Cells["SPS_ID"].Value.ToString() != "") && (wMarkedStudies.Contains(wGroupRow.Cells["SPS_ID"].Value.ToString()))) ||
+                    // SPS test matches whole comma-separated entries.
+                    if (((wGroupRow.Cells["SPS_ID"].Value.ToString() != "") && (("," + wMarkedStudies + ",").Contains("," + wGroupRow.Cells["SPS_ID"].Value.ToString() + ","))) ||
                         (((wGroupRow.Cells["REQUESTED_PROCEDURE_ID"].Value.ToString() == wRPID.ToString()) && (wMarkedStudies.Length == 0))))
                     {
                         wRow["MARKED"] = "Y";
@@ -1058,7 +1058,7 @@ namespace Velneto.LandeTor.UI.Main_Components.PatientHistory
                         // already gone, rpId stays at -1 and markedStudies stays empty. Only a row
                         // whose requested procedure id prints as "-1" would then match.
                         if (
-                            ((wRow.Cells["SPS_ID"].Value.ToString() != "") && (markedStudies.Contains(wRow.Cells["SPS_ID"].Value.ToString())))
+                            ((wRow.Cells["SPS_ID"].Value.ToString() != "") && (("," + markedStudies + ",").Contains("," + wRow.Cells["SPS_ID"].Value.ToString() + ",")))
                             || ((((wRow.Cells["REQUESTED_PROCEDURE_ID"].Value.ToString() == rpId.ToString())) && (markedStudies.Length == 0))))
                         {
 

@@ -146,9 +146,9 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
                                         {
                                             string currMarkedStudies = dr["MARKED_STUDIES"].ToString();
 
-                                            // The append is skipped when the SPSID text already
-                                            // appears, so marking twice does not add it again.
-                                            if (!currMarkedStudies.Contains(mContext.SPSID.ToString()))
+                                            // The append is skipped when the SPSID already
+                                            // appears as an entry, so marking twice does not add it again.
+                                            if (!("," + currMarkedStudies + ",").Contains("," + mContext.SPSID.ToString() + ","))
                                             {
                                                 // The SPSID is appended and any leading comma is
                                                 // trimmed. An empty list gives ",123" and then
@@ -212,10 +212,10 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
                                         {
                                             string currMarkedStudies = dr["MARKED_STUDIES"].ToString();
 
-                                            if (currMarkedStudies.Contains(mContext.SPSID.ToString()))
+                                            if (("," + currMarkedStudies + ",").Contains("," + mContext.SPSID.ToString() + ","))
                                             {
                                                 //remove it
-                                                int index = currMarkedStudies.IndexOf(mContext.SPSID.ToString());
+                                                int index = ("," + currMarkedStudies + ",").IndexOf("," + mContext.SPSID.ToString() + ",");
                                                 int lengthToRemove = mContext.SPSID.ToString().Length;
 
                                                 // Removal also drops one neighbouring comma. With
@@ -233,7 +233,7 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
                                                     lengthToRemove++;
                                                 }
 
-                                                // The text is cut at the first occurrence of the
+                                                // The text is cut at the first entry equal to the
                                                 // SPSID.
                                                 currMarkedStudies = currMarkedStudies.Substring(0, index) + currMarkedStudies.Substring(index + lengthToRemove);
 
