@@ -51,10 +51,10 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
             {
                 RISContext context = RISShellView.getInstance().CurrentContext;
 
+                mPPSKEY = 0;
                 if (context != null)
                 {
-                    // When there is no current context, mPPSKEY keeps the value from the previous
-                    // run, or zero on the first run.
+                    // When there is no current context, mPPSKEY stays zero, as on the first run.
                     mPPSKEY = context.PPSKEY;
                 }
 
