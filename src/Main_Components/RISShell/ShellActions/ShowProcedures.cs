@@ -117,9 +117,9 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
                         // retrieve the procedure descriptions
                         if (codeKeys.Count > 0)
                         {
-                            // Sized from codeKeys, so each key fills exactly one slot; the array
-                            // stays null when no key matched, which triggers the fallback text
-                            // below.
+                            // Sized from codeKeys and trimmed to the keys found in the lookup
+                            // table; the array ends up null when no key matched, which triggers
+                            // the fallback text below.
                             strProcedures = new string[codeKeys.Count];
                             int count = 0;
                             foreach (decimal key in codeKeys)
@@ -127,9 +127,17 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
                                 ProcedureCodes.PROCEDURE_CODERow dr = procs.PROCEDURE_CODE.FindByPROCEDURE_CODE_KEY(key);
 
                                 // FindByPROCEDURE_CODE_KEY returns null for a key missing from the
-                                // lookup table, and dereferencing dr then throws; each line is
+                                // lookup table, and such a key is skipped; each line is
                                 // "CODE<tab>DESCRIPTION".
-                                strProcedures[count++] = dr.CODE.ToString() + "\t" + dr.DESCRIPTION.ToString();
+                                if (dr != null)
+                                {
+                                    strProcedures[count++] = dr.CODE.ToString() + "\t" + dr.DESCRIPTION.ToString();
+                                }
+                            }
+                            Array.Resize(ref strProcedures, count);
+                            if (count == 0)
+                            {
+                                strProcedures = null;
                             }
                         }
                     }
