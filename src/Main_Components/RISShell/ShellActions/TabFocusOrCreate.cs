@@ -617,7 +617,7 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
                     bool bGotLock = false;
                     List<GUILockManager> multiContextsGUILockManagers = new List<GUILockManager>();
                     // In multi-context mode every context is locked in turn and the loop stops at
-                    // the first failure. Locks already obtained are not released here, and
+                    // the first failure. Locks already obtained are then released, and
                     // mGuiLockManager keeps only the last manager created.
                     if (RISShellView.getInstance().IsMultiContexts)
                     {
@@ -637,7 +637,13 @@ namespace Velneto.LandeTor.UI.Main_Components.RISShell.ShellActions
                             bGotLock = CheckAndGetLock(selectedContext, wRISForm, ref registrerGuiLock, ref MostSpecificKey, false);
 
                             if (!bGotLock)
+                            {
+                                foreach (GUILockManager manager in multiContextsGUILockManagers)
+                                {
+                                    manager.ReleaseLock();
+                                }
                                 break;
+                            }
                             if (registrerGuiLock == true && wRISForm is ContextAwareForm)
                             {
                                 GUILockManager localGUILockManager = new GUILockManager(selectedContext.SiteWorklistKey, (ContextAwareForm)wRISForm, MostSpecificKey);
