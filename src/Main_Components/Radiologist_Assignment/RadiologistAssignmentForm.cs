@@ -84,8 +84,8 @@ namespace Velneto.LandeTor.UI.Main_Components.Radiologist_Assignment
 
         private void btnSave_Click(object sender, EventArgs e)
         {
-            // Any exception before Close is only logged. The dialog stays open and the worklist
-            // items stay locked.
+            // Any exception before Close is logged and shown to the user. The dialog stays open and
+            // the worklist items stay locked.
             try
             {   
                 Logger.Debug("btnSave_Click method start.");
@@ -135,6 +135,11 @@ namespace Velneto.LandeTor.UI.Main_Components.Radiologist_Assignment
                 Logger.Error(String.Format(
                     "btnSave_Click: error has occurred- {0}", 
                     ex.ToString()));
+
+                MessageBoxCS.Show(
+                "The radiologist assignment could not be saved.",
+                "Save failed.",
+                System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
 
