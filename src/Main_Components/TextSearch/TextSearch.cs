@@ -388,25 +388,31 @@ namespace Velneto.LandeTor.UI.Main_Components.TextSearch
             // Rebinding and selecting idToSelect therefore neither prompts to save nor reloads the
             // criteria controls.
             if (preventControlsReset) refreshingGrid = true;
-            _savedSearches = RISDataStore.getInstance().ReportSearchGetUserCriterias(UserContext.getInstance().userPersonKey);
-            _gridDataSource = _savedSearches.Select(x => CreateGridItemFromSFC(x)).ToList();
-            // New filters exist only in _notSavedSearches until they are submitted. They are
-            // listed with the New status.
-            _gridDataSource.AddRange(_notSavedSearches.Select(x => new MyGridItem(x.Id, x.Name, _notSavedYetName)));
-            // Sorted by name with the current culture's comparison, so row positions do not follow
-            // the order of _savedSearches.
-            _gridDataSource.Sort((x, y) => x.Name.CompareTo(y.Name));
-            gridFiltersList.DataSource = _gridDataSource;
-            if (idToSelect.HasValue)
+            try
             {
-                // idToSelect must be in the list. Otherwise FindIndex gives -1 and the Rows
-                // indexer throws.
-                int index = _gridDataSource.FindIndex(x => x.Id == idToSelect);
-                gridFiltersList.Rows[index].Selected = true;
+                _savedSearches = RISDataStore.getInstance().ReportSearchGetUserCriterias(UserContext.getInstance().userPersonKey);
+                _gridDataSource = _savedSearches.Select(x => CreateGridItemFromSFC(x)).ToList();
+                // New filters exist only in _notSavedSearches until they are submitted. They are
+                // listed with the New status.
+                _gridDataSource.AddRange(_notSavedSearches.Select(x => new MyGridItem(x.Id, x.Name, _notSavedYetName)));
+                // Sorted by name with the current culture's comparison, so row positions do not follow
+                // the order of _savedSearches.
+                _gridDataSource.Sort((x, y) => x.Name.CompareTo(y.Name));
+                gridFiltersList.DataSource = _gridDataSource;
+                if (idToSelect.HasValue)
+                {
+                    // idToSelect must be in the list. Otherwise FindIndex gives -1 and the Rows
+                    // indexer throws.
+                    int index = _gridDataSource.FindIndex(x => x.Id == idToSelect);
+                    gridFiltersList.Rows[index].Selected = true;
+                }
+                // Criteria can be edited only while at least one filter, saved or new, is listed.
+                panelForDW.Enabled = _gridDataSource.Count > 0;
             }
-            // Criteria can be edited only while at least one filter, saved or new, is listed.
-            panelForDW.Enabled = _gridDataSource.Count > 0;
-            if (preventControlsReset) refreshingGrid = false;
+            finally
+            {
+                if (preventControlsReset) refreshingGrid = false;
+            }
         }
 
         private MyGridItem CreateGridItemFromSFC(SearchFilterCriterias x)
@@ -592,6 +598,7 @@ namespace Velneto.LandeTor.UI.Main_Components.TextSearch
                 ResultsLiveDays = currFilter != null ? currFilter.ResultsLiveDays : 5,
                 LastResultCount = currFilter != null ? currFilter.LastResultCount : null,
                 LastException = currFilter != null ? currFilter.LastException : null,
+                LockExpireDate = currFilter != null ? currFilter.LockExpireDate : null,
             };
             return reportSearchFilter;
         }
@@ -1055,6 +1062,7 @@ namespace Velneto.LandeTor.UI.Main_Components.TextSearch
                 // Selected while refreshingGrid is set. The previously selected filter is not
                 // checked for edits, and the controls are not reloaded.
                 PopulateFilterGrid(newFilter.Id, true);
+                if (gridFiltersList.SelectedRows.Count != 0) _prevSelectedRowGridItem = gridFiltersList.SelectedRows[0].DataBoundItem as MyGridItem;
             }
         }
 
@@ -1117,10 +1125,15 @@ namespace Velneto.LandeTor.UI.Main_Components.TextSearch
                 bool doSave = false;
                 if (lastSavedFilter == null)
                 {
-                    // For a filter not yet on the server, the stored object is passed on as is.
+                    // For a filter not yet on the server, the current controls are passed on, or the
+                    // stored object when they hold no criteria.
                     // PromptAndSaveFilter saves negative ids without asking.
                     currFilter = _notSavedSearches.Where(x => x.Id == _prevSelectedRowGridItem.Id).FirstOrDefault();
-                    if(currFilter!=null) doSave = true;
+                    if(currFilter!=null)
+                    {
+                        currFilter = GetCurrentReportSearchFilter(_prevSelectedRowGridItem) ?? currFilter;
+                        doSave = true;
+                    }
                 }
                 else
                 {
