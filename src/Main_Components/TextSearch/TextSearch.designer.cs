@@ -9,7 +9,7 @@ namespace Velneto.LandeTor.UI.Main_Components.TextSearch
 
         protected override void Dispose(bool disposing)
         {
-            panel1.Controls.Remove(panelForDW);// need to remove otherwise the caching will be useless
+            splitContainer1.Panel1.Controls.Remove(panelForDW);// need to remove otherwise the caching will be useless
             if (disposing && (components != null))
             {
                 components.Dispose();
