@@ -176,10 +176,10 @@ namespace Velneto.LandeTor.UI.Main_Components.TransactionHistory
                 crcChecked = true;
                 DataColumn lAuditLogCol = lDS.Tables[lAH.AUDIT_LOG.TableName].Columns[lAH.AUDIT_LOG.AUDIT_LOG_KEYColumn.ColumnName];
                 DataColumn lAuditCheckCol = lDS.Tables[lAH.AUDIT_CHECK.TableName].Columns[lAH.AUDIT_CHECK.AUDIT_LOG_KEYColumn.ColumnName];
-                // The relation is created with constraints, so AUDIT_LOG_KEY must be unique in
-                // AUDIT_CHECK. AUDIT_CHECK is the parent and AUDIT_LOG the child, so each log row
+                // The relation is created without constraints, as not every log row has a check
+                // row. AUDIT_CHECK is the parent and AUDIT_LOG the child, so each log row
                 // reads at most one check row.
-                DataRelation lAuditCheckRelation = new DataRelation("AuditCheckRelation", lAuditCheckCol, lAuditLogCol);
+                DataRelation lAuditCheckRelation = new DataRelation("AuditCheckRelation", lAuditCheckCol, lAuditLogCol, false);
 
                 lDS.Relations.Add(lAuditCheckRelation);
 
