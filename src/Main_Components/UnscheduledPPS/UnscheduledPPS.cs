@@ -280,7 +280,7 @@ namespace Velneto.LandeTor.UI.Main_Components.UnscheduledPPS
             // this line.
             newSPSRow.REQUESTED_PROCEDURE_ID = spsDetail.REQUESTED_PROCEDURE[0].REQUESTED_PROCEDURE_ID;
             newSPSRow.MODALITY_KEY = thePPSDetailDS.PPS[0].MODALITY_KEY;
-            newSPSRow.SPS_CODE_KEY = procedureCodes.PROCEDURE_CODE[0].DEFAULT_SPS_CODE_KEY;
+            newSPSRow.SPS_CODE_KEY = thePCRow.DEFAULT_SPS_CODE_KEY;
             newSPSRow.START_DATETIME = thePPSDetailDS.PPS[0].START_DATETIME;
             spsDetail.SPS.AddSPSRow(newSPSRow);
 
