@@ -126,6 +126,7 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkItems
         {
             Logger.Log(100868m, "Loading Started:" + System.DateTime.Now.TimeOfDay);
             InitializeComponent();
+            mPreviousBtnText = this.ubtnAction.Text;
 
             EventHelper.RegisterEvent(this, "Disposed", new EventHandler(ActionButton_Disposed));
 
