@@ -53,6 +53,7 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkItems.ButtonHelpers
                 {
                     ContextAwareUserControl control = (ContextAwareUserControl)sender;
                     EventHelper.UnRegisterEvent(mControl, "OnParentFound", new EventHandler(Button_OnParentFound));
+                    sender = control.ParentContextForm;
                 }
                 mForm = (ContextAwareForm)sender;
                 // Disposing the hosting form also triggers the cleanup.
