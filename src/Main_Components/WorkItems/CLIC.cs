@@ -189,6 +189,8 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkItems
                 if (!(e.Name.Contains("Thumbnail")))
                 {
                     System.Drawing.Image img = ScaleImageToMaxSize(e.FullPath);
+                    if (img == null)
+                        return;
                     //save the Scaled Image
                     img.Save(e.FullPath);
                     img.Dispose();
@@ -241,9 +243,10 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkItems
                 }
             } while (!isOpened && counter <= 10);
 
+            if (fs == null)
+                return null;
+
             System.Drawing.Image image = System.Drawing.Image.FromStream(fs);
-            fs.Close();
-            fs.Dispose();
 
             //Set the Bitmap object to null
             Bitmap bm = null;
@@ -289,6 +292,8 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkItems
 
             //Dispose of the originial image object now it's not needed
             image.Dispose();
+            fs.Close();
+            fs.Dispose();
             //Dispose of the Graphics object
             g.Dispose();
 
