@@ -37,7 +37,7 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkItems
             if (vInfo != null)
             {
                 object vValue = vInfo.GetValue(aContext, null);
-                ultraLabel1.Text = vValue.ToString();
+                ultraLabel1.Text = vValue != null ? vValue.ToString() : "";
             }
         }
 
