@@ -316,6 +316,14 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkItems
             Logging.Logger.Log(100929m);
             if (ugridFolderList.Selected.Rows.Count != 0)
             {
+                System.Collections.Generic.List<decimal> aKeys = new System.Collections.Generic.List<decimal>();
+                foreach (UltraGridRow ugr in ugridFolderList.Selected.Rows)
+                {
+                    decimal aKey = (decimal)ugr.Cells[PatientFolderDetail.PATIENT_FOLDER.PATIENT_FOLDER_KEYColumn.ColumnName].Value;
+                    if (!aKeys.Contains(aKey))
+                        aKeys.Add(aKey);
+                }
+                mdFolderKeys = aKeys;
                 foreach (decimal aDecimal in mdFolderKeys)
                 {
                     bool isNewRow = false;
