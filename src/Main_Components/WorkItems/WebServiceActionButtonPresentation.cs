@@ -33,8 +33,9 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkItems
 
         public override void DoAction(object sender, EventArgs e)
         {
-            // The form is flagged as changed before any check, even when this click is aborted.
-            ParentContextForm.HasChanges = true;
+            // The form, when attached, is flagged as changed even when this click is aborted.
+            if (ParentContextForm != null)
+                ParentContextForm.HasChanges = true;
 
             Logger.Log(100959m);
 
