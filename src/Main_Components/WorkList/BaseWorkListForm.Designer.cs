@@ -284,6 +284,12 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkList
                             {
                                 recordCount += dataTable.Rows.Count;
                             }
+                            lock (wLock)
+                            {
+                                statWorklists.Remove(worklistform);
+                            }
+                            worklistform.Dispose();
+                            setAllowCloses();
                             if (recordCount == 0)
                             {
                                 Velneto.LandeTor.r2Common.Controls.MessageBoxCS.Show("There is no patient history for this patient", "Vue RIS", System.Windows.Forms.MessageBoxButtons.OK);
@@ -311,7 +317,7 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkList
             }
             else if (checkStrategy is Controller.WorklistViewControllerForMessageRecipient)
             {
-                if (((Controller.WorklistViewControllerForMessageRecipient)thisStrategy).WorkListName == ((Controller.WorklistViewControllerForMessageRecipient)checkStrategy).WorkListName)
+                if (thisStrategy is Controller.WorklistViewControllerForMessageRecipient && ((Controller.WorklistViewControllerForMessageRecipient)thisStrategy).WorkListName == ((Controller.WorklistViewControllerForMessageRecipient)checkStrategy).WorkListName)
                 {
                     thisForm.WorkListControl.Controller = (Controller.WorklistViewControllerForMessageRecipient)checkStrategy;
                     thisForm.Retrieve();
@@ -320,7 +326,7 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkList
             }
             else if (checkStrategy is Controller.WorklistViewControllerForConferenceScheduled && !(r2Common.Utils.GUIConfiguration.getInstance().MultipleTabsForPeriodicConferences))
             {
-                if (((Controller.WorklistViewControllerForConferenceScheduled)thisStrategy).ConferenceKey == ((Controller.WorklistViewControllerForConferenceScheduled)checkStrategy).ConferenceKey)
+                if (thisStrategy is Controller.WorklistViewControllerForConferenceScheduled && ((Controller.WorklistViewControllerForConferenceScheduled)thisStrategy).ConferenceKey == ((Controller.WorklistViewControllerForConferenceScheduled)checkStrategy).ConferenceKey)
                 {
                     thisForm.WorkListControl.Controller = (Controller.WorklistViewControllerForConferenceScheduled)checkStrategy;
                     thisForm.Retrieve();
