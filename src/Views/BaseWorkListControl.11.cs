@@ -689,7 +689,11 @@ namespace Velneto.LandeTor.UI.Views
                                     {
                                         MemoryStream ms;
                                         ms = new MemoryStream(wlSpecRow.WORKLIST_ICON);
-                                        Bitmap im = new Bitmap(ms);
+                                        Bitmap im;
+                                        using (Bitmap streamBitmap = new Bitmap(ms))
+                                        {
+                                            im = new Bitmap(streamBitmap);
+                                        }
                                         ms.Close();
                                         ms.Dispose();
                                         ms = null;

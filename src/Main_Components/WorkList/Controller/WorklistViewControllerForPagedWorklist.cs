@@ -219,7 +219,10 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkList.Controller
              // WORKLIST_ICON holds image bytes that are decoded into the bitmap later shown on the
              // view.
              Stream image = new MemoryStream(specRow.WORKLIST_ICON);
-             img = new Bitmap(image);
+             using (Bitmap imageBitmap = new Bitmap(image))
+             {
+                 img = new Bitmap(imageBitmap);
+             }
              image.Close();
              image.Dispose();
              image = null;

@@ -198,7 +198,10 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkList.Controller
                 //convert the worklist icon - Bitmap format
                 MemoryStream aImgStream = new MemoryStream(aSpecRow.WORKLIST_ICON);
                 // The stream is closed right after the Bitmap is built from it.
-                mWorklistBitmap = new Bitmap(aImgStream);
+                using (Bitmap aStreamBitmap = new Bitmap(aImgStream))
+                {
+                    mWorklistBitmap = new Bitmap(aStreamBitmap);
+                }
                 aImgStream.Close();
                 aImgStream.Dispose();
                 aImgStream = null;
@@ -294,7 +297,11 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkList.Controller
             else
             {
                 // With no view, the icon is disposed, so a view assigned later shows no picture.
-                if (mWorklistBitmap != null) mWorklistBitmap.Dispose();
+                if (mWorklistBitmap != null)
+                {
+                    mWorklistBitmap.Dispose();
+                    mWorklistBitmap = null;
+                }
             }
         }
 
@@ -329,7 +336,11 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkList.Controller
         /// </summary>
         void mWorklistViewControl_Disposed(object sender, EventArgs e)
         {
-            if (mWorklistBitmap != null) mWorklistBitmap.Dispose();
+            if (mWorklistBitmap != null)
+            {
+                mWorklistBitmap.Dispose();
+                mWorklistBitmap = null;
+            }
             mWorklistViewControl.Disposed -= new System.EventHandler(mWorklistViewControl_Disposed);
             //remove the message subscription
             StatusPublisher.rpStatusChanged -= new StatusPublisher.RPStatusChanged(StatusPublisher_RPStatusChanged);
@@ -343,9 +354,9 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkList.Controller
         /// <param name="strStatusCode"></param>
         private void StatusPublisher_orderStatusChanged(string accessionNumber, string strStatusCode)
         {
-            // Only the "SC" status, matched in any case, removes rows. Unlike the exam handler,
-            // this one does not check that View is set.
-            if (strStatusCode.ToUpper().Equals("SC"))
+            // Only the "SC" status, matched in any case, removes rows. Like the exam handler,
+            // this one checks that View is set.
+            if (strStatusCode.ToUpper().Equals("SC") && this.View != null)
             {
                 this.View.Remove("ACCESSION_NUMBER", accessionNumber);
             }
