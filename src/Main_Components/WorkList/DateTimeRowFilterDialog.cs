@@ -339,6 +339,8 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkList
                 txtRes3.Visible = false;
                 nudAdd3.Visible = false;
                 cbxUnit3.Visible = false;
+
+                UpdateResult();
             }
             else
             {
@@ -437,6 +439,7 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkList
                 cbxOp2.Visible = false;
                 txtRes2.Visible = false;
                 nudAdd2.Visible = false;
+                UpdateResult();
                 cbxUnit2.Visible = false;                
             }
             else
