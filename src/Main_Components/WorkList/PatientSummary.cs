@@ -117,7 +117,7 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkList
                 {
                     // The layout comes from a cache and is only ever removed from Controls, never
                     // disposed, so the cached instance outlives this panel.
-                    DataWindowBase.DataWindow dw = CachableDWContainer.GetSingleDWInstance("DataWindow.dll", "DataWindow.dw.PatientSummary");
+                    DataWindowBase.DataWindow dw = CachableDWContainer.GetSingleDWInstance("DataWindow.dll", "DataWindow.dw." + mWorklistPreviewDWName);
                     dw.AutoScrollMinSize = new Size(0, 0);
 
                     dw.DWAutoResize = false;
