@@ -218,7 +218,7 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkList
                         DialogResult = DialogResult.Abort;
                         Close();
                     }
-                    else if (!((rbExternal.Enabled || rbInternal.Visible) && (rbInternal.Enabled || rbExternal.Visible)) || (!rbPPSKey.Enabled && !rbPPSKey.Visible))
+                    else if (!((rbExternal.Enabled || rbInternal.Visible) && (rbInternal.Enabled || rbExternal.Visible)) && (!rbPPSKey.Enabled && !rbPPSKey.Visible))
                     {
                         //show that the form is not configured correctly
                         MessageBoxCS.Show("The SPS/PPS ID search form is not configured correctly. Please contact your system administrator.", "Vue RIS", MessageBoxButtons.OK, MessageBoxIcon.Warning);
