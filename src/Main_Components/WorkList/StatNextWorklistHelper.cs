@@ -43,6 +43,8 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkList
         { 
             get
             {
+                if (STATCasesUltraGrid == null)
+                    return 0;
                 UltraGridRow[] filteredInNonGroupByRows = STATCasesUltraGrid.Rows.GetFilteredInNonGroupByRows();
                 
                 // The availability column is checked on the first row only because all rows come
@@ -195,7 +197,7 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkList
         public void BindStatGridAndApplyFilters()
         {
             // Nothing is bound until the first retrieve has finished.
-            if (_dataSet == null || _bindingSource == null)
+            if (_dataSet == null || _bindingSource == null || STATCasesUltraGrid == null)
                 return;
 
             STATCasesUltraGrid.SetDataBinding(_dataSet, _bindingSource.DataMember);
