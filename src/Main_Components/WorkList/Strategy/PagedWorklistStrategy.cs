@@ -201,6 +201,8 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkList.Strategy
             Stopwatch stopWatch = new Stopwatch();
             stopWatch.Start();
 
+            WorklistContainer previousContainer = this.mWLContainer;
+
 
             // This is a reference comparison on object, so only the very string.Empty instance
             // selects the unfiltered call; any other value, even another empty string, uses the
@@ -233,6 +235,8 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkList.Strategy
             {
                 Logger.Log(103347, "Returned the worklist: " + this.mWorklistName + " returned 0 rows");
             }
+            if (this.mWLContainer == null)
+                this.mWLContainer = previousContainer;
             return bs;
         }
     }
