@@ -84,7 +84,7 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkList.Strategy
             catch(System.Web.Services.Protocols.SoapException e)
             {
                // An invalid filter key closes the active tab after telling the user; other SOAP
-               // faults are swallowed and return null silently.
+               // faults are logged and return null.
                if (e.Message.Contains("The filter key is not valid") == true)
                 {
                     // The delegate is stored in a public field and invoked through the shell view
@@ -93,6 +93,10 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkList.Strategy
                     MessageBoxCS.Show("The result list is not available");
                     RISShellView.getInstance().Invoke(myDelegate);
                 }   
+                else
+                {
+                    LogManager.GetLogger(typeof(ReportSearchResultsStrategy)).Error("Report search retrieve failed", e);
+                }
             }
             // Null is returned after a caught SOAP fault, so callers must accept a null binding
             // source.
