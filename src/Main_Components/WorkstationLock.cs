@@ -54,16 +54,15 @@ namespace Velneto.LandeTor.UI.Main_Components
 
         public static void LockWorkstation(bool aExternalyControlled)
         {
-            // Stored before marshalling so the queued InvokeLock sees the same mode; this
-            // assignment bypasses the property and writes no log entry.
-            mExternallyControlled = aExternalyControlled;
+            // Stored before marshalling so the queued call sees the same mode; this
+            // assignment bypasses the property and writes no log entry. A held lock keeps its mode.
+            if (!mLocked) mExternallyControlled = aExternalyControlled;
             
-            // Off the UI thread the call is queued with BeginInvoke and runs InvokeLock directly,
-            // so the logging, chat, broadcast and scanning steps below only run when the caller is
-            // already on the UI thread.
+            // Off the UI thread the whole call is queued with BeginInvoke, so the logging, chat,
+            // broadcast and scanning steps below always run on the UI thread.
             if (RISShellView.getInstance().InvokeRequired)
             {
-                RISShellView.getInstance().BeginInvoke(new EventHandler(mInstance.InvokeLock));
+                RISShellView.getInstance().BeginInvoke(new MethodInvoker(() => LockWorkstation(aExternalyControlled)));
             }
             else // Make sure this thing is already on the UI thread
             {
