@@ -184,9 +184,13 @@ namespace Velneto.LandeTor.UI.PictureCapture
                         System.IO.MemoryStream ms = new System.IO.MemoryStream();
                         bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);                        
                         Byte[] imgByteArray = ms.ToArray();
-                        // This throws if nothing is subscribed; the finally block still deletes
+                        // Raised only when something is subscribed; the finally block still deletes
                         // the file.
-                        FireCaptureCompleted(imgByteArray);
+                        CaptureCompleted handler = FireCaptureCompleted;
+                        if (handler != null)
+                        {
+                            handler(imgByteArray);
+                        }
                     }
                 }
             }
