@@ -78,7 +78,12 @@ namespace Velneto.LandeTor.UI.PictureCapture
         /// <param name="capture"></param>
         private void CLIC_FireCaptureCompleted(byte[] capture)
         {
-            // Runs on the watcher thread. It writes to the DataSet off the UI thread.
+            // Arrives on the watcher thread; the work is moved to the UI thread before the DataSet is touched.
+            if (InvokeRequired)
+            {
+                Invoke(new MethodInvoker(delegate { CLIC_FireCaptureCompleted(capture); }));
+                return;
+            }
             SaveImageToDatabase(capture);            
 
             if (FireCaptureCompleted != null)
@@ -138,7 +143,8 @@ namespace Velneto.LandeTor.UI.PictureCapture
             // Close the crop window and watcher before the camera, so no further capture arrives
             // for this form.
             CLIC.GetInstance().ExitImageCapture();
-            cam.Dispose();
+            if (cam != null)
+                cam.Dispose();
             CLIC.FireCaptureCompleted -= new CLIC.CaptureCompleted(CLIC_FireCaptureCompleted);
             if (m_ip != System.IntPtr.Zero)
             {
