@@ -639,7 +639,7 @@ namespace Velneto.LandeTor.UI.Scanning
                     levels = new HashSet<decimal>();
                     levels.Add(ScanDocTypeHelper.patientDocLevel);
 
-                    if (_dsc.orderDetail != null && _dsc.orderDetail.ORDERS.Count > 0)
+                    if (_dsc != null && _dsc.orderDetail != null && _dsc.orderDetail.ORDERS.Count > 0)
                     {
                         //2) add order info
                         levels.Add(ScanDocTypeHelper.orderDocLevel);
@@ -967,6 +967,8 @@ namespace Velneto.LandeTor.UI.Scanning
                     // this event must be subscribed after all active mdi child events have been invkoed.
 
 
+                    ScanningController.getInstance().ScanAccepted -= new EventHandler(ScanningForm_ScanAccepted);
+                    ScanningController.getInstance().ScanFailed -= new EventHandler(ScanningForm_ScanFailed);
                     ScanningController.getInstance().ScanAccepted += new EventHandler(ScanningForm_ScanAccepted);
                     ScanningController.getInstance().ScanFailed += new EventHandler(ScanningForm_ScanFailed);
                     // Scan is disabled while acquiring, so that a double click cannot start two
@@ -1219,6 +1221,7 @@ namespace Velneto.LandeTor.UI.Scanning
 
                 // Only ScanAccepted is attached for imports. It is detached when a scan is
                 // accepted, but an early return below leaves it attached.
+                ScanningController.getInstance().ScanAccepted -= new EventHandler(ScanningForm_ScanAccepted);
                 ScanningController.getInstance().ScanAccepted += new EventHandler(ScanningForm_ScanAccepted);
                 bool _inages = false;
                 bool _pdf = false;
@@ -1255,11 +1258,21 @@ namespace Velneto.LandeTor.UI.Scanning
                             _pdf = true;
                             // The whole PDF is read into memory in one call, so the file length
                             // must fit in an int.
-                            FileStream _file = File.Open(filename, FileMode.Open);
-                            byte[] r = new byte[_file.Length];
-                            _file.Read(r, 0, System.Convert.ToInt32(_file.Length));
-                            _file.Close();
-                            pdf = r;
+                            try
+                            {
+                                using (FileStream _file = File.Open(filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                                {
+                                    byte[] r = new byte[_file.Length];
+                                    _file.Read(r, 0, System.Convert.ToInt32(_file.Length));
+                                    _file.Close();
+                                    pdf = r;
+                                }
+                            }
+                            catch (IOException ex)
+                            {
+                                MessageBoxCS.ShowException(ex);
+                                return;
+                            }
                         }
                     }
                     else
