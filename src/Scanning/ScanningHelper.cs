@@ -31,9 +31,11 @@ namespace Velneto.LandeTor.UI.Scanning
         {
             // Without this clear, each call would add duplicate controls from earlier searches.
             RecursiveControls.Clear();
-            // A null active child fails when its Controls are read, and a child that is not a
-            // ContextAwareForm fails the cast.
-            RecursiveControls = recursiveOverContextAwareFormsControls((ContextAwareForm)RISShellView.getInstance().ActiveMdiChild);
+            // A missing active child, or one that is not a ContextAwareForm, yields no data window.
+            ContextAwareForm activeForm = RISShellView.getInstance().ActiveMdiChild as ContextAwareForm;
+            if (activeForm == null)
+                return null;
+            RecursiveControls = recursiveOverContextAwareFormsControls(activeForm);
             foreach (Control ctrl in RecursiveControls)
             {
                 // The first tab control found wins, even when nested ones exist.
