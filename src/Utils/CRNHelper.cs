@@ -106,6 +106,7 @@ namespace Velneto.LandeTor.UI.Utils
                 DocumentData documentData = new DocumentData();
                 CRNLetterDistributer CRNDistributer = new CRNLetterDistributer();
                 Dictionary<decimal, byte[]> usedDocuments = new Dictionary<decimal, byte[]>();
+                Dictionary<decimal, DocumentData> usedDocumentData = new Dictionary<decimal, DocumentData>();
                 foreach (MessagingDetail.MESSAGE_RECIPIENTSRow recipientRow in aDSC.messageDetail.MESSAGE_RECIPIENTS.Select(string.Empty, string.Empty, DataViewRowState.CurrentRows))
                 {
                     //get letter type
@@ -123,6 +124,7 @@ namespace Velneto.LandeTor.UI.Utils
                         if (CreateLetter(CRNDistributer, documentData.DocumentTypeKey, aDSC, sSystemReportItems, wordReportingSystem, out letter, out message, out documentData.DocumentDescription, out documentData.OrgStructureKey))
                         {
                             usedDocuments.Add(documentData.DocumentTypeKey, letter);
+                            usedDocumentData.Add(documentData.DocumentTypeKey, documentData);
                         }
                         else
                         {
@@ -133,6 +135,7 @@ namespace Velneto.LandeTor.UI.Utils
                     }
 
                     //add document of relevant type to the output dictionary
+                    documentData = usedDocumentData[documentData.DocumentTypeKey];
                     documentData.Document = usedDocuments[documentData.DocumentTypeKey];
                     // Duplicate RECIPIENT_KEY values throw here, and the catch below turns that
                     // into a false result.
@@ -156,6 +159,10 @@ namespace Velneto.LandeTor.UI.Utils
                             {
                                 return false;
                             }
+                        }
+                        else
+                        {
+                            documentDataForSelf = usedDocumentData[documentDataForSelf.DocumentTypeKey];
                         }
 
                         //add document of relevant type to the output dictionary
