@@ -117,7 +117,7 @@ namespace Velneto.LandeTor.UI.Utils
 
         /// <summary>
         /// The report row must exist before generation, because GenerateReportForInterpretationType
-        /// writes into REPORT[0]. If the row cannot be created, generation is skipped and
+        /// writes into the last REPORT row. If the row cannot be created, generation is skipped and
         /// OutputMessage keeps the creation error.
         /// </summary>
         public static bool GenerateReport(ResolvedInterpretationData resolvedInterpretationData, DataSetContainer aDSC, out string OutputMessage)
@@ -171,13 +171,13 @@ namespace Velneto.LandeTor.UI.Utils
                 // translation here.
                 if (ReportGeneratorHelper.GenerateReport(aDSC, documentRow.DOCUMENT_KEY, documentRow.REPORT_TEMPLATE_KEY, documentRow.AUTO_TEXT_KEY, out data, out map, out OutputMessage))
                 {
-                    // Writes into the first REPORT row, not into the row CreateReportRow just
-                    // added. These are the same row only when the REPORT table was empty
-                    // beforehand, as with the -1/-1 placeholder load.
-                    aDSC.reportDetail.REPORT[0].DOCUMENT = data;
-                    aDSC.reportDetail.REPORT[0].MAP = map;
-                    aDSC.reportDetail.REPORT[0].REPORT_TEMPLATE_KEY = documentRow.REPORT_TEMPLATE_KEY;
-                    aDSC.reportDetail.REPORT[0].BODY_KEY = documentRow.AUTO_TEXT_KEY;
+                    // Writes into the last REPORT row, which is the row CreateReportRow just
+                    // added.
+                    ReportDetail.REPORTRow reportRow = aDSC.reportDetail.REPORT[aDSC.reportDetail.REPORT.Count - 1];
+                    reportRow.DOCUMENT = data;
+                    reportRow.MAP = map;
+                    reportRow.REPORT_TEMPLATE_KEY = documentRow.REPORT_TEMPLATE_KEY;
+                    reportRow.BODY_KEY = documentRow.AUTO_TEXT_KEY;
                 }
                 else
                 {
