@@ -1129,6 +1129,7 @@ namespace Velneto.LandeTor.UI.Utils
             // The current SPS code is passed as both arguments, so only the current study's
             // blind-read setting is checked before the screen opens.
             if (rcCurrentContext.WorklistRow.Table.Columns.Contains("SPS_CODE_KEY") &&
+                rcCurrentContext.WorklistRow["SPS_CODE_KEY"].ToString() != String.Empty &&
                 StudiesInBlindReadWorkflow(Convert.ToDecimal(rcCurrentContext.WorklistRow["SPS_CODE_KEY"]), Convert.ToDecimal(rcCurrentContext.WorklistRow["SPS_CODE_KEY"]), out strErrorMessage))
             {
                 Logging.Logger.Log(125514m, "PreOpenVlidation ended, returned false error message: " + strErrorMessage);
@@ -2152,9 +2153,10 @@ namespace Velneto.LandeTor.UI.Utils
                 {
                     currentCandidateRow.Delete();
 
-                    // Rows.Count also counts rows already marked Deleted.
-                    if (rcCAFContext.DSC.ppsDetail.LINKED_REPORT.Rows.Count == 1)
-                        rcCAFContext.DSC.ppsDetail.LINKED_REPORT.Rows[0].Delete();
+                    // Only rows not already marked Deleted are counted.
+                    DataRow[] remainingLinkedRows = rcCAFContext.DSC.ppsDetail.LINKED_REPORT.Select(string.Empty, string.Empty, DataViewRowState.CurrentRows);
+                    if (remainingLinkedRows.Length == 1)
+                        remainingLinkedRows[0].Delete();
                 }
                 else
                 {
