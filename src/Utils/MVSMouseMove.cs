@@ -151,7 +151,7 @@ namespace Velneto.LandeTor.UI.Utils
                             Cursor.Position = new System.Drawing.Point(thisLocation.X, FarLeftScreen.WorkingArea.Height);
                         }
                     }
-                    else if (thisLocation.X == (FarRightScreen.WorkingArea.Width - 1))
+                    else if (thisLocation.X == (FarLeftScreen.WorkingArea.Right - 1))
                     {
                         // we are on the right-most position of the larger monitor
                         if (thisLocation.Y < FarRightScreen.WorkingArea.Y)
