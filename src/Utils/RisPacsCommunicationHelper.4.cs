@@ -196,9 +196,16 @@ namespace Velneto.LandeTor.UI.Utils
                                 {
                                     MessageBoxCS.Show(SET_ACTIVE_SESSION_ID_SWITCH_TAB_FAILED);
                                 }
-                                var frm = mSessionToFormDict[mCurrentSessionID];
-                                activateTabByForm(frm);
-                                SetPACSActiveSessionId(mCurrentSessionID, mFormToSessionDict[frm].WorkFlowMode);
+                                if (mSessionToFormDict.ContainsKey(mCurrentSessionID))
+                                {
+                                    var frm = mSessionToFormDict[mCurrentSessionID];
+                                    activateTabByForm(frm);
+                                    SetPACSActiveSessionId(mCurrentSessionID, mFormToSessionDict[frm].WorkFlowMode);
+                                }
+                                else
+                                {
+                                    MoveToDefaultWLTab();
+                                }
                             }
                         }
                         
@@ -418,6 +425,7 @@ namespace Velneto.LandeTor.UI.Utils
             catch (Exception ex)
             {
                 Logger.Log(124936, "exception during role changing : " + ex.ToString());
+                mRoleChangingInProcess = false;
             }
         }
 
