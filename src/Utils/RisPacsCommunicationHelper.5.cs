@@ -374,8 +374,12 @@ namespace Velneto.LandeTor.UI.Utils
             RISContext wCurrentContext = RISShellView.getInstance().CurrentContext;
             if (wCurrentContext.WorklistName.StartsWith("PatientHistory WL"))
             {
-                // Unlike Load Study, this path does not check for an SPSID of 0 before reading
-                // SPS[0].
+                // As in Load Study, an SPSID of 0 means no study exists yet, so SPS[0] is not read.
+                if (wCurrentContext.SPSID == 0)
+                {
+                    MessageBoxCS.Show("You cant perform this action as study still does not exist.");
+                    return;
+                }
                 DataSetContainer wDataSetContainer = RISDataStore.getInstance().getSPSDetails(wCurrentContext.SPSID);
                 string wBookNr = getBooknr(wDataSetContainer.spsDetail.SPS[0]);
 
