@@ -519,7 +519,7 @@ namespace Velneto.LandeTor.UI.Utils {
                         object[] arguments = new object[] { aStudies, aReadingMode };
                         int returnCode = -1;
                         RisExternalMessage message = new RisExternalMessage("SessionShowStudy", arguments);
-                        var pacsSessionID = pacs.DoExternalAction(ref message).ToString();
+                        var pacsSessionID = pacs.DoExternalAction(ref message)?.ToString();
                         if (pacsSessionID != null)
                         {
                             returnCode = int.Parse(pacsSessionID);
@@ -658,7 +658,7 @@ namespace Velneto.LandeTor.UI.Utils {
                 object[] arguments = new object[] { aAccession, aPID, aIssuer, aAllowChangeStudy };
                 int returnCode = -1;
                 RisExternalMessage message = new RisExternalMessage("LocatePatient", arguments);
-                var PACSResult = pacs.DoExternalAction(ref message).ToString();
+                var PACSResult = pacs.DoExternalAction(ref message)?.ToString();
                 if (!String.IsNullOrEmpty(PACSResult))
                 {
                     returnCode = int.Parse(PACSResult);
@@ -695,7 +695,7 @@ namespace Velneto.LandeTor.UI.Utils {
 
                         // Message RIS to PACS
                         RisExternalMessage message = new RisExternalMessage("SessionShowStudyWithPID", arguments);
-                        var pacsSessionID = pacs.DoExternalAction(ref message).ToString();
+                        var pacsSessionID = pacs.DoExternalAction(ref message)?.ToString();
                         if (pacsSessionID != null)
                         {
                             returnCode = int.Parse(pacsSessionID);
