@@ -594,7 +594,8 @@ namespace Velneto.LandeTor.UI.Utils
                 mManualPACSIntegration.Enabled = false;
                 mRISActionDrivenPACSIntegration.Enabled = false;
 
-                mRISActionDrivenPACSStateButtonTool.SharedProps.Enabled = false;
+                if (mRISActionDrivenPACSStateButtonTool != null)
+                    mRISActionDrivenPACSStateButtonTool.SharedProps.Enabled = false;
                 mManualPACSStateButtonTool.SharedProps.Enabled = false;
                 mAutoPACSStateButtonTool.SharedProps.Enabled = false;
             }
@@ -602,9 +603,11 @@ namespace Velneto.LandeTor.UI.Utils
             {
                 mAutoPACSStateButtonTool.SharedProps.Enabled = true;
                 mManualPACSStateButtonTool.SharedProps.Enabled = true;
-                mRISActionDrivenPACSStateButtonTool.SharedProps.Enabled = true;
+                if (mRISActionDrivenPACSStateButtonTool != null)
+                    mRISActionDrivenPACSStateButtonTool.SharedProps.Enabled = true;
 
-                mRISActionDrivenPACSStateButtonTool.SharedProps.Enabled = true;
+                if (mRISActionDrivenPACSStateButtonTool != null)
+                    mRISActionDrivenPACSStateButtonTool.SharedProps.Enabled = true;
                 mManualPACSStateButtonTool.SharedProps.Enabled = true;
                 mAutoPACSStateButtonTool.SharedProps.Enabled = true;
 
@@ -616,7 +619,8 @@ namespace Velneto.LandeTor.UI.Utils
                 mManualPACSStateButtonTool.Checked = mIntMode == IntegrationMode.Manual;
                 mRISActionDrivenPACSIntegration.Enabled = !(mIntMode == IntegrationMode.RISActionDriven);
                 mRISActionDrivenPACSIntegration.Checked = mIntMode == IntegrationMode.RISActionDriven;
-                mRISActionDrivenPACSStateButtonTool.Checked = mIntMode == IntegrationMode.RISActionDriven;
+                if (mRISActionDrivenPACSStateButtonTool != null)
+                    mRISActionDrivenPACSStateButtonTool.Checked = mIntMode == IntegrationMode.RISActionDriven;
             }
         }
 

@@ -572,7 +572,8 @@ namespace Velneto.LandeTor.UI.Utils
                 // cleared.
                 mManualPACSStateButtonTool.InstanceProps.AppearancesLarge.Appearance.Image = tmp;
                 mAutoPACSStateButtonTool.InstanceProps.AppearancesLarge.Appearance.Image = null;
-                mRISActionDrivenPACSStateButtonTool.InstanceProps.AppearancesLarge.Appearance.Image = null;
+                if (mRISActionDrivenPACSStateButtonTool != null)
+                    mRISActionDrivenPACSStateButtonTool.InstanceProps.AppearancesLarge.Appearance.Image = null;
             }
         }
 
@@ -603,7 +604,8 @@ namespace Velneto.LandeTor.UI.Utils
                 Object tmp = global::Velneto.LandeTor.UI.Properties.Resources.StatusChecked;
                 mAutoPACSStateButtonTool.InstanceProps.AppearancesLarge.Appearance.Image = tmp;
                 mManualPACSStateButtonTool.InstanceProps.AppearancesLarge.Appearance.Image = null;
-                mRISActionDrivenPACSStateButtonTool.InstanceProps.AppearancesLarge.Appearance.Image = null;
+                if (mRISActionDrivenPACSStateButtonTool != null)
+                    mRISActionDrivenPACSStateButtonTool.InstanceProps.AppearancesLarge.Appearance.Image = null;
             }
         }
 
