@@ -42,8 +42,8 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase.Providers.Strategy.IsraelMa
             if (mNodeMetadataValue == null)
             {
                 mNodeMetadataValue = new Dictionary<TreeNode, string>();
-                // Without a hosting form no events are hooked, and mNodeMetadataValue stays
-                // non-null, so later calls skip this block and the handlers are never registered.
+                // Without a hosting form no events are hooked, and mNodeMetadataValue is reset
+                // to null so a later call retries the wiring.
                 mParentForm = FindParent(dw);
                 if (mParentForm != null)
                 {
@@ -56,6 +56,7 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase.Providers.Strategy.IsraelMa
                 else
                 {
                     Logger.Log(124147, "ShowLinkStudyPanel - mParentForm is null");
+                    mNodeMetadataValue = null;
                     return;
                 }
             }
