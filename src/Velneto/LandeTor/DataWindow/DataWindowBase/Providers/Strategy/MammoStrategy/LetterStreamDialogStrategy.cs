@@ -114,7 +114,7 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase.Providers.Strategy.MammoStr
 				string[] buttonList = mParametersByParamName["BUTTON_LIST"].Text.Split(',');
 				for (int i = 0; i < buttonList.Length; i++)
 				{
-                    if (mButtonClicked.AccessibleName.ToUpper() == buttonList[i].ToUpper().Trim())
+                    if (mButtonClicked.AccessibleName != null && mButtonClicked.AccessibleName.ToUpper() == buttonList[i].ToUpper().Trim())
 					{
                         RISContext ctx = GetRISContext(e);
                         DataSetContainer dsc = ctx.DSC;
