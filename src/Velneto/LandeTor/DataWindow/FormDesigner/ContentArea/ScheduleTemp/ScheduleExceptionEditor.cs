@@ -1757,6 +1757,7 @@ namespace Velneto.LandeTor.DataWindow.FormDesigner.ContentArea.ScheduleTemp
 					else
 					{
 						e.Cancel = true;
+						return;
 					}
 				}
 
