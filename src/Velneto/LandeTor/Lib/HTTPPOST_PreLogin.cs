@@ -32,7 +32,10 @@ namespace Velneto.LandeTor.Lib
             // as XML in the web-services namespace.
             if (typeToRecieve == null || typeToRecieve == typeof(string))
             {
-                return new StreamReader(webResponseData).ReadToEnd();
+                using (StreamReader reader = new StreamReader(webResponseData))
+                {
+                    return reader.ReadToEnd();
+                }
             }
             else
             {
@@ -57,7 +60,11 @@ namespace Velneto.LandeTor.Lib
                 DataSet myReceivedDataSet = new DataSet(aDataSetName);
 
                 Stream webResponseData = PostRequestToWebservice(aCredential, aUrl, "getLookupTable", postData);
-                    string postResponse = new StreamReader(webResponseData).ReadToEnd();
+                    string postResponse;
+                    using (StreamReader reader = new StreamReader(webResponseData))
+                    {
+                        postResponse = reader.ReadToEnd();
+                    }
 
                     // ReadXml loads both schema and rows from the body into a DataSet named after
                     // the requested table.
