@@ -251,11 +251,11 @@ namespace Velneto.LandeTor.r2Common.Reporting
                     // document type rather than the current procedure.
                     bool bNextLetterTypeInNotSameAsSelectedLetterType = false;
                     if (GUIConfiguration.getInstance().MammographyFlowInUse == "MF_US_MM"
-                        && (_DocumentTypeFilter.Contains(GetDocTypeKeyByCode("MF_US_MM_1ST_REMINDER_LETTER").ToString())
-                        || _DocumentTypeFilter.Contains(GetDocTypeKeyByCode("MF_US_MM_2ND_REMINDER_LETTER").ToString())
-                        || _DocumentTypeFilter.Contains(GetDocTypeKeyByCode("MF_US_MM_3RD_REMINDER_LETTER").ToString())
-                        || _DocumentTypeFilter.Contains(GetDocTypeKeyByCode("MF_US_MM_1ST_CERTIFIED_LETTER").ToString())
-                        || _DocumentTypeFilter.Contains(GetDocTypeKeyByCode("MF_US_MM_2ND_CERTIFIED_LETTER").ToString())))
+                        && (_DocumentTypeFilter == GetDocTypeKeyByCode("MF_US_MM_1ST_REMINDER_LETTER").ToString()
+                        || _DocumentTypeFilter == GetDocTypeKeyByCode("MF_US_MM_2ND_REMINDER_LETTER").ToString()
+                        || _DocumentTypeFilter == GetDocTypeKeyByCode("MF_US_MM_3RD_REMINDER_LETTER").ToString()
+                        || _DocumentTypeFilter == GetDocTypeKeyByCode("MF_US_MM_1ST_CERTIFIED_LETTER").ToString()
+                        || _DocumentTypeFilter == GetDocTypeKeyByCode("MF_US_MM_2ND_CERTIFIED_LETTER").ToString()))
                         bNextLetterTypeInNotSameAsSelectedLetterType = true;
 
                     if (bNextLetterTypeInNotSameAsSelectedLetterType)
@@ -533,12 +533,12 @@ namespace Velneto.LandeTor.r2Common.Reporting
             }
 
             // The reminder and certified letter types belong to a letter stream. They are matched
-            // by testing whether the filter text contains their keys.
-            if (_DocumentTypeFilter.Contains(GetDocTypeKeyByCode("MF_US_MM_1ST_REMINDER_LETTER").ToString())
-                || _DocumentTypeFilter.Contains(GetDocTypeKeyByCode("MF_US_MM_2ND_REMINDER_LETTER").ToString())
-                || _DocumentTypeFilter.Contains(GetDocTypeKeyByCode("MF_US_MM_3RD_REMINDER_LETTER").ToString())
-                || _DocumentTypeFilter.Contains(GetDocTypeKeyByCode("MF_US_MM_1ST_CERTIFIED_LETTER").ToString())
-                || _DocumentTypeFilter.Contains(GetDocTypeKeyByCode("MF_US_MM_2ND_CERTIFIED_LETTER").ToString()))
+            // by testing whether the filter text equals one of their keys.
+            if (_DocumentTypeFilter == GetDocTypeKeyByCode("MF_US_MM_1ST_REMINDER_LETTER").ToString()
+                || _DocumentTypeFilter == GetDocTypeKeyByCode("MF_US_MM_2ND_REMINDER_LETTER").ToString()
+                || _DocumentTypeFilter == GetDocTypeKeyByCode("MF_US_MM_3RD_REMINDER_LETTER").ToString()
+                || _DocumentTypeFilter == GetDocTypeKeyByCode("MF_US_MM_1ST_CERTIFIED_LETTER").ToString()
+                || _DocumentTypeFilter == GetDocTypeKeyByCode("MF_US_MM_2ND_CERTIFIED_LETTER").ToString())
             {
                 //make sure order detail has letter stream.
                 if (dsc.orderDetail == null || dsc.orderDetail.ORDER_FOLLOWUP.Count == 0)

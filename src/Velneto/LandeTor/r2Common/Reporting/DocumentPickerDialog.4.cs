@@ -59,14 +59,14 @@ namespace Velneto.LandeTor.r2Common.Reporting
             else
             {
                 // _DocumentTypeFilter is a comma-separated key list used inside an SQL-style "in
-                // (...)" clause. Contains is therefore a substring test: a key such as 1 also
-                // matches within 12.
+                // (...)" clause. A letter-stream letter is asked for on its own, so the filter must
+                // equal its key; a key such as 1 does not match within 12.
                 if (((SystemConfiguration)GUIConfiguration.getInstance()).MammographyFlowInUse == "MF_US_MM"
-                && (_DocumentTypeFilter.Contains(GetDocTypeKeyByCode("MF_US_MM_1ST_REMINDER_LETTER").ToString()) ||
-                _DocumentTypeFilter.Contains(GetDocTypeKeyByCode("MF_US_MM_2ND_REMINDER_LETTER").ToString()) ||
-                _DocumentTypeFilter.Contains(GetDocTypeKeyByCode("MF_US_MM_3RD_REMINDER_LETTER").ToString()) ||
-                _DocumentTypeFilter.Contains(GetDocTypeKeyByCode("MF_US_MM_1ST_CERTIFIED_LETTER").ToString()) ||
-                _DocumentTypeFilter.Contains(GetDocTypeKeyByCode("MF_US_MM_2ND_CERTIFIED_LETTER").ToString())))
+                && (_DocumentTypeFilter == GetDocTypeKeyByCode("MF_US_MM_1ST_REMINDER_LETTER").ToString() ||
+                _DocumentTypeFilter == GetDocTypeKeyByCode("MF_US_MM_2ND_REMINDER_LETTER").ToString() ||
+                _DocumentTypeFilter == GetDocTypeKeyByCode("MF_US_MM_3RD_REMINDER_LETTER").ToString() ||
+                _DocumentTypeFilter == GetDocTypeKeyByCode("MF_US_MM_1ST_CERTIFIED_LETTER").ToString() ||
+                _DocumentTypeFilter == GetDocTypeKeyByCode("MF_US_MM_2ND_CERTIFIED_LETTER").ToString()))
                     PopulateLetterStreamDocuments(documentDTStudy, sADDITIONALWHERE);
                 else if (((SystemConfiguration)GUIConfiguration.getInstance()).MammographyFlowInUse == "EAMER_MM" && _DocumentTypeFilter == ((SystemConfiguration)GUIConfiguration.getInstance()).DocumentTypeInterpretationLayLetter)
                 {
