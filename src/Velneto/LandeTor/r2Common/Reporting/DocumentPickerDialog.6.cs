@@ -439,19 +439,26 @@ namespace Velneto.LandeTor.r2Common.Reporting
                             }
                             if (dsc.ppsDetail != null && dsc.ppsDetail.PPS.Count > 0)
                             {
-                                // The PPS set is rebuilt for every culled SPS row, so only the
-                                // procedure steps matching the last SPS in the loop are kept.
-                                culledDSC.ppsDetail = RISDataStore.getInstance().getSPSDetails(-1).ppsDetail;
+                                // The PPS set is created once, on the first culled SPS row, and
+                                // then collects the procedure steps of every culled SPS.
+                                if (culledDSC.ppsDetail == dsc.ppsDetail)
+                                {
+                                    culledDSC.ppsDetail = RISDataStore.getInstance().getSPSDetails(-1).ppsDetail;
+                                }
+                                List<PPSDetail.PPSRow> lAddedPPSRows = new List<PPSDetail.PPSRow>();
                                 // PPS rows are linked by matching PPS_CODE_KEY to the SPS row's
                                 // SPS_CODE_KEY, not by SPS_ID.
                                 foreach (DataRow dr in ((DataTable)dsc.ppsDetail.PPS).Select("PPS_CODE_KEY = " + lCulledSPSRow.SPS_CODE_KEY))
                                 {
-                                    ((DataTable)culledDSC.ppsDetail.PPS).Rows.Add(dr.ItemArray);
+                                    if (((DataTable)culledDSC.ppsDetail.PPS).Select("PPS_KEY = " + dr["PPS_KEY"]).Length == 0)
+                                    {
+                                        lAddedPPSRows.Add((PPSDetail.PPSRow)((DataTable)culledDSC.ppsDetail.PPS).Rows.Add(dr.ItemArray));
+                                    }
                                 }
 
                                 if (culledDSC.ppsDetail.PPS.Count > 0)
                                 {
-                                    foreach (PPSDetail.PPSRow lCulledPPSRow in culledDSC.ppsDetail.PPS.Select())
+                                    foreach (PPSDetail.PPSRow lCulledPPSRow in lAddedPPSRows)
                                     {
                                         foreach (DataRow dr in ((DataTable)dsc.ppsDetail.PPS_ITEM).Select("PPS_KEY = " + lCulledPPSRow.PPS_KEY))
                                         {
