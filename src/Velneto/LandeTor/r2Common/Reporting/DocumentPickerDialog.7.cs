@@ -422,8 +422,8 @@ namespace Velneto.LandeTor.r2Common.Reporting
         }
 
         /// <summary>
-        /// This overload takes the document type from the given grid row and always reads the Word
-        /// file. Unlike the other overload, it adds the distribution row even when printed is
+        /// This overload takes the document type from the given grid row and reads the file of the
+        /// engine that opened the document. Unlike the other overload, it adds the distribution row even when printed is
         /// false.
         /// </summary>
         private DocumentArchive BuildDocumentArchiveRow( UltraGridRow currentRow, bool printed, bool addToTotalNewArchivedDocuments )
@@ -436,7 +436,12 @@ namespace Velneto.LandeTor.r2Common.Reporting
 
                 lDocArchiveRow.CREATOR_PERSON_KEY = UserContext.getInstance().userPersonKey;
                 lDocArchiveRow.CREATION_DATE = DateTime.Now;
-                lDocArchiveRow.DOCUMENT = FileHelper.ReadAllBytes(viewer.ReportingSystem.FileName);
+                if (RISShellView.getInstance().IsWordInstalled
+                    && !WordProxyInf.WordProxyFactory.UseAdobeInsteadOfWord)
+                {
+                    lDocArchiveRow.DOCUMENT = FileHelper.ReadAllBytes(viewer.ReportingSystem.FileName);
+                }
+                else lDocArchiveRow.DOCUMENT = FileHelper.ReadAllBytes(asposeHelper.FileName);
 
                 // PTS ID 158312 - For manual attaching of the sure path documents from order page
                 // and "viewer_open"
@@ -451,9 +456,8 @@ namespace Velneto.LandeTor.r2Common.Reporting
                 }
                 lDocArchiveRow.ORDER_KEY = lOrderKey;
 
-                // Only a null ppsDetail is tested here. An empty PPS table therefore reaches
-                // PPS[0].
-                if ( _DSC.ppsDetail != null )
+                // The archive row is linked to the PPS only when a PPS row is loaded.
+                if ( _DSC.ppsDetail != null && _DSC.ppsDetail.PPS.Count > 0 )
                 {
                     lDocArchiveRow.GENERIC_KEY = _DSC.ppsDetail.PPS[0].PPS_KEY;
                     lDocArchiveRow.GENERIC_KEY_TYPE = @"PPS_KEY";
