@@ -58,14 +58,14 @@ namespace Velneto.LandeTor.r2Common.Reporting
         {
             // If the order detail is present, only the first order's key is used. Otherwise the
             // value is -1.
-            orderKeyForManualUploading = aDSC.orderDetail != null && aDSC.orderDetail.ORDERS[0] != null ? aDSC.orderDetail.ORDERS[0].ORDER_KEY : -1;
+            orderKeyForManualUploading = aDSC.orderDetail != null && aDSC.orderDetail.ORDERS.Count > 0 && aDSC.orderDetail.ORDERS[0] != null ? aDSC.orderDetail.ORDERS[0].ORDER_KEY : -1;
             DocumentPickerDialogStart(aDSC, aDocumentTypeFilter, aManualUploading, false, null, bSinglePatient);
         }
 
         public DocumentPickerDialog(DataSetContainer aDSC, string aDocumentTypeFilter, bool aManualUploading, bool Batch, RISContext wContext, bool bSinglePatient)
             : this()
         {
-            orderKeyForManualUploading = aDSC.orderDetail != null && aDSC.orderDetail.ORDERS[0] != null ? aDSC.orderDetail.ORDERS[0].ORDER_KEY : -1;
+            orderKeyForManualUploading = aDSC.orderDetail != null && aDSC.orderDetail.ORDERS.Count > 0 && aDSC.orderDetail.ORDERS[0] != null ? aDSC.orderDetail.ORDERS[0].ORDER_KEY : -1;
             DocumentPickerDialogStart(aDSC, aDocumentTypeFilter, aManualUploading, Batch, wContext, bSinglePatient);
         }
 
