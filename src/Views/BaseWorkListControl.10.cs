@@ -133,9 +133,9 @@ namespace Velneto.LandeTor.UI.Views
                 if (FirstTimeWorklistRetrieve)
                 {
                     // On the first retrieve the grid has no columns yet, so the saved view decides
-                    // which columns are visible. Because GetWorklistSpecLayout can return null,
-                    // the Bands access below would then throw.
-                    layout = GetWorklistSpecLayout();
+                    // which columns are visible. When GetWorklistSpecLayout returns null, an
+                    // empty layout is used so default display hiding applies.
+                    layout = GetWorklistSpecLayout() ?? new UltraGridDisplayLayout();
                 }
                 else
                 {
