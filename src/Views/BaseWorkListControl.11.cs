@@ -321,7 +321,7 @@ namespace Velneto.LandeTor.UI.Views
                     }
                     else
                     {
-                        layout.Bands[0].SortedColumns.Add(layout.Bands[0].Columns[sortColumn.Index], false, isGroupBy);
+                        layout.Bands[0].SortedColumns.Add(layout.Bands[0].Columns[sortColumn.Index], true, isGroupBy);
                     }
                 }
 
