@@ -455,7 +455,7 @@ namespace Velneto.LandeTor.UI.Views {
 
 
         /// <summary>Set the time of the supplied date.</summary>
-        /// <remarks>Set the time to 23:59:59 for a less than or a less than or equal <br/>
+        /// <remarks>Set the time to 23:59:59 for a less than or equal, and to midnight for a less than <br/>
         /// Leave the time unchanged for all other operators</remarks>
         private DateTime GetDateByOperator(DateTime date, FilterComparisionOperator filterOperator)
         {
@@ -468,12 +468,12 @@ namespace Velneto.LandeTor.UI.Views {
                     //set the time higher time part to the rollup
                     date = date.Add(new TimeSpan(23, 59, 59));
                     break;
-                // For example, "< 2007/10/05" becomes "< 2007/10/05 23:59:59", which also includes
-                // the earlier times on that day.
+                // For example, "< 2007/10/05" becomes "< 2007/10/05 00:00:00", which excludes
+                // all times on that day.
                 case FilterComparisionOperator.LessThan:
                     //LESSER<
-                    //set the time higher time part to the rollup
-                    date = date.Add(new TimeSpan(23, 59, 59));
+                    //keep the time at the start of the day
+                    date = date.Date;
                     break;
                 // Other operators keep midnight, so "> 2007/10/05" also matches times on the 5th
                 // after 00:00.
