@@ -87,6 +87,7 @@ namespace Velneto.LandeTor.UI.Views
                     // the original sender and args. The key bookkeeping above has already run, so
                     // on the re-posted call the new keys usually match or have been cleared.
                     BeginInvoke(new EventArgsDelegate(BaseWorkListControl_OnRetrieveFinished), new[] { sender, e });
+                    return;
                 }
                 else
                 {
