@@ -374,7 +374,7 @@ namespace Velneto.LandeTor.UI.Views
         /// <summary>
         /// Paged site worklists compare an absolute position with the total row count. For example,
         /// on page 3 with 50 rows per page and visible index 10, the position is 2*50+10=110, so
-        /// another row is available if RowCount &gt; 110. Other lists compare against visible or
+        /// another row is available if RowCount &gt; 111. Other lists compare against visible or
         /// total rows.
         /// </summary>
         public bool isNextAvailable()
@@ -388,7 +388,7 @@ namespace Velneto.LandeTor.UI.Views
                     WorklistViewControllerForSiteWorklist siteController = (WorklistViewControllerForSiteWorklist)this.Controller;
                     // PageNumber is 1-based, which is why one is subtracted before multiplying.
                     int currentSelectedIndex = (siteController.PageNumber - 1) * siteController.RowsPerPage + this.ultraGrid1.Selected.Rows[0].VisibleIndex;
-                    if (siteController.RowCount > currentSelectedIndex)
+                    if (siteController.RowCount > currentSelectedIndex + 1)
                     {
                         returnValue = true;
                     }
@@ -405,7 +405,7 @@ namespace Velneto.LandeTor.UI.Views
                     }
                     else
                     {
-                        returnValue = (this.ultraGrid1.Selected.Rows[0].VisibleIndex < this.ultraGrid1.Rows.Count);
+                        returnValue = (this.ultraGrid1.Selected.Rows[0].VisibleIndex < this.ultraGrid1.Rows.Count - 1);
                     }
                 }
             }
@@ -418,9 +418,9 @@ namespace Velneto.LandeTor.UI.Views
             bool returnValue = false;
             if (this.ultraGrid1.Selected.Rows.Count > 0)
             {
-                // Previous is considered available only above visible index 1; on a paged list any
+                // Previous is considered available only above visible index 0; on a paged list any
                 // page after the first also allows stepping back.
-                returnValue = (this.ultraGrid1.Selected.Rows[0].VisibleIndex > 1);
+                returnValue = (this.ultraGrid1.Selected.Rows[0].VisibleIndex > 0);
                 if (!returnValue)
                 {
                     if (this.Controller is WorklistViewControllerForSiteWorklist && ((WorklistViewControllerForSiteWorklist)this.Controller).Pageable)
@@ -468,6 +468,7 @@ namespace Velneto.LandeTor.UI.Views
 
                             row.Selected = false;
                             row.Activated = false;
+                            newSelectedWorklistKeys.Remove(decimal.Parse(row.Cells["SITE_WORKLIST_KEY"].Value.ToString()));
                         }
                     }
 
@@ -614,10 +615,11 @@ namespace Velneto.LandeTor.UI.Views
                         }
                     }
 
+                    string prevKey = ((UltraGridRow)this.ultraGrid1.Rows.GetRowAtVisibleIndex(indexOfLastSelectedRow)).Cells["SITE_WORKLIST_KEY"].Value.ToString();
                     UltraGridRow thisRow = null;
-                    // Indexes at 1 or below go to the paging branch, consistent with
-                    // isPreviousAvailable treating index 1 as the top.
-                    if (indexOfLastSelectedRow > 1)
+                    // Index 0 goes to the paging branch, consistent with
+                    // isPreviousAvailable treating index 0 as the top.
+                    if (indexOfLastSelectedRow > 0)
                     {
                         thisRow = this.ultraGrid1.Rows.GetRowAtVisibleIndex(indexOfLastSelectedRow - 1);
                     }
@@ -640,7 +642,7 @@ namespace Velneto.LandeTor.UI.Views
                     if (thisRow != null)
                     {
                         // Manage the store typed dataset
-                        newSelectedWorklistKeys.Remove(decimal.Parse(((UltraGridRow)this.ultraGrid1.Rows.GetRowAtVisibleIndex(indexOfLastSelectedRow)).Cells["SITE_WORKLIST_KEY"].Value.ToString()));
+                        newSelectedWorklistKeys.Remove(decimal.Parse(prevKey));
                         // end
 
                         string key = thisRow.Cells["SITE_WORKLIST_KEY"].Value.ToString();
@@ -651,6 +653,7 @@ namespace Velneto.LandeTor.UI.Views
                             {
                                 row.Selected = false;
                                 row.Activated = false;
+                                newSelectedWorklistKeys.Remove(decimal.Parse(row.Cells["SITE_WORKLIST_KEY"].Value.ToString()));
                             }
 
                             thisRow.Selected = true;
