@@ -591,6 +591,7 @@ namespace Velneto.LandeTor.UI.Views
             // index, not the sort position, so the restore below re-adds columns in dictionary
             // enumeration order.
             Dictionary<int, bool> origSortedCols = new Dictionary<int, bool>();   // int == index, bool == descending
+            List<int> origGroupByCols = new List<int>();   // indexes of columns the view is grouped by
 
             if (ultraGrid1.DisplayLayout.Bands[0].HasSortedColumns)
             {
@@ -601,6 +602,8 @@ namespace Velneto.LandeTor.UI.Views
                 {
                     bool sortIndicator_descending = (sortedColumns[index].SortIndicator == SortIndicator.Descending);
                     origSortedCols.Add(sortedColumns[index].Index, sortIndicator_descending);
+                    if (sortedColumns[index].IsGroupByColumn)
+                        origGroupByCols.Add(sortedColumns[index].Index);
                 }
             }
             
@@ -644,7 +647,7 @@ namespace Velneto.LandeTor.UI.Views
                 foreach (int index in origSortedCols.Keys)
                 {
                     ultraGrid1.DisplayLayout.Bands[0].SortedColumns.Add(ultraGrid1.DisplayLayout.Bands[0].Columns[index],
-                                                                        origSortedCols[index]);
+                                                                        origSortedCols[index], origGroupByCols.Contains(index));
                 }
                 ultraGrid1.AfterSortChange += new BandEventHandler(ultraGrid1_AfterSortChange);
             }
