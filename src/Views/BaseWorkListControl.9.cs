@@ -186,7 +186,7 @@ namespace Velneto.LandeTor.UI.Views
             if (this.ultraGrid1.ActiveRow != null && this.ultraGrid1.ActiveRow.VisibleIndex < 0)
             {
                 this.ultraGrid1.Selected.Rows.Clear();
-                for (int i = 1; i < this.ultraGrid1.Rows.Count; i++)
+                for (int i = 0; i < this.ultraGrid1.Rows.Count; i++)
                 {
                     if (!this.ultraGrid1.Rows[i].IsFilteredOut)
                     {
