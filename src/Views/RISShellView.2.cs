@@ -405,6 +405,7 @@ namespace Velneto.LandeTor.UI.Views
             }
             set
             {
+                RISContext previousContext = mContext;
                 mContexts = value;
 
                 // A null list throws here, because Count is read without a null check. An empty
@@ -420,7 +421,7 @@ namespace Velneto.LandeTor.UI.Views
 
                 // if its updating, fire the ContextChanged event.
                 // this event is useful for objects that have not yet created their control.
-                if (this.ContextChanged != null && mContexts.Count > 0 && mContext != mContexts[0]) // If the focused topmost RISContext is not those that were previously set, then raise the ContextChanged event.
+                if (this.ContextChanged != null && mContexts.Count > 0 && previousContext != mContexts[0]) // If the focused topmost RISContext is not those that were previously set, then raise the ContextChanged event.
                 {
                     ContextChanged(this, null);
                 }
