@@ -259,8 +259,12 @@ namespace Velneto.LandeTor.UI.Views
             {
                 ScanningController.getInstance().ScanningButtonLinkedToGrid = e.LinkedToGrid;
             }
-            // Assumes the active MDI child is a ContextAwareForm. Any other form makes this cast
-            // throw.
+            // Only a ContextAwareForm child carries the context used below; with any other child,
+            // or none, nothing is acquired.
+            if (!(getInstance().ActiveMdiChild is ContextAwareForm))
+            {
+                return;
+            }
             if (((ContextAwareForm)getInstance().ActiveMdiChild).CurrentContext.DSC.orderDetail != null && ((ContextAwareForm)getInstance().ActiveMdiChild).CurrentContext.DSC.orderDetail.ORDERS.Count > 0)
             {
                 orderID = ((ContextAwareForm)getInstance().ActiveMdiChild).CurrentContext.DSC.orderDetail.ORDERS[0].ORDER_KEY;
