@@ -164,11 +164,11 @@ namespace Velneto.LandeTor.UI.Views
             }
             else if (rForm is BaseWorkListForm)
             {
-                // loadCurrentWorklistGridLayout is called before the null check that follows, so a
-                // form without a WorkListControl fails here and not at the check.
+                // loadCurrentWorklistGridLayout is called before the null check that follows, and is
+                // skipped for a form without a WorkListControl.
                 BaseWorkListControl lWorklistControl = ((BaseWorkListForm)rForm).WorkListControl;
                 //Fix for 4272176: Refreshes the parameter penel according the the layout
-                lWorklistControl.loadCurrentWorklistGridLayout();
+                lWorklistControl?.loadCurrentWorklistGridLayout();
 
                 // The context is taken only when grid rows are selected. With nothing selected the
                 // shell context is cleared.
