@@ -86,7 +86,7 @@ namespace Velneto.LandeTor.UI.Views
                 // active or owned elsewhere.
                 WorkstationLock.LockWorkstation();
             }
-            else if (mWorkstationLockTime <= ((SystemConfiguration)GUIConfiguration.getInstance()).WorkstationLockTimeWarning)
+            else
             {
                 string logoutMsg = Velneto.LandeTor.r2Common.ControlIntercept.GUIIntercept.ApplyTranslation("Logging out in {0} seconds...");
                 StatusBarUpdate(String.Format(logoutMsg, mLogoutCountDown), 0, false);
