@@ -46,13 +46,14 @@ namespace Velneto.LandeTor.UI.Views
 
             try
             {
-                // On ArgumentException the message is shown but the rescheduling tab is still
-                // opened, with whatever SiteWorklistKey the context held before.
+                // On ArgumentException the message is shown and no rescheduling tab is
+                // opened.
                 CurrentContext.SiteWorklistKey = RISDataStore.getInstance().getSiteWorklistKeyFromSPSID(spsId);
             }
             catch (ArgumentException)
             {
                 MessageBoxCS.Show("Unable to reschedule this appointment.");
+                return;
             }
 
             // The row is cleared so the rescheduling tab is built from the SPS ID rather than a
@@ -454,9 +455,9 @@ namespace Velneto.LandeTor.UI.Views
             }
             if (newIndex != -1)
             {
-                // The move happens only when newIndex is larger than the number of open children;
+                // The move happens only when newIndex is smaller than the number of open children;
                 // -1 leaves the tab where it is. Either way the tab's form is returned.
-                if (this.MdiChildren.Length < newIndex)
+                if (newIndex < this.MdiChildren.Length)
                 {
                     f.MoveToGroup(f.TabGroup, newIndex);
                 }
