@@ -162,13 +162,22 @@ namespace Velneto.LandeTor.UI
         private static void UserContext_FileSchemaChanged(object sender, EventArgs e)
         {
             MessageBoxCS.Show("Critical account information has changed.  The application is being restarted.", "Application Restarting");
+            if (!PrepareForExit())
+            {
+                return;
+            }
             ClearOwningMutex();
-            Restart();
+            Process.Start(Application.ExecutablePath);
+            Process.GetCurrentProcess().Kill();
         }
 
         private static void mainShell_LogoutClicked(object sender, EventArgs e)
         {
             Logger.Log(101691);
+            if (!PrepareForExit())
+            {
+                return;
+            }
             ClearOwningMutex();
             if (GUIConfiguration.getInstance().InstantMessagingAvailable && AuthorizationManager.GetAuthLevelCurrentUser("UI.InstantMessaging.Available") != AuthLevelEnum.NotAvailable ||
                 AuthorizationManager.GetAuthLevelCurrentUser("UI.BroadcastMessaging.Available") != AuthLevelEnum.NotAvailable)
@@ -177,7 +186,8 @@ namespace Velneto.LandeTor.UI
             }
 
             RISLogin.ReportClientState(ComponentActionsEnum.UserLogout);
-            Restart();
+            Process.Start(Application.ExecutablePath);
+            Process.GetCurrentProcess().Kill();
         }
 
         public static bool Closing
