@@ -67,6 +67,7 @@ namespace RIS.Tests.Worklists
             Assert.False(new FlagFilterCondition(flags, FilterComparisionOperator.DoesNotContain, 1UL).MeetsCriteria(Row(form, flagged)));
             Assert.True(new FlagFilterCondition(flags, FilterComparisionOperator.Equals, "(Blanks)").MeetsCriteria(Row(form, plain)));
             Assert.False(new FlagFilterCondition(flags, FilterComparisionOperator.Equals, "(Blanks)").MeetsCriteria(Row(form, flagged)));
+            Assert.True(new FlagFilterCondition(flags, FilterComparisionOperator.Equals, "(NonBlanks)").MeetsCriteria(Row(form, flagged)));
         }
 
         [Fact]
