@@ -66,6 +66,16 @@ namespace RIS.Tests.Patients
         }
 
         [Fact]
+        public void Add_patient_refuses_an_id_in_use_typed_again_after_one_of_the_wrong_format()
+        {
+            List<string> seen = new List<string>();
+            ContextAwareAddPatient[] open = Screens.Shell(Session.Scheduler).MdiChildren.OfType<ContextAwareAddPatient>().ToArray();
+            ContextAwareAddPatient form = AddPatient(seen, "P4001", "P12", "P4001");
+            Assert.True(form == null || form.IsDisposed || open.Contains(form));
+            Assert.Equal(2, seen.Count(s => s.Contains("Patient ID already exists")));
+        }
+
+        [Fact]
         public void Add_patient_with_a_required_field_empty_saves_nothing()
         {
             List<string> seen = new List<string>();
