@@ -162,6 +162,40 @@ namespace RIS.Tests.Film
         }
 
         [Fact]
+        public void The_patient_picked_in_the_sorted_batch_list_is_the_one_taken_out_of_the_batch()
+        {
+            RISDataStore store = RISDataStore.getInstance();
+            FilmShell.Start();
+            MammoScreeningGroup group = store.getMammoScreeningGroup(-1);
+            MammoScreeningGroup.MAMMO_GROUPRow row = group.MAMMO_GROUP.NewMAMMO_GROUPRow();
+            row.DESCRIPTION = "Film group to sort";
+            row.CREATED_DATE = System.DateTime.Now;
+            group.MAMMO_GROUP.AddMAMMO_GROUPRow(row);
+            decimal groupKey = store.updateMammoGroup(group);
+            store.assignImportToGroup(new[] { 902m, 903m }, groupKey);
+            ContextAwareEditBatchMammoSched form = FilmShell.OpenTab<ContextAwareEditBatchMammoSched>("Screening Groups");
+            Click(Member<UltraGrid>(form, "ugGroups"), r => groupKey.Equals(r.Cells["MAMMO_GROUP_KEY"].Value));
+            UltraGrid available = Member<UltraGrid>(form, "ugPatientsAvailable");
+            Click(available, r => !r.IsFilterRow);
+            Member<Button>(form, "addAllPatientsToBatch").PerformClick();
+            UltraGrid inBatch = Member<UltraGrid>(form, "ugPatientsInBatch");
+            // Two clicks on the last name header sort the batch list Z to A, so Gran comes before Fjeld.
+            DataGridView view = AllControls(inBatch).OfType<DataGridView>().First();
+            int lastName = view.Columns.Cast<DataGridViewColumn>().Single(c => c.Tag is UltraGridColumn && ((UltraGridColumn)c.Tag).Key == "LAST_NAME").Index;
+            for (int i = 0; i < 2; i++)
+            {
+                DataGridViewCellMouseEventArgs header = new DataGridViewCellMouseEventArgs(lastName, -1, 5, 5, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+                typeof(DataGridView).GetMethod("OnColumnHeaderMouseClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, new object[] { header });
+            }
+            Click(inBatch, r => !r.IsFilterRow && Equals(r.Cells["LAST_NAME"].Value, "Gran"));
+            Member<Button>(form, "removeOnePatientFromBatch").PerformClick();
+            Assert.Equal(new object[] { "Fjeld" }, inBatch.Rows.Cast<UltraGridRow>().Where(r => !r.IsFilterRow).Select(r => r.Cells["LAST_NAME"].Value));
+            Assert.Equal(new object[] { "Gran" }, available.Rows.Cast<UltraGridRow>().Where(r => !r.IsFilterRow).Select(r => r.Cells["LAST_NAME"].Value));
+            form.Close();
+            store.DeleteMammoGroup(groupKey);
+        }
+
+        [Fact]
         public void Once_the_screen_is_in_front_again_one_click_on_another_group_shows_that_group_alone()
         {
             using (new Dialogs())
