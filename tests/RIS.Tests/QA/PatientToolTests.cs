@@ -188,5 +188,47 @@ namespace RIS.Tests.QA
             results.Close();
             form.Close();
         }
+
+        [Fact]
+        public void Text_search_saves_a_new_filter_with_its_typed_text_when_another_filter_is_selected_leaving_that_one_as_saved()
+        {
+            var shell = QAShell.Start();
+            Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Report Text Search");
+            QAShell.Pump();
+            var form = shell.MdiChildren.OfType<TextSearch>().Single();
+            string name = "Lungs 9002";
+            QAShell.Answer = f =>
+            {
+                var box = f as TextBoxInput;
+                if (box != null)
+                {
+                    box.textBox1.Text = name;
+                    return DialogResult.OK;
+                }
+                return DialogResult.Yes;
+            };
+            try
+            {
+                Member<Button>(form, "btnNewSearch").PerformClick();
+                Member<Control>(form, "txtReportText").Text = "pneumothorax";
+                Member<Button>(form, "btnSaveCriteria").PerformClick();
+                // A second, new filter with its own text; then the first one is clicked.
+                name = "Pleura 9002";
+                Member<Button>(form, "btnNewSearch").PerformClick();
+                Member<Control>(form, "txtReportText").Text = "effusion";
+                var grid = Member<DataGridView>(form, "gridFiltersList");
+                grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().Single(r => Equals(r.Cells[1].Value, "Lungs 9002")).Cells[1];
+                QAShell.Pump();
+            }
+            finally
+            {
+                QAShell.Answer = f => DialogResult.OK;
+            }
+            var saved = Velneto.LandeTor.Datastore.RISDataStore.getInstance().ReportSearchGetUserCriterias(Velneto.LandeTor.r2Common.Utils.UserContext.getInstance().userPersonKey);
+            Func<string, string> text = n => string.Join(",", saved.Single(s => s.Name == n).Criterias.SelectMany(c => c.Values ?? new object[0]));
+            Assert.Contains("pneumothorax", text("Lungs 9002"));
+            Assert.Contains("effusion", text("Pleura 9002"));
+            form.Close();
+        }
     }
 }
