@@ -84,6 +84,25 @@ namespace RIS.Tests.Worklists
         }
 
         [Fact]
+        public void Previous_from_the_second_row_opens_the_first_row_of_the_worklist()
+        {
+            BaseWorkListForm worklist = WorklistTab.Open("Reading WL", Session.Radiologist);
+            decimal first = Convert.ToDecimal(worklist.WorkListControl.ultraGrid1.Rows.GetRowAtVisibleIndex(0).Cells["SPS_ID"].Value);
+            decimal second = RowAfter(worklist, first);
+            WorklistTab.Select(worklist, second);
+
+            ContextAwareForm details = OpenFromWorklist("Study Details", second);
+            WebServiceActionButton previous = AllControls(details).OfType<WebServiceActionButton>().Single(b => b.Name == "btnPrevious");
+            WorklistTab.Until(() => previous.Enabled);
+            using (new Dialogs())
+            {
+                previous.DoClick(previous, EventArgs.Empty);
+                WorklistTab.Until(() => details.CurrentContext.SPSID != second);
+            }
+            Assert.Equal(first, details.CurrentContext.SPSID);
+        }
+
+        [Fact]
         public void Review_stat_from_diagnose_opens_the_stat_study_in_diagnose()
         {
             BaseWorkListForm worklist = WorklistTab.Open("Reading WL", Session.Radiologist);
