@@ -119,5 +119,26 @@ namespace RIS.Tests.Documents
             viewer.Close();
             Member<Button>(explorer, "btnClose").PerformClick();
         }
+
+        [Fact]
+        public void A_PDF_file_open_in_another_program_is_imported_as_a_scanned_document()
+        {
+            BaseWorkListForm worklist = WorklistTab.Open("Ordered WL", Session.Scheduler);
+            WorklistTab.Select(worklist, WorklistTab.Rows(worklist).Where(r => Convert.ToDecimal(r["PATIENT_PERSON_KEY"]) != 201m).Select(r => (decimal)r["SPS_ID"]).First());
+            decimal patient = worklist.CurrentContext.PatientPK;
+            string file = Path.Combine(Path.GetTempPath(), "card8014.pdf");
+            File.WriteAllText(file, "%PDF-1.4\n%%EOF\n");
+            Directory.CreateDirectory(System.Environment.GetFolderPath(System.Environment.SpecialFolder.DesktopDirectory));
+            int before = RISDataStore.getInstance().getScanDocumentListByPersonKey(patient).Tables["SCAN_DOCUMENT"].Rows.Count;
+
+            // A PDF reader holds the file open for reading while the user imports it.
+            using (new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                Import(file, "Card 8014", "Insurance card");
+            }
+            ScanDocumentList list = RISDataStore.getInstance().getScanDocumentListByPersonKey(patient);
+            Assert.Equal(before + 1, list.Tables["SCAN_DOCUMENT"].Rows.Count);
+            Assert.Contains(list.Tables["SCAN_DOCUMENT"].Rows.Cast<System.Data.DataRow>(), r => r["DESCRIPTION"].ToString() == "Card 8014");
+        }
     }
 }
