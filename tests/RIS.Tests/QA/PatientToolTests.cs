@@ -147,6 +147,36 @@ namespace RIS.Tests.QA
         }
 
         [Fact]
+        public void Transaction_history_lists_a_trail_whose_integrity_check_covers_only_some_of_its_rows()
+        {
+            QAShell.Start();
+            // The server checked the first entry of study 9101's trail (9001), not the second.
+            System.Type type = typeof(Velneto.LandeTor.UI.Views.RISShellView).Assembly.GetType("RISServer.ServerDatabase");
+            object db = Member<object>(type, "Instance");
+            type.GetMethod("Insert").Invoke(db, new object[] { "AUDIT_CHECK", new System.Collections.Generic.Dictionary<string, object> { { "AUDIT_LOG_KEY", 9001m }, { "PASSED_CHECK", "True" }, { "PPS_KEY", 9101m } } });
+            try
+            {
+                QAShell.OpenSeedQAList(9101);
+                int rows = -1;
+                QAShell.Answer = f =>
+                {
+                    if (f is TransactionHistory)
+                    {
+                        rows = Member<UltraGrid>(f, "ugridTransHistory").Rows.Count;
+                    }
+                    return DialogResult.OK;
+                };
+                Velneto.LandeTor.UI.Main_Components.RISShell.Nav_Bars___New.Control.NavItemLauncher.Instance.Launch("Transaction History");
+                QAShell.Pump();
+                Assert.True(rows >= 2, "rows: " + rows + "\n" + string.Join("\n", QAShell.Answers.Seen));
+            }
+            finally
+            {
+                type.GetMethod("Delete").Invoke(db, new object[] { "AUDIT_CHECK", "AUDIT_LOG_KEY", new object[] { 9001m } });
+            }
+        }
+
+        [Fact]
         public void Text_search_refuses_a_search_without_criteria_then_finds_a_report_by_its_text_and_opens_the_results()
         {
             var shell = QAShell.Start();
