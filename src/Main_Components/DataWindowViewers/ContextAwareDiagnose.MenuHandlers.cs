@@ -141,7 +141,6 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
             long wTicks1 = Environment.TickCount;
             if (performanceLogger.IsDebugEnabled)
                 performanceLogger.Debug ("ContextAwareDiagnose.btnApply_Click started");
-            // ISSUE #473325
             if (RecoveryHelper.EnableRecovery)
             {
                 if (mRecoveryHelper != null)
