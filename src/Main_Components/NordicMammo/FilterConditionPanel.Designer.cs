@@ -59,6 +59,7 @@ namespace Velneto.LandeTor.UI.Main_Components.NordicMammo
             this.readonlyCheckbox.TabIndex = 7;
             this.readonlyCheckbox.Text = "Read Only";
             this.readonlyCheckbox.UseVisualStyleBackColor = true;
+            this.readonlyCheckbox.CheckedChanged += new System.EventHandler(this.readonlyCheckbox_CheckedChanged);
             // 
             // visibleCheckbox
             // 

@@ -89,6 +89,11 @@ namespace Velneto.LandeTor.UI.Main_Components.NordicMammo
             DisplayPanel = visibleCheckbox.Checked;
         }
 
+        private void readonlyCheckbox_CheckedChanged(object sender, EventArgs e)
+        {
+            ReadOnlyPanel = readonlyCheckbox.Checked;
+        }
+
         protected virtual IEnumerable<XElement> SerializePanelElements()
         {
             return new List<XElement>();

@@ -35,5 +35,14 @@ namespace RIS.Tests.Film
             Assert.Contains(209m, persons);
             Assert.DoesNotContain(210m, persons);
         }
+
+        [Fact]
+        public void Ticking_read_only_on_a_saved_condition_makes_the_panel_read_only()
+        {
+            Session.LoginAs(Session.Administrator);
+            FilterConditionPanel panel = Panel("StringCondition", "LAST_NAME", "Contains", "ers");
+            Members.Member<System.Windows.Forms.CheckBox>(panel, "readonlyCheckbox").Checked = true;
+            Assert.True(panel.ReadOnlyPanel);
+        }
     }
 }
