@@ -28,6 +28,7 @@ namespace Velneto.LandeTor.UI.Main_Components.Base
          public DateFilterCondition(FilterCondition originalFilterCondition,bool bConsiderTime)
              : base(originalFilterCondition.Column, originalFilterCondition.ComparisionOperator, originalFilterCondition.CompareValue)
          {
+             this.bConsiderTime = bConsiderTime;
          }
 
 
@@ -43,6 +44,7 @@ namespace Velneto.LandeTor.UI.Main_Components.Base
         public DateFilterCondition(UltraGridColumn ugColumn, FilterComparisionOperator coOperator, object oCompareValue,bool bConsiderTime)
             : base(ugColumn, coOperator, oCompareValue)
         {
+            this.bConsiderTime = bConsiderTime;
         }
 
 
