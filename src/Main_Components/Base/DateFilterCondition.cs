@@ -98,16 +98,16 @@ namespace Velneto.LandeTor.UI.Main_Components.Base
                         bMeetsCriteria = dtUserRequestedDate.Date == ((DateTime)row.Cells[this.Column].Value).Date;                       
                         break;
                     case FilterComparisionOperator.LessThan:
-                        bMeetsCriteria = dtUserRequestedDate.Date < ((DateTime)row.Cells[this.Column].Value).Date;                       
+                        bMeetsCriteria = ((DateTime)row.Cells[this.Column].Value).Date < dtUserRequestedDate.Date;                       
                         break;
                     case FilterComparisionOperator.LessThanOrEqualTo:
-                        bMeetsCriteria = dtUserRequestedDate.Date <= ((DateTime)row.Cells[this.Column].Value).Date;                       
+                        bMeetsCriteria = ((DateTime)row.Cells[this.Column].Value).Date <= dtUserRequestedDate.Date;                       
                         break;
                     case FilterComparisionOperator.GreaterThan:
-                        bMeetsCriteria = dtUserRequestedDate.Date > ((DateTime)row.Cells[this.Column].Value).Date;                       
+                        bMeetsCriteria = ((DateTime)row.Cells[this.Column].Value).Date > dtUserRequestedDate.Date;                       
                         break;
                     case FilterComparisionOperator.GreaterThanOrEqualTo:
-                        bMeetsCriteria = dtUserRequestedDate.Date >= ((DateTime)row.Cells[this.Column].Value).Date;                       
+                        bMeetsCriteria = ((DateTime)row.Cells[this.Column].Value).Date >= dtUserRequestedDate.Date;                       
                         break;
                     
                     case FilterComparisionOperator.Like:
