@@ -68,7 +68,7 @@ namespace Velneto.LandeTor.UI.Main_Components.Base
 
             // The cell is parsed from its text first, so a null, empty or non-date cell is
             // rejected here instead of failing on the cast below.
-            if (DateTime.TryParse(row.Cells[this.Column].Value.ToString(), out dtCellValue))
+            if (DateTime.TryParse(Convert.ToString(row.Cells[this.Column].Value), out dtCellValue))
             {
                 // Only the ordering and equality operators are handled; any other operator,
                 // including the text operators, leaves the result false, so the row is filtered
