@@ -270,9 +270,10 @@ namespace Velneto.LandeTor.UI.Main_Components.Base
             // is today's short date, not the time of signing.
             lblSigned.Text = String.Format(s, SignatureFullName, DateTime.Now.ToShortDateString());
 
-            // Raised without a null check, so a SignatureVerifiedChanged handler must be attached
-            // before the box is clicked. The same holds at the other unguarded raises below.
-            SignatureVerifiedChanged(sender, e);
+            if (null != SignatureVerifiedChanged)
+            {
+                SignatureVerifiedChanged(sender, e);
+            }
         }
 
         public void launchSignatureVerification()
@@ -365,7 +366,10 @@ namespace Velneto.LandeTor.UI.Main_Components.Base
                 // dialog opens. It becomes checked only in SignatureVerificationPassed.
                 chkSign.Checked = false;
                 SignatureVerfied = false;
-                SignatureVerifiedChanged(sender, e);
+                if (null != SignatureVerifiedChanged)
+                {
+                    SignatureVerifiedChanged(sender, e);
+                }
 
                 launchSignatureVerification();
             }
@@ -378,7 +382,10 @@ namespace Velneto.LandeTor.UI.Main_Components.Base
                     chkSign.Checked = false;
                     lblSigned.Text = "";
                     SignatureVerfied = false;
-                    SignatureVerifiedChanged(sender, e);
+                    if (null != SignatureVerifiedChanged)
+                    {
+                        SignatureVerifiedChanged(sender, e);
+                    }
                 }
                 else
                 {
