@@ -234,13 +234,12 @@ namespace Velneto.LandeTor.r2Common.Reporting
                     {
                         foreach (OrderDetail.ORDERED_PROCEDURE_ITEMRow rowOPI in orderDetailDS.ORDERED_PROCEDURE_ITEM)
                         {
+                            // A deleted item is skipped whole, before any of its columns is read.
+                            if (rowOPI.RowState == DataRowState.Deleted)
+                                continue;
                             // Document (RPCode)
                             if (!rowOPI.IsRP_CODE_KEYNull())
                             {
-                                // This continue skips the whole item, so the SPS lookup below is
-                                // skipped too.
-                                if (rowOPI.RowState == DataRowState.Deleted)
-                                    continue;
                                 RISDataStore.getInstance().getLookupTable(documentDT, documentDT.DOCUMENT_X_RP_CODE, documentDT.DOCUMENT_X_RP_CODE.RP_CODE_KEYColumn, rowOPI.RP_CODE_KEY);
                                 DataRow[] selectedRows = documentDT.DOCUMENT.Select(documentDT.DOCUMENT.DOCUMENT_TYPE_KEYColumn.ColumnName + " in (" + _DocumentTypeFilter + ") " +
                                                                                   "AND ACTIVE = 'Y'" + sADDITIONALWHERE);
