@@ -307,10 +307,10 @@ namespace Velneto.LandeTor.r2Common.Reporting
                     // Decimal.MinValue.
                     AddDocumentRowToGrid(_FlatLetterStreamDocuments, docRow, "", Decimal.MinValue, Decimal.MinValue, Decimal.MinValue);
                 }
-                // Clearing here also drops the table loaded once before the loop, so later auto
-                // text rows select from an emptied DOCUMENT table.
-                wAutoTextResultsDS.Clear();
             }
+            // The table is loaded once for all auto text rows, so it is cleared only after the
+            // last of them.
+            wAutoTextResultsDS.Clear();
         }
 
         /// <summary>
