@@ -524,14 +524,23 @@ namespace Velneto.LandeTor.r2Common.Reporting
                         {
                             // PPS rows are matched to the SPS through SPS_CODE_KEY against
                             // PPS_CODE_KEY, and their child tables are copied through PPS_KEY.
-                            result.ppsDetail = RISDataStore.getInstance().getSPSDetails(-1).ppsDetail;
+                            // The PPS set is created once, on the first SPS row, and then
+                            // collects the procedure steps of every shown SPS.
+                            if (result.ppsDetail == dsc.ppsDetail)
+                            {
+                                result.ppsDetail = RISDataStore.getInstance().getSPSDetails(-1).ppsDetail;
+                            }
+                            List<Velneto.LandeTor.Datastore.WebReference.PPSDetail.PPSRow> addedPPSRows = new List<Velneto.LandeTor.Datastore.WebReference.PPSDetail.PPSRow>();
                             foreach (DataRow thisRow in dsc.ppsDetail.PPS.Select("PPS_CODE_KEY = " + row.SPS_CODE_KEY))
                             {
-                                result.ppsDetail.PPS.Rows.Add(thisRow.ItemArray);
+                                if (result.ppsDetail.PPS.Select("PPS_KEY = " + thisRow["PPS_KEY"]).Length == 0)
+                                {
+                                    addedPPSRows.Add((Velneto.LandeTor.Datastore.WebReference.PPSDetail.PPSRow)result.ppsDetail.PPS.Rows.Add(thisRow.ItemArray));
+                                }
                             }
                             if (result.ppsDetail.PPS.Count > 0)
                             {
-                                foreach (Velneto.LandeTor.Datastore.WebReference.PPSDetail.PPSRow pps in result.ppsDetail.PPS.Select())
+                                foreach (Velneto.LandeTor.Datastore.WebReference.PPSDetail.PPSRow pps in addedPPSRows)
                                 {
                                     foreach (DataRow thisRow in dsc.ppsDetail.PPS_ITEM.Select("PPS_KEY = " + pps.PPS_KEY))
                                     {
