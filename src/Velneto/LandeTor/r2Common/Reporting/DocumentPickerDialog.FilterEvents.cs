@@ -494,7 +494,7 @@ namespace Velneto.LandeTor.r2Common.Reporting
 
                         // SITE_ tables are found by name. Their schema is cloned once, and rows
                         // are limited to this SPS when the table has SPS_ID. Otherwise all of its
-                        // rows are copied.
+                        // rows are copied once, with the first SPS.
                         foreach (DataTable tbl in dsc.spsDetail.Tables)
                         {
                             if (tbl.ToString().StartsWith("SITE_"))
@@ -510,7 +510,7 @@ namespace Velneto.LandeTor.r2Common.Reporting
                                         result.spsDetail.Tables[tbl.ToString()].Rows.Add(thisRow.ItemArray);
                                     }
                                 }
-                                else
+                                else if (result.spsDetail.Tables[tbl.ToString()].Rows.Count == 0)
                                 {
                                     foreach (DataRow thisRow in tbl.Select())
                                     {
@@ -586,7 +586,7 @@ namespace Velneto.LandeTor.r2Common.Reporting
                                                     result.ppsDetail.Tables[tbl.ToString()].Rows.Add(thisRow.ItemArray);
                                                 }
                                             }
-                                            else
+                                            else if (result.ppsDetail.Tables[tbl.ToString()].Rows.Count == 0)
                                             {
                                                 foreach (DataRow thisRow in tbl.Select())
                                                 {

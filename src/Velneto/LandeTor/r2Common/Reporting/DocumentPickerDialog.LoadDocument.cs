@@ -411,8 +411,7 @@ namespace Velneto.LandeTor.r2Common.Reporting
                             }
                             // SITE_ tables are cloned for schema on first sight. Those with an
                             // SPS_ID column get matching rows only, while the others are copied
-                            // whole for every culled SPS, so with two SPS rows their rows end up
-                            // duplicated.
+                            // whole once, with the first culled SPS.
                             foreach (DataTable siteTable in dsc.spsDetail.Tables)
                             {
                                 if (siteTable.ToString().StartsWith("SITE_"))
@@ -428,7 +427,7 @@ namespace Velneto.LandeTor.r2Common.Reporting
                                             culledDSC.spsDetail.Tables[siteTable.ToString()].Rows.Add(dr.ItemArray);
                                         }
                                     }
-                                    else
+                                    else if (culledDSC.spsDetail.Tables[siteTable.ToString()].Rows.Count == 0)
                                     {
                                         foreach (DataRow dr in siteTable.Select())
                                         {
@@ -503,7 +502,7 @@ namespace Velneto.LandeTor.r2Common.Reporting
                                                         culledDSC.ppsDetail.Tables[siteTable.ToString()].Rows.Add(dr.ItemArray);
                                                     }
                                                 }
-                                                else
+                                                else if (culledDSC.ppsDetail.Tables[siteTable.ToString()].Rows.Count == 0)
                                                 {
                                                     foreach (DataRow dr in siteTable.Select())
                                                     {
