@@ -409,13 +409,13 @@ namespace Velneto.LandeTor.UI.Main_Components.DataWindowViewers
                             // by someone else sends the flow to the override path.
                             if (!outcome.WasLockObtained && UserContext.getInstance().userPersonKey != outcome.LockedByPersonKey)
                             {
-                                // badStudyAdd is set before any override attempt, so the generic
-                                // "locked by another user" box is shown only when no override path
-                                // was offered.
-                                badStudyAdd = true;
-
                                 if (LockHelper.CanOverrideUserLocking(outcome.LockedByPersonKey))
                                 {
+                                    // The override dialog tells of the lock, so the generic
+                                    // "locked by another user" box is shown only when no override
+                                    // path was offered.
+                                    badStudyAdd = true;
+
                                     // Override unlocks the worklist key and tries to lock again.
                                     // Any other answer leaves outcome failed, and the study drops
                                     // to the failure branch below.

@@ -72,5 +72,55 @@ namespace RIS.Tests.Reporting
             Assert.Equal(new[] { "MR with contrast", "MR with contrast" }, list.Rows.Cast<DataRow>().Select(r => r["PROTOCOL"]));
             Assert.Equal(list.Rows[0]["PROTOCOL_ID"], list.Rows[1]["PROTOCOL_ID"]);
         }
+
+        [Fact]
+        public void A_study_that_another_user_holds_is_refused_with_a_message_when_added_to_protocol_together()
+        {
+            RISDataStore radiologist = RIS.Tests.Server.OtherUser.SignIn(Session.Radiologist);
+            try
+            {
+                using (Dialogs d = new Dialogs(DialogResult.Yes))
+                {
+                    Reporting.Shell(Session.Technologist);
+                    BaseWorkListForm worklist = WorklistTab.Open("Scheduled WL", Session.Technologist);
+                    WorklistTab.Select(worklist, 5201);
+                    NavItemLauncher.Instance.Launch("Protocol Together");
+                    RISShellView shell = RISShellView.getInstance();
+                    ContextAwareProtocolTogether form = null;
+                    Session.PumpUntil(() =>
+                    {
+                        form = shell.MdiChildren.OfType<ContextAwareProtocolTogether>().FirstOrDefault();
+                        return form != null && Member<bool>(form, "mbAllDSCsRetrieved");
+                    }, 10000);
+                    Assert.True(form != null, string.Join("\n", d.Seen));
+                    Assert.Equal(1, Member<UltraGrid>(form, "ugProtocolList").Rows.Count);
+
+                    // On an external reporting site the radiologist's lock can't be overridden; the
+                    // technologist picks the radiologist's study in the patient history and adds it.
+                    ExternalReportingTests.SiteReporting("P");
+                    Assert.True(radiologist.LockWLData(5202, -1).WasLockObtained);
+                    Velneto.LandeTor.UI.Main_Components.PatientHistory.PatientHistory history = Member<Velneto.LandeTor.UI.Main_Components.PatientHistory.PatientHistory>(form, "mPatientHistoryControl");
+                    UltraGrid grid = history.baseWorkListControl.ultraGrid1;
+                    Session.PumpUntil(() => grid.ContextMenuStrip.Items.ContainsKey("Add to Protocol List"), 10000);
+                    UltraGridRow other = grid.Rows.Cast<UltraGridRow>().Single(r => Equals(r.Cells["SPS_ID"].Value, 5202m));
+                    grid.Selected.Rows.Clear();
+                    other.Selected = true;
+                    grid.ActiveRow = other;
+                    Reporting.Pump();
+                    // The seed's status rules leave the menu item disabled: its click handler is called.
+                    typeof(ContextAwareProtocolTogether).GetMethod("tsbAddToProtocol_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                        .Invoke(form, new object[] { grid.ContextMenuStrip.Items["Add to Protocol List"], System.EventArgs.Empty });
+                    Reporting.Pump();
+
+                    Assert.Contains(d.Seen, t => t.Contains("Cannot add study because study is locked by another user"));
+                    Assert.Equal(1, Member<UltraGrid>(form, "ugProtocolList").Rows.Count);
+                }
+            }
+            finally
+            {
+                ExternalReportingTests.SiteReporting("N");
+                radiologist.UnlockWLData(5202);
+            }
+        }
     }
 }
