@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using Velneto.LandeTor.DataWindow.DataWindowBase.CustomControls;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using Velneto.LandeTor.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.LandeTor.UI.Main_Components.DataWindowViewers;
 using Velneto.LandeTor.UI.Main_Components.LinkStudies;
@@ -174,8 +175,8 @@ namespace Velneto.LandeTor.DataWindow.DataWindowBase.Providers.Strategy.IsraelMa
 
             foreach (decimal code in spsCodes)
             {
-                // Substring match: code 12 also matches a value containing "123".
-                if (fieldValue.Contains(code.ToString()))
+                // Whole-number match: code 12 does not match a value of "123".
+                if (Regex.IsMatch(fieldValue, @"(?<!\d)" + Regex.Escape(code.ToString()) + @"(?!\d)"))
                 {
                     return false;
                 }
