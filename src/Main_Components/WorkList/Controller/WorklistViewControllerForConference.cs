@@ -129,9 +129,9 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkList.Controller
           bShowPreview = Velneto.LandeTor.r2Common.Utils.UserPreferenceContainer.getInstance().WorklistShowPreview;
           // The summary panel shows or hides per the user preference, not the conference
           // configuration.
-          mWorklistViewControl.PatientSummaryVisible = bShowPreview;
         if (mWorklistViewControl != null)
         {
+            mWorklistViewControl.PatientSummaryVisible = bShowPreview;
             if (bShowPreview)
             {
                 PatientSummary patientSummary = new PatientSummary();
