@@ -133,9 +133,9 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkList.Controller
           bool bShowPreview;
 
           bShowPreview = Velneto.LandeTor.r2Common.Utils.UserPreferenceContainer.getInstance().WorklistShowPreview;
-          mWorklistViewControl.PatientSummaryVisible = bShowPreview;
           if (mWorklistViewControl != null)
           {
+              mWorklistViewControl.PatientSummaryVisible = bShowPreview;
               if (bShowPreview)
               {
                   PatientSummary patientSummary = new PatientSummary();
