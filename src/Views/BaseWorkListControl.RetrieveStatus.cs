@@ -314,18 +314,17 @@ namespace Velneto.LandeTor.UI.Views
                                 FirstTimeWorklistRetrieve = false;
 
 
-                                foreach (UltraGridRow row in ultraGrid1.Rows)
-                                {
-                                    ComparePatientKeysAndGetFlagImage(row);
-
-                                }
-
-
                                 if (wlLogger.IsDebugEnabled) wlLogger.Debug(string.Format("BaseWorklistControl.ShowRetrieveStatus(), Before ultraGrid1.SetDataBinding"));
                                 // Rebinding happens after the merge and column setup, so the grid
                                 // builds its rows from the final schema in one pass.
                                 ultraGrid1.SetDataBinding(WorklistBindingSource.DataSource, WorklistBindingSource.DataMember);
                                 if (wlLogger.IsDebugEnabled) wlLogger.Debug(string.Format("BaseWorklistControl.ShowRetrieveStatus(), After ultraGrid1.SetDataBinding"));
+
+                                foreach (UltraGridRow row in ultraGrid1.Rows)
+                                {
+                                    ComparePatientKeysAndGetFlagImage(row);
+
+                                }
 
                                 showRowCount();
 

@@ -71,6 +71,14 @@ namespace RIS.Tests.Worklists
         }
 
         [Fact]
+        public void The_history_pane_shows_the_open_patients_own_studies_in_bold()
+        {
+            ContextAwareForm details = OpenDetails(2005m, out BaseWorkListControl history);
+            Assert.Equal(Infragistics.Win.DefaultableBoolean.True, HistoryRow(history, 2001m).CellAppearance.FontData.Bold);
+            details.Close();
+        }
+
+        [Fact]
         public void Study_details_of_a_quality_assurance_study_show_its_scheduled_step()
         {
             ContextAwareForm details = OpenDetails(9101m, out BaseWorkListControl history);
