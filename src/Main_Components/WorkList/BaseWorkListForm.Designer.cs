@@ -457,7 +457,7 @@ namespace Velneto.LandeTor.UI.Main_Components.WorkList
                 foreach (Infragistics.Win.UltraWinGrid.UltraGridRow selectedRow in selectedRows)
                 {
                     decimal checkKey=0;
-                    if (decimal.TryParse(selectedRow.Cells["SITE_WORKLIST_KEY"].Value.ToString(), out checkKey))
+                    if (decimal.TryParse(selectedRow.Cells["SITE_WORKLIST_KEY"].Value.ToString(), out checkKey) && checkKey == context.SiteWorklistKey)
                     {
                         selectedRows.Remove(selectedRow);
                         mControl.RemoveWorklistKeyFromSelection(checkKey);

@@ -119,6 +119,31 @@ namespace RIS.Tests.Worklists
         }
 
         [Fact]
+        public void After_a_status_change_of_two_rows_only_the_changed_one_leaves_the_selection()
+        {
+            BaseWorkListForm form = WorklistTab.Open("Ordered WL", Session.Scheduler);
+            decimal held = WorklistTab.NewStudy(206, "XR Ankle 3040");
+            decimal changed = WorklistTab.NewStudy(206, "XR Ankle 3041");
+            decimal heldKey = Convert.ToDecimal(WorklistTab.Study(held)["SITE_WORKLIST_KEY"]);
+            RISDataStore technologist = RIS.Tests.Server.OtherUser.SignIn(Session.Technologist);
+            try
+            {
+                Assert.True(technologist.LockWLData(heldKey, -1).WasLockObtained);
+                WorklistTab.Select(form, held, changed);
+                using (Dialogs dialogs = new Dialogs())
+                {
+                    NavItemLauncher.Instance.Launch("Arrive");
+                    Assert.Contains(dialogs.Seen, s => s.Contains("The following studies are locked"));
+                }
+                Assert.Equal(held, form.WorkListControl.ultraGrid1.Selected.Rows.Cast<UltraGridRow>().Single().Cells["SPS_ID"].Value);
+            }
+            finally
+            {
+                technologist.UnlockWLData(heldKey);
+            }
+        }
+
+        [Fact]
         public void A_folder_picked_by_its_row_selector_shows_its_notes()
         {
             BaseWorkListForm worklist = WorklistTab.Open("Exam Done WL", Session.Administrator);
