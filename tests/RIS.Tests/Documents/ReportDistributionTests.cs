@@ -152,6 +152,35 @@ namespace RIS.Tests.Documents
         }
 
         [Fact]
+        public void E_mail_for_a_report_whose_order_names_no_requesting_physician_opens_with_no_address()
+        {
+            DefaultPrinter("Reception");
+            BaseWorkListForm worklist = Signed(605m);
+            Velneto.LandeTor.Datastore.RISDataStore store = Velneto.LandeTor.Datastore.RISDataStore.getInstance();
+            OrderDetail order = store.getOrderDetailsByReportKey(worklist.CurrentContext.ReportKey);
+            decimal requester = order.ORDERS[0].REQUESTED_BY_RESOURCE_ID_KEY;
+            order.ORDERS[0].SetREQUESTED_BY_RESOURCE_ID_KEYNull();
+            store.orderUpdated(new DataSetContainer { orderDetail = order });
+            try
+            {
+                string offered = null;
+                List<string> seen = Distribute<SingleDiagnosticReportDistributionForm>(form =>
+                {
+                    Member<RadioButton>(form, "rdbEmail").Checked = true;
+                    offered = Member<EmailControl>(form, "ctrlEmail").ReferringPhysician;
+                });
+                Assert.Empty(seen.Where(s => !s.StartsWith("Single Diagnostic Report Distribution")));
+                Assert.Equal(string.Empty, offered);
+            }
+            finally
+            {
+                order = store.getOrderDetailsByReportKey(worklist.CurrentContext.ReportKey);
+                order.ORDERS[0].REQUESTED_BY_RESOURCE_ID_KEY = requester;
+                store.orderUpdated(new DataSetContainer { orderDetail = order });
+            }
+        }
+
+        [Fact]
         public void Three_reports_are_printed_through_the_bulk_queue_which_pauses_starts_and_closes()
         {
             DefaultPrinter("Reception");

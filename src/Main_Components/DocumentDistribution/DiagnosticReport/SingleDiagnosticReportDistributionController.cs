@@ -361,8 +361,7 @@ namespace Velneto.LandeTor.UI.Main_Components.DocumentDistribution.DiagnosticRep
 		/// <summary>
 		/// Finds the address of the physician who requested the order: the primary e-mail if set,
 		/// otherwise the secondary, otherwise empty. If the order has no requester, key 0 is looked
-		/// up. When no resource or person row matches, FindBy returns null and the dereference
-		/// below throws.
+		/// up. When no resource or person row matches, the address is empty.
 		/// </summary>
 		private string ResolveEmailAddress(DataSetContainerList dscList)
 		{
@@ -379,10 +378,11 @@ namespace Velneto.LandeTor.UI.Main_Components.DocumentDistribution.DiagnosticRep
                         orderRequestedResourceId = orderDS.ORDERS[0].REQUESTED_BY_RESOURCE_ID_KEY;
                 }
 
-                row = mPersonResource.PERSON.FindByPERSON_KEY(mPersonResource.RESOURCE_ID.FindByRESOURCE_ID_KEY(orderRequestedResourceId).PERSON_KEY);
-				if (!row.IsPRIMARY_EMAIL_ADDRESSNull())
+                PersonResource.RESOURCE_IDRow resource = mPersonResource.RESOURCE_ID.FindByRESOURCE_ID_KEY(orderRequestedResourceId);
+                row = resource == null ? null : mPersonResource.PERSON.FindByPERSON_KEY(resource.PERSON_KEY);
+				if (row != null && !row.IsPRIMARY_EMAIL_ADDRESSNull())
 					email = row.PRIMARY_EMAIL_ADDRESS;
-				else
+				else if (row != null)
 					email = row.IsSECONDARY_EMAIL_ADDRESSNull() ? string.Empty : row.SECONDARY_EMAIL_ADDRESS;
 			}
 
@@ -409,10 +409,11 @@ namespace Velneto.LandeTor.UI.Main_Components.DocumentDistribution.DiagnosticRep
                         orderRequestedResourceId = orderDS.ORDERS[0].REQUESTED_BY_RESOURCE_ID_KEY;
                 }
 
-				personKey = mPersonResource.RESOURCE_ID.FindByRESOURCE_ID_KEY(orderRequestedResourceId).PERSON_KEY.ToString();
+				PersonResource.RESOURCE_IDRow resource = mPersonResource.RESOURCE_ID.FindByRESOURCE_ID_KEY(orderRequestedResourceId);
+				personKey = resource == null ? null : resource.PERSON_KEY.ToString();
 				// personKey is a decimal rendered as text, so it goes into the filter unquoted as
-				// a number.
-				DataRow[] rows = mPersonResource.ADDRESS.Select("PERSON_KEY = " + personKey, "PRIMARY desc");
+				// a number. Without a resource row there are no addresses to search.
+				DataRow[] rows = personKey == null ? new DataRow[0] : mPersonResource.ADDRESS.Select("PERSON_KEY = " + personKey, "PRIMARY desc");
 				foreach (PersonResource.ADDRESSRow row in rows)
 				{
 					if (!row.IsFAX_NUMBERNull())
