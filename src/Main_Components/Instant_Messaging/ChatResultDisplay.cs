@@ -4,6 +4,7 @@ using InstantMessageServices.Models;
 using Velneto.LandeTor.Datastore;
 using Velneto.LandeTor.Datastore.WebReference;
 using System.Linq;
+using System.Threading.Tasks;
 
 namespace Velneto.LandeTor.UI.Main_Components.Instant_Messaging
 {
@@ -21,6 +22,12 @@ namespace Velneto.LandeTor.UI.Main_Components.Instant_Messaging
         public string Study { get; set; }
 
         /// <summary>
+        /// Completes when every value is set; for a chat the user has left, that is after the
+        /// leave message has been read from the server.
+        /// </summary>
+        public readonly Task Initialized;
+
+        /// <summary>
         /// The message's SentDate is passed as the end date and its Content as the comma-separated
         /// participant keys. The subject is the worklist patient's name, or else the header title,
         /// or else empty.
@@ -29,17 +36,17 @@ namespace Velneto.LandeTor.UI.Main_Components.Instant_Messaging
         {
             if(im.InstantMessageHeader != null && im.InstantMessageHeader.SiteWorklist != null && im.InstantMessageHeader.SiteWorklist.Person != null)
             {
-                initializeChatResult(im.ChatInstanceId, im.ChatType, null,im.SentDate, im.Content, im.InstantMessageHeader.SiteWorklist, im.InstantMessageHeader.SiteWorklist.Person.FirstName + " " + im.InstantMessageHeader.SiteWorklist.Person.LastName);
+                Initialized = initializeChatResult(im.ChatInstanceId, im.ChatType, null,im.SentDate, im.Content, im.InstantMessageHeader.SiteWorklist, im.InstantMessageHeader.SiteWorklist.Person.FirstName + " " + im.InstantMessageHeader.SiteWorklist.Person.LastName);
             }
             else
             {
                 if (im.InstantMessageHeader != null && im.InstantMessageHeader.Title != null)
                 {
-                    initializeChatResult(im.ChatInstanceId, im.ChatType, null, im.SentDate, im.Content, null, im.InstantMessageHeader.Title);
+                    Initialized = initializeChatResult(im.ChatInstanceId, im.ChatType, null, im.SentDate, im.Content, null, im.InstantMessageHeader.Title);
                 }
                 else
                 {
-                    initializeChatResult(im.ChatInstanceId, im.ChatType, null, im.SentDate, im.Content, null, string.Empty);
+                    Initialized = initializeChatResult(im.ChatInstanceId, im.ChatType, null, im.SentDate, im.Content, null, string.Empty);
                 }
             }
         }
@@ -49,7 +56,7 @@ namespace Velneto.LandeTor.UI.Main_Components.Instant_Messaging
         //At the same time, when a EndDate is provided, we get data for Participants and Subject but not for StartDate.
         //In addition, we get no data specifying "(StartDate is not null OR EndDate is not null)". To avoid multiple queries for each result and because it makes no sense to let
         //a user decide of a precise StartDate when the conversation is still ongoing, we give the priority to EndDate.
-        private async void initializeChatResult(string chatId, string chatType, DateTime? startDate, DateTime? endDate, string participants, SiteWorklist siteWorklist, string subjectAsPatientOrGroupName)
+        private async Task initializeChatResult(string chatId, string chatType, DateTime? startDate, DateTime? endDate, string participants, SiteWorklist siteWorklist, string subjectAsPatientOrGroupName)
         {
             ChatId = chatId;
             if (startDate.HasValue)

@@ -319,6 +319,7 @@ namespace Velneto.LandeTor.UI.Main_Components.Instant_Messaging
 
                     LogManager.GetCachedLogger(IMLoggers.InstantMessagingService.DisplayName()).Debug(string.Format("Create a new ChatResultDisplay of id: " + result.ChatInstanceId));
                     ChatResultDisplay resultRow = new ChatResultDisplay(result);
+                    await resultRow.Initialized;
                     if (firstImOfThatChatInstanceId.SentDate != null)
                     {
                         LogManager.GetCachedLogger(IMLoggers.InstantMessagingService.DisplayName()).Debug(string.Format("The start date of: {0} is: {1}", result.ChatInstanceId, firstImOfThatChatInstanceId.SentDate.Value));

@@ -232,6 +232,53 @@ namespace RIS.Tests.Messaging
         }
 
         [Fact]
+        public void A_chat_the_user_has_left_is_listed_in_the_history_with_the_participants_it_had()
+        {
+            object chat = OpenChat(Session.Radiologist);
+            using (OtherChatUser sched = new OtherChatUser(13))
+            {
+                string id = "G_6080_" + System.Guid.NewGuid().ToString("N");
+                Newtonsoft.Json.Linq.JObject message = new Newtonsoft.Json.Linq.JObject
+                {
+                    ["ChatInstanceId"] = id,
+                    ["SenderPersonKey"] = 13,
+                    ["ChatType"] = "G",
+                    ["ImType"] = "I",
+                    ["SentDate"] = System.DateTime.Now,
+                    ["InstantMessageHeader"] = new Newtonsoft.Json.Linq.JObject { ["ChatInstanceId"] = id, ["Title"] = "Left 6080" }
+                };
+                sched.Hub.Invoke("AddParticipants", message, new[] { 11L }).Wait(10000);
+                ChatsContainerController list = Member<ChatsContainerController>(chat, "m_ChatContainerController");
+                Assert.True(IMServerProcess.Until(() => list.FindChat(id) != null), "no group chat");
+                // rad1 picks "Leave chat and remove chat from list" in the chat's participant list.
+                using (new Dialogs())
+                {
+                    Member<ToolStripMenuItem>(Member<object>(list.FindChat(id).ChatControl, "currentChatContactsCtl"), "LeaveAndRemoveChatFromListToolStripMenuItem").PerformClick();
+                }
+                Assert.True(IMServerProcess.Until(() => sched.Received.Any(r => (string)r.Item2["ChatInstanceId"] == id && ((string)r.Item2["Content"] ?? "").StartsWith("11 left"))), "rad1 did not leave");
+
+                using (HistoryForm history = new HistoryForm())
+                using (new Dialogs())
+                {
+                    history.Show();
+                    // What the grid is told when the row is added: who was in the chat when rad1 left.
+                    string shown = null;
+                    history.m_resultsList.ListChanged += (s, e) =>
+                    {
+                        if (e.ListChangedType == System.ComponentModel.ListChangedType.ItemAdded && history.m_resultsList[e.NewIndex].ChatId == id)
+                        {
+                            shown = history.m_resultsList[e.NewIndex].Participants ?? "";
+                        }
+                    };
+                    Member<Infragistics.Win.UltraWinEditors.UltraDateTimeEditor>(history, "dateTimePickerTo").Value = System.DateTime.Today;
+                    Member<Button>(history, "btnSearch").PerformClick();
+                    Assert.True(IMServerProcess.Until(() => shown != null), "chat not found");
+                    Assert.Contains("Sara Schedler", shown);
+                }
+            }
+        }
+
+        [Fact]
         public void A_new_contact_group_is_kept_in_the_preferences_and_an_empty_or_taken_name_is_refused()
         {
             object chat = OpenChat(Session.Radiologist);
