@@ -167,11 +167,26 @@ namespace Velneto.LandeTor.UI.PictureCapture
             // Runs on a watcher thread pool thread, not the UI thread.
             try
             {
-                // Waits a short time so the writer can finish. There is no retry, so a file still
-                // locked makes the Bitmap constructor throw.
-                System.Threading.Thread.Sleep(50);
+                // Waits until the writer has finished: while the file is still written, the Bitmap
+                // constructor throws. Tries up to 40 times, 50 ms apart, then gives up.
+                Bitmap bmp1 = null;
+                for (int tries = 1; bmp1 == null; tries++)
+                {
+                    System.Threading.Thread.Sleep(50);
+                    try
+                    {
+                        bmp1 = new Bitmap(e.FullPath);
+                    }
+                    catch (Exception)
+                    {
+                        if (tries == 40)
+                        {
+                            throw;
+                        }
+                    }
+                }
                 // SET RESOLUTION
-                using (Bitmap bmp1 = new Bitmap(e.FullPath))
+                using (bmp1)
                 {
                     // Copying into a second bitmap lets the DPI change work on a copy that does
                     // not depend on the source file.
