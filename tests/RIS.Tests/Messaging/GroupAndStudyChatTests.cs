@@ -65,19 +65,8 @@ namespace RIS.Tests.Messaging
             using (OtherChatUser sched = new OtherChatUser(13))
             {
                 // sched1 makes a group chat with rad1, then leaves it before rad1 opens it.
-                string id = "G_6070_" + System.Guid.NewGuid().ToString("N");
-                Newtonsoft.Json.Linq.JObject message = new Newtonsoft.Json.Linq.JObject
-                {
-                    ["ChatInstanceId"] = id,
-                    ["SenderPersonKey"] = 13,
-                    ["ChatType"] = "G",
-                    ["ImType"] = "I",
-                    ["SentDate"] = System.DateTime.Now,
-                    ["InstantMessageHeader"] = new Newtonsoft.Json.Linq.JObject { ["ChatInstanceId"] = id, ["Title"] = "Leave 6070" }
-                };
-                sched.Hub.Invoke("AddParticipants", message, new[] { 11L }).Wait(10000);
                 ChatsContainerController list = Member<ChatsContainerController>(chat, "m_ChatContainerController");
-                Assert.True(IMServerProcess.Until(() => list.FindChat(id) != null), "no group chat");
+                string id = GroupChatWithRad1(sched, list, "6070", "Leave 6070");
                 sched.Hub.Invoke("LeaveChat", id, false).Wait(10000);
                 Assert.True(IMServerProcess.Until(() => !list.FindChat(id).m_DicOfColorsAndContacts.Keys.Any(u => u.UserKey == 13)), "sched1 still in the chat");
 
@@ -237,19 +226,8 @@ namespace RIS.Tests.Messaging
             object chat = OpenChat(Session.Radiologist);
             using (OtherChatUser sched = new OtherChatUser(13))
             {
-                string id = "G_6080_" + System.Guid.NewGuid().ToString("N");
-                Newtonsoft.Json.Linq.JObject message = new Newtonsoft.Json.Linq.JObject
-                {
-                    ["ChatInstanceId"] = id,
-                    ["SenderPersonKey"] = 13,
-                    ["ChatType"] = "G",
-                    ["ImType"] = "I",
-                    ["SentDate"] = System.DateTime.Now,
-                    ["InstantMessageHeader"] = new Newtonsoft.Json.Linq.JObject { ["ChatInstanceId"] = id, ["Title"] = "Left 6080" }
-                };
-                sched.Hub.Invoke("AddParticipants", message, new[] { 11L }).Wait(10000);
                 ChatsContainerController list = Member<ChatsContainerController>(chat, "m_ChatContainerController");
-                Assert.True(IMServerProcess.Until(() => list.FindChat(id) != null), "no group chat");
+                string id = GroupChatWithRad1(sched, list, "6080", "Left 6080");
                 // rad1 picks "Leave chat and remove chat from list" in the chat's participant list.
                 using (new Dialogs())
                 {
@@ -365,6 +343,24 @@ namespace RIS.Tests.Messaging
         }
 
         /// <summary>Shows the Groups tab and right-clicks the group of that name, as the user does before its menu opens.</summary>
+        /// <summary>sched1 makes a group chat with rad1; returns its id once rad1's list holds it.</summary>
+        private static string GroupChatWithRad1(OtherChatUser sched, ChatsContainerController list, string number, string title)
+        {
+            string id = "G_" + number + "_" + System.Guid.NewGuid().ToString("N");
+            Newtonsoft.Json.Linq.JObject message = new Newtonsoft.Json.Linq.JObject
+            {
+                ["ChatInstanceId"] = id,
+                ["SenderPersonKey"] = 13,
+                ["ChatType"] = "G",
+                ["ImType"] = "I",
+                ["SentDate"] = System.DateTime.Now,
+                ["InstantMessageHeader"] = new Newtonsoft.Json.Linq.JObject { ["ChatInstanceId"] = id, ["Title"] = title }
+            };
+            sched.Hub.Invoke("AddParticipants", message, new[] { 11L }).Wait(10000);
+            Assert.True(IMServerProcess.Until(() => list.FindChat(id) != null), "no group chat");
+            return id;
+        }
+
         private static TreeNode RightClick(ContactAndGroupListControl aContacts, string aGroup)
         {
             Control page = aContacts;
