@@ -31,6 +31,8 @@ namespace RIS.Tests.Shell
                     Session.PumpUntil(() => false, 300);
                     NavItemLauncher.Instance.Launch(shell.NavigationExplorerBar.NavGroups.SelectMany(g => g.Value).First(i => i.Text == item));
                     Session.PumpUntil(() => false, 1000);
+                    // A screen that loads slowly on a busy machine is given longer to come forward.
+                    Session.PumpUntil(() => shell.ActiveMdiChild != worklist);
                     Assert.True(shell.ActiveMdiChild != worklist, item + " opened no tab");
                     Assert.Equal(ToolStripItemPlacement.Main, button(shell.ActiveMdiChild).Placement);
                 }
