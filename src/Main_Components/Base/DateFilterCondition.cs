@@ -70,9 +70,9 @@ namespace Velneto.LandeTor.UI.Main_Components.Base
             // rejected here instead of failing on the cast below.
             if (DateTime.TryParse(Convert.ToString(row.Cells[this.Column].Value), out dtCellValue))
             {
-                // Only the ordering and equality operators are handled; any other operator,
-                // including the text operators, leaves the result false, so the row is filtered
-                // out.
+                // Only the ordering, equality and not-equals operators are handled; any other
+                // operator, including the text operators, leaves the result false, so the row is
+                // filtered out.
                 switch (this.ComparisionOperator)
                 {
                     case FilterComparisionOperator.DoesNotEndWith:
@@ -115,6 +115,7 @@ namespace Velneto.LandeTor.UI.Main_Components.Base
                     case FilterComparisionOperator.Match:
                         break;
                     case FilterComparisionOperator.NotEquals:
+                        bMeetsCriteria = dtUserRequestedDate.Date != ((DateTime)row.Cells[this.Column].Value).Date;
                         break;
                    case FilterComparisionOperator.NotLike:
                         break;
