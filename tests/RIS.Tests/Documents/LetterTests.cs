@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using RIS.Tests.Support;
 using Velneto.LandeTor.Datastore;
@@ -29,6 +30,12 @@ namespace RIS.Tests.Documents
             RIS.Tests.Worklists.WorklistTab.Select(RIS.Tests.Worklists.WorklistTab.Open("Ordered WL", Session.Technologist), 601m, 4004m);
             decimal[] orders = RISShellView.getInstance().CurrentContexts.Select(c => c.OrderID).ToArray();
             int before = orders.Sum(o => Letters(o).Count);
+            // The queue's table is bound to its window's grid, so its rows must be added on the window's thread.
+            DataTable queued = Member<DataTable>(BulkDisributerControler.getInstance(), "mDistributionTable");
+            int windowThread = Thread.CurrentThread.ManagedThreadId;
+            bool addedElsewhere = false;
+            DataRowChangeEventHandler added = (s, e) => addedElsewhere |= e.Action == DataRowAction.Add && Thread.CurrentThread.ManagedThreadId != windowThread;
+            queued.RowChanged += added;
             using (new Dialogs(f =>
             {
                 BulkDistributerProperties properties = f as BulkDistributerProperties;
@@ -48,6 +55,8 @@ namespace RIS.Tests.Documents
             BulkDistributerDialog queue = Application.OpenForms.OfType<BulkDistributerDialog>().Single();
             Assert.True(Session.PumpUntil(() => Member<StatusStrip>(queue, "ssStatus").Items[0].Text == "Finished."));
             Assert.Contains("Failed: 0", string.Join(" ", Member<StatusStrip>(queue, "ssStatus").Items.Cast<ToolStripItem>().Select(i => i.Text)));
+            queued.RowChanged -= added;
+            Assert.False(addedElsewhere);
             Member<Button>(queue, "btnClose").PerformClick();
             Assert.True(queue.IsDisposed);
         }

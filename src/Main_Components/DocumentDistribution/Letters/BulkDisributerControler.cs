@@ -890,7 +890,10 @@ namespace Velneto.LandeTor.UI.Main_Components.DocumentDistribution.Letters
                 dataRow[DSC] = aDSC;
                 dataRow[DistributionProperties] = aBulkProperties;
 
-                mDistributionTable.Rows.Add(dataRow);
+                // The table is bound to the dialog's grid, so the row is added on its thread.
+                mBulkDistributerDialog.Invoke(new Action(() => {
+                    mDistributionTable.Rows.Add(dataRow);
+                }));
             }
             catch (Exception ex)
             {
